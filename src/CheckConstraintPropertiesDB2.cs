@@ -1,0 +1,173 @@
+using System;
+using System.ComponentModel;
+using Microsoft.VisualStudio.Data;
+using IBM.Data.Tools.Property;
+using IBM.Data.Tools.Utilities;
+using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.Utilities.Common.UserInterface;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.db2vcmui;
+using IBM.Data.Tools.db2vcmui.nongui.utilities;
+
+namespace IBM.Data.Tools.Provider.DB2
+{
+	public class CheckConstraintPropertiesDB2 : CheckConstraintProperties 
+	{
+		protected o m_chkConst;
+		/// <summary>
+		/// Static, so any value placed here is shared by every instance, not held per constraint.
+		/// </summary>
+		protected static int m_Num = 0;
+
+		public CheckConstraintPropertiesDB2() : base()
+		{
+			m_chkConst = new o ();
+			// Only the parameterless constructor assigns a default name; the other one keeps
+			// whatever name the passed object carries.
+			m_chkConst.Name = UIUtilities.GetANewName(CNLS.loadString("DEFAULT_CHKC_NAME"));
+		}
+
+		public CheckConstraintPropertiesDB2 (o cc)
+		{
+			// The caller's object is held, not copied, so edits through this sheet change it
+			// directly.
+			m_chkConst = cc;
+		}
+		
+		/// <summary>
+		/// The containing check constraint object managed in this node
+		/// </summary>
+		[Browsable(false)]
+		public override IConstraint ContainedObject
+		{
+			get
+			{
+				return m_chkConst;
+			}
+			set
+			{
+				// The cast throws InvalidCastException for any IConstraint that is not an o.
+				m_chkConst = (o) value;
+			}
+		}
+
+		[Description("CHK_CONST_NAME_Desc")]
+		[Editor(typeof(string), typeof(string))]
+		[Category("CHK_CONST_GENERAL")]
+		[DisplayName("CHK_CONST_NAME")]
+		public override string Name
+		{
+			get
+			{
+				return m_chkConst.Name;
+			}
+			set
+			{
+				// Blank or whitespace-only names become null; other names go through a.c before
+				// they are stored.
+				if ( value != null && value.Trim().Length > 0 )
+				{
+					m_chkConst.Name = a.c(value);
+				}
+				else
+				{
+					m_chkConst.Name = null;
+				}
+			}
+		} //Name
+		
+		/// <summary>
+		/// Set this flag to alter constraint to enforce constraint for INSERTs and UPDATEs.
+		/// </summary>
+		[Description("CHK_CONST_ENFORCE_Desc")]
+		[TypeConverter(typeof(bool))]
+		[Browsable(false)]
+		[DisplayName("CHK_CONST_ENFORCE")]
+		[Category("CHK_CONST_GENERAL")]
+		public override bool EnforceForInsertsAndUpdates  
+		{
+			get
+			{
+				return m_chkConst.EnforceForInsertsAndUpdates;
+			}
+			set
+			{
+				m_chkConst.EnforceForInsertsAndUpdates = value;
+			}
+		}
+
+		/// <summary>
+		/// User-supplied comments.
+		/// </summary>
+		[Description("CHK_CONST_COMMENT_Desc")]
+		[Editor(typeof(string), typeof(string))]
+		[Category("CHK_CONST_GENERAL")]
+		[DisplayName("CHK_CONST_COMMENT")]
+		public override string Comment  
+		{
+			get
+			{
+				return m_chkConst.Comment;
+			}
+			set
+			{
+				// Unlike Name and Expression, a non-blank comment is stored exactly as typed,
+				// without a.c.
+				if ( value != null && value.Trim().Length > 0 )
+				{
+					m_chkConst.Comment = value;
+				}
+				else
+				{
+					m_chkConst.Comment = null;
+				}
+			}
+		} //Comment
+
+		[ReadOnly(true)]
+		[Category("CHK_CONST_GENERAL")]
+		[Editor(typeof(string), typeof(string))]
+		[Description("CHK_CONST_EXPRESSION_Desc")]
+		[DisplayName("CHK_CONST_EXPRESSION")]
+		[Browsable(false)]
+		public override string Expression  
+		{
+			get
+			{
+				return m_chkConst.Expression;
+			}
+			set
+			{
+				if ( value != null && value.Trim().Length > 0 )
+				{
+					m_chkConst.Expression = a.c(value);
+				}
+				else
+				{
+					m_chkConst.Expression = null;
+				}
+			}
+		} //Expression
+
+		/// <summary>
+		/// Populate the PropertyCommands collection.
+		/// </summary>
+		public override void AddPropertyCommands()
+		{
+			try
+			{
+				// add property commands
+				this.PropertyCommands.Add(new PropertyCommand("Name", true, false));
+				// The order of these commands is the order in which the properties are registered.
+				this.PropertyCommands.Add(new PropertyCommand("EnforceForInsertsAndUpdates", true, false));
+				this.PropertyCommands.Add(new PropertyCommand("Expression", true, false));
+				this.PropertyCommands.Add(new PropertyCommand("Comment", true, false));
+			}
+			catch(Exception)
+			{
+			}
+		} // AddPropertyCommands()
+
+	} //CheckConstraintPropertiesDB2
+
+}

@@ -1,0 +1,14 @@
+using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Property;
+using IBM.Data.DB2;
+using IBM.Data.Tools.DataType.Common;
+
+namespace IBM.Data.Tools.Provider.DB2
+{
+    public class DB2VSDiscovery : VSDiscovery
+    {
+        public DB2VSDiscovery(VSProvider vsProvider)
+            : base(vsProvider) { }
+    }
+}

@@ -1,0 +1,277 @@
+using System;
+using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Property;
+using System.ComponentModel;
+using db2vcmui = IBM.Data.Tools.db2vcmui.nongui.utilities.a;
+using System.Windows.Forms;
+using System.Drawing.Design;
+using System.Collections;
+using IBM.Data.Tools.Utilities.Common;
+using System.Collections.Generic;
+
+namespace IBM.Data.Tools.Provider.DB2
+{
+	public class ForeignKeyPropertiesDB2 : ForeignKeyProperties
+	{
+		private IBM.Data.Tools.IBMObjects.av foreignKey;
+
+		public ForeignKeyPropertiesDB2()
+		{
+			IBMObjects.av key = new IBMObjects.av();
+			foreignKey = key;
+			// A new key gets a generated default name based on the localized foreign key prefix.
+			foreignKey.Name = GetANewName();
+		}
+
+		public ForeignKeyPropertiesDB2(IBMObjects.av key)
+		{
+			foreignKey = key;
+			// Wrapping an existing key clears its name, so the caller must set Name afterwards if
+			// one is wanted.
+			foreignKey.Name = "";
+		}
+
+		public virtual string GetANewName()
+		{
+			return UIUtilities.GetANewName(CNLS.loadString("DEFAULT_FKEY_NAME"));
+		}
+		[Browsable(false)]
+		public override IForeignKey ContainedObject 
+		{
+			get 
+			{
+				return (IForeignKey)foreignKey;
+			}
+
+			set 
+			{
+				// The value must be an av instance, or the cast throws InvalidCastException.
+				foreignKey = (av)value;
+			}
+		}
+
+		//Properties for Control	
+
+		[Category("KEYS_LIST_GENERAL"),
+		DisplayName("KEYS_LIST_NAME"),
+		Editor(typeof(string),typeof(string)),
+		Description("KEYS_LIST_NAME_Desc")]
+		public override string Name 
+		{
+			get 
+			{
+				return foreignKey.Name;
+			}
+			set 
+			{
+				// Null and whitespace-only names are both stored as null, so the getter never
+				// returns a blank string set through here.
+				if (value == null) 
+				{
+					foreignKey.Name = null;
+				}
+				else if (value.Trim().Length == 0) 
+				{
+					foreignKey.Name = null;
+				}
+				else 
+				{
+					foreignKey.Name = db2vcmui.c(value);
+				}
+			}
+		}
+
+		[Category("KEYS_LIST_GENERAL"),
+		Browsable(false),
+		ReadOnly(true),
+		DisplayName("KEYS_LIST_FKEY_COLUMNS"),
+		Editor(typeof(string),typeof(string)),
+		Description("KEYS_LIST_FKEY_COLUMNS_Desc")]
+		public override SortedList Columns 
+		{
+			get 
+			{
+				return foreignKey.ListOfColumns;
+			}
+			set 
+			{
+				// Null is stored as null and any other list is stored as given, so later changes
+				// to that list show through here.
+				if (value == null) 
+				{
+					foreignKey.ListOfColumns = null;
+				}
+				else 
+				{
+					foreignKey.ListOfColumns = value;
+				}
+			}
+		}
+		
+		[Category("KEYS_LIST_GENERAL"),
+		Browsable(false),
+		ReadOnly(true),
+		DisplayName("KEYS_LIST_FKEY_EXTERNAL_PKEYS"),
+		Editor(typeof(string),typeof(string)),
+		Description("KEYS_LIST_FKEY_EXTERNAL_PKEYS_Desc")]
+		public override SortedList ExternalPrimaryKeys 
+		{
+			get 
+			{
+				return foreignKey.pkeyType;
+			}
+			set 
+			{
+				if (value == null) 
+				{
+					foreignKey.pkeyType = null;
+				}
+				else 
+				{
+					foreignKey.pkeyType = value;
+				}
+			}
+		}
+
+		[Category("KEYS_LIST_FKEY_SPECS"),
+		DisplayName("KEYS_LIST_FKEY_BASE_TABLE"),
+		ReadOnly(true),
+		Editor(typeof(string),typeof(string)),
+		Description("KEYS_LIST_FKEY_BASE_TABLE_Desc")]
+		public override string ForeignKeyTableName 
+		{
+			get 
+			{
+				// The base table name is kept in the key's type field.
+				return foreignKey.type;
+			}
+			set 
+			{
+				if (value == null) 
+				{
+					foreignKey.type = null;
+				}
+				else if (value.Trim().Length == 0) 
+				{
+					foreignKey.type = null;
+				}
+				else 
+				{
+					foreignKey.type = db2vcmui.c(value);
+				}
+			}
+		}
+
+		[Category("KEYS_LIST_FKEY_SPECS"),
+		DisplayName("KEYS_LIST_FKEY_BASE_TABLE_SCHEMA"),
+		ReadOnly(true),
+		Editor(typeof(string),typeof(string)),
+		Description("KEYS_LIST_FKEY_BASE_TABLE_SCHEMA_Desc")]
+		public override string ForeignKeyTableSchema 
+		{
+			get 
+			{
+				// The getter reads gettypeSchema while the setter writes tableSchema.
+				return foreignKey.gettypeSchema();
+			}
+
+			set 
+			{
+				if (value == null) 
+				{
+					foreignKey.tableSchema = null;
+				} 
+				else if (value.Trim().Length == 0) 
+				{
+					foreignKey.tableSchema = null;
+				}
+				else 
+				{
+					foreignKey.tableSchema = db2vcmui.c(value);
+				}
+			}
+		}
+
+		[Category("KEYS_LIST_FKEY_SPECS"),
+		Editor(typeof(PropertyCombo),typeof(UITypeEditor)),
+		ReadOnly(true),
+		DisplayName("KEYS_LIST_ACTION_ON_UPDATE"),
+		Description("KEYS_LIST_ACTION_ON_UPDATE_Desc")]
+		public override string ActionOnUpdate
+		{
+			get 
+			{ 
+				// The rule is stored as text, and blank input is stored as null, as with Name.
+				return foreignKey.UpdateRule;
+			}
+			set
+			{ 
+				if (value == null) 
+				{
+					foreignKey.UpdateRule = null;
+				}
+				else if (value.Trim().Length == 0) 
+				{
+					foreignKey.UpdateRule = null;
+				}
+				else 
+				{
+					foreignKey.UpdateRule = db2vcmui.c(value);
+				}
+			}
+		}
+
+		[Category("KEYS_LIST_FKEY_SPECS"),
+		Editor(typeof(PropertyCombo),typeof(UITypeEditor)),
+		ReadOnly(true),
+		DisplayName("KEYS_LIST_ACTION_ON_DELETE"),
+		Description("KEYS_LIST_ACTION_ON_DELETE_Desc")]
+		public override string ActionOnDelete 
+		{
+			get 
+			{
+				return foreignKey.DeleteRule;
+			}
+			set 
+			{
+				if (value == null) 
+				{
+					foreignKey.DeleteRule = null;
+				}
+				else if (value.Trim().Length == 0) 
+				{
+					foreignKey.DeleteRule = null;
+				}
+				else 
+				{ 
+					foreignKey.DeleteRule = db2vcmui.c(value);
+				}
+			}
+		}
+
+		public override Form QueryDialog(string whichProp) 
+		{
+			Form theReturn = null;
+
+			// No property of a foreign key opens a dialog, so this always returns null.
+			return theReturn;
+		}
+
+		public override object QueryListBox(string whichProp) 
+		{ 
+			string[] returnArray = null;
+			// The property name is compared with the localized text of KEYS_LIST_TYPE, so callers
+			// must pass that loaded string, not the resource key.
+			if (whichProp.Equals(CNLS.loadString("KEYS_LIST_TYPE"))) 
+			{
+				returnArray = new string[3];
+				returnArray[0] = CNLS.loadString("KEYS_LIST_PKEY");
+				returnArray[1] = CNLS.loadString("KEYS_LIST_UKEY");	
+				returnArray[2] = CNLS.loadString("KEYS_LIST_FKEY");	
+			}
+			// Any property other than the key type gets null, meaning no dropdown choices.
+			return returnArray;
+		}
+	}
+}

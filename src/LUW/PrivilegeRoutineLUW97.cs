@@ -1,0 +1,214 @@
+using System;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.Shell;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.Extension.Common;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2.DB2;
+using IBM.Data.Tools.Provider.DB2.LUW;
+
+namespace IBM.Data.Tools.Provider.DB2.LUW
+{
+  public class PrivilegeRoutineLUW97 : PrivilegeRoutineLUW
+  {
+    public PrivilegeRoutineLUW97(VSConnection vsConnection) : base(vsConnection)
+    {
+    }
+    public override IBM.Data.Tools.Provider.Common.VSCommand GetDbObjectDetails(string schemaName, string uniqueName)
+    {
+      string strCommand = "", strWhere = "";
+
+      // Remove dbname if added
+      if (schemaName != null)
+      {
+        // A qualified "DB.SCHEMA" keeps only the text before the first dot; a name without a dot
+        // passes through unchanged.
+        string[] strSchema = schemaName.Split('.');
+        schemaName = strSchema[0];
+      }
+      
+      // Checked after the split, so a schema such as ".X" reduces to empty and is rejected here as
+      // well.
+      if (schemaName == null || uniqueName == null || 
+        schemaName.Length == 0 || uniqueName.Length == 0)
+      {
+        VSTrace.WriteLineIf(VSTrace.GetTraceSwitch (VSComponent.ShellDBConnections).TraceError, "ArgumentException: GetDbObjectDetails");
+        VsaiDB2Trace.FncData (564, 1, "ArgumentException: GetDbObjectDetails");
+        throw new ArgumentException("GetDbObjectDetails");
+      }
+                        
+      strCommand += "SELECT " +
+                        "GRANTEE, " +
+                        "GRANTEETYPE, " +
+                        "EXECUTEAUTH AS EXECUTE " +
+                      "FROM SYSCAT.ROUTINEAUTH";
+                      
+      // Only the literal "UDF" cache element selects functions ('F'); every other value, including
+      // procedures, falls through to 'P'.
+      if (VSCacheElementStr.Equals("UDF"))
+      {
+        // Single quotes are doubled so names containing ' stay inside the SQL literals; the schema
+        // owner is excluded from the grantee list.
+        strWhere += " WHERE " +
+                          "SCHEMA='" + schemaName.Replace("'", "''") + "' and " +
+                          "GRANTEE <> '" + schemaName.Replace("'", "''") + "' and " +
+                          "SPECIFICNAME = '" + uniqueName.Replace("'", "''") + "' and " +
+                          "ROUTINETYPE = 'F' " +
+                            "ORDER BY GRANTEETYPE DESC";
+      }
+      else
+      {
+        strWhere += " WHERE " +
+                          "SCHEMA='" + schemaName.Replace("'", "''") + "' and " +
+                          "GRANTEE <> '" + schemaName.Replace("'", "''") + "' and " +
+                          "SPECIFICNAME = '" + uniqueName.Replace("'", "''") + "' and " +
+                          "ROUTINETYPE = 'P' " +
+                            "ORDER BY GRANTEETYPE DESC";
+      }
+      strCommand += strWhere;
+      VSTrace.WriteLineIf(VSTrace.GetTraceSwitch (VSComponent.ExplorerTable).TraceError, strCommand);
+      VsaiDB2Trace.FncData (564, 2, strCommand);
+      // The doubled semicolon is an empty statement and has no effect.
+      return base.GetSQLCommand(strCommand);;
+    }
+    /// <summary>
+    /// Builds the object clause for a GRANT or REVOKE, preferring SPECIFIC forms whenever a
+    /// specific name is present; returns null for any other object type.
+    /// </summary>
+    public override string GetObjectName(IBM.Data.Tools.IBMObjects.IDbObject dbobj)
+    {
+      IBM.Data.Tools.IBMObjects.StoredProcedure sp = null;
+      IBM.Data.Tools.IBMObjects.UserDefinedFunction720 udf9 = null;
+      IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction udf = null;
+      IBM.Data.Tools.IBMObjects.UserDefinedFunction func = null;
+      string strObjectName = null;
+      
+      if (dbobj is IBM.Data.Tools.IBMObjects.StoredProcedure)
+      {
+        sp = dbobj as IBM.Data.Tools.IBMObjects.StoredProcedure;
+        if (sp.GetSpecificName() == null || sp.GetSpecificName().Length == 0)
+        {
+          // Without a specific name the routine is named by its plain name, e.g. "PROCEDURE
+          // S1.P1".
+          strObjectName = "PROCEDURE";
+          if (sp.GetSchemaName() == null || sp.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + sp.GetName();
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + sp.GetSchemaName() + "." + sp.GetName();
+          }
+        }
+        else
+        {
+          strObjectName = "SPECIFIC PROCEDURE";
+          // A blank or whitespace schema omits the qualifier and, with it, any module name.
+          if (sp.GetSchemaName() == null || sp.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + sp.GetSpecificName();
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + sp.GetSchemaName() + ".";
+            // A module name is inserted between schema and specific name, e.g. "SPECIFIC PROCEDURE
+            // S1.M1.SQL123".
+            if (sp.GetModuleName() != null && sp.GetModuleName().Trim().Length > 0)
+            {
+              strObjectName = strObjectName + sp.GetModuleName().Trim() + ".";
+            }
+            strObjectName = strObjectName + sp.GetSpecificName();
+          }
+        }
+      }
+      else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedFunction720)
+      {
+        udf9 = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedFunction720;
+        if (udf9.SpecificName == null || udf9.SpecificName.Length == 0)
+        {
+          strObjectName = "FUNCTION";
+          if (udf9.GetSchemaName() == null || udf9.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + udf9.GetName();
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + udf9.GetSchemaName() + "." + udf9.GetName();
+          }
+        }
+        else
+        {
+          strObjectName = "SPECIFIC FUNCTION";
+          if (udf9.GetSchemaName() == null || udf9.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + udf9.SpecificName;
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + udf9.GetSchemaName() + "." + udf9.SpecificName;
+          }
+        }
+      }
+      else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction)
+      {
+        udf = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction;
+        if (udf.SpecificName == null || udf.SpecificName.Length == 0)
+        {
+          strObjectName = "FUNCTION";
+          if (udf.GetSchemaName() == null || udf.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + udf.GetName();
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + udf.GetSchemaName() + "." + udf.GetName();
+          }
+        }
+        else
+        {
+          strObjectName = "SPECIFIC FUNCTION";
+          if (udf.GetSchemaName() == null || udf.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + udf.SpecificName;
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + udf.GetSchemaName() + "." + udf.SpecificName;
+          }
+        }
+      }
+      else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedFunction)
+      {
+        func = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedFunction;
+        if (func.SpecificName == null || func.SpecificName.Length == 0)
+        {
+          strObjectName = "FUNCTION";
+          if (func.GetSchemaName() == null || func.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + func.GetName();
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + func.GetSchemaName() + "." + func.GetName();
+          }
+        }
+        else
+        {
+          strObjectName = "SPECIFIC FUNCTION";
+          if (func.GetSchemaName() == null || func.GetSchemaName().Trim().Length == 0)
+          {
+            strObjectName = strObjectName + " " + func.SpecificName;
+          }
+          else
+          {
+            strObjectName = strObjectName + " " + func.GetSchemaName() + "." + func.SpecificName;
+          }
+        }
+      }
+      return strObjectName;
+    }
+  }
+}

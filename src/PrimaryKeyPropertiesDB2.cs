@@ -1,0 +1,94 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using IBM.Data.Tools.Utilities.Common;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Property;
+
+namespace IBM.Data.Tools.Provider.DB2
+{
+    public class PrimaryKeyPropertiesDB2 : PrimaryKeyProperties
+    {
+        private e m_primaryKey;
+
+        public PrimaryKeyPropertiesDB2()
+        {
+            e keyINTERNAL = new e();
+            m_primaryKey = keyINTERNAL;
+            // A fresh key receives a generated name based on the localized default, so new keys do
+            // not start unnamed.
+            m_primaryKey.Name = UIUtilities.GetANewName(CNLS.loadString("DEFAULT_PKEY_NAME"));
+        }
+
+        public PrimaryKeyPropertiesDB2(e key)
+        {
+            m_primaryKey = key;
+            // Wrapping an existing key clears its name.
+            m_primaryKey.Name = "";
+        }
+
+        [Browsable(false)]
+        public override IPrimaryKey ContainedObject
+        {
+            get { return m_primaryKey; }
+            set { m_primaryKey = (IBM.Data.Tools.IBMObjects.e)value; }
+        }
+
+        #region Defining properties
+
+        [Description("KEYS_LIST_NAME_Desc")]
+        [Editor(typeof(string), typeof(string))]
+        [Category("KEYS_LIST_GENERAL")]
+        [DisplayName("KEYS_LIST_NAME")]
+        public override string Name
+        {
+            get { return m_primaryKey.Name; }
+            set
+            {
+                // Null, empty or whitespace-only input stores null rather than an empty name.
+                if (value == null || value.Trim().Length == 0)
+                {
+                    m_primaryKey.Name = null;
+                    return;
+                }
+                // Non-blank names are passed through a.c before they are stored.
+                m_primaryKey.Name = db2vcmui.nongui.utilities.a.c(value);
+            }
+        }
+
+        [Category("KEYS_LIST_PKEY_SPECS")]
+        [TypeConverter(typeof(bool))]
+        [Browsable(false)]
+        [DisplayName("KEYS_LIST_IS_UNIQUE")]
+        [Description("KEYS_LIST_IS_UNIQUE_Desc")]
+        public override bool IsUnique
+        {
+            get { return m_primaryKey.a(); }
+            set { m_primaryKey.a(value); }
+        }
+
+        [Editor(typeof(string), typeof(string))]
+        [DisplayName("KEYS_LIST_COLUMNS")]
+        [Category("KEYS_LIST_GENERAL")]
+        [ReadOnly(true)]
+        [Description("KEYS_LIST_COLUMNS_Desc")]
+        [Browsable(false)]
+        public override SortedList Columns
+        {
+            get { return m_primaryKey.ListOfColumns; }
+            set
+            {
+                // A null assignment stores null as well, so both branches keep the value given.
+                if (value == null)
+                {
+                    m_primaryKey.ListOfColumns = null;
+                    return;
+                }
+                m_primaryKey.ListOfColumns = value;
+            }
+        }
+
+        #endregion
+    }
+}
