@@ -15,11 +15,8 @@ namespace IBM.Data.Tools.Provider.DB2
     using IBM.Data.Tools.Provider.Common;
     using IBM.Data.Tools.Extension.Common;
     using IBM.Data.Tools.Utilities.Common;
-    using IBM.Data.Tools.Utilities.Devenv;
-    using IBM.Data.Tools.Utilities.Schema.Common;
     using Microsoft.VisualStudio.CommandBars;
     using System.Collections.Generic;
-    using IBM.Data.VisualStudio.DesignTime;
 
     public partial class DB2VSProvider : VSProvider
     {
@@ -367,11 +364,11 @@ namespace IBM.Data.Tools.Provider.DB2
 
             if (DbDiscoverySupport() == true)
             {
-                ListOfFeatures.SetFeature(ProviderFeature.DbEnumerationSupport, SupportEnum.FullSupport);
+                ListOfFeatures.SetFeature(ProviderFeature.DbEnumerationSupport, SupportEnum.Supported);
             }
 
-            ListOfFeatures.SetFeature(ProviderFeature.FullQuoteSupport, SupportEnum.FullSupport);
-            ListOfFeatures.SetFeature(ProviderFeature.ConnCreateDatabaseSupport, SupportEnum.FullSupport);
+            ListOfFeatures.SetFeature(ProviderFeature.FullQuoteSupport, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.ConnCreateDatabaseSupport, SupportEnum.Supported);
 
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(DB2VSTraceComponent.DB2VSEntry).TraceInfo);
 
@@ -685,7 +682,7 @@ namespace IBM.Data.Tools.Provider.DB2
                         continue;
                     }
                     ((Dictionary<string,IBM.Data.Tools.Extension.Common.SupportEnum>)ListOfDataTypeFeatures).Add(databasetype.ToUpper(),
-                        IBM.Data.Tools.Extension.Common.SupportEnum.FullSupport);
+                        IBM.Data.Tools.Extension.Common.SupportEnum.Supported);
                     ((Dictionary<string,VSDataTypeInfo>)ListOfDataTypeInfoInst).Add(databasetype.ToUpper(),
                         new VSDataTypeInfo(ConvertToDbType(typeName),
                         typeName.Length));

@@ -258,29 +258,29 @@ namespace IBM.Data.Tools.Provider.DB2
             base.SignUpFeatureList();
 
             // Features that are supported/unsupported for DB2
-            base.ListOfFeatures.SetFeature(ProviderFeature.TruncateTable, SupportEnum.UNSUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.PopulateEnvFromService, SupportEnum.UNSUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.SetupDebuggingEnvironment, SupportEnum.UNSUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.ZSeriesHelpIdMappingFile, SupportEnum.UNSUPPORTED);
+            base.ListOfFeatures.SetFeature(ProviderFeature.TruncateTable, SupportEnum.NotSupported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.PopulateEnvFromService, SupportEnum.NotSupported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.SetupDebuggingEnvironment, SupportEnum.NotSupported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.ZSeriesHelpIdMappingFile, SupportEnum.NotSupported);
 
             // Set up list of features that are not managed by data source explorer
-            base.ListOfModelFeatures.SetFeature(ModelFeature.DropDependantObject, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.DropDependantObjects, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_Tables, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_Views, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_StoredProcedures, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_UserDefinedFunctions, SupportEnum.UNSUPPORTED);
-            base.ListOfModelFeatures.SetFeature(ModelFeature.AddMemberToAlteredTable, SupportEnum.UNSUPPORTED);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.DropDependantObject, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.DropDependantObjects, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_Tables, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_Views, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_StoredProcedures, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.Server_UserDefinedFunctions, SupportEnum.NotSupported);
+            base.ListOfModelFeatures.SetFeature(ModelFeature.AddMemberToAlteredTable, SupportEnum.NotSupported);
 
             // Set web service capabilities.
-            base.ListOfFeatures.SetFeature(ProviderFeature.PassAutoGenParamsInWSDLFromClients, SupportEnum.SUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.PassModeOfParamsInWSDLFromClients, SupportEnum.SUPPORTED);                        
-            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingAO, SupportEnum.SUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingMH, SupportEnum.SUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoapClientBindingMH_MultipleParamSets, SupportEnum.UNSUPPORTED);
-            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingMH_MultipleParamSets, SupportEnum.UNSUPPORTED);
+            base.ListOfFeatures.SetFeature(ProviderFeature.PassAutoGenParamsInWSDLFromClients, SupportEnum.Supported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.PassModeOfParamsInWSDLFromClients, SupportEnum.Supported);                        
+            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingAO, SupportEnum.Supported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingMH, SupportEnum.Supported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoapClientBindingMH_MultipleParamSets, SupportEnum.NotSupported);
+            base.ListOfFeatures.SetFeature(ProviderFeature.SupportSoap12ClientBindingMH_MultipleParamSets, SupportEnum.NotSupported);
 
-            base.ListOfFeatures.SetFeature(ProviderFeature.GetOperationStringOnServerSideWS, SupportEnum.UNSUPPORTED);
+            base.ListOfFeatures.SetFeature(ProviderFeature.GetOperationStringOnServerSideWS, SupportEnum.NotSupported);
         } // SignUpFeatureList
 
 

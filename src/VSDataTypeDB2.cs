@@ -4,13 +4,8 @@ using System.Data.Common;
 using System.Xml;
 using IBM.Data.DB2;
 using IBM.Data.Tools;
-using IBM.Data.Tools.Common.Connectivity;
-using IBM.Data.Tools.Common.Connectivity.Exceptions;
-using IBM.Data.Tools.Common.Connectivity.Interface;
 using IBM.Data.Tools.Common.EventArgs;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.DB2.DataType;
-using IBM.Data.Tools.db2vcmui.nongui.resources;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.Provider.Common;
 
@@ -1043,7 +1038,7 @@ namespace IBM.Data.Tools.Provider.DB2
             try
             {
                 // Text that is not an integer is treated the same as a missing code page.
-                codeset = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.c(dNode, "CODEPAGE"));
+                codeset = int.Parse(Utility.GetChildNodeText(dNode, "CODEPAGE"));
             }
             catch (Exception e)
             {
@@ -1055,7 +1050,7 @@ namespace IBM.Data.Tools.Provider.DB2
             // trimming and upper-casing, counts as bit data.
             if (codeset == 0)
             {
-                s = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(dNode, "TYPESCHEMA");
+                s = Utility.GetChildNodeText(dNode, "TYPESCHEMA");
                 if (s != null)
                 {
                     if (s.Trim().ToUpper().Equals("SYSIBM"))
@@ -1079,44 +1074,44 @@ namespace IBM.Data.Tools.Provider.DB2
             // object already had; text that does not parse raises FormatException, which is not
             // caught here and reaches the caller.
             if (aNode.SelectSingleNode("LENGTH") != null)
-                vsdt.Length = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "LENGTH"));
+                vsdt.Length = int.Parse(Utility.GetChildNodeText(aNode, "LENGTH"));
 
             if (aNode.SelectSingleNode("PRECISION") != null)
-                vsdt.m_precision = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "PRECISION"));
+                vsdt.m_precision = int.Parse(Utility.GetChildNodeText(aNode, "PRECISION"));
 
             if (aNode.SelectSingleNode("SCALE") != null)
-                vsdt.m_scale = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "SCALE"));
+                vsdt.m_scale = int.Parse(Utility.GetChildNodeText(aNode, "SCALE"));
 
             if (aNode.SelectSingleNode("UNIT") != null)
-                vsdt.m_unit = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "UNIT");
+                vsdt.m_unit = Utility.GetChildNodeText(aNode, "UNIT");
 
             // Without an explicit FOR_BIT_DATA element the node's CODEPAGE and TYPESCHEMA decide
             // the bit-data setting instead.
             if (aNode.SelectSingleNode("FOR_BIT_DATA") != null)
-                vsdt.ForBitData = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "FOR_BIT_DATA"));
+                vsdt.ForBitData = Boolean.Parse(Utility.GetChildNodeText(aNode, "FOR_BIT_DATA"));
             else
                 vsdt.ForBitData = CheckForBitDataExistence(aNode);
 
             if (aNode.SelectSingleNode("FOR_SBCS_DATA") != null)
-                vsdt.ForSBCSData = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "FOR_SBCS_DATA"));
+                vsdt.ForSBCSData = Boolean.Parse(Utility.GetChildNodeText(aNode, "FOR_SBCS_DATA"));
 
             if (aNode.SelectSingleNode("FOR_MIXED_DATA") != null)
-                vsdt.ForMixedData = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "FOR_MIXED_DATA"));
+                vsdt.ForMixedData = Boolean.Parse(Utility.GetChildNodeText(aNode, "FOR_MIXED_DATA"));
 
             if (aNode.SelectSingleNode("EBCDIC_SCHEMA") != null)
-                vsdt.EBCDICSchema = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "EBCDIC_SCHEMA"));
+                vsdt.EBCDICSchema = Boolean.Parse(Utility.GetChildNodeText(aNode, "EBCDIC_SCHEMA"));
             if (aNode.SelectSingleNode("ASCII_SCHEMA") != null)
-                vsdt.ASCIISchema = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "ASCII_SCHEMA"));
+                vsdt.ASCIISchema = Boolean.Parse(Utility.GetChildNodeText(aNode, "ASCII_SCHEMA"));
             if (aNode.SelectSingleNode("DATA_TYPE_SCHEMA") != null)
-                vsdt.DataTypeSchema = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "DATA_TYPE_SCHEMA");
+                vsdt.DataTypeSchema = Utility.GetChildNodeText(aNode, "DATA_TYPE_SCHEMA");
 
             // Boolean.Parse accepts the True and False text that ToXML and GetXML write, in any
             // letter case.
             if (aNode.SelectSingleNode("CCSID") != null)
-                vsdt.CCSID = Boolean.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.b(aNode, "CCSID"));
+                vsdt.CCSID = Boolean.Parse(Utility.GetChildNodeText(aNode, "CCSID"));
 
             if (aNode.SelectSingleNode("CCSID_LENGTH") != null)
-                vsdt.CCSIDLength = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.c(aNode, "CCSID_LENGTH"));
+                vsdt.CCSIDLength = int.Parse(Utility.GetChildNodeText(aNode, "CCSID_LENGTH"));
 
             // Type is compared exactly, which works because the type name is stored trimmed and
             // upper-cased; for DECIMAL and FLOAT the precision starts from Length and is then
@@ -1126,7 +1121,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 vsdt.m_precision = vsdt.Length;
                 if (aNode.SelectSingleNode("PRECISION") != null)
-                    vsdt.m_precision = int.Parse(IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(aNode, "PRECISION"));
+                    vsdt.m_precision = int.Parse(Utility.GetChildNodeText(aNode, "PRECISION"));
             }
 
             return vsdt;
@@ -1610,7 +1605,7 @@ namespace IBM.Data.Tools.Provider.DB2
         /// <summary>
         /// 'Data Type Schema'
         /// </summary>
-        public override string DataTypeSchema { get { return m_dataTypeSchema; } set { m_dataTypeSchema = IBM.Data.Tools.db2vcmui.nongui.utilities.a.c(value); } }
+        public override string DataTypeSchema { get { return m_dataTypeSchema; } set { m_dataTypeSchema = Utility.ReplaceQuotesWithEscapedSingleQuotes(value); } }
         /// <summary>
         /// 'For SBCS Data'
         /// </summary>

@@ -6,9 +6,7 @@ using IBM.Data.DB2;
 
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Controls;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Models;
 
 using IBM.Data.Tools;
 namespace IBM.Data.Tools.Provider.DB2.Informix

@@ -6,7 +6,6 @@ using IBM.Data.Tools;
 
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Models;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {

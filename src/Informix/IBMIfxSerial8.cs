@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.Extension.Common.Type;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {

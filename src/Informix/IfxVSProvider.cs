@@ -1,26 +1,8 @@
 using System;
 using System.Data;
-using IBM.Data.Tools.Drill.DB2;
-using IBM.Data.DB2;
 using System.Diagnostics;
-using Microsoft.VisualStudio.Data.AdoDotNet;
-using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Compare.StDiff;
-using IBM.Data.Tools.DataType;
-using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.DataType.DB2;
-using IBM.Data.Tools.DataType.DB2.zOS;
-using IBM.Data.Tools.Drill;
-using IBM.Data.Tools.Interfaces;
-using IBM.Data.Tools.Interfaces.Provider;
-using IBM.Data.Tools.Models;
-using IBM.Data.Tools.Models.DB2;
-using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Interfaces.MVC;
-using IBM.Data.Tools.Utilities.UI;
-using IBM.Data.Tools.CommonUI;
 using IBM.Data.Tools.Extension.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix

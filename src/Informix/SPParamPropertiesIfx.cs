@@ -504,7 +504,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             // Each optional type may be reported with or without a space in its name, so both
             // spellings are checked; only the first one found is removed for each feature.
-            if (!VsConnInst.IsFeatureSupported(ProviderFeature.LONGVARCHAR))
+            if (!VsConnInst.IsFeatureSupported(ProviderFeature.LongVarchar))
             {
                 if (list.Contains("LONGVARCHAR"))
                     list.Remove("LONGVARCHAR");
@@ -512,7 +512,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     list.Remove("LONG VARCHAR");
             }
 
-            if (!VsConnInst.IsFeatureSupported(ProviderFeature.LONGVARGRAPHIC))
+            if (!VsConnInst.IsFeatureSupported(ProviderFeature.LongVargraphic))
             {
                 if (list.Contains("LONGVARGRAPHIC"))
                     list.Remove("LONGVARGRAPHIC");
@@ -520,13 +520,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     list.Remove("LONG VARGRAPHIC");
             }
 
-            if (!VsConnInst.IsFeatureSupported(ProviderFeature.DATALINK))
+            if (!VsConnInst.IsFeatureSupported(ProviderFeature.Datalink))
             {
                 if (list.Contains("DATALINK"))
                     list.Remove("DATALINK");
             }
 
-            if (!VsConnInst.IsFeatureSupported(ProviderFeature.ROWID))
+            if (!VsConnInst.IsFeatureSupported(ProviderFeature.RowID))
             {
                 if (list.Contains("ROWID"))
                     list.Remove("ROWID");

@@ -67,7 +67,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(491, 1, ex.StackTrace);
             }
         }
@@ -116,7 +116,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(490, 1, ex.StackTrace);
             }
         }
@@ -146,7 +146,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(489, 1, ex.StackTrace);
             }
             return defaultBody;
@@ -503,7 +503,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(488, 1, ex.StackTrace);
             }
             return dataRow;
@@ -529,7 +529,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(487, 1, ex.StackTrace);
             }
             return retValues;
@@ -560,7 +560,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(486, 1, ex.StackTrace);
             }
         }
@@ -632,7 +632,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(485, 1, ex.StackTrace);
             }
         }
@@ -666,7 +666,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(484, 1, ex.StackTrace);
             }
         }
@@ -703,7 +703,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(483, 1, ex.StackTrace);
             }
         }
@@ -736,7 +736,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(482, 1, ex.StackTrace);
             }
         }
@@ -773,7 +773,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(481, 1, ex.StackTrace);
             }
         }
@@ -806,7 +806,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception ex)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ex.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ex.StackTrace);
                 VsaiDB2Trace.FncData(480, 1, ex.StackTrace);
             }
         }

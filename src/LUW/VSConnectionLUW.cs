@@ -413,20 +413,20 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       bool debuggerRestricted;
       
       base.SignUpFeatureList();
-      ListOfFeatures.SetFeature(ProviderFeature.BasicPLDOC, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Function_Create, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Function_Alter, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.TransactionSupport_SetIsolation_Repeatable, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Debug_LocalVariable_Change, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Debug_AdvancedBreakpoints, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Debug_Backtrace, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterStyle_Null, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterType_Output, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Trigger_IsReferencingClauseSupported, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Table_IsCopyOptionsSupported, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterType_InputOutput, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.Trigger_IsEncrypted, SupportEnum.False);
-      ListOfFeatures.SetFeature(ProviderFeature.UnparsedRoutine_Environment_Server, SupportEnum.False);
+      ListOfFeatures.SetFeature(ProviderFeature.BasicPLDOC, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Function_Create, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Function_Alter, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.TransactionSupport_SetIsolation_Repeatable, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Debug_LocalVariable_Change, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Debug_AdvancedBreakpoints, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Debug_Backtrace, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterStyle_Null, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterType_Output, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Trigger_IsReferencingClauseSupported, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Table_IsCopyOptionsSupported, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Procedure_ParameterType_InputOutput, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.Trigger_IsEncrypted, SupportEnum.NotSupported);
+      ListOfFeatures.SetFeature(ProviderFeature.UnparsedRoutine_Environment_Server, SupportEnum.NotSupported);
       
       // Server-dependent features are set only when DataConn exists. Any error while reading them
       // leaves the values set by the base class.
@@ -440,16 +440,16 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
           // removed. With XML support, SQL as a body language is turned off.
           if (xmlSupportedOnConnection == false)
           {
-            ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_Sql, SupportEnum.True);
-            ListOfFeatures.SetFeature(ProviderFeature.Function_Language_Sql, SupportEnum.True);
-            ListOfFeatures.SetFeature(ProviderFeature.Trigger_Language_Sql, SupportEnum.True);
+            ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_Sql, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.Function_Language_Sql, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.Trigger_Language_Sql, SupportEnum.Supported);
             ListOfDataTypeFeatures.Remove("XML");
           }
           else
           {
-            ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_Sql, SupportEnum.False);
-            ListOfFeatures.SetFeature(ProviderFeature.Function_Language_Sql, SupportEnum.False);
-            ListOfFeatures.SetFeature(ProviderFeature.Trigger_Language_Sql, SupportEnum.False);
+            ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_Sql, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.Function_Language_Sql, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.Trigger_Language_Sql, SupportEnum.NotSupported);
           }
 
           serverMajorVersion = ((DB2Connection)DbConnectionInst).ServerMajorVersion;
@@ -464,13 +464,13 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             debuggerRestricted = true;
           }
 
-          ListOfFeatures.SetFeature(ProviderFeature.Debugger, debuggerRestricted ? SupportEnum.False : SupportEnum.True);
+          ListOfFeatures.SetFeature(ProviderFeature.Debugger, debuggerRestricted ? SupportEnum.NotSupported : SupportEnum.Supported);
         }
         catch {}
       }
 
       // Set after the try block, so JSRC stays off even when the version checks fail.
-      ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_JSRC, SupportEnum.False);
+      ListOfFeatures.SetFeature(ProviderFeature.Procedure_BodyLanguage_JSRC, SupportEnum.NotSupported);
     }
     
     protected override void InitializeFeatureList()

@@ -174,7 +174,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			// nothing.
 			if (schemaName == null || uniqueName == null || schemaName.Length == 0 || uniqueName.Length == 0)
 			{
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, "ArgumentException: GetDbObjectDetails");
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, "ArgumentException: GetDbObjectDetails");
 				VsaiDB2Trace.FncData(518, 1, "ArgumentException: GetDbObjectDetails");
 				throw new System.ArgumentException("GetDbObjectDetails");
 			}
@@ -198,7 +198,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		{
 			if (schemaName == null || uniqueName == null || schemaName.Length == 0 || uniqueName.Length == 0)
 			{
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, "ArgumentException: GetDbObjectDrop");
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, "ArgumentException: GetDbObjectDrop");
 				VsaiDB2Trace.FncData(517, 1, "ArgumentException: GetDbObjectDrop");
 				throw new System.ArgumentException("GetDbObjectDrop");
 			}

@@ -148,7 +148,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             if (null == schemaName || schemaName.Length == 0 ||
                 null == uniqueName || uniqueName.Length == 0)
             {
-                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.ISERIES).TraceError, "ArgumentException: GetDbObjectDetails");
+                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.ISeries).TraceError, "ArgumentException: GetDbObjectDetails");
                 Common.VsaiDB2Trace.FncData(534, 1, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }

@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			// Base features are registered first so that this setting is added to them and not
 			// overwritten.
 			base .SignUpFeatureList ();
-			ListOfFeatures.SetFeature(Common.ProviderFeature.TABLE_COMPRESS, IBM.Data.Tools.Extension.Common.SupportEnum.YES );
+			ListOfFeatures.SetFeature(Common.ProviderFeature.TABLE_COMPRESS, IBM.Data.Tools.Extension.Common.SupportEnum.Supported );
 		}
 	}
 }

@@ -99,7 +99,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			if (schemaName == null || uniqueName == null
 				|| schemaName.Length == 0 || uniqueName.Length == 0)
 			{
-				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceError, "ArgumentException: GetDbObjectDetails");
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceError, "ArgumentException: GetDbObjectDetails");
 				VsaiDB2Trace.FncData(CatalogTraceId, 1, "ArgumentException: GetDbObjectDetails");
 				throw new System.ArgumentException("GetDbObjectDetails");
 			}

@@ -27,7 +27,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 		public override void InitializeConnection(VSProvider vsProvider, System.Data.Common.DbConnection dbConnection)
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 
 			// The base call must run first, because the assignments below replace the data
 			// connection and providers that the base sets up.
@@ -38,28 +38,28 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			procFolderProvider = new ProcedureIv54(this);
 			schemaObjectProvider = new SchemaI61(this);
 
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 
 		public override void SignUpFeatureList()
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 			
 			base.SignUpFeatureList();
 			
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 
 
 		protected override void InitializeFeatureList()
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 
 			base.InitializeFeatureList();
 			//Tweak the feature list
-			ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_DECFLOAT, SupportEnum.BOTH);
+			ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_DECFLOAT, SupportEnum.Both);
 
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 	}
 
@@ -76,7 +76,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 		public override void InitializeConnection(VSProvider vsProvider, System.Data.Common.DbConnection dbConnection)
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 
 			base.InitializeConnection(vsProvider, dbConnection);
 			// Overwrites the 06.01.0000 connection the 6.1 base just created, so the 7.1 version
@@ -85,22 +85,22 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			procFolderProvider = new ProcedureIv54(this);
 			schemaObjectProvider = new SchemaI61(this);
  
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 
 		public override void SignUpFeatureList()
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 			
 			base.SignUpFeatureList();
 			
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 
 
 		protected override void InitializeFeatureList()
 		{
-			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 
 			base.InitializeFeatureList();
 			//Tweak the feature list
@@ -108,13 +108,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			{
 				// Any exception from adding XML, such as the key already being present, is
 				// swallowed so the rest of the feature list still loads.
-				ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_XML, SupportEnum.BOTH);
+				ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_XML, SupportEnum.Both);
 			}
 			catch
 			{
 			}
 
-			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.CONNECTION).TraceInfo);
+			VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 		}
 	}
 }

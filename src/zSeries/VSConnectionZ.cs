@@ -424,7 +424,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
         private bool PSStatusCheckZ(VSCommand vsCmd)
         {
-            System.Diagnostics.TraceSwitch traceSwitch = VSTrace.GetTraceSwitch(VSComponent.PROVIDER);
+            System.Diagnostics.TraceSwitch traceSwitch = VSTrace.GetTraceSwitch(VSComponent.Provider);
             bool bRetVal;
             decimal returnCode;
 
@@ -880,7 +880,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         public override void InitializeConnection(VSProvider vsProvider, DbConnection dbConnection)
         {
 
-            VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceInfo);
+            VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceInfo);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError,
                 "InitializeConnection -> VSConnectionZ.cs");
             base.InitializeConnection(vsProvider, dbConnection);
@@ -974,7 +974,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
             }
 
-            VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceInfo);
+            VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceInfo);
         }
 
         public override void SignUpFeatureList()
@@ -1013,7 +1013,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// </summary>
         protected override void InitializeFeatureList()
         {
-            VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceInfo);
+            VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceInfo);
 
             base.InitializeFeatureList();
             //data types
@@ -1059,7 +1059,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 }
             }
 
-            VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceInfo);
+            VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceInfo);
         }
 
         // application call

@@ -41,12 +41,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // unsupported for this connection.
             if (VSProviderFactory.isZOSFeatureSupported((IBM.Data.DB2.DB2Connection)this.DbConnectionInst, ProviderFeature.RchbasSupported.ToString().ToUpper()))
             {
-                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, SupportEnum.No);
+                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, SupportEnum.NotSupported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((IBM.Data.DB2.DB2Connection)this.DbConnectionInst, ProviderFeature.Querylevel8.ToString().ToUpper()))
             {
-                ListOfFeatures.SetFeature(ProviderFeature.Querylevel8, SupportEnum.No);
+                ListOfFeatures.SetFeature(ProviderFeature.Querylevel8, SupportEnum.NotSupported);
             }
         }
 

@@ -1155,13 +1155,13 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // The base list is applied first, so these settings override whatever it set for the
             // same features.
             base.SignUpFeatureList();
-            ListOfFeatures.SetFeature(ProviderFeature.IBMDBGlobalNamedCursor, SupportEnum.no);
-            ListOfFeatures.SetFeature(ProviderFeature.CLPSupport, SupportEnum.no);
-            ListOfFeatures.SetFeature(ProviderFeature.DebugSupport, SupportEnum.no);
-            ListOfFeatures.SetFeature(ProviderFeature.IBMDBZvDebugSupport, SupportEnum.no);
-            ListOfFeatures.SetFeature(ProviderFeature.IBMDBZVDBServerListOfProtocols, SupportEnum.no);
-            ListOfFeatures.SetFeature(ProviderFeature.IBMDBPROCEDURE_NAME_SIZE, SupportEnum.yes);
-            ListOfFeatures.SetFeature(ProviderFeature.IBMDBRemoteCompileSupport, SupportEnum.yes);
+            ListOfFeatures.SetFeature(ProviderFeature.IBMDBGlobalNamedCursor, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.CLPSupport, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.DebugSupport, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.IBMDBZvDebugSupport, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.IBMDBZVDBServerListOfProtocols, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.IBMDBPROCEDURE_NAME_SIZE, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.IBMDBRemoteCompileSupport, SupportEnum.Supported);
         }
 
         protected override void InitializeFeatureList()

@@ -34,7 +34,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// </summary>
         public override void InitializeConnection(VSProvider vsProvider, DbConnection dbConnection)
         {
-            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
 
             // First call base class.
             base.InitializeConnection(vsProvider, dbConnection);   // some things may need to be reset..
@@ -51,40 +51,40 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // feature keeps whatever value the base class or SignUpFeatureList set.
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.ZOS_IDENTITY.ToString().ToUpper()))
             {
-                this.ListOfFeatures.SetFeature(ProviderFeature.IDENTITY_BUILTIN, SupportEnum.SUPPORTED);
+                this.ListOfFeatures.SetFeature(ProviderFeature.IDENTITY_BUILTIN, SupportEnum.Supported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.ZOS_ALTER_PROCEDURE.ToString().ToUpper()))
             {
-                ListOfFeatures.SetFeature(ProviderFeature.ALTER_PROCEDURE, SupportEnum.SUPPORTED);
+                ListOfFeatures.SetFeature(ProviderFeature.ALTER_PROCEDURE, SupportEnum.Supported);
             }
 
             // The XML capability check also gates the COMMENT_ALTER features. A server that does
             // not report XML support gets none of the three.
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.XML_DATATYPE.ToString().ToUpper()))
             {
-                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_INDEX, SupportEnum.SUPPORTED);
-                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_TABLE, SupportEnum.SUPPORTED);
-                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_VIEW, SupportEnum.SUPPORTED);
+                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_INDEX, SupportEnum.Supported);
+                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_TABLE, SupportEnum.Supported);
+                this.ListOfFeatures.SetFeature(ProviderFeature.COMMENT_ALTER_VIEW, SupportEnum.Supported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.DECFLOAT_DATATYPE.ToString().ToUpper()))
             {
-                ListOfDataTypeFeatures.Add("DECFLOAT", SupportEnum.SUPPORTED);
+                ListOfDataTypeFeatures.Add("DECFLOAT", SupportEnum.Supported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.XML_DATATYPE.ToString().ToUpper()))
             {
-                ListOfDataTypeFeatures.Add("XML", SupportEnum.SUPPORTED);
+                ListOfDataTypeFeatures.Add("XML", SupportEnum.Supported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((DB2Connection)DbConnectionInst, ProviderFeature.BIN_DATATYPE.ToString().ToUpper()))
             {
-                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_BINARY, SupportEnum.SUPPORTED);
-                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_VARBINARY, SupportEnum.SUPPORTED);
+                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_BINARY, SupportEnum.Supported);
+                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_VARBINARY, SupportEnum.Supported);
             }
 
-            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         public override void InitializeDebug(int sessionID, out VSCommand setSessionCommand,
             out VSCommand cleanupSessionCommand, out string daemonHost, out ushort daemonPort)
         {
-            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
             
             daemonHost = null;
             daemonPort = 0;
@@ -120,8 +120,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             string applicationInformation = String.Format("DB2DEBUGD-{0}:{1}", daemonHost, daemonPort);
             string workstation = String.Format("SESSION-{0}", sessionID);
 
-            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo, string.Format("applicationInformation={0}", applicationInformation) );
-            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo, string.Format("workstation={0}", workstation) );
+            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo, string.Format("applicationInformation={0}", applicationInformation) );
+            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo, string.Format("workstation={0}", workstation) );
             
             VsaiDB2Trace.FncData(673, 1, string.Format("applicationInformation={0}", applicationInformation));
             VsaiDB2Trace.FncData(673, 2, string.Format("workstation={0}", workstation));
@@ -129,7 +129,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             ((DB2Connection)DbConnectionInst).ClientApplicationInformation = applicationInformation;
             ((DB2Connection)DbConnectionInst).ClientWorkStation = workstation;
 
-            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
         }
 
         /// <summary>
@@ -140,16 +140,16 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         {
             base.SignUpFeatureList();        
             
-            ListOfFeatures.SetFeature(ProviderFeature.BUILD_PL_OBJECT, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.HAS_PROCEDURE_OPTIONS, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.FUNCT_OPTION_CLAUSE, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.SPECIFIC_FUNCT_NAME, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.ALTER_FUNCTION, SupportEnum.NOT_SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.OBTAIN_RESULT_SET_FROM_CALL, SupportEnum.NOT_SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.DEBUG_ERROR, SupportEnum.NOT_SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.PRIVATE_TABLESPACES, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.NATIVE_SQL_PROCEDURE, SupportEnum.SUPPORTED);
-            ListOfFeatures.SetFeature(ProviderFeature.ROUTINE_VERSIONS, SupportEnum.SUPPORTED);
+            ListOfFeatures.SetFeature(ProviderFeature.BUILD_PL_OBJECT, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.HAS_PROCEDURE_OPTIONS, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.FUNCT_OPTION_CLAUSE, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.SPECIFIC_FUNCT_NAME, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.ALTER_FUNCTION, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.OBTAIN_RESULT_SET_FROM_CALL, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.DEBUG_ERROR, SupportEnum.NotSupported);
+            ListOfFeatures.SetFeature(ProviderFeature.PRIVATE_TABLESPACES, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.NATIVE_SQL_PROCEDURE, SupportEnum.Supported);
+            ListOfFeatures.SetFeature(ProviderFeature.ROUTINE_VERSIONS, SupportEnum.Supported);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// </summary>
         protected override void InitializeFeatureList()
         {
-            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
 
             base.InitializeFeatureList();
             
@@ -220,12 +220,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // already registered.
             try
             {
-                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_BIGINT, SupportEnum.SUPPORTED);
+                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_BIGINT, SupportEnum.Supported);
             }
             catch
             {}
             
-            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.ZSERIES).TraceInfo );
+            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.zSeries).TraceInfo );
         }
 
         #region Public Methods
@@ -359,7 +359,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     }
 
                     this.bTestForBuildUtility = false;
-                    VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceError, this.bTestForBuildUtility.ToString() );
+                    VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceError, this.bTestForBuildUtility.ToString() );
                     VsaiDB2Trace.FncData(676, 1, this.bTestForBuildUtility.ToString());
                 }
 
@@ -375,7 +375,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     {
                         throw new Exception(message);
                     }
-                    VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceError, ds.GetXml() );
+                    VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceError, ds.GetXml() );
                     VsaiDB2Trace.FncData(676, 2, ds.GetXml());
                 }
                 return 0;
@@ -409,7 +409,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     }
                     catch (VSCommandException vse)
                     {
-                        VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, vse.ToString());
+                        VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, vse.ToString());
                         VsaiDB2Trace.FncData(676, 4, vse.Message);
                         // Although failed to set the debug mode for debugging comments on SP,
                         // this message should not be shown to the end users.
@@ -429,7 +429,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 }
                 catch (VSCommandException vse)
                 {
-                    VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, vse.ToString());
+                    VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, vse.ToString());
                     VsaiDB2Trace.FncData(676, 5, vse.Message);
                     // Although failed to set the debug mode for debugging comments on SP,
                     // this message should not be shown to the end users.
@@ -712,7 +712,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         // Checks the return code of the build utility.
         private bool isBuildSuccessful(VSCommand vsCmd)
         {
-            TraceSwitch traceSwitch = VSTrace.GetTraceSwitch(VSComponent.ZSERIES);
+            TraceSwitch traceSwitch = VSTrace.GetTraceSwitch(VSComponent.zSeries);
             VSTrace.EnterIf(traceSwitch != null ? traceSwitch.TraceInfo : false);
             bool bRetVal = false;
             try
@@ -903,7 +903,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         public DataSet executeSQL390(VSCommand vsCmd, string sql, string procName,
                                               XmlDocument doc, SPBuildOptions buildOptions)
         {
-            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceInfo );
+            VSTrace.EnterIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceInfo );
             VsaiDB2Trace.FncEntry(674);
 
             DataSet ds = null;
@@ -928,11 +928,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             DataConnZ dbConn = this.DataConn as DataConnZ;
             
             string optionPath = CacheElem.CONFIG.ToString() + "/" + Options390.OS390OPTIONS.ToString() + "/";
-            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceError, optionPath);
+            VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceError, optionPath);
             VsaiDB2Trace.FncData(674, 17, optionPath);
             if (doc != null)
             {
-                VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceError, doc.OuterXml);
+                VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceError, doc.OuterXml);
                 VsaiDB2Trace.FncData(674, 16, doc.OuterXml);
             }
 
@@ -947,7 +947,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             string storedProc = "CALL ";
             if (optionValue != null && optionValue.Length != 0)
             {
-                VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceError, optionValue);
+                VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceError, optionValue);
                 storedProc += optionValue;
                 VsaiDB2Trace.FncData(674, 15, storedProc);
             }
@@ -963,7 +963,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // sets up dummy place holders for DB2 build utility
             storedProc += " (?,?,?,?,?,?,?,?,?,?,?,?,?)";
 
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, storedProc);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, storedProc);
             VsaiDB2Trace.FncData(674, 14, storedProc);
 
             DbParameterCollection parameters = vsCmd.DbCommandInst.Parameters;
@@ -980,7 +980,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // member changes what the host receives.
             param.Value = buildOptions.ToString();
             parameters.Add(param);                
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 13, (string)param.Value);
 
             /* parameter 2 */
@@ -1007,7 +1007,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 param.Value = dbConn.UserName + "." + procName;
             }
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 12, (string)param.Value);
             parameters.Add(param);
 
@@ -1041,7 +1041,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 param.Value = "";
             }
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 11, (string)param.Value);
 
             /* parameter 4 */
@@ -1055,7 +1055,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);        
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 10, (string)param.Value);
 
             /* parameter 5 */
@@ -1069,7 +1069,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 9, (string)param.Value);
 
             /* parameter 6 */
@@ -1083,7 +1083,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 8, (string)param.Value);
 
             /* parameter 7 */
@@ -1097,7 +1097,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 7, (string)param.Value);
 
             /* parameter 8 */
@@ -1111,7 +1111,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 6, (string)param.Value);
 
             /* parameter 9 */
@@ -1125,7 +1125,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = runtimeOptions;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 5, (string)param.Value);
 
             /* parameter 10 */
@@ -1135,7 +1135,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             param.Value = "";
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 4, (string)param.Value);
 
             /* parameter 11 */
@@ -1162,7 +1162,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 param.Value = "";
             }
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 3, (string)param.Value);
 
             /* parameter 12 */
@@ -1178,7 +1178,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "SYSPROC.DSNTPSMP" : optionValue;
             parameters.Add(param);
-            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, (string)param.Value);
+            VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, (string)param.Value);
             VsaiDB2Trace.FncData(674, 2, (string)param.Value);
 
             /* parameter 13 */
@@ -1214,17 +1214,17 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     ds = new DataSet();
                     ds.Tables.Add(dt);
                 }
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ds.GetXml());
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ds.GetXml());
                 VsaiDB2Trace.FncData(674, 1, ds.GetXml());
             }
 
             if (ds != null)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.PROVIDER).TraceError, ds.GetXml());
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, ds.GetXml());
                 VsaiDB2Trace.FncData(674, 1, ds.GetXml());
             }
 
-            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.PROVIDER).TraceInfo );
+            VSTrace.ExitIf( VSTrace.GetTraceSwitch( VSComponent.Provider).TraceInfo );
             
             return ds;
         }       

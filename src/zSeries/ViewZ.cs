@@ -129,7 +129,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // empty schema or name would silently return no rows.
             if (null == schemaName || schemaName.Length == 0 || null == uniqueName || uniqueName.Length == 0)
             {
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.provider).TraceError, "ArgumentException: GetDbObjectDetails");
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, "ArgumentException: GetDbObjectDetails");
                 VsaiDB2Trace.FncData(VsaiDB2TraceCategory.GET_VIEW_SQL, VsaiDB2TraceIdentifier.ARG_ERR, "ArgumentException: GetDbObjectDetails");
                 throw new System.ArgumentException("GetDbObjectDetails");
             }
@@ -288,7 +288,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // Any other failure is only traced, so the caller gets an empty privilege string
                 // and no error.
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.table).TraceError, e.StackTrace);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Table).TraceError, e.StackTrace);
                 IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncData(VsaiDB2TraceCategory.PRIVILEGE_ERROR, VsaiDB2TraceIdentifier.PRVLG_EXCPT, e.StackTrace);
             }
             IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncData(VsaiDB2TraceCategory.PRIVILEGE_ERROR, VsaiDB2TraceIdentifier.ALTR_PRVLG_DDL, result);

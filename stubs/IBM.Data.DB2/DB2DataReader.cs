@@ -1,0 +1,169 @@
+// Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
+
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.Common;
+using Mono.Data.Sqlite;
+
+namespace IBM.Data.DB2
+{
+    /// <summary>
+    /// Reads the rows of a statement. It wraps the store's reader (or a table a routine
+    /// returned); store errors while reading come out as DB2Exception.
+    /// </summary>
+    public sealed class DB2DataReader : DbDataReader
+    {
+        private readonly DbDataReader _inner;
+        private readonly DB2Connection _connection;
+        private readonly CommandBehavior _behavior;
+        private readonly int _recordsAffected;
+        private bool _closed;
+
+        internal DB2DataReader(DbDataReader inner, DB2Connection connection, CommandBehavior behavior, int recordsAffected)
+        {
+            _inner = inner;
+            _connection = connection;
+            _behavior = behavior;
+            _recordsAffected = recordsAffected;
+        }
+
+        public override object this[int ordinal] { get { return GetValue(ordinal); } }
+
+        public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
+
+        public override int Depth { get { return _inner.Depth; } }
+
+        public override int FieldCount { get { return _closed ? 0 : _inner.FieldCount; } }
+
+        public override bool HasRows { get { return _inner.HasRows; } }
+
+        public override bool IsClosed { get { return _closed; } }
+
+        public override int RecordsAffected
+        {
+            get { return _recordsAffected >= 0 ? _recordsAffected : _inner.RecordsAffected; }
+        }
+
+        public override bool GetBoolean(int ordinal) { return Convert.ToBoolean(GetValue(ordinal)); }
+
+        public override byte GetByte(int ordinal) { return Convert.ToByte(GetValue(ordinal)); }
+
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)
+        {
+            return _inner.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
+        }
+
+        public override char GetChar(int ordinal) { return Convert.ToChar(GetValue(ordinal)); }
+
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length)
+        {
+            string s = GetString(ordinal);
+            if (buffer == null) return s.Length;
+            int count = (int)Math.Max(0, Math.Min(length, s.Length - dataOffset));
+            s.CopyTo((int)dataOffset, buffer, bufferOffset, count);
+            return count;
+        }
+
+        public override string GetDataTypeName(int ordinal) { return _inner.GetDataTypeName(ordinal); }
+
+        public override DateTime GetDateTime(int ordinal) { return Convert.ToDateTime(GetValue(ordinal)); }
+
+        public override decimal GetDecimal(int ordinal) { return Convert.ToDecimal(GetValue(ordinal)); }
+
+        public override double GetDouble(int ordinal) { return Convert.ToDouble(GetValue(ordinal)); }
+
+        public override Type GetFieldType(int ordinal) { return _inner.GetFieldType(ordinal); }
+
+        public override float GetFloat(int ordinal) { return Convert.ToSingle(GetValue(ordinal)); }
+
+        public override Guid GetGuid(int ordinal) { return _inner.GetGuid(ordinal); }
+
+        public override short GetInt16(int ordinal) { return Convert.ToInt16(GetValue(ordinal)); }
+
+        public override int GetInt32(int ordinal) { return Convert.ToInt32(GetValue(ordinal)); }
+
+        public override long GetInt64(int ordinal) { return Convert.ToInt64(GetValue(ordinal)); }
+
+        public override string GetName(int ordinal) { return _inner.GetName(ordinal); }
+
+        public override int GetOrdinal(string name) { return _inner.GetOrdinal(name); }
+
+        public override string GetString(int ordinal) { return Convert.ToString(GetValue(ordinal)); }
+
+        public override object GetValue(int ordinal)
+        {
+            return Guard(() => _inner.GetValue(ordinal));
+        }
+
+        public override int GetValues(object[] values)
+        {
+            int count = Math.Min(values.Length, FieldCount);
+            for (int i = 0; i < count; i++) values[i] = GetValue(i);
+            return count;
+        }
+
+        public override bool IsDBNull(int ordinal) { return GetValue(ordinal) is DBNull; }
+
+        public override bool NextResult() { return Guard(() => _inner.NextResult()); }
+
+        public override bool Read() { return Guard(() => _inner.Read()); }
+
+        public override IEnumerator GetEnumerator() { return new DbEnumerator(this, false); }
+
+        /// <summary>
+        /// The store's schema table, with the store's database name (the schema the table lives
+        /// in) as BaseSchemaName and no catalog name, as a DB2 server reports them.
+        /// </summary>
+        public override DataTable GetSchemaTable()
+        {
+            DataTable table = _inner.GetSchemaTable();
+            if (table == null) return null;
+            DataColumn catalog = table.Columns["BaseCatalogName"];
+            DataColumn schema = table.Columns["BaseSchemaName"];
+            if (catalog != null && schema != null)
+            {
+                foreach (DataRow row in table.Rows)
+                {
+                    string db = row[catalog] as string;
+                    if (!string.IsNullOrEmpty(db) && !string.Equals(db, "main", StringComparison.OrdinalIgnoreCase)
+                        && !string.Equals(db, "temp", StringComparison.OrdinalIgnoreCase))
+                    {
+                        row[schema] = db;
+                    }
+                    row[catalog] = DBNull.Value;
+                }
+            }
+            return table;
+        }
+
+        public override void Close()
+        {
+            if (_closed) return;
+            _closed = true;
+            _inner.Close();
+            if ((_behavior & CommandBehavior.CloseConnection) != 0 && _connection != null)
+            {
+                _connection.Close();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Close();
+            base.Dispose(disposing);
+        }
+
+        private T Guard<T>(Func<T> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (SqliteException e)
+            {
+                throw DB2Server.Translate(e, _connection);
+            }
+        }
+    }
+}
