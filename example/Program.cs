@@ -7,6 +7,9 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.Informix;
+using IBM.Data.Tools.Provider.Package.Common;
+using Microsoft.VisualStudio.CommandBars;
+using VisualStudioIde;
 
 static class Program
 {
@@ -14,7 +17,8 @@ static class Program
         "usage: Example <db2|informix> start [TYPENAME]\n" +
         "       Example <db2|informix> testconn \"<connection string>\"\n" +
         "       Example <db2|informix> connect \"<connection string>\"\n" +
-        "       Example <db2|informix> exec \"<connection string>\" \"<sql>\"";
+        "       Example <db2|informix> exec \"<connection string>\" \"<sql>\"\n" +
+        "       Example db2 toolbar [BUTTON]";
 
     static int Main(string[] args)
     {
@@ -33,6 +37,7 @@ static class Program
                 case "testconn": return TestConn(provider, args[2]);
                 case "connect": return Connect(provider, args[2]);
                 case "exec": return Exec(provider, args[2], args[3]);
+                case "toolbar": return Toolbar(provider, args.Length > 2 ? args[2] : null);
             }
         }
         catch (IndexOutOfRangeException)
@@ -119,6 +124,29 @@ static class Program
         {
             connection.Close();
         }
+    }
+
+    /// <summary>Lists the toolbar that the provider adds to the IDE, and clicks one of its buttons.</summary>
+    static int Toolbar(VSProvider provider, string button)
+    {
+        VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+        provider.CreateProviderToolbars();
+        CommandBars bars = (CommandBars)VSServiceProvider.DteInst.CommandBars;
+        foreach (CommandBar bar in new[] { bars[1] })
+        {
+            Console.WriteLine("toolbar: " + bar.Name);
+            for (int i = 1; i <= bar.Controls.Count; i++)
+            {
+                CommandBarControl control = bar.Controls[i];
+                Console.WriteLine("  button: " + control.Caption);
+                if (control.Caption == button)
+                {
+                    control.Execute();
+                    Console.WriteLine("  clicked: " + button);
+                }
+            }
+        }
+        return 0;
     }
 
     static void Report(VSProvider provider, Exception e)

@@ -1,19 +1,15 @@
 using System;
 using System.ComponentModel;
-using Microsoft.VisualStudio.Data;
 using IBM.Data.Tools.Property;
-using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.Common.UserInterface;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.db2vcmui;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
 	public class CheckConstraintPropertiesDB2 : CheckConstraintProperties 
 	{
-		protected o m_chkConst;
+		protected CheckConstraint m_chkConst;
 		/// <summary>
 		/// Static, so any value placed here is shared by every instance, not held per constraint.
 		/// </summary>
@@ -21,13 +17,13 @@ namespace IBM.Data.Tools.Provider.DB2
 
 		public CheckConstraintPropertiesDB2() : base()
 		{
-			m_chkConst = new o ();
+			m_chkConst = new CheckConstraint ();
 			// Only the parameterless constructor assigns a default name; the other one keeps
 			// whatever name the passed object carries.
 			m_chkConst.Name = UIUtilities.GetANewName(CNLS.loadString("DEFAULT_CHKC_NAME"));
 		}
 
-		public CheckConstraintPropertiesDB2 (o cc)
+		public CheckConstraintPropertiesDB2 (CheckConstraint cc)
 		{
 			// The caller's object is held, not copied, so edits through this sheet change it
 			// directly.
@@ -46,8 +42,8 @@ namespace IBM.Data.Tools.Provider.DB2
 			}
 			set
 			{
-				// The cast throws InvalidCastException for any IConstraint that is not an o.
-				m_chkConst = (o) value;
+				// The cast throws InvalidCastException for any IConstraint that is not a CheckConstraint.
+				m_chkConst = (CheckConstraint) value;
 			}
 		}
 
@@ -67,7 +63,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				// they are stored.
 				if ( value != null && value.Trim().Length > 0 )
 				{
-					m_chkConst.Name = a.c(value);
+					m_chkConst.Name = IdentifierUtilities.ToCatalogName(value);
 				}
 				else
 				{
@@ -134,17 +130,17 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-				return m_chkConst.Expression;
+				return m_chkConst.TextExpression;
 			}
 			set
 			{
 				if ( value != null && value.Trim().Length > 0 )
 				{
-					m_chkConst.Expression = a.c(value);
+					m_chkConst.TextExpression = IdentifierUtilities.ToCatalogName(value);
 				}
 				else
 				{
-					m_chkConst.Expression = null;
+					m_chkConst.TextExpression = null;
 				}
 			}
 		} //Expression

@@ -1,8 +1,5 @@
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Property;
-using IBM.Data.DB2;
-using IBM.Data.Tools.DataType.Common;
 
 namespace IBM.Data.Tools.Provider.DB2
 {

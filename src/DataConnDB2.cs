@@ -75,7 +75,7 @@ public class DataConnDB2 : DataConn {
         ///         2) Throws ArgumentException if the method is called with Null value for modelConn.
         ///</dev> 
         ///<param name="modelConn"></param>
-        public override void InitializeModelConnection(ref AbstractTable modelConn)
+        public override void InitializeModelConnection(ref DataConnection modelConn)
         {
 			const string sFnName = "InitializeModelConnection";
 			if (modelConn == null)

@@ -40,21 +40,21 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         // whatever it assigned.
         base.InitializeModelConnection (ref modelConn);
 
-        modelConn.SetDbPlatformName (IBM.Data.Tools.db2vcxml.DbPlatformName.LUW);
+        modelConn.DbPlatformName = IBM.Data.Tools.db2vcxml.DbPlatformName.UW;
 
         // The version is taken from the leading two characters, e.g. "09.07.0000" gives V9; any
         // other prefix leaves the version the base set.
         if (ServerVersion.StartsWith("09"))
         {
-          modelConn.SetDbPlatformVersion (IBM.Data.Tools.db2vcxml.DbPlatformVersion.V9);
+          modelConn.DbPlatformVersion = IBM.Data.Tools.db2vcxml.DbPlatformVersion.V9;
         }
         else if (ServerVersion.StartsWith("08"))
         {
-          modelConn.SetDbPlatformVersion (IBM.Data.Tools.db2vcxml.DbPlatformVersion.V8);
+          modelConn.DbPlatformVersion = IBM.Data.Tools.db2vcxml.DbPlatformVersion.V8;
         }
         else if (ServerVersion.StartsWith("07"))
         {
-          modelConn.SetDbPlatformVersion (IBM.Data.Tools.db2vcxml.DbPlatformVersion.V7);
+          modelConn.DbPlatformVersion = IBM.Data.Tools.db2vcxml.DbPlatformVersion.V7;
         }
       }
     }
@@ -78,7 +78,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
     {
       get
       {
-        return IBM.Data.Tools.db2vcxml.DbPlatformName.LUW.ToString();
+        return IBM.Data.Tools.db2vcxml.DbPlatformName.UW.ToString();
       }
       set
       {

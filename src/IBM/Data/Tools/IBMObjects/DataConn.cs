@@ -101,6 +101,26 @@ namespace IBM.Data.Tools.IBMObjects
             get { return Keyword("Server"); }
         }
 
+        /// <summary>
+        /// Writes what this connection knows into the model's connection record: the server type
+        /// and version and the database, user and server of the connection string. The platform
+        /// classes add their platform name, version, timeout and schema.
+        /// </summary>
+        public virtual void InitializeModelConnection(ref IBM.Data.Tools.db2vcxml.DataConnection modelConn)
+        {
+            if (modelConn == null)
+                throw new System.ArgumentException("InitializeModelConnection");
+
+            modelConn.ServerPlatform = serverPlatform;
+            modelConn.ServerVersion = serverVersion;
+            if (vsConn != null && vsConn.DbConnectionInst != null)
+            {
+                modelConn.DatabaseName = DatabaseAliasName;
+                modelConn.UserName = UserName;
+                modelConn.ServerName = ServerName;
+            }
+        }
+
         private string Keyword(params string[] names)
         {
             DbConnectionStringBuilder builder = new DbConnectionStringBuilder();

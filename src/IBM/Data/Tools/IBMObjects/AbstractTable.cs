@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// What tables and views share: their columns, keyed 1..n in column order, and their
+    /// triggers.
+    /// </summary>
+    public class AbstractTable : ServerCore
+    {
+        private SortedList listOfColumns = new SortedList();
+        private List<ITrigger> listOfTriggers = new List<ITrigger>();
+
+        public AbstractTable()
+        {
+        }
+
+        public SortedList ListOfColumns
+        {
+            get { return listOfColumns; }
+            set { listOfColumns = value; }
+        }
+
+        public List<ITrigger> ListOfTriggers
+        {
+            get { return listOfTriggers; }
+            set { listOfTriggers = value; }
+        }
+
+        /// <summary>Adds a column after the last one and makes this table its parent.</summary>
+        public void AddColumn(Column column)
+        {
+            column.Parent = this;
+            listOfColumns.Add(listOfColumns.Count + 1, column);
+        }
+    }
+}

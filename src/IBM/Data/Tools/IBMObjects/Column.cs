@@ -1,0 +1,194 @@
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A column of a table or view: its data type, nullability, default, and identity options,
+    /// and the DDL that defines it.
+    /// </summary>
+    public class Column : ServerCore, IColumn
+    {
+        private string typeName = "";
+        private string dataTypeSchema = "";
+        private int length;
+        private int scale;
+        private bool nullable = true;
+        private string defaultValue;
+        private bool forBitData;
+        private bool identity;
+        private bool generatedAlways;
+        private long startWith = 1;
+        private long increment = 1;
+        private bool cache = true;
+        private int cacheSize = 20;
+
+        public Column()
+        {
+        }
+
+        /// <summary>The data type's name, e.g. VARCHAR.</summary>
+        public string TypeName
+        {
+            get { return typeName; }
+            set { typeName = value; }
+        }
+
+        /// <summary>The schema of a user-defined type; SYSIBM for a built-in type.</summary>
+        public string DataTypeSchema
+        {
+            get { return dataTypeSchema; }
+            set { dataTypeSchema = value; }
+        }
+
+        /// <summary>The length, or the precision of a DECIMAL.</summary>
+        public int Length
+        {
+            get { return length; }
+            set { length = value; }
+        }
+
+        /// <summary>The scale of a DECIMAL, or the fractional-second digits of a TIMESTAMP.</summary>
+        public int Scale
+        {
+            get { return scale; }
+            set { scale = value; }
+        }
+
+        public bool Nullable
+        {
+            get { return nullable; }
+            set { nullable = value; }
+        }
+
+        /// <summary>The default as the DDL spells it (a literal or a special register); null for none.</summary>
+        public string DefaultValue
+        {
+            get { return defaultValue; }
+            set { defaultValue = value; }
+        }
+
+        public bool ForBitData
+        {
+            get { return forBitData; }
+            set { forBitData = value; }
+        }
+
+        public bool GetIdentityValue()
+        {
+            return identity;
+        }
+
+        public void SetIdentityValue(bool value)
+        {
+            identity = value;
+        }
+
+        /// <summary>GENERATED ALWAYS rather than BY DEFAULT, for an identity column.</summary>
+        public bool GeneratedAlways
+        {
+            get { return generatedAlways; }
+            set { generatedAlways = value; }
+        }
+
+        public long GetStartWith()
+        {
+            return startWith;
+        }
+
+        public void SetStartWith(long value)
+        {
+            startWith = value;
+        }
+
+        public long GetIncrement()
+        {
+            return increment;
+        }
+
+        public void SetIncrement(long value)
+        {
+            increment = value;
+        }
+
+        /// <summary>Whether identity values are cached.</summary>
+        public bool GetCache()
+        {
+            return cache;
+        }
+
+        public void SetCache(bool value)
+        {
+            cache = value;
+        }
+
+        public int GetCacheSize()
+        {
+            return cacheSize;
+        }
+
+        public void SetCacheSize(int value)
+        {
+            cacheSize = value;
+        }
+
+        /// <summary>
+        /// The data type as the DDL spells it: the name, the length for the character and binary
+        /// types, precision and scale for DECIMAL, and FOR BIT DATA. With fullDataType the length
+        /// of a TIMESTAMP (its fractional digits) is written too.
+        /// </summary>
+        public string GetDataTypeString(VSConnection connection, bool fullDataType)
+        {
+            string type = typeName == null ? "" : typeName.Trim();
+            string upper = type.ToUpper();
+            string result = type;
+
+            if (upper == "DECIMAL" || upper == "NUMERIC" || upper == "DEC")
+            {
+                result += "(" + length + ", " + scale + ")";
+            }
+            else if (upper == "CHAR" || upper == "CHARACTER" || upper == "VARCHAR" || upper == "GRAPHIC" ||
+                upper == "VARGRAPHIC" || upper == "BLOB" || upper == "CLOB" || upper == "DBCLOB" ||
+                upper == "BINARY" || upper == "VARBINARY")
+            {
+                if (length > 0)
+                    result += "(" + length + ")";
+            }
+            else if (upper == "TIMESTAMP" && fullDataType)
+            {
+                result += "(" + scale + ")";
+            }
+
+            if (forBitData && (upper == "CHAR" || upper == "CHARACTER" || upper == "VARCHAR"))
+                result += " FOR BIT DATA";
+
+            return result;
+        }
+
+        /// <summary>
+        /// The column's definition for CREATE TABLE or ADD COLUMN: name, data type, NOT NULL, the
+        /// default and the identity clause. A missing name or type is added to errors.
+        /// </summary>
+        public string GetColumnDDL(VSConnection connection, ref string errors)
+        {
+            if (Name == null || Name.Trim().Length == 0)
+                errors += "A column has no name.\r\n";
+            if (typeName == null || typeName.Trim().Length == 0)
+                errors += "Column " + Name + " has no data type.\r\n";
+
+            string ddl = Name + " " + GetDataTypeString(connection, false);
+            if (!nullable)
+                ddl += " NOT NULL";
+            if (identity)
+            {
+                ddl += " GENERATED " + (generatedAlways ? "ALWAYS" : "BY DEFAULT") +
+                    " AS IDENTITY (START WITH " + startWith + ", INCREMENT BY " + increment +
+                    (cache ? ", CACHE " + cacheSize : ", NO CACHE") + ")";
+            }
+            else if (defaultValue != null && defaultValue.Length != 0)
+            {
+                ddl += " WITH DEFAULT " + defaultValue;
+            }
+            return ddl;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// An object made of columns (a key or an index): the columns in key order, keyed 1..n, each
+    /// a Column or a column name.
+    /// </summary>
+    public class ColumnsCore : ServerCore
+    {
+        private SortedList listOfColumns = new SortedList();
+
+        public ColumnsCore()
+        {
+        }
+
+        public SortedList ListOfColumns
+        {
+            get { return listOfColumns; }
+            set { listOfColumns = value; }
+        }
+
+        /// <summary>Adds a column (a Column or a name) after the last one.</summary>
+        public void AddColumn(object column)
+        {
+            listOfColumns.Add(listOfColumns.Count + 1, column);
+        }
+
+        /// <summary>The column names in key order, separated by ", ".</summary>
+        public override string ToString()
+        {
+            string list = "";
+            foreach (object column in listOfColumns.Values)
+            {
+                Core core = column as Core;
+                string name = core != null ? core.Name : (column == null ? null : column.ToString());
+                if (name == null || name.Length == 0)
+                    continue;
+                if (list.Length != 0)
+                    list += ", ";
+                list += name;
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A check constraint of a table.
+    /// </summary>
+    public interface IConstraint : IDbObject
+    {
+
+    }
+}

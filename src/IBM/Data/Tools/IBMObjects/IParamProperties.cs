@@ -1,0 +1,9 @@
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A property sheet that shows one parameter or column.
+    /// </summary>
+    public interface IParamProperties
+    {
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A table: its columns and triggers, its primary key, its foreign keys and check
+    /// constraints (keyed 1..n), its indexes and the privileges held on it.
+    /// </summary>
+    public class Table : AbstractTable, ITable
+    {
+        private PrimaryKey primaryKey;
+        private SortedList listOfForeignKeys = new SortedList();
+        private SortedList listOfUniqueKeys = new SortedList();
+        private SortedList listOfConstraints = new SortedList();
+        private List<IIndex> listOfIndexes = new List<IIndex>();
+
+        public Table()
+        {
+        }
+
+        /// <summary>Null when the table has none.</summary>
+        public PrimaryKey PrimaryKey
+        {
+            get { return primaryKey; }
+            set
+            {
+                primaryKey = value;
+                if (primaryKey != null)
+                    primaryKey.Parent = this;
+            }
+        }
+
+        public SortedList ListOfForeignKeys
+        {
+            get { return listOfForeignKeys; }
+            set { listOfForeignKeys = value; }
+        }
+
+        public SortedList ListOfUniqueKeys
+        {
+            get { return listOfUniqueKeys; }
+            set { listOfUniqueKeys = value; }
+        }
+
+        public SortedList ListOfConstraints
+        {
+            get { return listOfConstraints; }
+            set { listOfConstraints = value; }
+        }
+
+        public List<IIndex> ListOfIndexes
+        {
+            get { return listOfIndexes; }
+            set { listOfIndexes = value; }
+        }
+
+        public void AddForeignKey(ForeignKey foreignKey)
+        {
+            foreignKey.Parent = this;
+            listOfForeignKeys.Add(listOfForeignKeys.Count + 1, foreignKey);
+        }
+
+        public void AddUniqueKey(UniqueKey uniqueKey)
+        {
+            uniqueKey.Parent = this;
+            listOfUniqueKeys.Add(listOfUniqueKeys.Count + 1, uniqueKey);
+        }
+
+        public void AddConstraint(Constraint constraint)
+        {
+            constraint.Parent = this;
+            listOfConstraints.Add(listOfConstraints.Count + 1, constraint);
+        }
+    }
+}

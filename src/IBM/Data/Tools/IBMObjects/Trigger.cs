@@ -1,0 +1,114 @@
+using System.Collections;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A trigger: the table it is on, when it fires (time, event, and for UPDATE OF the columns),
+    /// its correlation names, its granularity and mode, its body and the default schema of that
+    /// body, and the DDL last built for it.
+    /// </summary>
+    public class Trigger : ServerCore, ITrigger
+    {
+        /// <summary>The events a trigger fires on, as the DDL spells them.</summary>
+        public enum TRIGGER_EVENTLIST
+        {
+            INSERT,
+            UPDATE,
+            DELETE
+        }
+
+        /// <summary>FOR EACH ROW or FOR EACH STATEMENT.</summary>
+        public enum TRIGGER_MODE
+        {
+            ROW,
+            STMT
+        }
+
+        private string tableSchema = "";
+        private string tableName = "";
+        private string triggerTime = "";
+        private string triggerEvent = "";
+        private SortedList eventColumns = new SortedList();
+        private string oldRow = "";
+        private string newRow = "";
+        private string oldTable = "";
+        private string newTable = "";
+        private string triggerFrequency = "";
+        private string triggerMode = "";
+        private string triggerText = "";
+        private string triggerQualifier;
+        private string triggerDefiner = "";
+        private string ddl = "";
+        private string creatorName = "";
+        private string creationTimestamp = "";
+
+        public Trigger()
+        {
+        }
+
+        public string GetTableSchema() { return tableSchema; }
+        public void SetTableSchema(string value) { tableSchema = value; }
+
+        public string GetTableName() { return tableName; }
+        public void SetTableName(string value) { tableName = value; }
+
+        /// <summary>BEFORE, AFTER or INSTEAD OF, as the designer shows it.</summary>
+        public string GetTriggerTime() { return triggerTime; }
+        public void SetTriggerTime(string value) { triggerTime = value; }
+
+        /// <summary>INSERT, UPDATE or DELETE, as the designer shows it.</summary>
+        public string GetEvent() { return triggerEvent; }
+        public void SetEvent(string value) { triggerEvent = value; }
+
+        /// <summary>The columns of an UPDATE OF event, each a Column, keyed 1..n.</summary>
+        public SortedList GetEventColumns() { return eventColumns; }
+        public void SetEventColumns(SortedList value) { eventColumns = value; }
+
+        public string GetOldRow() { return oldRow; }
+        public void SetOldRow(string value) { oldRow = value; }
+
+        public string GetNewRow() { return newRow; }
+        public void SetNewRow(string value) { newRow = value; }
+
+        public string GetOldTable() { return oldTable; }
+        public void SetOldTable(string value) { oldTable = value; }
+
+        public string GetNewTable() { return newTable; }
+        public void SetNewTable(string value) { newTable = value; }
+
+        /// <summary>For each row or for each statement, as the designer shows it.</summary>
+        public string GetTriggerFrequency() { return triggerFrequency; }
+        public void SetTriggerFrequency(string value) { triggerFrequency = value; }
+
+        /// <summary>The MODE clause (DB2SQL); empty for none.</summary>
+        public string GetTriggerMode() { return triggerMode; }
+        public void SetTriggerMode(string value) { triggerMode = value; }
+
+        /// <summary>The triggered action: the SQL after the trigger's header.</summary>
+        public string GetTriggerText() { return triggerText; }
+        public void SetTriggerText(string value) { triggerText = value; }
+
+        /// <summary>The default schema for unqualified names in the body (SYSCAT.TRIGGERS.QUALIFIER).</summary>
+        public string GetTriggerQualifier() { return triggerQualifier; }
+        public void SetTriggerQualifier(string value) { triggerQualifier = value; }
+
+        public string GetTriggerDefiner() { return triggerDefiner; }
+        public void SetTriggerDefiner(string value) { triggerDefiner = value; }
+
+        /// <summary>The statement last generated for this trigger.</summary>
+        public string GetDDL() { return ddl; }
+        public void SetDDL(string value) { ddl = value; }
+
+        public string CreatorName
+        {
+            get { return creatorName; }
+            set { creatorName = value; }
+        }
+
+        public string CreationTimestamp
+        {
+            get { return creationTimestamp; }
+            set { creationTimestamp = value; }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.Property
+{
+    /// <summary>
+    /// The sheet of a function's return type: the scalar result, or a column of a table function's
+    /// result.
+    /// </summary>
+    public abstract class UDFReturnTypeProperties : UIPropertyClass
+    {
+        protected UDFReturnTypeProperties()
+        {
+        }
+
+        protected UDFReturnTypeProperties(VSConnection vsConn) : base(vsConn)
+        {
+        }
+
+        public abstract IParameter ContainedObject { get; set; }
+        public abstract string Name { get; set; }
+        public abstract string DataType { get; set; }
+        public abstract string DataTypeSchema { get; set; }
+        public abstract int Length { get; set; }
+        public abstract int Precision { get; set; }
+        public abstract int Scale { get; set; }
+        public abstract bool IsBinaryData { get; set; }
+        public abstract string Units { get; set; }
+        public abstract string Comment { get; set; }
+        public abstract string DataTypeStyle { get; set; }
+        public abstract string References_Type { get; set; }
+        public abstract bool References_DefaultNull { get; set; }
+        public abstract int StartIndex { get; set; }
+        public abstract string TimeQualifier { get; set; }
+        public abstract string Storage { get; set; }
+        public abstract int Reserve { get; set; }
+    }
+}
