@@ -9,16 +9,16 @@ using IBM.Data.Tools.IBMObjects;
 using IDB2DB =IBM.Data.DB2 ;
 using IBM.Data.Tools.Provider.Common;
 using VSIBMO = IBM.Data.Tools.IBMObjects;
-using VSIBMFunction = IBM.Data.Tools.IBMObjects.af;
-using VSIBMRoutine = IBM.Data.Tools.IBMObjects.ak;
-using VSIBMDbObject = IBM.Data.Tools.IBMObjects.p;
-using VSIBMOLEDBFunction = IBM.Data.Tools.IBMObjects.ao;
-using VSIBMWebServiceFunction = IBM.Data.Tools.IBMObjects.aj;
+using VSIBMFunction = IBM.Data.Tools.IBMObjects.UserDefinedFunction;
+using VSIBMRoutine = IBM.Data.Tools.IBMObjects.Routine;
+using VSIBMDbObject = IBM.Data.Tools.IBMObjects.ServerCore;
+using VSIBMOLEDBFunction = IBM.Data.Tools.IBMObjects.OLEDBFunction;
+using VSIBMWebServiceFunction = IBM.Data.Tools.IBMObjects.WebServiceFunction;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.db2vcxml;
-using VSStringUtil = IBM.Data.Tools.db2vcxml.m;
-using VSTerminatorSetting = IBM.Data.Tools.db2vcxml.al;
+using VSStringUtil = IBM.Data.Tools.db2vcxml.StringUtil;
+using VSTerminatorSetting = IBM.Data.Tools.db2vcxml.ScriptSettings;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
@@ -122,22 +122,22 @@ namespace IBM.Data.Tools.Provider.DB2
       // preamble does not register as a change. This step runs before the null checks, so it
       // dereferences dbConn and the body first.
       if (dbConn.DbPlatformName.ToUpper() == "OS390" || dbConn.DbPlatformName.ToUpper() == "AS400")
-         origRoutine.r(removeiSeriesSpecificValuesFromFuncSp(origRoutine.x()));
+         origRoutine.RoutineBody = removeiSeriesSpecificValuesFromFuncSp(origRoutine.RoutineBody);
 
       if (cur_FN == null || orig_FN == null)
          return isDirty;
-      if (origRoutine.x() == null && curRoutine.x() == null)
+      if (origRoutine.RoutineBody == null && curRoutine.RoutineBody == null)
          return isDirty;
-      if (origRoutine.x().Length == 0 && curRoutine.x().Length == 0)
+      if (origRoutine.RoutineBody.Length == 0 && curRoutine.RoutineBody.Length == 0)
          return isDirty;
 
       origValue = "";
-      if (origRoutine.x() == null || curRoutine.x() == null)
+      if (origRoutine.RoutineBody == null || curRoutine.RoutineBody == null)
          isDirty = true;
       else
       {
-         origValue = IBM.Data.Tools.GUI.Designers.IBMVSDesignerUtilities.LocateSPBody(origRoutine.x());
-         if ((String.Compare(origValue,curRoutine.x(),false) != 0))
+         origValue = IBM.Data.Tools.GUI.Designers.IBMVSDesignerUtilities.LocateSPBody(origRoutine.RoutineBody);
+         if ((String.Compare(origValue,curRoutine.RoutineBody,false) != 0))
             isDirty = true;
       }
       return (isDirty);
@@ -177,23 +177,23 @@ namespace IBM.Data.Tools.Provider.DB2
 
       if (oledbFN != null)
         {
-        VSIBMFunction oledbParts = oledbFN;
+        VSIBMOLEDBFunction oledbParts = oledbFN;
         DataConn conn = ((Core)oledbFN).Parent as DataConn;
-        string schemaPrefix = ((VSIBMDbObject)oledbFN).af();
+        string schemaPrefix = ((VSIBMDbObject)oledbFN).SchemaName;
         if (schemaPrefix != null && schemaPrefix.Trim().Length != 0)
           schemaPrefix += ".";
-        if (!VSStringUtil.b(((Core)oledbFN).Name))
+        if (!VSStringUtil.HasValue(((Core)oledbFN).Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
         function = "CREATE FUNCTION " + ((Core)oledbFN).Name + " ()\r\n";
 
         // The external name is expected to have the form "provider!source". An empty value, or one
         // ending in "!", means no provider was given.
-        if (oledbParts.d == null || oledbParts.d.Length == 0 || oledbParts.d.EndsWith("!"))
+        if (oledbParts.ExternalName == null || oledbParts.ExternalName.Length == 0 || oledbParts.ExternalName.EndsWith("!"))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_Provider") + "\r\n";
-        if (oledbParts.d != null && oledbParts.d.Length > 0)
+        if (oledbParts.ExternalName != null && oledbParts.ExternalName.Length > 0)
           {
-          int indexFirst = oledbParts.d.IndexOf('!');
-          int indexLast = oledbParts.d.LastIndexOf('!');
+          int indexFirst = oledbParts.ExternalName.IndexOf('!');
+          int indexLast = oledbParts.ExternalName.LastIndexOf('!');
           // Two adjacent "!" separators mean the source-data part between them is empty.
           if (indexFirst == indexLast - 1)
             msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_SRCDATA") + "\r\n";
@@ -201,7 +201,7 @@ namespace IBM.Data.Tools.Provider.DB2
         else
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_SRCDATA") + "\r\n";
 
-        if (oledbParts.b == null || oledbParts.b.Length == 0)
+        if (oledbParts.ReturnsClause == null || oledbParts.ReturnsClause.Length == 0)
           msg += CNLS.loadString("OLEDB_FN_VALID_NO_COL_SEL") + "\r\n";
         else
           {
@@ -211,25 +211,25 @@ namespace IBM.Data.Tools.Provider.DB2
           int nEnd = 0;
           int nStart = 1;
           // nStart becomes 0 when no further quote is found, which stops the loop.
-          while (nStart < oledbParts.b.Length && !missingType && nStart > 0)
+          while (nStart < oledbParts.ReturnsClause.Length && !missingType && nStart > 0)
             {
             missingType = true;
-            nEnd = oledbParts.b.IndexOf('"', nStart);
-            if (oledbParts.b.Substring(nEnd + 2, 1).Equals(","))
+            nEnd = oledbParts.ReturnsClause.IndexOf('"', nStart);
+            if (oledbParts.ReturnsClause.Substring(nEnd + 2, 1).Equals(","))
               msg += CNLS.loadString("USER_ERROR_COLUMN_DATATYPE") + "\r\n";
-            else if (oledbParts.b.Substring(nEnd + 2, 1).Equals(")"))
+            else if (oledbParts.ReturnsClause.Substring(nEnd + 2, 1).Equals(")"))
               msg += CNLS.loadString("USER_ERROR_COLUMN_DATATYPE") + "\r\n";
             else
               missingType = false;
-            nStart = oledbParts.b.IndexOf('"', nEnd + 1) + 1;
+            nStart = oledbParts.ReturnsClause.IndexOf('"', nEnd + 1) + 1;
             }
           }
 
-        function += "RETURNS TABLE( " + oledbParts.b + "\r\n";
-        function += "LANGUAGE " + oledbParts.c + "\r\n";
-        if (oledbParts.a != null && oledbParts.a.Length != 0)
-          function += "SPECIFIC " + schemaPrefix + oledbParts.a + "\r\n";
-        function += "EXTERNAL NAME " + oledbParts.d + "\r\n";
+        function += "RETURNS TABLE( " + oledbParts.ReturnsClause + "\r\n";
+        function += "LANGUAGE " + oledbParts.Language + "\r\n";
+        if (oledbParts.GetSpecificName() != null && oledbParts.GetSpecificName().Length != 0)
+          function += "SPECIFIC " + schemaPrefix + oledbParts.GetSpecificName() + "\r\n";
+        function += "EXTERNAL NAME " + oledbParts.ExternalName + "\r\n";
         // The statement separators emitted below are written even when a section is empty, so the
         // script keeps a fixed sequence of statement slots.
         function += "\r\n" + Core.StatementSeparator + "\r\n";
@@ -237,31 +237,31 @@ namespace IBM.Data.Tools.Provider.DB2
           function += "COMMENT ON FUNCTION " + ((Core)oledbFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)oledbFN).Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
-        if (oledbParts.e != null && oledbParts.e.Length != 0)
+        if (oledbParts.CreateViewStatement != null && oledbParts.CreateViewStatement.Length != 0)
           {
           // Position 12 is checked for a line break, which signals that the statement text has no
           // view name.
-          if (oledbParts.e.Substring(12, 1).Equals("\r"))
+          if (oledbParts.CreateViewStatement.Substring(12, 1).Equals("\r"))
             msg += CNLS.loadString("OLEDB_FN_MISSING_VIEW_NAME") + "\r\n";
-          function += oledbParts.e + "\r\n";
+          function += oledbParts.CreateViewStatement + "\r\n";
           }
         function += Core.StatementSeparator + "\r\n";
-        if (oledbParts.g != null && oledbParts.g.Length != 0)
-          function += oledbParts.g + "\r\n";
+        if (oledbParts.ViewFollowingStatements != null && oledbParts.ViewFollowingStatements.Length != 0)
+          function += oledbParts.ViewFollowingStatements + "\r\n";
         function += Core.StatementSeparator + "\r\n";
-        if (oledbParts.f != null && oledbParts.f.Length != 0)
+        if (oledbParts.CreateTableStatement != null && oledbParts.CreateTableStatement.Length != 0)
           {
           // The same check as the view text, but at position 13, to detect a missing table name.
-          if (oledbParts.f.Substring(13, 1).Equals("\r"))
+          if (oledbParts.CreateTableStatement.Substring(13, 1).Equals("\r"))
             msg += CNLS.loadString("OLEDB_FN_MISSING_TABLE_NAME") + "\r\n";
-          function += oledbParts.f + "\r\n";
+          function += oledbParts.CreateTableStatement + "\r\n";
           }
         function += Core.StatementSeparator + "\r\n";
-        if (oledbParts.h != null && oledbParts.h.Length != 0)
-          function += oledbParts.h;
+        if (oledbParts.TableFollowingStatements != null && oledbParts.TableFollowingStatements.Length != 0)
+          function += oledbParts.TableFollowingStatements;
 
         string privileges = constructAlterPrivilegesSql(conn, oledbParts);
-        if (VSStringUtil.b(privileges))
+        if (VSStringUtil.HasValue(privileges))
           function += privileges + "\r\n" + Core.StatementSeparator;
 
         // The generated text is returned only when there are no validation messages. Otherwise the
@@ -278,22 +278,22 @@ namespace IBM.Data.Tools.Provider.DB2
         {
         VSIBMFunction wsParts = wsFN;
         DataConn wsConn = ((Core)wsFN).Parent as DataConn;
-        string wsSchema = ((VSIBMDbObject)wsFN).af();
+        string wsSchema = ((VSIBMDbObject)wsFN).SchemaName;
         if (wsSchema != null && wsSchema.Trim().Length != 0)
           wsSchema += ".";
-        if (!VSStringUtil.b(((Core)wsFN).Name))
+        if (!VSStringUtil.HasValue(((Core)wsFN).Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
         function = "CREATE FUNCTION " + ((Core)wsFN).Name + " (\r\n";
 
         string parameters = null;
-        if (wsFN.a().Count != 0)
+        if (wsFN.GetParameterNames().Count != 0)
           {
-          foreach (string paramName in wsFN.a())
+          foreach (string paramName in wsFN.GetParameterNames())
             {
             string paramType = null;
             // Every web-service parameter is emitted as CHARACTER(100), whatever the stored type.
             // The dictionary lookup only decides whether a parameter is included.
-            if (wsFN.c().TryGetValue(paramName, out paramType))
+            if (wsFN.GetParameterTypes().TryGetValue(paramName, out paramType))
               {
               paramType = "CHARACTER";
               parameters += paramName + " CHARACTER";
@@ -306,16 +306,16 @@ namespace IBM.Data.Tools.Provider.DB2
           function += parameters.Substring(0, parameters.Length - 3);
           }
         function += ")";
-        if (wsFN.a() == null || wsFN.a().Length == 0)
+        if (wsFN.GetParameterNames() == null || wsFN.GetParameterNames().Count == 0)
           msg += CNLS.loadString("wsFuncSaveProblem1") + "\r\n";
         function += " \r\nRETURNS  CLOB (4000) \r\n";
 
-        if (wsParts.a != null && wsParts.a.Length != 0)
-          function += "SPECIFIC " + wsSchema + wsParts.a + "\r\n";
+        if (wsParts.GetSpecificName() != null && wsParts.GetSpecificName().Length != 0)
+          function += "SPECIFIC " + wsSchema + wsParts.GetSpecificName() + "\r\n";
         else
           function += "SPECIFIC " + ((Core)wsFN).Name + "\r\n";
-        if (wsParts.d != null && wsParts.d.Length != 0)
-          function += "EXTERNAL NAME " + wsParts.d + "\r\n";
+        if (wsParts.ExternalName != null && wsParts.ExternalName.Length != 0)
+          function += "EXTERNAL NAME " + wsParts.ExternalName + "\r\n";
 
         // The function body returns the result of a SOAP call built from a SOAP 1.2 envelope. The
         // "Select" placeholder element is renamed to the operation name.
@@ -332,17 +332,17 @@ namespace IBM.Data.Tools.Provider.DB2
         string bodyStart = " <soap12:Body><Select xmlns=\"http://tempuri.org/\">";
         string returnType = " <rt>VARCHAR</rt>";
         string bodyEnd = " </Select></soap12:Body></soap12:Envelope>'";
-        bodyStart = bodyStart.Replace("Select", wsFN.b());
-        bodyEnd = bodyEnd.Replace("Select", wsFN.b());
-        function += "'http://tempuri.org/" + wsFN.b() + "',";
+        bodyStart = bodyStart.Replace("Select", wsFN.GetOperationName());
+        bodyEnd = bodyEnd.Replace("Select", wsFN.GetOperationName());
+        function += "'http://tempuri.org/" + wsFN.GetOperationName() + "',";
         envelope = envelopeStart + xsiNamespace + xsdNamespace + soapNamespace + bodyStart + returnType + bodyEnd;
 
-        if (wsFN.a() != null && wsFN.a().Count != 0)
+        if (wsFN.GetParameterNames() != null && wsFN.GetParameterNames().Count != 0)
           {
-          foreach (string paramName in wsFN.a())
+          foreach (string paramName in wsFN.GetParameterNames())
             {
             string paramType = null;
-            if (wsFN.c().TryGetValue(paramName, out paramType))
+            if (wsFN.GetParameterTypes().TryGetValue(paramName, out paramType))
               returnValues += "|| '<" + paramName + ">' || TRIM(L ' ' From " + paramName + ")|| '</" + paramName + ">'";
             }
           if (returnValues != null)
@@ -368,7 +368,7 @@ namespace IBM.Data.Tools.Provider.DB2
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         string wsPrivileges = constructAlterPrivilegesSql(wsConn, wsParts);
-        if (VSStringUtil.b(wsPrivileges))
+        if (VSStringUtil.HasValue(wsPrivileges))
           function += wsPrivileges + "\r\n" + Core.StatementSeparator;
 
         if (msg.Length != 0)
@@ -382,28 +382,28 @@ namespace IBM.Data.Tools.Provider.DB2
       else
         {
         IBM.Data.Tools.IBMObjects.DataConn conn = ((Core)FN).Parent as DataConn;
-        if (!VSStringUtil.b(((Core)FN).Name))
+        if (!VSStringUtil.HasValue(((Core)FN).Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
         string nameError = "";
-        string szFname = ((VSIBMRoutine)FN).c(conn.VsConnInst, out nameError);
+        string szFname = ((VSIBMRoutine)FN).GetSignature(conn.VsConnInst, out nameError);
         if (nameError != null && nameError.Length != 0)
           msg += nameError;
-        string schemaPrefix = ((VSIBMDbObject)FN).af();
+        string schemaPrefix = ((VSIBMDbObject)FN).SchemaName;
         if (schemaPrefix != null && schemaPrefix.Trim().Length != 0)
           schemaPrefix += ".";
         function = "CREATE FUNCTION " + szFname +  "\r\n";
 
         string returnError = "";
-        string returnType = ((VSIBMRoutine)FN).a(conn.VsConnInst, out returnError);
+        string returnType = FN.GetReturnType(conn.VsConnInst, out returnError);
         string paramNameError = CNLS.loadString("USER_ERROR_PARAM_NAME") + "\r\n";
         // The routine reports a parameter-name error for its return columns. Scalar functions
         // ignore it because they have no column names. Table functions report it as a return-type
         // name error instead.
         if (returnError.Equals(paramNameError))
           {
-          if (FN.l.Equals("Scalar"))
+          if (FN.FunctionType.Equals("Scalar"))
             returnError = "";
-          else if (FN.l.Equals("Table"))
+          else if (FN.FunctionType.Equals("Table"))
             returnError = CNLS.loadString("USER_ERROR_RTNTYPE_NAME");
           }
         if (returnError != null && returnError.Length != 0)
@@ -411,7 +411,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
         if (returnType == null)
           msg += CNLS.loadString("FD_USER_ERROR_NO_RTNTYPES") + "\r\n";
-        else if (FN.l.Equals("Scalar"))
+        else if (FN.FunctionType.Equals("Scalar"))
           {
           // Removes the leading token from the scalar return text. If the text contains the
           // timestamp-with-timezone type name, that whole name plus one character is removed
@@ -422,24 +422,24 @@ namespace IBM.Data.Tools.Provider.DB2
             returnType = returnType.Remove(0, returnType.IndexOf(" ") + 1);
           function += "RETURNS " + returnType.Trim() + "\r\n";
           // Caches the generated RETURNS clause back onto the function object.
-          FN.b = "RETURNS " + returnType.Trim();
+          FN.ReturnsClause = "RETURNS " + returnType.Trim();
           }
         else
           {
           function += "RETURNS TABLE ( " + returnType + ")\r\n";
-          FN.b = "RETURNS TABLE ( " + returnType + ")";
+          FN.ReturnsClause = "RETURNS TABLE ( " + returnType + ")";
           }
 
-        if (FN.c != null && FN.c.Length != 0)
-          function += "LANGUAGE " + FN.c + "\r\n";
-        if (FN.d != null && FN.d.Length != 0)
-          function += "EXTERNAL NAME " + FN.d + "\r\n";
-        if (FN.a != null && FN.a.Length != 0)
-          function += "SPECIFIC " + schemaPrefix + FN.a + "\r\n";
-        function += ((VSIBMRoutine)FN).x() + "\r\n";
+        if (FN.Language != null && FN.Language.Length != 0)
+          function += "LANGUAGE " + FN.Language + "\r\n";
+        if (FN.ExternalName != null && FN.ExternalName.Length != 0)
+          function += "EXTERNAL NAME " + FN.ExternalName + "\r\n";
+        if (FN.GetSpecificName() != null && FN.GetSpecificName().Length != 0)
+          function += "SPECIFIC " + schemaPrefix + FN.GetSpecificName() + "\r\n";
+        function += ((VSIBMRoutine)FN).RoutineBody + "\r\n";
 
         string privileges = constructAlterPrivilegesSql(conn, FN);
-        if (VSStringUtil.b(privileges))
+        if (VSStringUtil.HasValue(privileges))
           function += privileges + "\r\n" + Core.StatementSeparator;
 
         if (msg.Length != 0)
@@ -470,7 +470,7 @@ namespace IBM.Data.Tools.Provider.DB2
        if (orig_FN == null || dirty_FN == null)
          return null;
 
-       if (dirty_FN.a(orig_FN) || isSQLBodyDirty(orig_FN,dirty_FN))
+       if (dirty_FN.IsDefinitionChanged(orig_FN) || isSQLBodyDirty(orig_FN,dirty_FN))
          {
            // alterFunctionDDL starts as null, and concatenating null yields an empty string, so
            // the script begins with a separator.
@@ -528,11 +528,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
          // Grant/revoke is computed only when both privilege lists exist and the new list is
          // non-empty.
-         if (((VSIBMDbObject)oldFn).b() != null && ((VSIBMDbObject)newFn).b() != null && ((VSIBMDbObject)newFn).b().Count > 0)
+         if (((VSIBMDbObject)oldFn).ListOfPrivileges != null && ((VSIBMDbObject)newFn).ListOfPrivileges != null && ((VSIBMDbObject)newFn).ListOfPrivileges.Count > 0)
            {
              VSPrivilege vsPrivRoutineObj = dbConn.VsConnInst.PrivilegeRoutineObjectProvider; 
              if (vsPrivRoutineObj != null)
-               sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)oldFn).b(), ((VSIBMDbObject)newFn).b(), (IServerCore)newFn);
+               sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)oldFn).ListOfPrivileges, ((VSIBMDbObject)newFn).ListOfPrivileges, (IServerCore)newFn);
            }
       }
       catch (VSCreateDDLException e ) 
@@ -570,7 +570,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                     VSPrivilege vsPrivRoutineObj = dbConn.VsConnInst.PrivilegeRoutineObjectProvider; 
                      if ( vsPrivRoutineObj!=null)
-                        sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)fn).b(), (IServerCore)fn);                 
+                        sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)fn).ListOfPrivileges, (IServerCore)fn);                 
                   }
       }
       catch (VSCreateDDLException e ) 
@@ -752,7 +752,7 @@ namespace IBM.Data.Tools.Provider.DB2
         return null;
         }
       // Falls back to "@" as the terminator when the configured terminator is not valid.
-      if (!VSTerminatorSetting.r(out validTerminator))
+      if (!VSTerminatorSetting.TryGetStatementTerminator(out validTerminator))
         validTerminator = "@";
       // A blank or whitespace-only comment produces no statement, so the method returns null.
       if (dbObject.Comment != null && dbObject.Comment.Trim().Length != 0)
@@ -785,7 +785,7 @@ namespace IBM.Data.Tools.Provider.DB2
       VsaiDB2Trace.FncData(49,3,"Function object is null");
           return null;
         }
-      if (!VSTerminatorSetting.r(out validTerminator))
+      if (!VSTerminatorSetting.TryGetStatementTerminator(out validTerminator))
         validTerminator = "@";
       // The comment statement is emitted only when the comment property changed between the two
       // versions.
@@ -818,15 +818,15 @@ namespace IBM.Data.Tools.Provider.DB2
           return tmp;
         // A specific name identifies one overload unambiguously, so it is preferred over the
         // signature form.
-        if (tfn.a != null && tfn.a.Length != 0)
+        if (tfn.GetSpecificName() != null && tfn.GetSpecificName().Length != 0)
           {
-            tmp += "COMMENT ON SPECIFIC FUNCTION " + SQLIdentifierFormatter.CombineTheNames(((VSIBMDbObject)tfn).af(), tfn.a, null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
+            tmp += "COMMENT ON SPECIFIC FUNCTION " + SQLIdentifierFormatter.CombineTheNames(((VSIBMDbObject)tfn).SchemaName, tfn.GetSpecificName(), null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
             return tmp;
           }
         tmp += "COMMENT ON FUNCTION ";
-        if (((VSIBMDbObject)tfn).af() != null && ((VSIBMDbObject)tfn).af().Length != 0)
-          tmp = tmp + ((VSIBMDbObject)tfn).af() + ".";
-        tmp += ((VSIBMRoutine)tfn).z() + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
+        if (((VSIBMDbObject)tfn).SchemaName != null && ((VSIBMDbObject)tfn).SchemaName.Length != 0)
+          tmp = tmp + ((VSIBMDbObject)tfn).SchemaName + ".";
+        tmp += ((VSIBMRoutine)tfn).GetQuotedName() + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
         return tmp;
       }
 

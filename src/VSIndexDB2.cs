@@ -99,7 +99,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 // with a line break.
                 stmt += "\r\n";
                 stmt += "COMMENT ON INDEX ";
-                schemaName = index.GetSchema();
+                schemaName = index.SchemaName;
                 uniqueName = index.Name;
 
                 comments = index.Comment;
@@ -139,18 +139,18 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             else
             {
-                if (source.GetActionFlag() == DB2Index.ACTION_FLAG.DELETED.ToString())
+                if (source.ActionFlag == DB2Index.ACTION_FLAG.DELETED.ToString())
                 {
                     stmt += this.GetDropDDL(source);
                     // A deleted index yields only the DROP and a statement separator; nothing is
                     // recreated.
                     stmt = stmt + "\r\n" + cv + "\r\n";
                 }
-                else if (source.GetActionFlag() == DB2Index.ACTION_FLAG.ADDED.ToString())
+                else if (source.ActionFlag == DB2Index.ACTION_FLAG.NEW.ToString())
                 {
                     stmt += this.GetCreateDDL(source);
                 }
-                else if (source.GetActionFlag() == DB2Index.ACTION_FLAG.MODIFIED.ToString())
+                else if (source.ActionFlag == DB2Index.ACTION_FLAG.MODIFIED.ToString())
                 {
                     // A modified index is dropped and then recreated from its current definition,
                     // so the separator between the two statements keeps them as separate
@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     stmt = stmt + "\r\n" + cv + "\r\n";
                     stmt += this.GetCreateDDL(source);
                 }
-                else if (source.GetActionFlag() == DB2Index.ACTION_FLAG.RENAMED.ToString())
+                else if (source.ActionFlag == DB2Index.ACTION_FLAG.RENAMED.ToString())
                 {
                     // Unlike the modified case, no separator is placed between the DROP and the
                     // CREATE here; the CREATE text begins with whatever GetCreateDDL emits first
@@ -364,7 +364,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 schemaName = "";
                 uniqueName = "";
                 uniqueName = index.Name;
-                schemaName = index.GetSchema();
+                schemaName = index.SchemaName;
                 stmt += "DROP INDEX " + (GUIUtilities.GetFormattedString(schemaName, uniqueName));
             }
 
@@ -425,7 +425,7 @@ namespace IBM.Data.Tools.Provider.DB2
             uniqueName = GUIUtilities.GetDelimitedIdentifier(uniqueName);
             colName = idx.GetTableName();
             colName = GUIUtilities.GetDelimitedIdentifier(colName);
-            schema = idx.GetSchema();
+            schema = idx.SchemaName;
             string formattedIndName = "";
             string formattedTableName = "";
 
@@ -538,7 +538,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 string tableName = "";
                 tableName = idx.GetTableName();
                 schemaAnd = idx.GetTableSchema();
-                schema = idx.GetSchema();
+                schema = idx.SchemaName;
                 indexName = (GUIUtilities.GetFormattedString(schemaAnd, tableName));
                 commonName = (GUIUtilities.GetFormattedString(schema, name));
                 unique = "";

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2
         public string StatementSeparator;
         public string UserPublic = CNLS.loadString("PRIVILEGE_PUBLIC");
         private bool missingUser;
-        public p scObj;
+        public ServerCore scObj;
         public ArrayList listOfRoles;
 
         public VSPrivilegeDB2(VSConnection vsConnection)
@@ -43,10 +43,10 @@ namespace IBM.Data.Tools.Provider.DB2
             // generated text still travels with the exception.
             bool enable = this.HasDuplicatePrivileges(listOfDbObjects);
             
-            this.scObj = sc as p;
+            this.scObj = sc as ServerCore;
 
             if (this.scObj != null)
-                this.listOfRoles = this.scObj.e();
+                this.listOfRoles = this.scObj.ListOfRoles;
 
             // Roles come from the server object, if sc is one. Otherwise listOfRoles keeps
             // whatever an earlier call left in the field.
@@ -64,7 +64,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     foreach (IPrivilege priv in listOfDbObjects)
                     {
-                        ap authPriv = priv as ap;
+                        Privilege authPriv = priv as Privilege;
                         stmt = stmt + CreateGrantRevokeStatement(authPriv);
                     }
                 }
@@ -101,7 +101,7 @@ namespace IBM.Data.Tools.Provider.DB2
             return stmt;
         }
 
-        public string CreateGrantRevokeStatement(ap priv)
+        public string CreateGrantRevokeStatement(Privilege priv)
         {
             string stmt = null;
             string privGrantSQL = "GRANT ";
@@ -109,16 +109,16 @@ namespace IBM.Data.Tools.Provider.DB2
             string privilegedUser = "";
             string privilegedRole = "";
             string strContrl = "";
-            string identifier = priv.a();
+            string identifier = priv.Grantee;
 
             bool grantExists = false;
             bool withGrantOptionExists = false;
             try
             {
-                SortedList privs = priv.a();
-                priv.c();
+                SortedList privs = priv.Privileges;
+                priv.NormalizePrivileges();
 
-                if (priv.a())
+                if (priv.IsUser())
                     privilegedUser = "USER";
                 else
                     privilegedUser = "GROUP";
@@ -133,7 +133,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     privilegedRole = privs.GetKey(i).ToString().ToUpper();
                     // When b() is true every value reads as PRIVILEGE_NO, so nothing is added to
                     // either GRANT list for this entry.
-                    if (priv.b())
+                    if (priv.IsToBeDeleted())
                         strContrl = CNLS.loadString("PRIVILEGE_NO").ToUpper();
                     else
                         strContrl = privs.GetByIndex(i).ToString().ToUpper();
@@ -175,7 +175,7 @@ namespace IBM.Data.Tools.Provider.DB2
         /// to GenerateGrantRevokeStatement to construct a grant/revoke
         /// statement to alter the privileges on the database object.
         /// </summary>
-        public string CreateGrantRevokeStatement(ap newPriv, ap oldPriv)
+        public string CreateGrantRevokeStatement(Privilege newPriv, Privilege oldPriv)
         {
             string stmt = null;
             string privGrantSQL = "GRANT ";
@@ -184,18 +184,18 @@ namespace IBM.Data.Tools.Provider.DB2
             string privilegedUser = "";
             string privilegedRole = "";
             string strNewCntrl = "";
-            string identifier = newPriv.a();
+            string identifier = newPriv.Grantee;
 
             bool grantExists = false;
             bool revokeExists = false;
             bool withGrantOptionExists = false;
             try
             {
-                SortedList newPrives = newPriv.a();
-                SortedList oldPrivs = oldPriv.a();
-                newPriv.c();
+                SortedList newPrives = newPriv.Privileges;
+                SortedList oldPrivs = oldPriv.Privileges;
+                newPriv.NormalizePrivileges();
 
-                if (newPriv.a())
+                if (newPriv.IsUser())
                     privilegedUser = "USER";
                 else
                     privilegedUser = "GROUP";
@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
                     // When b() is true every privilege is treated as PRIVILEGE_NO. An unchanged
                     // value then adds nothing, and a changed one lands in the revoke branch.
-                    if (newPriv.b())
+                    if (newPriv.IsToBeDeleted())
                         strNewCntrl = CNLS.loadString("PRIVILEGE_NO").ToUpper();
                     else
                         strNewCntrl = newPrives.GetByIndex(i).ToString().ToUpper();
@@ -283,31 +283,31 @@ namespace IBM.Data.Tools.Provider.DB2
             string stmt = null;
 
             // scObj is set before scripting because GetObjectName reads it for every statement.
-            this.scObj = sc as p;
+            this.scObj = sc as ServerCore;
             this.missingUser = false;
             bool enable = this.HasDuplicatePrivileges(listOfNewPrivObjects);
 
             try
             {
-                ap newPriv, oldPriv;
+                Privilege newPriv, oldPriv;
 
                 IEnumerator itNew = listOfNewPrivObjects.GetEnumerator();
                 while (itNew.MoveNext())
                 {
-                    newPriv = itNew.Current as ap;
+                    newPriv = itNew.Current as Privilege;
 
                     // Only entries whose action flag equals TOBE_DELETED are diffed against an old
                     // entry. All others are scripted as a fresh grant from their own values.
-                    if (((p)newPriv).ag() == p.ACTION_FLAG.TOBE_DELETED.ToString())
+                    if (((ServerCore)newPriv).ActionFlag == ServerCore.ACTION_FLAG.TOBE_DELETED.ToString())
                     {
                         IEnumerator itOld = listOfOldPrivObjects.GetEnumerator();
                         while (itOld.MoveNext())
                         {
-                            oldPriv = itOld.Current as ap;
+                            oldPriv = itOld.Current as Privilege;
                             // The first old entry that differs and matches on both identity checks
                             // is used, and the scan stops there. A changed entry with no matching
                             // old entry contributes nothing to the script.
-                            if (IsPrivilegeChanged(newPriv, oldPriv) && newPriv.a().Equals(oldPriv.a()) && newPriv.a() == oldPriv.a())
+                            if (IsPrivilegeChanged(newPriv, oldPriv) && newPriv.Grantee.Equals(oldPriv.Grantee) && newPriv.IsUser() == oldPriv.IsUser())
                             {
                                 stmt = stmt + CreateGrantRevokeStatement(newPriv, oldPriv);
                                 break;
@@ -345,24 +345,24 @@ namespace IBM.Data.Tools.Provider.DB2
         /// Reports whether an entry differs from its old version. Any exception counts as "not
         /// changed", so a failing comparison produces no statement for that entry.
         /// </summary>
-        private bool IsPrivilegeChanged(ap newPriv, ap oldPriv)
+        private bool IsPrivilegeChanged(Privilege newPriv, Privilege oldPriv)
         {
             int oldIndex = 0;
             try
             {
-                if (!((p)newPriv).ag().Equals(((p)oldPriv).ag()))
+                if (!((ServerCore)newPriv).ActionFlag.Equals(((ServerCore)oldPriv).ActionFlag))
                     return true;
-                if (!newPriv.a().Equals(oldPriv.a()))
+                if (!newPriv.Grantee.Equals(oldPriv.Grantee))
                     return true;
-                if (newPriv.b() != oldPriv.b())
-                    return true;
-
-                bool newFlag = newPriv.a();
-                if (!newFlag.Equals(oldPriv.a()))
+                if (newPriv.IsToBeDeleted() != oldPriv.IsToBeDeleted())
                     return true;
 
-                SortedList list1 = newPriv.a();
-                SortedList list2 = oldPriv.a();
+                bool newFlag = newPriv.IsUser();
+                if (!newFlag.Equals(oldPriv.IsUser()))
+                    return true;
+
+                SortedList list1 = newPriv.Privileges;
+                SortedList list2 = oldPriv.Privileges;
 
                 for (int index = 0; index < list1.Count; ++index)
                 {
@@ -414,11 +414,11 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     for (int index1 = 0; index1 < privileges.Count; ++index1)
                     {
-                        ap privilege1 = privileges[index1] as ap;
+                        Privilege privilege1 = privileges[index1] as Privilege;
                         for (int index2 = index1 + 1; index2 < privileges.Count; ++index2)
                         {
-                            ap privilege2 = privileges[index2] as ap;
-                            if (privilege1.a().Equals(privilege2.a()) && privilege1.a() == privilege2.a())
+                            Privilege privilege2 = privileges[index2] as Privilege;
+                            if (privilege1.Grantee.Equals(privilege2.Grantee) && privilege1.IsUser() == privilege2.IsUser())
                             {
                                 flag = true;
                                 return flag;
@@ -438,9 +438,9 @@ namespace IBM.Data.Tools.Provider.DB2
         /// <summary>
         /// This method is being used to get the proper object name.
         /// </summary>
-        public virtual string GetObjectName(p sc)
+        public virtual string GetObjectName(ServerCore sc)
         {
-            string objName = vcmuiUtilities.a(sc.af(), sc.Name, null);
+            string objName = vcmuiUtilities.a(sc.SchemaName, sc.Name, null);
 
 
             return objName;

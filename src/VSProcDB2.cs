@@ -18,7 +18,7 @@ using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Provider.Package.Common;
 // DB2 provider specific
 using DBProc = IBM.Data.Tools.IBMObjects.IProcedure;
-using xmlutl = IBM.Data.Tools.db2vcxml.al;
+using xmlutl = IBM.Data.Tools.db2vcxml.ScriptSettings;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
@@ -99,14 +99,14 @@ namespace IBM.Data.Tools.Provider.DB2
       string spAlterString = "";
       try
       {
-        IBM.Data.Tools.IBMObjects.au dbNew = newDbObject as IBM.Data.Tools.IBMObjects.au;
-        IBM.Data.Tools.IBMObjects.au dbOrig = oldDbObject as IBM.Data.Tools.IBMObjects.au;
+        IBM.Data.Tools.IBMObjects.Procedure dbNew = newDbObject as IBM.Data.Tools.IBMObjects.Procedure;
+        IBM.Data.Tools.IBMObjects.Procedure dbOrig = oldDbObject as IBM.Data.Tools.IBMObjects.Procedure;
 
         // check if the original and the new SP exist
         if (dbOrig == null || dbNew == null)
           return null;
 
-        bool spNameModified = dbNew.c(dbOrig);
+        bool spNameModified = dbNew.IsDefinitionChanged(dbOrig);
         bool dirty = isSQLBodyDirty(dbOrig, dbNew);
 
         // iSeries handles only the case where the result of c is true. zSeries also handles a
@@ -225,7 +225,7 @@ namespace IBM.Data.Tools.Provider.DB2
     /// This function generates a REBUILD SP statement using existing sp data
     /// </summary>
     /// <returns> REBUILD SP statement </returns>
-    private string constructRebuildSP(IBM.Data.Tools.IBMObjects.au sp)
+    private string constructRebuildSP(IBM.Data.Tools.IBMObjects.Procedure sp)
     {
 	    string    rebuildString="";	// string that will contain the script for rebuild
         XmlDocument spXML = new XmlDocument();
@@ -243,9 +243,9 @@ namespace IBM.Data.Tools.Provider.DB2
         
         // The procedure name is written with empty parentheses, followed by LANGUAGE SQL, the
         // result of x and the WLM environment option.
-        rebuildString = rebuildString + sp.af() + "." + sp.Name + "()\r\n";
+        rebuildString = rebuildString + sp.SchemaName + "." + sp.Name + "()\r\n";
         rebuildString += " LANGUAGE SQL\r\n";
-        rebuildString += (sp).x();
+        rebuildString += (sp).RoutineBody;
         rebuildString += ((zSeries.ProcedureZv8)this).GeneateTheWLMEnvScriptOption(sp); 
 
         return rebuildString;
@@ -270,7 +270,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				}
 
 				// "@" is the fallback terminator when xmlutl.r returns false.
-				if (!xmlutl.r(out terminator))
+				if (!xmlutl.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A null or blank comment yields null, so no COMMENT statement is produced.
@@ -312,7 +312,7 @@ namespace IBM.Data.Tools.Provider.DB2
 					return null;
 				}
 
-				if (!xmlutl.r(out terminator))
+				if (!xmlutl.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A statement is produced only when the comment differs between the two objects.
@@ -355,23 +355,23 @@ namespace IBM.Data.Tools.Provider.DB2
         return comment;
       }
 
-      IBM.Data.Tools.IBMObjects.ak newAkObj = inputDbObj as IBM.Data.Tools.IBMObjects.ak;
+      IBM.Data.Tools.IBMObjects.Routine newAkObj = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
 
       // Objects that are not ak and have no specific name produce null.
       if (newAkObj != null)
 			{
         comment += "COMMENT ON PROCEDURE ";
         // The schema qualifier is left out when af returns null or empty.
-        if (!string.IsNullOrEmpty(newAkObj.af()))
-          comment = comment + newAkObj.af() + ".";
-        comment = comment + newAkObj.z() +
+        if (!string.IsNullOrEmpty(newAkObj.SchemaName))
+          comment = comment + newAkObj.SchemaName + ".";
+        comment = comment + newAkObj.GetQuotedName() +
               " IS '" + SQLIdentifierFormatter.FormatUserComment(inputDbObj.Comment) + "'\r\n" + terminator + "\r\n";
 			}
 
 			return comment;
 		}
 
-    protected string constructAlterPrivilegesSql(IBM.Data.Tools.IBMObjects.au oldsp, IBM.Data.Tools.IBMObjects.au newsp)
+    protected string constructAlterPrivilegesSql(IBM.Data.Tools.IBMObjects.Procedure oldsp, IBM.Data.Tools.IBMObjects.Procedure newsp)
     {
       StringBuilder sb = new StringBuilder();
       DataConn connInst = newsp.Parent as DataConn;
@@ -379,13 +379,13 @@ namespace IBM.Data.Tools.Provider.DB2
       {
         // Statements are requested only when both lists exist and the new one is non-empty. An
         // emptied new list therefore yields no REVOKE statements.
-        if ((oldsp.b() != null) && (newsp.b() != null) && (newsp.b().Count>0))
+        if ((oldsp.ListOfPrivileges != null) && (newsp.ListOfPrivileges != null) && (newsp.ListOfPrivileges.Count>0))
         {
           VSPrivilege pobj = connInst.VsConnInst.PrivilegeRoutineObjectProvider;
           if (pobj != null)
           {
-            sb.Append(pobj.GetGrantRevokeStatement(oldsp.b(),
-                                                   newsp.b(), 
+            sb.Append(pobj.GetGrantRevokeStatement(oldsp.ListOfPrivileges,
+                                                   newsp.ListOfPrivileges, 
                                                    newsp as IServerCore));
           }
         }
@@ -406,19 +406,19 @@ namespace IBM.Data.Tools.Provider.DB2
       return sb.ToString();
     }
 
-    protected string constructAlterPrivilegesSql(IBM.Data.Tools.IBMObjects.au newsp)
+    protected string constructAlterPrivilegesSql(IBM.Data.Tools.IBMObjects.Procedure newsp)
     {
       StringBuilder sb = new StringBuilder();
       DataConn connInst = newsp.Parent as DataConn;
       try
       {
         // Single-object form, used when there is no previous privilege list to compare against.
-        if ((newsp.b() != null) && (newsp.b().Count > 0))
+        if ((newsp.ListOfPrivileges != null) && (newsp.ListOfPrivileges.Count > 0))
         {
           VSPrivilege pobj = connInst.VsConnInst.PrivilegeRoutineObjectProvider;
           if (pobj != null)
           {
-            sb.Append(pobj.GetGrantRevokeStatement(newsp.b(), 
+            sb.Append(pobj.GetGrantRevokeStatement(newsp.ListOfPrivileges, 
                                                    newsp as IServerCore));
           }
         }
@@ -751,7 +751,7 @@ namespace IBM.Data.Tools.Provider.DB2
 					catch{}
 
 					string xmlDbObject = (procProvider as VSDbProviderObjectBase).GetXmlDbObjectDetails(schemaName, uniqueName);
-					IBM.Data.Tools.IBMObjects.au procObj = new IBM.Data.Tools.IBMObjects.au(VsConnectionInst.DataConn);
+					IBM.Data.Tools.IBMObjects.Procedure procObj = new IBM.Data.Tools.IBMObjects.Procedure(VsConnectionInst.DataConn);
 					procObj.SetXML(xmlDbObject);
 
 					ResultsetDefdlg winRsDef = new ResultsetDefdlg();
@@ -778,22 +778,22 @@ namespace IBM.Data.Tools.Provider.DB2
         /// <param name="orig_SP"></param>
         /// <param name="cur_SP"></param>
         /// <returns>boolean; true if the SP body is different; false if it's same</returns>
-        public bool isSQLBodyDirty(IBM.Data.Tools.IBMObjects.au orig_SP, IBM.Data.Tools.IBMObjects.au cur_SP)
+        public bool isSQLBodyDirty(IBM.Data.Tools.IBMObjects.Procedure orig_SP, IBM.Data.Tools.IBMObjects.Procedure cur_SP)
         {
             System.String originXML = null;
             if (orig_SP != null && cur_SP != null)
             {
                 // Returns false when both bodies are null or empty. It returns true when exactly
                 // one of them is null.
-                if (!string.IsNullOrEmpty(orig_SP.x()) || !string.IsNullOrEmpty(cur_SP.x()))
+                if (!string.IsNullOrEmpty(orig_SP.RoutineBody) || !string.IsNullOrEmpty(cur_SP.RoutineBody))
                 {
-                    if (orig_SP.x() == null || cur_SP.x() == null)
+                    if (orig_SP.RoutineBody == null || cur_SP.RoutineBody == null)
                         return true;
 
                     // The body located in the original text is compared, case-sensitively, against
                     // the current text as it stands.
-                    originXML = IBM.Data.Tools.GUI.Designers.IBMVSDesignerUtilities.LocateSPBody(orig_SP.x());
-              if (string.Compare(originXML, cur_SP.x(), false) != 0)   // not mean same (!=0)
+                    originXML = IBM.Data.Tools.GUI.Designers.IBMVSDesignerUtilities.LocateSPBody(orig_SP.RoutineBody);
+              if (string.Compare(originXML, cur_SP.RoutineBody, false) != 0)   // not mean same (!=0)
                               return true;
                 }
             }

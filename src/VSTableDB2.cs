@@ -1,8 +1,6 @@
 using System;
 using System.Xml;
-using IBM.Data.Tools.IBMObjects.com.ibm.datatools.consolidation.model;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.IBMObjects.net.sf.hibernate.mapping;
 
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;

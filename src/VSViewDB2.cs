@@ -101,10 +101,10 @@ namespace IBM.Data.Tools.Provider.DB2
             string selectStmt = null;
 
             // Drop & Recreate when the statement, check option, schema or name changed
-            if ((null != oldViewObject.Text) &&
-                (TrimSelectStmt(oldViewObject.Text.Trim()) != TrimSelectStmt(newViewObject.Text.Trim()) ||
-                 oldViewObject.CheckOption.Trim().ToUpper() != newViewObject.CheckOption.Trim().ToUpper() ||
-                 ((DB2Object)oldCoreObject).Schema != ((DB2Object)newCoreObject).Schema ||
+            if ((null != oldViewObject.GetDefinitionText()) &&
+                (TrimSelectStmt(oldViewObject.GetDefinitionText().Trim()) != TrimSelectStmt(newViewObject.GetDefinitionText().Trim()) ||
+                 oldViewObject.GetCheckOption().Trim().ToUpper() != newViewObject.GetCheckOption().Trim().ToUpper() ||
+                 ((AbstractTable)oldCoreObject).SchemaName != ((AbstractTable)newCoreObject).SchemaName ||
                  oldCoreObject.Name.Trim() != newCoreObject.Name.Trim()))
             {
                 // When the old view has no name yet, the drop statement is built from the new view
@@ -180,8 +180,8 @@ namespace IBM.Data.Tools.Provider.DB2
                         {
                             // Any failure is logged and swallowed, so callers get null and the
                             // alter script simply leaves out the trigger changes.
-                            strDDL = vsTriggerDB2.GenerateAlterStatement(((DB2Object)pOldObject).ListOfTriggers,
-                            ((DB2Object)pNewObject).ListOfTriggers);
+                            strDDL = vsTriggerDB2.GenerateAlterStatement(((AbstractTable)pOldObject).ListOfTriggers,
+                            ((AbstractTable)pNewObject).ListOfTriggers);
                         }
                     }
                 }
@@ -213,16 +213,16 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // Grant and revoke statements are only generated when both objects carry a
                 // SelectStmt list and the new list is not empty.
-                if (((DB2Object)pOldObject).SelectStmt != null &&
-                    ((DB2Object)pNewObject).SelectStmt != null && ((DB2Object)pNewObject).SelectStmt.Count > 0)
+                if (((AbstractTable)pOldObject).ListOfPrivileges != null &&
+                    ((AbstractTable)pNewObject).ListOfPrivileges != null && ((AbstractTable)pNewObject).ListOfPrivileges.Count > 0)
                 {
                     // This line has no null check on dataConn or its connection, so a missing one
                     // throws. The catch below logs it and returns an empty string.
                     vsPrivilegeDB2 = dataConn.VsConnInst.PrivilegeViewObjectProvider;
                     if (null != vsPrivilegeDB2)
                     {
-                        strDDL += vsPrivilegeDB2.GetGrantRevokeStatement(((DB2Object)pOldObject).SelectStmt,
-                            ((DB2Object)pNewObject).SelectStmt, (IServerCore)pNewObject);
+                        strDDL += vsPrivilegeDB2.GetGrantRevokeStatement(((AbstractTable)pOldObject).ListOfPrivileges,
+                            ((AbstractTable)pNewObject).ListOfPrivileges, (IServerCore)pNewObject);
 
                     }
 
@@ -254,10 +254,10 @@ namespace IBM.Data.Tools.Provider.DB2
             string comment = null;
             string schemaName = "";
             string tableOrViewName = "";
-            DB2Object dB2Object = dbObject as DB2Object;
+            AbstractTable dB2Object = dbObject as AbstractTable;
             comment = dB2Object.Comment;
             tableOrViewName = dB2Object.Name;
-            schemaName = dB2Object.Schema;
+            schemaName = dB2Object.SchemaName;
             if (comment != null && comment.Trim().Length != 0)
             {
                 // The blank lines go in before the statement. The += works on null because string

@@ -46,7 +46,7 @@ namespace IBM.Data.Tools.Provider.DB2
             }
         }
         
-        public bool isSQLBodyDirty(IBMObjects.Function orig_FN, IBMObjects.Function cur_FN)
+        public bool isSQLBodyDirty(IBMObjects.UserDefinedFunction orig_FN, IBMObjects.UserDefinedFunction cur_FN)
         {
             bool retVal = false;
             string curValue = "";
@@ -260,22 +260,22 @@ namespace IBM.Data.Tools.Provider.DB2
         /// <returns>string</returns>
         private string GetFunctionBeginningString(IFunction function, string statement)
         {
-            IBMObjects.Function func = null;
-            // Stays null when function is not an IBMObjects.Function, and the method returns null.
+            IBMObjects.UserDefinedFunction func = null;
+            // Stays null when function is not an IBMObjects.UserDefinedFunction, and the method returns null.
             string sqlcmd = null;
 
-            func = function as IBMObjects.Function;
+            func = function as IBMObjects.UserDefinedFunction;
             if (func != null)
             {
                 /////////////////////////////////////////////////////////////////////
                 // ADD COMMENT
                 /////////////////////////////////////////////////////////////////////
-                if (func.SpecificName != null && func.SpecificName.Length != 0)
+                if (func.GetSpecificName() != null && func.GetSpecificName().Length != 0)
                 {
                     // COMMENT ON SPECIFIC FUNC .....
                     sqlcmd += "COMMENT ON SPECIFIC FUNCTION "
-                        + SQLIdentifierFormatter.CombineTheNames(func.Schema,
-                            func.SpecificName, null)
+                        + SQLIdentifierFormatter.CombineTheNames(func.SchemaName,
+                            func.GetSpecificName(), null)
                         + " IS '"
                         + SQLIdentifierFormatter.FormatUserComment(func.Comment)
                         + "'\r\n"
@@ -286,11 +286,11 @@ namespace IBM.Data.Tools.Provider.DB2
                     // COMMENT ON FUNC SCHEMA.FUNC.. IS .....
                     sqlcmd += "COMMENT ON FUNCTION ";
                     // With no schema, the signature is left unqualified.
-                    if (func.Schema != null && func.Schema.Length != 0)
-                        sqlcmd += func.Schema + ".";
+                    if (func.SchemaName != null && func.SchemaName.Length != 0)
+                        sqlcmd += func.SchemaName + ".";
                     // Every line ends in CRLF, and the given statement comes right after the
                     // COMMENT ON line.
-                    sqlcmd += func.Signature + " IS '"
+                    sqlcmd += func.GetQuotedName() + " IS '"
                         + SQLIdentifierFormatter.FormatUserComment(func.Comment)
                         + "'\r\n"
                         + statement + "\r\n";

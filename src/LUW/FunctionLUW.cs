@@ -178,13 +178,13 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             string ddl = "DROP ";
             string schemaname = null;
 
-            IBM.Data.Tools.IBMObjects.af dbObj = dbObject as IBM.Data.Tools.IBMObjects.af;
+            IBM.Data.Tools.IBMObjects.UserDefinedFunction dbObj = dbObject as IBM.Data.Tools.IBMObjects.UserDefinedFunction;
 
             // When r reports failure, '@' is used as the statement terminator.
             if (!db2vcxml.al.r(out terminator))
                 terminator = "@";
 
-            schemaname = ((IBM.Data.Tools.IBMObjects.p)dbObj).af();
+            schemaname = ((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName;
             // The dot is only appended when the schema has non-blank text, so a missing schema
             // leaves the name unqualified.
             if (schemaname != null && schemaname.Trim().Length != 0)
@@ -192,20 +192,20 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
             // When a is set, the drop uses SPECIFIC FUNCTION. Otherwise it uses the plain function
             // name from z.
-            if (dbObj.a != null && dbObj.a.Length > 0)
+            if (dbObj.GetSpecificName() != null && dbObj.GetSpecificName().Length > 0)
             {
                 string currentds = ddl;
-                ddl = currentds + "SPECIFIC FUNCTION " + schemaname + dbObj.a + "\r\n";
+                ddl = currentds + "SPECIFIC FUNCTION " + schemaname + dbObj.GetSpecificName() + "\r\n";
             }
             else
             {
                 ddl += "FUNCTION ";
-                if ((((IBM.Data.Tools.IBMObjects.p)(dbObj)).af() != null) 
-                    && (((IBM.Data.Tools.IBMObjects.p)(dbObj)).af().Length != 0))
+                if ((((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName != null) 
+                    && (((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName.Length != 0))
                 {
-                    ddl = ddl + ((IBM.Data.Tools.IBMObjects.p)dbObj).af() + ".";
+                    ddl = ddl + ((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName + ".";
                 }
-                ddl = ddl + ((IBM.Data.Tools.IBMObjects.ak)dbObj).z() + "\r\n";
+                ddl = ddl + ((IBM.Data.Tools.IBMObjects.Routine)dbObj).GetQuotedName() + "\r\n";
             }
 
             // The terminator sits on its own line after the statement, e.g. "DROP SPECIFIC

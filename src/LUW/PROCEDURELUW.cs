@@ -252,49 +252,49 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			// from an earlier call out of this script.
 			validationErrors = "";
 
-			ProcedureDB2 oProc = dbObject as ProcedureDB2;
+			Procedure oProc = dbObject as Procedure;
 			DataConn dataConn  = oProc.Parent as DataConn;
-			string schemaName  = oProc.af();
+			string schemaName  = oProc.SchemaName;
 
 			// The dot is added only for a non-blank schema, so an unqualified SPECIFIC clause
 			// never starts with a lone dot.
 			if (schemaName != null && schemaName.Trim().Length != 0)
 				schemaName += ".";
 
-			if (!IBM.Data.Tools.db2vcxml.m.b(oProc.Name))
+			if (!IBM.Data.Tools.db2vcxml.StringUtil.HasValue(oProc.Name))
 				validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 
 			string nameErrors = "";
-			string procName = oProc.c(dataConn.VsConnInst, out nameErrors);
+			string procName = oProc.GetSignature(dataConn.VsConnInst, out nameErrors);
 			if (nameErrors != null && nameErrors.Length != 0)
 				validationErrors += nameErrors;
 
 			string prStmt = "CREATE PROCEDURE " + procName + "\r\n";
 
 			// The RESULT SETS clause is written only when the count is positive.
-			if (oProc.b() > 0)
-				prStmt += " RESULT SETS " + oProc.b().ToString() + "\r\n";
+			if (oProc.GetResultSetCount() > 0)
+				prStmt += " RESULT SETS " + oProc.GetResultSetCount().ToString() + "\r\n";
 
-			if (oProc.n() != null && oProc.n().Length != 0)
-				prStmt += " SPECIFIC " + schemaName + oProc.n() + "\r\n";
+			if (oProc.GetSpecificName() != null && oProc.GetSpecificName().Length != 0)
+				prStmt += " SPECIFIC " + schemaName + oProc.GetSpecificName() + "\r\n";
 
-			prStmt += oProc.x();
+			prStmt += oProc.RoutineBody;
 			string privileges = GetPrivilegesDDL(dataConn, oProc);
 
-			if (IBM.Data.Tools.db2vcxml.m.b(privileges))
+			if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(privileges))
 			{
 				// A parameter of a floating point or unsupported type may make the grants fail.
 				bool unsupportedType = false;
 				// The scan stops at the first parameter whose type is REAL, FLOAT, or not in the
 				// connection's supported list. Null entries are skipped.
-				IEnumerator parmNames = oProc.a().Keys.GetEnumerator();
+				IEnumerator parmNames = oProc.GetParameters().Keys.GetEnumerator();
 				while (parmNames.MoveNext())
 				{
-					ProcParameterDB2 procParm = (ProcParameterDB2)oProc.a()[parmNames.Current];
+					ProcedureParam procParm = (ProcedureParam)oProc.GetParameters()[parmNames.Current];
 					if (procParm == null)
 						continue;
 
-					if (procParm.a.a().ToUpper().Equals("REAL") || procParm.a.a().ToUpper().Equals("FLOAT"))
+					if (procParm.TypeName.ToUpper().Equals("REAL") || procParm.TypeName.ToUpper().Equals("FLOAT"))
 					{
 						unsupportedType = true;
 						break;
@@ -304,7 +304,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 					bool foundType = false;
 					for (int i = 0; i < types.Length; i++)
 					{
-						if (procParm.a.a().ToUpper().Equals(types[i].ToString().ToUpper()))
+						if (procParm.TypeName.ToUpper().Equals(types[i].ToString().ToUpper()))
 							foundType = true;
 					}
 
@@ -319,7 +319,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				// between ScriptOptions errors off and on markers, so a failing grant does not
 				// stop the script. A separator ends the procedure, the grants and the re-enable
 				// marker, so each runs as its own statement.
-				if (unsupportedType && (oProc.n() == null || oProc.n().Trim().Length == 0))
+				if (unsupportedType && (oProc.GetSpecificName() == null || oProc.GetSpecificName().Trim().Length == 0))
 				{
 					prStmt += "\r\n" + Core.StatementSeparator;
 					prStmt += "\r\n-- <ScriptOptions errors= \"off\"/>";
@@ -354,7 +354,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// its DDL is still appended. Any other exception is traced and swallowed, so the caller
 		/// gets whatever was built, possibly an empty string.
 		/// </summary>
-		private string GetPrivilegesDDL(DataConn dataConn, ProcedureDB2 proc)
+		private string GetPrivilegesDDL(DataConn dataConn, Procedure proc)
 		{
 			string result = "";
 			try
@@ -363,7 +363,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				{
 					VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
-						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.p)proc).b(), (IServerCore)proc);
+						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)proc).ListOfPrivileges, (IServerCore)proc);
 				}
 			}
 			catch (VSCreateDDLException ex)
@@ -384,7 +384,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			return result;
 		}
 
-		private string GetPrivilegesAlterDDL(ProcedureDB2 oldProc, ProcedureDB2 newProc)
+		private string GetPrivilegesAlterDDL(Procedure oldProc, Procedure newProc)
 		{
 			string result = "";
 			DataConn dataConn = newProc.Parent as DataConn;
@@ -392,12 +392,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			{
 				// Grant and revoke statements are produced only when both the old and the new
 				// procedure have at least one privilege entry.
-				if (((IBM.Data.Tools.IBMObjects.p)oldProc).b() != null && ((IBM.Data.Tools.IBMObjects.p)oldProc).b().Count > 0 &&
-					((IBM.Data.Tools.IBMObjects.p)newProc).b() != null && ((IBM.Data.Tools.IBMObjects.p)newProc).b().Count > 0)
+				if (((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges.Count > 0 &&
+					((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges.Count > 0)
 				{
 					VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
-						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.p)oldProc).b(), ((IBM.Data.Tools.IBMObjects.p)newProc).b(), (IServerCore)newProc);
+						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges, (IServerCore)newProc);
 				}
 			}
 			catch (VSCreateDDLException ex)
@@ -429,29 +429,29 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		{
 			string drStmt = "DROP ";
 			string paramDelim;
-			ProcedureDB2 oProc = dbObject as ProcedureDB2;
+			Procedure oProc = dbObject as Procedure;
 
 			// The delimiter falls back to "@" when the configured delimiter cannot be read.
 			if (!IBM.Data.Tools.db2vcxml.al.r(out paramDelim))
 				paramDelim = "@";
 
-			string schemaName = oProc.af();
+			string schemaName = oProc.SchemaName;
 			if ((schemaName != null) && (schemaName.Trim().Length != 0))
 				schemaName = schemaName + ".";
 
 			// The specific name identifies exactly one overload, so it is used whenever it is
 			// present. Otherwise the statement names the procedure itself, schema-qualified when a
 			// schema exists.
-			if ((oProc.n() != null) && (oProc.n().Length != 0))
+			if ((oProc.GetSpecificName() != null) && (oProc.GetSpecificName().Length != 0))
 			{
-				drStmt = drStmt + "SPECIFIC PROCEDURE " + schemaName + oProc.n() + "\r\n";
+				drStmt = drStmt + "SPECIFIC PROCEDURE " + schemaName + oProc.GetSpecificName() + "\r\n";
 			}
 			else
 			{
 				drStmt += "PROCEDURE ";
-				if ((oProc.af() != null) && (oProc.af().Length != 0))
-					drStmt += oProc.af() + ".";
-				drStmt += oProc.z() + "\r\n";
+				if ((oProc.SchemaName != null) && (oProc.SchemaName.Length != 0))
+					drStmt += oProc.SchemaName + ".";
+				drStmt += oProc.GetQuotedName() + "\r\n";
 			}
 							
 			// The delimiter goes on its own line after the statement.

@@ -94,26 +94,26 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
           // Without a specific name the routine is named by its plain name, e.g. "PROCEDURE
           // S1.P1".
           strObjectName = "PROCEDURE";
-          if (sp.GetSchemaName() == null || sp.GetSchemaName().Trim().Length == 0)
+          if (sp.SchemaName == null || sp.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + sp.GetName();
+            strObjectName = strObjectName + " " + sp.Name;
           }
           else
           {
-            strObjectName = strObjectName + " " + sp.GetSchemaName() + "." + sp.GetName();
+            strObjectName = strObjectName + " " + sp.SchemaName + "." + sp.Name;
           }
         }
         else
         {
           strObjectName = "SPECIFIC PROCEDURE";
           // A blank or whitespace schema omits the qualifier and, with it, any module name.
-          if (sp.GetSchemaName() == null || sp.GetSchemaName().Trim().Length == 0)
+          if (sp.SchemaName == null || sp.SchemaName.Trim().Length == 0)
           {
             strObjectName = strObjectName + " " + sp.GetSpecificName();
           }
           else
           {
-            strObjectName = strObjectName + " " + sp.GetSchemaName() + ".";
+            strObjectName = strObjectName + " " + sp.SchemaName + ".";
             // A module name is inserted between schema and specific name, e.g. "SPECIFIC PROCEDURE
             // S1.M1.SQL123".
             if (sp.GetModuleName() != null && sp.GetModuleName().Trim().Length > 0)
@@ -127,84 +127,84 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedFunction720)
       {
         udf9 = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedFunction720;
-        if (udf9.SpecificName == null || udf9.SpecificName.Length == 0)
+        if (udf9.GetSpecificName() == null || udf9.GetSpecificName().Length == 0)
         {
           strObjectName = "FUNCTION";
-          if (udf9.GetSchemaName() == null || udf9.GetSchemaName().Trim().Length == 0)
+          if (udf9.SchemaName == null || udf9.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + udf9.GetName();
+            strObjectName = strObjectName + " " + udf9.Name;
           }
           else
           {
-            strObjectName = strObjectName + " " + udf9.GetSchemaName() + "." + udf9.GetName();
+            strObjectName = strObjectName + " " + udf9.SchemaName + "." + udf9.Name;
           }
         }
         else
         {
           strObjectName = "SPECIFIC FUNCTION";
-          if (udf9.GetSchemaName() == null || udf9.GetSchemaName().Trim().Length == 0)
+          if (udf9.SchemaName == null || udf9.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + udf9.SpecificName;
+            strObjectName = strObjectName + " " + udf9.GetSpecificName();
           }
           else
           {
-            strObjectName = strObjectName + " " + udf9.GetSchemaName() + "." + udf9.SpecificName;
+            strObjectName = strObjectName + " " + udf9.SchemaName + "." + udf9.GetSpecificName();
           }
         }
       }
       else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction)
       {
         udf = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction;
-        if (udf.SpecificName == null || udf.SpecificName.Length == 0)
+        if (udf.GetSpecificName() == null || udf.GetSpecificName().Length == 0)
         {
           strObjectName = "FUNCTION";
-          if (udf.GetSchemaName() == null || udf.GetSchemaName().Trim().Length == 0)
+          if (udf.SchemaName == null || udf.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + udf.GetName();
+            strObjectName = strObjectName + " " + udf.Name;
           }
           else
           {
-            strObjectName = strObjectName + " " + udf.GetSchemaName() + "." + udf.GetName();
+            strObjectName = strObjectName + " " + udf.SchemaName + "." + udf.Name;
           }
         }
         else
         {
           strObjectName = "SPECIFIC FUNCTION";
-          if (udf.GetSchemaName() == null || udf.GetSchemaName().Trim().Length == 0)
+          if (udf.SchemaName == null || udf.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + udf.SpecificName;
+            strObjectName = strObjectName + " " + udf.GetSpecificName();
           }
           else
           {
-            strObjectName = strObjectName + " " + udf.GetSchemaName() + "." + udf.SpecificName;
+            strObjectName = strObjectName + " " + udf.SchemaName + "." + udf.GetSpecificName();
           }
         }
       }
       else if (dbobj is IBM.Data.Tools.IBMObjects.UserDefinedFunction)
       {
         func = dbobj as IBM.Data.Tools.IBMObjects.UserDefinedFunction;
-        if (func.SpecificName == null || func.SpecificName.Length == 0)
+        if (func.GetSpecificName() == null || func.GetSpecificName().Length == 0)
         {
           strObjectName = "FUNCTION";
-          if (func.GetSchemaName() == null || func.GetSchemaName().Trim().Length == 0)
+          if (func.SchemaName == null || func.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + func.GetName();
+            strObjectName = strObjectName + " " + func.Name;
           }
           else
           {
-            strObjectName = strObjectName + " " + func.GetSchemaName() + "." + func.GetName();
+            strObjectName = strObjectName + " " + func.SchemaName + "." + func.Name;
           }
         }
         else
         {
           strObjectName = "SPECIFIC FUNCTION";
-          if (func.GetSchemaName() == null || func.GetSchemaName().Trim().Length == 0)
+          if (func.SchemaName == null || func.SchemaName.Trim().Length == 0)
           {
-            strObjectName = strObjectName + " " + func.SpecificName;
+            strObjectName = strObjectName + " " + func.GetSpecificName();
           }
           else
           {
-            strObjectName = strObjectName + " " + func.GetSchemaName() + "." + func.SpecificName;
+            strObjectName = strObjectName + " " + func.SchemaName + "." + func.GetSpecificName();
           }
         }
       }

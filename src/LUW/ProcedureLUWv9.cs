@@ -123,7 +123,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             Procedure proc = dbObject as Procedure;
             DataConn conn = proc.Parent as DataConn;
 
-            String procOwner = proc.GetSchema();
+            String procOwner = proc.SchemaName;
 
             // The schema prefix gets a trailing dot only when it is non-blank, so a blank schema
             // yields an unqualified specific name.
@@ -137,7 +137,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             }
 
             string nameErrors = "";
-            string procName = proc.GetQualifiedName(conn.VsConnInst, out nameErrors);
+            string procName = proc.GetSignature(conn.VsConnInst, out nameErrors);
             if (nameErrors != null && nameErrors.Length != 0)
             {
                 validationErrors += nameErrors;
@@ -165,7 +165,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             if (proc.GetSpecificName() != null && proc.GetSpecificName().Length != 0)
                 ddlStmt = ddlStmt + " SPECIFIC " + procOwner + proc.GetSpecificName() + "\r\n";
 
-            ddlStmt += proc.GetParameterDDL();
+            ddlStmt += proc.RoutineBody;
 
             string privileges = ProcessPrivilege(conn, proc);
 
@@ -183,7 +183,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     // A REAL or FLOAT parameter forces suppression at once, even though the type
                     // may also be in the supported list. The loop stops at the first parameter
                     // that needs suppression.
-                    if (param.DataType.GetName().ToUpper().Equals("REAL") || param.DataType.GetName().ToUpper().Equals("FLOAT"))
+                    if (param.TypeName.ToUpper().Equals("REAL") || param.TypeName.ToUpper().Equals("FLOAT"))
                     {
                         suppressErrors = true;
                         break;
@@ -195,7 +195,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     bool blnExists = false;
                     for (int i = 0; i < types.Length; i++)
                     {
-                        if (param.DataType.GetName().ToUpper().Equals(types[i].ToString().ToUpper()))//Found Matching DataType
+                        if (param.TypeName.ToUpper().Equals(types[i].ToString().ToUpper()))//Found Matching DataType
                         {
                             blnExists = true;
                             break;
@@ -253,7 +253,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             Procedure proc = dbObject as Procedure;
             DataConn conn = proc.Parent as DataConn;
 
-            String procOwner = proc.GetSchema();
+            String procOwner = proc.SchemaName;
 
             if (procOwner != null && procOwner.Trim().Length != 0)
                 procOwner += ".";
@@ -265,7 +265,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             }
 
             string nameErrors = "";
-            string procName = proc.GetQualifiedName(conn.VsConnInst, out nameErrors);
+            string procName = proc.GetSignature(conn.VsConnInst, out nameErrors);
             if (nameErrors != null && nameErrors.Length != 0)
             {
                 validationErrors += nameErrors;
@@ -283,7 +283,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             if (proc.GetSpecificName() != null && proc.GetSpecificName().Length != 0)
                 ddlStmt = ddlStmt + " SPECIFIC " + procOwner + proc.GetSpecificName() + "\r\n";
 
-            ddlStmt += proc.GetParameterDDL();
+            ddlStmt += proc.RoutineBody;
 
             // Grants here come from comparing the old privilege set with the new one, so only the
             // differences are scripted. Nothing is produced unless the new set has at least one
@@ -299,7 +299,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     if (param == null)
                         continue;
 
-                    if (param.DataType.GetName().ToUpper().Equals("REAL") || param.DataType.GetName().ToUpper().Equals("FLOAT"))
+                    if (param.TypeName.ToUpper().Equals("REAL") || param.TypeName.ToUpper().Equals("FLOAT"))
                     {
                         suppressErrors = true;
                         break;
@@ -309,7 +309,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     bool blnExists = false;
                     for (int i = 0; i < types.Length; i++)
                     {
-                        if (param.DataType.GetName().ToUpper().Equals(types[i].ToString().ToUpper()))//Found Matching DataType
+                        if (param.TypeName.ToUpper().Equals(types[i].ToString().ToUpper()))//Found Matching DataType
                         {
                             blnExists = true;
                             break;
@@ -362,7 +362,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     VSPrivilege vp = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
                     if (vp != null)
                     {
-                        buffer += vp.GetGrantRevokeStatement(ownerRoutine.GetPrivileges(), ownerRoutine);
+                        buffer += vp.GetGrantRevokeStatement(ownerRoutine.ListOfPrivileges, ownerRoutine);
                     }
                 }
             }
@@ -399,12 +399,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
             try
             {
-                if ((oldOwnerRoutine.GetPrivileges() != null) && (ownerRoutine.GetPrivileges() != null) && (ownerRoutine.GetPrivileges().Count > 0))
+                if ((oldOwnerRoutine.ListOfPrivileges != null) && (ownerRoutine.ListOfPrivileges != null) && (ownerRoutine.ListOfPrivileges.Count > 0))
                 {
                     VSPrivilege vp = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
                     if (vp != null)
                     {
-                        buffer += vp.GetGrantRevokeStatement(oldOwnerRoutine.GetPrivileges(), ownerRoutine.GetPrivileges(), ownerRoutine);
+                        buffer += vp.GetGrantRevokeStatement(oldOwnerRoutine.ListOfPrivileges, ownerRoutine.ListOfPrivileges, ownerRoutine);
                     }
                 }
             }
@@ -447,7 +447,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 terminator = "@";
             }
 
-            procOwner = proc.GetSchema();
+            procOwner = proc.SchemaName;
             if (procOwner != null && procOwner.Trim().Length != 0)
                 procOwner += ".";
 
@@ -460,8 +460,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             else
             {
                 ddlStmt = ddlStmt + "PROCEDURE ";
-                if (proc.GetSchema() != null && proc.GetSchema().Length != 0)
-                    ddlStmt = ddlStmt + proc.GetSchema() + ".";
+                if (proc.SchemaName != null && proc.SchemaName.Length != 0)
+                    ddlStmt = ddlStmt + proc.SchemaName + ".";
                 ddlStmt = ddlStmt + proc.GetQuotedName() + "\r\n";
             }
 

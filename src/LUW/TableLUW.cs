@@ -194,8 +194,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             validationErrors = "";
             try{
 
-				al oldTable = oldObj as al;
-				al newTable = newObj as al;
+				Table oldTable = oldObj as Table;
+				Table newTable = newObj as Table;
 
 				// If either object is not the expected table type, an empty script is returned and
 				// no errors are reported.
@@ -206,7 +206,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				if (string.Compare(oldTable.Name, newTable.Name, false) != 0)
 				{
 					renameStatement = "RENAME TABLE " +
-						IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(oldTable.af(), oldTable.Name, (string)null) +
+						IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(oldTable.Schema, oldTable.Name, (string)null) +
 						" TO " + newTable.Name + "\n\r" + StatementSeparator + "\n\r";
 				}
 
@@ -214,7 +214,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				// foreign key and constraint clauses are all appended to that one ALTER TABLE
 				// statement, so alterStatementAdded must be tracked across every block.
 				string alterStatement = "ALTER TABLE " +
-					IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(newTable.af(), newTable.Name, (string)null);
+					IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(newTable.Schema, newTable.Name, (string)null);
 				bool alterStatementAdded = false;
 
 				string columns = createColumnDDL(oldTable, newTable);
@@ -326,7 +326,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         /// <param name="oldObj">Object to alter</param>
         /// <param name="newObj">Latest Object</param>
         /// <returns>a string which contains the sql to change the object's privilege</returns>
-		private string createPrivilegeDDL (al oldObj, al newObj )
+		private string createPrivilegeDDL (Table oldObj, Table newObj )
 		{		
             IBM.Data.Tools.Provider.Common.VSPrivilege objectPrivilege;
             string privileges="";
@@ -336,12 +336,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 
 				// Grant and revoke statements are built only when both privilege lists exist and
 				// the new one is not empty.
-				if (((IBM.Data.Tools.IBMObjects.p)oldObj).b() != null && ((IBM.Data.Tools.IBMObjects.p)newObj).b() != null &&
-					((IBM.Data.Tools.IBMObjects.p)newObj).b().Count > 0)
+				if (((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges != null &&
+					((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges.Count > 0)
 				{
                 objectPrivilege = this.mydbConnection.PrivilegeTableObjectProvider;
 					if (objectPrivilege != null)
-                        privileges += objectPrivilege.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.p)oldObj).b(), ((IBM.Data.Tools.IBMObjects.p)newObj).b(), (IServerCore)newObj);	
+                        privileges += objectPrivilege.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);	
 				}
 		
 			}
@@ -374,7 +374,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to modify the object columns</returns>
-		private string createColumnDDL (al oldObj, al newObj )
+		private string createColumnDDL (Table oldObj, Table newObj )
 		{		
 			string columnStatement = "";
 			string ddl = "";  				
@@ -394,14 +394,14 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 					//	Column's own Definition
 					columnErrors = "";
 					IEnumerator cols;					
-					z col3;
-					z zCol;
+					Column col3;
+					Column zCol;
 
                     bool ziMobileEnabled = mydbConnection.IsFeatureSupported(ProviderFeature.ziMobileEnabled);
 
 					for (cols = newObj.ListOfColumns.Keys.GetEnumerator(); cols.MoveNext(); )
 					{
-						col3 = (z)newObj.ListOfColumns[cols.Current];
+						col3 = (Column)newObj.ListOfColumns[cols.Current];
 
 						if (col3 == null)
 							continue;
@@ -409,17 +409,17 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 						// Columns marked ADDED become ADD COLUMN clauses. Columns marked MEMORY
 						// are compared with their match in the old table, and DELETED columns
 						// produce nothing here.
-						if (IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.ADDED.ToString().Equals(col3.m()))
+						if (IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.NEW.ToString().Equals(col3.ActionFlag))
 						{
 							//Add				
 							columnStatement = " ADD COLUMN ";
-                            columnStatement += col3.a(mydbConnection, ref columnErrors);
+                            columnStatement += col3.GetColumnDDL(mydbConnection, ref columnErrors);
 						}
-						else if (IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.DELETED.ToString().Equals(col3.m()))
+						else if (IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.DELETED.ToString().Equals(col3.ActionFlag))
 						{							
 							//	Dropped columns are not altered
 						}
-						else if (IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.MEMORY.ToString().Equals(col3.m()))
+						else if (IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString().Equals(col3.ActionFlag))
 						{
 							int col4 = -1;
 							// The match is an index into the old column list. It stays -1 when the
@@ -428,7 +428,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 							zCol = null;
 							if (col4 >= 0)
 							{
-								zCol = oldObj.ListOfColumns.GetByIndex(oldObj.ListOfColumns.IndexOfKey(col4)) as z;
+								zCol = oldObj.ListOfColumns.GetByIndex(oldObj.ListOfColumns.IndexOfKey(col4)) as Column;
 							}
 							if (zCol != null)
 							{
@@ -438,24 +438,24 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 								if (mydbConnection.IsFeatureSupported(ProviderFeature.AlterColumnDataType))
 								{
 									//	Datatype or size has been modified
-									if (string.Compare(zCol.d().Trim(), col3.d().Trim(), false) != 0 || zCol.g() != col3.g())
+									if (string.Compare(zCol.TypeName.Trim(), col3.TypeName.Trim(), false) != 0 || zCol.Length != col3.Length)
 									{
 										columnStatement = " ALTER COLUMN " + col3.Name + " SET DATA TYPE ";
-                                        columnStatement += col3.a(mydbConnection, ziMobileEnabled);
+                                        columnStatement += col3.GetDataTypeString(mydbConnection, ziMobileEnabled);
 									}
 								}
 								else
 								{
-									string typeName = col3.d().Trim();
+									string typeName = col3.TypeName.Trim();
 
 									// With the size unchanged, only a TIMESTAMP whose other
 									// attribute differs is altered.
-									if (zCol.g() == col3.g())
+									if (zCol.Length == col3.Length)
 									{
-										if (zCol.e() != col3.e() && typeName.Equals(VSDataType.SQL_TYPE_TIMESTAMP))
+										if (zCol.Scale != col3.Scale && typeName.Equals(VSDataType.SQL_TYPE_TIMESTAMP))
 										{
 											columnStatement = " ALTER COLUMN " + col3.Name + " SET DATA TYPE ";
-											columnStatement += col3.a(mydbConnection, false);
+											columnStatement += col3.GetDataTypeString(mydbConnection, false);
 										}
 									}
 									else if (typeName.Equals(VSDataType.SQL_TYPE_VARCHAR) ||
@@ -464,7 +464,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 									{
 										//Size is different -> We are converting to a larger type
 										columnStatement = " ALTER COLUMN " + col3.Name + " SET DATA TYPE ";
-										columnStatement += col3.a(mydbConnection, false);
+										columnStatement += col3.GetDataTypeString(mydbConnection, false);
 									}
 								}
 							}
@@ -499,7 +499,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to add new indexes</returns>
-		private string createIndexDDL (IBM.Data.Tools.IBMObjects.al oldObj, IBM.Data.Tools.IBMObjects.al newObj )
+		private string createIndexDDL (Table oldObj, Table newObj )
 		{
 			string ddl = "";
 
@@ -545,7 +545,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to add new triggers</returns>
-		private string createTriggerDDL (IBM.Data.Tools.IBMObjects.al oldObj, IBM.Data.Tools.IBMObjects.al newObj )
+		private string createTriggerDDL (Table oldObj, Table newObj )
 		{
 			string ddl = "";	
 			
@@ -583,7 +583,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to add a new primary key</returns>
-		private string createPrimaryKeyDDL (IBM.Data.Tools.IBMObjects.al oldObj, IBM.Data.Tools.IBMObjects.al newObj )
+		private string createPrimaryKeyDDL (Table oldObj, Table newObj )
 		{	
 			string ddl = "";
 			
@@ -591,9 +591,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			{
 					VSPrimaryKey primaryKeyProvider = this.mydbConnection.PrimaryKeysObjectProvider;
 					if (primaryKeyProvider != null)
-						if (hasChanged((IBM.Data.Tools.IBMObjects.Core)oldObj.a, (IBM.Data.Tools.IBMObjects.Core)newObj.a))							
+						if (hasChanged((IBM.Data.Tools.IBMObjects.Core)oldObj.PrimaryKey, (IBM.Data.Tools.IBMObjects.Core)newObj.PrimaryKey))							
 						{
-							ddl += primaryKeyProvider.GetAlterDDL((IPrimaryKey)oldObj.a, (IPrimaryKey)newObj.a);							
+							ddl += primaryKeyProvider.GetAlterDDL((IPrimaryKey)oldObj.PrimaryKey, (IPrimaryKey)newObj.PrimaryKey);							
 						}
 			}
 			catch(VSCreateDDLException e)
@@ -628,8 +628,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			try{
 
-                ac keyOne = item1 as ac;
-                ac keyTwo = item2 as ac;
+                ColumnsCore keyOne = item1 as ColumnsCore;
+                ColumnsCore keyTwo = item2 as ColumnsCore;
 
 			// Two absent keys count as unchanged. Exactly one absent key counts as changed.
 			if (keyOne == null && keyTwo == null)
@@ -684,7 +684,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to add a new constraint</returns>
-		private string createConstraintDDL (IBM.Data.Tools.IBMObjects.al oldObj, IBM.Data.Tools.IBMObjects.al newObj )
+		private string createConstraintDDL (Table oldObj, Table newObj )
 		{
 			string ddl = "";
 			string constraintDDL = "";
@@ -692,15 +692,15 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			try
 			{
-				if (newObj.d != null && newObj.d.Count != 0)
+				if (newObj.ListOfConstraints != null && newObj.ListOfConstraints.Count != 0)
 				{
 				//CONSTRAINTS
                 IBM.Data.Tools.Provider.Common.VSConstraint constraintProvider = this.mydbConnection.ConstraintsObjectProvider;									
 				IEnumerator constraints;		
-				constraints = newObj.d.Keys.GetEnumerator();
+				constraints = newObj.ListOfConstraints.Keys.GetEnumerator();
 				int i = 0;
-				IBM.Data.Tools.IBMObjects.o constraint3 = null;
-				IBM.Data.Tools.IBMObjects.o constraint2 = null;
+				IBM.Data.Tools.IBMObjects.Constraint constraint3 = null;
+				IBM.Data.Tools.IBMObjects.Constraint constraint2 = null;
 										
 				// Each constraint has its own try, so one invalid constraint does not stop the
 				// rest. Its message is collected and its partial DDL is kept, followed by a comma.
@@ -709,7 +709,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 					try
 					{
 						constraintDDL = "";
-						constraint3 = newObj.d[constraints.Current] as IBM.Data.Tools.IBMObjects.o;
+						constraint3 = newObj.ListOfConstraints[constraints.Current] as IBM.Data.Tools.IBMObjects.Constraint;
 
 						if (constraintProvider == null || constraint3 == null)
 							continue;
@@ -719,14 +719,14 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 						// provider receives no old definition.
 						constraint2 = null;
 						
-							if ((constraint3).ag() == IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.MEMORY.ToString())
+							if ((constraint3).ActionFlag == IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{					
 								i = -1;
 								//	Search for memory constraint
-								if (IBM.Data.Tools.IBMObjects.Core.ContainsMatch(oldObj.d,constraint3.b(),out i) && i >= 0)
+								if (IBM.Data.Tools.IBMObjects.Core.ContainsMatch(oldObj.ListOfConstraints,constraint3.Key,out i) && i >= 0)
 								{
 									//	Get memory constraint
-									constraint2 = oldObj.d.GetByIndex(i-1) as IBM.Data.Tools.IBMObjects.o;
+									constraint2 = oldObj.ListOfConstraints.GetByIndex(i-1) as IBM.Data.Tools.IBMObjects.Constraint;
 								}
 
 								if (constraint2 != null)
@@ -780,7 +780,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// <param name="oldObj">Object to alter</param>
 		/// <param name="newObj">Latest Object</param>
 		/// <returns>a string which contains the sql to add a new foreign key</returns>
-		private string createForeignKeyDDL (IBM.Data.Tools.IBMObjects.al oldObj, IBM.Data.Tools.IBMObjects.al newObj )
+		private string createForeignKeyDDL (Table oldObj, Table newObj )
 		{	
 			string ddl = "";
 			string fkDDL = "";
@@ -788,15 +788,15 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			try
 			{
-				if (newObj.b != null && newObj.b.Count != 0)
+				if (newObj.ListOfForeignKeys != null && newObj.ListOfForeignKeys.Count != 0)
 				{
 				//FOREIGN KEYS
 				VSForeignKey fkProvider = this.mydbConnection.ForeignKeysObjectProvider;									
 				IEnumerator FKEYS;		
-				FKEYS = newObj.b.Keys.GetEnumerator();
+				FKEYS = newObj.ListOfForeignKeys.Keys.GetEnumerator();
 				int i = 0;
-				IBM.Data.Tools.IBMObjects.av tableF3 = null;
-				IBM.Data.Tools.IBMObjects.av tableF2 =	null;
+				IBM.Data.Tools.IBMObjects.ForeignKey tableF3 = null;
+				IBM.Data.Tools.IBMObjects.ForeignKey tableF2 =	null;
 									
 				// Each foreign key is handled on its own, so one invalid key does not stop the
 				// others.
@@ -805,7 +805,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 					try
 					{
 						fkDDL = "";
-						tableF3 = newObj.b[FKEYS.Current] as IBM.Data.Tools.IBMObjects.av;
+						tableF3 = newObj.ListOfForeignKeys[FKEYS.Current] as IBM.Data.Tools.IBMObjects.ForeignKey;
 
 						if (fkProvider == null || tableF3 == null)
 							continue;
@@ -814,14 +814,14 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 						// provider receives no old definition.
 						tableF2 = null;
 						
-							if ((tableF3).ag()	== IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.MEMORY.ToString())
+							if ((tableF3).ActionFlag	== IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{		
 								i = -1;
 								//	Search for memory matching foreign key
-								if (IBM.Data.Tools.IBMObjects.Core.ContainsMatch(oldObj.b,tableF3.b(),out i) && i >= 0)
+								if (IBM.Data.Tools.IBMObjects.Core.ContainsMatch(oldObj.ListOfForeignKeys,tableF3.Key,out i) && i >= 0)
 								{
 									//	Store old FKEY
-									tableF2 = oldObj.b.GetByIndex(i-1) as IBM.Data.Tools.IBMObjects.av;				
+									tableF2 = oldObj.ListOfForeignKeys.GetByIndex(i-1) as IBM.Data.Tools.IBMObjects.ForeignKey;				
 								}
 							}
 

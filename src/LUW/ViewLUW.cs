@@ -127,7 +127,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             fs = "";
             IView local = oldObj as IView;
             IView local2 = newObj as IView;
-            if (local.GetDefinition() != null)
+            if (local.GetDefinitionText() != null)
             {
                 // Definitions are compared trimmed and upper-cased, so changes only in case or
                 // outer whitespace do not trigger a drop and recreate. A changed check option or
@@ -244,12 +244,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     {
                         // A grant or revoke is generated only when both privilege lists exist and
                         // the new list is not empty.
-                        if (oldPro.GetPrivileges() != null && newPro.GetPrivileges() != null &&
-                            newPro.GetPrivileges().Count > 0)
+                        if (oldPro.ListOfPrivileges != null && newPro.ListOfPrivileges != null &&
+                            newPro.ListOfPrivileges.Count > 0)
                         {
                             tObjPro = dConn.VsConnInst.PrivilegeViewObjectProvider;
                             if (tObjPro != null)
-                                DDLs += tObjPro.GetGrantRevokeStatement(oldPro.GetPrivileges(), newPro.GetPrivileges(), newPro);
+                                DDLs += tObjPro.GetGrantRevokeStatement(oldPro.ListOfPrivileges, newPro.ListOfPrivileges, newPro);
                         }
                     }
                 }

@@ -163,6 +163,23 @@ namespace IBM.Data.DB2
             return CreateCommand();
         }
 
+        /// <summary>
+        /// DataSourceInformation only: one row whose product name and version are the server's
+        /// type and version.
+        /// </summary>
+        public override DataTable GetSchema(string collectionName)
+        {
+            if (!string.Equals(collectionName, DbMetaDataCollectionNames.DataSourceInformation, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new NotSupportedException("The metadata collection " + collectionName + " is not supported.");
+            }
+            DataTable table = new DataTable(DbMetaDataCollectionNames.DataSourceInformation);
+            table.Columns.Add(DbMetaDataColumnNames.DataSourceProductName, typeof(string));
+            table.Columns.Add(DbMetaDataColumnNames.DataSourceProductVersion, typeof(string));
+            table.Rows.Add(ServerType, ServerVersion);
+            return table;
+        }
+
         public object Clone()
         {
             return new DB2Connection(_connectionString);

@@ -5,7 +5,10 @@ namespace IBM.Data.Tools.IBMObjects
     /// </summary>
     public interface IServerCore : IDbObject
     {
-        string Schema { get; set; }
+        string SchemaName { get; set; }
+
+        /// <summary>The privileges held on the object, one entry per grantee.</summary>
+        System.Collections.Generic.List<IPrivilege> ListOfPrivileges { get; set; }
 
         string Owner { get; set; }
     }

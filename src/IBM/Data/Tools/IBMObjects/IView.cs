@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>
@@ -5,6 +7,10 @@ namespace IBM.Data.Tools.IBMObjects
     /// </summary>
     public interface IView : IServerCore
     {
+        string GetDefinitionText();
 
+        string GetCheckOption();
+
+        List<ITrigger> ListOfTriggers { get; set; }
     }
 }

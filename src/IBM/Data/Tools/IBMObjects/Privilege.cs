@@ -35,5 +35,32 @@ namespace IBM.Data.Tools.IBMObjects
             get { return privileges; }
             set { privileges = value; }
         }
+
+        /// <summary>True when the grantee is a user, false for a group or role.</summary>
+        public bool IsUser()
+        {
+            return granteeType == null || granteeType.Trim().Length == 0 ||
+                string.Compare(granteeType.Trim(), "U", true) == 0;
+        }
+
+        /// <summary>True when every privilege of this grantee is to be revoked.</summary>
+        public bool IsToBeDeleted()
+        {
+            return ActionFlag == ACTION_FLAG.TOBE_DELETED.ToString();
+        }
+
+        /// <summary>
+        /// Gives every privilege a value before statements are built from the list: a privilege
+        /// without one is not held ("N"), and values are trimmed.
+        /// </summary>
+        public void NormalizePrivileges()
+        {
+            for (int i = 0; i < privileges.Count; i++)
+            {
+                object value = privileges.GetByIndex(i);
+                string text = value == null ? "" : value.ToString().Trim();
+                privileges.SetByIndex(i, text.Length == 0 ? "N" : text);
+            }
+        }
     }
 }

@@ -31,20 +31,16 @@ namespace IBM.Data.Tools.IBMObjects
         private string owner = "";
         private string actionFlag = ACTION_FLAG.UNCHANGED.ToString();
         private List<IPrivilege> listOfPrivileges = new List<IPrivilege>();
+        private System.Collections.ArrayList listOfRoles = new System.Collections.ArrayList();
 
         public ServerCore()
         {
         }
 
-        public virtual string Schema
+        public virtual string SchemaName
         {
             get { return schema; }
             set { schema = value; }
-        }
-
-        public string GetSchema()
-        {
-            return Schema;
         }
 
         public virtual string Owner
@@ -58,6 +54,13 @@ namespace IBM.Data.Tools.IBMObjects
         {
             get { return actionFlag; }
             set { actionFlag = value; }
+        }
+
+        /// <summary>Roles that the privileges name and that are to be created before the GRANT statements.</summary>
+        public System.Collections.ArrayList ListOfRoles
+        {
+            get { return listOfRoles; }
+            set { listOfRoles = value; }
         }
 
         public List<IPrivilege> ListOfPrivileges

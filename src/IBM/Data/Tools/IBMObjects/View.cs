@@ -1,27 +1,21 @@
 namespace IBM.Data.Tools.IBMObjects
 {
-    /// <summary>A view: its columns and triggers, its SELECT text and its check option.</summary>
+    /// <summary>A view: its columns and triggers, its statement text and its check option.</summary>
     public class View : AbstractTable, IView
     {
-        private string text = "";
+        private string definitionText = "";
         private string checkOption = "";
 
         public View()
         {
         }
 
-        /// <summary>The view's full statement text as the catalog keeps it.</summary>
-        public string Text
-        {
-            get { return text; }
-            set { text = value; }
-        }
+        /// <summary>The view's full statement text as the catalog keeps it (SYSCAT.VIEWS.TEXT).</summary>
+        public string GetDefinitionText() { return definitionText; }
+        public void SetDefinitionText(string value) { definitionText = value; }
 
         /// <summary>"CASCADED", "LOCAL" or empty for none.</summary>
-        public string CheckOption
-        {
-            get { return checkOption; }
-            set { checkOption = value; }
-        }
+        public string GetCheckOption() { return checkOption; }
+        public void SetCheckOption(string value) { checkOption = value; }
     }
 }

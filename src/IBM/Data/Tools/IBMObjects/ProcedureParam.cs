@@ -1,0 +1,44 @@
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// A parameter of a procedure or function: its mode and, as for a column, its data type,
+    /// length, scale and FOR BIT DATA.
+    /// </summary>
+    public class ProcedureParam : Column, IParameter
+    {
+        /// <summary>The direction of a parameter, as the DDL spells it.</summary>
+        public enum ParamMode
+        {
+            IN,
+            OUT,
+            INOUT
+        }
+
+        private ParamMode mode = ParamMode.IN;
+
+        public ProcedureParam()
+        {
+        }
+
+        public ParamMode Mode
+        {
+            get { return mode; }
+            set { mode = value; }
+        }
+
+        /// <summary>
+        /// The parameter as the routine's header writes it: "IN NAME TYPE" for a procedure
+        /// parameter. A missing name or type is added to errors.
+        /// </summary>
+        public string GetParameterDDL(VSConnection connection, ref string errors)
+        {
+            if (Name == null || Name.Trim().Length == 0)
+                errors += "A parameter has no name.\r\n";
+            if (TypeName == null || TypeName.Trim().Length == 0)
+                errors += "Parameter " + Name + " has no data type.\r\n";
+            return mode.ToString() + " " + Name + " " + GetDataTypeString(connection, false);
+        }
+    }
+}

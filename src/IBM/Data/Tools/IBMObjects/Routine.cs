@@ -1,0 +1,120 @@
+using System.Collections;
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.IBMObjects
+{
+    /// <summary>
+    /// What procedures and functions share: the specific name, the parameters (keyed 1..n, each a
+    /// ProcedureParam) and the routine body, the text that follows the routine's header clauses
+    /// (its options and, for an SQL routine, its body).
+    /// </summary>
+    public class Routine : ServerCore
+    {
+        private string specificName = "";
+        private SortedList parameters = new SortedList();
+        private string routineBody = "";
+
+        public Routine()
+        {
+        }
+
+        public Routine(DataConn dataConn)
+        {
+            Parent = dataConn;
+        }
+
+        public string GetSpecificName() { return specificName; }
+        public void SetSpecificName(string value) { specificName = value; }
+
+        public SortedList GetParameters() { return parameters; }
+
+        /// <summary>Adds a parameter after the last one and makes this routine its parent.</summary>
+        public void AddParameter(ProcedureParam parameter)
+        {
+            parameter.Parent = this;
+            parameters.Add(parameters.Count + 1, parameter);
+        }
+
+        /// <summary>The options and body that follow the routine's header in its CREATE statement.</summary>
+        public string RoutineBody
+        {
+            get { return routineBody; }
+            set { routineBody = value; }
+        }
+
+        /// <summary>The name, in double quotes when it is not an ordinary upper-case identifier.</summary>
+        public string GetQuotedName()
+        {
+            string name = Name == null ? "" : Name;
+            for (int i = 0; i < name.Length; i++)
+            {
+                char c = name[i];
+                bool ordinary = (c >= 'A' && c <= 'Z') || c == '_' || c == '#' || c == '@' || c == '$' ||
+                    (i > 0 && c >= '0' && c <= '9');
+                if (!ordinary)
+                    return "\"" + name.Replace("\"", "\"\"") + "\"";
+            }
+            return name;
+        }
+
+        /// <summary>
+        /// The routine's header for CREATE: the schema-qualified, quoted name and the parameter
+        /// list, e.g. S.P (IN A INTEGER, OUT B VARCHAR(10)). A missing routine or parameter name,
+        /// or a parameter without a data type, is reported in errors.
+        /// </summary>
+        public string GetSignature(VSConnection connection, out string errors)
+        {
+            errors = "";
+            if (Name == null || Name.Trim().Length == 0)
+                errors += "The routine has no name.\r\n";
+
+            string signature = GetQuotedName();
+            if (SchemaName != null && SchemaName.Trim().Length != 0)
+                signature = SchemaName + "." + signature;
+
+            string list = "";
+            foreach (object value in parameters.Values)
+            {
+                ProcedureParam parameter = value as ProcedureParam;
+                if (parameter == null)
+                    continue;
+                if (list.Length != 0)
+                    list += ", ";
+                list += parameter.GetParameterDDL(connection, ref errors);
+            }
+            return signature + " (" + list + ")";
+        }
+
+        /// <summary>
+        /// True when this routine's definition differs from original's in more than the body:
+        /// its name, schema, specific name or parameters.
+        /// </summary>
+        public bool IsDefinitionChanged(Routine original)
+        {
+            if (original == null)
+                return true;
+            if (string.Compare(Name, original.Name, false) != 0 ||
+                string.Compare(SchemaName, original.SchemaName, false) != 0 ||
+                string.Compare(specificName, original.specificName, false) != 0)
+                return true;
+            if (parameters.Count != original.parameters.Count)
+                return true;
+
+            string errors = "";
+            for (int i = 0; i < parameters.Count; i++)
+            {
+                ProcedureParam mine = parameters.GetByIndex(i) as ProcedureParam;
+                ProcedureParam theirs = original.parameters.GetByIndex(i) as ProcedureParam;
+                if (mine == null || theirs == null)
+                {
+                    if (mine != theirs)
+                        return true;
+                    continue;
+                }
+                if (string.Compare(mine.GetParameterDDL(null, ref errors), theirs.GetParameterDDL(null, ref errors), false) != 0)
+                    return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Property;
+using IBM.Data.Tools.Provider.DB2;
+using Xunit;
+
+/// <summary>
+/// The property sheets as the IDE's PropertyGrid uses them: the browsable properties of the
+/// sheet's type descriptor, their converters and editors, values read and written through the
+/// property descriptors.
+/// </summary>
+public class PropertySheetTests
+{
+    /// <summary>What the grid passes to converters and editors of a row.</summary>
+    class GridRow : ITypeDescriptorContext, IServiceProvider, IWindowsFormsEditorService
+    {
+        public object Instance { get; set; }
+        public PropertyDescriptor PropertyDescriptor { get; set; }
+        public IContainer Container { get { return null; } }
+        public Func<Control, int> Pick;   // which item the user clicks in a dropped-down list
+        public Control Dropped;
+
+        public void OnComponentChanged() { }
+        public bool OnComponentChanging() { return true; }
+        public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+        public void CloseDropDown() { }
+        public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
+
+        public void DropDownControl(Control control)
+        {
+            Dropped = control;
+            ListBox list = control as ListBox;
+            if (list != null && Pick != null)
+                list.SelectedIndex = Pick(control);
+        }
+    }
+
+    static PropertyDescriptorCollection Shown(object sheet)
+    {
+        return TypeDescriptor.GetProperties(sheet, new Attribute[] { BrowsableAttribute.Yes });
+    }
+
+    static GridRow Row(object sheet, string property)
+    {
+        return new GridRow { Instance = sheet, PropertyDescriptor = TypeDescriptor.GetProperties(sheet)[property] };
+    }
+
+    /// <summary>The grid sets a typed value: through the converter, then the descriptor.</summary>
+    static void Type(object sheet, string property, string text)
+    {
+        PropertyDescriptor pd = TypeDescriptor.GetProperties(sheet)[property];
+        pd.SetValue(sheet, pd.Converter.ConvertFromString(Row(sheet, property), text));
+    }
+
+    [Fact]
+    public void CheckConstraintSheetShowsAndTakesValues()
+    {
+        CheckConstraint constraint = new CheckConstraint { Name = "CK1", Comment = "old" };
+        constraint.TextExpression = "PRICE > 0";
+        CheckConstraintPropertiesDB2 sheet = new CheckConstraintPropertiesDB2(constraint);
+
+        PropertyDescriptorCollection shown = Shown(sheet);
+        Assert.Equal(new[] { "Comment", "Name" }, shown.Cast<PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n));
+        Assert.Equal("Name", shown["Name"].DisplayName);
+        Assert.Equal("General", shown["Name"].Category);
+        Assert.Equal("The name of the check constraint.", shown["Name"].Description);
+        Assert.Equal("CK1", shown["Name"].GetValue(sheet));
+
+        // names are kept as the catalog holds them; the comment as typed; blanks clear both
+        Type(sheet, "Name", " ck_price ");
+        Assert.Equal("CK_PRICE", constraint.Name);
+        Type(sheet, "Name", "\"Price \"\"ok\"\"\"");
+        Assert.Equal("Price \"ok\"", constraint.Name);
+        Type(sheet, "Comment", " a comment ");
+        Assert.Equal(" a comment ", constraint.Comment);
+        Type(sheet, "Name", "  ");
+        Type(sheet, "Comment", "");
+        Assert.Null(constraint.Name);
+        Assert.Null(constraint.Comment);
+
+        // the hidden expression is read-only and kept apart from identifiers
+        PropertyDescriptor expression = TypeDescriptor.GetProperties(sheet)["Expression"];
+        Assert.True(expression.IsReadOnly);
+        Assert.False(expression.IsBrowsable);
+        sheet.Expression = "price > 0 AND qty < 10";
+        Assert.Equal("price > 0 AND qty < 10", constraint.TextExpression);
+    }
+
+    [Fact]
+    public void CheckConstraintSheetNamesNewConstraintsAndTakesOnlyCheckConstraints()
+    {
+        CheckConstraintPropertiesDB2 first = new CheckConstraintPropertiesDB2();
+        CheckConstraintPropertiesDB2 second = new CheckConstraintPropertiesDB2();
+        Assert.StartsWith("CHECK", first.Name);
+        Assert.NotEqual(first.Name, second.Name);
+        Assert.Throws<InvalidCastException>(() => first.ContainedObject = new Constraint());
+    }
+}
