@@ -135,9 +135,9 @@ namespace IBM.Data.Tools.Provider.DB2
                     return;
                 else if (serverInfo.Length != 2)
                     return;
-                else if (!StringUtil.IsInteger(serverInfo[0]))
+                else if (!IBM.Data.Tools.db2vcxml.StringUtil.IsInteger(serverInfo[0]))
                     return;
-                else if (!StringUtil.IsInteger(serverInfo[1]))
+                else if (!IBM.Data.Tools.db2vcxml.StringUtil.IsInteger(serverInfo[1]))
                     return;
                 else
                 {

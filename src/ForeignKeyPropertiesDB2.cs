@@ -3,7 +3,7 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using System.ComponentModel;
-using db2vcmui = IBM.Data.Tools.db2vcmui.nongui.utilities.a;
+using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Collections;
@@ -14,17 +14,17 @@ namespace IBM.Data.Tools.Provider.DB2
 {
 	public class ForeignKeyPropertiesDB2 : ForeignKeyProperties
 	{
-		private IBM.Data.Tools.IBMObjects.av foreignKey;
+		private IBM.Data.Tools.IBMObjects.ForeignKey foreignKey;
 
 		public ForeignKeyPropertiesDB2()
 		{
-			IBMObjects.av key = new IBMObjects.av();
+			IBMObjects.ForeignKey key = new IBMObjects.ForeignKey();
 			foreignKey = key;
 			// A new key gets a generated default name based on the localized foreign key prefix.
 			foreignKey.Name = GetANewName();
 		}
 
-		public ForeignKeyPropertiesDB2(IBMObjects.av key)
+		public ForeignKeyPropertiesDB2(IBMObjects.ForeignKey key)
 		{
 			foreignKey = key;
 			// Wrapping an existing key clears its name, so the caller must set Name afterwards if
@@ -46,8 +46,8 @@ namespace IBM.Data.Tools.Provider.DB2
 
 			set 
 			{
-				// The value must be an av instance, or the cast throws InvalidCastException.
-				foreignKey = (av)value;
+				// The value must be a ForeignKey instance, or the cast throws InvalidCastException.
+				foreignKey = (ForeignKey)value;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				}
 				else 
 				{
-					foreignKey.Name = db2vcmui.c(value);
+					foreignKey.Name = IdentifierUtilities.ToCatalogName(value);
 				}
 			}
 		}
@@ -119,17 +119,17 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				return foreignKey.pkeyType;
+				return foreignKey.GetRefColumns();
 			}
 			set 
 			{
 				if (value == null) 
 				{
-					foreignKey.pkeyType = null;
+					foreignKey.SetRefColumns(null);
 				}
 				else 
 				{
-					foreignKey.pkeyType = value;
+					foreignKey.SetRefColumns(value);
 				}
 			}
 		}
@@ -143,22 +143,22 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				// The base table name is kept in the key's type field.
-				return foreignKey.type;
+				// The base table name is kept as the key's referenced table name.
+				return foreignKey.GetRefTableName();
 			}
 			set 
 			{
 				if (value == null) 
 				{
-					foreignKey.type = null;
+					foreignKey.SetRefTableName(null);
 				}
 				else if (value.Trim().Length == 0) 
 				{
-					foreignKey.type = null;
+					foreignKey.SetRefTableName(null);
 				}
 				else 
 				{
-					foreignKey.type = db2vcmui.c(value);
+					foreignKey.SetRefTableName(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -172,23 +172,23 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				// The getter reads gettypeSchema while the setter writes tableSchema.
-				return foreignKey.gettypeSchema();
+				// The getter reads the referenced schema while the setter writes the key's own schema.
+				return foreignKey.GetRefSchema();
 			}
 
 			set 
 			{
 				if (value == null) 
 				{
-					foreignKey.tableSchema = null;
+					foreignKey.SchemaName = null;
 				} 
 				else if (value.Trim().Length == 0) 
 				{
-					foreignKey.tableSchema = null;
+					foreignKey.SchemaName = null;
 				}
 				else 
 				{
-					foreignKey.tableSchema = db2vcmui.c(value);
+					foreignKey.SchemaName = IdentifierUtilities.ToCatalogName(value);
 				}
 			}
 		}
@@ -203,21 +203,21 @@ namespace IBM.Data.Tools.Provider.DB2
 			get 
 			{ 
 				// The rule is stored as text, and blank input is stored as null, as with Name.
-				return foreignKey.UpdateRule;
+				return foreignKey.GetUpdateAction();
 			}
 			set
 			{ 
 				if (value == null) 
 				{
-					foreignKey.UpdateRule = null;
+					foreignKey.SetUpdateAction(null);
 				}
 				else if (value.Trim().Length == 0) 
 				{
-					foreignKey.UpdateRule = null;
+					foreignKey.SetUpdateAction(null);
 				}
 				else 
 				{
-					foreignKey.UpdateRule = db2vcmui.c(value);
+					foreignKey.SetUpdateAction(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -231,21 +231,21 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				return foreignKey.DeleteRule;
+				return foreignKey.GetDeleteAction();
 			}
 			set 
 			{
 				if (value == null) 
 				{
-					foreignKey.DeleteRule = null;
+					foreignKey.SetDeleteAction(null);
 				}
 				else if (value.Trim().Length == 0) 
 				{
-					foreignKey.DeleteRule = null;
+					foreignKey.SetDeleteAction(null);
 				}
 				else 
 				{ 
-					foreignKey.DeleteRule = db2vcmui.c(value);
+					foreignKey.SetDeleteAction(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}

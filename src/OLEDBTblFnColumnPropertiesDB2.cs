@@ -16,21 +16,21 @@ namespace IBM.Data.Tools.Provider.DB2
 {
     public class OLEDBTblFnColumnPropertiesDB2 : OLEDBTblFnColumnProperties
     {
-        protected b m_sp;
-        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.aq.a;
+        protected ProcedureParam m_sp;
+        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.Types;
 
         /// <summary>
         /// Wraps an existing parameter object directly; no connection is passed to the base and the
         /// default data type and length are not applied.
         /// </summary>
-        public OLEDBTblFnColumnPropertiesDB2(b param) => m_sp = param;
+        public OLEDBTblFnColumnPropertiesDB2(ProcedureParam param) => m_sp = param;
 
         public OLEDBTblFnColumnPropertiesDB2(IBM.Data.Tools.Provider.Common.VSConnection vsConn)
             : base(vsConn)
         {
             // The wrapped parameter must exist before UpdateDataItems runs, because the DataType
             // and Length setters write through m_sp.
-            m_sp = new b(vsConn);
+            m_sp = new ProcedureParam();
             // New columns start as VARCHAR with the default VARCHAR length.
             UpdateDataItems();
         }
@@ -46,7 +46,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 // The grid edits this object in place; the setter accepts only a b and throws
                 // InvalidCastException for any other IParameter.
                 get { return m_sp; }
-                set { m_sp = (b)value; }
+                set { m_sp = (ProcedureParam)value; }
             }
 
 
@@ -60,11 +60,11 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     // An empty string stands for a parameter with no data type yet, so the grid
                     // never shows null.
-                    if (m_sp.a != null) return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.a.a());
+                    if (m_sp.TypeName != null) return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
                     return "";
                 }
                 // Unlike the getter, this does not check m_sp.a for null.
-                set { m_sp.a.a(value); }
+                set { m_sp.TypeName = value; }
             }
             [Description("OLEDBCOL_WGT_COL_LENGTH_DESC")]
             [DisplayName("SPPARAM_WGT_LENGTH")]
@@ -72,8 +72,8 @@ namespace IBM.Data.Tools.Provider.DB2
             [System.ComponentModel.Editor(typeof(int), typeof(int))]
             public override int Length
             {
-                get { return m_sp.g(); }
-                set { m_sp.g(value); }
+                get { return m_sp.Length; }
+                set { m_sp.Length = value; }
             }
             [Description("OLEDBCOL_WGT_COL_PRECISION_DESC")]
             [DisplayName("SPPARAM_WGT_PRECISION")]
@@ -83,8 +83,8 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // Precision is read through e() but written through f(), the same accessor name
                 // that Scale reads with.
-                get { return m_sp.e(); }
-                set { m_sp.f(value); }
+                get { return m_sp.Length; }
+                set { m_sp.Length = value; }
             }
             [DisplayName("SPPARAM_WGT_SCALE")]
             [Editor(typeof(int), typeof(int))]
@@ -93,8 +93,8 @@ namespace IBM.Data.Tools.Provider.DB2
             public override int Scale
             {
                 // Scale is read through f() and written through h().
-                get { return m_sp.f(); }
-                set { m_sp.h(value); }
+                get { return m_sp.Scale; }
+                set { m_sp.Scale = value; }
             }
             [Description("OLEDBCOL_WGT_COL_UNIT_DESC")]
             [DisplayName("SPPARAM_WGT_UNITS")]
@@ -102,8 +102,8 @@ namespace IBM.Data.Tools.Provider.DB2
             [TypeConverter(typeof(PropertyList))]
             public override string Units
             {
-                get { return m_sp.k(); }
-                set { m_sp.k(value); }
+                get { return m_sp.Units; }
+                set { m_sp.Units = value; }
             }
 
             /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
@@ -10,18 +9,18 @@ namespace IBM.Data.Tools.Provider.DB2
 {
     public class PrimaryKeyPropertiesDB2 : PrimaryKeyProperties
     {
-        private e m_primaryKey;
+        private PrimaryKey m_primaryKey;
 
         public PrimaryKeyPropertiesDB2()
         {
-            e keyINTERNAL = new e();
+            PrimaryKey keyINTERNAL = new PrimaryKey();
             m_primaryKey = keyINTERNAL;
             // A fresh key receives a generated name based on the localized default, so new keys do
             // not start unnamed.
             m_primaryKey.Name = UIUtilities.GetANewName(CNLS.loadString("DEFAULT_PKEY_NAME"));
         }
 
-        public PrimaryKeyPropertiesDB2(e key)
+        public PrimaryKeyPropertiesDB2(PrimaryKey key)
         {
             m_primaryKey = key;
             // Wrapping an existing key clears its name.
@@ -32,7 +31,7 @@ namespace IBM.Data.Tools.Provider.DB2
         public override IPrimaryKey ContainedObject
         {
             get { return m_primaryKey; }
-            set { m_primaryKey = (IBM.Data.Tools.IBMObjects.e)value; }
+            set { m_primaryKey = (IBM.Data.Tools.IBMObjects.PrimaryKey)value; }
         }
 
         #region Defining properties
@@ -53,7 +52,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     return;
                 }
                 // Non-blank names are passed through a.c before they are stored.
-                m_primaryKey.Name = db2vcmui.nongui.utilities.a.c(value);
+                m_primaryKey.Name = db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
             }
         }
 
@@ -64,8 +63,8 @@ namespace IBM.Data.Tools.Provider.DB2
         [Description("KEYS_LIST_IS_UNIQUE_Desc")]
         public override bool IsUnique
         {
-            get { return m_primaryKey.a(); }
-            set { m_primaryKey.a(value); }
+            get { return m_primaryKey.IsUnique(); }
+            set { m_primaryKey.SetUnique(value); }
         }
 
         [Editor(typeof(string), typeof(string))]

@@ -2,7 +2,6 @@ using Microsoft.VisualStudio;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Provider.Properties;
 
 namespace IBM.Data.Tools.Provider.DB2
 {

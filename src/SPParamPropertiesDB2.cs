@@ -15,7 +15,7 @@ namespace IBM.Data.Tools.Provider.DB2
 	/// </summary>
 	public class SPParamPropertiesDB2 : SPParamProperties
 	{
-		protected IBM.Data.Tools.IBMObjects.SPParam m_sp;
+		protected IBM.Data.Tools.IBMObjects.ProcedureParam m_sp;
 		private static int counter;
 		public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.Types;
 
@@ -28,7 +28,7 @@ namespace IBM.Data.Tools.Provider.DB2
 			}
 			set
 			{
-				this.m_sp = (IBM.Data.Tools.IBMObjects.SPParam)value;
+				this.m_sp = (IBM.Data.Tools.IBMObjects.ProcedureParam)value;
 			}
 		}
 
@@ -54,17 +54,17 @@ namespace IBM.Data.Tools.Provider.DB2
 			get
 			{
                 // A parameter with no type yet shows an empty data type instead of throwing.
-                if (this.m_sp.Type == null)
+                if (this.m_sp.TypeName == null)
                 {
                     return "";
                 }
                 // The type name is formatted as a user identifier for display, in the same way as
                 // the name.
-                return IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.Type.TypeName);
+                return IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeName);
 			}
 			set
 			{
-                m_sp.Type.TypeName = value;
+                m_sp.TypeName = value;
 			}
 		}
 
@@ -86,11 +86,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-				return this.m_sp.Type.SPSize;
+				return this.m_sp.Length;
 			}
 			set
 			{
-				this.m_sp.Type.SPSize = value;
+				this.m_sp.Length = value;
 			}
 		}
 
@@ -99,11 +99,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-                return this.m_sp.Precision;
+                return this.m_sp.Length;
 			}
 			set
 			{
-                this.m_sp.Precision = value;
+                this.m_sp.Length = value;
 			}
 		}
 
@@ -112,11 +112,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-                return this.m_sp.Type.Scale;
+                return this.m_sp.Scale;
 			}
 			set
 			{
-                this.m_sp.Type.Scale = value;
+                this.m_sp.Scale = value;
 			}
 		}
 
@@ -125,11 +125,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-                return this.m_sp.Type.IsForBitData;
+                return this.m_sp.ForBitData;
 			}
 			set
 			{
-                this.m_sp.Type.IsForBitData = value;
+                this.m_sp.ForBitData = value;
 			}
 		}
 
@@ -138,11 +138,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-				return this.m_sp.Unit;
+				return this.m_sp.Units;
 			}
 			set
 			{
-                this.m_sp.Unit = value;
+                this.m_sp.Units = value;
 			}
 		}
 
@@ -168,29 +168,29 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get
 			{
-				return this.m_sp.ParameterMode.ToString();
+				return this.m_sp.Mode.ToString();
 			}
 			set
 			{
 				// A null mode falls back to In, so the setter always leaves a defined mode.
 				if (value == null)
 				{
-					value = IBM.Data.Tools.IBMObjects.SPParam.ParamMode.In.ToString();
+					value = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 				}
 				// Input is trimmed and upper-cased before matching, so " inout " selects InOut.
 				// Any text other than IN or INOUT, including unknown values, becomes Out.
 				value = value.Trim().ToUpper();
 				if (value.Equals("IN"))
 				{
-                    m_sp.ParameterMode = IBM.Data.Tools.IBMObjects.SPParam.ParamMode.In;
+                    m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN;
 				}
 				else if (value.Equals("INOUT"))
 				{
-                    m_sp.ParameterMode = IBM.Data.Tools.IBMObjects.SPParam.ParamMode.InOut;
+                    m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.INOUT;
 				}
 				else
 				{
-                    m_sp.ParameterMode = IBM.Data.Tools.IBMObjects.SPParam.ParamMode.Out;
+                    m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.OUT;
 				}
 			}
 		}
@@ -353,7 +353,7 @@ namespace IBM.Data.Tools.Provider.DB2
 			{
 			}
 		}
-        public SPParamPropertiesDB2(IBM.Data.Tools.IBMObjects.SPParam param)
+        public SPParamPropertiesDB2(IBM.Data.Tools.IBMObjects.ProcedureParam param)
         {
             this.m_sp = param;
         }
@@ -366,7 +366,7 @@ namespace IBM.Data.Tools.Provider.DB2
             : base(vsConn)
         {
             this.m_sp =
-				new IBM.Data.Tools.IBMObjects.SPParam(vsConn);
+				new IBM.Data.Tools.IBMObjects.ProcedureParam();
 
             InitoperProps();
         }
@@ -380,7 +380,7 @@ namespace IBM.Data.Tools.Provider.DB2
             this.Length = IBM.Data.Tools.DataType.Common.VSDataType.SQL_DEFAULT_VARCHAR_LENGTH;
             // This goes through the Mode setter, so it follows the same matching rules as user
             // input.
-            this.Mode = IBM.Data.Tools.IBMObjects.SPParam.ParamMode.In.ToString();
+            this.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 		}
 
 		/// <summary>

@@ -4,19 +4,17 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
-using IBM.Data.Tools.db2vcutl.datasvcs;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using System.ComponentModel;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.db2vcmui.nongui;
 namespace IBM.Data.Tools.Provider.DB2
 {
     public class ScalarUDFReturnTypePropertiesDB2 : UDFReturnTypeProperties
     {
-        protected b m_sp = null;
-        public String[] dtypes = aq.a;
-        public ScalarUDFReturnTypePropertiesDB2(b param)
+        protected ProcedureParam m_sp = null;
+        public String[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.Types;
+        public ScalarUDFReturnTypePropertiesDB2(ProcedureParam param)
         {
             m_sp = param;
         }
@@ -26,7 +24,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
            // A connection-built instance creates its own b and then applies the defaults. The
            // b-based constructor takes the given object as it is and applies no defaults.
-           m_sp = new b(vsConn, false);
+           m_sp = new ProcedureParam();
            this.setDefaultProperties();
         }
 
@@ -64,7 +62,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     }
                     set
                     {
-                                    m_sp = (b)value;
+                                    m_sp = (ProcedureParam)value;
                     }
                 }
 
@@ -78,18 +76,18 @@ namespace IBM.Data.Tools.Provider.DB2
                     {
                 	// The getter returns an empty string when m_sp.a is null. The setter has no
                 	// such check.
-                	if (m_sp.a == null)
+                	if (m_sp.TypeName == null)
                         {
                                         return "";
                         }
                         
                         // The type name is formatted as a user identifier for display. The setter
                         // stores the value as entered.
-                        return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.a.a());
+                        return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
 		    }
 		    set
 		    {
-	                m_sp.a.a(value);
+	                m_sp.TypeName = value;
 		    }
 		}
 
@@ -117,11 +115,11 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				    return m_sp.g();
+				    return m_sp.Length;
 			}
 			set
 			{
-                              m_sp.g(value);
+                              m_sp.Length = value;
   			}               
 		}
 
@@ -136,12 +134,12 @@ namespace IBM.Data.Tools.Provider.DB2
 			{
                 // Precision reads through e() but writes through f(). f() with no argument is also
                 // the Scale getter.
-                return m_sp.e();
+                return m_sp.Length;
              
 			}
 			set
 			{
-                m_sp.f(value);
+                m_sp.Length = value;
           	}
 		}
 
@@ -154,11 +152,11 @@ namespace IBM.Data.Tools.Provider.DB2
 			get 
 			{
                     // Scale reads through f() but writes through h().
-                    return m_sp.f();
+                    return m_sp.Scale;
 			}
 			set
 			{
-				   		m_sp.h(value);
+				   		m_sp.Scale = value;
 			}
 		}
 
@@ -172,13 +170,13 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                          // IsBinaryData and Length both use g(), told apart by the bool or int
                          // overload.
-                         return m_sp.g();
+                         return m_sp.ForBitData;
             }
             
             set
             {
             
-                m_sp.g(value);
+                m_sp.ForBitData = value;
             }
         }
 
@@ -191,11 +189,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                        return m_sp.k();
+                        return m_sp.Units;
             }
             set
             {
-                         m_sp.k(value);
+                         m_sp.Units = value;
              }
 
         }

@@ -11,18 +11,17 @@ using System.Drawing.Design;
 using System.Collections;
 using IBM.Data.Tools.DataType.Common;
 using System.Windows.Forms;
-using EnvDTE;
 using IBM.Data.Tools.GUI.Widgets;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
     /// <summary>
-    /// This is a property grid adapter over a DB2Column. Nearly every property reads or writes
+    /// This is a property grid adapter over a Column. Nearly every property reads or writes
     /// m_col directly, so m_col must never be null.
     /// </summary>
     public class TableColumnPropertiesDB2 : TableColumnProperties
     {
-        protected DB2Column m_col;
+        protected Column m_col;
 
         public ArrayList compatibleDTypes_Int;
         public ArrayList compatibleDTypes_Decimal;
@@ -37,7 +36,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             // m_col must exist before setDefaults runs, because the DataType, Length and
             // AllowNulls setters all write through it.
-            m_col = new DB2Column(vsConn);
+            m_col = new Column();
             // This is a virtual call from the constructor, so a subclass override runs before that
             // subclass's own constructor body.
             setDefaults();
@@ -66,7 +65,7 @@ namespace IBM.Data.Tools.Provider.DB2
         }
 
         /// <summary>
-        /// A value assigned here must be a DB2Column, or the cast throws InvalidCastException.
+        /// A value assigned here must be a Column, or the cast throws InvalidCastException.
         /// </summary>
         [Browsable(false)]
         public override IColumn ContainedObject
@@ -77,7 +76,7 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             set
             {
-                m_col = (DB2Column)value;
+                m_col = (Column)value;
             }
         }
 
@@ -108,14 +107,13 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                // Without type details the grid shows an empty string. The setter below has no
-                // such guard and needs DataTypeDetails to be set.
-                if (m_col.DataTypeDetails == null) return "";
-                return SQLIdentifierFormatter.FormatUserIdentifier((m_col.DataTypeDetails.Name));
+                // Without a type name the grid shows an empty string.
+                if (m_col.TypeName == null) return "";
+                return SQLIdentifierFormatter.FormatUserIdentifier((m_col.TypeName));
             }
             set
             {
-                m_col.DataTypeDetails.Name = value;
+                m_col.TypeName = value;
             }
         }
 
@@ -143,13 +141,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                // Nullability, primary key and binary flags go through the column's getter and
-                // setter methods, not through properties.
-                return m_col.IsNullable();
+                return m_col.Nullable;
             }
             set
             {
-                m_col.IsNullable(value);
+                m_col.Nullable = value;
             }
         }
 
@@ -165,7 +161,7 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             set
             {
-                m_col.IsPrimaryKey(value);
+                m_col.SetPrimaryKey(value);
             }
         }
 
@@ -177,11 +173,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.IsBinary();
+                return m_col.ForBitData;
             }
             set
             {
-                m_col.IsBinary(value);
+                m_col.ForBitData = value;
             }
         }
 
@@ -193,11 +189,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.IsPersisted;
+                return m_col.GetCache();
             }
             set
             {
-                m_col.IsPersisted = value;
+                m_col.SetCache(value);
             }
         }
 
@@ -209,11 +205,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.IsIdentity;
+                return m_col.GetIdentityValue();
             }
             set
             {
-                m_col.IsIdentity = value;
+                m_col.SetIdentityValue(value);
             }
         }
 
@@ -236,7 +232,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
 
         /// <summary>
-        /// Length maps to the column's Size, and Precision maps to Prec.
+        /// Length and Precision both map to the column's Length, which holds a DECIMAL's precision.
         /// </summary>
         [Category("TABCOLS_WGT_GENERAL")]
         [DisplayName("TABCOLS_WGT_LENGTH")]
@@ -246,11 +242,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.Size;
+                return m_col.Length;
             }
             set
             {
-                m_col.Size = value;
+                m_col.Length = value;
             }
         }
 
@@ -262,11 +258,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.Prec;
+                return m_col.Length;
             }
             set
             {
-                m_col.Prec = value;
+                m_col.Length = value;
             }
         }
 
@@ -294,11 +290,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.NumToPersist;
+                return m_col.GetCacheSize();
             }
             set
             {
-                m_col.NumToPersist = value;
+                m_col.SetCacheSize(value);
             }
         }
 
@@ -326,12 +322,12 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                // The default value is stored through the column's Default method pair.
-                return m_col.Default();               
+                // The default value is stored as the DDL spells it.
+                return m_col.DefaultValue;               
             }
             set
             {
-                m_col.Default(value);
+                m_col.DefaultValue = value;
             }
         }
 
@@ -343,11 +339,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.IdentIncr;
+                return (int)m_col.GetIncrement();
             }
             set
             {
-                m_col.IdentIncr = value;
+                m_col.SetIncrement(value);
             }
         
 
@@ -361,11 +357,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.IdentSeed;
+                return (int)m_col.GetStartWith();
             }
             set
             {
-                m_col.IdentSeed = value;
+                m_col.SetStartWith(value);
             }
 
         }
@@ -381,11 +377,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_col.PUnits;
+                return m_col.Units;
             }
             set
             {
-                m_col.PUnits = value;
+                m_col.Units = value;
             }
         }
 
@@ -401,7 +397,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // An existing column is matched ignoring case. Equivalent types are asked for only
                 // when the connection supports editable types.
-                if (string.Compare(m_col.ActionFlag, DbObject.ACTION_FLAG.Edit.ToString(), true) == 0)
+                if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), true) == 0)
                 {
                     if ((VsConnInst != null) &&
                        (VsConnInst.IsFeatureSupported(Common.ProviderFeature.EditableTypes)))
@@ -420,7 +416,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 }
                 // A new column gets every supported type, sorted alphabetically. This flag
                 // comparison is case-sensitive.
-                if (string.Compare(m_col.ActionFlag, DbObject.ACTION_FLAG.New.ToString(), false) == 0)
+                if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
                 {
                     List<string> dTypes = vsConnInst.GetSupportedDataTypes();
                     dTypes.Sort();

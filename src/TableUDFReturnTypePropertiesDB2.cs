@@ -14,7 +14,7 @@ namespace IBM.Data.Tools.Provider.DB2
 	public class TableUDFReturnTypePropertiesDB2 : UDFReturnTypeProperties
 	{
 
-		protected IBM.Data.Tools.IBMObjects.TableUDFReturnTypeDB2 m_sp=null;
+		protected IBM.Data.Tools.IBMObjects.ProcedureParam m_sp=null;
         private static int TableFunctionCounter;
         public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.TableUDFReturnTypes;
 
@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.Provider.DB2
         /// <summary>
         /// This wraps an existing return type as it is, with no default data type applied.
         /// </summary>
-        public TableUDFReturnTypePropertiesDB2(IBMObjects.TableUDFReturnTypeDB2 param)
+        public TableUDFReturnTypePropertiesDB2(IBMObjects.ProcedureParam param)
         {
             this.m_sp = param;
         }
@@ -33,7 +33,7 @@ namespace IBM.Data.Tools.Provider.DB2
         /// </summary>
         public TableUDFReturnTypePropertiesDB2(VSConnection vsConn) : base(vsConn)
         {
-            m_sp = new IBM.Data.Tools.IBMObjects.TableUDFReturnTypeDB2(vsConn, false) ;
+            m_sp = new IBM.Data.Tools.IBMObjects.ProcedureParam() ;
             SetDataTypeToDefault();
         }
 
@@ -67,9 +67,9 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             set
             {
-                // Any IParameter that is not a TableUDFReturnTypeDB2 makes this cast throw
+                // Any IParameter that is not a ProcedureParam makes this cast throw
                 // InvalidCastException.
-                m_sp = (IBMObjects.TableUDFReturnTypeDB2)value;
+                m_sp = (IBMObjects.ProcedureParam)value;
             }
         }
 
@@ -100,13 +100,13 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // A missing type object shows in the grid as an empty string rather than throwing.
                 // The setter below has no such guard.
-                if (m_sp.TypeObject == null)
+                if (m_sp.TypeName == null)
                     return "";
-                return (SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeObject.Name()));
+                return (SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeName));
             }
             set
             {
-                this.m_sp.TypeObject.Name(value);
+                this.m_sp.TypeName = value;
             }
         }
         [Editor(typeof(string), typeof(string))]
@@ -132,11 +132,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return (this.m_sp.Length());
+                return (this.m_sp.Length);
             }
             set
             {
-                this.m_sp.Length(value);
+                this.m_sp.Length = value;
             }
         }
         [Editor(typeof(int), typeof(int))]
@@ -147,11 +147,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return (this.m_sp.Precision());
+                return (this.m_sp.Length);
             }
             set
             {
-                this.m_sp.Precision(value);
+                this.m_sp.Length = value;
             }
         }
         [Editor(typeof(int), typeof(int))]
@@ -162,11 +162,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return (this.m_sp.Scale());
+                return (this.m_sp.Scale);
             }
             set
             {
-                this.m_sp.Scale(value);
+                this.m_sp.Scale = value;
             }
         }
         [TypeConverter(typeof(Boolean))]
@@ -177,11 +177,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return (this.m_sp.IsBinaryData());
+                return (this.m_sp.ForBitData);
             }
             set
             {
-                this.m_sp.IsBinaryData(value);
+                this.m_sp.ForBitData = value;
             }
         }
         [TypeConverter(typeof(PropertyList))]
@@ -192,11 +192,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return (this.m_sp.Units());
+                return (this.m_sp.Units);
             }
             set
             {
-                this.m_sp.Units(value);
+                this.m_sp.Units = value;
             }
         }
         /// <summary>

@@ -399,9 +399,9 @@ namespace IBM.Data.Tools.Provider.DB2 {
         public override void EnableDisableProperties_Initialize(){
             try
             {
-                if (m_trigger.GetActionFlag().Equals(IBM.Data.Tools.IBMObjects.SchemaObject.ACTION_FLAG.Create.ToString()))
+                if (m_trigger.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.NEW.ToString()))
                     EnableDisableProperties_Create();
-                else if (m_trigger.GetActionFlag().Equals(IBM.Data.Tools.IBMObjects.SchemaObject.ACTION_FLAG.Alter.ToString()))
+                else if (m_trigger.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString()))
                     EnableDisableProperties_Alter();
             }
             catch (Exception ex)
@@ -420,7 +420,7 @@ namespace IBM.Data.Tools.Provider.DB2 {
                 // Only the Alter action is skipped, so Create and any other flag take this path.
                 // Every reference starts read-only, and the steps below re-open the ones that
                 // apply.
-                if (!m_trigger.GetActionFlag().Equals(IBM.Data.Tools.IBMObjects.SchemaObject.ACTION_FLAG.Alter.ToString()))
+                if (!m_trigger.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString()))
                 {
                     PropertyCommands["OldRowRef"].ReadOnly = true;
                     PropertyCommands["NewRowRef"].ReadOnly = true;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IBM.Data.Tools.Util;
 using VSCommon = IBM.Data.Tools.Utilities.Common;
 using System.ComponentModel;
 using IBM.Data.Tools.IBMObjects;
@@ -8,7 +7,6 @@ using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Provider.Common;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using IBM.Data.Tools.db2vcmui.nongui.designers;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.DataType.Common;
 
@@ -21,15 +19,15 @@ namespace IBM.Data.Tools.Provider.DB2
     /// </summary>
     public class UDFParamPropertiesDB2 : UDFParamProperties
     {
-        protected IParameterDB2 m_sp = null;
+        protected ProcedureParam m_sp = null;
         private static int paramId = 0;
-        public string[] dtypes = db2factoryprovider.dtypes;
+        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.Types;
 
         /// <summary>
         /// Wraps an existing parameter without calling the defaults setup, so its current type and
         /// length are kept as they are.
         /// </summary>
-        public UDFParamPropertiesDB2(IParameterDB2 param)
+        public UDFParamPropertiesDB2(ProcedureParam param)
         {
             m_sp = param;
         }
@@ -41,7 +39,7 @@ namespace IBM.Data.Tools.Provider.DB2
         public UDFParamPropertiesDB2(VSConnection vsConn)
             : base(vsConn)
         {
-            m_sp = new DB2Parameter(vsConn, false);
+            m_sp = new ProcedureParam();
             initDB2ParamProperties();
         }
         private void initDB2ParamProperties()
@@ -63,9 +61,9 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             set
             {
-                // The cast throws InvalidCastException if the value is not an IParameterDB2; a
+                // The cast throws InvalidCastException if the value is not an ProcedureParam; a
                 // null value is stored as null.
-                m_sp = (IParameterDB2)value;
+                m_sp = (ProcedureParam)value;
             }
         }
 
@@ -97,16 +95,16 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // A parameter without a type object shows as an empty string; the setter has no
                 // such check and writes through TypeObj directly.
-                if (m_sp.TypeObj == null)
+                if (m_sp.TypeName == null)
                 {
                     return "";
                 }
-                string retVal = m_sp.TypeObj.Name;
+                string retVal = m_sp.TypeName;
                 return  SQLIdentifierFormatter.FormatUserIdentifier(retVal);
             }
             set
             {
-                m_sp.TypeObj.Name = value;
+                m_sp.TypeName = value;
             }
         }
 
@@ -134,11 +132,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((IParameterDB2)m_sp).LengthP;
+                return ((ProcedureParam)m_sp).Length;
             }
             set
             {
-                ((IParameterDB2)m_sp).LengthP = value;
+                ((ProcedureParam)m_sp).Length = value;
             }
         }
 
@@ -150,11 +148,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return m_sp.Precision;
+                return m_sp.Length;
             }
             set
             {
-                m_sp.Precision = value;
+                m_sp.Length = value;
             }
         }
 
@@ -166,11 +164,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((IParameterDB2)m_sp).Scale;
+                return ((ProcedureParam)m_sp).Scale;
             }
             set
             {
-                ((IParameterDB2)m_sp).Scale = value;
+                ((ProcedureParam)m_sp).Scale = value;
             }
         }
 
@@ -182,11 +180,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((IParameterDB2)m_sp).IsBinaryData;
+                return ((ProcedureParam)m_sp).ForBitData;
             }
             set
             {
-                ((IParameterDB2)m_sp).IsBinaryData = value;
+                ((ProcedureParam)m_sp).ForBitData = value;
             }
         }
 
@@ -203,11 +201,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((IParameterDB2)m_sp).Units;
+                return ((ProcedureParam)m_sp).Units;
             }
             set
             {
-                ((IParameterDB2)m_sp).Units = value;
+                ((ProcedureParam)m_sp).Units = value;
             }
         }
 

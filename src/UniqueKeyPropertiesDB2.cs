@@ -6,21 +6,20 @@ namespace IBM.Data.Tools.Provider.DB2
 	using IBM.Data.Tools.IBMObjects;
 	using IBM.Data.Tools.Property;
 	using IBM.Data.Tools.Utilities.Common;
-	using IBM.Data.Tools.db2vcmui.nongui.utilities;
 
 	public class UniqueKeyPropertiesDB2 : UniqueKeyProperties
 	{
-		private @as asObj;
+		private UniqueKey asObj;
 
 		public UniqueKeyPropertiesDB2() : base()
 		{
-			asObj = new @as();
+			asObj = new UniqueKey();
 			// The virtual call runs before subclass constructors, so an override must not rely on
 			// its own fields.
 			asObj.Name = GetANewName();
 		}
 
-		public UniqueKeyPropertiesDB2(@as key) : base()
+		public UniqueKeyPropertiesDB2(UniqueKey key) : base()
 		{
 			asObj = key;
 			// An existing key passed in always starts with an empty name rather than keeping its
@@ -37,7 +36,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		public override IUniqueKey ContainedObject
 		{
 			get { return asObj; }
-			set { asObj = (@as) value; }
+			set { asObj = (UniqueKey) value; }
 		}
 
 		[
@@ -60,7 +59,7 @@ namespace IBM.Data.Tools.Provider.DB2
 					if (value.Trim().Length == 0)
 						asObj.Name = null;
 					else
-						asObj.Name = IBM.Data.Tools.db2vcmui.nongui.utilities.a.c(value);
+						asObj.Name = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
 			}
 		}
 
@@ -73,8 +72,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		]
 		public override bool IsUnique
 		{
-			get { return (bool) asObj.a(); }
-			set { asObj.a(value); }
+			get { return asObj.IsUnique(); }
+			set { asObj.SetUnique(value); }
 		}
 
 		[

@@ -13,7 +13,6 @@ namespace IBM.Data.Tools.Provider.DB2
     using IBM.Data.Tools.Extension.Common;
     using IBM.Data.Tools.ModelExtension.Common;
     using IBM.Data.Tools.Provider.Common;
-    using IBM.Data.Tools.Provider.DB2.zSeries;
     using IBM.Data.Tools.Provider.Package.Common;
     using IBM.Data.Tools.Utilities.Common;
     using IBM.Data.Tools.WebService.Common;

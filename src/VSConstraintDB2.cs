@@ -6,10 +6,8 @@ using System.Diagnostics;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.db2vcmui.nongui;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.db2vcxml;
-using IBM.Data.Tools.db2vcinw;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
@@ -41,7 +39,7 @@ namespace IBM.Data.Tools.Provider.DB2
             if (null == constraint)
                 return DDL;
             if (useOriginalNameForDrop)
-                DDL = "DROP CHECK " + constraint.originalName;
+                DDL = "DROP CHECK " + constraint.OriginalName;
             else
                 DDL = "DROP CHECK " + constraint.Name;
             return DDL;
@@ -54,7 +52,7 @@ namespace IBM.Data.Tools.Provider.DB2
             // out, followed by the delimiter on its own line.
             const string newLineComment = "@";
             string delim;
-            if (!ScriptDelimiter.TryGetDelimiter(out delim))
+            if (!ScriptSettings.TryGetStatementTerminator(out delim))
                 delim = newLineComment;
             return "-- " + GetDropDDL(dbObject) + "\r\n" + delim + "\r\n";
         }
@@ -110,12 +108,12 @@ namespace IBM.Data.Tools.Provider.DB2
                 if (ck == null)
                     return null;
 
-                if (!StringUtil.hasText(ck.Name))
+                if (!StringUtil.HasValue(ck.Name))
                 {
                     ErrorMsg += CNLS.loadString("USER_ERROR_CCHK_NO_NAME") + "\r\n";
                     ck.Name = "";
                 }
-                if (!StringUtil.hasText(ck.TextExpression))
+                if (!StringUtil.HasValue(ck.TextExpression))
                 {
                     ErrorMsg += CNLS.loadString("USER_ERROR_CCHK_NO_EXP") + "\r\n";
                     ck.TextExpression = "";
@@ -161,7 +159,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // A check constraint cannot be altered in place, so an update is written as a drop of
             // the old definition followed by an add of the new one.
-            if (NewObj.action == IBMObjects.Constraint.ACTION_FLAG.UPDATE.ToString())
+            if (NewObj.ActionFlag == IBMObjects.Constraint.ACTION_FLAG.MODIFIED.ToString())
             {
                 if (CompareObjectConstraint(OldObj, NewObj))
                 {
@@ -177,12 +175,12 @@ namespace IBM.Data.Tools.Provider.DB2
                     Ret += "\r\n";
                 }
             }
-            else if (NewObj.action == IBMObjects.Constraint.ACTION_FLAG.CREATED.ToString())
+            else if (NewObj.ActionFlag == IBMObjects.Constraint.ACTION_FLAG.NEW.ToString())
             {
                 Ret += " ADD " + GetCreateDDL(NewObj);
                 Ret += "\r\n";
             }
-            else if (NewObj.action == IBMObjects.Constraint.ACTION_FLAG.DROPPED.ToString())
+            else if (NewObj.ActionFlag == IBMObjects.Constraint.ACTION_FLAG.DELETED.ToString())
             {
                 Ret += GetDropDDL(NewObj);
                 if (!string.IsNullOrEmpty(Ret))
@@ -244,14 +242,14 @@ namespace IBM.Data.Tools.Provider.DB2
                 // A comment is written for every constraint of an updated table, even an empty
                 // one, so a removed comment is cleared in the database; for other tables only a
                 // non-blank comment is emitted.
-                if (tb.action.Equals(Table.ACTION_FLAG.UPDATE.ToString()) || cns.Comment.Trim() != "")
+                if (tb.ActionFlag.Equals(Table.ACTION_FLAG.MODIFIED.ToString()) || cns.Comment.Trim() != "")
                 {
                     // Build the start of the constraint comment
                     returnDDL += "\r\n" +IBMObjects.Core.StatementSeparator + "\r\n";
                     returnDDL += "COMMENT ON CONSTRAINT ";
                     // Qualifies the constraint as owner, table, then constraint name.
-                    string owner = QueryScriptGenerator.MakeDelimited(tb.Owner, tb.Name, null);
-                    returnDDL += QueryScriptGenerator.MakeDelimited(owner, cns.Name, null);
+                    string owner = NameFormatter.FormatQualifiedName(tb.Owner, tb.Name, null);
+                    returnDDL += NameFormatter.FormatQualifiedName(owner, cns.Name, null);
 
                     // FormatUserComment is applied before wrapping the text in single quotes.
                     returnDDL += " IS '" + SQLIdentifierFormatter.FormatUserComment(cns.Comment) + "'";

@@ -42,7 +42,7 @@ namespace IBM.Data.Tools.Provider.DB2
       if (fk == null)
         return dropDDL;
       if(useOriginalNameForDrop)
-            dropDDL = "DROP FOREIGN KEY " + fk.GetOriginalName();
+            dropDDL = "DROP FOREIGN KEY " + fk.OriginalName;
            else
       dropDDL = "DROP FOREIGN KEY " + fk.Name;
       return dropDDL;      
@@ -55,7 +55,7 @@ namespace IBM.Data.Tools.Provider.DB2
     public override string GetDropSource(IBM.Data.Tools.IBMObjects.IForeignKey dbObject)
      {
        string addOptTxt;
-       if (!ScriptSettings.TryGetTerminator(out addOptTxt))
+       if (!ScriptSettings.TryGetStatementTerminator(out addOptTxt))
                addOptTxt = "@";
        String ddl = GetDropDDL(dbObject);
        return "-- "+ddl+"\r\n"+addOptTxt+"\r\n";
@@ -90,7 +90,7 @@ namespace IBM.Data.Tools.Provider.DB2
          * Verify that the minimal required parameters
          * have been entered
          */
-        if (!StringUtil.HasText(fk.Name))
+        if (!StringUtil.HasValue(fk.Name))
         {
           s2 += CNLS.loadString("USER_ERROR_FKEY_NO_NAME") + "\r\n";
           // Blank the name so the concatenation below still produces text for the exception
@@ -190,17 +190,17 @@ namespace IBM.Data.Tools.Provider.DB2
       String r = null;
       try
       {
-        if (newFk.GetActionFlag() == ForeignKey.ACTION_FLAG.DropAction.ToString())
+        if (newFk.ActionFlag == ForeignKey.ACTION_FLAG.DELETED.ToString())
         {
           r += GetDropDDL(newFk);
           r += "\r\n";
         }
-        else if (newFk.GetActionFlag() == ForeignKey.ACTION_FLAG.CreateAction.ToString())
+        else if (newFk.ActionFlag == ForeignKey.ACTION_FLAG.NEW.ToString())
         {
           r = r + " ADD " + GetCreateDDL(newFk);
           r += "\r\n";
         }
-        else if (newFk.GetActionFlag() == ForeignKey.ACTION_FLAG.ModifyAction.ToString())
+        else if (newFk.ActionFlag == ForeignKey.ACTION_FLAG.MODIFIED.ToString())
         {
           // A changed key is altered by dropping it and adding it again, so the drop has to come
           // before the add in the script.

@@ -3,7 +3,6 @@ using System.Data;
 using System.Xml;
 using IBM.Data.DB2;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.Exception;
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.IBMObjects;
 using IDB2DB =IBM.Data.DB2 ;

@@ -392,7 +392,7 @@ namespace IBM.Data.Tools.Provider.DB2
             }
 
             // Falls back to "@" when no statement terminator is configured in the XML settings.
-            cmtOut = (XmlSettings.TryGetStatementTerminator(out cmtOut)) ? cmtOut : "@";
+            cmtOut = (ScriptSettings.TryGetStatementTerminator(out cmtOut)) ? cmtOut : "@";
             stmt = this.GetDropDDL(dbObject);
             // The drop statement is written as an SQL line comment followed by the terminator; an
             // empty result (such as for a system-generated or non-DB2 index) is returned

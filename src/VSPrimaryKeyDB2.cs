@@ -5,7 +5,6 @@
 using System;
 
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.UIToolKit;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
 //PMD OPEN
@@ -58,7 +57,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
 			// Falls back to "@" when no terminator is configured. The drop text is emitted as a
 			// comment line followed by the terminator.
-			if (!StatementOptions.GetStatementTerminator(out newLine))
+			if (!ScriptSettings.TryGetStatementTerminator(out newLine))
 			{
 				newLine = "@"; 
 			}		
@@ -101,7 +100,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     return null;
 				}
 
-                if (!NameValidator.IsValid(CreatePK.Name))
+                if (!StringUtil.HasValue(CreatePK.Name))
                 {
 					columnName = columnName + CNLS.loadString("USER_ERROR_PKEY_NO_NAME") + "\r\n";
                     // The invalid name is cleared on the object itself, so the caller's key is

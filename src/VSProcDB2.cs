@@ -10,9 +10,7 @@ using System.Data.Common;
 using IBM.Data.DB2;
 
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Utilities.Internal;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Properties;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Provider.Package.Common;
@@ -348,9 +346,9 @@ namespace IBM.Data.Tools.Provider.DB2
 
       // When a specific name exists it identifies the procedure and is used in preference to the
       // plain name. That statement is returned on its own.
-      if (!string.IsNullOrEmpty(inputDbObj.SpecificName))
+      if (!string.IsNullOrEmpty(inputDbObj.GetSpecificName()))
       {
-        comment += "COMMENT ON SPECIFIC PROCEDURE " + SQLIdentifierFormatter.CombineTheNames(inputDbObj.SchemaName, inputDbObj.SpecificName, null) +
+        comment += "COMMENT ON SPECIFIC PROCEDURE " + SQLIdentifierFormatter.CombineTheNames(inputDbObj.SchemaName, inputDbObj.GetSpecificName(), null) +
           " IS '" + SQLIdentifierFormatter.FormatUserComment(inputDbObj.Comment) + "'\r\n" + terminator + "\r\n";
         return comment;
       }

@@ -49,26 +49,26 @@ namespace IBM.Data.Tools.Provider.DB2
       {
         String triggerSchemaName;
         SortedList triggerEventList;
-        IBM.Data.Tools.IBMObjects.ag iTrigger = iTrig as IBM.Data.Tools.IBMObjects.ag;
+        IBM.Data.Tools.IBMObjects.Trigger iTrigger = iTrig as IBM.Data.Tools.IBMObjects.Trigger;
         if (iTrigger == null)
         {
           return strCreateTriggerStatement;
         }
 
         strCreateTriggerStatement = "CREATE TRIGGER ";
-        strCreateTriggerStatement += IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(iTrigger.af(), iTrigger.Name, null) + "\r\n";
+        strCreateTriggerStatement += IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTrigger.SchemaName, iTrigger.Name, null) + "\r\n";
         // The timing text is compared with localized display strings, not keywords. Any value that
         // matches neither BEFORE nor AFTER falls through to INSTEAD OF.
-        if (iTrigger.k() != null)
+        if (iTrigger.GetTriggerTime() != null)
         {
           //trigger time BEFORE
-          if ((iTrigger.k().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_BEFORE").Trim())))
+          if ((iTrigger.GetTriggerTime().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_BEFORE").Trim())))
           {
             // BEFORE triggers are written with NO CASCADE as part of the timing clause.
             strCreateTriggerStatement += "NO CASCADE BEFORE";
           }
           //trigger time AFTER
-          else if ((iTrigger.k().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_AFTER").Trim())))
+          else if ((iTrigger.GetTriggerTime().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_AFTER").Trim())))
           {
             strCreateTriggerStatement += "AFTER";
           }
@@ -83,21 +83,21 @@ namespace IBM.Data.Tools.Provider.DB2
 
         #region EVENT STATEMENT
 
-        if (iTrigger.a() != null)
+        if (iTrigger.GetEvent() != null)
         {
-          if (iTrigger.a().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_INSERT").Trim()))
+          if (iTrigger.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_INSERT").Trim()))
           {
-            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.ag.TRIGGER_EVENTLIST.INSERT.ToString();
+            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.Trigger.TRIGGER_EVENTLIST.INSERT.ToString();
           }
-          else if (iTrigger.a().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim()))
+          else if (iTrigger.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim()))
           {
-            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.ag.TRIGGER_EVENTLIST.UPDATE.ToString();
+            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.Trigger.TRIGGER_EVENTLIST.UPDATE.ToString();
 
             // Column lists are only written for BEFORE and AFTER update triggers. An INSTEAD OF
             // trigger fires for the whole update, so it never gets an OF clause.
-            if (!iTrigger.k().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_INSTEADOF").Trim()))
+            if (!iTrigger.GetTriggerTime().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_TIME_INSTEADOF").Trim()))
             {
-              triggerEventList = iTrigger.a();
+              triggerEventList = iTrigger.GetEventColumns();
               if (triggerEventList != null && triggerEventList.Count > 0)
               {
                 //columns whose update invokes this trigger.
@@ -115,57 +115,57 @@ namespace IBM.Data.Tools.Provider.DB2
           }
           else
           {
-            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.ag.TRIGGER_EVENTLIST.DELETE.ToString();
+            strCreateTriggerStatement += IBM.Data.Tools.IBMObjects.Trigger.TRIGGER_EVENTLIST.DELETE.ToString();
           }
         }
         #endregion
         //Trigger applies to table
         strCreateTriggerStatement += " ON ";
-        triggerSchemaName = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(iTrigger.e(), iTrigger.b(), null);
+        triggerSchemaName = IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTrigger.GetTableSchema(), iTrigger.GetTableName(), null);
         strCreateTriggerStatement += triggerSchemaName;
 
         // The REFERENCING keyword is written only when at least one transition name is non-blank,
         // so it never appears with an empty list.
-        if ((iTrigger.d() != null && iTrigger.d().Trim() != "") ||
-            (iTrigger.n() != null && iTrigger.n().Trim() != "") ||
-            (iTrigger.i() != null && iTrigger.i().Trim() != "") ||
-            (iTrigger.h() != null && iTrigger.h().Trim() != ""))
+        if ((iTrigger.GetOldRow() != null && iTrigger.GetOldRow().Trim() != "") ||
+            (iTrigger.GetNewRow() != null && iTrigger.GetNewRow().Trim() != "") ||
+            (iTrigger.GetOldTable() != null && iTrigger.GetOldTable().Trim() != "") ||
+            (iTrigger.GetNewTable() != null && iTrigger.GetNewTable().Trim() != ""))
         {
           strCreateTriggerStatement += "\r\nREFERENCING ";
-          if (iTrigger.d() != null)
+          if (iTrigger.GetOldRow() != null)
           {
-            if (iTrigger.d().Trim() != "")
+            if (iTrigger.GetOldRow().Trim() != "")
             {
-              strCreateTriggerStatement += "OLD AS " + iTrigger.d() + " ";
+              strCreateTriggerStatement += "OLD AS " + iTrigger.GetOldRow() + " ";
             }
           }
-          if (iTrigger.n() != null)
+          if (iTrigger.GetNewRow() != null)
           {
-            if (iTrigger.n().Trim() != "")
+            if (iTrigger.GetNewRow().Trim() != "")
             {
-              strCreateTriggerStatement += "NEW AS " + iTrigger.n() + " ";
+              strCreateTriggerStatement += "NEW AS " + iTrigger.GetNewRow() + " ";
             }
           }
-          if (iTrigger.i() != null)
+          if (iTrigger.GetOldTable() != null)
           {
-            if (iTrigger.i().Trim() != "")
+            if (iTrigger.GetOldTable().Trim() != "")
             {
-              strCreateTriggerStatement += "OLD_TABLE AS " + iTrigger.i() + " ";
+              strCreateTriggerStatement += "OLD_TABLE AS " + iTrigger.GetOldTable() + " ";
             }
           }
-          if (iTrigger.h() != null)
+          if (iTrigger.GetNewTable() != null)
           {
-            if (iTrigger.h().Trim() != "")
+            if (iTrigger.GetNewTable().Trim() != "")
             {
-              strCreateTriggerStatement += "NEW_TABLE AS " + iTrigger.h() + " ";
+              strCreateTriggerStatement += "NEW_TABLE AS " + iTrigger.GetNewTable() + " ";
             }
           }
         }
 
-        if (iTrigger.l() != null)
+        if (iTrigger.GetTriggerFrequency() != null)
         {
           //if the trigger is row level trigger
-          if (iTrigger.l().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_FREQUENCY_EACHROW").Trim()))
+          if (iTrigger.GetTriggerFrequency().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_FREQUENCY_EACHROW").Trim()))
           {
             strCreateTriggerStatement += "\r\nFOR EACH ROW  ";
           }
@@ -176,17 +176,17 @@ namespace IBM.Data.Tools.Provider.DB2
           }
         }
 
-        if (iTrigger.c() != null)
+        if (iTrigger.GetTriggerMode() != null)
         {
           // MODE is followed by a newline here, so the body starts on its own line. When there is
           // no mode, the body follows FOR EACH directly after the two spaces.
-          strCreateTriggerStatement += "MODE " + iTrigger.c() + "\r\n";
+          strCreateTriggerStatement += "MODE " + iTrigger.GetTriggerMode() + "\r\n";
         }
 
-        if (iTrigger.m() != null)
+        if (iTrigger.GetTriggerText() != null)
         {
           // The body text is appended as stored, and the statement ends with it.
-          strCreateTriggerStatement += iTrigger.m();
+          strCreateTriggerStatement += iTrigger.GetTriggerText();
         }
       }
       catch (Exception ex)
@@ -209,8 +209,8 @@ namespace IBM.Data.Tools.Provider.DB2
       String dropTrigger = null;
       try
       {
-        IBM.Data.Tools.IBMObjects.ag iTrigger = iTrig as IBM.Data.Tools.IBMObjects.ag;
-        dropTrigger = "DROP TRIGGER " + IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(iTrigger.af(), iTrigger.Name, null);
+        IBM.Data.Tools.IBMObjects.Trigger iTrigger = iTrig as IBM.Data.Tools.IBMObjects.Trigger;
+        dropTrigger = "DROP TRIGGER " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTrigger.SchemaName, iTrigger.Name, null);
       }
       catch (Exception ex)
       {
@@ -243,7 +243,7 @@ namespace IBM.Data.Tools.Provider.DB2
       try
       {
         // Falls back to "@" as the separator when no configured separator is found.
-        if (!IBM.Data.Tools.db2vcxml.al.r(out statementSeparator))
+        if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out statementSeparator))
         {
           statementSeparator = "@";
         }
@@ -308,14 +308,14 @@ namespace IBM.Data.Tools.Provider.DB2
       bool anyCreateStmtFailure = false;
       try
       {
-        foreach (IBM.Data.Tools.IBMObjects.ag trigObj in listOfTrigObjects)
+        foreach (IBM.Data.Tools.IBMObjects.Trigger trigObj in listOfTrigObjects)
         {
           createSchemaStatement += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
           string str = "";
           // A trigger without a name or without body text is skipped. Its separator has already
           // been appended, and the whole batch still throws at the end, carrying the partial
           // script.
-          if (trigObj.Name == null || trigObj.Name.Length == 0 || trigObj.m() == null || trigObj.m().Length == 0)
+          if (trigObj.Name == null || trigObj.Name.Length == 0 || trigObj.GetTriggerText() == null || trigObj.GetTriggerText().Length == 0)
           {
             anyCreateStmtFailure = true;
             continue;
@@ -324,18 +324,18 @@ namespace IBM.Data.Tools.Provider.DB2
           // Unchanged triggers are emitted from their stored body text rather than rebuilt, so the
           // current schema is first switched to the trigger's schema; unqualified names in that
           // body then resolve as they did when it was defined.
-          if (trigObj.ag().Equals(IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.UNCHANGED.ToString()))
+          if (trigObj.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.UNCHANGED.ToString()))
           {
-            if (vsconn != null && vsconn.SetCurrentSchemaSQL != null && trigObj.g() != null)
+            if (vsconn != null && vsconn.SetCurrentSchemaSQL != null && trigObj.GetTriggerQualifier() != null)
             {
-              str += setCurrentSchemaSQL(trigObj.g());
+              str += setCurrentSchemaSQL(trigObj.GetTriggerQualifier());
               str += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
               // Records that the session schema now differs from USER, so a later rebuilt trigger
               // or the end of the script switches it back. The flag is an instance field and so
               // carries over between calls on the same object.
               backToDefaultSchema = true;
             }
-            str += trigObj.m();
+            str += trigObj.GetTriggerText();
           }
           else
           {
@@ -355,7 +355,7 @@ namespace IBM.Data.Tools.Provider.DB2
             createSchemaStatement += str;
             // The generated text is stored back on the trigger object before its comment is
             // appended, so the stored text never includes the COMMENT statement.
-            trigObj.d(str);
+            trigObj.SetDDL(str);
             string comments = GetComments(trigObj);
             if (comments != null)
             {
@@ -416,23 +416,23 @@ namespace IBM.Data.Tools.Provider.DB2
       {
         foreach (ITrigger trigger in listOfNewTrigObjects)
         {
-          IBM.Data.Tools.IBMObjects.ag newTrigger = trigger as IBM.Data.Tools.IBMObjects.ag;
+          IBM.Data.Tools.IBMObjects.Trigger newTrigger = trigger as IBM.Data.Tools.IBMObjects.Trigger;
           // A bad definition is recorded but not skipped, so its alter text is still generated
           // before the method throws.
-          if (newTrigger.Name == null || newTrigger.Name.Length == 0 || newTrigger.m() == null || newTrigger.m().Length == 0)
+          if (newTrigger.Name == null || newTrigger.Name.Length == 0 || newTrigger.GetTriggerText() == null || newTrigger.GetTriggerText().Length == 0)
           {
             anyAlterStmtFailure = true;
           }
 
-          if (newTrigger.ag().Equals(IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.UNCHANGED.ToString()))
+          if (newTrigger.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.UNCHANGED.ToString()))
           {
             foreach (ITrigger trigger1 in listOfOldTrigObjects)
             {
-              IBM.Data.Tools.IBMObjects.ag oldTrigger = trigger1 as IBM.Data.Tools.IBMObjects.ag;
+              IBM.Data.Tools.IBMObjects.Trigger oldTrigger = trigger1 as IBM.Data.Tools.IBMObjects.Trigger;
 
               // An old trigger is matched to a new one by schema reference and trimmed name. Only
               // its comment is compared, and the search stops at the first match.
-              if (newTrigger.af() == oldTrigger.af() && newTrigger.Name.Trim().Equals(oldTrigger.Name.Trim()))
+              if (newTrigger.SchemaName == oldTrigger.SchemaName && newTrigger.Name.Trim().Equals(oldTrigger.Name.Trim()))
               {
                 if (IBM.Data.Tools.Utilities.Common.UIUtilities.IsPropertyChanged(oldTrigger.Comment, newTrigger.Comment))
                 {
@@ -493,18 +493,18 @@ namespace IBM.Data.Tools.Provider.DB2
       String alterTriggerStatement = null, triggerCreateString, triggerCommentString;
       try
       {
-        IBM.Data.Tools.IBMObjects.ag iTrigger = iTrig as IBM.Data.Tools.IBMObjects.ag;
+        IBM.Data.Tools.IBMObjects.Trigger iTrigger = iTrig as IBM.Data.Tools.IBMObjects.Trigger;
         #region Delete
         // Action flags are compared as their enum names. A flag that matches none of the three
         // branches produces no text.
-        if (iTrigger.ag() == IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.DELETED.ToString())
+        if (iTrigger.ActionFlag == IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.DELETED.ToString())
         {
           alterTriggerStatement += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
           alterTriggerStatement += GetDropDDL(iTrigger);
         }
         #endregion
         #region Create
-        else if (iTrigger.ag() == IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.NEW.ToString())
+        else if (iTrigger.ActionFlag == IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.NEW.ToString())
         {
           // A new trigger is rebuilt with qualified names, so any schema switch left by an earlier
           // modified trigger is undone first.
@@ -519,7 +519,7 @@ namespace IBM.Data.Tools.Provider.DB2
           if (triggerCreateString != null)
           {
             alterTriggerStatement += triggerCreateString;
-            iTrigger.d(triggerCreateString);
+            iTrigger.SetDDL(triggerCreateString);
             triggerCommentString = this.GetComments(iTrigger);
             if (triggerCommentString != null)
             {
@@ -529,20 +529,20 @@ namespace IBM.Data.Tools.Provider.DB2
         }
         #endregion
         #region Drop_Recreate
-        else if (iTrigger.ag() == IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.MODIFIED.ToString())
+        else if (iTrigger.ActionFlag == IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.MODIFIED.ToString())
         {
           // A modified trigger is dropped and then recreated from its stored body, under its own
           // schema, for the same reason unchanged triggers are.
           alterTriggerStatement += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
           alterTriggerStatement += GetDropDDL(iTrigger);
           alterTriggerStatement += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
-          if (vsconn != null && vsconn.SetCurrentSchemaSQL != null && iTrigger.g() != null)
+          if (vsconn != null && vsconn.SetCurrentSchemaSQL != null && iTrigger.GetTriggerQualifier() != null)
           {
-            alterTriggerStatement += setCurrentSchemaSQL(iTrigger.g());
+            alterTriggerStatement += setCurrentSchemaSQL(iTrigger.GetTriggerQualifier());
             alterTriggerStatement += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
             backToDefaultSchema = true;
           }
-          alterTriggerStatement += iTrigger.m();
+          alterTriggerStatement += iTrigger.GetTriggerText();
           triggerCommentString = this.GetComments(iTrigger);
           if (triggerCommentString != null)
           {
@@ -570,7 +570,7 @@ namespace IBM.Data.Tools.Provider.DB2
       string triggerSchemaName;
       try
       {
-        IBM.Data.Tools.IBMObjects.ag iTrigger = iTrig as IBM.Data.Tools.IBMObjects.ag;
+        IBM.Data.Tools.IBMObjects.Trigger iTrigger = iTrig as IBM.Data.Tools.IBMObjects.Trigger;
 
 
         if (iTrigger.Comment == null)
@@ -579,7 +579,7 @@ namespace IBM.Data.Tools.Provider.DB2
         }
         // An unchanged trigger's comment is always re-emitted, even when it is blank. Otherwise a
         // blank comment produces no statement.
-        if (iTrigger.ag().Equals(IBM.Data.Tools.IBMObjects.p.ACTION_FLAG.UNCHANGED.ToString()))
+        if (iTrigger.ActionFlag.Equals(IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.UNCHANGED.ToString()))
         {
           isCommentSet = true;
         }
@@ -590,7 +590,7 @@ namespace IBM.Data.Tools.Provider.DB2
         if (isCommentSet)
         {
           triggerComment += "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n";
-          triggerSchemaName = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(iTrigger.af(), iTrigger.Name, null);
+          triggerSchemaName = IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTrigger.SchemaName, iTrigger.Name, null);
           triggerComment += "COMMENT ON TRIGGER ";
           triggerComment += triggerSchemaName;
           // The comment text is passed through FormatUserComment before being placed inside the

@@ -1,6 +1,5 @@
 using System;
 
-using MSDATASRC = Microsoft.VisualStudio.Data.Services.SupportEntities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
@@ -52,7 +51,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				{
 					// A renamed key still exists in the database under its earlier name, so the
 					// drop has to use that name.
-					dropStr = "DROP UNIQUE " + uk.GetORGNOD();
+					dropStr = "DROP UNIQUE " + uk.OriginalName;
 				}
 				else
 					dropStr = "DROP UNIQUE " + uk.Name;
@@ -63,7 +62,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		public override string GetDropSource(IUniqueKey dbObject)
 		{
 			string terminatorChar;
-			if (!TerminatorSettings.GetTerminatorCharacter(out terminatorChar))
+			if (!ScriptSettings.TryGetStatementTerminator(out terminatorChar))
 			{
 				// Falls back to "@" when no terminator character is configured.
 				terminatorChar = "@";
@@ -102,7 +101,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 }
                 // An invalid name is reported and then blanked, so the CONSTRAINT clause is still
                 // built and travels with the exception.
-                if (!NameValidator.IsValidName(uk.Name))
+                if (!StringUtil.HasValue(uk.Name))
                 {
                     err_str += CNLS.loadString("USER_ERROR_UKEY_NO_NAME") + "\r\n";
                     uk.Name = "";
@@ -114,7 +113,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
                 // Returns null with no exception when aa() yields null, even if errors were
                 // collected above.
-                colDDL = uk.aa();
+                colDDL = uk.ToString();
                 string constraintName = uk.Name;
                 if (colDDL == null)
                 {
@@ -179,18 +178,18 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			string ddlstr = null;
 			// The action flag is compared as the enum's name string against GetACTNHOW().
-			if (Convert.ToString(UniqueKey.ACTION_FLAG.New) == newUK.GetACTNHOW())
+			if (Convert.ToString(UniqueKey.ACTION_FLAG.NEW) == newUK.ActionFlag)
 			{
 				// new key.
 				ddlstr = ddlstr + " ADD " + this.GetCreateDDL(newUK);
 				ddlstr += "\r\n";
 			}
-			else if (Convert.ToString(UniqueKey.ACTION_FLAG.DeleteFlag) == newUK.GetACTNHOW())
+			else if (Convert.ToString(UniqueKey.ACTION_FLAG.DELETED) == newUK.ActionFlag)
 			{
 				ddlstr += GetDropDDL(newUK);
 				ddlstr += "\r\n";
 			}
-			else if (Convert.ToString(UniqueKey.ACTION_FLAG.Change) == newUK.GetACTNHOW())
+			else if (Convert.ToString(UniqueKey.ACTION_FLAG.MODIFIED) == newUK.ActionFlag)
 			{
 				// CompareKeyStructure returns true when the keys DIFFER, despite the bsame name.
 				// Only then is the key dropped and re-added. An unchanged Change key yields null.
@@ -236,7 +235,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				}
 				// Columns are matched by key. A name found only in the new list looks up null on
 				// the old side and does not count as a difference.
-				foreach (string colname in newUK.ListOfColumns.Keys)
+				foreach (object colname in newUK.ListOfColumns.Keys)
 				{
 					Core oldcol = oldUK.ListOfColumns[colname] as Core;
 					Core newcol = newUK.ListOfColumns[colname] as Core;

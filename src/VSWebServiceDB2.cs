@@ -10,7 +10,6 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 
 using IBMObjects                = IBM.Data.Tools.IBMObjects;        //use this when IBMObjects is cast by others
-using VSMessageBox              = IBM.Data.Tools.Utilities.Common.VSMessageBox;
 
 namespace IBM.Data.Tools.Provider.DB2
 {

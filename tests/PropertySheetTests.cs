@@ -90,13 +90,61 @@ public class PropertySheetTests
         Assert.Equal("price > 0 AND qty < 10", constraint.TextExpression);
     }
 
+
     [Fact]
-    public void CheckConstraintSheetNamesNewConstraintsAndTakesOnlyCheckConstraints()
+    public void ForeignKeySheetShowsTheReferenceReadOnlyAndKeepsNamesInCatalogForm()
     {
-        CheckConstraintPropertiesDB2 first = new CheckConstraintPropertiesDB2();
-        CheckConstraintPropertiesDB2 second = new CheckConstraintPropertiesDB2();
-        Assert.StartsWith("CHECK", first.Name);
-        Assert.NotEqual(first.Name, second.Name);
-        Assert.Throws<InvalidCastException>(() => first.ContainedObject = new Constraint());
+        ForeignKey key = new ForeignKey();
+        key.SetRefSchema("SALES");
+        key.SetRefTableName("ORDERS");
+        key.SetDeleteAction("CASCADE");
+        ForeignKeyPropertiesDB2 sheet = new ForeignKeyPropertiesDB2(key);
+        Assert.Equal("", key.Name);   // wrapping an existing key clears its name
+
+        PropertyDescriptorCollection shown = Shown(sheet);
+        Assert.Equal(new[] { "ActionOnDelete", "ActionOnUpdate", "ForeignKeyTableName", "ForeignKeyTableSchema", "Name" },
+            shown.Cast<PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n));
+        Assert.Equal(new[] { "Name" }, shown.Cast<PropertyDescriptor>().Where(p => !p.IsReadOnly).Select(p => p.Name));
+        Assert.Equal("Referenced table", shown["ForeignKeyTableName"].DisplayName);
+        Assert.Equal("ORDERS", shown["ForeignKeyTableName"].GetValue(sheet));
+        Assert.Equal("CASCADE", shown["ActionOnDelete"].GetValue(sheet));
+
+        Type(sheet, "Name", "fk_orders");
+        Assert.Equal("FK_ORDERS", key.Name);
+        sheet.ActionOnUpdate = " restrict ";
+        sheet.ActionOnDelete = "SET NULL";
+        Assert.Equal("RESTRICT", key.GetUpdateAction());
+        Assert.Equal("SET NULL", key.GetDeleteAction());
+        sheet.ForeignKeyTableName = "  ";
+        Assert.Null(key.GetRefTableName());
+        // the schema written lands on the key's own schema; the one shown stays the referenced one
+        sheet.ForeignKeyTableSchema = "hr";
+        Assert.Equal("HR", key.SchemaName);
+        Assert.Equal("SALES", sheet.ForeignKeyTableSchema);
+
+        // the rules have no drop-down list: the editor leaves the value as it is
+        GridRow row = Row(sheet, "ActionOnUpdate");
+        Assert.IsType<PropertyCombo>(row.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor)));
+        Assert.Equal("RESTRICT", new PropertyCombo().EditValue(row, row, "RESTRICT"));
+        Assert.Null(row.Dropped);
+        Assert.Equal(new[] { "Primary key", "Unique key", "Foreign key" }, (string[])sheet.QueryListBox("Type"));
+        Assert.Null(sheet.QueryDialog("On update"));
+    }
+
+
+    class OtherKey : Core, IForeignKey, IConstraint { }
+
+    [Fact]
+    public void NewObjectsGetNumberedNamesAndSheetsTakeOnlyTheirOwnModel()
+    {
+        string fk1 = new ForeignKeyPropertiesDB2().Name, fk2 = new ForeignKeyPropertiesDB2().Name;
+        string ck1 = new CheckConstraintPropertiesDB2().Name, ck2 = new CheckConstraintPropertiesDB2().Name;
+        Assert.Matches("^FKEY[0-9]+$", fk1);
+        Assert.Matches("^CHECK[0-9]+$", ck1);
+        Assert.NotEqual(fk1, fk2);
+        Assert.NotEqual(ck1, ck2);
+
+        Assert.Throws<InvalidCastException>(() => new ForeignKeyPropertiesDB2().ContainedObject = new OtherKey());
+        Assert.Throws<InvalidCastException>(() => new CheckConstraintPropertiesDB2().ContainedObject = new OtherKey());
     }
 }

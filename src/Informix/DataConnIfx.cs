@@ -36,7 +36,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// Initializes the model connection
         /// </summary>
         /// <param name="modelConn"> Model connection as defined by model_exchange.xml</param>
-        public override void InitializeModelConnection(ref IModelConnection modelConn)
+        public override void InitializeModelConnection(ref IBM.Data.Tools.db2vcxml.DataConnection modelConn)
         {
             // A null connection is rejected before the base class sees it.
             if (modelConn == null)

@@ -520,7 +520,7 @@ order by 2, 1";
             }
 
 			// the procedure name is required
-			if (!XmlStringUtil.HasValue(sp.Name))
+			if (!StringUtil.HasValue(sp.Name))
 			{
 				validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME")+"\r\n";
 			}
@@ -564,7 +564,7 @@ order by 2, 1";
 
             strPrivileges = generateGrantRevokeStatement_ForPrivileges(dc, sp);
 
-            if (XmlStringUtil.HasValue(strPrivileges)) {
+            if (StringUtil.HasValue(strPrivileges)) {
                 strCreateMain += strPrivileges;
                 // The statement separator follows the privilege statements only when some
                 // privileges were generated.
@@ -787,7 +787,7 @@ order by 2, 1";
                     strCurOwner += ".";
                 }
 
-                if (!XmlStringUtil.HasValue(cur_SP.Name)) {
+                if (!StringUtil.HasValue(cur_SP.Name)) {
                     validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME")+"\r\n";
                 }
 

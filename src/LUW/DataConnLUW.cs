@@ -10,8 +10,6 @@ using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Extension.Common.DataObject;
-using IBM.Data.Tools.Provider.DB2.DB2;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
 {

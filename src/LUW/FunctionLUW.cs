@@ -181,7 +181,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             IBM.Data.Tools.IBMObjects.UserDefinedFunction dbObj = dbObject as IBM.Data.Tools.IBMObjects.UserDefinedFunction;
 
             // When r reports failure, '@' is used as the statement terminator.
-            if (!db2vcxml.al.r(out terminator))
+            if (!db2vcxml.ScriptSettings.TryGetStatementTerminator(out terminator))
                 terminator = "@";
 
             schemaname = ((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName;

@@ -2,11 +2,8 @@ using System;
 using System.Data;
 
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.Internal;
 
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.Common.UI;
-using IBM.Data.Tools.Provider.Common.UI.Internal;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
 {

@@ -432,7 +432,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			Procedure oProc = dbObject as Procedure;
 
 			// The delimiter falls back to "@" when the configured delimiter cannot be read.
-			if (!IBM.Data.Tools.db2vcxml.al.r(out paramDelim))
+			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out paramDelim))
 				paramDelim = "@";
 
 			string schemaName = oProc.SchemaName;

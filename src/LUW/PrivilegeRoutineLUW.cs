@@ -167,16 +167,16 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		/// To get fully qualified routine name, as specific name where one is known
 		/// </summary>
 		/// <returns>string with fully qualified routine name</returns>
-		public override string GetObjectName( DB2SchemaCollectionItem sc )
+		public override string GetObjectName( ServerCore sc )
 		{
 			// Returns null when sc matches none of the routine types below.
 			string objName = null;
 
-			// DB2ScalarFunction2 and DB2TableFunction2 are tested before DB2Function2, so if
-			// either derives from DB2Function2 it still takes its own branch.
-			if( sc is DB2Procedure2 )
+			// UserDefinedFunction720 and UserDefinedSystemFunction are tested before UserDefinedFunction, so if
+			// either derives from UserDefinedFunction it still takes its own branch.
+			if( sc is StoredProcedure )
 			{
-				DB2Procedure2 dB2Procedure = sc as DB2Procedure2;
+				StoredProcedure dB2Procedure = sc as StoredProcedure;
 
 				if( dB2Procedure != null )
 				{
@@ -189,8 +189,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 						// A schema that is null or only whitespace is left out, giving an
 						// unqualified name.
-						if( dB2Procedure.GetSchemaCollection() != null && dB2Procedure.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2Procedure.GetSchemaCollection() + "." + dB2Procedure.GetSpecificName();
+						if( dB2Procedure.SchemaName != null && dB2Procedure.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2Procedure.SchemaName + "." + dB2Procedure.GetSpecificName();
 						else
 							objName = objName + " " + dB2Procedure.GetSpecificName();
 					}
@@ -198,89 +198,89 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 					{
 						objName = "PROCEDURE";
 
-						if( dB2Procedure.GetSchemaCollection() != null && dB2Procedure.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2Procedure.GetSchemaCollection() + "." + ( ( VSDBDbObject )dB2Procedure ).MQname;
+						if( dB2Procedure.SchemaName != null && dB2Procedure.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2Procedure.SchemaName + "." + dB2Procedure.Name;
 						else
-							objName = objName + " " + ( ( VSDBDbObject )dB2Procedure ).MQname;
+							objName = objName + " " + dB2Procedure.Name;
 					}
 				}
 			    
 			}
-			else if( sc is DB2ScalarFunction2 )
+			else if( sc is UserDefinedFunction720 )
 			{
-				DB2ScalarFunction2 dB2ScalarFunction = sc as DB2ScalarFunction2;
+				UserDefinedFunction720 dB2ScalarFunction = sc as UserDefinedFunction720;
 
 				if( dB2ScalarFunction != null )
 				{
-					if( dB2ScalarFunction.SpecificName != null && dB2ScalarFunction.SpecificName.Length != 0 )
+					if( dB2ScalarFunction.GetSpecificName() != null && dB2ScalarFunction.GetSpecificName().Length != 0 )
 					{
 						objName = "SPECIFIC FUNCTION";
 
-						if( dB2ScalarFunction.GetSchemaCollection() != null && dB2ScalarFunction.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2ScalarFunction.GetSchemaCollection() + "." + dB2ScalarFunction.SpecificName;
+						if( dB2ScalarFunction.SchemaName != null && dB2ScalarFunction.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2ScalarFunction.SchemaName + "." + dB2ScalarFunction.GetSpecificName();
 						else
-							objName = objName + " " + dB2ScalarFunction.SpecificName;
+							objName = objName + " " + dB2ScalarFunction.GetSpecificName();
 					}
 					else
 					{
 						objName = "FUNCTION";
 
-						if( dB2ScalarFunction.GetSchemaCollection() != null && dB2ScalarFunction.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2ScalarFunction.GetSchemaCollection() + "." + ( ( VSDBDbObject )dB2ScalarFunction ).MQname;
+						if( dB2ScalarFunction.SchemaName != null && dB2ScalarFunction.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2ScalarFunction.SchemaName + "." + dB2ScalarFunction.Name;
 						else
-							objName = objName + " " + ( ( VSDBDbObject )dB2ScalarFunction ).MQname;
+							objName = objName + " " + dB2ScalarFunction.Name;
 					}
 				}
 			}
-			else if( sc is DB2TableFunction2 )
+			else if( sc is UserDefinedSystemFunction )
 			{
-				DB2TableFunction2 dB2TableFunction = sc as DB2TableFunction2;
+				UserDefinedSystemFunction dB2TableFunction = sc as UserDefinedSystemFunction;
 
 				if( dB2TableFunction != null )
 				{
-					if( dB2TableFunction.SpecificName != null && dB2TableFunction.SpecificName.Length != 0 )
+					if( dB2TableFunction.GetSpecificName() != null && dB2TableFunction.GetSpecificName().Length != 0 )
 					{
 						objName = "SPECIFIC FUNCTION";
 
-						if( dB2TableFunction.GetSchemaCollection() != null && dB2TableFunction.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2TableFunction.GetSchemaCollection() + "." + dB2TableFunction.SpecificName;
+						if( dB2TableFunction.SchemaName != null && dB2TableFunction.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2TableFunction.SchemaName + "." + dB2TableFunction.GetSpecificName();
 						else
-							objName = objName + " " + dB2TableFunction.SpecificName;
+							objName = objName + " " + dB2TableFunction.GetSpecificName();
 					}
 					else
 					{
 						objName = "FUNCTION";
 
-						if( dB2TableFunction.GetSchemaCollection() != null && dB2TableFunction.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2TableFunction.GetSchemaCollection() + "." + ( ( VSDBDbObject )dB2TableFunction ).MQname;
+						if( dB2TableFunction.SchemaName != null && dB2TableFunction.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2TableFunction.SchemaName + "." + dB2TableFunction.Name;
 						else
-							objName = objName + " " + ( ( VSDBDbObject )dB2TableFunction ).MQname;
+							objName = objName + " " + dB2TableFunction.Name;
 					}
 				}
 			}
-			else if( sc is DB2Function2 )
+			else if( sc is UserDefinedFunction )
 			{
-				DB2Function2 dB2Function = sc as DB2Function2;
+				UserDefinedFunction dB2Function = sc as UserDefinedFunction;
 
 			       if( dB2Function != null )
 			       {
-					if( dB2Function.SpecificName != null && dB2Function.SpecificName.Length != 0 )
+					if( dB2Function.GetSpecificName() != null && dB2Function.GetSpecificName().Length != 0 )
 					{
 						objName = "SPECIFIC FUNCTION";
 
-						if( dB2Function.GetSchemaCollection() != null && dB2Function.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2Function.GetSchemaCollection() + "." + dB2Function.SpecificName;
+						if( dB2Function.SchemaName != null && dB2Function.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2Function.SchemaName + "." + dB2Function.GetSpecificName();
 						else
-							objName = objName + " " + dB2Function.SpecificName;
+							objName = objName + " " + dB2Function.GetSpecificName();
 					}
 					else
 					{
 						objName = "FUNCTION";
 
-						if( dB2Function.GetSchemaCollection() != null && dB2Function.GetSchemaCollection().Trim().Length != 0 )
-							objName = objName + " " + dB2Function.GetSchemaCollection() + "." + ( ( VSDBDbObject )dB2Function ).MQname;
+						if( dB2Function.SchemaName != null && dB2Function.SchemaName.Trim().Length != 0 )
+							objName = objName + " " + dB2Function.SchemaName + "." + dB2Function.Name;
 						else
-							objName = objName + " " + ( ( VSDBDbObject )dB2Function ).MQname;
+							objName = objName + " " + dB2Function.Name;
 					}
 			       }
 			}

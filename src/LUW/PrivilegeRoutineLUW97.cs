@@ -7,7 +7,6 @@ using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.DB2.DB2;
 using IBM.Data.Tools.Provider.DB2.LUW;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
@@ -78,7 +77,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
     /// Builds the object clause for a GRANT or REVOKE, preferring SPECIFIC forms whenever a
     /// specific name is present; returns null for any other object type.
     /// </summary>
-    public override string GetObjectName(IBM.Data.Tools.IBMObjects.IDbObject dbobj)
+    public override string GetObjectName(IBM.Data.Tools.IBMObjects.ServerCore dbobj)
     {
       IBM.Data.Tools.IBMObjects.StoredProcedure sp = null;
       IBM.Data.Tools.IBMObjects.UserDefinedFunction720 udf9 = null;

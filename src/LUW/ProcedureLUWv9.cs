@@ -5,13 +5,10 @@ using System.Data.Odbc;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using IBM.Data.Tools;
-using IBM.Data.Tools.Extensions;
-using IBM.Data.Tools.Utilities.NLS.MRI;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
-using IBM.Data.Tools.UI;
 using System.Xml.Schema;
 #endregion
 

@@ -1,13 +1,8 @@
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
 using System;
-using System.Windows.Forms;
-using IBM.Data.Tools.Widgets;
-using IBM.Data.Tools.db2vcmui.gui.ArraySupport;
-using System.Drawing.Design;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
 {
@@ -211,12 +206,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
               , separator, qualifier;
             IStoredProcedure currentProc = dbObject as IStoredProcedure;
             // Falls back to "@" when no statement terminator is configured.
-            if (!XmlSettings.GetStatementTerminator(out separator))
+            if (!ScriptSettings.TryGetStatementTerminator(out separator))
                 separator = "@";
 
             // The qualifier gets a trailing dot only when the schema is not blank, so an
             // unqualified name never starts with ".".
-            qualifier = ((ISchemaQualified)currentProc).GetSPSchema();
+            qualifier = ((ServerCore)currentProc).SchemaName;
             if (qualifier != null && qualifier.Trim().Length != 0)
                 qualifier += ".";
 
@@ -236,10 +231,10 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             if (currentProc.GetSpecificName() == null || currentProc.GetSpecificName().Length == 0)
             {
                 ddl += "PROCEDURE ";
-                if (((ISchemaQualified)currentProc).GetSPSchema() != null
-                    && ((ISchemaQualified)currentProc).GetSPSchema().Length != 0)
-                    ddl += ((ISchemaQualified)currentProc).GetSPSchema() + ".";
-                ddl += ((INamedSource)currentProc).GetProcName() + "\r\n";
+                if (((ServerCore)currentProc).SchemaName != null
+                    && ((ServerCore)currentProc).SchemaName.Length != 0)
+                    ddl += ((ServerCore)currentProc).SchemaName + ".";
+                ddl += ((Core)currentProc).Name + "\r\n";
             }
             else
             {
@@ -256,7 +251,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         /// </summary>
         public bool isKeepDropDDL(IStoredProcedure oldSP, IStoredProcedure newSP)
         {
-            if (((ISchemaQualified)oldSP).GetSPSchema().Equals(((ISchemaQualified)newSP).GetSPSchema())
+            if (((ServerCore)oldSP).SchemaName.Equals(((ServerCore)newSP).SchemaName)
                 && ((Core)oldSP).Name.Equals(((Core)newSP).Name))
             {
                 return false;

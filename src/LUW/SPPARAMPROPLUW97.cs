@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
     public class SPParamPropLUW97 : SPParamPropertiesDB2
     {
         private VSConnection m_connection;
-        private ISPParameter9 m_param;
+        private ProcedureParam m_param;
         private ProcedureLUWv97 m_Procedure;
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             m_Procedure = procLuw97;
         }
 
-        public SPParamPropLUW97(IBM.Data.Tools.IBMObjects.ISPParameter9 param)
+        public SPParamPropLUW97(IBM.Data.Tools.IBMObjects.ProcedureParam param)
             : base(param)
         {
             m_param = param;
@@ -50,7 +50,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             }
             set
             {
-                m_sp.setArrayElements(value);
+                m_sp.SetArrayElements(value);
             }
         }
         [Category("SPPARAM_WGT_GENERAL")]
@@ -67,7 +67,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             }
             set
             {
-                m_sp.setArrayType(value);
+                m_sp.SetArrayType(value);
             }
         }
         [DisplayName("SP_IDS_DEFAULT_VALUE")]
@@ -79,11 +79,11 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         {
             get
             {
-                return ((ISPParameter)m_sp).GetDefaultValue();
+                return m_sp.DefaultValue;
             }
             set
             {
-                ((ISPParameter)m_sp).SetDefaultValue(value);
+                m_sp.DefaultValue = value;
             }
 
         }
@@ -122,7 +122,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
                 // The dialog edits the parameter this grid wraps. It is returned without being
                 // shown; the caller shows it.
-                Form findDialog = new frmArrayTypes(arrayData, (ISPParameter9)this.ContainedObject);
+                Form findDialog = new frmArrayTypes(arrayData, (ProcedureParam)this.ContainedObject);
                 findDialog.StartPosition = FormStartPosition.CenterParent;
                 return findDialog;
             }

@@ -5,7 +5,6 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
-using IBM.Data.Tools.db2vcmui.nongui.filter;
 namespace IBM.Data.Tools.Provider.DB2.LUW
 {
     public partial class TableLUW : VSTableDB2

@@ -5,10 +5,8 @@ using System.Data.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.Common.CommonDbImpl;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.Package.Common;
-using IBM.Data.Tools.Application.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.DB2;
 
@@ -545,7 +543,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       // has run and turned the feature on.
       if (ListOfFeatures.IsFeatureSupported(ProviderFeature.Debugger))
       {
-        return new LUW.DB2DebuggerCommandBuilder(this);
+        return new LUW.DB2DebuggerCommandBuilderLUW(this);
       }
       return null;
     }

@@ -70,7 +70,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         {
             get
             {
-                return db2vcxml.DbPlatformName.I_DB.ToString();
+                return db2vcxml.DbPlatformName.AS400.ToString();
             }
         }
 
@@ -78,7 +78,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// Initialize model connection for iSeries
         /// </summary>
         /// <param name="modelConn">Model Connection</param>
-        public override void InitializeModelConnection(ref db2vcxml.af modelConn)
+        public override void InitializeModelConnection(ref db2vcxml.DataConnection modelConn)
         {
             // A null model connection is rejected with an exception rather than being ignored.
             if (modelConn != null) 
@@ -88,13 +88,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 base.InitializeModelConnection(ref modelConn);
             
                 //Update the modelConnection DbPlatformName connection
-                modelConn.a(db2vcxml.DbPlatformName.I_DB);
+                modelConn.DbPlatformName = db2vcxml.DbPlatformName.AS400;
 
                 // The platform version is changed only for "05" servers; for all others, the value
                 // set by the base call is kept.
                 if (ServerVersion.StartsWith("05"))
                 {
-                    modelConn.a(db2vcxml.DbPlatformVersion.I5_276);
+                    modelConn.DbPlatformVersion = db2vcxml.DbPlatformVersion.I5_276;
                 }
                 return;
             }

@@ -203,7 +203,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 #endregion
 
                 // Validate that the constraint name is valid
-                if (!IBM.Data.Tools.db2vcxml.m.b(fk.Name))
+                if (!StringUtil.HasValue(fk.Name))
                 {
                     notes += CNLS.loadString("USER_ERROR_FKEY_NO_NAME") + "\r\n";
                     // The name is blanked after the error is noted, so the DDL still builds with

@@ -386,7 +386,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         {
             string terminator;
             // When no statement terminator is configured, "@" is used.
-            if (!XmlOptions.TryGetStatementTerminator(out terminator))
+            if (!ScriptSettings.TryGetStatementTerminator(out terminator))
                 terminator = "@";
 
             IFunction func = dbObject as IFunction;

@@ -263,7 +263,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// Falls back to @ when no statement terminator is configured, so the script always has
 			// a separator between DROP and COMMIT.
-			if (!ScriptSettings.GetStatementTerminator(out AetSep))
+			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
 				AetSep = "@";
 
 			schemaName = coreObj.Schema;
@@ -300,7 +300,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			IiSeriesCoreObject coreObj = dbObject as IiSeriesCoreObject;
 
-			if (!ScriptSettings.GetStatementTerminator(out AetSep))
+			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
 				AetSep = "@";
 
 			schemaName = coreObj.Schema;
@@ -349,7 +349,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             if ((owner != null) && (owner.Trim().Length > 0))
                 owner += ".";
 
-            if (!StringUtil.IsNotEmpty(coreObj.Name))
+            if (!StringUtil.HasValue(coreObj.Name))
                 validationErrors += CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 
             String nameErrors = "";
@@ -383,7 +383,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             ddl += coreObj.SQL;
             String privDDL = generateGrantRevokeStatement_ForPrivileges(dataConn, coreObj);
 
-            if (StringUtil.IsNotEmpty(privDDL))
+            if (StringUtil.HasValue(privDDL))
             {
                 // Privileges on procedures with types the server may reject are run with errors off
                 bool wrapPrivileges = false;

@@ -106,7 +106,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 specificQualifier = specificQualifier + ".";
             }
 
-            if (!db2vcxml.m.b(proc.Name))
+            if (!db2vcxml.StringUtil.HasValue(proc.Name))
             {
                 validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
             }
@@ -164,7 +164,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
             // Grants are appended only when the grant text passes the same check used on the
             // procedure name.
-            if (db2vcxml.m.b(grantDDL))
+            if (db2vcxml.StringUtil.HasValue(grantDDL))
             {
                 // grants may fail when a parameter type is not supported as is
                 bool errorsOff = false;

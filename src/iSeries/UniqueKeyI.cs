@@ -135,7 +135,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     return null;
                 }
 
-                if (!db2vcxml.m.b(uk.Name))
+                if (!db2vcxml.StringUtil.HasValue(uk.Name))
                 {
                     sbemsg +=  CNLS.loadString("USER_ERROR_UKEY_NO_NAME") + "\r\n";
                     // The name is reset to empty so that the DDL below can still be built, and the

@@ -163,7 +163,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					return null;
 				}
 
-				if (!NameValidator.IsTextValidDB2Name(ck.Name))
+				if (!StringUtil.HasValue(ck.Name))
 				{
 					v_exMessage = v_exMessage + CNLS.loadString("USER_ERROR_CCHK_NO_NAME") + "\r\n";
 					// Invalid values are blanked but the text is still built, so the exception
@@ -171,7 +171,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					ck.Name = "";
 				}
 
-				if (!NameValidator.IsTextValidDB2Name(ck.GetExpression()))
+				if (!StringUtil.HasValue(ck.GetExpression()))
 				{
 					v_exMessage = v_exMessage + CNLS.loadString("USER_ERROR_CCHK_NO_EXP") + "\r\n";
 					ck.SetExpression("");

@@ -51,14 +51,14 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         ///         2) Throws ArgumentException if the method is called with Null value for modelConn.
         ///</dev> 
         /// <param name="modelConn"></param>
-  public override void InitializeModelConnection (ref db2vcxml.AbstractTable modelConn) {
+  public override void InitializeModelConnection (ref db2vcxml.DataConnection modelConn) {
     const string sFnName = "InitializeModelConnection";
     if (modelConn == null) {
       throw new ArgumentException (sFnName);
     }
 
     base.InitializeModelConnection (ref modelConn);
-    modelConn.DbPlatformName = db2vcxml.DbPlatformName.DB2ZOS;
+    modelConn.DbPlatformName = db2vcxml.DbPlatformName.OS390;
 
 		// Only the leading two characters of ServerVersion are tested, so "08" and any later
 		// "08..." release both map to V8. An unmatched prefix leaves DbPlatformVersion on
@@ -102,7 +102,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				return (db2vcxml.DbPlatformVersion.SERIES_ZOS_V7.ToString());
 			else if (ServerVersion.StartsWith("06"))
 							return (db2vcxml.DbPlatformVersion.SERIES_ZOS_V6.ToString());
-				return (db2vcxml.DbPlatformVersion.NONE.ToString());
+				return (db2vcxml.DbPlatformVersion.Unknown.ToString());
       }  // get
     }  // DbPlatformVersion ()
 
@@ -113,7 +113,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
     public override string DbPlatformName {
       // Always DB2ZOS, whatever platform name was passed to the constructor.
       get {
-        return (db2vcxml.DbPlatformName.DB2ZOS.ToString());
+        return (db2vcxml.DbPlatformName.OS390.ToString());
       }
     }
 	}  // class DataConnZ

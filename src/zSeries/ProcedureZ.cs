@@ -163,7 +163,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			au sp = dbObject as au;
 			DataConn conn = sp.Parent as DataConn;
-			if (!IBM.Data.Tools.db2vcxml.m.b(sp.Name))
+			if (!StringUtil.HasValue(sp.Name))
 			{
 				validationErrors += CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 			}
@@ -217,7 +217,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			//Grant privilege
 			string grantStmts = generateGrant(conn, sp);
 			// The grant text is added only when m.b accepts it.
-			if (IBM.Data.Tools.db2vcxml.m.b(grantStmts))
+			if (StringUtil.HasValue(grantStmts))
 			{
 				completeSql += grantStmts;
 			}
@@ -371,7 +371,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string completeSql = "DROP ";
 			au sp = dbObject as au;
 			string stmtEnd;
-			if (!IBM.Data.Tools.db2vcxml.al.r(out stmtEnd))
+			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
 			string fmtSchemaName = sp.af();
 
@@ -399,7 +399,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string completeSql = "-- Uncomment drop and commit to drop the procedure \r\n\r\n -- DROP ";
 			au sp = dbObject as au;
 			string stmtEnd;
-			if (!IBM.Data.Tools.db2vcxml.al.r(out stmtEnd))
+			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
 			string fmtSchemaName = sp.af();
 
@@ -582,7 +582,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 
 				string stmtEnd;
-				if (IBM.Data.Tools.db2vcxml.al.r(out stmtEnd))
+				if (IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 					stmtEnd = "@";
 
 				if (newSp.Comment != null)
@@ -622,7 +622,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					return null;
 				}
 
-				if (!IBM.Data.Tools.db2vcxml.al.r(out stmtEnd))
+				if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 					stmtEnd = "@";
 
 				if (IBM.Data.Tools.Utilities.Common.UIUtilities.IsPropertyChanged(oldSp.Comment, newSp.Comment))

@@ -116,7 +116,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			string terminator;
 			// When no terminator is configured, "@" is used, matching GetDropDDL.
-			if (!TerminatorSettings.TryGetTerminator(out terminator))
+			if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 				terminator = "@";
 
 			//get the schemaName for the ALTER DROP VERSION command
@@ -898,7 +898,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			IAdvSP sp = dbObject as IAdvSP;
 
 			string terminator;
-			if (!TerminatorSettings.TryGetTerminator(out terminator))
+			if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 				terminator = "@";
 
 			string schemaName = sp.GetSchemaName();

@@ -330,7 +330,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             // A result set that does not load as XML yields null, so callers treat it the same as
             // having no errors.
-            if (!XmlUtil.TryLoad(AErrors.GetXml(), out docErrors))
+            if (!XmlUtil.TryLoadXml(AErrors.GetXml(), out docErrors))
             {
                 return sReturn;
             }

@@ -103,12 +103,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
             // The stored host and port are used when present. Each one falls back to its own
             // default independently, so a stored host can be paired with the default port.
-            if (!db2vcxml.al.c(out daemonHost))
+            if (!db2vcxml.OS390Settings.TryGetDaemonHost(out daemonHost))
             {
                 // no host stored for current connection, we use the default host for debugging
                 daemonHost = DebuggingSettings.DefaultDaemonHost;
             }
-            if (!db2vcxml.al.b(out daemonPort))
+            if (!db2vcxml.OS390Settings.TryGetDaemonPort(out daemonPort))
             {
                 // no port stored for current connection, we use the default port for debugging
                 daemonPort = DebuggingSettings.DefaultDaemonPort;
@@ -269,7 +269,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     // character is used to split the script, so a terminator longer than one
                     // character splits on its first character alone.
                     string terminator = null;
-                    db2vcxml.al.r(out terminator);
+                    db2vcxml.ScriptSettings.TryGetStatementTerminator(out terminator);
                     if (terminator == null || terminator.Length == 0)
                     {
                         terminator = "@";
@@ -371,7 +371,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 if (!bRetVal && ds != null)
                 {
                     string message = displayMeaningfulRes(ds);
-                    if (db2vcxml.m.b(message))
+                    if (db2vcxml.StringUtil.HasValue(message))
                     {
                         throw new Exception(message);
                     }
@@ -531,7 +531,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
 
             XmlDocument resultDoc;
-            if (!db2vcxml.q.a(ds.GetXml(), out resultDoc))
+            if (!db2vcxml.XmlUtil.TryLoadXml(ds.GetXml(), out resultDoc))
             {
                 return result;
             }
@@ -562,7 +562,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     // and later children are appended to the empty string. For example, children
                     // X="a" and MESSAGE="m" leave nothing for that node.
                     if (string.Compare(CacheElem.MESSAGE.ToString(), child.Name) == 0 &&
-                        !db2vcxml.m.b(child.InnerText))
+                        !db2vcxml.StringUtil.HasValue(child.InnerText))
                     {
                         nodeText = "";
                     }
@@ -572,7 +572,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     }
                 }
 
-                if (db2vcxml.m.b(nodeText))
+                if (db2vcxml.StringUtil.HasValue(nodeText))
                 {
                     result += nodeText;
                 }
@@ -939,7 +939,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             string optionValue = null;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.PROC_NAME.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PROC_NAME.ToString());
             }
 
             // The target procedure comes from PROC_NAME in the options document. Failing that, the
@@ -953,7 +953,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             else
             {
-                if (!db2vcxml.al.q(out optionValue) || optionValue == null || optionValue.Length == 0)
+                if (!db2vcxml.OS390Settings.TryGetBuildUtility(out optionValue) || optionValue == null || optionValue.Length == 0)
                 {
                     optionValue = "SYSPROC.DSNTPSMP";
                 }
@@ -1051,7 +1051,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.BIND_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.BIND_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);        
@@ -1065,7 +1065,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.COMPILE_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.COMPILE_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
@@ -1079,7 +1079,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.PRECOMPILE_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PRECOMPILE_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
@@ -1093,7 +1093,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.PRELINK_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PRELINK_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
@@ -1107,7 +1107,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.LINK_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.LINK_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
@@ -1174,7 +1174,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // The same PROC_NAME value is sent again here, with the same default as the CALL
                 // target.
-                optionValue = db2vcxml.q.a(doc, optionPath + Options390.PROC_NAME.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PROC_NAME.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "SYSPROC.DSNTPSMP" : optionValue;
             parameters.Add(param);

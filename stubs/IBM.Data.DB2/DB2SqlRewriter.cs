@@ -213,6 +213,8 @@ namespace IBM.Data.DB2
             StripClauses(s);
             ReplaceRegisters(s, registers);
             QuoteDefaultColumn(s);
+            QuoteKeywordNames(s);
+            ParenthesizeInLiteral(s);
             QualifyCreate(s, registers.CurrentSchema, result);
 
             for (int k = 0; k < s.Count; k++)
@@ -374,6 +376,41 @@ namespace IBM.Data.DB2
                 {
                     s[k].Kind = SqlTokenKind.Quoted;
                     s[k].Text = "\"DEFAULT\"";
+                }
+            }
+        }
+
+        /// <summary>Words SQLite reserves that DB2's catalog and the project's column aliases use as names.</summary>
+        private static readonly string[] ReservedNames = { "REFERENCES", "GROUP", "SELECT", "DELETE", "INSERT", "UPDATE", "INDEX", "ALTER", "ORDER" };
+
+        /// <summary>
+        /// A reserved word used as a name is quoted, upper-cased as DB2 folds it: after "." (as in
+        /// SYSCAT.REFERENCES), and as a column alias (AS select, before a comma, FROM, UNION or the end).
+        /// </summary>
+        private static void QuoteKeywordNames(List<SqlToken> s)
+        {
+            for (int k = 1; k < s.Count; k++)
+            {
+                if (s[k].Kind != SqlTokenKind.Word || !AtAny(s, k, ReservedNames)) continue;
+                bool afterDot = s[k - 1].IsPunct(".");
+                bool alias = s[k - 1].Is("AS")
+                    && (k + 1 == s.Count || s[k + 1].IsPunct(",") || s[k + 1].Is("FROM") || s[k + 1].Is("UNION"));
+                if (afterDot || alias)
+                {
+                    s[k].Kind = SqlTokenKind.Quoted;
+                    s[k].Text = QuoteIdentifier(s[k].Text.ToUpperInvariant());
+                }
+            }
+        }
+
+        /// <summary>IN 'a' (one value, no parentheses, as DB2 takes it) becomes IN ('a').</summary>
+        private static void ParenthesizeInLiteral(List<SqlToken> s)
+        {
+            for (int k = 0; k + 1 < s.Count; k++)
+            {
+                if (At(s, k, "IN") && s[k + 1].Kind == SqlTokenKind.String)
+                {
+                    s[k + 1].Text = "(" + s[k + 1].Text + ")";
                 }
             }
         }

@@ -21,6 +21,9 @@ namespace IBM.Data.Tools.IBMObjects
         private long increment = 1;
         private bool cache = true;
         private int cacheSize = 20;
+        private bool isPrimaryKey;
+        private string units;
+        private string formula;
 
         public Column()
         {
@@ -71,6 +74,34 @@ namespace IBM.Data.Tools.IBMObjects
         {
             get { return forBitData; }
             set { forBitData = value; }
+        }
+
+        /// <summary>The column is part of its table's primary key.</summary>
+        public bool IsPrimaryKey()
+        {
+            return isPrimaryKey;
+        }
+
+        public void SetPrimaryKey(bool value)
+        {
+            isPrimaryKey = value;
+        }
+
+        /// <summary>
+        /// The unit of a LOB's length as the property sheet lists it (CNLS BYTES, MEGA_BYTES,
+        /// GIGA_BYTES); null or BYTES for a length in bytes.
+        /// </summary>
+        public string Units
+        {
+            get { return units; }
+            set { units = value; }
+        }
+
+        /// <summary>The expression of a computed column (GENERATED ALWAYS AS); null for none.</summary>
+        public string Formula
+        {
+            get { return formula; }
+            set { formula = value; }
         }
 
         public bool GetIdentityValue()
@@ -151,7 +182,12 @@ namespace IBM.Data.Tools.IBMObjects
                 upper == "BINARY" || upper == "VARBINARY")
             {
                 if (length > 0)
-                    result += "(" + length + ")";
+                {
+                    string unit = "";
+                    if (upper == "BLOB" || upper == "CLOB" || upper == "DBCLOB")
+                        unit = GetLobUnitLetter();
+                    result += "(" + length + unit + ")";
+                }
             }
             else if (upper == "TIMESTAMP" && fullDataType)
             {
@@ -162,6 +198,22 @@ namespace IBM.Data.Tools.IBMObjects
                 result += " FOR BIT DATA";
 
             return result;
+        }
+
+        /// <summary>
+        /// M or G for a LOB length given in megabytes or gigabytes (Units holds the property
+        /// sheet's word for the unit); empty for bytes.
+        /// </summary>
+        private string GetLobUnitLetter()
+        {
+            if (units == null || units.Trim().Length == 0)
+                return "";
+            string unit = units.Trim();
+            if (string.Compare(unit, IBM.Data.Tools.Utilities.Common.CNLS.loadString("MEGA_BYTES"), true) == 0)
+                return "M";
+            if (string.Compare(unit, IBM.Data.Tools.Utilities.Common.CNLS.loadString("GIGA_BYTES"), true) == 0)
+                return "G";
+            return "";
         }
 
         /// <summary>

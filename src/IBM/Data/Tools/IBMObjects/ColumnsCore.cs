@@ -9,6 +9,7 @@ namespace IBM.Data.Tools.IBMObjects
     public class ColumnsCore : ServerCore
     {
         private SortedList listOfColumns = new SortedList();
+        private bool unique;
 
         public ColumnsCore()
         {
@@ -19,6 +20,10 @@ namespace IBM.Data.Tools.IBMObjects
             get { return listOfColumns; }
             set { listOfColumns = value; }
         }
+
+        /// <summary>The key's values are unique: always so for a primary or unique key.</summary>
+        public bool IsUnique() { return unique; }
+        public void SetUnique(bool value) { unique = value; }
 
         /// <summary>Adds a column (a Column or a name) after the last one.</summary>
         public void AddColumn(object column)

@@ -15,6 +15,7 @@ namespace IBM.Data.Tools.IBMObjects
         private string serverVersion;
         private string dbPlatformName;
         private string dbPlatformVersion;
+        private string connectionName;
 
         public DataConn()
         {
@@ -75,6 +76,24 @@ namespace IBM.Data.Tools.IBMObjects
         public string ConnString
         {
             get { return vsConn == null ? null : vsConn.DbConnectionInst.ConnectionString; }
+        }
+
+        /// <summary>
+        /// The invariant name of the ADO.NET provider that serves the connection: the namespace of
+        /// its connection class (IBM.Data.DB2, IBM.Data.Informix).
+        /// </summary>
+        [XmlIgnore]
+        public string InvariantName
+        {
+            get { return vsConn == null || vsConn.DbConnectionInst == null ? null : vsConn.DbConnectionInst.GetType().Namespace; }
+        }
+
+        /// <summary>The name under which the IDE lists the connection; null until the IDE gives one.</summary>
+        [XmlIgnore]
+        public string ConnectionName
+        {
+            get { return connectionName; }
+            set { connectionName = value; }
         }
 
         [XmlIgnore]

@@ -45,6 +45,11 @@ namespace IBM.Data.Tools.IBMObjects
             return refColumns;
         }
 
+        public void SetRefColumns(SortedList value)
+        {
+            refColumns = value == null ? new SortedList() : value;
+        }
+
         public void AddRefColumn(string name)
         {
             refColumns.Add(refColumns.Count + 1, name);

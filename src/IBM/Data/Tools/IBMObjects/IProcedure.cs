@@ -5,6 +5,7 @@ namespace IBM.Data.Tools.IBMObjects
     /// </summary>
     public interface IProcedure : IServerCore
     {
-
+        /// <summary>The name that identifies one routine among routines of the same name.</summary>
+        string GetSpecificName();
     }
 }

@@ -5,6 +5,7 @@ namespace IBM.Data.Tools.IBMObjects
     {
         public PrimaryKey()
         {
+            SetUnique(true);
         }
     }
 }

@@ -1,11 +1,22 @@
+using System.Xml;
 using IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.IBMObjects
 {
-    /// <summary>A stored procedure: a routine with a count of the result sets it returns.</summary>
-    public class Procedure : Routine, IProcedure
+    /// <summary>
+    /// A stored procedure: a routine with a count of the result sets it returns, the module it
+    /// belongs to (DB2 9.7 on; empty for none), and its catalog
+    /// row as XML (NewDataSet, then SP, one element per column, and on z/OS OS390OPTIONS), which
+    /// the providers compare option by option.
+    /// </summary>
+    public class Procedure : Routine, IStoredProcedure
     {
+        private const string RootElement = "NewDataSet";
+        private const string ProcedureElement = "SP";
+
         private int resultSetCount;
+        private string moduleName = "";
+        private XmlDocument xml;
 
         public Procedure()
         {
@@ -15,7 +26,78 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        public string GetModuleName() { return moduleName; }
+        public void SetModuleName(string value) { moduleName = value; }
+
         public int GetResultSetCount() { return resultSetCount; }
         public void SetResultSetCount(int value) { resultSetCount = value; }
+
+        /// <summary>
+        /// Reads the procedure from its catalog row as XML (GetXmlDbObjectDetails): the name,
+        /// schema, specific name, comment and result sets come from PROCNAME, PROCSCHEMA,
+        /// SPECIFICNAME, REMARKS and RESULT_SETS; the other columns are kept for GetXML.
+        /// </summary>
+        public void SetXML(string text)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.LoadXml(text);
+            xml = doc;
+
+            XmlNode sp = doc.DocumentElement.SelectSingleNode(ProcedureElement);
+            if (sp == null)
+                return;
+            string value;
+            if (TryGetChildText(sp, "PROCNAME", out value))
+                Name = value.Trim();
+            if (TryGetChildText(sp, "PROCSCHEMA", out value))
+                SchemaName = value.Trim();
+            if (TryGetChildText(sp, "SPECIFICNAME", out value))
+                SetSpecificName(value.Trim());
+            if (TryGetChildText(sp, "REMARKS", out value))
+                Comment = value;
+            int count;
+            if (TryGetChildText(sp, "RESULT_SETS", out value) && int.TryParse(value.Trim(), out count))
+                resultSetCount = count;
+        }
+
+        /// <summary>
+        /// The procedure as XML: the document SetXML read (or a new NewDataSet with an SP
+        /// element), with PROCNAME, PROCSCHEMA, SPECIFICNAME, REMARKS and RESULT_SETS set from
+        /// the procedure as it is now.
+        /// </summary>
+        public string GetXML()
+        {
+            if (xml == null)
+            {
+                xml = new XmlDocument();
+                xml.AppendChild(xml.CreateElement(RootElement));
+            }
+            XmlNode sp = xml.DocumentElement.SelectSingleNode(ProcedureElement);
+            if (sp == null)
+                sp = xml.DocumentElement.AppendChild(xml.CreateElement(ProcedureElement));
+
+            SetChildText(sp, "PROCNAME", Name);
+            SetChildText(sp, "PROCSCHEMA", SchemaName);
+            SetChildText(sp, "SPECIFICNAME", GetSpecificName());
+            SetChildText(sp, "REMARKS", Comment);
+            SetChildText(sp, "RESULT_SETS", resultSetCount.ToString());
+            return xml.OuterXml;
+        }
+
+        private static bool TryGetChildText(XmlNode node, string name, out string text)
+        {
+            XmlNode child = node.SelectSingleNode(name);
+            text = child == null ? null : child.InnerText;
+            return child != null;
+        }
+
+        private static void SetChildText(XmlNode node, string name, string text)
+        {
+            XmlNode child = node.SelectSingleNode(name);
+            if (child == null)
+                child = node.AppendChild(node.OwnerDocument.CreateElement(name));
+            child.InnerText = text == null ? "" : text;
+        }
     }
 }

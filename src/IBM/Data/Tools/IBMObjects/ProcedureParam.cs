@@ -17,6 +17,8 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         private ParamMode mode = ParamMode.IN;
+        private string arrayType;
+        private int arrayElements;
 
         public ProcedureParam()
         {
@@ -27,6 +29,14 @@ namespace IBM.Data.Tools.IBMObjects
             get { return mode; }
             set { mode = value; }
         }
+
+        /// <summary>The user-defined array type of an array parameter (DB2 9.7 on); null for none.</summary>
+        public string GetArrayType() { return arrayType; }
+        public void SetArrayType(string value) { arrayType = value; }
+
+        /// <summary>The maximum number of elements of the array type.</summary>
+        public int GetArrayElements() { return arrayElements; }
+        public void SetArrayElements(int value) { arrayElements = value; }
 
         /// <summary>
         /// The parameter as the routine's header writes it: "IN NAME TYPE" for a procedure

@@ -1,10 +1,8 @@
 namespace IBM.Data.Tools.IBMObjects
 {
-    /// <summary>A stored procedure that may belong to a module (DB2 9.7 on).</summary>
-    public class StoredProcedure : Procedure, IStoredProcedure
+    /// <summary>A stored procedure as the Informix and LUW providers name it; see Procedure.</summary>
+    public class StoredProcedure : Procedure
     {
-        private string moduleName = "";
-
         public StoredProcedure()
         {
         }
@@ -12,8 +10,5 @@ namespace IBM.Data.Tools.IBMObjects
         public StoredProcedure(DataConn dataConn) : base(dataConn)
         {
         }
-
-        public string GetModuleName() { return moduleName; }
-        public void SetModuleName(string value) { moduleName = value; }
     }
 }

@@ -40,7 +40,8 @@ namespace IBM.Data.Tools.IBMObjects
         private string triggerDefiner = "";
         private string ddl = "";
         private string creatorName = "";
-        private string creationTimestamp = "";
+        private System.DateTime creationTimestamp;
+        private string language;
 
         public Trigger()
         {
@@ -88,6 +89,23 @@ namespace IBM.Data.Tools.IBMObjects
         public string GetTriggerText() { return triggerText; }
         public void SetTriggerText(string value) { triggerText = value; }
 
+        /// <summary>
+        /// The body that the provider proposes for a new trigger. It becomes the trigger text
+        /// while the trigger has none of its own.
+        /// </summary>
+        public void SetProviderDefaultActionText(string value)
+        {
+            if (triggerText == null || triggerText.Trim().Length == 0)
+                triggerText = value;
+        }
+
+        /// <summary>The language of the trigger's body; null for the server's default (SQL).</summary>
+        public string IBM_db2_Language
+        {
+            get { return language; }
+            set { language = value; }
+        }
+
         /// <summary>The default schema for unqualified names in the body (SYSCAT.TRIGGERS.QUALIFIER).</summary>
         public string GetTriggerQualifier() { return triggerQualifier; }
         public void SetTriggerQualifier(string value) { triggerQualifier = value; }
@@ -105,7 +123,7 @@ namespace IBM.Data.Tools.IBMObjects
             set { creatorName = value; }
         }
 
-        public string CreationTimestamp
+        public System.DateTime CreationTimestamp
         {
             get { return creationTimestamp; }
             set { creationTimestamp = value; }

@@ -5,6 +5,7 @@ namespace IBM.Data.Tools.IBMObjects
     {
         public UniqueKey()
         {
+            SetUnique(true);
         }
     }
 }

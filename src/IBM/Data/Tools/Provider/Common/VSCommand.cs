@@ -27,6 +27,62 @@ namespace IBM.Data.Tools.Provider.Common
             get { return vsConnection; }
         }
 
+        /// <summary>Runs the command; the rows it changed.</summary>
+        public int ExecuteCommand()
+        {
+            return WithOpenConnection(() => dbCommand.ExecuteNonQuery());
+        }
+
+        /// <summary>
+        /// Runs the command and reads its rows. A closed connection is opened for the reader and
+        /// closed with it.
+        /// </summary>
+        public VSDataReader ExecuteReader()
+        {
+            DbConnection connection = dbCommand.Connection;
+            if (connection != null && connection.State == ConnectionState.Closed)
+            {
+                connection.Open();
+                return new VSDataReader(dbCommand.ExecuteReader(CommandBehavior.CloseConnection));
+            }
+            return new VSDataReader(dbCommand.ExecuteReader());
+        }
+
+        /// <summary>Runs the command and reads all of its rows into a table.</summary>
+        public DataTable GetDataTable()
+        {
+            return WithOpenConnection(() =>
+            {
+                DataTable table = new DataTable();
+                using (DbDataReader reader = dbCommand.ExecuteReader())
+                {
+                    table.Load(reader);
+                }
+                return table;
+            });
+        }
+
+        /// <summary>Opens a closed connection for the call and closes it after, as it found it.</summary>
+        private T WithOpenConnection<T>(System.Func<T> call)
+        {
+            DbConnection connection = dbCommand.Connection;
+            bool opened = false;
+            if (connection != null && connection.State == ConnectionState.Closed)
+            {
+                connection.Open();
+                opened = true;
+            }
+            try
+            {
+                return call();
+            }
+            finally
+            {
+                if (opened)
+                    connection.Close();
+            }
+        }
+
         /// <summary>A new parameter of the command's provider, not yet added to the command.</summary>
         public VSParameter CreateParameter()
         {

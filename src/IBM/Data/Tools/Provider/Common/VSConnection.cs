@@ -10,7 +10,7 @@ namespace IBM.Data.Tools.Provider.Common
     /// A provider's DbConnection wrapped for the IDE: its server, its features and the object
     /// providers that browse it. The subclass of each platform and version fills them in.
     /// </summary>
-    public abstract class VSConnection
+    public abstract partial class VSConnection
     {
         private VSProvider vsProvider;
         private DbConnection dbConnection;

@@ -15,4 +15,30 @@ namespace IBM.Data.Tools.Provider.Common
         public VSConnectionException(string message) : base(message) { }
         public VSConnectionException(string message, Exception inner) : base(message, inner) { }
     }
+
+    /// <summary>A provider call failed.</summary>
+    public class VSProviderException : Exception
+    {
+        public VSProviderException(string message) : base(message) { }
+        public VSProviderException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    /// <summary>
+    /// The designer's object is not valid for its DDL: the message says why, and DDL holds the
+    /// statements written as far as they went.
+    /// </summary>
+    public class VSCreateDDLException : Exception
+    {
+        private readonly string ddl;
+
+        public VSCreateDDLException(string message, string ddl) : base(message)
+        {
+            this.ddl = ddl;
+        }
+
+        public string DDL
+        {
+            get { return ddl; }
+        }
+    }
 }

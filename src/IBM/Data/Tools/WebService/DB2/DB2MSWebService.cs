@@ -463,13 +463,13 @@ namespace IBM.Data.Tools.WebService.DB2
                 options.BracingStyle = "C";
                 CodeTypeDeclaration declaration = new CodeTypeDeclaration(className);
                 declaration.IsClass = true;
-                if ((adapter.SelectCommand != null) && IBM.Data.Tools.db2vcxml.m.b(adapter.SelectCommand.CommandText))
+                if ((adapter.SelectCommand != null) && IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.SelectCommand.CommandText))
                 {
                     AddShredMethod(adapter, serviceName, hasWebService, ref declaration, decomposeArguments, xmlSchemaName);
                 }
                 // This replacement comes after the type declaration was created. It affects only
                 // the file names and asmx arguments built below, not the generated class name.
-                if (!IBM.Data.Tools.db2vcxml.m.b(className))
+                if (!IBM.Data.Tools.db2vcxml.StringUtil.HasValue(className))
                 {
                     className = serviceName;
                 }
@@ -569,7 +569,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 writer.Close();
                 // The code file is added to the project before the asmx that refers to it.
                 project.ProjectItems.AddFromFile(codeFileName);
-                if (IBM.Data.Tools.db2vcxml.m.b(asmxPath))
+                if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(asmxPath))
                 {
                     writer = File.CreateText(asmxPath);
                     if (string.Compare(language, "CSharp", true) == 0)
@@ -664,26 +664,26 @@ namespace IBM.Data.Tools.WebService.DB2
                 // Each method is emitted only when its command exists and its text passes the
                 // check. Statements the user excluded were set to "" earlier, so they are skipped
                 // here.
-                if ((adapter.SelectCommand != null) && IBM.Data.Tools.db2vcxml.m.b(adapter.SelectCommand.CommandText))
+                if ((adapter.SelectCommand != null) && IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.SelectCommand.CommandText))
                 {
                     AddSelectMethod(adapter, serviceName, hasWebService, ref declaration, includeAjax);
                 }
                 // Insert, update and delete each become a separate web method on the same class.
-                if ((adapter.InsertCommand != null) && IBM.Data.Tools.db2vcxml.m.b(adapter.InsertCommand.CommandText))
+                if ((adapter.InsertCommand != null) && IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.InsertCommand.CommandText))
                 {
                     AddCommandMethod(adapter, serviceName, DACommandTypes.INSERT, hasWebService, language, ref declaration);
                 }
-                if ((adapter.UpdateCommand != null) && IBM.Data.Tools.db2vcxml.m.b(adapter.UpdateCommand.CommandText))
+                if ((adapter.UpdateCommand != null) && IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.UpdateCommand.CommandText))
                 {
                     AddCommandMethod(adapter, serviceName, DACommandTypes.UPDATE, hasWebService, language, ref declaration);
                 }
-                if ((adapter.DeleteCommand != null) && IBM.Data.Tools.db2vcxml.m.b(adapter.DeleteCommand.CommandText))
+                if ((adapter.DeleteCommand != null) && IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.DeleteCommand.CommandText))
                 {
                     AddCommandMethod(adapter, serviceName, DACommandTypes.DELETE, hasWebService, language, ref declaration);
                 }
                 // This replacement comes after the type declaration was created with the original
                 // name. It affects only the file, asmx and template names below.
-                if (!IBM.Data.Tools.db2vcxml.m.b(className))
+                if (!IBM.Data.Tools.db2vcxml.StringUtil.HasValue(className))
                 {
                     className = serviceName;
                 }
@@ -781,7 +781,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 generator.GenerateCodeFromNamespace(cnSpace, writer, options);
                 writer.Close();
                 project.ProjectItems.AddFromFile(codeFileName);
-                if (IBM.Data.Tools.db2vcxml.m.b(asmxPath))
+                if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(asmxPath))
                 {
                     writer = File.CreateText(asmxPath);
                     if (string.Compare(language, "CSharp", true) == 0)
@@ -924,7 +924,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 switch (commandType)
                 {
                     case DACommandTypes.INSERT:
-                        if (IBM.Data.Tools.db2vcxml.m.b(adapter.InsertCommand.CommandText))
+                        if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.InsertCommand.CommandText))
                         {
                             hasCommand = true;
                             methodname = "Insert";
@@ -936,7 +936,7 @@ namespace IBM.Data.Tools.WebService.DB2
                         break;
 
                     case DACommandTypes.UPDATE:
-                        if (IBM.Data.Tools.db2vcxml.m.b(adapter.UpdateCommand.CommandText))
+                        if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.UpdateCommand.CommandText))
                         {
                             hasCommand = true;
                             methodname = "Update";
@@ -948,7 +948,7 @@ namespace IBM.Data.Tools.WebService.DB2
                         break;
 
                     case DACommandTypes.DELETE:
-                        if (IBM.Data.Tools.db2vcxml.m.b(adapter.DeleteCommand.CommandText))
+                        if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(adapter.DeleteCommand.CommandText))
                         {
                             hasCommand = true;
                             methodname = "Delete";
@@ -983,7 +983,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1." + adapterCmdName + " = " + dbCmdName));
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1." + adapterCmdName + ".CommandType = CommandType." + command.CommandType));
                 string commandText = command.CommandText;
-                IBM.Data.Tools.db2vcxml.m.a(ref commandText);
+                IBM.Data.Tools.db2vcxml.StringUtil.EscapeDoubleQuotes(ref commandText);
                 if (string.Compare(codeLanguage, "CSharp", true) == 0)
                 {
                     // C# gets a verbatim @"..." literal, so backslashes and line breaks in the
@@ -1134,7 +1134,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand = db2SelectCommand1"));
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.CommandType = CommandType." + adapter.SelectCommand.CommandType));
                 string selectStatement = adapter.SelectCommand.CommandText;
-                IBM.Data.Tools.db2vcxml.m.a(ref selectStatement);
+                IBM.Data.Tools.db2vcxml.StringUtil.EscapeDoubleQuotes(ref selectStatement);
                 if (string.Compare(codeLanguage, "CSharp", true) == 0)
                 {
                     method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.CommandText = @\"" + selectStatement + "\""));
@@ -1328,7 +1328,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand = db2SelectCommand1"));
                 method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.CommandType = CommandType." + adapter.SelectCommand.CommandType));
                 string selectStatement = adapter.SelectCommand.CommandText;
-                IBM.Data.Tools.db2vcxml.m.a(ref selectStatement);
+                IBM.Data.Tools.db2vcxml.StringUtil.EscapeDoubleQuotes(ref selectStatement);
                 if (string.Compare(codeLanguage, "CSharp", true) == 0)
                 {
                     method.Statements.Add(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.CommandText = @\"" + selectStatement + "\""));

@@ -381,7 +381,7 @@ namespace IBM.Data.Tools.WebService.DB2
 			adapter=new DB2DataAdapter(cmd);
 			XmlDocument doc;
 			doc=new XmlDocument();
-			if(!XmlUtil.tryLoadXml(xml,out doc))
+			if(!XmlUtil.TryLoadXml(xml,out doc))
 			{
 				return l_ret;
 			}

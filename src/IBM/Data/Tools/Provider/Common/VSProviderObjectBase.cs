@@ -1,0 +1,45 @@
+using System;
+
+namespace IBM.Data.Tools.Provider.Common
+{
+    /// <summary>
+    /// An object provider that also writes the DDL of its kind of model object (T: ITable,
+    /// IIndex, ...): the platform's subclass gives the statements.
+    /// </summary>
+    public abstract class VSProviderObjectBase<T> : VSDbProviderObjectBase
+    {
+        protected VSProviderObjectBase(VSConnection vsConnection, string vsCacheElementStr) : base(vsConnection, vsCacheElementStr)
+        {
+        }
+
+        /// <summary>The statement that creates the object.</summary>
+        public virtual string GetCreateDDL(T dbObject)
+        {
+            throw new NotSupportedException("GetCreateDDL");
+        }
+
+        /// <summary>The statement that drops the object.</summary>
+        public virtual string GetDropDDL(T dbObject)
+        {
+            throw new NotSupportedException("GetDropDDL");
+        }
+
+        /// <summary>The drop statement as the designer shows it with the object's source.</summary>
+        public virtual string GetDropSource(T dbObject)
+        {
+            throw new NotSupportedException("GetDropSource");
+        }
+
+        /// <summary>The statements that change the old object into the new one.</summary>
+        public virtual string GetAlterDDL(T oldDbObject, T newDbObject)
+        {
+            throw new NotSupportedException("GetAlterDDL");
+        }
+
+        /// <summary>The COMMENT statement of the object; null where it has no comment.</summary>
+        public virtual string GetComments(T dbObject)
+        {
+            return null;
+        }
+    }
+}

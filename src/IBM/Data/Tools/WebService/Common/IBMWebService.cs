@@ -1,0 +1,24 @@
+using System.Data.Common;
+using IBM.Data.Tools.Provider.Common;
+
+namespace IBM.Data.Tools.WebService.Common
+{
+    /// <summary>Deploys an object of a connection as a web service on the IBM web services runtime.</summary>
+    public abstract class IBMWebService
+    {
+        private readonly VSConnection vsConnection;
+
+        protected IBMWebService(VSConnection vsConnection)
+        {
+            this.vsConnection = vsConnection;
+        }
+
+        public VSConnection VsConnInst
+        {
+            get { return vsConnection; }
+        }
+
+        /// <summary>Deploys a service whose operation runs the command.</summary>
+        public abstract bool DeployIBMWebService(string schemaName, string objectName, DbCommand command);
+    }
+}
