@@ -23,7 +23,7 @@ namespace IBM.Data.Tools.Provider.DB2
 				:base()
 			{
 			}
-			public ForeignKeyPropertiesZ( IBM.Data.Tools.IBMObjects.av fk)
+			public ForeignKeyPropertiesZ( IBM.Data.Tools.IBMObjects.ForeignKey fk)
 				:base(fk)
 			{
 			}

@@ -6,7 +6,7 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
-using vcmuiUtilities = IBM.Data.Tools.db2vcmui.nongui.utilities.a;
+using IBM.Data.Tools.db2vcmui.nongui.utilities;
 
 
 namespace IBM.Data.Tools.Provider.DB2
@@ -155,7 +155,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 }
 
                 string objName = GetObjectName(scObj);
-                identifier = vcmuiUtilities.c(identifier);
+                identifier = SQLIdentifierFormatter.FormatUserIdentifier(identifier);
 
                 // A null revoke list with revokeExists false makes this a grant-only statement.
                 stmt = GenerateGrantRevokeStatement(privGrantSQL, null, privWithGrantOptionSQL, grantExists, false, withGrantOptionExists, identifier, privilegedUser, objName);
@@ -259,7 +259,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 }
 
                 string objName = GetObjectName(scObj);
-                identifier = vcmuiUtilities.c(identifier);
+                identifier = SQLIdentifierFormatter.FormatUserIdentifier(identifier);
 
                 stmt = GenerateGrantRevokeStatement(privGrantSQL, privRevokeSQL, privWithGrantOptionSQL, grantExists, revokeExists, withGrantOptionExists, identifier, privilegedUser, objName);
             }
@@ -440,7 +440,7 @@ namespace IBM.Data.Tools.Provider.DB2
         /// </summary>
         public virtual string GetObjectName(ServerCore sc)
         {
-            string objName = vcmuiUtilities.a(sc.SchemaName, sc.Name, null);
+            string objName = NameFormatter.FormatQualifiedName(sc.SchemaName, sc.Name, null);
 
 
             return objName;

@@ -6,6 +6,7 @@ using System.Windows.Forms.Design;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Provider.DB2;
+using IBM.Data.Tools.Provider.DB2.LUW;
 using Xunit;
 
 /// <summary>
@@ -132,10 +133,10 @@ public class PropertySheetTests
     }
 
 
-    class OtherKey : Core, IForeignKey, IConstraint { }
+    class OtherKey : Core, IForeignKey, IConstraint, IPrimaryKey { }
 
     [Fact]
-    public void NewObjectsGetNumberedNamesAndSheetsTakeOnlyTheirOwnModel()
+    public void KeySheetsNameNewKeysClearOldNamesAndTakeOnlyTheirOwnModel()
     {
         string fk1 = new ForeignKeyPropertiesDB2().Name, fk2 = new ForeignKeyPropertiesDB2().Name;
         string ck1 = new CheckConstraintPropertiesDB2().Name, ck2 = new CheckConstraintPropertiesDB2().Name;
@@ -144,7 +145,98 @@ public class PropertySheetTests
         Assert.NotEqual(fk1, fk2);
         Assert.NotEqual(ck1, ck2);
 
+        Assert.Matches("^PKEY[0-9]+$", new PrimaryKeyPropertiesDB2().Name);
+        Assert.Matches("^FKEY[0-9]+$", new UniqueKeyPropertiesDB2().Name);   // unique keys share the foreign keys' prefix
+
+        // an existing key loses its name; only the name shows, and it keeps its catalog form
+        UniqueKey unique = new UniqueKey { Name = "UK1" };
+        UniqueKeyPropertiesDB2 uk = new UniqueKeyPropertiesDB2(unique);
+        Assert.Equal("", unique.Name);
+        Assert.Equal(new[] { "Name" }, Names(Shown(uk), false));
+        Type(uk, "Name", "\"uk One\"");
+        Assert.Equal("uk One", unique.Name);
+        Assert.True(uk.IsUnique);
+        PrimaryKeyPropertiesDB2 pk = new PrimaryKeyPropertiesDB2(new PrimaryKey());
+        Assert.Equal(new[] { "Name" }, Names(Shown(pk), false));
+        Type(pk, "Name", " ");
+        Assert.Null(pk.Name);
+
         Assert.Throws<InvalidCastException>(() => new ForeignKeyPropertiesDB2().ContainedObject = new OtherKey());
         Assert.Throws<InvalidCastException>(() => new CheckConstraintPropertiesDB2().ContainedObject = new OtherKey());
+        Assert.Throws<InvalidCastException>(() => pk.ContainedObject = new OtherKey());
+    }
+
+    static string[] Names(PropertyDescriptorCollection props, bool readOnly)
+    {
+        return props.Cast<PropertyDescriptor>().Where(p => p.IsReadOnly == readOnly).Select(p => p.Name).OrderBy(n => n).ToArray();
+    }
+
+    [Fact]
+    public void NewTriggerSheetOpensTheReferencesItsTimeEventAndFrequencyAllow()
+    {
+        TriggerPropertiesLUW sheet = new TriggerPropertiesLUW(new DataConn());
+        Trigger trigger = (Trigger)sheet.ContainedObject;
+        trigger.ActionFlag = ServerCore.ACTION_FLAG.NEW.ToString();
+        sheet.SetDefaults("TABLE");
+        sheet.EnableDisableProperties_Initialize();
+        sheet.EnableDisableProperties();
+
+        Assert.Matches("^TRIGGER[0-9]+$", sheet.Name);
+        Assert.Equal("WHEN( <condition> )\nBEGIN ATOMIC\n-- trigger statement;\nEND", trigger.GetTriggerText());
+        PropertyDescriptorCollection shown = Shown(sheet);
+        Assert.Equal(new[] { "Comment", "Name", "NewRowRef", "SchemaName", "TriggerEvent", "TriggerTime" }, Names(shown, false));
+        Assert.Equal(new[] { "NewTableRef", "OldRowRef", "OldTableRef", "TriggerFrequency", "TriggerMode" }, Names(shown, true));
+        Assert.Equal("FOR EACH ROW", shown["TriggerFrequency"].GetValue(sheet));
+
+        // the time is picked from the sheet's list, as the grid's drop-down offers it
+        GridRow time = Row(sheet, "TriggerTime");
+        Assert.Equal("Trigger time", time.PropertyDescriptor.DisplayName);
+        Assert.True(time.PropertyDescriptor.Converter.GetStandardValuesExclusive(time));
+        Assert.Equal(new[] { "BEFORE", "AFTER" }, time.PropertyDescriptor.Converter.GetStandardValues(time).Cast<string>());
+        Type(sheet, "TriggerTime", "AFTER");
+        Type(sheet, "TriggerEvent", "UPDATE");
+        sheet.NewRowRef = "N";
+        sheet.EnableDisableProperties();
+        Assert.Equal(new[] { "NewRowRef", "NewTableRef", "OldRowRef", "OldTableRef", "TriggerFrequency" },
+            Names(Shown(sheet), false).Where(n => n.EndsWith("Ref") || n == "TriggerFrequency"));
+
+        // once per statement only the transition tables apply; the row names are cleared
+        Type(sheet, "TriggerFrequency", "FOR EACH STATEMENT");
+        sheet.EnableDisableProperties();
+        Assert.Equal(new[] { "NewTableRef", "OldTableRef" }, Names(Shown(sheet), false).Where(n => n.EndsWith("Ref")));
+        Assert.Equal("", trigger.GetNewRow());
+        Assert.Equal(new object[] { sheet.Name, "AFTER/UPDATE" }, sheet.GetDataForGridRow());
+
+        // a view's trigger can only run instead of the statement, for each row
+        TriggerPropertiesLUW viewSheet = new TriggerPropertiesLUW(new DataConn());
+        viewSheet.SetDefaults("VIEW");
+        Assert.Equal("INSTEAD OF", viewSheet.TriggerTime);
+        Assert.Equal(new[] { "FOR EACH ROW" }, (string[])viewSheet.QueryListBox("Frequency"));
+        Assert.Equal("BEGIN ATOMIC\n-- trigger statement;\nEND", ((Trigger)viewSheet.ContainedObject).GetTriggerText());
+    }
+
+    [Fact]
+    public void AlteredTriggerIsReadOnlyAndBadSetupIsOnlyTraced()
+    {
+        TriggerPropertiesLUW sheet = new TriggerPropertiesLUW();
+        Trigger trigger = (Trigger)sheet.ContainedObject;
+        trigger.Name = "TR1";
+        trigger.ActionFlag = ServerCore.ACTION_FLAG.MODIFIED.ToString();
+        sheet.EnableDisableProperties_Initialize();
+        sheet.EnableDisableProperties();
+
+        Assert.True(sheet.SQLEditorReadOnly);
+        Assert.True(sheet.NameInGridReadOnly);
+        PropertyDescriptorCollection shown = Shown(sheet);
+        Assert.Equal(new[] { "Comment" }, Names(shown, false));   // only the comment can be altered
+        Assert.DoesNotContain("OldRowRef", Names(shown, true));
+        Assert.Contains("Definer", Names(shown, true));
+
+        // no designer: the set-up stops at the first use, the sheet stays usable
+        TriggerPropertiesLUW broken = new TriggerPropertiesLUW();
+        broken.SetDefaults(null);
+        Assert.Equal("", broken.TriggerTime);
+        Assert.Null(broken.QueryListBox("Trigger time"));
+        broken.EnableDisableProperties();   // no commands registered: traced, not thrown
     }
 }

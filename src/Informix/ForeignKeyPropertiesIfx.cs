@@ -15,16 +15,16 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 	/// </summary>
 	public class ForeignKeyPropertiesIfx:ForeignKeyProperties
 	{
-		private av _key = null;
+		private ForeignKey _key = null;
 		public ForeignKeyPropertiesIfx():base()
 		{
-			_key = new av();
+			_key = new ForeignKey();
 			// A new key gets a generated default name built from the localized DEFAULT_FKEY_NAME
 			// string.
 			_key.Name = GetANewName();
 		}
 
-        public ForeignKeyPropertiesIfx(av key)
+        public ForeignKeyPropertiesIfx(ForeignKey key)
 			: base()
 		{
 			_key = key;
@@ -48,7 +48,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				// The cast throws InvalidCastException if the value is an IForeignKey of any type
 				// other than av.
-				_key = (av)value;
+				_key = (ForeignKey)value;
 			}
 		}
 		[Category("KEYS_LIST_GENERAL"),
@@ -122,17 +122,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				return _key.a();
+				return _key.GetRefColumns();
 			}
 			set
 			{
 				if(value == null)
 				{
-					_key.a(null);
+					_key.SetRefColumns(null);
 				}
 				else
 				{
-					_key.a(value);
+					_key.SetRefColumns(value);
 				}
 			}
 		}
@@ -145,7 +145,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				return _key.c();
+				return _key.GetRefTableName();
 			}
 			// Same rule as Name: null or blank becomes null, anything else passes through
 			// IfxNameUtilities.c.
@@ -153,15 +153,15 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				if(value == null)
 				{
-					_key.e(null);
+					_key.SetRefTableName(null);
 				}
 				else if(value.Trim().Length == 0)
 				{
-					_key.e(null);
+					_key.SetRefTableName(null);
 				}
 				else
 				{
-					_key.e(IfxNameUtilities.c(value));
+					_key.SetRefTableName(IfxNameUtilities.c(value));
 				}
 			}
 		}
@@ -174,21 +174,21 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				return _key.f();
+				return _key.GetRefSchema();
 			}
 			set
 			{
 				if(value == null)
 				{
-					_key.c(null);
+					_key.SchemaName = null;
 				}
 				else if(value.Trim().Length == 0)
 				{
-					_key.c(null);
+					_key.SchemaName = null;
 				}
 				else
 				{
-					_key.c(IfxNameUtilities.c(value));
+					_key.SchemaName = IfxNameUtilities.c(value);
 				}
 			}
 		}
@@ -202,7 +202,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				return _key.e();
+				return _key.GetUpdateAction();
 			}
 			// Update and delete rules follow the same null-or-blank-to-null rule and pass through
 			// the same name routine as identifiers.
@@ -210,15 +210,15 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				if(value == null)
 				{
-					_key.d(null);
+					_key.SetUpdateAction(null);
 				}
 				else if(value.Trim().Length == 0)
 				{
-					_key.d(null);
+					_key.SetUpdateAction(null);
 				}
 				else
 				{
-					_key.d(IfxNameUtilities.c(value));
+					_key.SetUpdateAction(IfxNameUtilities.c(value));
 				}
 			}
 		}
@@ -232,21 +232,21 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				return _key.a();
+				return _key.GetDeleteAction();
 			}
 			set
 			{
 				if(value == null)
 				{
-					_key.b(null);
+					_key.SetDeleteAction(null);
 				}
 				else if(value.Trim().Length == 0)
 				{
-					_key.b(null);
+					_key.SetDeleteAction(null);
 				}
 				else
 				{
-					_key.b(IfxNameUtilities.c(value));
+					_key.SetDeleteAction(IfxNameUtilities.c(value));
 				}
 			}
 		}

@@ -550,7 +550,7 @@ order by 2, 1";
                 strCreateMain += " WITH (" + sp.SP_Options + ")\r\n";
             }
 
-            strCreateMain += sp.SQLTText + "\r\n";
+            strCreateMain += sp.RoutineBody + "\r\n";
             strCreateMain += "END PROCEDURE \r\n";
 
             if ((sp.Comment != null) && (sp.Comment.Length > 0)) {
@@ -888,7 +888,7 @@ order by 2, 1";
                 if (i == 14) {
                     // The body is compared as exact, case-sensitive text. A null SQLTText on the
                     // original procedure throws here.
-                    changed = !orig_SP.SQLTText.Equals(cur_SP.SQLTText);
+                    changed = !orig_SP.RoutineBody.Equals(cur_SP.RoutineBody);
                 } else {
                     changed = !origValues[i].Equals(curValues[i]);
                 }
@@ -1122,26 +1122,26 @@ order by 2, 1";
 			}
 
 			// if both are null we assume no change.
-			if ((orig_SP.SQLTText == null) && (cur_SP.SQLTText == null)) {
+			if ((orig_SP.RoutineBody == null) && (cur_SP.RoutineBody == null)) {
 				return false;
 			}
 
 			// both are empty
-			if ((orig_SP.SQLTText != null) && (orig_SP.SQLTText.Length == 0)
-				&& (cur_SP.SQLTText != null) && (cur_SP.SQLTText.Length == 0)) {
+			if ((orig_SP.RoutineBody != null) && (orig_SP.RoutineBody.Length == 0)
+				&& (cur_SP.RoutineBody != null) && (cur_SP.RoutineBody.Length == 0)) {
 				return false;
 			}
 
 			// only one of them has a body
-			if ((orig_SP.SQLTText == null) || (cur_SP.SQLTText == null)) {
+			if ((orig_SP.RoutineBody == null) || (cur_SP.RoutineBody == null)) {
 				return true;
 			}
 
 			// Only the original text is reduced to its body, since the current text is taken to be
 			// already in that form. The comparison is case-sensitive.
-			orig_sqlbody_adj = IBMVSDesignerUtilities.LocateSPBody(orig_SP.SQLTText);
+			orig_sqlbody_adj = IBMVSDesignerUtilities.LocateSPBody(orig_SP.RoutineBody);
 
-			return (string.Compare(orig_sqlbody_adj, cur_SP.SQLTText, false) != 0);
+			return (string.Compare(orig_sqlbody_adj, cur_SP.RoutineBody, false) != 0);
 		}
 
 		#endregion

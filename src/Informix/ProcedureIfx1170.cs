@@ -332,7 +332,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			    createStmt += " WITH (" + procedure.RoutineModifiers() + ")\r\n";
 
 			/// add the Procedure Body
-			createStmt += (procedure as IBMObjects.Routine).SQLBody() + "\r\n";
+			createStmt += (procedure as IBMObjects.Routine).RoutineBody + "\r\n";
 
 			createStmt += "END PROCEDURE \r\n";
 
@@ -604,7 +604,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					if (i == 14)
 					{
 						/// the procedure body is compared directly
-						if (!((oldProcedure as IBMObjects.Routine).SQLBody().Equals((newProcedure as IBMObjects.Routine).SQLBody())))
+						if (!((oldProcedure as IBMObjects.Routine).RoutineBody.Equals((newProcedure as IBMObjects.Routine).RoutineBody)))
 							procAlterAttributes[i] = ProcedureIfx1170.colNames[i];
 						else
 							procAlterAttributes[i] = "";

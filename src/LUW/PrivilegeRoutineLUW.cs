@@ -174,9 +174,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			// UserDefinedFunction720 and UserDefinedSystemFunction are tested before UserDefinedFunction, so if
 			// either derives from UserDefinedFunction it still takes its own branch.
-			if( sc is StoredProcedure )
+			if( sc is Procedure )
 			{
-				StoredProcedure dB2Procedure = sc as StoredProcedure;
+				Procedure dB2Procedure = sc as Procedure;
 
 				if( dB2Procedure != null )
 				{

@@ -79,15 +79,15 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
     /// </summary>
     public override string GetObjectName(IBM.Data.Tools.IBMObjects.ServerCore dbobj)
     {
-      IBM.Data.Tools.IBMObjects.StoredProcedure sp = null;
+      IBM.Data.Tools.IBMObjects.Procedure sp = null;
       IBM.Data.Tools.IBMObjects.UserDefinedFunction720 udf9 = null;
       IBM.Data.Tools.IBMObjects.UserDefinedSystemFunction udf = null;
       IBM.Data.Tools.IBMObjects.UserDefinedFunction func = null;
       string strObjectName = null;
       
-      if (dbobj is IBM.Data.Tools.IBMObjects.StoredProcedure)
+      if (dbobj is IBM.Data.Tools.IBMObjects.Procedure)
       {
-        sp = dbobj as IBM.Data.Tools.IBMObjects.StoredProcedure;
+        sp = dbobj as IBM.Data.Tools.IBMObjects.Procedure;
         if (sp.GetSpecificName() == null || sp.GetSpecificName().Length == 0)
         {
           // Without a specific name the routine is named by its plain name, e.g. "PROCEDURE

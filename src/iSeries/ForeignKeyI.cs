@@ -158,7 +158,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         public override string GetCreateDDL(IForeignKey dbObject)
         {
             string ddl = "";
-            av key = dbObject as av;
+            ForeignKey key = dbObject as ForeignKey;
 
             #region Parameter validation
             // Objects that are not av produce an empty string instead of an error.
@@ -181,7 +181,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// <returns>
         ///     DDL to create a foreign key on a table
         /// </returns>
-        public string GetFKCodeGen(av fk)
+        public string GetFKCodeGen(ForeignKey fk)
         {
             string retDDL = null;
             string fkColumns = null;
@@ -216,7 +216,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     notes += CNLS.loadString("USER_ERROR_FKEY_NO_COLUMNS") + "\r\n";
                 }
 
-                fkColumns = fk.d();
+                fkColumns = fk.GetColumnList();
                 if (fkColumns == null || fkColumns.Length == 0)
                 {
                     // A null column list is turned into an empty string so the concatenation below
@@ -224,36 +224,36 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     fkColumns = "";
                 }
 
-                if (fk.c() == null || fk.c().Length == 0)
+                if (fk.GetRefTableName() == null || fk.GetRefTableName().Length == 0)
                 {
                     notes += CNLS.loadString("USER_ERROR_FKEY_NO_TABLENAME") + "\r\n";
                     // After the missing-table note is recorded, e is called with an empty string.
-                    fk.e("");
+                    fk.SetRefTableName("");
                 }
 
                 constraintName = fk.Name;
-                al parentTable = fk.Parent as al;
-                if (parentTable != null && parentTable.af() != null && parentTable.af().Length > 0)
+                Table parentTable = fk.Parent as Table;
+                if (parentTable != null && parentTable.SchemaName != null && parentTable.SchemaName.Length > 0)
                 {
                     // When the parent's af() is non-empty, the constraint name is produced by a.a
                     // from it and the key name, instead of using the bare name.
-                    constraintName = IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(parentTable.af(), fk.Name, null);
+                    constraintName = IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(parentTable.SchemaName, fk.Name, null);
                 }
 
-                retDDL = "\r\n\tCONSTRAINT " + constraintName + " FOREIGN KEY " + fkColumns + "\r\n\t\tREFERENCES " + fk.f() + "." + fk.c() + " " + ListPKCols(fk);
+                retDDL = "\r\n\tCONSTRAINT " + constraintName + " FOREIGN KEY " + fkColumns + "\r\n\t\tREFERENCES " + fk.GetRefSchema() + "." + fk.GetRefTableName() + " " + ListPKCols(fk);
 
-                if (fk.a() != null && fk.a().Length > 0)
+                if (fk.GetDeleteAction() != null && fk.GetDeleteAction().Length > 0)
                 {
-                    retDDL += "\r\n\t\tON DELETE " + fk.a();
+                    retDDL += "\r\n\t\tON DELETE " + fk.GetDeleteAction();
                 }
 
                 // Check if there was an ON UPDATE rule provided.
                 bool supportsOnUpdate = vsConn.ListOfFeatures.IsFeatureSupported(ProviderFeature.OnUpdateCascade);
                 // ON UPDATE is added only when the connection reports the feature and a non-empty
                 // rule is present.
-                if (supportsOnUpdate && fk.e() != null && fk.e().Length > 0)
+                if (supportsOnUpdate && fk.GetUpdateAction() != null && fk.GetUpdateAction().Length > 0)
                 {
-                    retDDL += "\r\n\t\tON UPDATE " + fk.e();
+                    retDDL += "\r\n\t\tON UPDATE " + fk.GetUpdateAction();
                 }
             }
             catch (Exception e)

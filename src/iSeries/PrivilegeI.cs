@@ -124,55 +124,55 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// </summary>
         /// <param name="sc">Routine object</param>
         /// <returns>Object Name and Object Type string</returns>
-        public override string GetObjectName(p sc)
+        public override string GetObjectName(ServerCore sc)
         {
             // Null is returned when the routine is neither of the two handled types.
             string objecttype = null;
-            au uproc = sc as au;
-            af ufun = sc as af;
+            Procedure uproc = sc as Procedure;
+            UserDefinedFunction ufun = sc as UserDefinedFunction;
 
             if (uproc != null)
             {
                 // When a specific name is present, the SPECIFIC form is used because it identifies
                 // one overload exactly; otherwise the plain routine name is used.
-                if (uproc.n() != null && uproc.n().Length != 0)
+                if (uproc.GetSpecificName() != null && uproc.GetSpecificName().Length != 0)
                 {
                     objecttype = "SPECIFIC PROCEDURE";
                     // The schema qualifier is added only when it is not blank after trimming;
                     // otherwise the name is left unqualified.
-                    if (uproc.af() != null && uproc.af().Trim().Length>0)
-                        objecttype = objecttype + " " + uproc.af() + "." + uproc.n();
+                    if (uproc.SchemaName != null && uproc.SchemaName.Trim().Length>0)
+                        objecttype = objecttype + " " + uproc.SchemaName + "." + uproc.GetSpecificName();
                     else
-                        objecttype = objecttype + " " + uproc.n();
+                        objecttype = objecttype + " " + uproc.GetSpecificName();
                 }
                 else
                 {
                     objecttype = "PROCEDURE";
-                    if (uproc.af() != null && uproc.af().Trim().Length>0)
-                        objecttype = objecttype + " " + uproc.af() + "." + uproc.z();
+                    if (uproc.SchemaName != null && uproc.SchemaName.Trim().Length>0)
+                        objecttype = objecttype + " " + uproc.SchemaName + "." + uproc.Name;
                     else
-                        objecttype = objecttype + " " + uproc.z();
+                        objecttype = objecttype + " " + uproc.Name;
                 }
             }
             else if (ufun != null)
             {
                 // Functions follow the same rules as procedures: use the specific name when it is
                 // set, and qualify with the schema only when it is non-blank.
-                if (ufun.g() != null && ufun.g().Length != 0)
+                if (ufun.GetSpecificName() != null && ufun.GetSpecificName().Length != 0)
                 {
                     objecttype = "SPECIFIC FUNCTION";
-                    if (ufun.af() != null && ufun.af().Trim().Length>0)
-                        objecttype = objecttype + " " + ufun.af() + "." + ufun.g();
+                    if (ufun.SchemaName != null && ufun.SchemaName.Trim().Length>0)
+                        objecttype = objecttype + " " + ufun.SchemaName + "." + ufun.GetSpecificName();
                     else
-                        objecttype = objecttype + " " + ufun.g();
+                        objecttype = objecttype + " " + ufun.GetSpecificName();
                 }
                 else
                 {
                     objecttype = "FUNCTION";
-                    if (ufun.af() != null && ufun.af().Trim().Length>0)
-                        objecttype = objecttype + " " + ufun.af() + "." + ufun.z();
+                    if (ufun.SchemaName != null && ufun.SchemaName.Trim().Length>0)
+                        objecttype = objecttype + " " + ufun.SchemaName + "." + ufun.Name;
                     else
-                        objecttype = objecttype + " " + ufun.z();
+                        objecttype = objecttype + " " + ufun.Name;
                 }
             }
             return objecttype;

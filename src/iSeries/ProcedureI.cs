@@ -259,30 +259,30 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			String strDropDDL = "DROP ";
 			String schemaName;
 
-			IiSeriesCoreObject coreObj = dbObject as IiSeriesCoreObject;
+			Procedure coreObj = dbObject as Procedure;
 
 			// Falls back to @ when no statement terminator is configured, so the script always has
 			// a separator between DROP and COMMIT.
 			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
 				AetSep = "@";
 
-			schemaName = coreObj.Schema;
+			schemaName = coreObj.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length > 0)
 				schemaName += ".";
 
 			// A specific name identifies one overload exactly, so it is preferred; otherwise a
 			// plain DROP PROCEDURE by name is written.
-			if (coreObj.SpecificName != null && coreObj.SpecificName.Length > 0)
+			if (coreObj.GetSpecificName() != null && coreObj.GetSpecificName().Length > 0)
 			{
-				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.SpecificName +
+				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.GetSpecificName() +
 								"\r\n" + AetSep + "\r\nCOMMIT\r\n" + AetSep + "\r\n";
 			}
 			else
 			{
 				strDropDDL += "PROCEDURE ";
-				if (coreObj.Schema != null && coreObj.Schema.Length > 0)
-					strDropDDL += (coreObj.Schema + ".");
-				strDropDDL += coreObj.ObjectName +
+				if (coreObj.SchemaName != null && coreObj.SchemaName.Length > 0)
+					strDropDDL += (coreObj.SchemaName + ".");
+				strDropDDL += coreObj.Name +
 								"\r\n" + AetSep + "\r\nCOMMIT\r\n" + AetSep + "\r\n";
 			}
 
@@ -298,26 +298,26 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			String strDropDDL = "-- Uncomment drop and commit to drop the procedure \r\n\r\n -- DROP ";
 			String schemaName;
 
-			IiSeriesCoreObject coreObj = dbObject as IiSeriesCoreObject;
+			Procedure coreObj = dbObject as Procedure;
 
 			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
 				AetSep = "@";
 
-			schemaName = coreObj.Schema;
+			schemaName = coreObj.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length > 0)
 				schemaName += ".";
 
-			if (coreObj.SpecificName != null && coreObj.SpecificName.Length > 0)
+			if (coreObj.GetSpecificName() != null && coreObj.GetSpecificName().Length > 0)
 			{
-				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.SpecificName +
+				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.GetSpecificName() +
 								"\r\n" + AetSep + "\r\n-- COMMIT\r\n" + AetSep + "\r\n";
 			}
 			else
 			{
 				strDropDDL += "PROCEDURE ";
-				if (coreObj.Schema != null && coreObj.Schema.Length > 0)
-					strDropDDL += (coreObj.Schema + ".");
-				strDropDDL += coreObj.ObjectName +
+				if (coreObj.SchemaName != null && coreObj.SchemaName.Length > 0)
+					strDropDDL += (coreObj.SchemaName + ".");
+				strDropDDL += coreObj.Name +
 								"\r\n" + AetSep + "\r\n-- COMMIT\r\n" + AetSep + "\r\n";
 			}
 
@@ -342,10 +342,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             validationErrors = "";
 
             // Grab a reference to the underlying storage object
-            IiSeriesCoreObject coreObj = dbObject as IiSeriesCoreObject;
+            Procedure coreObj = dbObject as Procedure;
             DataConn dataConn = coreObj.Parent as DataConn;
 
-            String owner = coreObj.Schema;
+            String owner = coreObj.SchemaName;
             if ((owner != null) && (owner.Trim().Length > 0))
                 owner += ".";
 
@@ -353,7 +353,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 validationErrors += CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 
             String nameErrors = "";
-            String procName = coreObj.GetQualifiedName(dataConn.VsConnInst, out nameErrors);
+            String procName = coreObj.GetSignature(dataConn.VsConnInst, out nameErrors);
             if ((nameErrors != null) && (nameErrors.Length > 0))
                 validationErrors += nameErrors;
 
@@ -361,26 +361,26 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             ddl = "CREATE PROCEDURE " + procName + "\r\n";
 
             // Add dynamic result sets attribute
-            if (coreObj.NumberOfResultSets != 0)
-                ddl = ddl + " RESULT SETS " + coreObj.NumberOfResultSets.ToString() + "\r\n";
+            if (coreObj.GetResultSetCount() != 0)
+                ddl = ddl + " RESULT SETS " + coreObj.GetResultSetCount().ToString() + "\r\n";
 
             ddl += "LANGUAGE SQL\r\n";
 
-            if ((coreObj.SpecificName != null) && (coreObj.SpecificName.Trim().Length > 0))
-                ddl = ddl + " SPECIFIC " + owner + coreObj.SpecificName + "\r\n";
+            if ((coreObj.GetSpecificName() != null) && (coreObj.GetSpecificName().Trim().Length > 0))
+                ddl = ddl + " SPECIFIC " + owner + coreObj.GetSpecificName() + "\r\n";
 
-            if ((coreObj.RoutineOptions != null) && (coreObj.RoutineOptions.WLMENV != null)
-                && (coreObj.RoutineOptions.WLMENV.Trim().Length > 0))
-                ddl = ddl + "WLM ENVIRONMENT " + coreObj.RoutineOptions.WLMENV + "\r\n";
+            if ((coreObj.GetOptions() != null) && (coreObj.GetOptions().GetWlmEnvironment() != null)
+                && (coreObj.GetOptions().GetWlmEnvironment().Trim().Length > 0))
+                ddl = ddl + "WLM ENVIRONMENT " + coreObj.GetOptions().GetWlmEnvironment() + "\r\n";
 
             // Generate Run time options
-            if ((coreObj.RoutineOptions != null) && (coreObj.RoutineOptions.RunOptions != null)
-                && (coreObj.RoutineOptions.RunOptions.Length > 0))
-                ddl = ddl + "RUN OPTIONS '" + coreObj.RoutineOptions.RunOptions + "'\r\n";
+            if ((coreObj.GetOptions() != null) && (coreObj.GetOptions().GetRunOptions() != null)
+                && (coreObj.GetOptions().GetRunOptions().Length > 0))
+                ddl = ddl + "RUN OPTIONS '" + coreObj.GetOptions().GetRunOptions() + "'\r\n";
 
-            // coreObj.SQL is appended verbatim after the options and is expected to hold the
+            // coreObj.RoutineBody is appended verbatim after the options and is expected to hold the
             // parameter list and body.
-            ddl += coreObj.SQL;
+            ddl += coreObj.RoutineBody;
             String privDDL = generateGrantRevokeStatement_ForPrivileges(dataConn, coreObj);
 
             if (StringUtil.HasValue(privDDL))
@@ -389,13 +389,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 bool wrapPrivileges = false;
                 // Scans parameters for REAL or FLOAT, or any type not in the connection's
                 // supported list; finding one turns on wrapping of the grant statements.
-                IEnumerator keys = coreObj.Parameters.Keys.GetEnumerator();
+                IEnumerator keys = coreObj.GetParameters().Keys.GetEnumerator();
                 while (keys.MoveNext())
                 {
-                    Db2lRoutineParam param = (Db2lRoutineParam)coreObj.Parameters[keys.Current];
+                    ProcedureParam param = (ProcedureParam)coreObj.GetParameters()[keys.Current];
                     if (param == null)
                         continue;
-                    if (param.DataType.Name.ToUpper().Equals("REAL") || param.DataType.Name.ToUpper().Equals("FLOAT"))
+                    if (param.TypeName.ToUpper().Equals("REAL") || param.TypeName.ToUpper().Equals("FLOAT"))
                     {
                         wrapPrivileges = true;
                         break;
@@ -404,7 +404,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     bool isSupported = false;
                     for (int l = 0; l < supportedTypes.Length; l++)
                     {
-                        if (param.DataType.Name.ToUpper().Equals(supportedTypes[l].ToString().ToUpper()))
+                        if (param.TypeName.ToUpper().Equals(supportedTypes[l].ToString().ToUpper()))
                             isSupported = true;
                     }
                     if (!isSupported)
@@ -416,7 +416,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
                 // Wrapping applies only without a specific name. The grants are then bracketed by
                 // errors off and on script options, so a rejected grant does not stop the script.
-                if (wrapPrivileges && ((coreObj.SpecificName == null) || (coreObj.SpecificName.Trim().Length == 0)))
+                if (wrapPrivileges && ((coreObj.GetSpecificName() == null) || (coreObj.GetSpecificName().Trim().Length == 0)))
                 {
                     ddl = ddl + "\r\n" + Core.StatementSeparator;
                     ddl += "\r\n-- <ScriptOptions errors= \"off\"/>";
@@ -448,7 +448,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// A VSCreateDDLException adds its message to validationErrors and keeps its partial DDL.
 		/// Any other exception is only traced, giving an empty grant part with no error shown.
 		/// </summary>
-		protected string generateGrantRevokeStatement_ForPrivileges(DataConn dc, IiSeriesCoreObject sp)
+		protected string generateGrantRevokeStatement_ForPrivileges(DataConn dc, Procedure sp)
 		{
 			string DDL = "";
 			try
@@ -506,7 +506,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// <param name="oldSP">iSP object is it is alteration else pass null</param>
         /// <param name="newSP">iSP object is it is alteration else pass null</param>
         /// <returns>modified/added options</returns>
-        public string[] getModifiedSPOptions(IiSeriesCoreObject oldSP, IiSeriesCoreObject newSP)
+        public string[] getModifiedSPOptions(Procedure oldSP, Procedure newSP)
         {
             // Compares both objects via their XML form. The result has one slot per columnNames
             // entry: the name where it differs, otherwise an empty string.
@@ -532,7 +532,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     // change is caught even when the XML values match.
                     if (j == 14)
                     {
-                        if (oldSP.SQL.Equals(newSP.SQL))
+                        if (oldSP.RoutineBody.Equals(newSP.RoutineBody))
                         {
                             modifiedSPOptions[j] = "";
                         }
@@ -622,12 +622,12 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// <param name="newSP">modified SP object</param>
         /// <param name="oldSP">SP object before alteration</param>
         /// <returns></returns>
-        public String getAlterDDL(String[] sModifiedSPOptions, IiSeriesCoreObject newSP, IiSeriesCoreObject oldSP)
+        public String getAlterDDL(String[] sModifiedSPOptions, Procedure newSP, Procedure oldSP)
         {
             String ddl = "";
             try
             {
-                String schemaName = newSP.Schema;
+                String schemaName = newSP.SchemaName;
                 String strCommonPart = "";
                 String strFollowUpPart = "";
                 String procddl = "";
@@ -662,18 +662,18 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 }
                 // RESULT SETS and the debug mode are always emitted, so the ALTER restates them
                 // even when unchanged.
-                strResultSets = "\r\n RESULT SETS " + newSP.NumberOfResultSets.ToString();
-                switch (newSP.debugOption)
+                strResultSets = "\r\n RESULT SETS " + newSP.GetResultSetCount().ToString();
+                switch (newSP.DebugModeOption)
                 {
-                    case iSeriesCoreObject.DebugModeOptions.V9ALLOW:
+                    case Routine.DebugModeOptions.AllowDebugMode:
                         strDebugMode = "\r\n ALLOW DEBUG MODE ";
                         break;
 
-                    case iSeriesCoreObject.DebugModeOptions.V9DISALLOW:
+                    case Routine.DebugModeOptions.DisallowDebugMode:
                         strDebugMode = "\r\n DISALLOW DEBUG MODE ";
                         break;
 
-                    case iSeriesCoreObject.DebugModeOptions.V9DISABLE:
+                    case Routine.DebugModeOptions.DisableDebugMode:
                         strDebugMode = "\r\n DISABLE DEBUG MODE ";
                         break;
                 }
@@ -681,7 +681,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 if (modFlagActive)
                 {
                     // The body is appended only when the parameter part was built.
-                    ddl = ddl + "\r\n " + newSP.SQL;
+                    ddl = ddl + "\r\n " + newSP.RoutineBody;
                 }
             }
             catch (System.Exception ex)
@@ -701,7 +701,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// </summary>
         /// <param name="sModifiedSPOptions"></param>
         /// <param name="oldSP"></param>
-        public void updateMessagePane(String[] sModifiedSPOptions, IiSeriesCoreObject oldSP)
+        public void updateMessagePane(String[] sModifiedSPOptions, Procedure oldSP)
         {
             if (sModifiedSPOptions == null)
             {
@@ -766,42 +766,42 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// for the two separating spaces. For example, "IN P1 INTEGER" has 2+2+2 = 6 characters
         /// removed, leaving "INTEGER".
         /// </summary>
-        private String generateParamPartOfDDL(IiSeriesCoreObject sp)
+        private String generateParamPartOfDDL(Procedure sp)
         {
-            IEnumerator iEn = sp.Parameters.Values.GetEnumerator();
+            IEnumerator iEn = sp.GetParameters().Values.GetEnumerator();
             string strParamDDL = "( " + "\r\n" + "    ";
             string strErrors = "";
             string strType = null;
             while (iEn.MoveNext())
             {
-                Db2lRoutineParam spParam = (Db2lRoutineParam)iEn.Current;
+                ProcedureParam spParam = (ProcedureParam)iEn.Current;
                 int prefixLength = spParam.Name.Length;
-                switch (spParam.Scope)
+                switch (spParam.Mode)
                 {
-                    case Db2lRoutineParam.ParamMode.in_:
+                    case ProcedureParam.ParamMode.IN:
                     {
                         prefixLength = prefixLength + 2;
                         break;
                     }
-                    case Db2lRoutineParam.ParamMode.out_:
+                    case ProcedureParam.ParamMode.OUT:
                     {
                         prefixLength = prefixLength + 3;
                         break;
                     }
-                    case Db2lRoutineParam.ParamMode.inout_:
+                    case ProcedureParam.ParamMode.INOUT:
                     {
                         prefixLength = prefixLength + 5;
                         break;
                     }
                 }
-                strType = spParam.GetDataType(_vsConnection, out strErrors);
+                strType = spParam.GetParameterDDL(_vsConnection, ref strErrors);
                 strType = strType.Remove(0, prefixLength + 2);
                 strParamDDL = strParamDDL + strType + " , " + "\r\n" + "    ";
             }
             // With no parameters, dropping the trailing 6 characters of "( \r\n    " leaves "(",
             // giving "() ". Otherwise the last " , \r\n    " (8 characters) is dropped before
             // closing.
-            if (sp.Parameters.Count <= 0)
+            if (sp.GetParameters().Count <= 0)
             {
                 strParamDDL = strParamDDL.Substring(0, (strParamDDL.Length - 6)) + ") ";
                 return (strParamDDL);
@@ -814,21 +814,21 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// REPLACE keeps each parameter's full declaration, including mode and name. With no
         /// parameters it returns a bare REPLACE clause with no list.
         /// </summary>
-        private String getBodyPartOfDDL(IiSeriesCoreObject sp) 
+        private String getBodyPartOfDDL(Procedure sp) 
         {
-            IEnumerator iEn = sp.Parameters.Values.GetEnumerator();
+            IEnumerator iEn = sp.GetParameters().Values.GetEnumerator();
             String strReplace = "\r\n" + " REPLACE";
             String strErrors = "";
-            if (sp.Parameters.Count > 0)
+            if (sp.GetParameters().Count > 0)
             {
                 strReplace = strReplace + " ( " + "\r\n" + "    ";
             }
             while (iEn.MoveNext())
             {
-                Db2lRoutineParam param = (Db2lRoutineParam)iEn.Current;
-                strReplace = strReplace + param.GetDataType(_vsConnection, out strErrors) + " , " + "\r\n" + "    ";
+                ProcedureParam param = (ProcedureParam)iEn.Current;
+                strReplace = strReplace + param.GetParameterDDL(_vsConnection, ref strErrors) + " , " + "\r\n" + "    ";
             }
-            if (sp.Parameters.Count <= 0)
+            if (sp.GetParameters().Count <= 0)
             {
                 return (strReplace);
             }

@@ -95,7 +95,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
             // The cast has no null check, so dbObject must be an au whose Parent is a DataConn;
             // any other object fails on the next lines.
-            IBMObjects.au proc = dbObject as IBMObjects.au;
+            IBMObjects.Procedure proc = dbObject as IBMObjects.Procedure;
             IBMObjects.DataConn dataConn = proc.Parent as IBMObjects.DataConn;
             String specificQualifier = proc.af();
             String tempDDL = "";
@@ -112,7 +112,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
 
             //name qualification
-            String alProcName = ((IBMObjects.ak)proc).c(dataConn.VsConnInst, out tempDDL);
+            String alProcName = ((IBM.Data.Tools.IBMObjects.Routine)proc).GetSignature(dataConn.VsConnInst, out tempDDL);
             // A non-empty message returned through tempDDL is a validation error for the name, and
             // it is added to the collected errors.
             if (tempDDL != null && tempDDL.Length != 0)
@@ -135,31 +135,31 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 genDDL = genDDL + " SPECIFIC " + specificQualifier + proc.n() + "\r\n";
             }
 
-            if (proc.a() != null && proc.a().e() != null && proc.a().e().Trim().Length != 0)
+            if (proc.GetOptions() != null && proc.GetOptions().GetWlmEnvironment() != null && proc.GetOptions().GetWlmEnvironment().Trim().Length != 0)
             {
-                genDDL = genDDL + "WLM ENVIRONMENT " + proc.a().e() + "\r\n";
+                genDDL = genDDL + "WLM ENVIRONMENT " + proc.GetOptions().GetWlmEnvironment() + "\r\n";
             }
 
-            if (proc.a() != null && proc.a().f() != null && proc.a().f().Length != 0)
+            if (proc.GetOptions() != null && proc.GetOptions().GetRunOptions() != null && proc.GetOptions().GetRunOptions().Length != 0)
             {
-                genDDL = genDDL + "RUN OPTIONS '" + proc.a().f() + "'\r\n";
+                genDDL = genDDL + "RUN OPTIONS '" + proc.GetOptions().GetRunOptions() + "'\r\n";
             }
 
             // A debug-mode value other than these three cases writes no debug clause at all.
-            switch (((IBMObjects.ak)proc).a)
+            switch (((IBMObjects.Routine)proc).DebugModeOption)
             {
-                case IBMObjects.ak.DebugModeOptions.Allow:
+                case IBMObjects.Routine.DebugModeOptions.AllowDebugMode:
                     genDDL = genDDL + "ALLOW DEBUG MODE\r\n";
                     break;
-                case IBMObjects.ak.DebugModeOptions.Disallow:
+                case IBMObjects.Routine.DebugModeOptions.DisallowDebugMode:
                     genDDL = genDDL + "DISALLOW DEBUG MODE\r\n";
                     break;
-                case IBMObjects.ak.DebugModeOptions.Disable:
+                case IBMObjects.Routine.DebugModeOptions.DisableDebugMode:
                     genDDL = genDDL + "DISABLE DEBUG MODE\r\n";
                     break;
             }
 
-            genDDL = genDDL + ((IBMObjects.ak)proc).x();
+            genDDL = genDDL + ((IBM.Data.Tools.IBMObjects.Routine)proc).RoutineBody;
             String grantDDL = generateGrantRevokeStatement_ForPrivileges(dataConn, proc);
 
             // Grants are appended only when the grant text passes the same check used on the
@@ -171,15 +171,15 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 // The scan stops at the first REAL or FLOAT parameter, or the first type missing
                 // from the connection's supported list. Either one switches the grants to
                 // errors-off mode.
-                System.Collections.IEnumerator keys = ((IBMObjects.ak)proc).a().Keys.GetEnumerator();
+                System.Collections.IEnumerator keys = ((IBMObjects.Routine)proc).GetParameters().Keys.GetEnumerator();
 
                 while (keys.MoveNext())
                 {
-                    IBMObjects.b parmObj = (IBMObjects.b)((IBMObjects.ak)proc).a()[keys.Current];
+                    IBMObjects.ProcedureParam parmObj = (IBMObjects.ProcedureParam)((IBMObjects.Routine)proc).GetParameters()[keys.Current];
                     if (parmObj == null)
                         continue;
 
-                    String typeName = ((IBMObjects.g)parmObj).a.a().ToUpper();
+                    String typeName = ((IBMObjects.Column)parmObj).TypeName.ToUpper();
                     if (typeName.Equals("REAL") || typeName.Equals("FLOAT"))
                     {
                         errorsOff = true;

@@ -123,7 +123,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // Validation messages are collected in this string rather than thrown at once, so that
             // every problem is reported together with whatever DDL could still be produced.
             string colScript = null, sbemsg = "", qualName= null, codeGen = null;
-            IBMObjects.al clName = null;
+            IBMObjects.Table clName = null;
 
             try
             {
@@ -147,16 +147,16 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     sbemsg +=  CNLS.loadString("USER_ERROR_UKEY_NO_COLUMNS") + "\r\n";
                 }
 
-                colScript = uk.aa();
+                colScript = uk.ToString();
 
                 qualName = uk.Name;
                 
-                clName = uk.Parent as IBMObjects.al;
+                clName = uk.Parent as IBMObjects.Table;
 
                 // Schema
-                if (clName != null && clName.af() != null && clName.af().Length != 0)
+                if (clName != null && clName.SchemaName != null && clName.SchemaName.Length != 0)
                 {
-                   qualName = db2vcmui.nongui.utilities.a.a(clName.af(), uk.Name, null);
+                   qualName = db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(clName.SchemaName, uk.Name, null);
                 }
 
                 // A null column script ends generation with null and skips the validation

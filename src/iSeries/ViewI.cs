@@ -214,10 +214,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// <returns>The alter script to rename the table</returns>
 		private string GetSchemaAlterDDL(IBM.Data.Tools.IBMObjects.IView oldView, IBM.Data.Tools.IBMObjects.IView newView)
 		{
-			IBM.Data.Tools.IBMObjects.i view = oldView as IBM.Data.Tools.IBMObjects.i;
+			IBM.Data.Tools.IBMObjects.View view = oldView as IBM.Data.Tools.IBMObjects.View;
 			string sqlTemp = "";
              
-			sqlTemp = "RENAME TABLE " + db2vcmui.nongui.utilities.a.a((view as IBM.Data.Tools.IBMObjects.p).af(),view.Name,null) +
+			sqlTemp = "RENAME TABLE " + db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName((view as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName,view.Name,null) +
 				" TO "  + db2vcmui.nongui.utilities.a.a(null,newView.Name,null);
 
 
@@ -250,14 +250,14 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			// exception on this one.
 			dv = "";
 			
-			IBM.Data.Tools.IBMObjects.i oldView;
-			IBM.Data.Tools.IBMObjects.i newView;
-			oldView	= oldObj as IBM.Data.Tools.IBMObjects.i;
-			newView = newObj as IBM.Data.Tools.IBMObjects.i;
+			IBM.Data.Tools.IBMObjects.View oldView;
+			IBM.Data.Tools.IBMObjects.View newView;
+			oldView	= oldObj as IBM.Data.Tools.IBMObjects.View;
+			newView = newObj as IBM.Data.Tools.IBMObjects.View;
 
 			// A rename script is produced only when the schema or the trimmed name has changed.
 			if (oldView.a() != null &&
-				((oldView as IBM.Data.Tools.IBMObjects.p).af() != (newView as IBM.Data.Tools.IBMObjects.p).af() ||
+				((oldView as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName != (newView as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName ||
 				 oldView.Name.Trim() != newView.Name.Trim()))
 			{
 				// When the stored view has no name yet, the edited view is used as both the old
@@ -304,7 +304,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// <param name="oldView">oldView</param>
 		/// <param name="newView">newView</param>
 		/// <returns>altersql</returns>
-		private string GenerateAlterTrgSQL(IBM.Data.Tools.IBMObjects.i oldView, IBM.Data.Tools.IBMObjects.i newView) 
+		private string GenerateAlterTrgSQL(IBM.Data.Tools.IBMObjects.View oldView, IBM.Data.Tools.IBMObjects.View newView) 
 		{
 			///one trigger's create or alter ddl
 			String altersql = null;
@@ -335,8 +335,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					// Generate Alter Statement
 					//
 					altersql = trigObj.GenerateAlterStatement( 
-						(oldView as IBM.Data.Tools.IBMObjects.ac).ListOfTriggers, 
-						(newView as IBM.Data.Tools.IBMObjects.ac).ListOfTriggers
+						(oldView as IBM.Data.Tools.IBMObjects.AbstractTable).ListOfTriggers, 
+						(newView as IBM.Data.Tools.IBMObjects.AbstractTable).ListOfTriggers
 						);
 				}
 			}
@@ -354,7 +354,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// <param name="oldView">The privilege object (oldView)</param>
 		/// <param name="newView">The privilege object (newView)</param>
 		/// <returns>The GRANT and REVOKE statements</returns>
-		private string GenerateAlterPrivilegeSQL(IBM.Data.Tools.IBMObjects.i oldView, IBM.Data.Tools.IBMObjects.i newView)
+		private string GenerateAlterPrivilegeSQL(IBM.Data.Tools.IBMObjects.View oldView, IBM.Data.Tools.IBMObjects.View newView)
 		{
 			//
 			// Get the ViewPrivilege provider
@@ -369,10 +369,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			{
 				// Grant and revoke statements are produced only when both the old and the new view
 				// hold at least one privilege entry; otherwise an empty string is returned.
-				if ((oldView as IBM.Data.Tools.IBMObjects.p).b() != null &&
-					(oldView as IBM.Data.Tools.IBMObjects.p).b().Count > 0 &&
-					(newView as IBM.Data.Tools.IBMObjects.p).b() != null &&
-					(newView as IBM.Data.Tools.IBMObjects.p).b().Count > 0)
+				if ((oldView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges != null &&
+					(oldView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges.Count > 0 &&
+					(newView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges != null &&
+					(newView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges.Count > 0)
 				{
 					privObj			= dataConn.VsConnInst.PrivilegeViewObjectProvider;
 
@@ -382,8 +382,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					if (privObj != null)
 					{
 						sql += privObj.GetGrantRevokeStatement(
-							(oldView as IBM.Data.Tools.IBMObjects.p).b(), 
-							(newView as IBM.Data.Tools.IBMObjects.p).b(), newView);
+							(oldView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges, 
+							(newView as IBM.Data.Tools.IBMObjects.ServerCore).ListOfPrivileges, newView);
 					}
 				}
 			}

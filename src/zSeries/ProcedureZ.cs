@@ -161,7 +161,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			validationErrors = "";
 			string completeSql;
 
-			au sp = dbObject as au;
+			Procedure sp = dbObject as Procedure;
 			DataConn conn = sp.Parent as DataConn;
 			if (!StringUtil.HasValue(sp.Name))
 			{
@@ -170,7 +170,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string nameErrors = "";
 			// Returns the qualified procedure name for the header. Any naming problems come back
 			// through nameErrors.
-			string setSchema = ((IBM.Data.Tools.IBMObjects.ak)sp).c(conn.VsConnInst, out nameErrors);
+			string setSchema = ((IBM.Data.Tools.IBMObjects.Routine)sp).GetSignature(conn.VsConnInst, out nameErrors);
 			if (nameErrors != null)
 			{
 				if (nameErrors.Length != 0)
@@ -187,30 +187,30 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			completeSql += getCodeForExternalName(sp);
 			completeSql += " LANGUAGE SQL\r\n";
 			// A blank or missing collection id produces NO COLLID.
-			if (sp.a() != null && sp.a().n() != null && sp.a().n().Trim().Length != 0)
+			if (sp.GetOptions() != null && sp.GetOptions().GetCollectionId() != null && sp.GetOptions().GetCollectionId().Trim().Length != 0)
 			{
-				completeSql += " COLLID " + sp.a().n() + "\r\n";
+				completeSql += " COLLID " + sp.GetOptions().GetCollectionId() + "\r\n";
 			}
 			else
 			{
 				completeSql += " NO COLLID \r\n";
 			}
-			if (sp.a() != null && sp.a().e() != null && sp.a().e().Trim().Length != 0)
+			if (sp.GetOptions() != null && sp.GetOptions().GetWlmEnvironment() != null && sp.GetOptions().GetWlmEnvironment().Trim().Length != 0)
 			{
-				completeSql += " WLM ENVIRONMENT " + sp.a().e() + "\r\n";
+				completeSql += " WLM ENVIRONMENT " + sp.GetOptions().GetWlmEnvironment() + "\r\n";
 			}
-			if (sp.a() != null)
+			if (sp.GetOptions() != null)
 			{
 				completeSql += getCodeForAsuTimeLimit(sp);
 			}
-			if (sp.a() != null && sp.a().i() != null)
+			if (sp.GetOptions() != null && sp.GetOptions().GetSqlDataAccess() != null)
 			{
 				completeSql += getCodeForSQLDataAccess(sp);
 			}
 			completeSql += getCodeForRunOptions(sp);
 			completeSql += getCodeForStayResident(sp);
 			completeSql += getCodeForSecurity(sp);
-			completeSql += ((IBM.Data.Tools.IBMObjects.ak)sp).x();
+			completeSql += ((IBM.Data.Tools.IBMObjects.Routine)sp).RoutineBody;
 			//Generate the wlm env option
 			completeSql += GeneateTheWLMEnvScriptOption(sp);
 
@@ -238,15 +238,15 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// Emits a ScriptOptions comment line between two statement separators. It returns an empty
 		/// string when the procedure or its options object is null.
 		/// </summary>
-		public string GeneateTheWLMEnvScriptOption(au sp)
+		public string GeneateTheWLMEnvScriptOption(Procedure sp)
 		{
 			string completeSql = "";
 			if (sp == null)
 				return "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return "";
 
-			completeSql = $"\r\n{statementSeparator}\r\n-- <ScriptOptions WLMRefresh=\"{sp.a().e()}\" />\r\n{statementSeparator}";
+			completeSql = $"\r\n{statementSeparator}\r\n-- <ScriptOptions WLMRefresh=\"{sp.GetOptions().GetWlmEnvironment()}\" />\r\n{statementSeparator}";
 			return completeSql;
 		}
 
@@ -255,7 +255,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// message to validationErrors and keeps its partial DDL. Any other exception is only
 		/// traced, and the method returns the text built so far.
 		/// </summary>
-		private string generateGrant(DataConn conn, au sp)
+		private string generateGrant(DataConn conn, Procedure sp)
 		{
 			VSPrivilege priv = null;
 			string completeSql = "";
@@ -266,7 +266,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					{
 						priv = conn.VsConnInst.PrivilegeRoutineObjectProvider;
 						if (priv != null)
-							completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.p)sp).b(), sp);
+							completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)sp).ListOfPrivileges, sp);
 					}
 			}
 			catch (IBM.Data.Tools.Provider.Common.VSCreateDDLException cddle)
@@ -296,7 +296,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// Builds grants by comparing destination and source privileges. Nothing is produced unless
 		/// both privilege lists are non-null and non-empty.
 		/// </summary>
-		private string generateGrant(au destSp, IBM.Data.Tools.IBMObjects.au sourceSp)
+		private string generateGrant(Procedure destSp, IBM.Data.Tools.IBMObjects.Procedure sourceSp)
 		{
 			VSPrivilege priv;
 			string completeSql = "";
@@ -304,14 +304,14 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			try
 			{
-				if (((IBM.Data.Tools.IBMObjects.p)destSp).b() != null)
-					if (((IBM.Data.Tools.IBMObjects.p)destSp).b().Count > 0)
-						if (((IBM.Data.Tools.IBMObjects.p)sourceSp).b() != null)
-							if (((IBM.Data.Tools.IBMObjects.p)sourceSp).b().Count > 0)
+				if (((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges != null)
+					if (((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges.Count > 0)
+						if (((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges != null)
+							if (((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges.Count > 0)
 							{
 								priv = conn.VsConnInst.PrivilegeRoutineObjectProvider;
 								if (priv != null)
-									completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.p)destSp).b(), ((IBM.Data.Tools.IBMObjects.p)sourceSp).b(), sourceSp);
+									completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges, sourceSp);
 							}
 			}
 			catch (Exception e)
@@ -369,7 +369,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		public override string GetDropDDL(IProcedure dbObject)
 		{
 			string completeSql = "DROP ";
-			au sp = dbObject as au;
+			Procedure sp = dbObject as Procedure;
 			string stmtEnd;
 			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
@@ -397,7 +397,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		public override string GetDropSource(IProcedure dbObject)
 		{
 			string completeSql = "-- Uncomment drop and commit to drop the procedure \r\n\r\n -- DROP ";
-			au sp = dbObject as au;
+			Procedure sp = dbObject as Procedure;
 			string stmtEnd;
 			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
@@ -445,10 +445,10 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{
 				string result = null;
 				string csSetXml = null;
-				IBM.Data.Tools.IBMObjects.ar csSet = ((au)dbObject).a();
+				IBM.Data.Tools.IBMObjects.zProcedureOptions csSet = ((Procedure)dbObject).GetOptions();
 				if (csSet != null)
 				{
-					csSetXml = csSet.a(false);
+					csSetXml = csSet.GetWrapperXml(false);
 				}
 				XmlDocument csSetDoc = new XmlDocument();
 				csSetDoc.LoadXml(csSetXml);
@@ -515,10 +515,10 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{
 				string result = null;
 				string csSetXml = null;
-				IBM.Data.Tools.IBMObjects.ar csSet = ((au)newDbObject).a();
+				IBM.Data.Tools.IBMObjects.zProcedureOptions csSet = ((Procedure)newDbObject).GetOptions();
 				if (csSet != null)
 				{
-					csSetXml = csSet.a(false);
+					csSetXml = csSet.GetWrapperXml(false);
 				}
 				XmlDocument csSetDoc = new XmlDocument();
 				csSetDoc.LoadXml(csSetXml);
@@ -659,15 +659,15 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// A positive limit emits ASUTIME LIMIT n, for example 500 gives "ASUTIME LIMIT 500". Zero
 		/// or a negative value emits NO LIMIT.
 		/// </summary>
-		public string getCodeForAsuTimeLimit(au sp)
+		public string getCodeForAsuTimeLimit(Procedure sp)
 		{
 			string sqlCode = "";
 			if (sp == null)
 				return "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return "";
-			if (sp.a().a() > 0)
-				sqlCode = sqlCode + " ASUTIME LIMIT " + sp.a().a().ToString() + "\r\n"; 
+			if (sp.GetOptions().GetAsuTimeLimit() > 0)
+				sqlCode = sqlCode + " ASUTIME LIMIT " + sp.GetOptions().GetAsuTimeLimit().ToString() + "\r\n"; 
 			else
 				sqlCode = sqlCode + " ASUTIME NO LIMIT \r\n"; 
 			return sqlCode;
@@ -675,90 +675,90 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Emits the data-access clause text exactly as stored in the options.
 		/// </summary>
-		public string getCodeForSQLDataAccess(au sp)
+		public string getCodeForSQLDataAccess(Procedure sp)
 		{
 			string sqlCode = "";
 			if (sp == null)
 				return "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return sqlCode;
-			if (sp.a().i() == null)
+			if (sp.GetOptions().GetSqlDataAccess() == null)
 				return sqlCode;
-			sqlCode += sp.a().i() + "\r\n";
+			sqlCode += sp.GetOptions().GetSqlDataAccess() + "\r\n";
 			return sqlCode;
 		}
 
 		/// <summary>
 		/// Always emits a RESULT SETS clause, including RESULT SETS 0.
 		/// </summary>
-		public string getCodeForResultSets(au sp)
+		public string getCodeForResultSets(Procedure sp)
 		{
 			string sqlCode = "";
 			if (sp == null)
 				return "";
-			sqlCode += " RESULT SETS " + sp.b().ToString() + "\r\n";
+			sqlCode += " RESULT SETS " + sp.GetResultSetCount().ToString() + "\r\n";
 			return sqlCode;
 		}
 
 		/// <summary>
 		/// A blank external name is skipped. sp must not be null here.
 		/// </summary>
-		public string getCodeForExternalName(au sp)
+		public string getCodeForExternalName(Procedure sp)
 		{
 			string sqlCode = "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return sqlCode;
-			if (sp.a().p() == null)
+			if (sp.GetOptions().GetExternalName() == null)
 				return sqlCode;
-			if (String.IsNullOrEmpty(sp.a().p().Trim()))
+			if (String.IsNullOrEmpty(sp.GetOptions().GetExternalName().Trim()))
 				return sqlCode;
-			sqlCode += " EXTERNAL NAME " + sp.a().p() + " \r\n";
+			sqlCode += " EXTERNAL NAME " + sp.GetOptions().GetExternalName() + " \r\n";
 			return sqlCode;
 		}
 
 		/// <summary>
 		/// The value is placed inside single quotes without doubling any quotes it contains.
 		/// </summary>
-		public string getCodeForRunOptions(au sp)
+		public string getCodeForRunOptions(Procedure sp)
 		{
 			string sqlCode = "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return sqlCode;
-			if (sp.a().f() == null)
+			if (sp.GetOptions().GetRunOptions() == null)
 				return sqlCode;
-			if (String.IsNullOrEmpty(sp.a().f()))
+			if (String.IsNullOrEmpty(sp.GetOptions().GetRunOptions()))
 				return sqlCode;
-			sqlCode += " RUN OPTIONS '" + sp.a().f() + "'\r\n";
+			sqlCode += " RUN OPTIONS '" + sp.GetOptions().GetRunOptions() + "'\r\n";
 			return sqlCode;
 		}
 
 		/// <summary>
 		/// A blank security value is skipped, so the server default applies.
 		/// </summary>
-		public string getCodeForSecurity(au sp)
+		public string getCodeForSecurity(Procedure sp)
 		{
 			string sqlCode = "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 				return sqlCode;
-			if (sp.a().o() == null)
+			if (sp.GetOptions().GetSecurity() == null)
 				return sqlCode;
-			if (String.IsNullOrEmpty(sp.a().o().Trim()))
+			if (String.IsNullOrEmpty(sp.GetOptions().GetSecurity().Trim()))
 				return sqlCode;
-			sqlCode += " SECURITY " + sp.a().o() + "\r\n";
+			sqlCode += " SECURITY " + sp.GetOptions().GetSecurity() + "\r\n";
 			return sqlCode;
 		}
 
 		/// <summary>
 		/// Always emits YES or NO when the options object exists.
 		/// </summary>
-		public string getCodeForStayResident(au sp)
+		public string getCodeForStayResident(Procedure sp)
 		{
 			string sqlCode = "";
-			if (sp.a() == null)
+			if (sp.GetOptions() == null)
 			{
 				return sqlCode;
 			}
-			if (sp.a().a())
+			if (sp.GetOptions().IsStayResident())
 			{
 				sqlCode += " STAY RESIDENT YES\r\n";
 			}
@@ -838,9 +838,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// </summary>
 		public override bool SupportsVersion(IProcedure sp)
 		{
-			if (sp is au)
+			if (sp is Procedure)
 			{
-				return !IsExternal((au)sp);
+				return !IsExternal((Procedure)sp);
 			}
 			else
 			{
@@ -848,11 +848,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			}
 		}
 		/// <summary>
-		/// Compares the options' kind value with ar.ab, ignoring case. sp.a() must not be null.
+		/// Compares the options' kind value with zProcedureOptions.SourceTypeEXTERNAL, ignoring case. sp.GetOptions() must not be null.
 		/// </summary>
-		protected static bool IsExternal(au sp)
+		protected static bool IsExternal(Procedure sp)
 		{
-			if (string.Compare(sp.a().m(), ar.ab, true) == 0)
+			if (string.Compare(sp.GetOptions().GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
 				return true;
 			else
 				return false;
@@ -863,9 +863,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// </summary>
 		public override string GetDefaultVersion(IProcedure sp)
 		{
-			if (sp is au)
+			if (sp is Procedure)
 			{
-				if (IsExternal((au)sp))
+				if (IsExternal((Procedure)sp))
 				{
 					return "";
 				}

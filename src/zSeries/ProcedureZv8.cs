@@ -119,7 +119,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// Returns an array the size of optionsSP in which each entry is either the option's name
         /// (changed) or "" (unchanged), never null, so callers can test Length directly.
         /// </summary>
-        public string[] getModifiedSPOptions(au oldSP, au newSP)
+        public string[] getModifiedSPOptions(Procedure oldSP, Procedure newSP)
         {
             XmlDocument oldSPDoc = new XmlDocument(), newSPDoc = new XmlDocument();
             oldSPDoc.LoadXml(oldSP.GetXML());
@@ -133,7 +133,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 // text values.
                 if (i == 14)
                 {
-                    if (!((ak)oldSP).x().Equals(((ak)newSP).x()))
+                    if (!((IBM.Data.Tools.IBMObjects.Routine)oldSP).RoutineBody.Equals(((IBM.Data.Tools.IBMObjects.Routine)newSP).RoutineBody))
                     {
                         modifedOptions[i] = optionsSP[i];
                     }
@@ -245,12 +245,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// result is "" when no clause is produced. PROGRAM_TYPE and SQLBody fall to the default
         /// branch and add no clause. Exceptions go to the output pane instead of being thrown.
         /// </summary>
-        public string getAlterDDL(string[] sModifiedSPOptions, au newSP, au oldSP)
+        public string getAlterDDL(string[] sModifiedSPOptions, Procedure newSP, Procedure oldSP)
         {
             string ddlAlterSP = "";
             try
             {
-                string schema = ((p)newSP).af();
+                string schema = ((IBM.Data.Tools.IBMObjects.ServerCore)newSP).SchemaName;
                 XmlDocument newSPDoc = new XmlDocument();
                 newSPDoc.LoadXml(newSP.GetXML());
                 // A "." is appended only to a non-blank schema; a null schema adds nothing to the
@@ -269,7 +269,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                             switch (i)
                             {
                                 case 6:
-                                    ddlAlterSP += "\r\n RESULT SETS " + newSP.b().ToString();
+                                    ddlAlterSP += "\r\n RESULT SETS " + newSP.GetResultSetCount().ToString();
                                     break;
 
                                 case 15:
@@ -283,7 +283,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                                     break;
 
                                 case 17:
-                                    if (newSP.a().a())
+                                    if (newSP.GetOptions().IsStayResident())
                                         ddlAlterSP += "\r\n STAY RESIDENT YES";
                                     else
                                         ddlAlterSP += "\r\n STAY RESIDENT NO";
@@ -309,7 +309,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                                 case 28:
                                     // A limit of zero or less produces ASUTIME NO LIMIT; any
                                     // positive value is written out as stored in the XML.
-                                    if (newSP.a().a() > 0)
+                                    if (newSP.GetOptions().GetAsuTimeLimit() > 0)
                                         ddlAlterSP += "\r\n ASUTIME LIMIT " + newSPOptions[i];
                                     else
                                         ddlAlterSP += "\r\n ASUTIME NO LIMIT ";
@@ -343,7 +343,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         }
 
         //prints a detailed message in Message Pane
-        public void updateMessagePane(string[] sModifiedSPOptions, au oldSP)
+        public void updateMessagePane(string[] sModifiedSPOptions, Procedure oldSP)
         {
             if (VSServiceProvider.OutputManagerInst == null)
             {

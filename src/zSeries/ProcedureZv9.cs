@@ -112,7 +112,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// The text ends in "--", so the ALTER that follows on the same line is commented out.
 			// The COMMIT is commented as well. The user must uncomment both before anything runs.
 			string sText = "-- Uncomment drop and commit to drop the procedure \r\n\r\n --";
-			IAdvSP z = dbObject as IAdvSP;
+			Procedure z = dbObject as Procedure;
 
 			string terminator;
 			// When no terminator is configured, "@" is used, matching GetDropDDL.
@@ -121,7 +121,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			//get the schemaName for the ALTER DROP VERSION command
 			//if schemaName is set then add a '.'
-			string schemaName = z.GetSchemaName();
+			string schemaName = z.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length != 0)
 				schemaName = schemaName + ".";
 
@@ -182,17 +182,17 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			validationErrors = "";
 			// validationErrors was reset above and collects every problem found. The DDL is still
 			// built in full, so it can travel with the exception thrown at the end.
-			IAdvSP z = dbObject as IAdvSP;
+			Procedure z = dbObject as Procedure;
 
 			DataConn currDataConn = z.Parent as DataConn;
 
-			if (!TextUtil.HasText(z.Name))
+			if (!StringUtil.HasValue(z.Name))
 			{
 				validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 			}
 
 			string signatureErrors = "";
-			string procName = z.GetCreateSignature(currDataConn.VsConnInst, out signatureErrors);
+			string procName = z.GetSignature(currDataConn.VsConnInst, out signatureErrors);
 			if (signatureErrors != null && signatureErrors.Length != 0)
 			{
 				validationErrors += signatureErrors;
@@ -232,12 +232,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			// The body is closed by the statement separator so that the privilege statements that
 			// follow run as separate statements.
-			sReturn = sReturn + z.GetBodyText() + "\r\n" + statementSeparator + "\r\n";
+			sReturn = sReturn + z.RoutineBody + "\r\n" + statementSeparator + "\r\n";
 
 			// Privilege errors are added to validationErrors inside this call, so it must run
 			// before the check below.
 			string privileges = constructAlterPrivilegesSql(currDataConn, z);
-			if (TextUtil.HasText(privileges))
+			if (StringUtil.HasValue(privileges))
 				sReturn += privileges;
 
 			if (externeel)
@@ -263,7 +263,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <param name="currDataConn"></param>
 		/// <param name="z"></param>
 		/// <returns></returns>
-		private string constructAlterPrivilegesSql(DataConn currDataConn, IAdvSP z)
+		private string constructAlterPrivilegesSql(DataConn currDataConn, Procedure z)
 		{
 			string sReturn = "";
 			try
@@ -388,7 +388,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				try
 				{
 					string stmtSQL = null;
-					zProcedureOptions opts = ((IAdvSP) dbObject).GetOptions();
+					zProcedureOptions opts = ((Procedure) dbObject).GetOptions();
 					if (opts != null)
 						stmtSQL = opts.GetWrapperXml(false);
 
@@ -476,7 +476,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				try
 				{
 					string stmtSQL = null;
-					zProcedureOptions opts = ((IAdvSP) newDbObject).GetOptions();
+					zProcedureOptions opts = ((Procedure) newDbObject).GetOptions();
 					if (opts != null)
 						stmtSQL = opts.GetWrapperXml(false);
 
@@ -542,7 +542,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		}
 
 		#region CODE GENERATION
-		public string getCodeForDebugMode(IAdvSP sp)
+		public string getCodeForDebugMode(Procedure sp)
 		{
 			string text = "";
 			if (sp == null)
@@ -553,20 +553,20 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// Any other debug mode value emits no clause.
 			switch (sp.DebugModeOption)
 			{
-				case IAdvRoutine.DebugModeOptions.AllowDebugMode:
+				case Routine.DebugModeOptions.AllowDebugMode:
 					text += "ALLOW DEBUG MODE \r\n";
 					break;
-				case IAdvRoutine.DebugModeOptions.DisallowDebugMode:
+				case Routine.DebugModeOptions.DisallowDebugMode:
 					text += "DISALLOW DEBUG MODE \r\n";
 					break;
-				case IAdvRoutine.DebugModeOptions.DisableDebugMode:
+				case Routine.DebugModeOptions.DisableDebugMode:
 					text += "DISABLE DEBUG MODE \r\n";
 					break;
 			}
 			return text;
 		}
 
-		public string getCodeForVersion(IAdvSP sp)
+		public string getCodeForVersion(Procedure sp)
 		{
 			string text = "";
 			if (sp == null)
@@ -580,7 +580,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			return text;
 		}
 
-		public string getCodeForCollid(IAdvSP sp)
+		public string getCodeForCollid(Procedure sp)
 		{
 			string text = "";
 			zProcedureOptions options = sp.GetOptions();
@@ -591,7 +591,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			return text;
 		}
 
-		public string getCodeForSecurity(IAdvSP sp)
+		public string getCodeForSecurity(Procedure sp)
 		{
 			string text = "";
 			zProcedureOptions options = sp.GetOptions();
@@ -602,7 +602,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			return text;
 		}
 
-		public string getCodeForStayResident(IAdvSP sp)
+		public string getCodeForStayResident(Procedure sp)
 		{
 			string text = "";
 			zProcedureOptions options = sp.GetOptions();
@@ -616,7 +616,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			return text;
 		}
 
-		public string getCodeForWLMEnv(IAdvSP sp)
+		public string getCodeForWLMEnv(Procedure sp)
 		{
 			string result = "";
 			bool external = false;
@@ -636,8 +636,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					result = result + "WLM ENVIRONMENT " + options.GetWlmEnvironment() + "\r\n";
 				}
 			}
-			else if (sp.DebugModeOption == IAdvRoutine.DebugModeOptions.AllowDebugMode
-				|| sp.DebugModeOption == IAdvRoutine.DebugModeOptions.DisallowDebugMode)
+			else if (sp.DebugModeOption == Routine.DebugModeOptions.AllowDebugMode
+				|| sp.DebugModeOption == Routine.DebugModeOptions.DisallowDebugMode)
 			{
 				if (options != null && options.GetWlmEnvironment() != null && options.GetWlmEnvironment().Trim().Length != 0)
 				{
@@ -647,7 +647,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			return result;
 		}
 
-		public string getDropAndRecreateDDL(IAdvSP oldSP, IAdvSP newSP)
+		public string getDropAndRecreateDDL(Procedure oldSP, Procedure newSP)
 		{
 			string text = "";
 			text += "\r\n" + statementSeparator + "\r\n";
@@ -679,28 +679,28 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string alterDDL = "";
 			try
 			{
-				IAdvSP newSP = newDbObject as IAdvSP;
-				IAdvSP oldSP = oldDbObject as IAdvSP;
+				Procedure newSP = newDbObject as Procedure;
+				Procedure oldSP = oldDbObject as Procedure;
 				if (oldSP == null || newSP == null)
 				{
 					return null;
 				}
 
 				DataConn currDataConn = newSP.Parent as DataConn;
-				if (!TextUtil.HasText(newSP.Name))
+				if (!StringUtil.HasValue(newSP.Name))
 				{
 					validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 				}
 
 				string signatureErrors = "";
-				string newSignature = newSP.GetCreateSignature(currDataConn.VsConnInst, out signatureErrors);
+				string newSignature = newSP.GetSignature(currDataConn.VsConnInst, out signatureErrors);
 				if (signatureErrors != null && signatureErrors.Length != 0)
 				{
 					validationErrors += signatureErrors;
 				}
 
 				string schemaAndProc = "";
-				string sSchemaName = newSP.GetSchemaName();
+				string sSchemaName = newSP.SchemaName;
 				if (sSchemaName != null && sSchemaName.Trim().Length != 0)
 				{
 					schemaAndProc = schemaAndProc + sSchemaName + ".";
@@ -709,7 +709,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 				// Adding a version returns at once, so no drop-and-recreate or alter text is
 				// produced.
-				if (newSP.InvocationMenu == IAdvSP.InvocationMenus.AddVersion)
+				if (newSP.InvocationMenu == Procedure.InvocationMenus.AddVersion)
 				{
 					ddl = Get_AddVersionDDL(oldSP, newSP, schemaAndProc, newSignature);
 					return ddl;
@@ -805,7 +805,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 							{
 								ddl = ddl + text2 + "\r\n";
 							}
-							ddl = ddl + newSP.GetBodyText() + "\r\n" + statementSeparator + "\r\n";
+							ddl = ddl + newSP.RoutineBody + "\r\n" + statementSeparator + "\r\n";
 						}
 						else if (text2.Trim().Length != 0)
 						{
@@ -850,23 +850,23 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Generates the DDL to rebuild a native SQL procedure
 		/// </summary>
-		private string GetRebuildDDL(IAdvSP sp)
+		private string GetRebuildDDL(Procedure sp)
 		{
 			string text;
 			// A rebuild is DEBUG unless debug mode is explicitly disallowed.
-			if (sp.DebugModeOption != IAdvRoutine.DebugModeOptions.DisallowDebugMode)
+			if (sp.DebugModeOption != Routine.DebugModeOptions.DisallowDebugMode)
 				text = "ALTER REBUILD DEBUG PROCEDURE ";
 			else
 				text = "ALTER REBUILD PROCEDURE ";
 
-			text = text + sp.GetSchemaName() + "." + sp.Name + "()\r\n";
+			text = text + sp.SchemaName + "." + sp.Name + "()\r\n";
 			text += " LANGUAGE SQL\r\n";
-			text += sp.GetBodyText();
+			text += sp.RoutineBody;
 			text += GeneateTheWLMEnvScriptOption(sp);
 			return text;
 		}
 
-		public string Get_AddVersionDDL(IAdvSP oldSP, IAdvSP newSP, string newSP_FullName, string newSignature)
+		public string Get_AddVersionDDL(Procedure oldSP, Procedure newSP, string newSP_FullName, string newSignature)
 		{
 			string text = "";
 			string options = "";
@@ -882,7 +882,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{
 				text += options;
 			}
-			text = text + newSP.GetBodyText() + "\r\n" + statementSeparator + "\r\n";
+			text = text + newSP.RoutineBody + "\r\n" + statementSeparator + "\r\n";
 
 			string privileges = constructAlterPrivilegesSql(oldSP, newSP);
 			if (privileges != null && privileges.Trim().Length > 0)
@@ -895,19 +895,19 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		public override string GetDropDDL(IProcedure dbObject)
 		{
 			string text = "DROP ";
-			IAdvSP sp = dbObject as IAdvSP;
+			Procedure sp = dbObject as Procedure;
 
 			string terminator;
 			if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 				terminator = "@";
 
-			string schemaName = sp.GetSchemaName();
+			string schemaName = sp.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length != 0)
 				schemaName += ".";
 
 			// The DropVersion menu drops just one version. Every other invocation drops the whole
 			// procedure. Both forms add COMMIT and terminators.
-			if (sp.InvocationMenu != IAdvSP.InvocationMenus.DropVersion)
+			if (sp.InvocationMenu != Procedure.InvocationMenus.DropVersion)
 			{
 				text = text + "PROCEDURE " + schemaName + sp.Name + "\r\n" + terminator + "\r\nCOMMIT\r\n" + terminator + "\r\n";
 			}

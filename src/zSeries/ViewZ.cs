@@ -195,13 +195,13 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // This field collects privilege errors from generatePrivilegeStatement during this
             // call, so it is reset first.
             alterDDLExceptions = "";
-            i oldView = oldObj as i;
-            i newView = newObj as i;
+            View oldView = oldObj as View;
+            View newView = newObj as View;
             // A drop-and-recreate is produced when the definition text differs ignoring case and
             // outer spaces, when af() differs, or when the trimmed name differs; nothing is
             // generated when a() is null.
-            if (oldView.a() != null &&
-                ((oldView.b().Trim().ToUpper() != newView.b().Trim().ToUpper()) || (((p)oldView).af() != ((p)newView).af()) || (((Core)(oldView)).Name.Trim() != ((Core)(newView)).Name.Trim())))
+            if (oldView.GetDefinitionText() != null &&
+                ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (((ServerCore)oldView).SchemaName != ((ServerCore)newView).SchemaName) || (((Core)(oldView)).Name.Trim() != ((Core)(newView)).Name.Trim())))
             {
                 // An old view without a name has nothing to drop under that name, so the drop
                 // statement is built from the new view instead.
@@ -254,7 +254,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <param name="oldObj">Old Table/View</param>
         /// <param name="newObj">New Table/View</param>
         /// <returns>Privilege statement to alter view</returns>
-        private string generatePrivilegeStatement(IBM.Data.Tools.IBMObjects.i oldObj, IBM.Data.Tools.IBMObjects.i newObj)
+        private string generatePrivilegeStatement(IBM.Data.Tools.IBMObjects.View oldObj, IBM.Data.Tools.IBMObjects.View newObj)
         {
             string result = "";
             DataConn dataConn = ((Core)(newObj)).Parent as DataConn;
@@ -262,12 +262,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // Grant and revoke statements are produced only when both privilege lists exist
                 // and the new one has at least one entry.
-                if (null != ((p)(oldObj)).b() && null != ((p)(newObj)).b() && 0 < ((p)(newObj)).b().Count)
+                if (null != ((ServerCore)(oldObj)).ListOfPrivileges && null != ((ServerCore)(newObj)).ListOfPrivileges && 0 < ((ServerCore)(newObj)).ListOfPrivileges.Count)
                 {
                     VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeViewObjectProvider;
                     if (null != privilegeProvider)
                     {
-                        result += privilegeProvider.GetGrantRevokeStatement(((p)oldObj).b(), ((p)newObj).b(), (IServerCore)newObj);
+                        result += privilegeProvider.GetGrantRevokeStatement(((ServerCore)oldObj).ListOfPrivileges, ((ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);
                     }
                 }
             }

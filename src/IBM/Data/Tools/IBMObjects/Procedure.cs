@@ -5,18 +5,32 @@ namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>
     /// A stored procedure: a routine with a count of the result sets it returns, the module it
-    /// belongs to (DB2 9.7 on; empty for none), and its catalog
+    /// belongs to (DB2 9.7 on; empty for none), on z/OS its version and options, and its catalog
     /// row as XML (NewDataSet, then SP, one element per column, and on z/OS OS390OPTIONS), which
     /// the providers compare option by option.
     /// </summary>
     public class Procedure : Routine, IStoredProcedure
     {
+        /// <summary>The IDE command that opened the procedure in the designer.</summary>
+        public enum InvocationMenus
+        {
+            /// <summary>Create or alter.</summary>
+            Default,
+            /// <summary>Add a version (z/OS native SQL procedures).</summary>
+            AddVersion,
+            /// <summary>Drop a version (z/OS native SQL procedures).</summary>
+            DropVersion
+        }
+
         private const string RootElement = "NewDataSet";
         private const string ProcedureElement = "SP";
 
         private int resultSetCount;
         private string moduleName = "";
         private XmlDocument xml;
+        private zProcedureOptions options;
+        private string version;
+        private InvocationMenus invocationMenu = InvocationMenus.Default;
 
         public Procedure()
         {
@@ -28,6 +42,20 @@ namespace IBM.Data.Tools.IBMObjects
 
         public string GetModuleName() { return moduleName; }
         public void SetModuleName(string value) { moduleName = value; }
+
+        /// <summary>The z/OS options; null for a procedure that has none.</summary>
+        public zProcedureOptions GetOptions() { return options; }
+        public void SetOptions(zProcedureOptions value) { options = value; }
+
+        /// <summary>The version of a z/OS native SQL procedure; null for none.</summary>
+        public string GetVersion() { return version; }
+        public void SetVersion(string value) { version = value; }
+
+        public InvocationMenus InvocationMenu
+        {
+            get { return invocationMenu; }
+            set { invocationMenu = value; }
+        }
 
         public int GetResultSetCount() { return resultSetCount; }
         public void SetResultSetCount(int value) { resultSetCount = value; }
@@ -44,6 +72,10 @@ namespace IBM.Data.Tools.IBMObjects
             doc.LoadXml(text);
             xml = doc;
 
+            XmlNode zOptions = doc.DocumentElement.SelectSingleNode(zProcedureOptions.ElementName);
+            if (zOptions != null)
+                options = new zProcedureOptions(zOptions);
+
             XmlNode sp = doc.DocumentElement.SelectSingleNode(ProcedureElement);
             if (sp == null)
                 return;
@@ -56,6 +88,8 @@ namespace IBM.Data.Tools.IBMObjects
                 SetSpecificName(value.Trim());
             if (TryGetChildText(sp, "REMARKS", out value))
                 Comment = value;
+            if (TryGetChildText(sp, "VERSION", out value) && value.Trim().Length != 0)
+                version = value.Trim();
             int count;
             if (TryGetChildText(sp, "RESULT_SETS", out value) && int.TryParse(value.Trim(), out count))
                 resultSetCount = count;
@@ -82,6 +116,18 @@ namespace IBM.Data.Tools.IBMObjects
             SetChildText(sp, "SPECIFICNAME", GetSpecificName());
             SetChildText(sp, "REMARKS", Comment);
             SetChildText(sp, "RESULT_SETS", resultSetCount.ToString());
+            if (version != null)
+                SetChildText(sp, "VERSION", version);
+
+            XmlNode zOptions = xml.DocumentElement.SelectSingleNode(zProcedureOptions.ElementName);
+            if (zOptions != null)
+                xml.DocumentElement.RemoveChild(zOptions);
+            if (options != null)
+            {
+                XmlDocument optionsDoc = new XmlDocument();
+                optionsDoc.LoadXml(options.GetWrapperXml(true));
+                xml.DocumentElement.AppendChild(xml.ImportNode(optionsDoc.DocumentElement, true));
+            }
             return xml.OuterXml;
         }
 

@@ -10,9 +10,19 @@ namespace IBM.Data.Tools.IBMObjects
     /// </summary>
     public class Routine : ServerCore
     {
+        /// <summary>The debug mode clause of a routine; None writes no clause.</summary>
+        public enum DebugModeOptions
+        {
+            None,
+            AllowDebugMode,
+            DisallowDebugMode,
+            DisableDebugMode
+        }
+
         private string specificName = "";
         private SortedList parameters = new SortedList();
         private string routineBody = "";
+        private DebugModeOptions debugModeOption = DebugModeOptions.None;
 
         public Routine()
         {
@@ -40,6 +50,12 @@ namespace IBM.Data.Tools.IBMObjects
         {
             get { return routineBody; }
             set { routineBody = value; }
+        }
+
+        public DebugModeOptions DebugModeOption
+        {
+            get { return debugModeOption; }
+            set { debugModeOption = value; }
         }
 
         /// <summary>The name, in double quotes when it is not an ordinary upper-case identifier.</summary>
@@ -72,6 +88,18 @@ namespace IBM.Data.Tools.IBMObjects
             if (SchemaName != null && SchemaName.Trim().Length != 0)
                 signature = SchemaName + "." + signature;
 
+            return signature + " (" + GetParameterList(connection, ref errors) + ")";
+        }
+
+        /// <summary>The parameters as the routine's header lists them, e.g. "IN A INTEGER, OUT B DATE".</summary>
+        public string GetParameterList()
+        {
+            string errors = "";
+            return GetParameterList(null, ref errors);
+        }
+
+        private string GetParameterList(VSConnection connection, ref string errors)
+        {
             string list = "";
             foreach (object value in parameters.Values)
             {
@@ -82,7 +110,7 @@ namespace IBM.Data.Tools.IBMObjects
                     list += ", ";
                 list += parameter.GetParameterDDL(connection, ref errors);
             }
-            return signature + " (" + list + ")";
+            return list;
         }
 
         /// <summary>

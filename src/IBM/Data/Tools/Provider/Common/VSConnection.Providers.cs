@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.ModelExtension.Common;
 using IBM.Data.Tools.WebService.Common;
 using Microsoft.VisualStudio.Data;
@@ -39,6 +41,11 @@ namespace IBM.Data.Tools.Provider.Common
         private string defaultUserID;
         private string currentSchema;
         private FilterInfo connFilterInfo;
+        private readonly List<string> dataTypesWithPredefinedSize = new List<string>();
+        private readonly List<string> dataTypesForIdentity = new List<string>();
+        private readonly List<string> dataTypesForFormula = new List<string>();
+        private readonly List<string> dataTypesThatCannotBeSetAsPKey = new List<string>();
+        private readonly Dictionary<string, List<string>> listOfEquivalentTypes = new Dictionary<string, List<string>>();
 
         public VSTable TablesFolderProvider { get { return tablesFolderProvider; } }
         public VSView ViewsFolderProvider { get { return viewsFolderProvider; } }
@@ -81,6 +88,57 @@ namespace IBM.Data.Tools.Provider.Common
         public ModelFeatureList ListOfModelFeatures
         {
             get { return listOfModelFeatures; }
+        }
+
+        /// <summary>Types whose size the designer does not ask for (INTEGER, DATE, ...).</summary>
+        public List<string> DataTypesWithPredefinedSize
+        {
+            get { return dataTypesWithPredefinedSize; }
+        }
+
+        /// <summary>Types a column may have when it is an identity column.</summary>
+        public List<string> DataTypesForIdentity
+        {
+            get { return dataTypesForIdentity; }
+        }
+
+        /// <summary>Types a column may have when its value is computed by a formula.</summary>
+        public List<string> DataTypesForFormula
+        {
+            get { return dataTypesForFormula; }
+        }
+
+        /// <summary>Types a primary key column may not have.</summary>
+        public List<string> DataTypesThatCannotBeSetAsPKey
+        {
+            get { return dataTypesThatCannotBeSetAsPKey; }
+        }
+
+        /// <summary>For a type, the types ALTER COLUMN ... SET DATA TYPE may change a column of it to.</summary>
+        public Dictionary<string, List<string>> ListOfEquivalentTypes
+        {
+            get { return listOfEquivalentTypes; }
+        }
+
+        /// <summary>The data types the server takes, as the designers offer them.</summary>
+        public List<string> GetSupportedDataTypes()
+        {
+            List<string> types = new List<string>();
+            foreach (KeyValuePair<string, SupportEnum> entry in ListOfDataTypeFeatures)
+            {
+                if (entry.Value != SupportEnum.NotSupported)
+                    types.Add(entry.Key);
+            }
+            return types;
+        }
+
+        /// <summary>The types a column of the given type may be changed to; null when there are none.</summary>
+        public string[] GetEquivalentTypes(string dataType)
+        {
+            List<string> types;
+            if (dataType == null || !listOfEquivalentTypes.TryGetValue(dataType.Trim().ToUpper(), out types))
+                return null;
+            return types.ToArray();
         }
 
         /// <summary>The user the connection was opened for.</summary>

@@ -40,6 +40,12 @@ namespace IBM.Data.Tools.Utilities.Common
             }
         }
 
+        /// <summary>The switch of the DB2 provider's own classes.</summary>
+        public static VSTraceSwitch DB2Switch
+        {
+            get { return GetTraceSwitch(VSComponent.DB2); }
+        }
+
         public static void SetTraceLevel(Enum component, TraceLevel level)
         {
             GetTraceSwitch(component).Level = level;
