@@ -18,7 +18,9 @@ static class Program
         "       Example <db2|informix> testconn \"<connection string>\"\n" +
         "       Example <db2|informix> connect \"<connection string>\"\n" +
         "       Example <db2|informix> exec \"<connection string>\" \"<sql>\"\n" +
-        "       Example db2 toolbar [BUTTON]";
+        "       Example db2 toolbar [BUTTON]\n" +
+        "       Example db2 list \"<connection string>\" <schemas|tablespaces|tables|views|procedures|functions|users|groups|webservices> [schema] [tabletypes]\n" +
+        "       Example db2 details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>";
 
     static int Main(string[] args)
     {
@@ -38,6 +40,8 @@ static class Program
                 case "connect": return Connect(provider, args[2]);
                 case "exec": return Exec(provider, args[2], args[3]);
                 case "toolbar": return Toolbar(provider, args.Length > 2 ? args[2] : null);
+                case "list": return Browse(provider, args[2], args[3], args.Length > 4 ? args[4] : null, args.Length > 5 ? args[5] : null, null);
+                case "details": return Browse(provider, args[2], args[3], args[4], null, args[5]);
             }
         }
         catch (IndexOutOfRangeException)
@@ -78,6 +82,14 @@ static class Program
             connection.Open();
             VSConnection vsConnection = provider.CreateConnection(connection);
             Console.WriteLine("connection: " + vsConnection.GetType().FullName);
+            foreach (ProviderFeature feature in Enum.GetValues(typeof(ProviderFeature)))
+            {
+                if (vsConnection.IsFeatureSupported(feature))
+                    Console.WriteLine("feature: " + feature);
+            }
+            Console.WriteLine("types: " + string.Join(", ", vsConnection.GetSupportedDataTypes().ToArray()));
+            Print(vsConnection.GetDataReaderDbObject());
+            Console.WriteLine("model: " + vsConnection.GetXml());
             return 0;
         }
         catch (Exception e)
@@ -124,6 +136,82 @@ static class Program
         {
             connection.Close();
         }
+    }
+
+    /// <summary>
+    /// The explorer's part: the connection's object providers list a folder (filtered by schema
+    /// and table types as the IDE adds the connection) or read one object's parts or source.
+    /// </summary>
+    static int Browse(VSProvider provider, string connectionString, string kind, string schema, string tableTypes, string name)
+    {
+        DB2Connection connection = new DB2Connection(connectionString);
+        try
+        {
+            connection.Open();
+            VSConnection c = provider.CreateConnection(connection);
+            if (name == null)
+                c.AddConnection(new FilterInfo { SchemaFilter = schema, TableTypesFilter = tableTypes });
+            switch (kind)
+            {
+                case "schemas": return Print(c.SchemaObjectProvider.GetDataReaderDbObject());
+                case "tablespaces": return Print(c.TablespaceObjectProvider.GetDataReaderDbObject());
+                case "tables": return Print(c.TablesFolderProvider.GetDataReaderDbObject());
+                case "views": return Print(c.ViewsFolderProvider.GetDataReaderDbObject());
+                case "procedures": return Print(c.ProceduresFolderProvider.GetDataReaderDbObject());
+                case "functions": return Print(c.FuncFolderProvider.GetDataReaderDbObject());
+                case "users": return Print(c.PrivilegeUserObjectProvider.GetDataReaderDbObject());
+                case "groups": return Print(c.PrivilegeGroupObjectProvider.GetDataReaderDbObject());
+                case "webservices": return Print(c.WebServiceFolderProvider.GetDataReaderDbObject());
+                case "columns": return Print(c.TablesFolderProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "viewcolumns": return Print(c.ViewsFolderProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "indexes": return Print(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "primarykey": return Print(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "uniquekeys": return Print(c.UniqueKeysObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "foreignkeys": return Print(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "checks": return Print(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "triggers": return Print(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "parameters": return Print(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "funcparameters": return Print(c.FuncFolderProvider.GetDataReaderFunctionDetails(schema, name));
+                case "resultcolumns": return Print(c.FuncFolderProvider.GetDataReaderTableFunctionColumns(schema, name));
+                case "source": Console.WriteLine(c.ProceduresFolderProvider.GetSource(schema, name)); return 0;
+                case "viewsource": Console.WriteLine(c.ViewsFolderProvider.GetSource(schema, name)); return 0;
+                case "funcsource": Console.WriteLine(c.FuncFolderProvider.GetSource(schema, name)); return 0;
+                case "tableprivileges": return Print(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "viewprivileges": return Print(c.PrivilegeViewObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "routineprivileges": return Print(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+            }
+            Console.Error.WriteLine(Usage);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            Report(provider, e);
+            return 1;
+        }
+        finally
+        {
+            connection.Close();
+        }
+    }
+
+    /// <summary>The rows as the IDE reads them: a header line of item names, then a line a row.</summary>
+    static int Print(Microsoft.VisualStudio.Data.DataReader reader)
+    {
+        bool header = true;
+        while (reader.Read())
+        {
+            string[] names = new string[reader.ItemCount], values = new string[reader.ItemCount];
+            for (int i = 0; i < reader.ItemCount; i++)
+            {
+                names[i] = reader.GetName(i);
+                values[i] = reader.IsNullItem(i) ? "-" : Convert.ToString(reader.GetItem(i)).Trim();
+            }
+            if (header)
+                Console.WriteLine(string.Join(" | ", names));
+            header = false;
+            Console.WriteLine(string.Join(" | ", values));
+        }
+        return 0;
     }
 
     /// <summary>Lists the toolbar that the provider adds to the IDE, and clicks one of its buttons.</summary>

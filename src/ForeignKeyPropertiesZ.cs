@@ -1,16 +1,12 @@
 using System.Windows.Forms;
 
 
-using Microsoft.VisualStudio.Data.Services;
 
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.IBMObjects.net.sf.hibernate.mapping;
 
 
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.NetUtilities;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.UI.MardraviUI;
 namespace IBM.Data.Tools.Provider.DB2
 {
 	namespace zSeries

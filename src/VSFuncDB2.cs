@@ -829,5 +829,28 @@ namespace IBM.Data.Tools.Provider.DB2
         return tmp;
       }
 
+    /// <summary>
+    /// Completes a "Select schema.name(" command that runs a function: appends one parameter
+    /// marker for each input parameter (ROWTYPE P or B in the function's parameter rows, read by
+    /// GetDbObjectDetails with the catalog names) and gives the command a parameter named as the
+    /// function's, which the host fills in before it runs the command.
+    /// </summary>
+    protected void fixRunRtnCmd(ref VSCommand cmd, string schemaName, string specificName)
+    {
+      DataTable parms = GetDbObjectDetails(schemaName, specificName).GetDataTable();
+      string markers = "";
+      foreach (DataRow row in parms.Rows)
+      {
+        string rowType = parms.Columns.Contains("ROWTYPE") ? Convert.ToString(row["ROWTYPE"]).Trim() : "P";
+        if (rowType != "P" && rowType != "B")
+          continue;
+        VSParameter parm = cmd.CreateParameter();
+        parm.DbParameterInst.ParameterName = Convert.ToString(row["PARMNAME"]).Trim();
+        parm.DbParameterInst.Direction = ParameterDirection.Input;
+        cmd.DbCommandInst.Parameters.Add(parm.DbParameterInst);
+        markers += (markers.Length == 0 ? "?" : ", ?");
+      }
+      cmd.DbCommandInst.CommandText += markers;
+    }
   }
 }

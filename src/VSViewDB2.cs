@@ -1,6 +1,5 @@
 using System;
 using System.Data.Sql;
-using System.Windows.Forms;
 using Microsoft.VisualStudio.Data;
 using System.Xml;
 using System.Resources;

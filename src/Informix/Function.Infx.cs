@@ -583,7 +583,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             string qualifiedViewVsTables;
             // 'f' picks functions in the shared routine view setup; that setup places the filter
             // and the schema exclusion.
-            RoutineIfx.initSystemViews(DbConnection, 'f', out qualifiedViewVsTables, whereClause, Filter != null && Filter.ExcludeSystemSchemas);
+            RoutineIfx.CreateRoutinesTable(DbConnection, 'f', out qualifiedViewVsTables, whereClause, Filter != null && Filter.ExcludeSystemSchemas);
             string selectCmd = "select \n" +
                 "    owner as \"FUNCSCHEMA\", \n" +
                 "    procname as \"FUNCNAME\", \n" +
@@ -647,7 +647,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 whereClause = "";
             }
             string qualifiedViewTable = null;
-            RoutineIfx.initSystemViews(DbConnection, whereClause, out qualifiedViewTable);
+            RoutineIfx.CreateRoutineDetailsTable(DbConnection, whereClause, out qualifiedViewTable);
             string selectCmd = "SELECT \n    owner as \"FUNCSCHEMA\",  \n    procname as \"FUNCNAME\",  \n    parmname as \"PARMNAME\", \n    specificname as \"SPECIFICNAME\", \n    ordinal as \"ORDINAL\",  \n    'T' as \"TYPE\", \n    typename as \"TYPENAME\",  \n    xtdtypes_owner as \"UDSCHEMA\",  \n    xtdtypes_name as \"SOURCETYPE\",  \n    'Y' as \"NULLS\",  \n    length as \"LENGTH\",  \n    scale as \"SCALE\",  \n    direction as \"ROWTYPE\",  \n    as_locator as \"AS_LOCATOR\",  \n    0 as \"CODEPAGE\"  \nfrom  \n    " + qualifiedViewTable + "\norder by 2, 1";
             return selectCmd;
         }   

@@ -118,7 +118,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix {
 					criteria=" and "+criteria.Substring(7);
 			}
 
-			RoutineIfx.BuildProcedureQuery(base.DbConnection, 't', out procList, criteria, (Filter != null) && Filter.ExcludeSystemSchemas);
+			RoutineIfx.CreateRoutinesTable(base.DbConnection, 't', out procList, criteria, (Filter != null) && Filter.ExcludeSystemSchemas);
 
 			// Catalog columns are renamed to the names the shared provider expects. Columns this
 			// server does not keep are given constant or empty values. Rows are sorted by
@@ -286,7 +286,7 @@ order by 2, 1");
 				filter = "";
 			
             string procList = null;
-			RoutineIfx.BuildProcedureQuery(base.DbConnection, filter, out procList);
+			RoutineIfx.CreateRoutineDetailsTable(base.DbConnection, filter, out procList);
             
             return 
                 "SELECT \n" +

@@ -385,7 +385,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // All parameters and return columns are parsed from the single concatenated
                 // definition; if the pattern does not match, both loops run zero times and the
                 // table stays empty.
-                Regex regxRoutine = new Regex(InformixPatterns.RoutineDefinition);
+                Regex regxRoutine = new Regex(InformixMLRoutineParser.INFORMIX_ML_ROUTINE_STRING);
                 Match refParts = regxRoutine.Match(def);
                 GroupCollection routineParts = refParts.Groups;
 
@@ -395,7 +395,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     parmName.Value = routineParts["ParameterName"].Captures[x].Value;
                     string declaredType = routineParts["ParameterType"].Captures[x].Value;
                     parmType.Value = declaredType;
-                    Regex regxSuffix = new Regex(InformixPatterns.TypeSuffix);
+                    Regex regxSuffix = new Regex(InformixMLRoutineParser.INFORMIX_ML_UDT_TEXT);
                     if (regxSuffix.Match(declaredType).Captures.Count > 0)
                     {
                         // When the declared type carries a recognised suffix, only its last four
@@ -487,7 +487,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                         parmLocator.Value = "N";
                     }
 
-                    Regex regxParameter = new Regex(InformixPatterns.Parameter);
+                    Regex regxParameter = new Regex(InformixMLRoutineParser.INFORMIX_ML_PARAMETER_STRING);
                     GroupCollection parmParts = regxParameter.Match(routineParts["Parameter"].Captures[x].Value).Groups;
                     // Length is 0 when no precision is written in the parameter.
                     if (parmParts["Precision"].Captures.Count > 0)
@@ -506,7 +506,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     {
                         // When the parameter text has no scale, the scale is looked for in the
                         // declared type itself, falling back to 0.
-                        Regex regxPrecision = new Regex(InformixPatterns.PrecisionScale);
+                        Regex regxPrecision = new Regex(InformixMLRoutineParser.INFORMIX_ML_DATE_TIME_INTERVAL);
                         Match typeParts = regxPrecision.Match(declaredType);
                         if (typeParts.Groups["Scale"].Value.Length > 0)
                         {
@@ -537,7 +537,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 {
                     string columnType = routineParts["ColumnType"].Captures[col].Value;
                     parmType.Value = columnType;
-                    Regex regxSuffix = new Regex(InformixPatterns.TypeSuffix);
+                    Regex regxSuffix = new Regex(InformixMLRoutineParser.INFORMIX_ML_UDT_TEXT);
                     if (regxSuffix.Match(columnType).Captures.Count > 0)
                     {
                         parmType.Value = columnType.Substring(columnType.Length - 4);
@@ -567,7 +567,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     // Return columns are stored with direction "R".
                     parmDirection.Value = "R";
 
-                    Regex regxReturn = new Regex(InformixPatterns.ReturnColumn);
+                    Regex regxReturn = new Regex(InformixMLRoutineParser.INFORMIX_ML_RETURN_COLUMN_STRING);
                     GroupCollection columnParts = regxReturn.Match(routineParts["ReturnColumn"].Captures[col].Value).Groups;
                     if (columnParts["Precision"].Captures.Count > 0)
                     {
@@ -577,7 +577,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     {
                         // When the return column text has no precision, precision and scale are
                         // taken from the column type, each defaulting to 0.
-                        Regex regxPrecision = new Regex(InformixPatterns.PrecisionScale);
+                        Regex regxPrecision = new Regex(InformixMLRoutineParser.INFORMIX_ML_DATE_TIME_INTERVAL);
                         Match typeParts = regxPrecision.Match(columnType);
                         if (typeParts.Groups["Precision"].Value.Length > 0)
                         {
@@ -594,7 +594,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     }
                     else
                     {
-                        Regex regxScale = new Regex(InformixPatterns.PrecisionScale);
+                        Regex regxScale = new Regex(InformixMLRoutineParser.INFORMIX_ML_DATE_TIME_INTERVAL);
                         Match typeParts = regxScale.Match(columnType);
                         if (typeParts.Groups["Scale"].Value.Length > 0)
                         {

@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             tablesFolderProvider = new TableIfx(this);
             viewsFolderProvider = new ViewIfx(this);
             funcFolderProvider = new FunctionIfx(this);
-            procFolderProvider = new ProcedureIfx(this);
+            procFolderProvider = isIDS1170OrLater(this.DbConnectionInst) ? new ProcedureIfx1170(this) : new ProcedureIfx(this);
             indexObjectProvider = new IndexIfx(this);
             primaryKeysObjectProvider = new PrimaryKeyIfx(this);
             uniqueKeysObjectProvider = new UniqueKeyIfx(this);
@@ -58,7 +58,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             privilegeTableObjectProvider = new PrivilegeTableIfx(this);
             privilegeViewObjectProvider = new PrivilegeViewIfx(this);
             privilegeRoutineObjectProvider = new PrivilegeRoutineIfx(this);
-            this.MSWebServiceProvider = new VSWSIfx(this);
+            this.MSWebServiceProvider = new Informix_DWSWrapper(this);
 
             // If reading the server type or version fails, the exception is dropped. DataConn then
             // keeps whatever the base initialisation left in it.
@@ -320,6 +320,21 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             return returnResult;
         }
 
+
+        /// <summary>
+        /// True for 11.70 servers and later, whose procedures ProcedureIfx1170 reads from their
+        /// CREATE text; no connection means false.
+        /// </summary>
+        private bool isIDS1170OrLater(DbConnection aconn)
+        {
+            int major = 0, minor = 0;
+
+            if (aconn == null)
+                return false;
+
+            UIUtilities.getDBMajorMinorVersion(aconn.ServerVersion, out major, out minor);
+            return major > 11 || (major == 11 && minor >= 70);
+        }
         
         /// <summary>
         /// Features are set after the base list is signed up, so the values here override the base

@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				if (string.Compare(oldTable.Name, newTable.Name, false) != 0)
 				{
 					renameStatement = "RENAME TABLE " +
-						IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(oldTable.Schema, oldTable.Name, (string)null) +
+						NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, (string)null) +
 						" TO " + newTable.Name + "\n\r" + StatementSeparator + "\n\r";
 				}
 
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				// foreign key and constraint clauses are all appended to that one ALTER TABLE
 				// statement, so alterStatementAdded must be tracked across every block.
 				string alterStatement = "ALTER TABLE " +
-					IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(newTable.Schema, newTable.Name, (string)null);
+					NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, (string)null);
 				bool alterStatementAdded = false;
 
 				string columns = createColumnDDL(oldTable, newTable);

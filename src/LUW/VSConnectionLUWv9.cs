@@ -1,5 +1,5 @@
 using System;
-using super = IBM.Data.Tools.Provider.DB2.LUW;
+using super = IBM.Data.Tools.Provider.DB2;
 using objects = IBM.Data.Tools.IBMObjects;
 using common = IBM.Data.Tools.Provider.Common;
 using extcommon = IBM.Data.Tools.Extension.Common;

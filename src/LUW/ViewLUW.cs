@@ -144,7 +144,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                         oldObj = newObj;
                     }
                     string dropDDL = GetDropDDL(oldObj);
-                    string alterDDL = GetAlterDDL(newObj);
+                    string alterDDL = GetCreateDDL(newObj);
                     if (BgenNewLine)
                     {
                         ddl_comment = dropDDL + "\r\n" + alterDDL;

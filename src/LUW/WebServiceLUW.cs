@@ -19,6 +19,11 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         {
         }
 
+        public override common.VSCommand GetDbObject()
+        {
+            return base.GetSQLCommand(SQLFunctionColumns(null));
+        }
+
         public override common.VSCommand GetTableFunctionColumns(string schemaName, string uniqueName)
         {
             string sql;

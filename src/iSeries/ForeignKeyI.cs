@@ -1,10 +1,8 @@
 using System;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Provider.Design;
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.Data.Design;
 using IBM.Data.Tools.db2vcxml;
 
 

@@ -389,7 +389,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             if (!ScriptSettings.TryGetStatementTerminator(out terminator))
                 terminator = "@";
 
-            IFunction func = dbObject as IFunction;
+            UserDefinedFunction func = dbObject as UserDefinedFunction;
 
             string schemaPrefix = func.SchemaName;
             // The dot is added only when the schema has non-blank text. Otherwise the prefix stays
@@ -401,9 +401,9 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             string strDDL = "DROP ";
             // A specific name identifies one overload, while a function name can be shared by
             // several. So the SPECIFIC form is used whenever a specific name exists.
-            if (func.Specific != null && func.Specific.Length > 0)
+            if (func.GetSpecificName() != null && func.GetSpecificName().Length > 0)
             {
-                strDDL += "SPECIFIC FUNCTION " + schemaPrefix + func.Specific + "\r\n";
+                strDDL += "SPECIFIC FUNCTION " + schemaPrefix + func.GetSpecificName() + "\r\n";
             }
             else
             {

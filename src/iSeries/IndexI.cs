@@ -1,8 +1,6 @@
 using System;
 using System.Data;
-using IBM.Data.Tools.IBM.Utils;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.DB2.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
 
@@ -74,15 +72,15 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
                 // A null old schema skips the schema check, so a schema change from null alone
                 // does not force the drop and recreate.
-                if(oldDbObject.GetSchema() != null)
+                if(oldDbObject.SchemaName != null)
                 {
-                    if(oldDbObject.GetSchema().Equals(newDbObject.GetSchema()) == false)
+                    if(oldDbObject.SchemaName.Equals(newDbObject.SchemaName) == false)
                     {
                         isDeferAlter = true; 
                     }
                 }
 
-                if(oldDbObject.GetName().Equals(newDbObject.GetName()) == false)
+                if(oldDbObject.Name.Equals(newDbObject.Name) == false)
                 {
                     isDeferAlter = true; 
                 }

@@ -2,7 +2,6 @@ using System;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.db2vcmui.nongui.maps;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 namespace IBM.Data.Tools.Provider.DB2.iSeries
@@ -56,12 +55,12 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	public override String GetAlterDDL(IPrimaryKey oldObj, IPrimaryKey newObj)
 	{
 	    String alterDDL = "";
-	    VSPrimaryKey oldKey;
-	    VSPrimaryKey newKey;
+	    PrimaryKey oldKey;
+	    PrimaryKey newKey;
 	    String alterExpression = null;
 	    
-	    oldKey = oldObj as VSPrimaryKey;
-	    newKey = newObj as VSPrimaryKey;
+	    oldKey = oldObj as PrimaryKey;
+	    newKey = newObj as PrimaryKey;
 
 	    // When neither argument is a VSPrimaryKey, an empty string is returned instead of null.
 	    if ((oldKey == null) && (newKey == null))
@@ -79,11 +78,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	    return alterDDL;
 	}
 
-	private string getAlterExpression(VSPrimaryKey oldKey, VSPrimaryKey newKey)
+	private string getAlterExpression(PrimaryKey oldKey, PrimaryKey newKey)
 	{
 	    String dropExp = null, dropDDL;
 	    String alterDDL = null;
-	    VSTable table;
+	    Table table;
 
 	    VSTrace.EnterIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceInfo);
 
@@ -101,10 +100,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 	    if ((dropExp != null) && (dropExp.Length > 0) && (newKey.Parent != null))
 	    {
-		table = newKey.Parent as VSTable;
+		table = newKey.Parent as Table;
 		if (table != null)
 		{
-		    dropDDL = "ALTER TABLE " + Utilities.computeQualifiedName(table.quotedDisplayName(), table.Name, null);
+		    dropDDL = "ALTER TABLE " + NameFormatter.FormatQualifiedName(table.SchemaName, table.Name, null);
 		    alterDDL = "\r\n" + dm + "\r\n";
 		    // The statement starts with the separator and the ALTER TABLE prefix, followed by the
 		    // drop text, and then receives " ADD " and the create clause below.
@@ -118,12 +117,12 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	}
 	public override String GetCreateDDL(IPrimaryKey dbObject)
 	{
-	    VSPrimaryKey pkey;
+	    PrimaryKey pkey;
 	    
 	    String createDDL = "";
 
 
-	    pkey = dbObject as VSPrimaryKey;
+	    pkey = dbObject as PrimaryKey;
 	    
 	    if(pkey == null)
 		return createDDL;
@@ -136,11 +135,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	    return createDDL;
 	}
 
-	private String getCreateExpression(VSPrimaryKey pkey)
+	private String getCreateExpression(PrimaryKey pkey)
 	{
 	    String konst = "", createStatement = "", constName=null;
 	    String errorMsg = "";
-	    VSTable tb = null;
+	    Table tb = null;
 
 
             try
@@ -153,7 +152,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			return null;
 		    }
 
-		    if (!NameChecker.checkObjectName(pkey.Name))
+		    if (!StringUtil.HasValue(pkey.Name))
 		    {
 			errorMsg += CNLS.loadString("USER_ERROR_PKEY_NO_NAME") + "\r\n";
 			// An invalid name is blanked, and the clause is still built so it can go out with the
@@ -166,15 +165,15 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			 errorMsg += CNLS.loadString("USER_ERROR_PKEY_NO_COLUMNS") + "\r\n";
 		    }
 
-		    konst = pkey.GetColumnList();
+		    konst = pkey.ToString();
 		    constName=pkey.Name;
 
-		    tb = pkey.Parent as VSTable;
+		    tb = pkey.Parent as Table;
 		    // The constraint name is qualified with the table's display name only when that name
 		    // is non-empty.
-		    if ((tb != null) && (tb.quotedDisplayName() != null) && (tb.quotedDisplayName().Length > 0))
+		    if ((tb != null) && (tb.SchemaName != null) && (tb.SchemaName.Length > 0))
 		    {
-			constName = Utilities.computeQualifiedName(tb.quotedDisplayName(), pkey.Name, null);
+			constName = NameFormatter.FormatQualifiedName(tb.SchemaName, pkey.Name, null);
 		    }
 
 		    createStatement = "\r\n\tCONSTRAINT "+ constName + " PRIMARY KEY " +"(" + konst +")";

@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // any other object fails on the next lines.
             IBMObjects.Procedure proc = dbObject as IBMObjects.Procedure;
             IBMObjects.DataConn dataConn = proc.Parent as IBMObjects.DataConn;
-            String specificQualifier = proc.af();
+            String specificQualifier = proc.GetQuotedSchemaName();
             String tempDDL = "";
 
             // A blank qualifier stays as it is without a dot, so SPECIFIC is written unqualified.
@@ -123,16 +123,16 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
             // The RESULT SETS clause is written only for a nonzero count, so a count of 0 leaves
             // the server default in place.
-            if (proc.b() != 0)
+            if (proc.GetResultSetCount() != 0)
             {
-                genDDL = genDDL + " RESULT SETS " + proc.b().ToString() + "\r\n";
+                genDDL = genDDL + " RESULT SETS " + proc.GetResultSetCount().ToString() + "\r\n";
             }
 
             genDDL = genDDL + "LANGUAGE SQL\r\n";
 
-            if (proc.n() != null && proc.n().Trim().Length != 0)
+            if (proc.GetSpecificName() != null && proc.GetSpecificName().Trim().Length != 0)
             {
-                genDDL = genDDL + " SPECIFIC " + specificQualifier + proc.n() + "\r\n";
+                genDDL = genDDL + " SPECIFIC " + specificQualifier + proc.GetSpecificName() + "\r\n";
             }
 
             if (proc.GetOptions() != null && proc.GetOptions().GetWlmEnvironment() != null && proc.GetOptions().GetWlmEnvironment().Trim().Length != 0)
@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
                 // Errors-off wrapping is used only when there is no specific name; with a specific
                 // name the grants run normally even for unsupported types.
-                if (errorsOff && (proc.n() == null || proc.n().Trim().Length == 0))
+                if (errorsOff && (proc.GetSpecificName() == null || proc.GetSpecificName().Trim().Length == 0))
                 {
                     // The separators keep the ScriptOptions comments as statements of their own,
                     // so only the grants run with errors off and reporting is turned back on

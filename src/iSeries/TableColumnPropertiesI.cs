@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using IBM.Data.Tools.Utilities.Common;
-using dbProvider_Properties = IBM.Data.Tools.Provider.DB2.Provider_DB2;
 using System.Windows.Forms;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.DataType.Common;
@@ -19,7 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
     /// </summary>
     public class TableColumnPropertiesI : TableColumnPropertiesDB2
     {
-        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.aq.a;
+        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.Types;
 
         //=================================================================
         // Constructor
@@ -53,11 +52,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         {
             get
             {
-                return m_col.c();
+                return m_col.Formula;
             }
             set
             {
-                m_col.d(value);
+                m_col.Formula = value;
             }
         }
 

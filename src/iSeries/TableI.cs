@@ -310,8 +310,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			try
 			{
-				TableObject iOldTbl = oldObj as TableObject;
-				TableObject iNewTbl = newObj as TableObject;
+				Table iOldTbl = oldObj as Table;
+				Table iNewTbl = newObj as Table;
 
 				if (iOldTbl == null || iNewTbl == null)
 				{
@@ -321,13 +321,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				//Table heading
 				if (string.Compare(iOldTbl.Name, iNewTbl.Name, false) != 0)
 				{
-					strRename = "RENAME TABLE " + SqlNameUtilities.CombineNames(iOldTbl.GetSchemaName(), iOldTbl.Name, null) + 
+					strRename = "RENAME TABLE " + NameFormatter.FormatQualifiedName(iOldTbl.SchemaName, iOldTbl.Name, null) + 
 						" TO " + iNewTbl.Name + "\n\r" + StatementSeparator + "\n\r";
 				}
 
 				// One "ALTER TABLE" heading is shared by the column, key and check clauses.
 				// isAlterTableAdded makes sure it is written only once.
-				strAlterTable = "ALTER TABLE " + SqlNameUtilities.CombineNames(iNewTbl.GetSchemaName(), iNewTbl.Name, null);
+				strAlterTable = "ALTER TABLE " + NameFormatter.FormatQualifiedName(iNewTbl.SchemaName, iNewTbl.Name, null);
 				isAlterTableAdded = false;
 
 				//Columns
@@ -447,7 +447,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// </param>
 		/// <returns>A string containing the column clauses of the "ALTER TABLE DDL".
 		/// </returns>
-		private string Columns(TableObject iOldTbl, TableObject iNewTbl)
+		private string Columns(Table iOldTbl, Table iNewTbl)
 		{
 			string strColDDL = "";
 			string sqlAlterClause = "";
@@ -483,13 +483,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					}
 				    
 					// if this is a new column..
-					if (string.Compare(curCol.GetColumnActionFlag(), ServerCore.ACTION_FLAG.Add.ToString(), false) == 0)
+					if (string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
 					{						
                         sqlAlterClause = " ADD COLUMN ";
-						sqlAlterClause += curCol.GetCreateString(connectionLuw, ref strNameWarning);
+						sqlAlterClause += curCol.GetColumnDDL(connectionLuw, ref strNameWarning);
 					}
 						// If there has been a change to the column..
-					else if (string.Compare(curCol.GetColumnActionFlag(), ServerCore.ACTION_FLAG.Alter.ToString(), false) == 0)
+					else if (string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), false) == 0)
 					{
 							// Must find the column that has been changed in the original table.
 						currIndex = -1;
@@ -507,8 +507,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 						{
 							if (connectionLuw.IsFeatureSupported(ProviderFeature.AlterColumnDataType))
 							{
-								if (string.Compare(origCol.GetTypeName().Trim(), curCol.GetTypeName().Trim(), false) != 0
-									|| origCol.GetLength() != curCol.GetLength())
+								if (string.Compare(origCol.TypeName.Trim(), curCol.TypeName.Trim(), false) != 0
+									|| origCol.Length != curCol.Length)
 								{
 									sqlAlterClause = " ALTER COLUMN ";
 									sqlAlterClause = sqlAlterClause + curCol.Name + " SET DATA TYPE ";
@@ -517,8 +517,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 							}
 							else
 							{
-								strTypeName = curCol.GetTypeName().Trim();
-								if (origCol.GetLength() != curCol.GetLength() &&
+								strTypeName = curCol.TypeName.Trim();
+								if (origCol.Length != curCol.Length &&
 									(strTypeName.Equals(VSDataType.SQL_TYPE_VARCHAR) ||
 									 strTypeName.Equals(VSDataType.SQL_TYPE_CHAR) ||
 									 strTypeName.Equals(VSDataType.SQL_TYPE_CHARACTER)))
@@ -586,7 +586,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			{
 				// Only columns that are identity columns both before and after get identity
 				// changes. Otherwise the result is empty.
-				if (origCol.IsIdentity() == curCol.IsIdentity() && curCol.IsIdentity())
+				if (origCol.GetIdentityValue() == curCol.GetIdentityValue() && curCol.GetIdentityValue())
 				{
 					// Example: a start value changed from 1 to 100, with the other values
 					// unchanged, gives " RESTART WITH 100".
@@ -601,7 +601,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					}
 
 					// Removing the cache takes precedence over a change of the cache size.
-					if (origCol.HasCache() && !curCol.HasCache())
+					if (origCol.GetCache() && !curCol.GetCache())
 					{
 						str += " SET NO CACHE ";
 					}
@@ -621,7 +621,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		}
         
 		/// Alter the primary keys.
-		private string PrimaryKeys(TableObject iOldTbl, TableObject iNewTbl)
+		private string PrimaryKeys(Table iOldTbl, Table iNewTbl)
 		{
             string pKeyStr = "";
 				        
@@ -747,7 +747,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// <returns>A string containing "ALTER TABLE DDL" for foreign key changes
 		/// and additions.
 		/// </returns>
-		private string ForeignKeys(TableObject iOldTbl, TableObject iNewTbl)
+		private string ForeignKeys(Table iOldTbl, Table iNewTbl)
 		{
 			string sqlAlterClause = "";
 			string sqlAddClause = "";
@@ -783,11 +783,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 							origForeignKey = null;
 							// Only altered keys are given their original for comparison. New keys
 							// are passed with a null original.
-							if (newForeignKey.GetActionFlag() == ServerCore.ACTION_FLAG.Alter.ToString())
+							if (newForeignKey.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{
 								// Must find the original foreign key in the original table.
 								idxXref = -1;
-								if (Core.ContainsMatch(iOldTbl.ListOfForeignKeys, newForeignKey.GetMatchKey(), out idxXref) == true && idxXref >= 0)
+								if (Core.ContainsMatch(iOldTbl.ListOfForeignKeys, newForeignKey.Key, out idxXref) == true && idxXref >= 0)
 								{
 									origForeignKey = iOldTbl.ListOfForeignKeys.GetByIndex(idxXref - 1) as ForeignKey;
 								}
@@ -830,6 +830,70 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		}
 
 
+		/// <summary> This method creates the "ALTER TABLE DDL" for new and altered unique keys.</summary>
+		/// <param name="iOldTbl">A table that contains the original unique keys.</param>
+		/// <param name="iNewTbl">A table that contains the new unique keys.</param>
+		/// <returns>The unique key clauses, or an empty string when none changed.</returns>
+		private string UniqueKeys(Table iOldTbl, Table iNewTbl)
+		{
+			string sqlAlterClause = "";
+			string infoErrors = "";
+			int idxXref = -1;
+
+			try
+			{
+				VSUniqueKey iProvider = connectionLuw.UniqueKeysObjectProvider;
+				if (iProvider == null || iNewTbl.ListOfUniqueKeys == null)
+				{
+					return sqlAlterClause;
+				}
+
+				foreach (object key in iNewTbl.ListOfUniqueKeys.Values)
+				{
+					UniqueKey newUniqueKey = key as UniqueKey;
+					if (newUniqueKey == null)
+					{
+						continue;
+					}
+
+					// Keys read from the server and left alone give no DDL; an altered key is
+					// given its original, a new key none.
+					UniqueKey origUniqueKey = null;
+					if (newUniqueKey.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString()
+						&& Core.ContainsMatch(iOldTbl.ListOfUniqueKeys, newUniqueKey.Key, out idxXref) && idxXref >= 0)
+					{
+						origUniqueKey = iOldTbl.ListOfUniqueKeys.GetByIndex(idxXref - 1) as UniqueKey;
+					}
+					else if (newUniqueKey.ActionFlag != ServerCore.ACTION_FLAG.NEW.ToString())
+					{
+						continue;
+					}
+
+					try
+					{
+						newUniqueKey.Parent = iNewTbl;
+						sqlAlterClause += iProvider.GetAlterDDL((IUniqueKey)origUniqueKey, (IUniqueKey)newUniqueKey);
+					}
+					catch (VSCreateDDLException e)
+					{
+						infoErrors = infoErrors + e.Message + "\r\n";
+						sqlAlterClause += e.DDL;
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Provider).TraceError, e.Message);
+			}
+
+			if (infoErrors.Length > 0)
+			{
+				validationErrors = validationErrors + infoErrors + "\r\n";
+			}
+
+			return sqlAlterClause;
+		}
+
 		/// <summary> This method checks the check constraints to see if "ALTER TABLE DDL" needs to be generated.</summary>
 		/// <param name="iOldTbl">A table that contains the original information.
 		/// </param>
@@ -838,7 +902,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		/// <returns>A string that will be appended to the "ALTER TABLE DDL" string.
 		/// If no check constraint is found the method will return an empty string.
 		/// </returns>
-		private string ChecksString(TableObject iOldTbl, TableObject iNewTbl)
+		private string ChecksString(Table iOldTbl, Table iNewTbl)
 		{
 			string sqlAlterClause = "";
 			string sqlCheckClause = "";
@@ -872,11 +936,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 							newCheckKey.Parent = iNewTbl;
 							origCheckKey = null;
 
-							if (newCheckKey.GetActionFlag() == ServerCore.ACTION_FLAG.Alter.ToString())
+							if (newCheckKey.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{
 								// Code to find the original check constraint
 								idxXref = -1;
-								if (Core.ContainsMatch(iOldTbl.ListOfConstraints, newCheckKey.GetMatchKey(), out idxXref) == true)
+								if (Core.ContainsMatch(iOldTbl.ListOfConstraints, newCheckKey.Key, out idxXref) == true)
 								{
 									if (idxXref >= 0)
 									{
@@ -925,7 +989,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			return sqlAlterClause;
         }
         
-        private string Indexes(TableObject iOldTbl, TableObject iNewTbl)
+        private string Indexes(Table iOldTbl, Table iNewTbl)
         {
             string sqlAlterClause;
             VSIndex iProvider;
@@ -939,7 +1003,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					iProvider = connectionLuw.IndexObjectProvider;
 					if (iProvider != null)
 					{
-                        sqlAlterClause += ((VSProviderObjectBase<IIndex>)iProvider).GenerateAlterStatement(iNewTbl.ListOfIndexes);
+                        sqlAlterClause += iProvider.GenerateAlterStatement(iNewTbl.ListOfIndexes);
 					}
 				}
 			}
@@ -961,7 +1025,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			return sqlAlterClause;
         }
 
-        private string Triggers(TableObject iOldTbl, TableObject iNewTbl)
+        private string Triggers(Table iOldTbl, Table iNewTbl)
         {
             string sqlAlterClause;
             VSTrigger iProvider;
@@ -975,7 +1039,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					iProvider = connectionLuw.TriggerObjectProvider;
 					if (iProvider != null)
 					{
-                        sqlAlterClause += ((VSProviderObjectBase<ITrigger>)iProvider).GenerateAlterStatement(iOldTbl.ListOfTriggers, iNewTbl.ListOfTriggers);
+                        sqlAlterClause += iProvider.GenerateAlterStatement(iOldTbl.ListOfTriggers, iNewTbl.ListOfTriggers);
 					}
 				}
 			}
@@ -998,20 +1062,20 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         }
 
         /// Alter the privileges.
-		private string Privileges(TableObject iOldTbl, TableObject iNewTbl)
+		private string Privileges(Table iOldTbl, Table iNewTbl)
 		{
 			string sqlAlterClause = "";
 
 			try
             {
-				if (iOldTbl.GetPrivileges() != null && iNewTbl.GetPrivileges() != null && iNewTbl.GetPrivileges().Count > 0)
+				if (iOldTbl.ListOfPrivileges != null && iNewTbl.ListOfPrivileges != null && iNewTbl.ListOfPrivileges.Count > 0)
 				{
 					// built-in privilege provider
 					VSPrivilege iProvider = connectionLuw.PrivilegeTableObjectProvider;
 
 					if (iProvider != null)
 					{
-						sqlAlterClause += ((VSProviderObjectBase<IPrivilege>)iProvider).GetGrantRevokeStatement(iOldTbl.GetPrivileges(), iNewTbl.GetPrivileges(), (IServerCore)iNewTbl);
+						sqlAlterClause += iProvider.GetGrantRevokeStatement(iOldTbl.ListOfPrivileges, iNewTbl.ListOfPrivileges, (IServerCore)iNewTbl);
 					}
 				}
             }

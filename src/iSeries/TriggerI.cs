@@ -6,12 +6,12 @@ using ITrigger = IBM.Data.Tools.IBMObjects.ITrigger;
 using IConnection = IBM.Data.Tools.IBMObjects.IConnection;
 using IParamProperties = IBM.Data.Tools.IBMObjects.IParamProperties;
 using IDBBase = IBM.Data.Tools.IBMObjects.IDBBase;
-using Common = IBM.Data.Tools.Utilities.Common;
 using VS = IBM.Data.Tools.Utilities.Common.VSTrace;
 using ae = IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries
 {
+    using Common = IBM.Data.Tools.Utilities.Common;
     public class TriggerI : VSTriggerDB2
     {
         public TriggerI(ae.VSConnection vsConnection)
@@ -52,11 +52,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     {
                         blankSQLPL = true;
                     }
-                    else if (null == trig.TriggerText)
+                    else if (null == trig.GetTriggerText())
                     {
                         blankSQLPL = true;
                     }
-                    else if (0 == trig.TriggerText.Length)
+                    else if (0 == trig.GetTriggerText().Length)
                     {
                         blankSQLPL = true;
                     }
@@ -107,19 +107,19 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
                 // ACTION_FLAG is compared as the enum name text, so only the three listed states
                 // produce output; any other flag returns null.
-                if (Trig.ACTION_FLAG == Property.ACTION_FLAG.NEW_DBO.ToString())
+                if (Trig.ActionFlag == ServerCore.ACTION_FLAG.NEW.ToString())
                 {// if trigger is a created one, only create statement required.
                     rtnSB = rtnSB + "\r\n" + Core.StatementSeparator + "\r\n";
                     rtnSB += GetCreateDDL(Trig);
                 }
                 else
-                    if (Trig.ACTION_FLAG == Property.ACTION_FLAG.DELETE_DBO.ToString())
+                    if (Trig.ActionFlag == ServerCore.ACTION_FLAG.DELETED.ToString())
                     {// if trigger is a deleted one, only drop statement required.
                         rtnSB = rtnSB + "\r\n" + Core.StatementSeparator + "\r\n";
                         rtnSB += GetDropDDL(Trig);
                     }
                     else
-                        if (Trig.ACTION_FLAG == Property.ACTION_FLAG.ALTER_DBO.ToString())
+                        if (Trig.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString())
                         {// if trigger is an altered one, then drop, create and comment statements required.
                             rtnSB += "\r\n" + Core.StatementSeparator + "\r\n";
                             rtnSB += GetDropDDL(Trig);

@@ -36,10 +36,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             {
                 // Only two trigger modes are offered for this server family, in this order. Code
                 // that indexes into triggerModeList depends on that order.
-                triggerModeList = new string[2] { ag.TRIGGER_MODE.STT.ToString(), ag.TRIGGER_MODE.SYS.ToString() };
+                triggerModeList = new string[2] { Trigger.TRIGGER_MODE.STMT.ToString(), Trigger.TRIGGER_MODE.ROW.ToString() };
                 // Seeds the trigger body with the placeholder text below. This must run after the
                 // mode list is set, because an exception here skips nothing before it.
-                m_trigger.o(GenerateDefaultTriggerText());
+                m_trigger.SetProviderDefaultActionText(GenerateDefaultTriggerText());
             }
             catch (Exception e)
             {

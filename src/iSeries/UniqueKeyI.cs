@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         public override string GetCreateDDL(IUniqueKey dbObject)
         {
             string codeGen = "";
-            @as uk = dbObject as @as;
+            UniqueKey uk = dbObject as UniqueKey;
             if (uk != null)
             {
                 codeGen = GetUKCodeGen(uk);
@@ -118,7 +118,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// </summary>
         /// <param name="uk">unique key.</param>
         /// <returns>Unique key DDL.</returns>
-        public string GetUKCodeGen(@as uk)
+        public string GetUKCodeGen(UniqueKey uk)
         {
             // Validation messages are collected in this string rather than thrown at once, so that
             // every problem is reported together with whatever DDL could still be produced.

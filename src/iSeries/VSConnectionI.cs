@@ -8,7 +8,6 @@ using IBM.Data.Tools.Extension;
 using System.Data.Common;
 using System.Text;
 using IBM.Data.Tools.Extension.Common;
-using IBM.VisualStudio.Tools;
 
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries
@@ -263,7 +262,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// </summary>
         private static string getResourceString(string szKey)
         {            
-            return ResourceStrings.ResourceManager.GetString(szKey);
+            return Resource.ResourceManager.GetString(szKey);
         }
 
     }

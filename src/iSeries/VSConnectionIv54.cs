@@ -6,7 +6,6 @@ using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Extension;
 using System.Data.Common;
 using IBM.Data.Tools.Extension.Common;
-using IBM.VisualStudio.Tools;
 using IBM.Data.Tools.Provider.DB2;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries

@@ -218,7 +218,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			string sqlTemp = "";
              
 			sqlTemp = "RENAME TABLE " + db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName((view as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName,view.Name,null) +
-				" TO "  + db2vcmui.nongui.utilities.a.a(null,newView.Name,null);
+				" TO "  + db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(null,newView.Name,null);
 
 
 			String nameCompareError = "";
@@ -256,7 +256,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			newView = newObj as IBM.Data.Tools.IBMObjects.View;
 
 			// A rename script is produced only when the schema or the trimmed name has changed.
-			if (oldView.a() != null &&
+			if (oldView.GetDefinitionText() != null &&
 				((oldView as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName != (newView as IBM.Data.Tools.IBMObjects.ServerCore).SchemaName ||
 				 oldView.Name.Trim() != newView.Name.Trim()))
 			{

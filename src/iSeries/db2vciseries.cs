@@ -8,9 +8,7 @@ using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.db2vcmui.mui512;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
-using IBM.Data.Tools.db2vcutl71;
 using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries
@@ -171,26 +169,26 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					ck.Name = "";
 				}
 
-				if (!StringUtil.HasValue(ck.GetExpression()))
+				if (!StringUtil.HasValue(ck.TextExpression))
 				{
 					v_exMessage = v_exMessage + CNLS.loadString("USER_ERROR_CCHK_NO_EXP") + "\r\n";
-					ck.SetExpression("");
+					ck.TextExpression = "";
 				}
 
 				String v_name = ck.Name;
 				Table v_parent = ck.Parent as Table;
 				if (v_parent != null)
 				{
-					String v_schema = v_parent.GetSchemaName();
+					String v_schema = v_parent.SchemaName;
 					if (v_schema != null && v_schema.Length != 0)
 					{
 						// The name is schema-qualified only when the parent is a Table that has a
 						// non-empty schema.
-						v_name = NameUtilities.QualifyName(v_schema, ck.Name, null);
+						v_name = NameFormatter.FormatQualifiedName(v_schema, ck.Name, null);
 					}
 				}
 
-				v_createStr = "\r\n\tCONSTRAINT " + v_name + " CHECK (" + ck.GetExpression() + ")";
+				v_createStr = "\r\n\tCONSTRAINT " + v_name + " CHECK (" + ck.TextExpression + ")";
 			}
 			catch (Exception ex)
 			{

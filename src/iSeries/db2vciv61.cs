@@ -1,15 +1,12 @@
 using System.Data.Common;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.db2vcmui;
-using IBM.Data.Tools.db2vcmui.mui512;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.db2vcserialization;
-using IBM.Data.Tools.db2vcutl71;
 using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries

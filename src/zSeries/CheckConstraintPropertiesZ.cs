@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using Microsoft.VisualStudio.Data;
-using IBM.Data.Tools.Database;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.Common.UserInterface;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.db2vcmui;
 
@@ -26,7 +24,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// supplied check constraint object.
 		/// </summary>
 		/// <param name="cc">A pre-instantiated check constraint object</param>
-		public CheckConstraintPropertiesZ(o cc) : base(cc)
+		public CheckConstraintPropertiesZ(CheckConstraint cc) : base(cc)
 		{
 		}
 

@@ -1,13 +1,10 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Microsoft.VisualStudio.Data.Services;
 using Source=System.Data.SqlClient;
 using IBM.Data.DB2;
-using IBM.Data.Tools.Database;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.db2vcnui;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.zSeries;

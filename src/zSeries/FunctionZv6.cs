@@ -1,7 +1,6 @@
 using System;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Utilities.Design;
 using IBM.Data.Tools.IBMObjects;
 
 namespace IBM.Data.Tools.Provider.DB2.zSeries

@@ -5,7 +5,6 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
     using System.Data.Common;
     using System.Windows.Forms;
     using System.Xml;
-    using IBM.Data.Tools.Extension.Common.DatabaseExplorerCommands;
     using IBM.Data.Tools.IBMObjects;
     using IBM.Data.Tools.Provider.Common;
     using IBM.Data.Tools.Provider.Package.Common;

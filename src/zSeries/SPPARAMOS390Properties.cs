@@ -40,7 +40,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             : base(vsConn)
         { }
 
-        public SPPARAMOS390Properties(SPParamMetaPropDB2 param)
+        public SPPARAMOS390Properties(ProcedureParam param)
             : base(param)
         { }
 

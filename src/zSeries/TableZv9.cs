@@ -1,6 +1,5 @@
 using System;
 
-using Microsoft.VisualStudio.Data.Services;
 using System.Windows.Forms;
 
 using IBM.Data.Tools.Provider.Common;

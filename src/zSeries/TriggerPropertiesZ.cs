@@ -3,7 +3,6 @@ using System.Data.SqlTypes;
 using System.ComponentModel;
 using TypeDescriptor = System.ComponentModel.TypeDescriptor;
 
-using IBM.Data.Tools.VSAI;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Utilities.Common;

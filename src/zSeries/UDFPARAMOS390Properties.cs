@@ -31,7 +31,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		{
 		}
 
-		public UDFPARAMOS390Properties( IBMParam param): base(param)
+		public UDFPARAMOS390Properties( ProcedureParam param): base(param)
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Runs the base constructor that keeps the given key and clears its name.
 		/// </summary>
-		public UniqueKeyPropertiesZ(@as uk) : base(uk) { }
+		public UniqueKeyPropertiesZ(UniqueKey uk) : base(uk) { }
 
 		/// <summary>
 		/// Overrides the default name so this variant builds it with the short-name form of the

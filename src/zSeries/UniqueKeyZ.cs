@@ -1,5 +1,4 @@
 using System;
-using MSDATASRC = Microsoft.VisualStudio.Data.Services.SupportEntities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using MSDATASRC = Microsoft.VisualStudio.Data.Services.SupportEntities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;

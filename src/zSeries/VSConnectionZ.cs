@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Windows.Forms;
 using System.Xml;
 using IBM.Data.DB2;
-using IBM.Data.Tools.db2vcmms;
 using IBM.Data.Tools.db2vcmui;
 using IBM.Data.Tools.db2vcxml;
 using IBM.Data.Tools.DataType.Common;

@@ -4,7 +4,6 @@ using System.Data;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.DataType.Common.Support.Token;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
 using System.Data.Common;

@@ -1,4 +1,3 @@
-using MSDATASRC = Microsoft.VisualStudio.Data.Services.SupportEntities;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Provider.Common;

@@ -151,11 +151,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// "PROCEDURE S1.P1"; a blank schema gives "PROCEDURE P1". Returns null for any other
         /// privilege type.
         /// </summary>
-        public override String GetObjectName(Privilege privilege)
+        public override String GetObjectName(ServerCore privilege)
         {
             string privSQL = null;
             Procedure proc = null;
-            Function func = null;
+            UserDefinedFunction func = null;
 
             if (privilege is Procedure)
             {
@@ -163,19 +163,19 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 if (proc != null)
                 {
                     privSQL = "PROCEDURE";
-                    if (proc.Schema != null && proc.Schema.Trim().Length > 0)
-                        privSQL = privSQL + " " + proc.Schema + "." + proc.Name;
+                    if (proc.SchemaName != null && proc.SchemaName.Trim().Length > 0)
+                        privSQL = privSQL + " " + proc.SchemaName + "." + proc.Name;
                     else privSQL = privSQL + " " + proc.Name;
                 }
             }
-            else if (privilege is Function)
+            else if (privilege is UserDefinedFunction)
             {
-                func = privilege as Function;
+                func = privilege as UserDefinedFunction;
                 if (func != null)
                 {
                     privSQL = "FUNCTION";
-                    if (func.Schema != null && func.Schema.Trim().Length > 0)
-                        privSQL = privSQL + " " + func.Schema + "." + func.Name;
+                    if (func.SchemaName != null && func.SchemaName.Trim().Length > 0)
+                        privSQL = privSQL + " " + func.SchemaName + "." + func.Name;
                     else
                         privSQL = privSQL + " " + func.Name;
                 }

@@ -4,7 +4,6 @@ using System.Data;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.IBMObjects.DBM;
 
 namespace IBM.Data.Tools.Provider.DB2.zSeries
 {

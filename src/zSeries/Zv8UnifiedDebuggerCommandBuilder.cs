@@ -1,10 +1,7 @@
 using Microsoft.Win32; 
 using Microsoft.VisualStudio;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.Common.VSExceptions;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Utilities.UserControls;
-using IBM.Data.Tools.Provider.Properties;
  
 
 namespace IBM.Data.Tools.Provider.DB2.zSeries

@@ -133,6 +133,9 @@ namespace IBM.Data.DB2
 
         public override byte Precision { get; set; }
 
+        /// <summary>For an array argument of a procedure, the number of elements; 0 for a single value.</summary>
+        public int ArrayLength { get; set; }
+
         public override byte Scale { get; set; }
 
         public override void ResetDbType()

@@ -34,6 +34,8 @@ namespace IBM.Data.DB2
         Datalink = 26,
         RowId = 27,
         Xml = 28,
-        Cursor = 29
+        Cursor = 29,
+        /// <summary>A z/OS hexadecimal (S/390) single-precision floating-point value.</summary>
+        Real370 = 30
     }
 }

@@ -5,6 +5,10 @@ namespace IBM.Data.Tools.IBMObjects
     /// </summary>
     public interface ITable : IServerCore
     {
+        /// <summary>The table's indexes, dropped before the table.</summary>
+        System.Collections.Generic.List<IIndex> ListOfIndexes { get; }
 
+        /// <summary>The table's triggers, dropped before the table.</summary>
+        System.Collections.Generic.List<ITrigger> ListOfTriggers { get; }
     }
 }

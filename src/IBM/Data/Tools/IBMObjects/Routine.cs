@@ -73,6 +73,14 @@ namespace IBM.Data.Tools.IBMObjects
             return name;
         }
 
+        /// <summary>The schema as SQL text, delimited where it needs it; null or empty as it is.</summary>
+        public string GetQuotedSchemaName()
+        {
+            if (SchemaName == null || SchemaName.Trim().Length == 0)
+                return SchemaName;
+            return IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatUserIdentifier(SchemaName.Trim());
+        }
+
         /// <summary>
         /// The routine's header for CREATE: the schema-qualified, quoted name and the parameter
         /// list, e.g. S.P (IN A INTEGER, OUT B VARCHAR(10)). A missing routine or parameter name,

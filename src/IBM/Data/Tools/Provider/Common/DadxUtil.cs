@@ -7,7 +7,6 @@ using IBM.Data.DB2;
 using System.Xml;
 using IBM.Data.Tools.WebService.Common;
 using IBM.Data.Tools.Utilities.Common;
-using Microsoft.VisualStudio.Data.Services;
 using System.Collections.Generic;
 using IBM.Data.Tools.db2vcxml;
 
@@ -982,6 +981,31 @@ namespace IBM.Data.Tools.Provider.Common
 			}	
 
 			return retVal;
+		}
+
+		/// <summary>
+		/// True when a deployed service answers at its URL; wsdlUrl is then the URL of its WSDL
+		/// (see parseDadxPortLocation). Any failure to reach the service gives false.
+		/// </summary>
+		internal static bool dadxExists(string url, out string wsdlUrl)
+		{
+			wsdlUrl = null;
+			try
+			{
+				System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
+				request.Method = "GET";
+				request.Timeout = 10000;
+				using (System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse())
+				{
+					if (response.StatusCode != System.Net.HttpStatusCode.OK)
+						return false;
+				}
+				return parseDadxPortLocation(url, out wsdlUrl);
+			}
+			catch
+			{
+				return false;
+			}
 		}
 
 		internal static bool parseDadxPortLocation(string locationURL, out string wsdlLocation)

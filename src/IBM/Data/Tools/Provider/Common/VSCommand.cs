@@ -62,6 +62,30 @@ namespace IBM.Data.Tools.Provider.Common
             });
         }
 
+        /// <summary>
+        /// Runs the command (a procedure's CALL) and describes what it returns: a table per result
+        /// set, ResultSet1, ResultSet2, ..., with a row per column as the reader describes it.
+        /// </summary>
+        public DataSet DeriveResultSets()
+        {
+            return WithOpenConnection(() =>
+            {
+                DataSet ds = new DataSet();
+                using (DbDataReader reader = dbCommand.ExecuteReader())
+                {
+                    do
+                    {
+                        if (reader.FieldCount == 0)
+                            continue;
+                        DataTable columns = reader.GetSchemaTable();
+                        columns.TableName = "ResultSet" + (ds.Tables.Count + 1);
+                        ds.Tables.Add(columns);
+                    } while (reader.NextResult());
+                }
+                return ds;
+            });
+        }
+
         /// <summary>Opens a closed connection for the call and closes it after, as it found it.</summary>
         private T WithOpenConnection<T>(System.Func<T> call)
         {

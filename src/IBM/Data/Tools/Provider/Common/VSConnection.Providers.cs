@@ -197,6 +197,22 @@ namespace IBM.Data.Tools.Provider.Common
             return DbConnectionInst.ConnectionString;
         }
 
+        /// <summary>
+        /// The connection as the designers keep it: its DataConn written as XML (a DATACONNECTION
+        /// element); null before the subclass made one.
+        /// </summary>
+        public virtual string GetXml()
+        {
+            if (DataConn == null)
+                return null;
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(DataConn.GetType());
+            using (System.IO.StringWriter writer = new System.IO.StringWriter())
+            {
+                serializer.Serialize(writer, DataConn);
+                return writer.ToString();
+            }
+        }
+
         /// <summary>The server's own outline: one row of the connection's properties.</summary>
         public abstract DataReader GetDataReaderDbObject();
 
@@ -221,6 +237,19 @@ namespace IBM.Data.Tools.Provider.Common
             if (vsCmd == null || string.IsNullOrEmpty(vsCmd.DbCommandInst.CommandText))
                 throw new ArgumentException("ExecuteCommand");
             return vsCmd.ExecuteCommand();
+        }
+
+        /// <summary>
+        /// Runs a script the designer wrote (a create or alter of one object) with the designer's
+        /// configuration; the server's messages, empty when it gave none. A failing statement
+        /// throws.
+        /// </summary>
+        public virtual string ExecuteScript(string script, string config)
+        {
+            if (string.IsNullOrEmpty(script))
+                throw new ArgumentException("ExecuteScript");
+            ExecuteCommand(CreateCommand(script), config);
+            return "";
         }
 
         public virtual VSConnectionStringBuilder CreateVSConnectionStringBuilder()

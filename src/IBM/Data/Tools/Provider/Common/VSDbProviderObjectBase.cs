@@ -20,6 +20,7 @@ namespace IBM.Data.Tools.Provider.Common
         private string vsCacheElementStr;
         private string folderName;
         private bool bgenNewLine = true;
+        private string nameColumnName;
 
         protected VSDbProviderObjectBase(VSConnection vsConnection, string vsCacheElementStr)
         {
@@ -64,6 +65,34 @@ namespace IBM.Data.Tools.Provider.Common
         {
             get { return bgenNewLine; }
             set { bgenNewLine = value; }
+        }
+
+        /// <summary>The longest object name that the designers accept for this kind on the server; 0 for no limit.</summary>
+        public int UIMaxLength { get; set; }
+
+        /// <summary>The longest column (or parameter) name that the designers accept; 0 for no limit.</summary>
+        public int UIColumnMaxLength { get; set; }
+
+        /// <summary>The column of the provider's rows that holds an object's name.</summary>
+        public string NameColumnName
+        {
+            get { return nameColumnName; }
+            set { nameColumnName = value; }
+        }
+
+        /// <summary>The provider's connection to the server.</summary>
+        public System.Data.Common.DbConnection DbConnection
+        {
+            get { return vsConnection.DbConnectionInst; }
+        }
+
+        /// <summary>
+        /// After the designer created an object, the IDE's explorer shows it: the number of nodes
+        /// added. Without an IDE there is no explorer, and none are.
+        /// </summary>
+        protected virtual int AddNodeToTree()
+        {
+            return 0;
         }
 
         /// <summary>The property sheet the designer shows for the provider's objects.</summary>
@@ -132,6 +161,16 @@ namespace IBM.Data.Tools.Provider.Common
         /// <summary>Shapes the rows of GetDbObjectDetails for the IDE.</summary>
         protected virtual void customizeVSDataTableDetails(ref DataTable dt)
         {
+        }
+
+        /// <summary>
+        /// Gives the table a text column of that name where its query has none, so that every
+        /// server's rows carry the columns the IDE reads.
+        /// </summary>
+        protected static void addVSDataTableItem(DataTable dt, string columnName)
+        {
+            if (!dt.Columns.Contains(columnName))
+                dt.Columns.Add(columnName, typeof(string));
         }
 
         public DataReader GetDataReaderDbObject()

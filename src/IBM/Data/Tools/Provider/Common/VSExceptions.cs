@@ -23,6 +23,13 @@ namespace IBM.Data.Tools.Provider.Common
         public VSProviderException(string message, Exception inner) : base(message, inner) { }
     }
 
+    /// <summary>The DDL of an object could not be run on the server.</summary>
+    public class VSExecuteDDLException : Exception
+    {
+        public VSExecuteDDLException(string message) : base(message) { }
+        public VSExecuteDDLException(string message, Exception inner) : base(message, inner) { }
+    }
+
     /// <summary>
     /// The designer's object is not valid for its DDL: the message says why, and DDL holds the
     /// statements written as far as they went.

@@ -15,6 +15,21 @@ namespace IBM.Data.Tools.Provider.Common
         {
         }
 
+        /// <summary>
+        /// The command that reads a table's primary key in the shape of the index rows with their
+        /// COLNAMES, for a server that keeps the key apart from its indexes; null elsewhere.
+        /// </summary>
+        public virtual VSCommand GetAsConstrainDataTable(string schemaName, string uniqueName)
+        {
+            return null;
+        }
+
+        /// <summary>As GetAsConstrainDataTable, in the shape of the index detail rows (one row a column).</summary>
+        public virtual VSCommand GetAsConstrainIndexDataTable(string schemaName, string uniqueName)
+        {
+            return null;
+        }
+
         /// <summary>The drop statements of the objects, one after another.</summary>
         public virtual string GenerateDropStatement(List<IIndex> listOfDbObjects)
         {
@@ -25,6 +40,18 @@ namespace IBM.Data.Tools.Provider.Common
         public virtual string GenerateCreateStatement(List<IIndex> listOfDbObjects)
         {
             throw new NotSupportedException("GenerateCreateStatement");
+        }
+
+        /// <summary>The statements that bring each index of the list to its state in the designer.</summary>
+        public virtual string GenerateAlterStatement(List<IIndex> listOfDbObjects)
+        {
+            string stmt = "";
+            if (listOfDbObjects != null)
+            {
+                foreach (IIndex dbObject in listOfDbObjects)
+                    stmt += GetAlterDDL(dbObject);
+            }
+            return stmt;
         }
 
         /// <summary>The statements that change the index.</summary>

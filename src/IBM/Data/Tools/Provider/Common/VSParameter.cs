@@ -5,7 +5,12 @@ namespace IBM.Data.Tools.Provider.Common
     /// <summary>A provider parameter of a VSCommand.</summary>
     public class VSParameter
     {
-        private readonly DbParameter dbParameter;
+        /// <summary>The provider's parameter; a subclass that builds it itself sets it in its constructor.</summary>
+        protected DbParameter dbParameter;
+
+        protected VSParameter()
+        {
+        }
 
         public VSParameter(DbParameter dbParameter)
         {

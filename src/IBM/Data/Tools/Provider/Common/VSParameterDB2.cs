@@ -1,10 +1,5 @@
 using System;
-using IBM.Data.Tools.IBMObjects;
-using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.DataType;
-using IBM.Data.Tools.Extension;
-using System.Data.Common;
 
 namespace IBM.Data.Tools.Provider.Common
 {

@@ -11,6 +11,8 @@ namespace IBM.Data.Tools.Provider.Common
     /// <summary>The provider of the stored procedures of a connection.</summary>
     public class VSProc : VSProviderObjectBase<IProcedure>
     {
+        private readonly Dictionary<string, string> routineResultSets = new Dictionary<string, string>();
+
         public VSProc(VSConnection vsConnection) : base(vsConnection, "SP")
         {
         }
@@ -58,6 +60,107 @@ namespace IBM.Data.Tools.Provider.Common
         public virtual VSCommand GetDeriveResultSetRoutineCmd(string schemaName, string uniqueName)
         {
             throw new NotSupportedException("GetDeriveResultSetRoutineCmd");
+        }
+
+        /// <summary>
+        /// The stored description of a procedure's result sets, as DataSet XML; null until one is
+        /// stored for it on this connection.
+        /// </summary>
+        protected string GetRoutineResultSets(string schemaName, string uniqueName)
+        {
+            string xml;
+            routineResultSets.TryGetValue(schemaName.Trim() + "." + uniqueName.Trim(), out xml);
+            return xml;
+        }
+
+        protected void SetRoutineResultSets(string schemaName, string uniqueName, string xml)
+        {
+            routineResultSets[schemaName.Trim() + "." + uniqueName.Trim()] = xml;
+        }
+
+        /// <summary>
+        /// The stored description of the procedure's result sets on the connection, as the
+        /// result set dialog starts from it; empty when none is stored.
+        /// </summary>
+        protected DataSet getResultSetDefDataset(VSConnection vsConnection, string schemaName, string uniqueName)
+        {
+            DataSet ds = new DataSet();
+            string xml = vsConnection.ProceduresFolderProvider.GetRoutineResultSets(schemaName, uniqueName);
+            if (!string.IsNullOrEmpty(xml))
+                ds.ReadXml(new System.IO.StringReader(xml));
+            return ds;
+        }
+
+        /// <summary>
+        /// A reader's description of its columns holds values (a System.Type, ...) that the
+        /// DataSet's XML cannot be read back into; those columns become text.
+        /// </summary>
+        protected void cleanUpDatasetForMsBug(ref DataSet ds)
+        {
+            foreach (DataTable table in ds.Tables)
+            {
+                foreach (DataColumn column in new ArrayList(table.Columns))
+                {
+                    if (column.DataType != typeof(object) && column.DataType != typeof(Type))
+                        continue;
+                    DataColumn text = new DataColumn(column.ColumnName + "_", typeof(string));
+                    table.Columns.Add(text);
+                    foreach (DataRow row in table.Rows)
+                        row[text] = row.IsNull(column) ? (object)DBNull.Value : row[column].ToString();
+                    int ordinal = column.Ordinal;
+                    table.Columns.Remove(column);
+                    text.ColumnName = column.ColumnName;
+                    text.SetOrdinal(ordinal);
+                }
+            }
+        }
+
+        /// <summary>The procedure's source text as the designer shows it.</summary>
+        public virtual string GetSource(IProcedure dbObject)
+        {
+            return null;
+        }
+
+        /// <summary>The command that reads the source of one version of a procedure; a server without versions reads the one there is.</summary>
+        public virtual VSCommand GetSourceSQL(string owner, string uniqueName, string version)
+        {
+            return GetSourceSQL(owner, uniqueName);
+        }
+
+        /// <summary>Whether procedures are called and dropped by their specific name.</summary>
+        public virtual bool SupportsSpecificName()
+        {
+            return true;
+        }
+
+        /// <summary>Whether the procedure can have versions.</summary>
+        public virtual bool SupportsVersion(IProcedure dbObject)
+        {
+            return false;
+        }
+
+        /// <summary>The command that lists the versions of a procedure; null where there are none.</summary>
+        public virtual VSCommand GetVersionRoutineCmd(string schemaName, string routineName, string specificName)
+        {
+            return null;
+        }
+
+        /// <summary>Where the procedure's body starts in the text the debugger shows.</summary>
+        public virtual int GetProcedureBodyOffsetForDebugger()
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// The name under which the IDE opens a procedure's document for the debugger: the
+        /// provider, the connection and the procedure's parts, one per segment.
+        /// </summary>
+        public virtual string GenerateMoniker(string name, string schema, string specificName, string connectionGuid, string providerName, string specificSchema, string version)
+        {
+            string moniker = providerName + "://" + connectionGuid + "/" + schema + "/" + name + "/" + specificSchema + "/" + specificName;
+            if (!string.IsNullOrEmpty(version))
+                moniker += "/" + version;
+            return moniker;
         }
 
         /// <summary>Whether the parameter holds a large object.</summary>

@@ -36,6 +36,27 @@ namespace IBM.Data.Tools.Provider.Common
             throw new NotSupportedException("GetAlterDDL");
         }
 
+        /// <summary>
+        /// Runs the DDL that creates the object, as the designer saves a new one; 0 when it ran.
+        /// A platform that builds objects through server routines does its own.
+        /// </summary>
+        public virtual int ExecuteCreateObject(T dbObject, string sql)
+        {
+            if (dbObject == null || string.IsNullOrEmpty(sql))
+                throw new ArgumentException("ExecuteCreateObject");
+            VsConnectionInst.CreateCommand(sql).ExecuteCommand();
+            return 0;
+        }
+
+        /// <summary>Runs the DDL that changes the old object into the new one; 0 when it ran.</summary>
+        public virtual int ExecuteAlterObject(T oldDbObject, T newDbObject, string sql)
+        {
+            if (oldDbObject == null || newDbObject == null || string.IsNullOrEmpty(sql))
+                throw new ArgumentException("ExecuteAlterObject");
+            VsConnectionInst.CreateCommand(sql).ExecuteCommand();
+            return 0;
+        }
+
         /// <summary>The COMMENT statement of the object; null where it has no comment.</summary>
         public virtual string GetComments(T dbObject)
         {

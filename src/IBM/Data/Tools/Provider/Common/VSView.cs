@@ -26,5 +26,11 @@ namespace IBM.Data.Tools.Provider.Common
         {
             return false;
         }
+
+        /// <summary>The view's source text (its CREATE VIEW statement) as the designer shows it.</summary>
+        public virtual string GetSource(IView dbObject)
+        {
+            return null;
+        }
     }
 }

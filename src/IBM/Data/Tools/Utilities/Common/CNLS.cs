@@ -13,5 +13,19 @@ namespace IBM.Data.Tools.Utilities.Common
         {
             return resources.GetString(key) ?? key;
         }
+
+        /// <summary>The string of the key with {0}, {1}, ... filled from the arguments.</summary>
+        public static string loadString(string key, string[] args)
+        {
+            string text = loadString(key);
+            try
+            {
+                return string.Format(text, args);
+            }
+            catch (System.FormatException)
+            {
+                return text + " " + string.Join(" ", args);
+            }
+        }
     }
 }

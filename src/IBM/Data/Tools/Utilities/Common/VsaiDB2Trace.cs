@@ -33,5 +33,31 @@ namespace IBM.Data.Tools.Utilities.Common
             if (On)
                 Trace.WriteLine("VSAI " + function + " rc=" + returnCode);
         }
+
+        /// <summary>A point reached inside a numbered function.</summary>
+        public static void FncProbe(object function, object probe)
+        {
+            if (On)
+                Trace.WriteLine("VSAI " + function + " " + probe);
+        }
+
+        /// <summary>Functions traced by name rather than by number.</summary>
+        public enum vsaiDB2FC
+        {
+            frmTriggerPropertiesI_SetProviderDefaults,
+            TriggerPropertiesI_GenerateDefaultTriggerText,
+            TriggerPropertiesI_EnableDisableProperties_Alter,
+            VSPrivilegeTableI_GetPrivileges,
+            VSPrivilegeTableI_GenerateGrantRevokeStatement,
+            VSPrivilegeViewI_GetPrivileges,
+            VSPrivilegeViewI_GenerateGrantRevokeStatement
+        }
+
+        /// <summary>Probes of the functions traced by name.</summary>
+        public enum vsaiDB2Rs
+        {
+            Error_1 = 1,
+            Error_2 = 2
+        }
     }
 }

@@ -1,5 +1,3 @@
-using IBM.Data.Tools.Provider.Common;
-
 namespace IBM.Data.Tools.WebService.Common
 {
     /// <summary>

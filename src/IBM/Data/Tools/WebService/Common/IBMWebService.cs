@@ -20,5 +20,11 @@ namespace IBM.Data.Tools.WebService.Common
 
         /// <summary>Deploys a service whose operation runs the command.</summary>
         public abstract bool DeployIBMWebService(string schemaName, string objectName, DbCommand command);
+
+        /// <summary>Deploys the named service again, with the statements the user edits.</summary>
+        public abstract bool replaceDeploy(string name);
+
+        /// <summary>Removes the named service from the server.</summary>
+        public abstract bool drop(string name);
     }
 }

@@ -12,13 +12,14 @@ namespace IBM.Data.Tools.WebService.DB2
     using System;
     using System.CodeDom;
     using System.CodeDom.Compiler;
+    using CodeNamespace = System.CodeDom.CodeNamespace;
     using System.Collections;
     using System.Data;
     using System.Data.Common;
     using System.IO;
     using System.Windows.Forms;
 
-    internal class DB2MSWebService : MSWebService
+    internal class VSMSWebServiceDB2 : MSWebService
     {
         /// <summary>
         /// Holds the language last passed to GenerateWebService or GenerateXmlDecomposeWebService.
@@ -41,7 +42,7 @@ namespace IBM.Data.Tools.WebService.DB2
             project = null;
             try
             {
-                if (!IBM.Data.Tools.db2vcmui.nongui.utilities.a.a(out arrProjects, out strProjectMgrs))
+                if (!IBM.Data.Tools.db2vcmui.nongui.utilities.ProjectUtilities.GetSelectedProjects(out arrProjects, out strProjectMgrs))
                 {
                     return false;
                 }
@@ -66,11 +67,11 @@ namespace IBM.Data.Tools.WebService.DB2
             return found;
         }
 
-        public DB2MSWebService(VSConnection connection) : base(connection)
+        public VSMSWebServiceDB2(VSConnection connection) : base(connection)
         {
         }
 
-        public override bool df(string schemaName, string objectName, DbCommand command, string decomposeArguments, string xmlSchemaName)
+        public override bool DeployXSRWebService(string schemaName, string objectName, DbCommand command, string decomposeArguments, string xmlSchemaName)
         {
             bool flag2 = false;
             try
@@ -173,7 +174,7 @@ namespace IBM.Data.Tools.WebService.DB2
             return flag2;
         }
 
-        public override bool df(string schemaName, string objectName, DbCommand command)
+        public override bool DeployMSWebService(string schemaName, string objectName, DbCommand command)
         {
             bool flag2 = false;
             try

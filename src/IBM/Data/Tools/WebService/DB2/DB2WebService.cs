@@ -16,9 +16,9 @@ using IBM.Data.Tools.WebService.Common;
 
 namespace IBM.Data.Tools.WebService.DB2
 {
-	internal class DB2WebService: IBMWebService
+	internal class VSIBMWebServiceDB2: IBMWebService
 	{
-		public DB2WebService(VSConnection connection):base(connection)
+		public VSIBMWebServiceDB2(VSConnection connection):base(connection)
 		{
 		}
 		/// <summary>
@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.WebService.DB2
 		/// <param name="serviceName">Web service name</param>
 		/// <param name="command">SQL Command with possibly embedded parameter markers</param>
 		/// <returns></returns>
-		public override bool deploy(String schemaName,String serviceName,DbCommand command)
+		public override bool DeployIBMWebService(String schemaName,String serviceName,DbCommand command)
 		{
 			bool l_ret;
 			l_ret=false;
@@ -260,7 +260,7 @@ namespace IBM.Data.Tools.WebService.DB2
 						String error;
 						error=null;
 						task.RunSync(out error);
-						if(VSUtil.isNotBlankAndNotNull(error))
+						if(StringUtil.HasValue(error))
 						{
 							MessageBox.Show(CNLS.loadString("DeployError")+error,CNLS.loadString("GeneralError"));
 						}
@@ -279,7 +279,7 @@ namespace IBM.Data.Tools.WebService.DB2
 							{
 								VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString("DeploySuccess"));
 								l_ret=true;
-								if(VSUtil.isNotBlankAndNotNull(dlg.WsCtl.WsdlLocation))
+								if(StringUtil.HasValue(dlg.WsCtl.WsdlLocation))
 								{
 									// Errors while saving the WSDL are swallowed, so they never
 									// change the result of the deploy.
@@ -319,7 +319,7 @@ namespace IBM.Data.Tools.WebService.DB2
 											// confirms.
 											if(DadxUtil.dadxExists(task.url,out wsdlUrl))
 											{
-												if(VSUtil.isNotBlankAndNotNull(wsdlUrl))
+												if(StringUtil.HasValue(wsdlUrl))
 												{
 													WebClient client;
 													client=new WebClient();
@@ -389,7 +389,7 @@ namespace IBM.Data.Tools.WebService.DB2
 			// The cached definition must carry a non-blank test URL. Without one, the service
 			// cannot be located on the server.
 			testUrl=doc.DocumentElement.Attributes["TestUrl"].Value;
-			if(!VSUtil.isNotBlankAndNotNull(testUrl))
+			if(!StringUtil.HasValue(testUrl))
 			{
 				return l_ret;
 			}
@@ -607,7 +607,7 @@ namespace IBM.Data.Tools.WebService.DB2
 					String error;
 					error=null;
 					task.RunSync(out error);
-					if(VSUtil.isNotBlankAndNotNull(error))
+					if(StringUtil.HasValue(error))
 					{
 						MessageBox.Show(CNLS.loadString("RedeployError")+error,CNLS.loadString("GeneralError"));
 						VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString("RedeployError"));
@@ -628,7 +628,7 @@ namespace IBM.Data.Tools.WebService.DB2
 						{
 							VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString("RedeploySuccess"));
 							l_ret=true;
-							if(VSUtil.isNotBlankAndNotNull(dlg.WsCtl.WsdlLocation))
+							if(StringUtil.HasValue(dlg.WsCtl.WsdlLocation))
 							{
 								try
 								{
@@ -659,7 +659,7 @@ namespace IBM.Data.Tools.WebService.DB2
 										wsdlUrl=null;
 										if(DadxUtil.dadxExists(task.url,out wsdlUrl))
 										{
-											if(VSUtil.isNotBlankAndNotNull(wsdlUrl))
+											if(StringUtil.HasValue(wsdlUrl))
 											{
 												WebClient client;
 												client=new WebClient();
@@ -696,7 +696,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				webService=new VSWebService(base.VsConnInst);
 				String xml;
 				xml=Model.createMaster().GetVSSpecialServerObject(webService,name);
-				if(VSUtil.isNotBlankAndNotNull(xml))
+				if(StringUtil.HasValue(xml))
 				{
 					XmlDocument doc;
 					doc=new XmlDocument();
@@ -705,7 +705,7 @@ namespace IBM.Data.Tools.WebService.DB2
 					doc.LoadXml(xml);
 					String testUrl;
 					testUrl=doc.DocumentElement.Attributes["TestUrl"].Value;
-					if(VSUtil.isNotBlankAndNotNull(testUrl))
+					if(StringUtil.HasValue(testUrl))
 					{
 						String group;
 						group=null;
@@ -723,7 +723,7 @@ namespace IBM.Data.Tools.WebService.DB2
 						String error;
 						error=null;
 						task.RunSync(out error);
-						if(VSUtil.isNotBlankAndNotNull(error))
+						if(StringUtil.HasValue(error))
 						{
 							MessageBox.Show(CNLS.loadString("DeleteError")+error,CNLS.loadString("GeneralError"));
 							VSServiceProvider.OutputManagerInst.AddMessage(CNLS.loadString("DeleteError"));
@@ -806,7 +806,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				doc.DocumentElement.AppendChild(node);
 				// The statement text is stored only when it is included and not blank. An excluded
 				// statement comes back from the cache as empty text with its include flag false.
-				if(dlg.WsCtl.IncudeSelect&&VSUtil.isNotBlankAndNotNull(dlg.WsCtl.SelectStmt))
+				if(dlg.WsCtl.IncudeSelect&&StringUtil.HasValue(dlg.WsCtl.SelectStmt))
 				{
 					node.InnerText=dlg.WsCtl.SelectStmt;
 				}
@@ -819,7 +819,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				attr.Value=include.ToString();
 				node.Attributes.Append(attr);
 				doc.DocumentElement.AppendChild(node);
-				if(dlg.WsCtl.IncludeInsert&&VSUtil.isNotBlankAndNotNull(dlg.WsCtl.InsertStmt))
+				if(dlg.WsCtl.IncludeInsert&&StringUtil.HasValue(dlg.WsCtl.InsertStmt))
 				{
 					node.InnerText=dlg.WsCtl.InsertStmt;
 				}
@@ -832,7 +832,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				attr.Value=include.ToString();
 				node.Attributes.Append(attr);
 				doc.DocumentElement.AppendChild(node);
-				if(dlg.WsCtl.IncludeDelete&&VSUtil.isNotBlankAndNotNull(dlg.WsCtl.DeleteStmt))
+				if(dlg.WsCtl.IncludeDelete&&StringUtil.HasValue(dlg.WsCtl.DeleteStmt))
 				{
 					node.InnerText=dlg.WsCtl.DeleteStmt;
 				}
@@ -845,7 +845,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				attr.Value=include.ToString();
 				node.Attributes.Append(attr);
 				doc.DocumentElement.AppendChild(node);
-				if(dlg.WsCtl.IncludeUpdate&&VSUtil.isNotBlankAndNotNull(dlg.WsCtl.UpdateStmt))
+				if(dlg.WsCtl.IncludeUpdate&&StringUtil.HasValue(dlg.WsCtl.UpdateStmt))
 				{
 					node.InnerText=dlg.WsCtl.UpdateStmt;
 				}
@@ -857,7 +857,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				String stored;
 				stored=Model.createMaster().SetVSSpecialServerObjects(webService,doc.OuterXml);
 				// Success means the cache returned a non-blank result for the stored definition.
-				if(VSUtil.isNotBlankAndNotNull(stored))
+				if(StringUtil.HasValue(stored))
 				{
 					l_ret=true;
 				}

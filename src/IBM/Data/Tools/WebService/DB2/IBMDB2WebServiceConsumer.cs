@@ -7,9 +7,9 @@ namespace IBM.Data.Tools.WebService.DB2
 	/// <summary> DB2 provider class that maps DB2 data types to the
 	/// data types used in DADX files and XSD (XML Schema Definition)
 	/// </summary>
-	internal class IBMDB2WebServiceConsumer:IBMWebServiceConsumer
+	internal class VSIBMWebServiceConsumerDB2:IBMWebServiceConsumer
 	{
-		public IBMDB2WebServiceConsumer(VSConnection connection):base(connection)
+		public VSIBMWebServiceConsumerDB2(VSConnection connection):base(connection)
 		{
 		}
 		
@@ -19,14 +19,14 @@ namespace IBM.Data.Tools.WebService.DB2
 		/// <returns> DADX SQL datatype
 		/// </returns>
 		/// </summary>
-		public override String b(String sqlType)
+		public override String GetDadxSqlType(String sqlType)
 		{
 			String sReturn = "VARCHAR"; 
 			try
 			{
 				if(sqlType != null && sqlType.Length > 0)
 				{
-					sReturn = DadxUtil.b(sqlType);
+					sReturn = DadxUtil.mapResultSetDataType(sqlType);
 				}
 			}
 			catch
@@ -42,14 +42,14 @@ namespace IBM.Data.Tools.WebService.DB2
 		/// <returns> XSD datatype
 		/// </returns>
 		/// </summary>
-		public override String a(String sqlType)
+		public override String GetXsdType(String sqlType)
 		{
 			String sReturn = "xsd:String"; 
 			try
 			{
 				if(sqlType != null && sqlType.Length > 0)
 				{
-					sReturn = DadxUtil.c(sqlType);
+					sReturn = DadxUtil.mapDB2TypeToXmlType(sqlType);
 				}
 			}
 			catch
