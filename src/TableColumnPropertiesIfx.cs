@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Design;
 
-using IBM.Data.Tools.Base;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.GUI.Widgets;
 using IBM.Data.Tools.IBMObjects;
@@ -19,7 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2
     {
         #region Fields and Constructors
 
-        protected z m_col;        
+        protected Column m_col;        
 
         public ArrayList compatibleDTypes_Int;
         public ArrayList compatibleDTypes_Decimal;

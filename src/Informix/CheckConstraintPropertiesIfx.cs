@@ -78,7 +78,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 if ((value == null) || (value.Trim().Length == 0))
                 	m_chkConst.Name = null;
                 else
-                	m_chkConst.Name = StringUtilities.CheckFormatLikeDate(value);
+                	m_chkConst.Name = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
             }
         }  
 
@@ -94,11 +94,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_chkConst.IsEnabled;
+                return m_chkConst.EnforceForInsertsAndUpdates;
             }
             set
             {
-                m_chkConst.IsEnabled = value;
+                m_chkConst.EnforceForInsertsAndUpdates = value;
             }
         }
 
@@ -140,16 +140,16 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_chkConst.Condition;
+                return m_chkConst.TextExpression;
             }
             set
             {
                 // Same rule as Name: blank becomes null, otherwise the condition passes through
                 // CheckFormatLikeDate before storing.
                 if ((value == null) || (value.Trim().Length == 0))
-                	m_chkConst.Condition = null;
+                	m_chkConst.TextExpression = null;
                 else
-                	m_chkConst.Condition = StringUtilities.CheckFormatLikeDate(value);
+                	m_chkConst.TextExpression = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
             }
         }  
 

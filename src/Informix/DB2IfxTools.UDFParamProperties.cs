@@ -8,14 +8,13 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Property.SQLBody;
 using IBM.Data.Tools.DataType.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
 	public class UDFPARAMPropertiesIfx : IBM.Data.Tools.Property.UDFParamProperties
 	{
-		protected IBM.Data.Tools.IBMObjects.IBMParam m_sp;
+		protected IBM.Data.Tools.IBMObjects.ProcedureParam m_sp;
 
 		/// <summary>
 		/// Shared by all instances, so generated default names keep counting across every parameter
@@ -31,17 +30,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			// A new parameter gets its own parameter object before InitParams runs, because every
 			// setter below writes through m_sp.
-			m_sp = new IBM.Data.Tools.IBMObjects.IBMParam(vsConn, true);
+			m_sp = new IBM.Data.Tools.IBMObjects.ProcedureParam(vsConn, true);
 			InitParams();
 			// Mode is already set to IN inside InitParams; this repeats that assignment.
-			this.Mode = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.IN.ToString();
+			this.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 		}
 
 		/// <summary>
 		/// create a storeProcedure Parameter property from an existing Parameter object. 
 		/// </summary>
 		/// <param name="param">an existing procedure parameter.</param>
-		public UDFPARAMPropertiesIfx(IBM.Data.Tools.IBMObjects.IBMParam param)
+		public UDFPARAMPropertiesIfx(IBM.Data.Tools.IBMObjects.ProcedureParam param)
 			: base( param )
 		{
 			// The existing parameter object is shared, not copied, so edits made through this
@@ -57,7 +56,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			// New parameters start as VARCHAR with the default VARCHAR length.
 			this.DataType = VSDataType.SQL_TYPE_VARCHAR;
 			this.Length = VSDataType.SQL_DEFAULT_VARCHAR_LENGTH;
-			this.Mode = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.IN.ToString();
+			this.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 		}
 
 		[Browsable(false)]
@@ -71,7 +70,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				// Only an IBMParam is accepted; any other IParameter throws InvalidCastException
 				// here.
-				this.m_sp = (IBM.Data.Tools.IBMObjects.IBMParam)value;
+				this.m_sp = (IBM.Data.Tools.IBMObjects.ProcedureParam)value;
 			}
 		}
 
@@ -368,24 +367,24 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				// without a mode.
 				if (value == null)
 				{
-					value = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.IN.ToString();
+					value = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 				}
 
 				// Matching is case-insensitive and ignores surrounding blanks, so " inout "
 				// selects INOUT. Only IN and INOUT are compared; any other text, including an
 				// empty string, falls through to OUT.
 				value = value.Trim().ToUpper();
-				if (value.Equals(IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.IN.ToString()))
+				if (value.Equals(IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString()))
 				{
-					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.IN;
+					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN;
 				}
-				else if (value.Equals(IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.INOUT.ToString()))
+				else if (value.Equals(IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.INOUT.ToString()))
 				{
-					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.INOUT;
+					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.INOUT;
 				}
 				else
 				{
-					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.IBMParam.ParamMode.OUT;
+					this.m_sp.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.OUT;
 				}
 			}
 		}

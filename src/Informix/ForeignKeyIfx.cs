@@ -5,9 +5,7 @@ using System.Collections;
 
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
-using IBM.Data.Tools.Structures;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.DB2.UI;
 using IBM.Data.Tools.db2vcxml;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix

@@ -6,7 +6,7 @@ using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
-using IfxNameUtilities = IBM.Data.Tools.db2vcmui.nongui.utilities.a;
+using IfxNameUtilities = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities;
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
 	/// <summary>
@@ -71,7 +71,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					{
 						// Non-blank names pass through IfxNameUtilities.c before being stored, so
 						// the stored value may differ from what was typed.
-						_key.Name = IfxNameUtilities.c(value);
+						_key.Name = IfxNameUtilities.ToCatalogName(value);
 					}
 					else
 					{
@@ -161,7 +161,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetRefTableName(IfxNameUtilities.c(value));
+					_key.SetRefTableName(IfxNameUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -188,7 +188,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SchemaName = IfxNameUtilities.c(value);
+					_key.SchemaName = IfxNameUtilities.ToCatalogName(value);
 				}
 			}
 		}
@@ -218,7 +218,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetUpdateAction(IfxNameUtilities.c(value));
+					_key.SetUpdateAction(IfxNameUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -246,7 +246,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetDeleteAction(IfxNameUtilities.c(value));
+					_key.SetDeleteAction(IfxNameUtilities.ToCatalogName(value));
 				}
 			}
 		}

@@ -4,7 +4,6 @@ using System.Data;
 
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.DataType.Common;
-using IBM.Data.Tools.SQLParser;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Utilities.Common;
@@ -105,7 +104,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             // build; getPrivilegesSQL and constructAlterPrivilegesSql add to it as well.
             dz = "";
             string createDDL = "";
-            FunctionObject dataObject = dbObject as FunctionObject;
+            UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
             DataConn dataConn = dataObject.Parent as DataConn;
 
             if (string.IsNullOrEmpty(dataObject.Name))
@@ -190,7 +189,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <summary>
         /// Returns the grant statements for the privileges of a new function
         /// </summary>
-        private string getPrivilegesSQL(DataConn dataConn, FunctionObject dataObject)
+        private string getPrivilegesSQL(DataConn dataConn, UserDefinedFunction dataObject)
         {
             string privilegeSql = "";
             try
@@ -228,7 +227,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             try
             {
                 string retClause = "";
-                FunctionObject dataObject = dbObject as FunctionObject;
+                UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
                 SortedList srtList = dataObject.ReturnParameterCollection;
                 IEnumerator keyEnum = srtList.Keys.GetEnumerator();
                 while (keyEnum.MoveNext())
@@ -329,13 +328,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             string returnValue = null;
             dz = "";
-            FunctionObject newFn = null;
-            FunctionObject oldFn = null;
+            UserDefinedFunction newFn = null;
+            UserDefinedFunction oldFn = null;
 
             try
             {
-                newFn = newDbObject as FunctionObject;
-                oldFn = oldDbObject as FunctionObject;
+                newFn = newDbObject as UserDefinedFunction;
+                oldFn = oldDbObject as UserDefinedFunction;
 
                 if (oldFn == null || newFn == null)
                     return null;
@@ -394,7 +393,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <summary>
         /// Returns the drop source given the type and schema name
         /// </summary>
-        public override string GetDropSource(IFunction dbObject ,string schemaName)
+        public string GetDropSource(IFunction dbObject ,string schemaName)
         {			
             // The drop statement is turned into a comment before it is passed on.
             string dropSource ="-- "+GetDropDDL(dbObject,schemaName);                                                             			
@@ -404,7 +403,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         public override string GetDropDDL(IFunction dbObject)
         {			
             string terminator;
-            FunctionObject dataObject = dbObject as FunctionObject;
+            UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
             string createDDL = "DROP ";
 
             // When no terminator is configured, "@" is used.
@@ -456,10 +455,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// </summary>
         /// <param name="dbObject">Object containing the function properties</param>
         /// <param name="schemaName">The name of the schema the function is being created in</param>
-        public override string GetDropDDL(IFunction dbObject, string schemaName)
+        public string GetDropDDL(IFunction dbObject, string schemaName)
         {
             string terminator;
-            FunctionObject dataObject = dbObject as FunctionObject;
+            UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
             string createDDL = "DROP ";
 
             if (!ScriptSettings.TryGetStatementTerminator(out terminator))
@@ -487,7 +486,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             return createDDL;
         }
         
-        public bool isSQLBodyDirty(FunctionObject orig_FN, FunctionObject cur_FN)
+        public bool isSQLBodyDirty(UserDefinedFunction orig_FN, UserDefinedFunction cur_FN)
         {
             bool ret = false;
             string origSQLBody = "";
@@ -523,7 +522,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             return ret;
         }
-        protected string constructAlterPrivilegesSql(FunctionObject oldFn, FunctionObject newFn)
+        protected string constructAlterPrivilegesSql(UserDefinedFunction oldFn, UserDefinedFunction newFn)
         {
             string privilegeSql = "";
             DataConn dataConn = newFn.Parent as DataConn;

@@ -145,10 +145,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		/// FUNCTION ..."; a specific name wins over name or signature, and a blank schema leaves
 		/// the name unqualified. Any other object kind gives null.
 		/// </summary>
-		public override string GetObjectName(DbObject sc)
+		public override string GetObjectName(ServerCore sc)
 		{
 			Procedure rc = null;
-			Function sn = null;
+			UserDefinedFunction sn = null;
 			string objName = null;
 			string name = null;
 
@@ -156,17 +156,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			if (sc is Procedure)
 			{
 				rc = sc as Procedure;
-				if (rc.SpecificName() != null && rc.SpecificName().Length != 0)
+				if (rc.GetSpecificName() != null && rc.GetSpecificName().Length != 0)
 				{
 					objName = "SPECIFIC PROCEDURE";
-					name = rc.SpecificName();
+					name = rc.GetSpecificName();
 				}
 				else
 				{
 					objName = "PROCEDURE";
 					// A routine with parameters and no return type, or a routine whose name is
 					// unique, is named without a signature.
-					if (rc.Parameters().Count > 0 && rc.ReturnType() == null)
+					if (rc.GetParameters().Count > 0 && rc.ReturnType() == null)
 					{
 						name = rc.Name;
 					}
@@ -180,26 +180,26 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					}
 					// Procedure parameters are stripped of their leading word here; function names
 					// are left as chosen.
-					if (rc.Parameters().Count > 0)
+					if (rc.GetParameters().Count > 0)
 					{
 						name = getSignatureWithoutMode(name);
 					}
 				}
 
-				if (rc.Schema() == null || rc.Schema().Trim().Length == 0)
+				if (rc.SchemaName == null || rc.SchemaName.Trim().Length == 0)
 				{
 					objName = objName + " " + name;
 				}
 				else
 				{
-					objName = objName + " " + rc.Schema() + "." + name;
+					objName = objName + " " + rc.SchemaName + "." + name;
 				}
 			}
 			// Function object
-			else if (sc is Function)
+			else if (sc is UserDefinedFunction)
 			{
-				sn = sc as Function;
-				if (sn.SpecificName() != null && sn.SpecificName().Length != 0)
+				sn = sc as UserDefinedFunction;
+				if (sn.GetSpecificName() != null && sn.GetSpecificName().Length != 0)
 				{
 					objName = "SPECIFIC FUNCTION";
 					// The full specific name is used here, unlike procedures, which take
@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				else
 				{
 					objName = "FUNCTION";
-					if (sn.Parameters().Count > 0 && sn.ReturnType() == null)
+					if (sn.GetParameters().Count > 0 && sn.ReturnType() == null)
 					{
 						name = sn.Name;
 					}
@@ -223,13 +223,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					}
 				}
 						
-				if (sn.Schema() == null || sn.Schema().Trim().Length == 0)
+				if (sn.SchemaName == null || sn.SchemaName.Trim().Length == 0)
 				{
 					objName = objName + " " + name;
 				}
 				else
 				{
-					objName = objName + " " + sn.Schema() + "." + name;
+					objName = objName + " " + sn.SchemaName + "." + name;
 				}
 			}
 			return objName;

@@ -425,7 +425,7 @@ order by 2, 1";
         /// <summary>
         /// Get drop statement
         /// </summary>
-        public override string GetDropDDL(IProcedure dbObject, string schemaName) {
+        public string GetDropDDL(IProcedure dbObject, string schemaName) {
 
             StoredProcedure sp = dbObject as StoredProcedure;
             string strDropMain;
@@ -487,7 +487,7 @@ order by 2, 1";
 			return VSProviderUtil.GenerateDrop(sourceDDL);
 		}
 
-		public override string GetDropSource(IProcedure dbObject, string schemaName)
+		public string GetDropSource(IProcedure dbObject, string schemaName)
 		{
 			string sourceDDL = "-- " + GetDropDDL(dbObject, schemaName);
 			return VSProviderUtil.GenerateDrop(sourceDDL);
@@ -1152,7 +1152,7 @@ order by 2, 1";
 			UIParamPropertiesInst = new SPParamPropertiesIfx(base.VsConnectionInst);
 		}
 
-		public override UIPropertyClass CreateUIRtnTypePropertyInst() {
+		public UIPropertyClass CreateUIRtnTypePropertyInst() {
 			// Stores the return-type properties in UIParamPropertiesInst and replaces the
 			// parameter properties held there.
 			UIParamPropertiesInst = new RoutineReturnTypePropertiesIfx(base.VsConnectionInst);

@@ -154,7 +154,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <param name="uniqueName"></param>
         /// <param name="procId"></param>
         /// <returns></returns>
-        public override VSCommand GetDbObject(string schemaName, string uniqueName, string procId)
+        public VSCommand GetDbObject(string schemaName, string uniqueName, string procId)
         {
             string[] procNameParamTypes = null;
             string whereClause = string.Empty;
@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <param name="uniqueName"></param>
         /// <param name="procId"></param>
         /// <returns></returns>
-        public override VSCommand GetDbObjectDetails(string schemaName, string uniqueName, string procId)
+        public VSCommand GetDbObjectDetails(string schemaName, string uniqueName, string procId)
         {
             if (null == schemaName ||
                 schemaName.Length == 0 || 

@@ -7,25 +7,21 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.CommandBars;
 using IBM.Data.DB2;
 using IBM.Data.Tools;
-using IBM.Data.Tools.CommandSets;
 using IBM.Data.Tools.db2vcmui;
 using IBM.Data.Tools.db2vcmui.nongui;
-using IBM.Data.Tools.db2vcutl;
 using IBM.Data.Tools.Common;
-using IBM.Data.Tools.DB2;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.Common.Defaults;
 
 
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
 	public class RoutineReturnTypePropertiesIfx : UDFReturnTypeProperties
 	{
-		protected IBMOParameter m_sp;
+		protected ProcedureParam m_sp;
 		public string[] dtypes = db2mwizutil.f_specifyDataType;
 
 		/// <summary>
@@ -33,7 +29,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		/// parameter keeps whatever values it already has. The base constructor is the
 		/// parameterless one, so no connection is set here.
 		/// </summary>
-		public RoutineReturnTypePropertiesIfx(IBMOParameter param)
+		public RoutineReturnTypePropertiesIfx(ProcedureParam param)
 		{
 			m_sp = param;
 		}
@@ -42,7 +38,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			// A fresh parameter starts as VARCHAR with the default VARCHAR length; see
 			// initializeProperties().
-			m_sp = new IBMOParameter(vsConn, false);
+			m_sp = new ProcedureParam(vsConn, false);
 			initializeProperties();
 		}
 
@@ -81,8 +77,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			set
 			{
 				// The cast throws InvalidCastException for any IParameter that is not an
-				// IBMOParameter.
-				m_sp = (IBMOParameter)value;
+				// ProcedureParam.
+				m_sp = (ProcedureParam)value;
 			}
 		}
 

@@ -20,12 +20,12 @@ using System.Drawing.Design;
 
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
-      /// <summary>  Shows properties for a IBMParameter </summary>
+      /// <summary>  Shows properties for a ProcedureParam </summary>
 
     public class SPParamPropertiesIfx : SPParamProperties
     {
 
-        protected IBMParameter m_sp;
+        protected ProcedureParam m_sp;
 
         /// <summary>
         /// The counter is static, so default parameter names keep numbering across every instance
@@ -40,7 +40,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <summary> Constructor </summary>
         /// <param name="param"> Parameter </param>
 
-        public SPParamPropertiesIfx(IBMParameter param)
+        public SPParamPropertiesIfx(ProcedureParam param)
         {
             // This constructor wraps an existing parameter without applying defaults, so its
             // current values are shown unchanged.
@@ -54,7 +54,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {            
             // A new parameter is created against the connection and then given defaults, so a
             // freshly added parameter starts as an IN VARCHAR with the default VARCHAR length.
-            m_sp = new IBMParameter(vsConn);
+            m_sp = new ProcedureParam(vsConn);
             this.InitPropertiesSP();
         }
 
@@ -66,7 +66,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             // the data type names.
             DataType      = VSDataType.SQL_TYPE_VARCHAR;
             this.Length   = VSDataType.SQL_DEFAULT_VARCHAR_LENGTH;
-            this.Mode     = IBMParameter.ParamMode.IN.ToString();
+            this.Mode     = ProcedureParam.ParamMode.IN.ToString();
         }
 
         #endregion Parameterized constructor
@@ -81,9 +81,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             set
             {
-                // The cast requires an IBMParameter; any other IParameter implementation throws an
+                // The cast requires an ProcedureParam; any other IParameter implementation throws an
                 // invalid cast exception.
-                m_sp            = (IBMParameter)value;
+                m_sp            = (ProcedureParam)value;
             }
         }
         #endregion ContainedObject
@@ -229,17 +229,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 // A null mode is treated as IN, matching the default set for a new parameter.
                 if (value == null)
-                    value = IBMParameter.ParamMode.IN.ToString();
+                    value = ProcedureParam.ParamMode.IN.ToString();
 
                 // The value is trimmed and upper-cased, so " inout " selects INOUT; any text other
                 // than IN or INOUT, including an empty string, becomes OUT.
                 value = value.Trim().ToUpper();
                 if (value.Equals("IN"))
-                    m_sp.m_Mode = IBMParameter.ParamMode.IN;
+                    m_sp.m_Mode = ProcedureParam.ParamMode.IN;
                 else if (value.Equals("INOUT"))
-                    m_sp.m_Mode = IBMParameter.ParamMode.INOUT;
+                    m_sp.m_Mode = ProcedureParam.ParamMode.INOUT;
                 else
-                    m_sp.m_Mode = IBMParameter.ParamMode.OUT;
+                    m_sp.m_Mode = ProcedureParam.ParamMode.OUT;
             }
         }
         #endregion General
@@ -399,7 +399,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         public override object QueryListBox(string whichProp)
         {
             ListBox datatypeListBox = new ListBox();
-            #region IBMParameter
+            #region ProcedureParam
             #region DataType
             // Each branch compares the incoming property key against a localized display string,
             // so keys and resource strings must stay in step; an unmatched key falls through to
@@ -489,7 +489,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 return UnitsItems;
             }
             #endregion SPPARAM_WGT_UNITS
-            #endregion IBMParameter
+            #endregion ProcedureParam
             else
                 return CheckWithTheSubClass(whichProp);
         }

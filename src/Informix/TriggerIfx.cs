@@ -6,11 +6,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
     using System.Collections;
     using System.Collections.Generic;
     using IBM.Data.Tools.Provider.Common;
-    using IBM.Data.Tools.Utilities.Common.Parser.CLP;
     using IBM.Data.Tools.db2vcmui;
     using IBM.Data.Tools.Utilities.Common;
     using IBM.Data.Tools.db2vcxml;
-    using IBM.Data.Tools.DbStructure;
 
     /// <summary>
     /// Builds create, alter and drop scripts for triggers and the catalog queries that drop a

@@ -9,7 +9,6 @@ using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
-using IBM.Data.Tools.Provider.DataView.Common;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.WebService.DB2.Informix;
 

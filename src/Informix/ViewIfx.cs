@@ -262,16 +262,15 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             // helpers. It is reset at the start of every call.
             exceptionReport = "";
 
-            IDB2View ifxoldview = oldObj as IDB2View;
+            View ifxoldview = oldObj as View;
 
-            IDB2View ifxnewview = newObj as IDB2View;
+            View ifxnewview = newObj as View;
 
             // A change of owner, system flag or name cannot be applied in place, so the view is
             // dropped and recreated. A null old schema is taken to mean the view has not been
             // saved yet, and no drop is generated.
-            if (ifxoldview.Schema != null
-                && (ifxoldview.Authid.Trim().ToUpper() != ifxnewview.Authid.Trim().ToUpper()
-                    || ifxoldview.IsSystem != ifxnewview.IsSystem
+            if (ifxoldview.SchemaName != null
+                && (ifxoldview.Owner.Trim().ToUpper() != ifxnewview.Owner.Trim().ToUpper()
                     || ifxoldview.Name.Trim() != ifxnewview.Name.Trim()))
             {
                 // When the old name is empty there is nothing named to drop, so the drop is
@@ -283,7 +282,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // the existing view.
                 dropddl = GetDropDDL(oldObj);
 
-                createddl = GetAlterDDL(newObj);
+                createddl = GetCreateDDL(newObj);
 
                 if (BgenNewLine)
                     ddl = dropddl + "\r\n" + createddl;
@@ -332,7 +331,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <param name="Aold">old view</param>
         /// <param name="Anew">new view</param>
         /// <returns>DDL statements</returns>
-        private string AlterViewDefau(IDB2View Aold, IDB2View Anew)
+        private string AlterViewDefau(View Aold, View Anew)
         {
             string defau = null;
 
@@ -388,7 +387,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <param name="Aold">old view</param>
         /// <param name="Anew">new view</param>
         /// <returns>DDL statements</returns>
-        private string AlterViewPriv(IDB2View Aold, IDB2View Anew)
+        private string AlterViewPriv(View Aold, View Anew)
         {
             DataConn dataconn = Anew.Parent as DataConn;
             string priv = "";
@@ -401,13 +400,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     {
                         // An empty new authorization list produces no grant or revoke statements
                         // at all.
-                        if (Aold.Authorizations != null && Anew.Authorizations != null && Anew.Authorizations.Count > 0)
+                        if (Aold.ListOfPrivileges != null && Anew.ListOfPrivileges != null && Anew.ListOfPrivileges.Count > 0)
                         {
                             VSPrivilege pp = dataconn.VsConnInst.PrivilegeViewObjectProvider;
 
                             if (pp != null)
                             {
-                                priv += pp.GetGrantRevokeStatement(Aold.Authorizations, Anew.Authorizations, Anew);
+                                priv += pp.GetGrantRevokeStatement(Aold.ListOfPrivileges, Anew.ListOfPrivileges, Anew);
                             }
 
                         }

@@ -18,6 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// The zSeries specific options of this connection. They are kept as a
         /// public property so that they are serialized together with the connection.
         /// </summary>
+		[XmlElement("OS390OPTIONS")]
 		public zOptions Options 
         {
             get 

@@ -135,7 +135,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 uniqueName == null || uniqueName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetDbObjectDrop, 1/*error*/, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDrop, 1/*error*/, "ArgumentException: GetDbObjectDrop");
                 throw new ArgumentException("GetDbObjectDrop");
             }
 
@@ -242,7 +242,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 uniqueName == null || uniqueName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.zSeries).TraceError, "ArgumentException: GetDbObjectDetails");
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetDbObjectDetails, 1/*error*/, "ArgumentException: GetDbObjectDetails");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDetails, 1/*error*/, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }
 
@@ -307,7 +307,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 || specificName == null || specificName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "ArgumentException: GetRunRoutineCmd");
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 1/*error*/, "ArgumentException: GetRunRoutineCmd");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 1/*error*/, "ArgumentException: GetRunRoutineCmd");
                 throw new ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             VSCommand cmdRunRtn = null;
@@ -334,7 +334,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "GetRunRoutineCmd failed:" + ex.Message);
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 2, ex.StackTrace);
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 2, ex.StackTrace);
                 // Any failure while building the command is traced with its stack, then rethrown
                 // as VSProviderException with the original as inner exception.
                 throw new VSProviderException("GetRunRoutineCmd failed:", ex);
@@ -356,7 +356,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 || specificName == null || specificName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "ArgumentException: GetRunRoutineCmd");
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 3, "ArgumentException: GetRunRoutineCmd");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 3, "ArgumentException: GetRunRoutineCmd");
                 throw new ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             VSCommand cmdRunRtn = null;
@@ -375,7 +375,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             catch (Exception ex)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "GetRunRoutineCmd failed:" + ex.Message);
-                VsaiDB2Trace.FncData((Trace_ID)VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 4, ex.StackTrace);
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 4, ex.StackTrace);
                 throw new VSProviderException("GetRunRoutineCmd failed:", ex);
 
             }

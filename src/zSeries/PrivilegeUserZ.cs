@@ -57,7 +57,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 "FOR FETCH ONLY WITH UR";
             // The statement is traced at error level, not info level.
             VSTrace.WriteLineIf( VSTrace.GetTraceSwitch( VSComponent.DB2PrivilegeHelp ).TraceError, sSqlCmd );
-            VsaiDB2Trace.FncData( (int)VsaiDB2Trace.FuncHie.vsProvider_GetData23, (int)VsaiDB2Trace.DataHie.SQlCmd, sSqlCmd );
+            VsaiDB2Trace.FncData( "vsProvider_GetData23", VsaiDB2Trace.step, sSqlCmd );
             // WITH UR reads uncommitted rows so the catalog scan does not wait on locks; FOR FETCH
             // ONLY marks the cursor read-only.
             return base.GetSQLCommand( sSqlCmd );

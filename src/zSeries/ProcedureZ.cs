@@ -373,7 +373,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string stmtEnd;
 			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
-			string fmtSchemaName = sp.af();
+			string fmtSchemaName = sp.GetQuotedSchemaName();
 
 			if (fmtSchemaName == null)
 				fmtSchemaName = "";
@@ -401,7 +401,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string stmtEnd;
 			if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 				stmtEnd = "@";
-			string fmtSchemaName = sp.af();
+			string fmtSchemaName = sp.GetQuotedSchemaName();
 
 			if (fmtSchemaName == null)
 				fmtSchemaName = "";
@@ -455,7 +455,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				// When IntDebugMode is non-zero, the option set is sent as it is. When it is zero,
 				// a DEBUG_SYMBOL=True element is sent first and the option set is imported after
 				// it.
-				if (dbObject.IntDebugMode != 0)
+				if (((Routine)dbObject).DebugModeOption != Routine.DebugModeOptions.AllowDebugMode)
 				{
 					string reply = "<" + CacheElem.START_CONSTRAINT_SET + ">" + csSetXml + "</" + CacheElem.START_CONSTRAINT_SET + ">";
 					result = VsConnectionInst.ExecuteScript(sql, reply);
@@ -522,7 +522,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 				XmlDocument csSetDoc = new XmlDocument();
 				csSetDoc.LoadXml(csSetXml);
-				if (newDbObject.IntDebugMode != 0)
+				if (((Routine)newDbObject).DebugModeOption != Routine.DebugModeOptions.AllowDebugMode)
 				{
 					string reply = "<" + CacheElem.START_CONSTRAINT_SET + ">" + csSetXml + "</" + CacheElem.START_CONSTRAINT_SET + ">";
 					result = VsConnectionInst.ExecuteScript(sql, reply);

@@ -398,7 +398,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					body.LoadXml(stmtSQL);
 					string sError = null;
 
-					if (dbObject.IntDebugMode != 0)
+					if (((Routine)dbObject).DebugModeOption != Routine.DebugModeOptions.AllowDebugMode)
 					{
 						// Non-external (native SQL) scripts always run through the native path.
 						// Only external procedures pass the status XML along with the script.
@@ -484,7 +484,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					body.LoadXml(stmtSQL);
 					string sError = null;
 
-					if (newDbObject.IntDebugMode != 0)
+					if (((Routine)newDbObject).DebugModeOption != Routine.DebugModeOptions.AllowDebugMode)
 					{
 						if (string.Compare(opts.GetSourceType(), "EXTERNAL", true) != 0)
 						{

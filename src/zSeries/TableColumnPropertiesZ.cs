@@ -79,7 +79,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // A column that already exists may only change to types equivalent to its current
                 // one. Unlike the base, this does not first check the EditableTypes feature.
-                if (string.Compare(m_col.ActionFlag, DbObject.ACTION_FLAG.Edit.ToString(), true) == 0)
+                if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), true) == 0)
                 {
                     if (VsConnInst != null)
                     {
@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 }
                 // A new column lists every supported type in sorted order. This flag is compared
                 // case-sensitively, while the Edit flag above ignores case.
-                if (string.Compare(m_col.ActionFlag, DbObject.ACTION_FLAG.New.ToString(), false) == 0)
+                if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
                 {
                     List<string> dTypes = vsConnInst.GetSupportedDataTypes();
                     dTypes.Sort();

@@ -377,7 +377,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					if(curCol == null)
 						continue;
 
-					if(string.Compare(curCol.ModificationFlagValue, ServerCore.ACTION_FLAG.INSERT.ToString(), false) == 0)
+					if(string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
 					{
 						colStr = "";
 						// The second and later ADD COLUMN clauses each start a new ALTER TABLE
@@ -390,8 +390,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 						colStr += curCol.GetColumnDDL(m_vsConnection, ref errorString);
 						addCount++;
 					}
-					else if(string.Compare(curCol.ModificationFlagValue, ServerCore.ACTION_FLAG.DELETE.ToString(), false) != 0
-						&& string.Compare(curCol.ModificationFlagValue, ServerCore.ACTION_FLAG.UPDATE.ToString(), false) == 0)
+					else if(string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.DELETED.ToString(), false) != 0
+						&& string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), false) == 0)
 					{
 						int curIndex = -1;
 						// The current column is matched against the original list here. With no
@@ -601,7 +601,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 								continue;
 
 							ForeignKey forKey = null;
-							if(foreignKey.ModificationFlagValue == ServerCore.ACTION_FLAG.UPDATE.ToString())
+							if(foreignKey.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{
 								int curIndex = -1;
 								// For foreign keys and check constraints the original is fetched
@@ -680,7 +680,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 							// receives only the two constraint objects.
 							constraint.Parent = curTable;
 							CheckConstraint origCon = null;
-							if(constraint.ModificationFlagValue == ServerCore.ACTION_FLAG.UPDATE.ToString())
+							if(constraint.ActionFlag == ServerCore.ACTION_FLAG.MODIFIED.ToString())
 							{
 								int curIndex = -1;
 								if(Core.ContainsMatch(origTable.ListOfConstraints, constraint.Key, out curIndex) && curIndex >= 0)

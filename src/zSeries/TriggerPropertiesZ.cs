@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
     {
       // Overwrites any existing trigger body with the template, so call this only when a trigger
       // is being created.
-      m_trigger.Code = defaultStmt();
+      m_trigger.SetTriggerText(defaultStmt());
     }
 
     String defaultStmt()

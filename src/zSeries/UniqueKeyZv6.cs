@@ -39,7 +39,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{
 				// requirement for unique in CREATE TABLE dialog, at least one column 
 				// is selected for unique, so no need check list count here.
-				if(uk.IsDirtyAfterFixUp())
+				if(uk.IsComplete())
 				{
 					colDDL = uk.ToString();
 					if (colDDL == null)

@@ -20,6 +20,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 {
     public class VSConnectionZ : VSConnectionDB2
     {
+        /// <summary>Cleared once the build utility answered a QUERYLEVEL call on this connection.</summary>
+        protected bool bTestForBuildUtility = true;
+
         public override System.Collections.ArrayList ExecuteScript(string script, VSTransactionOption transactionOption, out string errorMessage)
         {
             System.Collections.ArrayList retArray;
@@ -137,7 +140,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 // The build failed but returned a result set. Any status text found in it becomes
                 // the exception message.
                 string resultSetValue = getResultStatus(ds);
-                if (VSStringHelper.HasValue(resultSetValue))
+                if (StringUtil.HasValue(resultSetValue))
                 {
                     throw new Exception(resultSetValue);
                 }
@@ -268,7 +271,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             if (ds != null)
             {
                 resultSet390Doc = new XmlDocument();
-                if (VSXMLInterface.LoadXml(ds.GetXml(), out resultSet390Doc))
+                if (XmlUtil.TryLoadXml(ds.GetXml(), out resultSet390Doc))
                 {
                     nodeList = resultSet390Doc.DocumentElement.ChildNodes;
                     if (nodeList != null)
@@ -290,7 +293,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                                     if (childNode == null)
                                         continue;
                                     if (string.Compare(CacheElem.ReturnStatus.ToString(), childNode.Name) == 0
-                                        && !VSStringHelper.HasValue(childNode.InnerText))
+                                        && !StringUtil.HasValue(childNode.InnerText))
                                     {
                                         // An empty ReturnStatus clears the text gathered so far
                                         // for this element, and later children start again from an
@@ -302,7 +305,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                                         consolidated = consolidated + childNode.InnerText + "\r\n";
                                     }
                                 }
-                                if (VSStringHelper.HasValue(consolidated))
+                                if (StringUtil.HasValue(consolidated))
                                     retString = retString + consolidated;
                             }
                         }
@@ -638,7 +641,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             #region Set up Final Command
             fieldValue = null;
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.BUILD_UTILITY.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.BUILD_UTILITY.ToString());
             command = "CALL ";
             if ((fieldValue != null) && (fieldValue.Length != 0))
             {
@@ -650,7 +653,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // With no utility in the options, the default build utility is tried next, and
                 // SYSPROC.DSNTPSMP is used only if that also yields nothing.
-                if (!VSBuildOptions.GetDefaultBuildUtility(out fieldValue)
+                if (!OS390Settings.TryGetBuildUtility(out fieldValue)
                     || (fieldValue == null) || (fieldValue.Length == 0))
                     fieldValue = "SYSPROC.DSNTPSMP";
                 command += fieldValue;
@@ -721,7 +724,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // fieldValue is not reset between option blocks. When doc is null, each block reuses
             // the previous value, which is the build utility name from above.
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.BIND_OPTIONS.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.BIND_OPTIONS.ToString());
             if (fieldValue == null) fieldValue = "";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError, (string)dbParam.Value);
@@ -733,7 +736,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             dbParam.DB2Type = DB2Type.VarChar;
             dbParam.Size = 225; dbParam.Direction = ParameterDirection.Input;
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.COMPILER_OPTIONS.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.COMPILER_OPTIONS.ToString());
             if (fieldValue == null) fieldValue = "";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError, (string)dbParam.Value);
@@ -745,7 +748,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             dbParam.DB2Type = DB2Type.VarChar;
             dbParam.Size = 225; dbParam.Direction = ParameterDirection.Input;
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.PRECOMPILER_OPTIONS.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.PRECOMPILER_OPTIONS.ToString());
             if (fieldValue == null) fieldValue = "";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError, (string)dbParam.Value);
@@ -757,7 +760,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             dbParam.DB2Type = DB2Type.VarChar;
             dbParam.Size = 225; dbParam.Direction = ParameterDirection.Input;
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.PRELINK_OPTIONS.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.PRELINK_OPTIONS.ToString());
             if (fieldValue == null) fieldValue = "";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError, (string)dbParam.Value);
@@ -769,7 +772,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             dbParam.DB2Type = DB2Type.VarChar;
             dbParam.Size = 225; dbParam.Direction = ParameterDirection.Input;
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.LINK_OPTIONS.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.LINK_OPTIONS.ToString());
             if (fieldValue == null) fieldValue = "";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
             VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.MGR).TraceError, (string)dbParam.Value);
@@ -827,7 +830,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // none, it falls back straight to SYSPROC.DSNTPSMP without trying the default build
             // utility, so it can differ from the name used in the CALL.
             if (doc != null)
-                fieldValue = VSXMLInterface.GetWithKey(doc, buildOpt + Options390.BUILD_UTILITY.ToString());
+                fieldValue = XmlUtil.GetValue(doc, buildOpt + Options390.BUILD_UTILITY.ToString());
             if ((fieldValue == null) || (fieldValue.Length == 0))
                 fieldValue = "SYSPROC.DSNTPSMP";
             dbParam.Value = fieldValue; dataparam.Add(dbParam);
@@ -1188,7 +1191,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
         private static string GetResource(string inStr)
         {
-            return ZSeriesResources.ResourceManager.GetString(inStr);
+            return zSeriesResource.ResourceManager.GetString(inStr);
         }
     }
 }

@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
                 // A result that reads as a message string is treated as a failure and thrown with
                 // that text; other results are only traced.
-                if (ItpUtil.isMessageString(outXml))
+                if (db2vcxml.StringUtil.HasValue(outXml))
                 {
                   VsaiDB2Trace.FncData(667, 1, outXml);
                   throw new Exception(outXml);

@@ -1,4 +1,5 @@
 using IBM.Data.Tools.Extension.Common;
+using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Utilities.Common;
 

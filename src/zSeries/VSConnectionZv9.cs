@@ -1065,7 +1065,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.COMPILE_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.COMPILER_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);
@@ -1079,7 +1079,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             param.Direction = ParameterDirection.Input;
             if (doc != null)
             {
-                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PRECOMPILE_OPTIONS.ToString());
+                optionValue = db2vcxml.XmlUtil.GetValue(doc, optionPath + Options390.PRECOMPILER_OPTIONS.ToString());
             }
             param.Value = (optionValue == null || optionValue.Length == 0) ? "" : optionValue;
             parameters.Add(param);

@@ -1,4 +1,5 @@
 using IBM.Data.Tools.Provider.Common;
+using System.Xml.Serialization;
 
 namespace IBM.Data.Tools.Provider.DB2.zSeries
 {
@@ -85,6 +86,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Owner Copy Owner
 		/// </summary>
+		[XmlElement("BUILD_OWNER")]
 		public string BuildOwner
 		{
 			// Stored under the field _ownerCopyOwner but exposed as BuildOwner, so the XML element
@@ -102,6 +104,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			/// <summary>
 		/// PreCompile Options
 		/// </summary>
+		[XmlElement("PRECOMPILER_OPTIONS")]
 		public string PreCompileOptions
 		{
 			get 
@@ -116,6 +119,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Compile Options
 		/// </summary>
+		[XmlElement("COMPILER_OPTIONS")]
 		public string CompileOptions
 		{
 			get 
@@ -131,6 +135,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Pre Link Options
 		/// </summary>
+		[XmlElement("PRELINK_OPTIONS")]
 		public string PreLinkOptions
 		{
 			get 
@@ -145,6 +150,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Link Options
 		/// </summary>
+		[XmlElement("LINK_OPTIONS")]
 		public string LinkOptions
 		{
 			get 
@@ -159,6 +165,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Bind Options
 		/// </summary>
+		[XmlElement("BIND_OPTIONS")]
 		public string BindOptions
 		{
 			get 
@@ -189,6 +196,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// <summary>
 		/// Build Utility 
 		/// </summary>
+		[XmlElement("BUILD_UTILITY")]
 		public string BuildUtility
 		{
 			get 

@@ -215,6 +215,7 @@ namespace IBM.Data.DB2
             QuoteDefaultColumn(s);
             QuoteKeywordNames(s);
             ParenthesizeInLiteral(s);
+            QualifyOrderBy(s);
             QualifyCreate(s, registers.CurrentSchema, result);
 
             for (int k = 0; k < s.Count; k++)
@@ -360,8 +361,8 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>
-        /// The catalog column DEFAULT is a keyword in SQLite: in a SELECT, DEFAULT after "." or
-        /// in the select list (after SELECT or a comma, before a comma, FROM or AS) is quoted.
+        /// The catalog column DEFAULT is a keyword in SQLite: in a SELECT, DEFAULT after "." or AS
+        /// (an alias), or in the select list (after SELECT or a comma, before a comma, FROM or AS) is quoted.
         /// </summary>
         private static void QuoteDefaultColumn(List<SqlToken> s)
         {
@@ -369,7 +370,7 @@ namespace IBM.Data.DB2
             for (int k = 1; k < s.Count; k++)
             {
                 if (!s[k].Is("DEFAULT")) continue;
-                bool afterDot = s[k - 1].IsPunct(".");
+                bool afterDot = s[k - 1].IsPunct(".") || s[k - 1].Is("AS");
                 bool inList = (s[k - 1].Is("SELECT") || s[k - 1].IsPunct(","))
                     && (k + 1 == s.Count || s[k + 1].IsPunct(",") || s[k + 1].Is("FROM") || s[k + 1].Is("AS"));
                 if (afterDot || inList)
@@ -400,6 +401,43 @@ namespace IBM.Data.DB2
                     s[k].Kind = SqlTokenKind.Quoted;
                     s[k].Text = QuoteIdentifier(s[k].Text.ToUpperInvariant());
                 }
+            }
+        }
+
+        /// <summary>
+        /// DB2 reads a bare ORDER BY name as the select list's column of that name (a.TabSchema is
+        /// named TABSCHEMA); SQLite matches only AS names, and finds the name in several tables.
+        /// A bare name of the outer ORDER BY that is the name of a qualified, unaliased column of
+        /// the outer select list gets that column's qualifier.
+        /// </summary>
+        private static void QualifyOrderBy(List<SqlToken> s)
+        {
+            var qualifiers = new Dictionary<string, string>();
+            int depth = 0, orderBy = -1;
+            bool inSelectList = false;
+            for (int k = 0; k < s.Count; k++)
+            {
+                if (s[k].IsPunct("(")) depth++;
+                else if (s[k].IsPunct(")")) depth--;
+                if (depth != 0) continue;
+                if (s[k].Is("SELECT")) inSelectList = qualifiers.Count == 0;
+                else if (s[k].Is("FROM")) inSelectList = false;
+                else if (At(s, k, "ORDER") && At(s, k + 1, "BY")) orderBy = k + 2;
+                else if (inSelectList && s[k].IsIdentifier && k + 3 < s.Count && s[k + 1].IsPunct(".")
+                    && s[k + 2].IsIdentifier && (s[k + 3].IsPunct(",") || s[k + 3].Is("FROM"))
+                    && (s[k - 1].IsPunct(",") || s[k - 1].Is("SELECT")))
+                {
+                    qualifiers[s[k + 2].Name] = s[k].Text;
+                }
+            }
+            if (orderBy < 0 || qualifiers.Count == 0) return;
+            for (int k = orderBy; k < s.Count; k++)
+            {
+                string qualifier;
+                bool bare = s[k].IsIdentifier && (s[k - 1].IsPunct(",") || s[k - 1].Is("BY"))
+                    && (k + 1 == s.Count || s[k + 1].IsPunct(",") || s[k + 1].Is("ASC") || s[k + 1].Is("DESC"));
+                if (bare && qualifiers.TryGetValue(s[k].Name, out qualifier))
+                    s[k].Text = qualifier + "." + s[k].Text;
             }
         }
 

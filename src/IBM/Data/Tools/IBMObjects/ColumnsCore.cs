@@ -25,6 +25,12 @@ namespace IBM.Data.Tools.IBMObjects
         public bool IsUnique() { return unique; }
         public void SetUnique(bool value) { unique = value; }
 
+        /// <summary>Whether the key has the columns DDL needs: at least one.</summary>
+        public bool IsComplete()
+        {
+            return listOfColumns.Count != 0;
+        }
+
         /// <summary>Adds a column (a Column or a name) after the last one.</summary>
         public void AddColumn(object column)
         {

@@ -34,6 +34,22 @@ namespace IBM.Data.Tools.Provider.Common
         }
 
         /// <summary>
+        /// Has the server check the command without running it; its messages, empty when the
+        /// command is valid.
+        /// </summary>
+        public string ValidateSQL()
+        {
+            try
+            {
+                return WithOpenConnection(() => { dbCommand.Prepare(); return ""; });
+            }
+            catch (System.Exception e)
+            {
+                return e.Message + "\r\n";
+            }
+        }
+
+        /// <summary>
         /// Runs the command and reads its rows. A closed connection is opened for the reader and
         /// closed with it.
         /// </summary>

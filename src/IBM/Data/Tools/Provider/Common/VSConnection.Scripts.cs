@@ -15,6 +15,13 @@ namespace IBM.Data.Tools.Provider.Common
         SingleTransaction
     }
 
+    /// <summary>Whether commands run, or are only checked by the server (their messages gathered in SQLValidateResult).</summary>
+    public enum VSDbCommandInstOption
+    {
+        NONE,
+        VALIDATE
+    }
+
     /// <summary>
     /// Scripts run on the connection: the statements between terminators, one by one, through
     /// ExecuteCommand with the designer's configuration. A comment line
@@ -24,6 +31,12 @@ namespace IBM.Data.Tools.Provider.Common
     /// </summary>
     public abstract partial class VSConnection
     {
+        /// <summary>NONE while commands run; VALIDATE while they are only checked.</summary>
+        protected VSDbCommandInstOption vsDbCommandInstOption = VSDbCommandInstOption.NONE;
+
+        /// <summary>The messages of the commands checked in VALIDATE mode.</summary>
+        protected System.Text.StringBuilder SQLValidateResult;
+
         private static readonly Regex scriptOptionsPattern = new Regex("<ScriptOptions\\s([^>]*?)/?>", RegexOptions.IgnoreCase);
         private static readonly Regex scriptOptionPattern = new Regex("(\\w+)\\s*=\\s*\"([^\"]*)\"");
 

@@ -117,6 +117,12 @@ namespace IBM.Data.Tools.Provider.Common
             return new VSCommand(sql, CommandType.Text, vsConnection);
         }
 
+        /// <summary>Runs a statement on the provider's connection; the rows it changed.</summary>
+        protected int ExecuteCommand(string sql)
+        {
+            return GetSQLCommand(sql).ExecuteCommand();
+        }
+
         /// <summary>The command that lists the objects that the filter lets through.</summary>
         public virtual VSCommand GetDbObject()
         {

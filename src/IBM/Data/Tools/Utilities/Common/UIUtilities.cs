@@ -13,6 +13,19 @@ namespace IBM.Data.Tools.Utilities.Common
         private static readonly Dictionary<string, int> nameCounters = new Dictionary<string, int>();
 
         /// <summary>
+        /// A default name short enough for servers with 8-character object names (z/OS keys):
+        /// the prefix cut so that it and its number fit in 8 characters.
+        /// </summary>
+        public static string GetANewName_ShortVersion(string prefix)
+        {
+            string name = GetANewName(prefix);
+            if (name.Length <= 8 || prefix == null)
+                return name;
+            string number = name.Substring(prefix.Length);
+            return prefix.Substring(0, Math.Max(0, 8 - number.Length)) + number;
+        }
+
+        /// <summary>
         /// A default name for a new object: the prefix followed by the next number counted for
         /// that prefix in this process (KEY1, KEY2, ...).
         /// </summary>
