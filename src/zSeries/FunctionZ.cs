@@ -386,12 +386,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         public override string GetDropDDL(IFunction dbObject)
         {
             string ddl = "DROP ";
-            UDFDB2 udf = dbObject as UDFDB2;
+            UserDefinedFunction udf = dbObject as UserDefinedFunction;
             string newline = "\r\n";
             string terminator;
             // Falls back to "@" when no statement terminator is configured. The terminator is
             // placed on its own line after the statement.
-            if (!Options.GetStatementTerminator(out terminator))
+            if (!ScriptSettings.TryGetStatementTerminator(out terminator))
             {
                 terminator = "@";
             }
@@ -402,11 +402,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 prefix += ".";
             }
-            if (udf.SpecificName != null && udf.SpecificName.Length > 0)
+            if (udf.GetSpecificName() != null && udf.GetSpecificName().Length > 0)
             {
                 // The specific name is preferred because it identifies one overload. The
                 // unqualified FUNCTION name form is used only when no specific name exists.
-                ddl = ddl + "SPECIFIC FUNCTION " + prefix + udf.SpecificName + newline;
+                ddl = ddl + "SPECIFIC FUNCTION " + prefix + udf.GetSpecificName() + newline;
             }
             else
             {

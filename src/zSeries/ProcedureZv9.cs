@@ -273,7 +273,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					VSPrivilege privilegeProvider = currDataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
 					{
-						sReturn += privilegeProvider.GetGrantRevokeStatement(z.GetSpecificName(), (IServerCore) z);
+						sReturn += privilegeProvider.GetGrantRevokeStatement(z.ListOfPrivileges, (IServerCore) z);
 					}
 				}
 			}
@@ -717,7 +717,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 				// When a change cannot be altered in place, the whole procedure is dropped and
 				// created again instead of altered.
-				if (oldSP.RequiresDropAndRecreate(currDataConn.VsConnInst, newSP))
+				if (newSP.IsDefinitionChanged(oldSP))
 				{
 					ddl += getDropAndRecreateDDL(oldSP, newSP);
 				}
@@ -731,7 +731,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					if (string.Compare(oldOptions.GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
 					{
 						string options = "";
-						if (oldSP.GetResultSets() != newSP.GetResultSets() || isSQLBodyDirty(oldSP, newSP))
+						if (oldSP.GetResultSetCount() != newSP.GetResultSetCount() || isSQLBodyDirty(oldSP, newSP))
 							options += getCodeForResultSets(newSP);
 						if (string.Compare(oldOptions.GetWlmEnvironment(), newOptions.GetWlmEnvironment(), true) != 0)
 							options = options + " " + getCodeForWLMEnv(newSP);
@@ -779,7 +779,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 						string text2 = "";
 						if (oldSP.DebugModeOption != newSP.DebugModeOption)
 							text2 += getCodeForDebugMode(newSP);
-						if (oldSP.GetResultSets() != newSP.GetResultSets() || isSQLBodyDirty(oldSP, newSP))
+						if (oldSP.GetResultSetCount() != newSP.GetResultSetCount() || isSQLBodyDirty(oldSP, newSP))
 							text2 += getCodeForResultSets(newSP);
 						if (string.Compare(oldOptions.GetWlmEnvironment(), newOptions.GetWlmEnvironment(), true) != 0)
 							text2 = text2 + " " + getCodeForWLMEnv(newSP);

@@ -576,7 +576,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2PROVIDER).TraceError, e.Message);
 				VsaiDB2Trace.FncData(TABLE_GPT_METHOD_ID,1,e.Message);
 			}
-			VsaiDB2Trace.FncData(TABLE_GPT_METHOD_ID,2,hasChanged);
+			VsaiDB2Trace.FncData(TABLE_GPT_METHOD_ID,2,hasChanged.ToString());
 			return hasChanged;
 		}
 

@@ -49,13 +49,13 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{
 				// Flags are checked in a fixed order and the first one set wins. If none is set,
 				// the parameter reports no subtype.
-				if ( ((IBMUDFParam)m_sp).DataType.Options.NoCharSubType )
+				if ( m_sp.OS390SPParamProp.NoCharSubType )
 					return VSDataType.CHAR_NO_SUBTYPE;
-				else if ( ((IBMUDFParam)m_sp).DataType.Options.ForMixedData )
+				else if ( m_sp.OS390SPParamProp.ForMixedData )
 					return VSDataType.CHAR_FOR_MIXED_DATA;
-				else if ( ((IBMUDFParam)m_sp).DataType.Options.ForSBCSData )
+				else if ( m_sp.OS390SPParamProp.ForSBCSData )
 					return VSDataType.CHAR_FOR_SBCS_DATA;
-				else if ( ((IBMUDFParam)m_sp).DataType.Options.ForBitData )
+				else if ( m_sp.OS390SPParamProp.ForBitData )
 					return VSDataType.CHAR_FOR_BIT_DATA;
 				else return VSDataType.CHAR_NO_SUBTYPE;
 			}
@@ -67,15 +67,15 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				// Only the matching flag is set to true. An unrecognized string is treated as no
 				// subtype.
 				if ( value.Equals(VSDataType.CHAR_NO_SUBTYPE) )
-					((IBMUDFParam)m_sp).DataType.Options.NoCharSubType = true;
+					m_sp.OS390SPParamProp.NoCharSubType = true;
 				else if ( value.Equals(VSDataType.CHAR_FOR_MIXED_DATA) )
-					((IBMUDFParam)m_sp).DataType.Options.ForMixedData = true;
+					m_sp.OS390SPParamProp.ForMixedData = true;
 				else if ( value.Equals(VSDataType.CHAR_FOR_SBCS_DATA) )
-					((IBMUDFParam)m_sp).DataType.Options.ForSBCSData = true;
+					m_sp.OS390SPParamProp.ForSBCSData = true;
 				else if ( value.Equals(VSDataType.CHAR_FOR_BIT_DATA) )
-					((IBMUDFParam)m_sp).DataType.Options.ForBitData = true;
+					m_sp.OS390SPParamProp.ForBitData = true;
 				else
-					((IBMUDFParam)m_sp).DataType.Options.NoCharSubType = true;
+					m_sp.OS390SPParamProp.NoCharSubType = true;
 			}
 		}
 		#endregion 
@@ -115,11 +115,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			{   
 				// Default, then EBCDIC, then ASCII: the first flag set decides. With no flag set,
 				// the getter reports the default scheme.
-				if (((IBMUDFParam)m_sp).DataType.Options.DefaultSchema)
+				if (m_sp.OS390SPParamProp.DefaultSchema)
 					return VSDataType.ENCODING_DEFAULT;
-				else if (((IBMUDFParam)m_sp).DataType.Options.EBCDICSchema)
+				else if (m_sp.OS390SPParamProp.EBCDICSchema)
 					return VSDataType.ENCODING_EBCDIC;
-				else if (((IBMUDFParam)m_sp).DataType.Options.ASCIISchema)
+				else if (m_sp.OS390SPParamProp.ASCIISchema)
 					return VSDataType.ENCODING_ASCII;
 				else return VSDataType.ENCODING_DEFAULT;
 			}
@@ -131,11 +131,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				// Only EBCDIC and ASCII are matched explicitly. Every other value, including the
 				// default constant, sets the default flag.
 				if (value.Equals(VSDataType.ENCODING_EBCDIC))
-					((IBMUDFParam)m_sp).DataType.Options.EBCDICSchema = true;
+					m_sp.OS390SPParamProp.EBCDICSchema = true;
 				else if (value.Equals(VSDataType.ENCODING_ASCII))
-					((IBMUDFParam)m_sp).DataType.Options.ASCIISchema = true;			
+					m_sp.OS390SPParamProp.ASCIISchema = true;			
 				else
-					((IBMUDFParam)m_sp).DataType.Options.DefaultSchema = true;
+					m_sp.OS390SPParamProp.DefaultSchema = true;
 			}
 		}
 		#endregion 

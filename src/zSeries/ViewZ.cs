@@ -209,7 +209,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     oldObj = newObj;
                 }
                 strTemp = base.GetDropDDL(oldObj);
-                strAlter = base.GetAlterDDL(newObj);
+                strAlter = base.GetCreateDDL(newObj);
                 if (BgenNewLine)
                 {
                     strException = strTemp + "\r\n" + strAlter;

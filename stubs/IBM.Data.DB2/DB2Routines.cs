@@ -42,6 +42,11 @@ namespace IBM.Data.DB2
         private static readonly Dictionary<string, Func<DB2RoutineCall, DataSet>> s_routines =
             new Dictionary<string, Func<DB2RoutineCall, DataSet>>(StringComparer.OrdinalIgnoreCase);
 
+        static DB2Routines()
+        {
+            DB2EasRoutines.Register();
+        }
+
         /// <summary>
         /// Registers a routine. The handler returns the routine's result sets, or null for none;
         /// it raises DB2Exception for a server error.

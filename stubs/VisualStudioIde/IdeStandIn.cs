@@ -1,9 +1,11 @@
 // Stand-in for the Visual Studio IDE's automation objects (EnvDTE.DTE, its command bars and
 // buttons), so that the provider's code that reaches the IDE runs without it. Each object is a
 // proxy of its interface that keeps what is set on it: properties, added items and event
-// handlers. Execute() on a control raises its Click, as a click in the IDE would.
+// handlers. Execute() on a control raises its Click, as a click in the IDE would. A web site of a
+// folder opens as the solution's project (OpenWebSite), so generated files land in that folder.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
@@ -25,6 +27,44 @@ namespace VisualStudioIde
         public static DTE CreateDte()
         {
             return (DTE)Create(typeof(DTE));
+        }
+
+        /// <summary>
+        /// Opens the web site of the folder as a project of the solution, as the IDE lists it:
+        /// FullName is the folder in the IDE's form (ending in a backslash), the items are the
+        /// folder's files and sub-folders; a file added from disk becomes an item.
+        /// </summary>
+        public static Project OpenWebSite(DTE dte, string folder)
+        {
+            folder = Path.GetFullPath(folder).TrimEnd('/', '\\');
+            Project project = (Project)Create(typeof(Project));
+            Of(project).properties["Name"] = Path.GetFileName(folder);
+            Of(project).properties["FullName"] = folder + "\\";
+            Of(project).properties["ProjectItems"] = FolderItems(folder);
+            Of(dte.Solution.Projects).items.Add(project);
+            return project;
+        }
+
+        private static ProjectItems FolderItems(string folder)
+        {
+            ProjectItems items = (ProjectItems)Create(typeof(ProjectItems));
+            foreach (string entry in Directory.GetFileSystemEntries(folder))
+                Of(items).items.Add(FileItem(entry));
+            return items;
+        }
+
+        private static ProjectItem FileItem(string path)
+        {
+            ProjectItem item = (ProjectItem)Create(typeof(ProjectItem));
+            Of(item).properties["Name"] = Path.GetFileName(path);
+            Of(item).properties["FileNames"] = path;
+            Of(item).properties["ProjectItems"] = Directory.Exists(path) ? FolderItems(path) : Create(typeof(ProjectItems));
+            return item;
+        }
+
+        private static IdeStandIn Of(object proxy)
+        {
+            return (IdeStandIn)System.Runtime.Remoting.RemotingServices.GetRealProxy(proxy);
         }
 
         private static object Create(Type type)
@@ -68,6 +108,13 @@ namespace VisualStudioIde
                     ((IdeStandIn)System.Runtime.Remoting.RemotingServices.GetRealProxy(result)).properties["Name"] = args[0];
                 items.Add(result);
             }
+            else if (name == "AddFromFile")
+            {
+                result = FileItem((string)args[0]);
+                items.Add(result);
+            }
+            else if (name == "GetEnumerator")
+                result = items.GetEnumerator();
             else if (name == "Execute")
                 Raise("Click");
             else if (name.StartsWith("get_"))

@@ -24,6 +24,14 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        private readonly OS390ParamOptions os390Options = new OS390ParamOptions();
+
+        /// <summary>The subtype and encoding of a z/OS routine's character parameter.</summary>
+        public OS390ParamOptions OS390SPParamProp
+        {
+            get { return os390Options; }
+        }
+
         public ParamMode Mode
         {
             get { return mode; }

@@ -145,6 +145,30 @@ namespace IBM.Data.Tools.Provider.Common
             return null;
         }
 
+        /// <summary>The command that makes the version current for the calls that follow; null where there are none.</summary>
+        public virtual VSCommand GetSetCurrentRoutineVersion(string version)
+        {
+            return null;
+        }
+
+        /// <summary>The command that drops one version of a procedure; the whole procedure where there are none.</summary>
+        public virtual VSCommand GetDbObjectDrop(string schemaName, string uniqueName, string version)
+        {
+            return GetDbObjectDrop(schemaName, uniqueName);
+        }
+
+        /// <summary>The commented-out script that drops one version of the procedure.</summary>
+        public virtual string GetDropSource(IProcedure dbObject, string version)
+        {
+            return GetDropSource(dbObject);
+        }
+
+        /// <summary>Debugs one version of a procedure; the procedure itself where there are none.</summary>
+        public virtual void LaunchDebugger(string procedureName, string procedureSchema, string specificName, string version)
+        {
+            LaunchDebugger(procedureName, procedureSchema, specificName);
+        }
+
         /// <summary>Where the procedure's body starts in the text the debugger shows.</summary>
         public virtual int GetProcedureBodyOffsetForDebugger()
         {

@@ -63,6 +63,30 @@ namespace IBM.Data.Tools.Task.Common
             Execute(command);
         }
 
+        /// <summary>
+        /// Changes the password with which the services of a group connect
+        /// (SetupParams_IBMWSUpdatePwd, on db2eas.updatepassword); gives the routine's message.
+        /// </summary>
+        public string UpdateWebServicePassword(VSConnection connection, string group, string password)
+        {
+            VSCommand command = connection.CreateCommand("db2eas.updatepassword", CommandType.StoredProcedure);
+            connection.VsProviderInst.SetupParams_IBMWSUpdatePwd(group, password, connection, ref command);
+            Execute(command);
+            return OutputText(command, "outmsg");
+        }
+
+        /// <summary>Starts (SetupParams_IBMWSStartApp) or stops (SetupParams_IBMWSStopApp) the web-service application; gives the routine's message.</summary>
+        public string StartStopWebServiceApp(VSConnection connection, bool start)
+        {
+            VSCommand command = connection.CreateCommand("", CommandType.StoredProcedure);
+            if (start)
+                connection.VsProviderInst.SetupParams_IBMWSStartApp(ref command);
+            else
+                connection.VsProviderInst.SetupParams_IBMWSStopApp(ref command);
+            Execute(command);
+            return OutputText(command, "outmsg");
+        }
+
         private static string OutputText(VSCommand command, string name)
         {
             DbParameterCollection parameters = command.DbCommandInst.Parameters;

@@ -508,11 +508,11 @@ namespace IBM.Data.Tools.WebService.DB2
                 // codeFileName as the bare folder.
                 if (string.Compare(language, "CSharp", true) == 0)
                 {
-                    codeFileName = codeFileName + "\\App_code\\" + className + ".cs";
+                    codeFileName = codeFileName + "\\App_Code\\" + className + ".cs";
                 }
                 else if (string.Compare(language, "Visual Basic", true) == 0)
                 {
-                    codeFileName = codeFileName + "\\App_code\\" + className + ".vb";
+                    codeFileName = codeFileName + "\\App_Code\\" + className + ".vb";
                 }
                 asmxPath = projectPath.Substring(0, num2) + "\\" + className + ".asmx";
                 webConfigFile = projectPath.Substring(0, num2) + "\\Web.config";
@@ -719,11 +719,11 @@ namespace IBM.Data.Tools.WebService.DB2
                 codeFileName = projectPath.Substring(0, num2);
                 if (string.Compare(language, "CSharp", true) == 0)
                 {
-                    codeFileName = codeFileName + "\\App_code\\" + className + ".cs";
+                    codeFileName = codeFileName + "\\App_Code\\" + className + ".cs";
                 }
                 else if (string.Compare(language, "Visual Basic", true) == 0)
                 {
-                    codeFileName = codeFileName + "\\App_code\\" + className + ".vb";
+                    codeFileName = codeFileName + "\\App_Code\\" + className + ".vb";
                 }
                 asmxPath = projectPath.Substring(0, num2) + "\\" + className + ".asmx";
                 webConfigFile = projectPath.Substring(0, num2) + "\\Web.config";
