@@ -3,11 +3,15 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.Informix;
 using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.Task.Common;
+using IBM.Data.Tools.WebService.Common;
 using Microsoft.VisualStudio.CommandBars;
 using VisualStudioIde;
 
@@ -20,7 +24,14 @@ static class Program
         "       Example <db2|informix> exec \"<connection string>\" \"<sql>\"\n" +
         "       Example db2 toolbar [BUTTON]\n" +
         "       Example db2 list \"<connection string>\" <schemas|tablespaces|tables|views|procedures|functions|users|groups|webservices> [schema] [tabletypes]\n" +
-        "       Example db2 details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>";
+        "       Example db2 details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>\n" +
+        "       Example db2 wsdeploy \"<connection string>\" <table|view|procedure|function> <schema> <name>\n" +
+        "       Example db2 <wsredeploy|wsdrop> \"<connection string>\" <service>\n" +
+        "       Example db2 wspassword \"<connection string>\" <group> <password>\n" +
+        "       Example db2 wsapp \"<connection string>\" <start|stop>\n" +
+        "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
+        "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <xsr schema> <xsr name> <web site folder>\n" +
+        "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...";
 
     static int Main(string[] args)
     {
@@ -42,6 +53,8 @@ static class Program
                 case "toolbar": return Toolbar(provider, args.Length > 2 ? args[2] : null);
                 case "list": return Browse(provider, args[2], args[3], args.Length > 4 ? args[4] : null, args.Length > 5 ? args[5] : null, null);
                 case "details": return Browse(provider, args[2], args[3], args[4], null, args[5]);
+                case "wsdeploy": case "wsredeploy": case "wsdrop": case "wspassword": case "wsapp":
+                case "wsgenerate": case "wsdecompose": case "wstypes": return WebService(provider, args);
             }
         }
         catch (IndexOutOfRangeException)
@@ -235,6 +248,96 @@ static class Program
             }
         }
         return 0;
+    }
+
+    /// <summary>
+    /// The web-service actions of the explorer's menus: deploy an object as a DADX service,
+    /// redeploy or drop one, change its group's password, start or stop the service application;
+    /// generate an ASP.NET service into the open web site; map SQL types for a consumer.
+    /// </summary>
+    static int WebService(VSProvider provider, string[] args)
+    {
+        string verb = args[1], kind = args.Length > 3 ? args[3] : null;
+        DB2Connection connection = new DB2Connection(args[2]);
+        try
+        {
+            connection.Open();
+            VSConnection c = provider.CreateConnection(connection);
+            AnswerDialogs(args[2]);
+            bool done;
+            switch (verb)
+            {
+                case "wsdeploy":
+                    done = kind == "table" ? c.TablesFolderProvider.DeployIBMWebService(args[4], args[5])
+                        : kind == "view" ? c.ViewsFolderProvider.DeployIBMWebService(args[4], args[5])
+                        : kind == "procedure" ? c.ProceduresFolderProvider.DeployIBMWebService(args[4], args[5])
+                        : c.FuncFolderProvider.DeployIBMWebService(args[4], args[5], "S");
+                    break;
+                case "wsredeploy": done = c.IBMWebServiceProvider.replaceDeploy(args[3]); break;
+                case "wsdrop": done = c.IBMWebServiceProvider.drop(args[3]); break;
+                case "wspassword":
+                    Console.WriteLine(new TaskServerDataAccess().UpdateWebServicePassword(c, args[3], args[4]));
+                    return 0;
+                case "wsapp":
+                    Console.WriteLine(new TaskServerDataAccess().StartStopWebServiceApp(c, args[3] == "start"));
+                    return 0;
+                case "wsgenerate":
+                    VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                    IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, args[6]);
+                    done = kind == "table" ? c.TablesFolderProvider.DeployMSWebService(args[4], args[5])
+                        : kind == "view" ? c.ViewsFolderProvider.DeployMSWebService(args[4], args[5])
+                        : kind == "procedure" ? c.ProceduresFolderProvider.DeployMSWebService(args[4], args[5])
+                        : c.FuncFolderProvider.DeployMSWebService(args[4], args[5], args[5], "S");
+                    foreach (string file in System.IO.Directory.GetFiles(args[6], "*", System.IO.SearchOption.AllDirectories))
+                        Console.WriteLine("file: " + file);
+                    break;
+                case "wsdecompose":
+                    VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                    IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, args[7]);
+                    done = c.ProceduresFolderProvider.DeployXSRWebService(args[3], args[4], args[5], args[6]);
+                    foreach (string file in System.IO.Directory.GetFiles(args[7], "*", System.IO.SearchOption.AllDirectories))
+                        Console.WriteLine("file: " + file);
+                    break;
+                default:
+                    for (int i = 3; i < args.Length; i++)
+                        Console.WriteLine(args[i] + ": DADX " + c.IBMWebServiceConsumer.GetDadxSqlType(args[i]) + ", XSD " + c.IBMWebServiceConsumer.GetXsdType(args[i]));
+                    return 0;
+            }
+            Console.WriteLine(verb + (done ? " done" : " not done"));
+            return done ? 0 : 1;
+        }
+        catch (Exception e)
+        {
+            Report(provider, e);
+            return 1;
+        }
+        finally
+        {
+            connection.Close();
+        }
+    }
+
+    /// <summary>
+    /// The user's part in the provider's dialogs: each is printed and accepted (OK; Yes for a
+    /// question); the enable dialog is given the connection string. A message box prints its text.
+    /// </summary>
+    static void AnswerDialogs(string connectionString)
+    {
+        List<Form> answered = new List<Form>();
+        Application.Idle += delegate
+        {
+            foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                if (!form.Modal || answered.Contains(form))
+                    continue;
+                answered.Add(form);
+                System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Console.WriteLine("dialog: " + form.Text + (text != null ? ": " + text.GetValue(form) : ""));
+                if (form is EnableWSDialog)
+                    ((EnableWSDialog)form).ConnectionString = connectionString;
+                form.DialogResult = text != null ? DialogResult.Yes : DialogResult.OK;
+            }
+        };
     }
 
     static void Report(VSProvider provider, Exception e)

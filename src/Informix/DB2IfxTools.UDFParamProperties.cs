@@ -30,7 +30,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			// A new parameter gets its own parameter object before InitParams runs, because every
 			// setter below writes through m_sp.
-			m_sp = new IBM.Data.Tools.IBMObjects.ProcedureParam(vsConn, true);
+			m_sp = new IBM.Data.Tools.IBMObjects.ProcedureParam();
 			InitParams();
 			// Mode is already set to IN inside InitParams; this repeats that assignment.
 			this.Mode = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
@@ -98,13 +98,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			get
 			{
 				// A parameter without a data type shows an empty string instead of failing.
-				if (this.m_sp.DataType == null)
+				if (this.m_sp.TypeName == null)
 					return string.Empty;
-				return SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.DataType.Name);
+				return SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeName);
 			}
 			// The setter assumes the data type object exists; unlike the getter, it has no null
 			// check.
-			set { this.m_sp.DataType.Name = value; }
+			set { this.m_sp.TypeName = value; }
 		}
 
 		/// <summary>
@@ -127,8 +127,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Description("UDFPARAM_WGT_LENGTH_Desc")]
 		public override int Length
 		{
-			get { return this.m_sp.GetLength(); }
-			set { this.m_sp.SetLength(value); }
+			get { return this.m_sp.Length; }
+			set { this.m_sp.Length = value; }
 		}
 
 		/// <summary>
@@ -140,8 +140,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Editor( typeof(int), typeof(int) )]
 		public override int Precision
 		{
-			get	{ return this.m_sp.GetPrecision(); }
-			set	{ this.m_sp.SetPrecision(value);  }
+			get	{ return this.m_sp.Length; }
+			set	{ this.m_sp.Length = value;  }
 		}
 
 		[Category("UDFPARAM_WGT_GENERAL"),
@@ -150,8 +150,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Description("UDFPARAM_WGT_SCALE_Desc")]
 		public override int Scale
 		{
-			get	{ return this.m_sp.GetScale(); }
-			set { this.m_sp.SetScale(value); }
+			get	{ return this.m_sp.Scale; }
+			set { this.m_sp.Scale = value; }
 		}
 
 		/// <summary>
@@ -165,8 +165,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override bool IsBinaryData
 		{
-			get { return this.m_sp.IsByte(); }
-			set { this.m_sp.SetByte(value); }
+			get { return this.m_sp.ForBitData; }
+			set { this.m_sp.ForBitData = value; }
 		}
 
 		/// <summary>
@@ -181,8 +181,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string Units
 		{
-			get { return this.m_sp.GetUnits(); }
-			set { this.m_sp.SetUnits(value); }
+			get { return this.m_sp.Units; }
+			set { this.m_sp.Units = value; }
 		}
 
 		/// <summary>
@@ -215,8 +215,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string DataTypeStyle
 		{
-			get	{ return this.m_sp.GetSqlType(); }
-			set { this.m_sp.SetSqlType(value); }
+			get	{ return this.m_sp.DataTypeStyle; }
+			set { this.m_sp.DataTypeStyle = value; }
 		}
 
 		/// <summary>
@@ -229,8 +229,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string Like_OwnerName
 		{
-			get { return SQLIdentifierFormatter.FormatUserIdentifier((this.m_sp.GetLikeOwnerName())); }
-			set { this.m_sp.SetLikeOwnerName(value); }
+			get { return SQLIdentifierFormatter.FormatUserIdentifier((this.m_sp.LikeOwnerName)); }
+			set { this.m_sp.LikeOwnerName = value; }
 		}
 
 		/// <summary>
@@ -243,8 +243,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string Like_TableName
 		{
-			get { return SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.GetLikeTableName()); }
-			set { this.m_sp.SetLikeTableName(value); }
+			get { return SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.LikeTableName); }
+			set { this.m_sp.LikeTableName = value; }
 		}
 
 		/// <summary>
@@ -258,8 +258,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string Like_ColumnName
 		{
-			get { return SQLIdentifierFormatter.FormatUserIdentifier((this.m_sp.GetLikeColumnName())); }
-			set { this.m_sp.SetLikeColumnName(value); }
+			get { return SQLIdentifierFormatter.FormatUserIdentifier((this.m_sp.LikeColumnName)); }
+			set { this.m_sp.LikeColumnName = value; }
 		}
 
 		[DisplayName("IDS_PARAM_REF_TYPE"),
@@ -269,8 +269,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string References_Type
 		{
-			get { return this.m_sp.GetReferencesType(); }
-			set { this.m_sp.SetReferencesType(value); }
+			get { return this.m_sp.ReferencesType; }
+			set { this.m_sp.ReferencesType = value; }
 		}
 
 		/// <summary>
@@ -283,8 +283,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override bool References_DefaultNull
 		{
-			get { return this.m_sp.IsDefaultReferenceDefaultNULL(); }
-			set { this.m_sp.SetDefaultReferenceDefaultNULL(value); }
+			get { return this.m_sp.ReferencesDefaultNull; }
+			set { this.m_sp.ReferencesDefaultNull = value; }
 		}
 
 		/// <summary>
@@ -297,8 +297,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string DefaultValue
 		{
-			get	{ return this.m_sp.GetDefaultValue(); }
-			set { this.m_sp.SetDefaultValue(value); }
+			get	{ return this.m_sp.DefaultValue; }
+			set { this.m_sp.DefaultValue = value; }
 		}
 
 		/// <summary>
@@ -311,8 +311,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override int StartIndex
 		{
-			get { return this.m_sp.GetStartIndex(); }
-			set { this.m_sp.SetStartIndex(value); }
+			get { return this.m_sp.StartIndex; }
+			set { this.m_sp.StartIndex = value; }
 		}
 
 
@@ -323,8 +323,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 		public override string TimeQualifier
 		{
-			get { return this.m_sp.GetTimeQualifier(); }
-			set { this.m_sp.SetTimeQualifier(value); }
+			get { return this.m_sp.TimeQualifier; }
+			set { this.m_sp.TimeQualifier = value; }
 		}
 
 		/// <summary>
@@ -336,8 +336,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Description("TABCOLS_WGT_Storage_Desc")]
 		public override string Storage
 		{
-			get { return this.m_sp.GetStorage(); }
-			set { this.m_sp.SetStorage(value); }
+			get { return this.m_sp.Storage; }
+			set { this.m_sp.Storage = value; }
 		}
 
 		/// <summary>
@@ -346,8 +346,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		[Editor( typeof(int), typeof(int) )]
 		public override int Reserve
 		{
-			get	{ return this.m_sp.GetReserve(); }
-			set	{ this.m_sp.SetReserve(value);  }
+			get	{ return this.m_sp.Reserve; }
+			set	{ this.m_sp.Reserve = value;  }
 		}
 
 		/// <summary>
@@ -446,7 +446,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				ListBox SpLikeTableName = new ListBox();
 				// The table choices depend on the LIKE owner already set, so the owner must be
 				// chosen before the table, and the table before the column.
-				SpLikeTableName.Items.AddRange(populateTblName(this.m_sp.GetLikeOwnerName()));
+				SpLikeTableName.Items.AddRange(populateTblName(this.m_sp.LikeOwnerName));
 				return SpLikeTableName;
 			}
 
@@ -456,7 +456,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				ListBox SpLikeColName = new ListBox();
 				// Columns are looked up from the current LIKE owner and table; with either unset
 				// the drop-down is empty.
-				SpLikeColName.Items.AddRange(populateTblColName(m_sp.GetLikeOwnerName(), m_sp.GetLikeTableName()));
+				SpLikeColName.Items.AddRange(populateTblColName(m_sp.LikeOwnerName, m_sp.LikeTableName));
 				return SpLikeColName;
 			}
 

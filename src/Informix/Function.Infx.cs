@@ -113,7 +113,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             string signatureError = "";
             // Signature errors do not stop the build; they join the other messages so all of them
             // are reported together.
-            string signature = dataObject.GetSignatureDDL(dataConn.VsConnInst, out signatureError);
+            string signature = dataObject.GetSignature(dataConn.VsConnInst, out signatureError);
             if (!String.IsNullOrEmpty(signatureError))
                 dz += signatureError;
 
@@ -129,21 +129,21 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 createDDL += "RETURNING " + retClause + "\r\n";
                 // The object keeps the RETURNING text it was built with.
-                dataObject.ReturningClause = "RETURNING " + retClause;
+                dataObject.ReturnsClause = "RETURNING " + retClause;
             }
             else
             {
                 dz = dz + CNLS.loadString("FD_USER_ERROR_NO_RTNTYPES") + "\r\n";
             }
 
-            if (!String.IsNullOrEmpty(dataObject.SpecificName))
+            if (!String.IsNullOrEmpty(dataObject.GetSpecificName()))
             {
                 createDDL += "SPECIFIC ";
-                if (dataObject.Schema != null && dataObject.Schema.Trim().Length != 0)
+                if (dataObject.SchemaName != null && dataObject.SchemaName.Trim().Length != 0)
                 {
-                    createDDL += dataObject.Schema + ".";
+                    createDDL += dataObject.SchemaName + ".";
                 }
-                createDDL += dataObject.SpecificName + "\r\n";
+                createDDL += dataObject.GetSpecificName() + "\r\n";
             }
 
             if (!String.IsNullOrEmpty(dataObject.Language))
@@ -160,9 +160,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 createDDL += "DOCUMENT '" + escapeSQLLiteral(dataObject.Comment) + "'\r\n";
             }
-            if (!String.IsNullOrEmpty(dataObject.ListingDirectory))
+            if (!String.IsNullOrEmpty(dataObject.ListingFileName))
             {
-                createDDL += "WITH LISTING IN '" + escapeSQLLiteral(dataObject.ListingDirectory) + "'\r\n";
+                createDDL += "WITH LISTING IN '" + escapeSQLLiteral(dataObject.ListingFileName) + "'\r\n";
             }
 
             // Grants go after the CREATE statement, separated by the script statement separator,
@@ -198,7 +198,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 {
                     VSPrivilege privilegeDefinition = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
                     if (privilegeDefinition != null)
-                        privilegeSql += privilegeDefinition.GetGrantRevokeStatement(dataObject.PrivilegeAddCollection, dataObject);
+                        privilegeSql += privilegeDefinition.GetGrantRevokeStatement(dataObject.ListOfPrivileges, dataObject);
                 }
             }
             catch (VSCreateDDLException e)
@@ -228,14 +228,14 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 string retClause = "";
                 UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
-                SortedList srtList = dataObject.ReturnParameterCollection;
+                SortedList srtList = dataObject.ReturnColumns;
                 IEnumerator keyEnum = srtList.Keys.GetEnumerator();
                 while (keyEnum.MoveNext())
                 {
-                    RoutineParameter retParam = (RoutineParameter)srtList[keyEnum.Current];
-                    if (string.Compare(retParam.TypeSpecification, CNLS.loadString("IDS_PARAM_SPECIFY_DTYPE_SQL"), true) == 0)
+                    ProcedureParam retParam = (ProcedureParam)srtList[keyEnum.Current];
+                    if (string.Compare(retParam.DataTypeStyle, CNLS.loadString("IDS_PARAM_SPECIFY_DTYPE_SQL"), true) == 0)
                     {
-                        string type = retParam.DataType.ToUpper();
+                        string type = retParam.TypeName.ToUpper();
                         // Each return column adds its type plus a trailing comma; the last comma
                         // is cut after the loop. Example: CHAR length 10 and INTEGER give
                         // "CHAR(10),INTEGER".
@@ -248,12 +248,12 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                         {
                             // Only the character types listed above get a length suffix; other SQL
                             // types are written by name alone.
-                            retClause += "(" + ((DataTypeParameter)retParam).Length + ")";
+                            retClause += "(" + retParam.Length + ")";
                         }
                         else if (type.Equals(VSDataType.SQL_TYPE_DECIMAL) || type.Equals(VSDataType.SQL_TYPE_MONEY))
                         {
-                            int scale = ((DataTypeParameter)retParam).Scale;
-                            retClause += "(" + ((DataTypeParameter)retParam).Precision;
+                            int scale = retParam.Scale;
+                            retClause += "(" + retParam.Length;
                             // A scale of zero or less is left out, so DECIMAL precision 8 scale 0
                             // becomes "DECIMAL(8)" and scale 2 becomes "DECIMAL(8,2)".
                             if (scale > 0)
@@ -263,12 +263,12 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                             retClause += ")";
                         }
                     }
-                    else if (string.Compare(retParam.TypeSpecification, CNLS.loadString("IDS_PARAM_SPECIFY_DTYPE_REF"), true) == 0)
+                    else if (string.Compare(retParam.DataTypeStyle, CNLS.loadString("IDS_PARAM_SPECIFY_DTYPE_REF"), true) == 0)
                     {
                         string refType = "";
-                        if (!String.IsNullOrEmpty(retParam.ReferenceType))
+                        if (!String.IsNullOrEmpty(retParam.ReferencesType))
                         {
-                            refType += retParam.ReferenceType;
+                            refType += retParam.ReferencesType;
                         }
                         // When no reference type is set, the clause still gets "REFERENCES " with
                         // nothing after it.
@@ -412,26 +412,26 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 terminator = "@";
             }
 
-            string tempSchemaName = dataObject.Schema;
+            string tempSchemaName = dataObject.SchemaName;
             // The "." is added only to a schema that is not blank.
             if (tempSchemaName != null && tempSchemaName.Trim().Length != 0)
             {
                 tempSchemaName += ".";
             }
 
-            if (!String.IsNullOrEmpty(dataObject.SpecificName))
+            if (!String.IsNullOrEmpty(dataObject.GetSpecificName()))
             {
                 // A specific name picks one overload with no signature needed.
-                createDDL += "SPECIFIC FUNCTION " + tempSchemaName + dataObject.SpecificName + "\r\n";
+                createDDL += "SPECIFIC FUNCTION " + tempSchemaName + dataObject.GetSpecificName() + "\r\n";
             }
             else
             {
                 createDDL += "FUNCTION ";
 
                 //Check if the Function resides in a particular scheme
-                if (!String.IsNullOrEmpty(dataObject.Schema))
+                if (!String.IsNullOrEmpty(dataObject.SchemaName))
                 {
-                    createDDL += dataObject.Schema + ".";
+                    createDDL += dataObject.SchemaName + ".";
                 }
 
                 string signature = getSignatureWithoutMode(dataObject.Name);
@@ -468,9 +468,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             //Check if the Function resides in a particular scheme                
             createDDL += "FUNCTION ";
-            if (!String.IsNullOrEmpty(dataObject.Schema))
+            if (!String.IsNullOrEmpty(dataObject.SchemaName))
             {
-                createDDL += dataObject.Schema + ".";
+                createDDL += dataObject.SchemaName + ".";
             }
 
             string whereClause = getSignatureWithoutMode(dataObject.Name);
@@ -530,11 +530,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 // Grants are built only when the new collection has entries and both collections
                 // exist.
-                if (oldFn.PrivilegeAddCollection != null && newFn.PrivilegeAddCollection != null && newFn.PrivilegeAddCollection.Count > 0)
+                if (oldFn.ListOfPrivileges != null && newFn.ListOfPrivileges != null && newFn.ListOfPrivileges.Count > 0)
                 {
                     VSPrivilege privilegeDefinition = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
                     if (privilegeDefinition != null)
-                        privilegeSql += privilegeDefinition.GetGrantRevokeStatement(oldFn.PrivilegeAddCollection, newFn.PrivilegeAddCollection, newFn);
+                        privilegeSql += privilegeDefinition.GetGrantRevokeStatement(oldFn.ListOfPrivileges, newFn.ListOfPrivileges, newFn);
                 }
             }
             catch (VSCreateDDLException e)

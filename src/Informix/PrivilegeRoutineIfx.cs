@@ -166,7 +166,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					objName = "PROCEDURE";
 					// A routine with parameters and no return type, or a routine whose name is
 					// unique, is named without a signature.
-					if (rc.GetParameters().Count > 0 && rc.ReturnType() == null)
+					if (rc.GetParameters().Count > 0 && !IBM.Data.Tools.db2vcxml.StringUtil.HasValue(rc.ReturnsClause))
 					{
 						name = rc.Name;
 					}
@@ -176,7 +176,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					}
 					else
 					{
-						name = rc.Signature();
+						name = rc.GetQuotedName() + "(" + rc.GetParameterList() + ")";
 					}
 					// Procedure parameters are stripped of their leading word here; function names
 					// are left as chosen.
@@ -202,14 +202,14 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				if (sn.GetSpecificName() != null && sn.GetSpecificName().Length != 0)
 				{
 					objName = "SPECIFIC FUNCTION";
-					// The full specific name is used here, unlike procedures, which take
-					// SpecificName().
-					name = sn.FullSpecificName;
+					// The specific name is used here, as for procedures, which take
+					// GetSpecificName().
+					name = sn.GetSpecificName();
 				}
 				else
 				{
 					objName = "FUNCTION";
-					if (sn.GetParameters().Count > 0 && sn.ReturnType() == null)
+					if (sn.GetParameters().Count > 0 && !IBM.Data.Tools.db2vcxml.StringUtil.HasValue(sn.ReturnsClause))
 					{
 						name = sn.Name;
 					}
@@ -219,7 +219,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					}
 					else
 					{
-						name = sn.Signature();
+						name = sn.GetQuotedName() + "(" + sn.GetParameterList() + ")";
 					}
 				}
 						

@@ -318,7 +318,7 @@ order by 2, 1";
         /// or privilege provider is available. A definition error is added to validationErrors and
         /// its partial DDL is still returned. Any other error is only traced.
         /// </summary>
-        protected string generateGrantRevokeStatement_ForPrivileges(DataConn dc, StoredProcedure sp){
+        protected string generateGrantRevokeStatement_ForPrivileges(DataConn dc, Procedure sp){
             VSPrivilege pvWrapper=null;
             string stmt = "";
 
@@ -328,7 +328,7 @@ order by 2, 1";
 					pvWrapper = dc.VsConnInst.PrivilegeRoutineObjectProvider;
 
 					if (pvWrapper != null) {
-						stmt += pvWrapper.GetGrantRevokeStatement(sp.Get_SP_Privileges, sp);
+						stmt += pvWrapper.GetGrantRevokeStatement(sp.ListOfPrivileges, sp);
 					}
 				}
   
@@ -372,7 +372,7 @@ order by 2, 1";
         /// </summary>
         public override string GetDropDDL(IProcedure dbObject) {
 
-            StoredProcedure sp = dbObject as StoredProcedure;
+            Procedure sp = dbObject as Procedure;
             string strDropMain;
             string strTerminator;
             string owner;
@@ -382,27 +382,27 @@ order by 2, 1";
             strDropMain= "DROP ";
 
 			// When no terminator is configured, "@" ends the DROP statement.
-			if (!VcXmlConfig.TryGetStatementTerminator(out strTerminator))
+			if (!ScriptSettings.TryGetStatementTerminator(out strTerminator))
             {
 				strTerminator = "@";
             }
 
-            owner = sp.SP_Owner;
+            owner = sp.SchemaName;
             if ((owner != null) && (owner.Trim().Length > 0)) {
                 owner += ".";
             }
 
             // A specific name is dropped by itself, without the signature, so overloads need no
             // type list.
-            if ((sp.Specific_SP != null) && (sp.Specific_SP.Length > 0)) {
+            if ((sp.GetSpecificName() != null) && (sp.GetSpecificName().Length > 0)) {
                 strDropMain += 
                     "SPECIFIC PROCEDURE " + 
-                    owner + sp.Specific_SP+"\r\n";
+                    owner + sp.GetSpecificName()+"\r\n";
             } else {
                 strDropMain += "PROCEDURE ";
 
-                if ((sp.SP_Owner != null) && (sp.SP_Owner.Length > 0)) {
-                    strDropMain += sp.SP_Owner + ".";
+                if ((sp.SchemaName != null) && (sp.SchemaName.Length > 0)) {
+                    strDropMain += sp.SchemaName + ".";
                 }
 
                 // Calculate signature from concatenation of routine name and types of input parms.
@@ -427,7 +427,7 @@ order by 2, 1";
         /// </summary>
         public string GetDropDDL(IProcedure dbObject, string schemaName) {
 
-            StoredProcedure sp = dbObject as StoredProcedure;
+            Procedure sp = dbObject as Procedure;
             string strDropMain;
             string strTerminator;
             string owner;
@@ -436,7 +436,7 @@ order by 2, 1";
 
             strDropMain= "DROP ";
 
-			if (!VcXmlConfig.TryGetStatementTerminator(out strTerminator))
+			if (!ScriptSettings.TryGetStatementTerminator(out strTerminator))
             {
 				strTerminator = "@";
             }
@@ -448,16 +448,16 @@ order by 2, 1";
 
             // This overload writes "PROCEDURE" before the specific name, without SPECIFIC, and
             // takes the owner from schemaName. In the signature branch below, the owner still
-            // comes from sp.SP_Owner.
-            if ((sp.Specific_SP != null) && (sp.Specific_SP.Length > 0)) {
+            // comes from sp.SchemaName.
+            if ((sp.GetSpecificName() != null) && (sp.GetSpecificName().Length > 0)) {
                 strDropMain += 
                     "PROCEDURE " + 
-                    owner + sp.Specific_SP+"\r\n";
+                    owner + sp.GetSpecificName()+"\r\n";
             } else {
                 strDropMain += "PROCEDURE ";
 
-                if ((sp.SP_Owner != null) && (sp.SP_Owner.Length > 0)) {
-                    strDropMain += sp.SP_Owner + ".";
+                if ((sp.SchemaName != null) && (sp.SchemaName.Length > 0)) {
+                    strDropMain += sp.SchemaName + ".";
                 }
 
                 // Calculate signature from concatenation of routine name and types of input parms.
@@ -499,7 +499,7 @@ order by 2, 1";
 		/// Generate DDL Statement for creating stored procedures.
 		/// </summary>
 		public override string GetCreateDDL(IProcedure dbObject) {			
-			StoredProcedure sp;
+			Procedure sp;
 			DataConn dc;
 			string owner;
 			string strCreateMain;
@@ -511,9 +511,9 @@ order by 2, 1";
             // together with the DDL built so far.
             validationErrors = "";
 
-			sp = dbObject as StoredProcedure;
+			sp = dbObject as Procedure;
 			dc = sp.Parent as DataConn;
-			owner = sp.SP_Owner;
+			owner = sp.SchemaName;
 
             if ((owner != null) && (owner.Trim().Length > 0)) {
                 owner += ".";
@@ -528,7 +528,7 @@ order by 2, 1";
 			strQNameErrors = "";
 			// Any name errors are collected rather than thrown, so the full script is still built
 			// and handed back in the exception.
-			strQuotedObjName = sp.GetQName(dc.VsConnInst, out strQNameErrors);
+			strQuotedObjName = sp.GetSignature(dc.VsConnInst, out strQNameErrors);
 
 			if ((strQNameErrors != null) && (strQNameErrors.Length > 0)) {
 				validationErrors += strQNameErrors;
@@ -536,18 +536,18 @@ order by 2, 1";
 
             strCreateMain = "CREATE PROCEDURE " + strQuotedObjName + "\r\n";
 
-            if ((sp.SP_Returns != null) && (sp.SP_Returns.Length > 0)) {
-                strCreateMain += sp.SP_Returns + "\r\n";
+            if ((sp.ReturnsClause != null) && (sp.ReturnsClause.Length > 0)) {
+                strCreateMain += sp.ReturnsClause + "\r\n";
             }
 
-            if ((sp.Specific_SP != null) && (sp.Specific_SP.Length > 0)) {
+            if ((sp.GetSpecificName() != null) && (sp.GetSpecificName().Length > 0)) {
                 // The specific name is qualified with the owner, which already ends in "." when
                 // set.
-                strCreateMain += " SPECIFIC " + owner + sp.Specific_SP + "\r\n";
+                strCreateMain += " SPECIFIC " + owner + sp.GetSpecificName() + "\r\n";
             }
 
-            if ((sp.SP_Options != null) && (sp.SP_Options.Length > 0)) {
-                strCreateMain += " WITH (" + sp.SP_Options + ")\r\n";
+            if ((sp.RoutineModifiers != null) && (sp.RoutineModifiers.Length > 0)) {
+                strCreateMain += " WITH (" + sp.RoutineModifiers + ")\r\n";
             }
 
             strCreateMain += sp.RoutineBody + "\r\n";
@@ -558,8 +558,8 @@ order by 2, 1";
                 strCreateMain += "DOCUMENT '" + sp.Comment + "'\r\n";
             }
 
-            if ((sp.Listing_File != null) && (sp.Listing_File.Length > 0)) {
-                strCreateMain += "WITH LISTING IN '" + sp.Listing_File + "'\r\n";
+            if ((sp.ListingFileName != null) && (sp.ListingFileName.Length > 0)) {
+                strCreateMain += "WITH LISTING IN '" + sp.ListingFileName + "'\r\n";
             }
 
             strPrivileges = generateGrantRevokeStatement_ForPrivileges(dc, sp);
@@ -590,7 +590,7 @@ order by 2, 1";
         /// </summary>
 		public override string GetAlterDDL(IProcedure oldDbObject, IProcedure newDbObject) {
 
-			StoredProcedure spNew, spOrig;
+			Procedure spNew, spOrig;
 			
 			string strAlterDDL = null;
 			bool blnIsModified;
@@ -604,14 +604,14 @@ order by 2, 1";
             // Three outcomes follow. Only in-place options changed: ALTER. Other properties or the
             // body changed: DROP and then CREATE. Nothing changed: only privilege statements.
             try {
-                spNew = newDbObject as StoredProcedure;
-                spOrig = oldDbObject as StoredProcedure;
+                spNew = newDbObject as Procedure;
+                spOrig = oldDbObject as Procedure;
 
                 if ((spOrig == null) || (spNew == null)) {
                     return null;
                 }
 
-                blnIsModified = spNew.IsModified(spOrig);
+                blnIsModified = spNew.IsDefinitionChanged(spOrig);
                 blnIsSQLBodyDirty = isSQLBodyDirty(spOrig, spNew);
 
                 if (blnIsModified) {
@@ -680,7 +680,7 @@ order by 2, 1";
         /// <summary>
         /// Generates the statement for modifying existing stored procedures' privileges (Grant and Revoke statements).
         /// </summary>		
-        protected string constructAlterPrivilegesSql(StoredProcedure oldsp, StoredProcedure newsp){
+        protected string constructAlterPrivilegesSql(Procedure oldsp, Procedure newsp){
 
             VSPrivilege pvWrapper=null;
 
@@ -691,12 +691,12 @@ order by 2, 1";
 				// Privileges are compared only when the new procedure has at least one.
 				// dc.VsConnInst is not checked for null here; a resulting exception is caught
 				// below and only traced.
-				if ((oldsp.Get_SP_Privileges != null) && (newsp.Get_SP_Privileges != null) && (newsp.Get_SP_Privileges.Count > 0)) {
+				if ((oldsp.ListOfPrivileges != null) && (newsp.ListOfPrivileges != null) && (newsp.ListOfPrivileges.Count > 0)) {
 
 					pvWrapper   = dc.VsConnInst.PrivilegeRoutineObjectProvider;
 
 					if (pvWrapper != null) {
-						strPrv += pvWrapper.GetGrantRevokeStatement(oldsp.Get_SP_Privileges, newsp.Get_SP_Privileges, newsp);
+						strPrv += pvWrapper.GetGrantRevokeStatement(oldsp.ListOfPrivileges, newsp.ListOfPrivileges, newsp);
 					}
 				}
 				
@@ -719,7 +719,7 @@ order by 2, 1";
          }
 
 
-        protected void updateMessagePane(string[] sModifiedSPOptions, StoredProcedure oldSP) {
+        protected void updateMessagePane(string[] sModifiedSPOptions, Procedure oldSP) {
             string sMsgPaneCriticalMessages;
 
             if (sModifiedSPOptions==null) {
@@ -775,14 +775,14 @@ order by 2, 1";
          }
         
 
-        private string generateAlterDDL(StoredProcedure cur_SP, StoredProcedure orig_SP) {
+        private string generateAlterDDL(Procedure cur_SP, Procedure orig_SP) {
             string strAlterDDL = "";
             string strCurOwner;
             string strCurOptions, strOrigOptions;
             string strModify;
 
             try {
-                strCurOwner = cur_SP.SP_Owner;
+                strCurOwner = cur_SP.SchemaName;
                 if ((strCurOwner != null) && (strCurOwner.Trim().Length > 0)) {
                     strCurOwner += ".";
                 }
@@ -793,8 +793,8 @@ order by 2, 1";
 
                 strAlterDDL = "ALTER PROCEDURE " + strCurOwner + cur_SP.Name + "\r\n";
 
-                strCurOptions = cur_SP.SP_Options;
-                strOrigOptions = orig_SP.SP_Options;
+                strCurOptions = cur_SP.RoutineModifiers;
+                strOrigOptions = orig_SP.RoutineModifiers;
                 strModify = "";
 
                 if (strCurOptions == null) {
@@ -810,8 +810,8 @@ order by 2, 1";
                     strModify = "MODIFY ";
                 }
 
-                if ((cur_SP.SP_Options != null) && (cur_SP.SP_Options.Length > 0)) {
-                    strAlterDDL += " WITH (" + strModify + cur_SP.SP_Options + ")\r\n";
+                if ((cur_SP.RoutineModifiers != null) && (cur_SP.RoutineModifiers.Length > 0)) {
+                    strAlterDDL += " WITH (" + strModify + cur_SP.RoutineModifiers + ")\r\n";
                 }
 
                 if ((validationErrors != null) && (validationErrors.Length > 0)) {
@@ -864,7 +864,7 @@ order by 2, 1";
         /// <summary>
         /// Gets the names of the procedure properties that differ between the original and the current procedure.
         /// </summary>
-        private string[] GetSPPropertyDeltas(StoredProcedure orig_SP, StoredProcedure cur_SP) {
+        private string[] GetSPPropertyDeltas(Procedure orig_SP, Procedure cur_SP) {
             XmlDocument origDoc = new XmlDocument();
             XmlDocument curDoc = new XmlDocument();
             string spPath;
@@ -1084,7 +1084,7 @@ order by 2, 1";
                     }
                     
                     tempXmlStr = myProcedure.GetXmlDbObjectDetails(schemaName, uniqueName);
-                    StoredProcedure currentComGUI = new StoredProcedure(base.VsConnectionInst.DataConn);
+                    Procedure currentComGUI = new Procedure(base.VsConnectionInst.DataConn);
                     currentComGUI.SetXML(tempXmlStr);
 
                     ResultsetDefdlg displayUI=null;
@@ -1114,7 +1114,7 @@ order by 2, 1";
 		/// <param name="orig_SP"></param>
 		/// <param name="cur_SP"></param>
 		/// <returns></returns>
-		public bool isSQLBodyDirty(StoredProcedure orig_SP, StoredProcedure cur_SP) {
+		public bool isSQLBodyDirty(Procedure orig_SP, Procedure cur_SP) {
 			string orig_sqlbody_adj=null;
 
 			if ((cur_SP == null) || (orig_SP == null)) {

@@ -140,7 +140,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // The failure is written to both traces before the exception leaves, because
                 // callers see only the bare message.
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Informix).TraceError, "ArgumentException: GetDbObjectDetails");
-                VsaiDB2Trace.FncData(FNC.FncProvider, FVL.ExceptionVerbosity, "ArgumentException: GetDbObjectDetails");
+                VsaiDB2Trace.FncData(VsaiDB2pFnc.FncProvider, DBTraceType.Error, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }
 
@@ -196,7 +196,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             else
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Informix).TraceError, "ArgumentException: GetDbObjectDetails");
-                VsaiDB2Trace.FncData(FNC.FncProvider, FVL.ExceptionVerbosity, "ArgumentException: GetDbObjectDetails");
+                VsaiDB2Trace.FncData(VsaiDB2pFnc.FncProvider, DBTraceType.Error, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }
             return (this.getSQL(whereClause));
@@ -296,7 +296,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             string signatureErrors;
 			string createStmt = "";
 
-            string schemaName = procedure.SchemaName();
+            string schemaName = procedure.SchemaName;
             if (schemaName != null && schemaName.Trim().Length != 0)
                 schemaName += ".";
 
@@ -304,7 +304,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             // Errors are collected rather than thrown, so the script is still fully built and can
             // be attached to the exception thrown at the end.
-            if (!IBM.Data.Tools.db2vcxml.TextUtilities.HasText(procedure.Name))
+            if (!IBM.Data.Tools.db2vcxml.StringUtil.HasValue(procedure.Name))
                 validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 
             signatureErrors = "";
@@ -316,20 +316,20 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 			#region DDL Generation
 			createStmt = "SET ENVIRONMENT DEBUGMODE ";
-			// A DebugMode of 0 means the procedure is compiled with debugging ON. Any other value
-			// turns it OFF.
-			createStmt += procedure.DebugMode() == 0 ? "'ON'" : "'OFF'";
+			// With no debug mode option, or AllowDebugMode, the procedure is compiled with debugging
+			// ON. DisallowDebugMode and DisableDebugMode turn it OFF.
+			createStmt += procedure.DebugModeOption <= IBMObjects.Routine.DebugModeOptions.AllowDebugMode ? "'ON'" : "'OFF'";
 
 			// The separator splits the environment statement from CREATE PROCEDURE so each runs as
 			// its own statement.
 			createStmt += "\r\n" + statementSeparator + "\r\n";
 			createStmt += "CREATE PROCEDURE " + signature + "\r\n";
-            if (procedure.ReturnsClause() != null && procedure.ReturnsClause().Length > 0)
-			    createStmt += procedure.ReturnsClause() + "\r\n";
-            if (procedure.SpecificName() != null && procedure.SpecificName().Length > 0)
-			    createStmt += " SPECIFIC " + schemaName + procedure.SpecificName() + "\r\n";
-            if ((procedure.RoutineModifiers() != null) && (procedure.RoutineModifiers().Length > 0))
-			    createStmt += " WITH (" + procedure.RoutineModifiers() + ")\r\n";
+            if (procedure.ReturnsClause != null && procedure.ReturnsClause.Length > 0)
+			    createStmt += procedure.ReturnsClause + "\r\n";
+            if (procedure.GetSpecificName() != null && procedure.GetSpecificName().Length > 0)
+			    createStmt += " SPECIFIC " + schemaName + procedure.GetSpecificName() + "\r\n";
+            if ((procedure.RoutineModifiers != null) && (procedure.RoutineModifiers.Length > 0))
+			    createStmt += " WITH (" + procedure.RoutineModifiers + ")\r\n";
 
 			/// add the Procedure Body
 			createStmt += (procedure as IBMObjects.Routine).RoutineBody + "\r\n";
@@ -339,13 +339,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			if (procedure.Comment != null && procedure.Comment.Length != 0)
 				createStmt += "DOCUMENT '" + escapeLiteral(procedure.Comment) + "'\r\n";
 
-			if (procedure.ListingFileName() != null && procedure.ListingFileName().Length != 0)
-				createStmt += "WITH LISTING IN '" + escapeLiteral(procedure.ListingFileName()) + "'\r\n";
+			if (procedure.ListingFileName != null && procedure.ListingFileName.Length != 0)
+				createStmt += "WITH LISTING IN '" + escapeLiteral(procedure.ListingFileName) + "'\r\n";
 
             /// Get Privileges 
             string privileges = generateGrantRevokeStatement_ForPrivileges(dbConnection , procedure);
             /// Add the generated statement to createStmt.
-            if (IBM.Data.Tools.db2vcxml.TextUtilities.HasText(privileges))
+            if (IBM.Data.Tools.db2vcxml.StringUtil.HasValue(privileges))
             {
                 createStmt += privileges;
                 // A separator is added only when privileges exist, so the script does not end with
@@ -357,7 +357,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             if (validationErrors != null && 0 != validationErrors.Length)
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, validationErrors);
-			    VsaiDB2Trace.FncData(FNC.VerifyCreateDDL, FVL.ExceptionVerbosity, validationErrors);
+			    VsaiDB2Trace.FncData(VsaiDB2pFnc.VerifyCreateDDL, DBTraceType.Error, validationErrors);
 				// The exception carries the generated script as well as the errors, so the caller
 				// can show the DDL together with the problems.
 				throw new VSCreateDDLException(validationErrors, createStmt);
@@ -392,7 +392,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 if (oldProcedure == null || newProcedure == null)
                     return null;
 
-                isDirty = newProcedure.IsChangedFrom(oldProcedure);
+                isDirty = newProcedure.IsDefinitionChanged(oldProcedure);
                 // The body check runs even when IsChangedFrom reports no change, because the
                 // else-if branch relies on it independently.
                 ifSQLBodyChanged = isSQLBodyDirty(oldProcedure, newProcedure);
@@ -444,7 +444,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             catch (VSCreateDDLException xcp)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, xcp.StackTrace);
-				VsaiDB2Trace.FncData(FNC.GetAlterDDL, FVL.ExceptionVerbosity, xcp.StackTrace);
+				VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, DBTraceType.Error, xcp.StackTrace);
                 // GetCreateDDL throws after building its script, so that script is kept here.
                 // validationErrors stays set, and the check below throws again with the combined
                 // text.
@@ -455,13 +455,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // Other exceptions are only traced, and whatever script has been built so far is
                 // still returned.
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, e.StackTrace);
-				VsaiDB2Trace.FncData(FNC.GetAlterDDL, FVL.WarningVerbosity, e.StackTrace);
+				VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, DBTraceType.Warning, e.StackTrace);
             }
 
             if (validationErrors != null && 0 != validationErrors.Length)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, validationErrors);
-                VsaiDB2Trace.FncData(FNC.GetAlterDDL, 3, validationErrors);
+                VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, 3, validationErrors);
                 throw new VSCreateDDLException(validationErrors, alterStmt);
             }
 
@@ -482,17 +482,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             try
             {
                 /// Construct Full Procedure Name.
-                string schemaName = newProcedure.SchemaName();
+                string schemaName = newProcedure.SchemaName;
                 if (schemaName != null && schemaName.Trim().Length != 0)
                     schemaName += ".";
-                if (!IBM.Data.Tools.db2vcxml.TextUtilities.HasText(newProcedure.Name))
+                if (!IBM.Data.Tools.db2vcxml.StringUtil.HasValue(newProcedure.Name))
                     validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 
                 /// Construct the Alter Statement with the required operations.
                 alterStmt = "ALTER PROCEDURE " + schemaName + newProcedure.Name + "\r\n";
 
-                string newModifiers = newProcedure.RoutineModifiers();
-                string oldModifiers = oldProcedure.RoutineModifiers();
+                string newModifiers = newProcedure.RoutineModifiers;
+                string oldModifiers = oldProcedure.RoutineModifiers;
                 string modifyKeyword = "";
                 if (newModifiers == null)
                     newModifiers = "";
@@ -503,13 +503,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 if (newModifiers.Trim().Length > 0 && oldModifiers.Trim().Length > 0)
                     modifyKeyword = "MODIFY ";
 
-                if (newProcedure.RoutineModifiers() != null && newProcedure.RoutineModifiers().Length != 0)
-                    alterStmt = alterStmt + " WITH (" + modifyKeyword + newProcedure.RoutineModifiers() + ")\r\n";
+                if (newProcedure.RoutineModifiers != null && newProcedure.RoutineModifiers.Length != 0)
+                    alterStmt = alterStmt + " WITH (" + modifyKeyword + newProcedure.RoutineModifiers + ")\r\n";
 
                 if (validationErrors != null && 0 != validationErrors.Length)
                 {
                     VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, validationErrors);
-                    VsaiDB2Trace.FncData(FNC.GetAlterDDL, 4, validationErrors);
+                    VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, 4, validationErrors);
                     // This exception is caught just below and only reported, so the partial ALTER
                     // text is still returned. validationErrors stays set, so GetAlterDDL throws
                     // afterwards.
@@ -519,7 +519,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             catch (Exception e)
             {
                 VSServiceProvider.OutputManagerInst.AddMessage(e.Message);
-                VsaiDB2Trace.FncData(FNC.GetAlterDDL, 5, e.Message);
+                VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, 5, e.Message);
             }
 			return(alterStmt);
         }

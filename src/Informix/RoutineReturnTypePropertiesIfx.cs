@@ -22,7 +22,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 	public class RoutineReturnTypePropertiesIfx : UDFReturnTypeProperties
 	{
 		protected ProcedureParam m_sp;
-		public string[] dtypes = db2mwizutil.f_specifyDataType;
+		public string[] dtypes = DataTypeNames.IdsTypes;
 
 		/// <summary>
 		/// This constructor skips the defaults applied by the connection constructor, so the
@@ -38,7 +38,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			// A fresh parameter starts as VARCHAR with the default VARCHAR length; see
 			// initializeProperties().
-			m_sp = new ProcedureParam(vsConn, false);
+			m_sp = new ProcedureParam();
 			initializeProperties();
 		}
 
@@ -93,10 +93,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				// A parameter without a DT yields an empty type name rather than throwing. The
 				// setter, by contrast, dereferences DT directly.
-				if (m_sp.DT == null) return "";
-				else return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.DT.TypeName);
+				if (m_sp.TypeName == null) return "";
+				else return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
 			}
-			set { m_sp.DT.TypeName = value; }
+			set { m_sp.TypeName = value; }
 		}
 
 
@@ -136,8 +136,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Description("UDFRTNTYPE_WGT_PRECISION_Desc")]
 		public override int Precision
 		{
-			get { return m_sp.Precision; }
-			set { m_sp.Precision = value; }
+			get { return m_sp.Length; }
+			set { m_sp.Length = value; }
 		}
 
 		[
@@ -158,8 +158,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		Description("UDFRTNTYPE_WGT_BINARY_DATA_Desc"), Browsable(false)]
 		public override bool IsBinaryData
 		{
-			get { return m_sp.IsBinaryStr; }
-			set { m_sp.IsBinaryStr = value; }
+			get { return m_sp.ForBitData; }
+			set { m_sp.ForBitData = value; }
 		}
 
 		[

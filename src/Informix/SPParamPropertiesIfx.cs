@@ -33,7 +33,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// </summary>
         private static int DefParamCounter;
 
-        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeConstants.IdsDataTypes;
+        public string[] dtypes = IBM.Data.Tools.db2vcmui.nongui.DataTypeNames.IdsTypes;
 
         #region Parameterized constructor
 
@@ -54,7 +54,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {            
             // A new parameter is created against the connection and then given defaults, so a
             // freshly added parameter starts as an IN VARCHAR with the default VARCHAR length.
-            m_sp = new ProcedureParam(vsConn);
+            m_sp = new ProcedureParam();
             this.InitPropertiesSP();
         }
 
@@ -118,15 +118,15 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             get
             {
                 // A parameter with no type object shows an empty data type instead of failing.
-                if (m_sp.m_Type == null)
+                if (m_sp.TypeName == null)
                     return "";
                 else
-                    return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.m_Type.Name());
+                    return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
             }
 
             // The setter writes to the existing type object and does not create one, unlike the
             // null check in the getter.
-            set { m_sp.m_Type.Name(value); }
+            set { m_sp.TypeName = value; }
         }
 
         /// <summary>Gets/Sets the Scheam name for data type.</summary>
@@ -148,9 +148,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SPPARAM_WGT_LENGTH_Desc")]
         public override int Length
         {
-            get { return m_sp.m_Type.Length; }
+            get { return m_sp.Length; }
 
-            set { m_sp.m_Type.Length = value; }
+            set { m_sp.Length = value; }
         }
 
         /// <summary>gets/sets the precision</summary>        
@@ -160,9 +160,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SPPARAM_WGT_PRECISION_Desc")]
         public override int Precision
         {
-            get { return m_sp.Precision; }
+            get { return m_sp.Length; }
 
-            set { m_sp.Precision = value; }
+            set { m_sp.Length = value; }
         }
 
         /// <summary>gets/sets the scale</summary>        
@@ -172,9 +172,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SPPARAM_WGT_SCALE_Desc")]
         public override int Scale
         {
-            get { return m_sp.m_Type.Scale; }
+            get { return m_sp.Scale; }
 
-            set { m_sp.m_Type.Scale = value; }
+            set { m_sp.Scale = value; }
         }
 
         /// <summary>Gets/Sets whether data type is binary or not.</summary>
@@ -185,9 +185,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SPPARAM_WGT_BINARY_DATA_Desc")]
         public override bool IsBinaryData
         {
-            get { return m_sp.m_Type.IsBinary; }
+            get { return m_sp.ForBitData; }
 
-            set { m_sp.m_Type.IsBinary = value; }
+            set { m_sp.ForBitData = value; }
         }
 
         /// <summary>gets/sets the Units</summary>        
@@ -223,7 +223,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SPPARAM_WGT_MODE_Desc")]
         public override string Mode
         { 
-            get { return m_sp.m_Mode.ToString(); }
+            get { return m_sp.Mode.ToString(); }
 
             set
             {
@@ -235,11 +235,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // than IN or INOUT, including an empty string, becomes OUT.
                 value = value.Trim().ToUpper();
                 if (value.Equals("IN"))
-                    m_sp.m_Mode = ProcedureParam.ParamMode.IN;
+                    m_sp.Mode = ProcedureParam.ParamMode.IN;
                 else if (value.Equals("INOUT"))
-                    m_sp.m_Mode = ProcedureParam.ParamMode.INOUT;
+                    m_sp.Mode = ProcedureParam.ParamMode.INOUT;
                 else
-                    m_sp.m_Mode = ProcedureParam.ParamMode.OUT;
+                    m_sp.Mode = ProcedureParam.ParamMode.OUT;
             }
         }
         #endregion General
@@ -253,9 +253,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_SPECIFY_DTYPE_DESC")]
         public override string DataTypeStyle
         {
-            get { return m_sp.GetDataTypeStyle(); }
+            get { return m_sp.DataTypeStyle; }
 
-            set { m_sp.SetDataTypeStyle(value); }
+            set { m_sp.DataTypeStyle = value; }
         }
 
         /// <summary>Gets/Sets Owner name.</summary>
@@ -265,9 +265,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_LIKE_OWNER_DESC")]
         public override string Like_OwnerName
         {
-            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.GetLikeOwn()); }
+            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.LikeOwnerName); }
 
-            set { m_sp.SetLikeOwn(value); }
+            set { m_sp.LikeOwnerName = value; }
         }
 
         /// <summary>Gets/Sets Table name.</summary>
@@ -277,9 +277,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_LIKE_TABLE_DESC")]
         public override string Like_TableName
         {
-            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.GetLikeTbl()); }
+            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.LikeTableName); }
 
-            set { m_sp.SetLikeTbl(value); }
+            set { m_sp.LikeTableName = value; }
         }
 
         /// <summary>Gets/Sets Column name.</summary>
@@ -289,9 +289,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_LIKE_COL_DESC")]
         public override string Like_ColumnName
         {
-            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.GetLikeCol()); }
+            get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.LikeColumnName); }
 
-            set { m_sp.SetLikeCol(value); }
+            set { m_sp.LikeColumnName = value; }
         }
 
         /// <summary>Gets/Sets the type (byte/text).</summary>
@@ -301,9 +301,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_REF_TYPE_DESC")]
         public override string References_Type
         {
-            get { return m_sp.GetRefType(); }
+            get { return m_sp.ReferencesType; }
 
-            set { m_sp.SetRefType(value); }
+            set { m_sp.ReferencesType = value; }
         }
         
         /// <summary>Gets/Sets Defailt to null</summary>        
@@ -313,9 +313,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("IDS_PARAM_REF_DEFAULT_TO_NULL_DESC")]
         public override Boolean References_DefaultNull
         {
-            get { return m_sp.GetNullable(); }
+            get { return m_sp.ReferencesDefaultNull; }
 
-            set { m_sp.SetNullable(value); }
+            set { m_sp.ReferencesDefaultNull = value; }
         }
 
         /// <summary>Gets/Sets the default value.</summary>
@@ -325,9 +325,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("SP_IDS_DEFAULT_VALUE_DESC")]
         public override string DefaultValue
         {
-            get { return (m_sp.DefaultValue()); }
+            get { return (m_sp.DefaultValue); }
 
-            set { m_sp.DefaultValue(value); }
+            set { m_sp.DefaultValue = value; }
         }
         #endregion SQL Parameter
 
@@ -340,9 +340,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("TABCOLS_WGT_START_INDEX_Desc")]
         public override int StartIndex
         {
-            get { return m_sp.GetIndexVal(); }
+            get { return m_sp.StartIndex; }
 
-            set { m_sp.SetIndexVal(value); }
+            set { m_sp.StartIndex = value; }
         }
         /// <summary>Gets/Sets TimeQualifier.</summary>
         [Editor(typeof(string), typeof(string))]
@@ -351,9 +351,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("TABCOLS_WGT_TIME_QUALIFIER_Desc")]
         public override string TimeQualifier
         {
-            get { return m_sp.GetTimeVal(); }
+            get { return m_sp.TimeQualifier; }
 
-            set { m_sp.SetTimeVal(value); }
+            set { m_sp.TimeQualifier = value; }
         }
 
         /// <summary>Gets/Sets Storage.</summary>
@@ -363,9 +363,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("TABCOLS_WGT_Storage_Desc")]
         public override string Storage
         {
-            get { return m_sp.GetStorage(); }
+            get { return m_sp.Storage; }
 
-            set { m_sp.SetStorage(value); }
+            set { m_sp.Storage = value; }
         }
 
         /// <summary>Gets/Sets Column reserve for future.</summary>
@@ -375,9 +375,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         [Description("TABCOLS_WGT_Reserve_Desc")]
         public override int Reserve
         {
-            get { return m_sp.GetReserve(); }
+            get { return m_sp.Reserve; }
 
-            set { m_sp.SetReserve(value); }
+            set { m_sp.Reserve = value; }
         }
         #endregion Info schema
 
@@ -456,7 +456,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 ListBox tblNameListBox = new ListBox();
                 // Table choices depend on the owner currently stored on the parameter, so the
                 // owner has to be picked first; with no owner the list is empty.
-                tblNameListBox.Items.AddRange(populateTblName(m_sp.GetLikeOwn()));
+                tblNameListBox.Items.AddRange(populateTblName(m_sp.LikeOwnerName));
                 return tblNameListBox;
             }
             #endregion IDS_PARAM_LIKE_TABLE
@@ -466,7 +466,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 ListBox tblColNameListBox = new ListBox();
                 // Column choices need both the stored owner and table; if either is missing the
                 // list is empty.
-                tblColNameListBox.Items.AddRange(populateTblColName(m_sp.GetLikeOwn(), m_sp.GetLikeTbl()));
+                tblColNameListBox.Items.AddRange(populateTblColName(m_sp.LikeOwnerName, m_sp.LikeTableName));
                 return tblColNameListBox;
             }
             #endregion IDS_PARAM_LIKE_COL
@@ -642,7 +642,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             if (null != owner && owner.Trim().Length != 0)
             {
                 // remove any delimiters before looking for the dataobject
-                owner = NS_UTILITIES.MiscUtil.RemoveDelimiter(owner.Trim());
+                owner = NS_UTILITIES.IdentifierUtilities.RemoveDelimiter(owner.Trim());
 
                 SchemaObject tblSchemaList;
                 ListOfDB2Objects listOfDB2Objects;
@@ -684,10 +684,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             if (null != owner && owner.Trim().Length != 0 && null != table && table.Trim().Length != 0)
             {
                 // remove any delimiters before looking for the dataobject
-                owner = NS_UTILITIES.MiscUtil.RemoveDelimiter(owner.Trim());
+                owner = NS_UTILITIES.IdentifierUtilities.RemoveDelimiter(owner.Trim());
                 // Delimiters are removed so the plain table name can be compared with the loaded
                 // table names, and the comparison is case-sensitive.
-                table = NS_UTILITIES.MiscUtil.RemoveDelimiter(table.Trim());
+                table = NS_UTILITIES.IdentifierUtilities.RemoveDelimiter(table.Trim());
                 SchemaObject tblSchemaList;
                 ListOfDB2Objects listOfDB2Objects;
 

@@ -137,9 +137,9 @@ namespace IBM.Data.DB2
 
         /// <summary>
         /// Fills the command's parameters from the catalog table SYSCAT.ROUTINEPARMS (ROWTYPE P,
-        /// O, B) for a stored procedure (CommandType.StoredProcedure, or CALL text). When the
-        /// catalog has no such table, the parameters are left empty; an unknown procedure raises
-        /// SQL0440N.
+        /// O, B), after a RETURN parameter for the return status, for a stored procedure
+        /// (CommandType.StoredProcedure, or CALL text). When the catalog has no such table, the
+        /// parameters are left empty; an unknown procedure raises SQL0440N.
         /// </summary>
         public static void DeriveParameters(DB2Command command)
         {
@@ -207,6 +207,8 @@ namespace IBM.Data.DB2
             }
             string specific = Convert.ToString(matching[0][1]);
             command.Parameters.Clear();
+            // As the client does: the procedure's return status comes first, named RETURN.
+            command.Parameters.Add(new DB2Parameter("RETURN", DB2Type.Integer) { Direction = ParameterDirection.ReturnValue });
             foreach (object[] r in matching.Where(r => Convert.ToString(r[1]) == specific))
             {
                 var p = new DB2Parameter();

@@ -63,7 +63,8 @@ namespace IBM.Data.Tools.IBMObjects
         /// <summary>
         /// Reads the procedure from its catalog row as XML (GetXmlDbObjectDetails): the name,
         /// schema, specific name, comment and result sets come from PROCNAME, PROCSCHEMA,
-        /// SPECIFICNAME, REMARKS and RESULT_SETS; the other columns are kept for GetXML.
+        /// SPECIFICNAME, REMARKS and RESULT_SETS, the Informix clauses from ROUTINE_MODIFIER,
+        /// LISTING_FILE_NAME and REFERENCING; the other columns are kept for GetXML.
         /// </summary>
         public void SetXML(string text)
         {
@@ -93,6 +94,12 @@ namespace IBM.Data.Tools.IBMObjects
             int count;
             if (TryGetChildText(sp, "RESULT_SETS", out value) && int.TryParse(value.Trim(), out count))
                 resultSetCount = count;
+            if (TryGetChildText(sp, "ROUTINE_MODIFIER", out value))
+                RoutineModifiers = value.Trim();
+            if (TryGetChildText(sp, "LISTING_FILE_NAME", out value))
+                ListingFileName = value.Trim();
+            if (TryGetChildText(sp, "REFERENCING", out value))
+                ReferencingClause = value.Trim();
         }
 
         /// <summary>
@@ -118,6 +125,10 @@ namespace IBM.Data.Tools.IBMObjects
             SetChildText(sp, "RESULT_SETS", resultSetCount.ToString());
             if (version != null)
                 SetChildText(sp, "VERSION", version);
+            // The Informix header clauses, written where the row had them or where they are set.
+            SetChildTextIfAny(sp, "ROUTINE_MODIFIER", RoutineModifiers);
+            SetChildTextIfAny(sp, "LISTING_FILE_NAME", ListingFileName);
+            SetChildTextIfAny(sp, "REFERENCING", ReferencingClause);
 
             XmlNode zOptions = xml.DocumentElement.SelectSingleNode(zProcedureOptions.ElementName);
             if (zOptions != null)
@@ -136,6 +147,12 @@ namespace IBM.Data.Tools.IBMObjects
             XmlNode child = node.SelectSingleNode(name);
             text = child == null ? null : child.InnerText;
             return child != null;
+        }
+
+        private static void SetChildTextIfAny(XmlNode node, string name, string text)
+        {
+            if (node.SelectSingleNode(name) != null || (text != null && text.Length != 0))
+                SetChildText(node, name, text);
         }
 
         private static void SetChildText(XmlNode node, string name, string text)

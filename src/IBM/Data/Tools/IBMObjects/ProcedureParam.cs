@@ -19,6 +19,16 @@ namespace IBM.Data.Tools.IBMObjects
         private ParamMode mode = ParamMode.IN;
         private string arrayType;
         private int arrayElements;
+        private string dataTypeStyle;
+        private string likeOwnerName;
+        private string likeTableName;
+        private string likeColumnName;
+        private string referencesType;
+        private bool referencesDefaultNull;
+        private int startIndex;
+        private string timeQualifier;
+        private string storage;
+        private int reserve;
 
         public ProcedureParam()
         {
@@ -45,6 +55,80 @@ namespace IBM.Data.Tools.IBMObjects
         /// <summary>The maximum number of elements of the array type.</summary>
         public int GetArrayElements() { return arrayElements; }
         public void SetArrayElements(int value) { arrayElements = value; }
+
+        // The Informix parameter sheets: a parameter's type is given as an SQL data type, LIKE a
+        // column, or REFERENCES BYTE or TEXT (DataTypeStyle names which, in the words of the
+        // IDS_PARAM_SPECIFY_DTYPE_* resources).
+
+        /// <summary>How the type is given: an SQL data type, LIKE a column or REFERENCES a large object.</summary>
+        public string DataTypeStyle
+        {
+            get { return dataTypeStyle; }
+            set { dataTypeStyle = value; }
+        }
+
+        /// <summary>The owner of the table of the LIKE column.</summary>
+        public string LikeOwnerName
+        {
+            get { return likeOwnerName; }
+            set { likeOwnerName = value; }
+        }
+
+        /// <summary>The table of the LIKE column.</summary>
+        public string LikeTableName
+        {
+            get { return likeTableName; }
+            set { likeTableName = value; }
+        }
+
+        /// <summary>The column whose type the parameter takes (LIKE owner.table.column).</summary>
+        public string LikeColumnName
+        {
+            get { return likeColumnName; }
+            set { likeColumnName = value; }
+        }
+
+        /// <summary>BYTE or TEXT for a REFERENCES parameter.</summary>
+        public string ReferencesType
+        {
+            get { return referencesType; }
+            set { referencesType = value; }
+        }
+
+        /// <summary>A REFERENCES parameter defaults to NULL (DEFAULT NULL).</summary>
+        public bool ReferencesDefaultNull
+        {
+            get { return referencesDefaultNull; }
+            set { referencesDefaultNull = value; }
+        }
+
+        /// <summary>The first digit position of a DATETIME or INTERVAL qualifier's first field.</summary>
+        public int StartIndex
+        {
+            get { return startIndex; }
+            set { startIndex = value; }
+        }
+
+        /// <summary>The qualifier of a DATETIME or INTERVAL, e.g. YEAR TO SECOND.</summary>
+        public string TimeQualifier
+        {
+            get { return timeQualifier; }
+            set { timeQualifier = value; }
+        }
+
+        /// <summary>Where a BYTE or TEXT value is stored (IN TABLE or a blobspace).</summary>
+        public string Storage
+        {
+            get { return storage; }
+            set { storage = value; }
+        }
+
+        /// <summary>The reserved length of an NVARCHAR or VARCHAR (its minimum size).</summary>
+        public int Reserve
+        {
+            get { return reserve; }
+            set { reserve = value; }
+        }
 
         /// <summary>
         /// The parameter as the routine's header writes it: "IN NAME TYPE" for a procedure

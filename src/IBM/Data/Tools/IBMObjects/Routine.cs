@@ -23,6 +23,11 @@ namespace IBM.Data.Tools.IBMObjects
         private SortedList parameters = new SortedList();
         private string routineBody = "";
         private DebugModeOptions debugModeOption = DebugModeOptions.None;
+        private string returnsClause = "";
+        private string routineModifiers = "";
+        private string listingFileName = "";
+        private string referencingClause = "";
+        private bool uniqueName;
 
         public Routine()
         {
@@ -57,6 +62,44 @@ namespace IBM.Data.Tools.IBMObjects
             get { return debugModeOption; }
             set { debugModeOption = value; }
         }
+
+        /// <summary>
+        /// The RETURNS clause last built for the routine, e.g. "RETURNS INTEGER"; on Informix the
+        /// RETURNING clause, e.g. "RETURNING INTEGER, CHAR(10)". Empty for none.
+        /// </summary>
+        public string ReturnsClause
+        {
+            get { return returnsClause; }
+            set { returnsClause = value; }
+        }
+
+        /// <summary>The modifiers that an Informix routine lists in WITH (...), e.g. "NOT VARIANT"; empty for none.</summary>
+        public string RoutineModifiers
+        {
+            get { return routineModifiers; }
+            set { routineModifiers = value; }
+        }
+
+        /// <summary>The file that an Informix routine's compile messages go to (WITH LISTING IN); empty for none.</summary>
+        public string ListingFileName
+        {
+            get { return listingFileName; }
+            set { listingFileName = value; }
+        }
+
+        /// <summary>The REFERENCING clause of an Informix trigger routine, e.g. "REFERENCING NEW AS n FOR t"; empty for none.</summary>
+        public string ReferencingClause
+        {
+            get { return referencingClause; }
+            set { referencingClause = value; }
+        }
+
+        /// <summary>
+        /// No other routine of the schema has this name, so the name alone, without a signature,
+        /// names the routine in GRANT and REVOKE.
+        /// </summary>
+        public bool IsUniqueName() { return uniqueName; }
+        public void SetUniqueName(bool value) { uniqueName = value; }
 
         /// <summary>The name, in double quotes when it is not an ordinary upper-case identifier.</summary>
         public string GetQuotedName()
@@ -123,7 +166,8 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// True when this routine's definition differs from original's in more than the body:
-        /// its name, schema, specific name or parameters.
+        /// its name, schema, specific name, Informix header clauses (modifiers, listing file,
+        /// REFERENCING) or parameters.
         /// </summary>
         public bool IsDefinitionChanged(Routine original)
         {
@@ -131,7 +175,10 @@ namespace IBM.Data.Tools.IBMObjects
                 return true;
             if (string.Compare(Name, original.Name, false) != 0 ||
                 string.Compare(SchemaName, original.SchemaName, false) != 0 ||
-                string.Compare(specificName, original.specificName, false) != 0)
+                string.Compare(specificName, original.specificName, false) != 0 ||
+                string.Compare(routineModifiers, original.routineModifiers, false) != 0 ||
+                string.Compare(listingFileName, original.listingFileName, false) != 0 ||
+                string.Compare(referencingClause, original.referencingClause, false) != 0)
                 return true;
             if (parameters.Count != original.parameters.Count)
                 return true;

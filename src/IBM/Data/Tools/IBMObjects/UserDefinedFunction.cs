@@ -5,14 +5,13 @@ namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>
     /// A user-defined function: a routine with its kind ("Scalar" or "Table"), its return
-    /// columns (keyed 1..n, each a Column; one for a scalar function), the RETURNS clause last
-    /// built for it, its language and its external name.
+    /// columns (keyed 1..n, each a Column; one for a scalar function; on Informix each a
+    /// ProcedureParam), its language and its external name.
     /// </summary>
     public class UserDefinedFunction : Routine, IFunction
     {
         private string functionType = "Scalar";
         private SortedList returnColumns = new SortedList();
-        private string returnsClause = "";
         private string language = "";
         private string externalName = "";
 
@@ -35,13 +34,6 @@ namespace IBM.Data.Tools.IBMObjects
         {
             get { return returnColumns; }
             set { returnColumns = value; }
-        }
-
-        /// <summary>The RETURNS clause, e.g. "RETURNS INTEGER".</summary>
-        public string ReturnsClause
-        {
-            get { return returnsClause; }
-            set { returnsClause = value; }
         }
 
         /// <summary>The LANGUAGE clause's value (SQL, OLEDB, …); empty for none.</summary>

@@ -14,7 +14,8 @@ namespace IBM.Data.Tools.Utilities.Common
     public enum DBTraceType
     {
         Error,
-        Info
+        Info,
+        Warning
     }
 
     /// <summary>Functions of the DB2 provider that write trace lines.</summary>
@@ -52,6 +53,9 @@ namespace IBM.Data.Tools.Utilities.Common
         public const string GetDbObjectDetailsV6 = "GetDbObjectDetailsV6";
         public const string GetSQLStatement = "GetSQLStatement";
         public const string GetSQLStatementV6 = "GetSQLStatementV6";
+        public const string FncProvider = "FncProvider";
+        public const string VerifyCreateDDL = "VerifyCreateDDL";
+        public const string GetAlterDDL = "GetAlterDDL";
     }
 
     /// <summary>What a key function's trace line holds.</summary>

@@ -25,6 +25,19 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
             return text;
         }
 
+        /// <summary>
+        /// A delimited identifier loses its quotes, with doubled quotes made single; any other text
+        /// is returned as it is, without folding its case. Null stays null.
+        /// </summary>
+        public static string RemoveDelimiter(string name)
+        {
+            if (name == null)
+                return null;
+            if (name.Length >= 2 && name[0] == '"' && name[name.Length - 1] == '"')
+                return name.Substring(1, name.Length - 2).Replace("\"\"", "\"");
+            return name;
+        }
+
         /// <summary>True for a name that needs no delimiters once upper-cased.</summary>
         public static bool IsOrdinaryIdentifier(string text)
         {
