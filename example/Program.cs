@@ -31,7 +31,13 @@ static class Program
         "       Example db2 wsapp \"<connection string>\" <start|stop>\n" +
         "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
         "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <xsr schema> <xsr name> <web site folder>\n" +
-        "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...";
+        "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...\n" +
+        "       Example <db2|informix> typemap \"<connection string>\" <TYPENAME[(size)]>...\n" +
+        "       Example <db2|informix> connstring \"<connection string>\" [key=value|key=]...\n" +
+        "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
+        "       Example db2 deriveparams \"<connection string>\" <schema> <procedure>\n" +
+        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|check> <schema> <name> [file.xml]\n" +
+        "       Example db2 script \"<connection string>\" <file.sql> [debug]";
 
     static int Main(string[] args)
     {
@@ -55,6 +61,8 @@ static class Program
                 case "details": return Browse(provider, args[2], args[3], args[4], null, args[5]);
                 case "wsdeploy": case "wsredeploy": case "wsdrop": case "wspassword": case "wsapp":
                 case "wsgenerate": case "wsdecompose": case "wstypes": return WebService(provider, args);
+                case "typemap": case "connstring": case "adapter": case "deriveparams": return ProviderServices(provider, args);
+                case "ddl": case "script": return Ddl.Run(provider, args);
             }
         }
         catch (IndexOutOfRangeException)
@@ -279,6 +287,8 @@ static class Program
                     Console.WriteLine(new TaskServerDataAccess().UpdateWebServicePassword(c, args[3], args[4]));
                     return 0;
                 case "wsapp":
+                    if (args[3] != "start" && args[3] != "stop")
+                        goto default;
                     Console.WriteLine(new TaskServerDataAccess().StartStopWebServiceApp(c, args[3] == "start"));
                     return 0;
                 case "wsgenerate":
@@ -298,10 +308,11 @@ static class Program
                     foreach (string file in System.IO.Directory.GetFiles(args[7], "*", System.IO.SearchOption.AllDirectories))
                         Console.WriteLine("file: " + file);
                     break;
-                default:
+                case "wstypes":
                     for (int i = 3; i < args.Length; i++)
                         Console.WriteLine(args[i] + ": DADX " + c.IBMWebServiceConsumer.GetDadxSqlType(args[i]) + ", XSD " + c.IBMWebServiceConsumer.GetXsdType(args[i]));
                     return 0;
+                default: Console.Error.WriteLine(Usage); return 2;
             }
             Console.WriteLine(verb + (done ? " done" : " not done"));
             return done ? 0 : 1;
@@ -340,7 +351,94 @@ static class Program
         };
     }
 
-    static void Report(VSProvider provider, Exception e)
+    /// <summary>
+    /// The data designers' services: a server type name (TYPENAME or TYPENAME(size)) mapped for a
+    /// parameter; the connection string read and rebuilt (key= drops a key); a table filled
+    /// through a data adapter with generated insert, update and delete commands, a change written
+    /// back and the table read again; a procedure's parameters derived.
+    /// </summary>
+    static int ProviderServices(VSProvider provider, string[] args)
+    {
+        DB2Connection connection = new DB2Connection(args[2]);
+        try
+        {
+            connection.Open();
+            VSConnection c = provider.CreateConnection(connection);
+            switch (args[1])
+            {
+                case "typemap":
+                    for (int i = 3; i < args.Length; i++)
+                    {
+                        string[] type = args[i].Split('(', ')');
+                        VSParameter p = new VSCommand("", CommandType.Text, c).CreateParameter();
+                        c.SetParameterTypeFromDatabaseType(type[0], ref p);
+                        p.DbParameterInst.Size = type.Length > 1 ? int.Parse(type[1]) : 0;
+                        Console.WriteLine(args[i] + ": " + c.GetDbTypeAsObjectFromDatabaseType(type[0]) + ", DbType " + p.DbParameterInst.DbType
+                            + ", cast " + c.GetCastAsStringForType(p) + ", provider type " + (c.GetProviderDBType(null, type[0]) ?? "-")
+                            + ", framework type " + (c.GetFrameworkType(null, type[0]) ?? "-"));
+                    }
+                    return 0;
+                case "connstring":
+                    VSConnectionStringBuilder builder = c.CreateVSConnectionStringBuilder();
+                    System.Data.Common.DbConnectionStringBuilder keys = builder.DbConnectionStringBuilderInst;
+                    keys.ConnectionString = args[2];
+                    for (int i = 3; i < args.Length; i++)
+                    {
+                        string key = args[i].Substring(0, args[i].IndexOf('=')), value = args[i].Substring(key.Length + 1);
+                        if (value.Length == 0)
+                            keys.Remove(key);
+                        else
+                            keys[key] = value;
+                    }
+                    Console.WriteLine("builder: " + builder.GetType().Name);
+                    foreach (string key in keys.Keys)
+                        Console.WriteLine(key + " = " + keys[key]);
+                    Console.WriteLine("connection string: " + keys.ConnectionString);
+                    return TestConn(provider, keys.ConnectionString);
+                case "adapter":
+                    VSDataAdapter adapter = provider.CreateDASetAllCommands(new VSCommand("SELECT * FROM " + args[3] + "." + args[4], CommandType.Text, c));
+                    System.Data.Common.DbDataAdapter da = adapter.DbDataAdapterInst;
+                    Console.WriteLine("insert: " + da.InsertCommand.CommandText + "\nupdate: " + da.UpdateCommand.CommandText + "\ndelete: " + da.DeleteCommand.CommandText);
+                    DataTable table = new DataTable();
+                    da.Fill(table);
+                    if (args.Length > 5)
+                    {
+                        string[] where = args[args.Length - 1].Split('=');
+                        DataRow row = args[5] == "insert" ? table.Rows.Add() : table.Rows.Cast<DataRow>().First(r => Convert.ToString(r[where[0]]) == where[1]);
+                        if (args[5] == "delete")
+                            row.Delete();
+                        for (int i = 6; i < args.Length && args[i] != "where"; i++)
+                            row[args[i].Split('=')[0]] = args[i].Substring(args[i].IndexOf('=') + 1);
+                        Console.WriteLine(args[5] + ": " + da.Update(table) + " row(s)");
+                        table = new DataTable();
+                        da.Fill(table);
+                    }
+                    Console.WriteLine(string.Join(" | ", table.Columns.Cast<DataColumn>().Select(col => col.ColumnName)));
+                    foreach (DataRow row in table.Rows)
+                        Console.WriteLine(string.Join(" | ", row.ItemArray));
+                    return 0;
+                case "deriveparams":
+                    VSCommand call = new VSCommand(args[3] + "." + args[4], CommandType.StoredProcedure, c);
+                    provider.DeriveParameters(ref call);
+                    foreach (DB2Parameter p in call.DbCommandInst.Parameters)
+                        Console.WriteLine("parameter: " + p.ParameterName + " " + p.Direction + " " + p.DB2Type + ", cast " + c.GetCastAsStringForType(new VSParameter(p)));
+                    return 0;
+            }
+            Console.Error.WriteLine(Usage);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            Report(provider, e);
+            return 1;
+        }
+        finally
+        {
+            connection.Close();
+        }
+    }
+
+    internal static void Report(VSProvider provider, Exception e)
     {
         string dbMessage;
         Console.WriteLine(e.GetType().Name + ": " + e.Message);

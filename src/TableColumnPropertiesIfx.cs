@@ -33,7 +33,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			// m_col must be created before setDefaults runs, because every property setter it
 			// calls writes through m_col.
-			m_col = new z(vsConn);
+			m_col = new Column();
 
 			// setDefaults is virtual, so a subclass can supply its own starting type, length and
 			// nullability here.
@@ -67,8 +67,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		public override IColumn ContainedObject
 		{
 			get {return m_col;}
-			// The cast throws InvalidCastException if the assigned object is not a z.
-			set {m_col = (z) value;}
+			// The cast throws InvalidCastException if the assigned object is not a Column.
+			set {m_col = (Column) value;}
 		}
 
 
@@ -101,8 +101,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			// When no type object exists, an empty string is returned so the grid shows a blank
 			// instead of throwing.
-			get{if(((g)m_col).a == null) return ""; else return SQLIdentifierFormatter.FormatUserIdentifier(((g)m_col).a.a());}
-			set{((g)m_col).a.a(value);}
+			get{if(m_col.TypeName == null) return ""; else return SQLIdentifierFormatter.FormatUserIdentifier(m_col.TypeName);}
+			set{m_col.TypeName = value;}
 		}
 
 		/// <summary>
@@ -126,8 +126,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		DisplayName("TABCOLS_WGT_ALLOW_NULLS")]
 		public override bool AllowNulls
 		{
-			get{return m_col.f();}
-			set{m_col.f(value);}
+			get{return m_col.Nullable;}
+			set{m_col.Nullable = value;}
 		}
 
 		/// <summary>
@@ -137,8 +137,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Description("TABCOLS_WGT_PKEY_Desc"), TypeConverter(typeof(bool))]
 		public override bool IsPrimaryKey
 		{
-			get{return m_col.a();}
-			set{m_col.b(value);}
+			get{return m_col.IsPrimaryKey();}
+			set{m_col.SetPrimaryKey(value);}
 		}
 
 		/// <summary>
@@ -148,8 +148,8 @@ namespace IBM.Data.Tools.Provider.DB2
         Description("TABCOLS_WGT_BINARY_DATA_Desc"), TypeConverter(typeof(bool)),Browsable(false)]
 		public override bool IsBinaryData
 		{
-			get{return m_col.g();}
-			set{m_col.g(value);}
+			get{return m_col.ForBitData;}
+			set{m_col.ForBitData = value;}
 		}
 		
 		/// <summary>
@@ -159,8 +159,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Description("TABCOLS_WGT_IS_PERSISTED_Desc"), TypeConverter(typeof(bool)), Browsable(false)]
 		public override bool IsPersisted
 		{
-			get{return m_col.b();}
-			set{m_col.a(value);}
+			get{return m_col.GetCache();}
+			set{m_col.SetCache(value);}
 		}
 		
 		/// <summary>
@@ -170,8 +170,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Description("TABCOLS_WGT_IS_IDENTITY_Desc"), TypeConverter(typeof(bool)), Browsable(false)]
 		public override bool IsIdentity
 		{
-			get{return m_col.e();}
-			set{m_col.e(value);}
+			get{return m_col.GetIdentityValue();}
+			set{m_col.SetIdentityValue(value);}
 		}
 
 		/// <summary>
@@ -196,8 +196,8 @@ namespace IBM.Data.Tools.Provider.DB2
         Editor(typeof(Int32), typeof(Int32)), DisplayName("TABCOLS_WGT_LENGTH")]
 		public override int Length
 		{
-			get{return m_col.g();}
-			set{m_col.g(value);}
+			get{return m_col.Length;}
+			set{m_col.Length = value;}
 		}
 
 		/// <summary>
@@ -208,8 +208,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(Int32), typeof(Int32)), DisplayName("TABCOLS_WGT_PRECISION")]
 		public override int Precision
 		{
-			get{return ((g)m_col).e();}
-			set{m_col.f(value);}
+			get{return m_col.Length;}
+			set{m_col.Length = value;}
 		}
 
 		/// <summary>
@@ -222,8 +222,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(Int32), typeof(Int32))]
 		public override int Scale
 		{
-			get{return m_col.f();}
-			set{m_col.h(value);}
+			get{return m_col.Scale;}
+			set{m_col.Scale = value;}
 		}
 		
 
@@ -237,8 +237,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(Int32), typeof(Int32))]
 		public override int NumRowsToPersist
 		{
-			get	{return m_col.c();}
-			set	{m_col.a(value);}
+			get	{return m_col.GetCacheSize();}
+			set	{m_col.SetCacheSize(value);}
 		}
 
 		/// <summary>
@@ -249,8 +249,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Description("TABCOLS_WGT_FORMULA_Desc"),Browsable(false)]
 		public override string Formula
 		{
-			get{return m_col.c();}
-			set{m_col.d(value);}
+			get{return m_col.Formula;}
+			set{m_col.Formula = value;}
 		}
 
 		/// <summary>
@@ -262,8 +262,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(string), typeof(string))]   
 		public override string DefaultValue
 		{
-			get{return ((g)m_col).a();}
-			set{((g)m_col).a(value);}
+			get{return m_col.DefaultValue;}
+			set{m_col.DefaultValue = value;}
 		}
 
 		/// <summary>
@@ -276,8 +276,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(Int32), typeof(Int32))]
 		public override int IdentityIncrement
 		{
-			get{return m_col.b();}
-			set{m_col.c(value);}
+			get{return (int)m_col.GetIncrement();}
+			set{m_col.SetIncrement(value);}
 		}
 
 		/// <summary>
@@ -290,8 +290,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(Int32), typeof(Int32))]
 		public override int IdentitySeed
 		{
-			get	{return m_col.a();}
-			set	{m_col.b(value);}
+			get	{return (int)m_col.GetStartWith();}
+			set	{m_col.SetStartWith(value);}
 		}
 
 		
@@ -307,8 +307,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		TypeConverter(typeof(PropertyList))]
 		public override string Units
 		{
-			get{return m_col.k();}
-			set{m_col.k(value);}
+			get{return m_col.Units;}
+			set{m_col.Units = value;}
 		}
 
 		/// <summary>
@@ -318,8 +318,8 @@ namespace IBM.Data.Tools.Provider.DB2
          DisplayName("TABCOLS_WGT_START_INDEX"),Editor(typeof(Int32), typeof(Int32))]
 		public int StartIndex
 		{
-			get{return m_col.h();}
-			set{m_col.e(value);}
+			get{return m_col.StartIndex;}
+			set{m_col.StartIndex = value;}
 		}
 		
 		#endregion Generic              public Property Wrappers
@@ -334,8 +334,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		Editor(typeof(string), typeof(string)),    DisplayName("TABCOLS_WGT_TIME_QUALIFIER")]
 		public string TimeQualifier
 		{
-			get{return m_col.j();}
-			set{m_col.l(value);}
+			get{return m_col.TimeQualifier;}
+			set{m_col.TimeQualifier = value;}
 		}
 
 		/// <summary>
@@ -345,8 +345,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		DisplayName("TABCOLS_WGT_Storage"),Browsable(false) ] 
 		public string Storage
 		{
-			get{return m_col.l();}
-			set{m_col.j(value);}
+			get{return m_col.Storage;}
+			set{m_col.Storage = value;}
 		}
 		/// <summary>
 		/// This can either be a value of 1 or a value of -1 only for either big or small, and is only for Informix
@@ -357,8 +357,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		DisplayName("TABCOLS_WGT_Reserve")]
 		public int Reserve
 		{
-			get{return m_col.d();}
-			set{m_col.d(value);}
+			get{return m_col.Reserve;}
+			set{m_col.Reserve = value;}
 		}
         
 		#endregion Informix       public Property Wrappers
@@ -374,7 +374,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // For an existing column, only types equivalent to the current one are offered.
                 // This comparison ignores case.
-                if (string.Compare(m_col.m(), p.ACTION_FLAG.MODIFY.ToString(), true) == 0)
+                if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), true) == 0)
                 {
                     if (VsConnInst.IsFeatureSupported(ProviderFeature.PF_IDS_DISTINCTTYPE) && (null != VsConnInst))
                     {
@@ -395,7 +395,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     lb.Items.AddRange(vals);
                     return lb;
                 }
-                else if (string.Compare(m_col.m(), p.ACTION_FLAG.INSERT.ToString(), false) == 0)
+                else if (string.Compare(m_col.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
                 {
                     // For a new column, every supported type is offered, sorted alphabetically.
                     List<string> types = vsConnInst.GetSupportedDataTypes();

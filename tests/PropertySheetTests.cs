@@ -1,10 +1,15 @@
 using System;
 using System.ComponentModel;
+using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using IBM.Data.DB2;
+using IBM.Data.Tools.Extension.Common;
+using IBM.Data.Tools.GUI.Widgets;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
+using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.LUW;
 using Xunit;
@@ -24,12 +29,13 @@ public class PropertySheetTests
         public IContainer Container { get { return null; } }
         public Func<Control, int> Pick;   // which item the user clicks in a dropped-down list
         public Control Dropped;
+        public Func<Form, DialogResult> Answer;   // what the user does in a dialog
 
         public void OnComponentChanged() { }
         public bool OnComponentChanging() { return true; }
         public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
         public void CloseDropDown() { }
-        public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
+        public DialogResult ShowDialog(Form dialog) { return Answer == null ? DialogResult.Cancel : Answer(dialog); }
 
         public void DropDownControl(Control control)
         {
@@ -55,6 +61,92 @@ public class PropertySheetTests
     {
         PropertyDescriptor pd = TypeDescriptor.GetProperties(sheet)[property];
         pd.SetValue(sheet, pd.Converter.ConvertFromString(Row(sheet, property), text));
+    }
+
+    static string[] Names(PropertyDescriptorCollection props, bool readOnly)
+    {
+        return props.Cast<PropertyDescriptor>().Where(p => p.IsReadOnly == readOnly).Select(p => p.Name).OrderBy(n => n).ToArray();
+    }
+
+    /// <summary>The connection the IDE gets for the server (VSConnectionLUWv97 for 9.7).</summary>
+    static VSConnection Luw97(DB2Connection db)
+    {
+        DB2VSProvider provider = new DB2VSProvider();
+        provider.SignUpFeatureList();
+        return VSConnectionManager.GetManager().GetConnection(db.ServerType, db.ServerVersion, provider, db);
+    }
+
+    class OtherKey : Core, IForeignKey, IConstraint, IPrimaryKey { }
+
+    [Fact]
+    public void J33_ColumnAndParameterSheetsShowAndTakeValuesThroughTheGrid()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            db.Open();
+            VSConnection conn = Luw97(db);
+            Assert.Equal("VSConnectionLUWv97", conn.GetType().Name);
+
+            // a new column starts as a nullable VARCHAR of the default length, with no name
+            TableColumnPropertiesDB2 sheet = new TableColumnPropertiesDB2(conn);
+            Column column = (Column)sheet.ContainedObject;
+            column.ActionFlag = ServerCore.ACTION_FLAG.NEW.ToString();
+            PropertyDescriptorCollection shown = Shown(sheet);
+            Assert.Equal("Data type", shown["DataType"].DisplayName);
+            Assert.Equal("VARCHAR", shown["DataType"].GetValue(sheet));
+            Assert.Equal(true, shown["AllowNulls"].GetValue(sheet));
+            Assert.Equal("", shown["Name"].GetValue(sheet));
+
+            // the data type is picked from the drop-down of the server's types, sorted
+            GridRow type = Row(sheet, "DataType");
+            type.Pick = list => ((ListBox)list).Items.IndexOf("INTEGER");
+            type.PropertyDescriptor.SetValue(sheet, ((PropertyCombo)type.PropertyDescriptor.GetEditor(typeof(UITypeEditor))).EditValue(type, type, sheet.DataType));
+            string[] offered = ((ListBox)type.Dropped).Items.Cast<string>().ToArray();
+            Assert.Equal(offered.OrderBy(t => t, StringComparer.Ordinal), offered);
+            Assert.Equal("INTEGER", column.TypeName);
+
+            // typed values go through the converters: names, numbers, flags, the units list
+            Type(sheet, "Name", "order id");
+            Assert.Equal("\"order id\"", shown["Name"].GetValue(sheet));
+            Type(sheet, "AllowNulls", "False");
+            Type(sheet, "Length", "20");
+            Assert.False(column.Nullable);
+            Assert.Equal(20, column.Length);
+            Assert.Throws<ArgumentException>(() => Type(sheet, "Length", "twenty"));   // the grid shows this as an invalid value
+            GridRow units = Row(sheet, "Units");
+            Assert.Equal(new[] { "BYTES", "MEGABYTES", "GIGABYTES" }, units.PropertyDescriptor.Converter.GetStandardValues(units).Cast<string>());
+
+            // the formula is written in a text box dropped under the row
+            GridRow formula = Row(sheet, "Formula");
+            object written = new PropertyCombo().EditValue(formula, formula, "A + 1");
+            Assert.IsType<TextEditorWidget>(formula.Dropped);
+            Assert.Equal("A + 1", written);
+
+            // an existing column keeps its type unless the server lists equivalents
+            column.ActionFlag = ServerCore.ACTION_FLAG.MODIFIED.ToString();
+            Assert.Contains("INTEGER", ((ListBox)sheet.QueryListBox("Data type")).Items.Cast<string>());
+
+            // a procedure parameter takes its mode from the IN / OUT / INOUT list
+            SPParamPropertiesDB2 param = new SPParamPropertiesDB2(conn);
+            GridRow mode = Row(param, "Mode");
+            Assert.Equal(new[] { "IN", "OUT", "INOUT" }, mode.PropertyDescriptor.Converter.GetStandardValues(mode).Cast<string>());
+            Assert.Equal("IN", mode.PropertyDescriptor.GetValue(param));
+            Type(param, "Mode", " inout ");
+            Assert.Equal(ProcedureParam.ParamMode.INOUT, ((ProcedureParam)param.ContainedObject).Mode);
+            Type(param, "Mode", "sideways");   // anything else is an output parameter
+            Assert.Equal("OUT", param.Mode);
+
+            // a trigger's schema is picked from the server's schemas
+            server.Run("INSERT INTO SYSCAT.SCHEMATA (SCHEMANAME) VALUES ('SALES')", "INSERT INTO SYSCAT.SCHEMATA (SCHEMANAME) VALUES ('HR')");
+            TriggerPropertiesLUW trigger = new TriggerPropertiesLUW(conn.DataConn);
+            trigger.SetDefaults("TABLE");
+            GridRow schema = Row(trigger, "SchemaName");
+            schema.Pick = list => 1;
+            schema.PropertyDescriptor.SetValue(trigger, new PropertyCombo().EditValue(schema, schema, trigger.SchemaName));
+            Assert.Equal(new[] { "HR", "SALES" }, ((ListBox)schema.Dropped).Items.Cast<string>());
+            Assert.Equal("SALES", ((Trigger)trigger.ContainedObject).CreatorName);
+        }
     }
 
     [Fact]
@@ -91,7 +183,6 @@ public class PropertySheetTests
         Assert.Equal("price > 0 AND qty < 10", constraint.TextExpression);
     }
 
-
     [Fact]
     public void ForeignKeySheetShowsTheReferenceReadOnlyAndKeepsNamesInCatalogForm()
     {
@@ -125,15 +216,12 @@ public class PropertySheetTests
 
         // the rules have no drop-down list: the editor leaves the value as it is
         GridRow row = Row(sheet, "ActionOnUpdate");
-        Assert.IsType<PropertyCombo>(row.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor)));
+        Assert.IsType<PropertyCombo>(row.PropertyDescriptor.GetEditor(typeof(UITypeEditor)));
         Assert.Equal("RESTRICT", new PropertyCombo().EditValue(row, row, "RESTRICT"));
         Assert.Null(row.Dropped);
         Assert.Equal(new[] { "Primary key", "Unique key", "Foreign key" }, (string[])sheet.QueryListBox("Type"));
         Assert.Null(sheet.QueryDialog("On update"));
     }
-
-
-    class OtherKey : Core, IForeignKey, IConstraint, IPrimaryKey { }
 
     [Fact]
     public void KeySheetsNameNewKeysClearOldNamesAndTakeOnlyTheirOwnModel()
@@ -164,11 +252,6 @@ public class PropertySheetTests
         Assert.Throws<InvalidCastException>(() => new ForeignKeyPropertiesDB2().ContainedObject = new OtherKey());
         Assert.Throws<InvalidCastException>(() => new CheckConstraintPropertiesDB2().ContainedObject = new OtherKey());
         Assert.Throws<InvalidCastException>(() => pk.ContainedObject = new OtherKey());
-    }
-
-    static string[] Names(PropertyDescriptorCollection props, bool readOnly)
-    {
-        return props.Cast<PropertyDescriptor>().Where(p => p.IsReadOnly == readOnly).Select(p => p.Name).OrderBy(n => n).ToArray();
     }
 
     [Fact]
@@ -238,5 +321,87 @@ public class PropertySheetTests
         Assert.Equal("", broken.TriggerTime);
         Assert.Null(broken.QueryListBox("Trigger time"));
         broken.EnableDisableProperties();   // no commands registered: traced, not thrown
+    }
+
+    [Fact]
+    public void ParameterSheetsOfferOnlyTheTypesTheServerTakes()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            db.Open();
+            VSConnection conn = Luw97(db);
+            foreach (string t in new[] { "LONGVARCHAR", "LONG VARCHAR", "DATALINK", "ROWID", "SERIAL", "CLOB", "INTEGER" })
+                conn.ListOfDataTypeFeatures[t] = SupportEnum.Supported;
+            foreach (ProviderFeature f in new[] { ProviderFeature.DataTypeLongVarChar, ProviderFeature.DataTypeDatalink, ProviderFeature.DataTypeRowId,
+                ProviderFeature.UDFParamRestrictedDataTypes, ProviderFeature.ProvFeatureLongVarCharDataTypeInSP, ProviderFeature.ProvFeatureExcludeIDSDataTypesInSP })
+                conn.ListOfFeatures.SetFeature(f, SupportEnum.NotSupported);
+            Func<UIPropertyClass, string, string[]> offered = (sheet, row) => ((ListBox)sheet.QueryListBox(row)).Items.Cast<string>().ToArray();
+
+            // of the two spellings of LONG VARCHAR only the first found goes
+            string[] udf = offered(new UDFParamPropertiesDB2(conn), "Data type");
+            Assert.DoesNotContain("LONGVARCHAR", udf);
+            Assert.DoesNotContain("DATALINK", udf);
+            Assert.DoesNotContain("ROWID", udf);
+            Assert.Contains("LONG VARCHAR", udf);
+            Assert.Contains("SERIAL", udf);
+
+            // servers that restrict function parameters also lose the Informix and LOB types
+            conn.ListOfFeatures.SetFeature(ProviderFeature.UDFParamRestrictedDataTypes, SupportEnum.Supported);
+            udf = offered(new UDFParamPropertiesDB2(conn), "Data type");
+            Assert.DoesNotContain("SERIAL", udf);
+            Assert.DoesNotContain("CLOB", udf);
+            Assert.Contains("INTEGER", udf);
+
+            // a procedure's parameters drop only the first of those types found
+            conn.ListOfFeatures.SetFeature(ProviderFeature.ProvFeatureExcludeIDSDataTypesInSP, SupportEnum.Supported);
+            string[] sp = offered(new SPParamPropertiesDB2(conn), "Data type");
+            Assert.DoesNotContain("SERIAL", sp);
+            Assert.Contains("CLOB", sp);
+
+            // units need no server; rows the sheet does not know offer nothing
+            UDFParamPropertiesDB2 wrapped = new UDFParamPropertiesDB2(new ProcedureParam());
+            Assert.Equal(new[] { "BYTES", "MEGABYTES", "GIGABYTES" }, (string[])wrapped.QueryListBox("Units"));
+            Assert.Null(wrapped.QueryListBox("Comment"));
+        }
+    }
+
+    [Fact]
+    public void ArrayTypeOfA97ParameterIsPickedInItsDialog()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            db.Open();
+            server.Run("INSERT INTO SYSIBM.SYSDATATYPES (NAME, SCHEMA, DEFINERTYPE, SOURCETYPE, LENGTH, SCALE, ARRAY_LENGTH) VALUES ('PHONES', 'HR', 'U', 'VARCHAR', 20, 0, 10)");
+            VSProc procedures = Luw97(db).ProceduresFolderProvider;
+            procedures.CreateUIParamPropertyInst();
+            SPParamPropLUW97 sheet = (SPParamPropLUW97)procedures.UIParamPropertiesInst;
+            ProcedureParam param = (ProcedureParam)sheet.ContainedObject;
+
+            PropertyDescriptorCollection shown = Shown(sheet);
+            Assert.Contains("DefaultValue", Names(shown, false));
+            Assert.Contains("ArrayType", Names(shown, true));
+            Assert.Contains("ArrayElements", Names(shown, true));
+            Type(sheet, "DefaultValue", "'555'");
+            Assert.Equal("'555'", param.DefaultValue);
+
+            // the array type is not typed in: its button opens the list of the server's array types
+            GridRow row = Row(sheet, "ArrayType");
+            Assert.False(row.PropertyDescriptor.Converter.CanConvertFrom(row, typeof(string)));
+            UITypeEditor button = (UITypeEditor)row.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
+            Assert.Equal(UITypeEditorEditStyle.Modal, button.GetEditStyle(row));
+            Assert.Equal("", button.EditValue(row, row, ""));   // cancelled: nothing changes
+            row.Answer = dialog =>
+            {
+                dialog.Show();
+                dialog.Controls.OfType<ListView>().Single().Items[0].Selected = true;
+                ((Button)dialog.AcceptButton).PerformClick();
+                return dialog.DialogResult;
+            };
+            Assert.Equal("PHONES", button.EditValue(row, row, ""));
+            Assert.Equal("HR", param.DataTypeSchema);
+            Assert.Equal(10, sheet.ArrayElements);
+        }
     }
 }

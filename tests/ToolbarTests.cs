@@ -6,6 +6,7 @@ using Microsoft.VisualStudio.CommandBars;
 using VisualStudioIde;
 using Xunit;
 
+[Collection("IDE stand-in")]
 public class ToolbarTests
 {
     [Fact]

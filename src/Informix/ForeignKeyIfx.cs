@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			string strSource;
 			#region retreive the source
 			// When no source is available, "@" is used as the statement terminator.
-			if(!XmlMethods.GetSource(out strSource))
+			if(!ScriptSettings.TryGetStatementTerminator(out strSource))
 				strSource="@";
 			#endregion 
 			// The drop statement is written after "-- ", so it appears as a SQL comment line
@@ -119,19 +119,19 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 VsaiDB2Trace.FncEntry(445);
 				if(fk==null)
 					return null;
-				if(((IContainsColumns)fk).ListOfColumns==null || ((IContainsColumns)fk).ListOfColumns.Count <= 0)
+				if(fk.ListOfColumns==null || fk.ListOfColumns.Count <= 0)
 				{			
 					msg += CNLS.loadString("USER_ERROR_FKEY_NO_COLUMNS") + "\r\n";
 				}
-				columns= fk.ColumnList;
+				columns= fk.GetColumnList();
 				if(columns==null || columns.Length==0)
 					columns="";
-				if(fk.ReferencedTableName == null || fk.ReferencedTableName.Length==0)
+				if(fk.GetRefTableName() == null || fk.GetRefTableName().Length==0)
 				{
 					msg += CNLS.loadString("USER_ERROR_FKEY_NO_TABLENAME") + "\r\n";
 					// An empty name, not null, keeps the REFERENCES text well formed even though
 					// the exception below will still be thrown.
-					fk.ReferencedTableName="";	//so the parse in the dtv won't fail.
+					fk.SetRefTableName("");	//so the parse in the dtv won't fail.
 				}
 
 				strObjName = fk.Name;
@@ -142,23 +142,23 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					" \r\n\t FOREIGN KEY "+
 					columns + 
 					"\r\n\t\tREFERENCES " +
-					fk.ReferencedOwner+
-					"."+fk.ReferencedTableName +
+					fk.GetRefSchema()+
+					"."+fk.GetRefTableName() +
 					" "+ ListPKCols(fk);
 
-				if(fk.OnDeleteRule!=null && fk.OnDeleteRule.Length !=0 )
-					ddl+="\r\n\t\tON DELETE "+fk.OnDeleteRule;
+				if(fk.GetDeleteAction()!=null && fk.GetDeleteAction().Length !=0 )
+					ddl+="\r\n\t\tON DELETE "+fk.GetDeleteAction();
 				// ON UPDATE is written only when the connection reports this feature, while ON
 				// DELETE is always written when it is set.
 				bool featcheck = vsConn.ListOfFeatures.IsFeatureSupported(ProviderFeature.IsKeyIndexCreate_SUPPORTED);
 				if(featcheck)
 				{
-					if(fk.OnUpdateRule != null && fk.OnUpdateRule.Length !=0)
-						ddl+="\r\n\t\tON UPDATE "+fk.OnUpdateRule;
+					if(fk.GetUpdateAction() != null && fk.GetUpdateAction().Length !=0)
+						ddl+="\r\n\t\tON UPDATE "+fk.GetUpdateAction();
 				}
 				// The CONSTRAINT clause comes after the rules and is left out when the name is not
 				// a valid name.
-				if(XmlNames.IsValid(strObjName))
+				if(StringUtil.HasValue(strObjName))
 					ddl+="\t\t CONSTRAINT "+strObjName;
 			}
 			catch (Exception e)
@@ -184,12 +184,12 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			string columnsPK="(";
 			// With no referenced columns the result is "()".
-			if(fk.ReferencedColumnNames.Count>0)
+			if(fk.GetRefColumns().Count>0)
 			{
-				IEnumerator enmKey = fk.ReferencedColumnNames.Keys.GetEnumerator();
+				IEnumerator enmKey = fk.GetRefColumns().Keys.GetEnumerator();
 				while(enmKey.MoveNext())
 				{
-					string colName = (string)fk.ReferencedColumnNames[enmKey.Current];
+					string colName = (string)fk.GetRefColumns()[enmKey.Current];
 					columnsPK+=colName+", ";
 				}
 				//remove the last ", "
@@ -229,19 +229,19 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				// KeyAction is compared with the names of ACTION_FLAG values. Any other action, or
 				// ALTER with no changed property, leaves ddl null.
-				if (newFKeyRuleObj.KeyAction == ProviderObjectDescriptor.ACTION_FLAG.DROP.ToString())
+				if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.DELETED.ToString())
 				{
 					// ddl starts as null. In C#, concatenating null with a string gives just the
 					// string, so no starting value is needed.
 					ddl += this.GetDropDDL((IForeignKey)newFKeyRuleObj);
 					ddl += "\r\n";
 				}
-				else if (newFKeyRuleObj.KeyAction == ProviderObjectDescriptor.ACTION_FLAG.CREATE.ToString())
+				else if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.NEW.ToString())
 				{
 					ddl = ddl + " ADD " + this.GetCreateDDL((IForeignKey)newFKeyRuleObj);
 					ddl += "\r\n";
 				}
-				else if (newFKeyRuleObj.KeyAction == ProviderObjectDescriptor.ACTION_FLAG.ALTER.ToString()
+				else if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.MODIFIED.ToString()
 					&& AlteredProperties(oldrFKeyRuleObj,newFKeyRuleObj))
 				{
 					// The drop has to name the constraint as it exists in the database, so the
@@ -286,31 +286,31 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				// change.
 				if(string.Compare(oldrFKeyRuleObj.Name,newFKeyRuleObj.Name,false) != 0)
 					return true;
-				if(string.Compare(oldrFKeyRuleObj.ReferencedTableName,newFKeyRuleObj.ReferencedTableName,false) != 0)
+				if(string.Compare(oldrFKeyRuleObj.GetRefTableName(),newFKeyRuleObj.GetRefTableName(),false) != 0)
 					return true;
-				if(string.Compare(oldrFKeyRuleObj.ReferencedOwner,newFKeyRuleObj.ReferencedOwner,false) != 0)
+				if(string.Compare(oldrFKeyRuleObj.GetRefSchema(),newFKeyRuleObj.GetRefSchema(),false) != 0)
 					return true;
-				if(string.Compare(oldrFKeyRuleObj.OnDeleteRule,newFKeyRuleObj.OnDeleteRule,false) != 0)
+				if(string.Compare(oldrFKeyRuleObj.GetDeleteAction(),newFKeyRuleObj.GetDeleteAction(),false) != 0)
 					return true;
-				if(string.Compare(oldrFKeyRuleObj.OnUpdateRule,newFKeyRuleObj.OnUpdateRule,false) != 0)
+				if(string.Compare(oldrFKeyRuleObj.GetUpdateAction(),newFKeyRuleObj.GetUpdateAction(),false) != 0)
 					return true;
 				// The counts are checked before the loops, which walk only the keys of the new
 				// object. Equal counts keep an extra key in the old object from going unnoticed.
-				if(((IContainsColumns)oldrFKeyRuleObj).ListOfColumns.Count != ((IContainsColumns)newFKeyRuleObj).ListOfColumns.Count)
+				if(oldrFKeyRuleObj.ListOfColumns.Count != newFKeyRuleObj.ListOfColumns.Count)
 					return true;
-				if(oldrFKeyRuleObj.ReferencedColumnNames.Count !=newFKeyRuleObj.ReferencedColumnNames.Count)
+				if(oldrFKeyRuleObj.GetRefColumns().Count !=newFKeyRuleObj.GetRefColumns().Count)
 					return true;
 
-				enumFkIn = ((IContainsColumns)newFKeyRuleObj).ListOfColumns.Keys.GetEnumerator();
+				enumFkIn = newFKeyRuleObj.ListOfColumns.Keys.GetEnumerator();
 				while(enumFkIn.MoveNext())
 				{
 					string strNewIn=null;
 					string strOldIn=null;
-					strNewIn = ((IContainsColumns)newFKeyRuleObj).ListOfColumns[enumFkIn.Current] as string;
+					strNewIn = newFKeyRuleObj.ListOfColumns[enumFkIn.Current] as string;
 					// A key missing from the old list leaves strOldIn null, and that does not
 					// equal a non-null new value.
-					if(((IContainsColumns)oldrFKeyRuleObj).ListOfColumns[enumFkIn.Current] != null)
-						strOldIn = ((IContainsColumns)oldrFKeyRuleObj).ListOfColumns[enumFkIn.Current] as string;
+					if(oldrFKeyRuleObj.ListOfColumns[enumFkIn.Current] != null)
+						strOldIn = oldrFKeyRuleObj.ListOfColumns[enumFkIn.Current] as string;
 					if(string.Compare(strNewIn, strOldIn, false) != 0)
 					{
 						return true;
@@ -318,17 +318,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 
 				#region Check the primary keys also.
-				enumFkOut = newFKeyRuleObj.ReferencedColumnNames.Keys.GetEnumerator();
+				enumFkOut = newFKeyRuleObj.GetRefColumns().Keys.GetEnumerator();
 				while(enumFkOut.MoveNext())
 				{
 					string strNewOut=null;
 					string strOldOut=null;
-					strNewOut = (string)newFKeyRuleObj.ReferencedColumnNames[enumFkOut.Current];
+					strNewOut = (string)newFKeyRuleObj.GetRefColumns()[enumFkOut.Current];
 					// For referenced columns a missing old entry is compared as "" instead of
 					// null.
 					strOldOut = "";
-					if(oldrFKeyRuleObj.ReferencedColumnNames[enumFkOut.Current] != null)
-						strOldOut = (string)oldrFKeyRuleObj.ReferencedColumnNames[enumFkOut.Current];
+					if(oldrFKeyRuleObj.GetRefColumns()[enumFkOut.Current] != null)
+						strOldOut = (string)oldrFKeyRuleObj.GetRefColumns()[enumFkOut.Current];
 					if(string.Compare(strNewOut, strOldOut, false) != 0)
 					{
 						return true;

@@ -51,7 +51,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
                 // Starts with the separator, so a drop yields "\r\n" + separator + "\r\n" + "DROP
                 // TRIGGER ...". The drop text is returned even if it is null.
-                if (((IDB2Common)trigger).ACTION == IDB2Common.ACTION_FLAG.ACTION_DROP.ToString())
+                if (trigger.ActionFlag == ServerCore.ACTION_FLAG.DELETED.ToString())
                 {
                     stmtTxt = stmtTxt + "\r\n" + Core.StatementSeparator + "\r\n";
 
@@ -59,7 +59,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     return stmtTxt;
                 }
 
-                if (((IDB2Common)trigger).ACTION == IDB2Common.ACTION_FLAG.ACTION_NEW.ToString())
+                if (trigger.ActionFlag == ServerCore.ACTION_FLAG.NEW.ToString())
                 {
                     stmtTxt = stmtTxt + "\r\n" + Core.StatementSeparator + "\r\n";
 
@@ -75,7 +75,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                         stmtTxt += sqlTxt;
                         // The created text is handed back to the trigger object after it is added
                         // to the script.
-                        trigger.GetDDL(sqlTxt);
+                        trigger.SetDDL(sqlTxt);
                     }
                 }
             }
@@ -106,7 +106,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 retVal = "CREATE TRIGGER ";
 
                 // The trigger name comes right after CREATE TRIGGER, then a line break.
-                retVal = retVal + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.TRIGSCHEMA, t.Name, null) + "\r\n"; 
+                retVal = retVal + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.SchemaName, t.Name, null) + "\r\n"; 
 
                 // A static designer type decides this, so every trigger built while the view
                 // designer is active gets INSTEAD OF.
@@ -116,18 +116,18 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 }
 
                 // With no event set, no event keyword is written and ON follows the name directly.
-                if (t.TRIGEVENT != null)
+                if (t.GetEvent() != null)
                 {
                     // Insert
-                    if (t.TRIGEVENT.Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_INSERT").Trim()))
+                    if (t.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_INSERT").Trim()))
                     {
                         retVal += Trigger.TRIGGER_EVENTLIST.INSERT.ToString();
                     }
                     // Update or Select
-                    else if (t.TRIGEVENT.Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim())
-                        || t.TRIGEVENT.Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_SELECT").Trim()))
+                    else if (t.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim())
+                        || t.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_SELECT").Trim()))
                     {
-                        if (t.TRIGEVENT.Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim()))
+                        if (t.GetEvent().Trim().Equals(CNLS.loadString("TRIG_VIEW_TRIGGER_EVENT_UPDATE").Trim()))
                         {
                             retVal += Trigger.TRIGGER_EVENTLIST.UPDATE.ToString();
                         }
@@ -136,7 +136,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                             retVal += Trigger.TRIGGER_EVENTLIST.SELECT.ToString();
                         }
 
-                        updateColList = t.UPDATELIST;
+                        updateColList = t.GetEventColumns();
 
                         if(updateColList != null && updateColList.Count > 0)
                         {
@@ -162,39 +162,39 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 }
 
                 retVal += " ON ";
-                retVal += IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.TABSCHEMA, t.TABNAME, null);
+                retVal += IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.GetTableSchema(), t.GetTableName(), null);
 
                 // Trigger Referencing old/new as..
-                if ((t.OLDTABLEALIAS != null && t.OLDTABLEALIAS.Trim() != "")
-                    || (t.NEWTABLEALIAS != null && t.NEWTABLEALIAS.Trim() != ""))
+                if ((t.GetOldRow() != null && t.GetOldRow().Trim() != "")
+                    || (t.GetNewRow() != null && t.GetNewRow().Trim() != ""))
                 {
                     retVal += " REFERENCING ";
 
-                    if (t.OLDTABLEALIAS != null && t.OLDTABLEALIAS.Trim() != "")
+                    if (t.GetOldRow() != null && t.GetOldRow().Trim() != "")
                     {
-                        retVal = retVal + "OLD AS " + t.OLDTABLEALIAS + " ";    
+                        retVal = retVal + "OLD AS " + t.GetOldRow() + " ";    
                     }
 
-                    if (t.NEWTABLEALIAS != null && t.NEWTABLEALIAS.Trim() != "")
+                    if (t.GetNewRow() != null && t.GetNewRow().Trim() != "")
                     {
-                        retVal += "NEW AS " + t.NEWTABLEALIAS + " ";
+                        retVal += "NEW AS " + t.GetNewRow() + " ";
                     }
                 }
 
                 retVal += "\r\n";
 
                 // Uncommented SQL goes before the trigger text, each on its own line.
-                if (t.UncommentedsqlText != null)
+                if (t.GetTriggerText() != null)
                 {
-                    retVal += t.UncommentedsqlText;
+                    retVal += t.GetTriggerText();
                 }
 
                 retVal += "\r\n";
 
                 // Trigger text
-                if (t.TRIGTEXT != null)
+                if (t.CatalogText != null)
                 {
-                    retVal = retVal + t.TRIGTEXT + "\r\n";
+                    retVal = retVal + t.CatalogText + "\r\n";
                 }
             }
 
@@ -218,7 +218,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 {
                     Trigger t = iTrig as Trigger;
 
-                    retVal = "DROP TRIGGER " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.TRIGSCHEMA, t.Name, null);
+                    retVal = "DROP TRIGGER " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(t.SchemaName, t.Name, null);
                 }
 
                 catch (Exception e)
@@ -252,7 +252,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             try
             {
-                if (!VSStringConversion.GetDelimiter(out delim))
+                if (!ScriptSettings.TryGetStatementTerminator(out delim))
                     delim = "@";
 
                 strarray = new string[5];
@@ -328,7 +328,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     trig = d as Trigger;
 
                     // Triggers marked for drop are skipped, and no separator is added for them.
-                    if (((IDB2Common)trig).ACTION.Equals(IDB2Common.ACTION_FLAG.ACTION_DROP.ToString()))
+                    if (trig.ActionFlag.Equals(ServerCore.ACTION_FLAG.DELETED.ToString()))
                     {
                         continue;
                     }
@@ -340,16 +340,16 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     // builds text for every trigger so the exception thrown afterwards can carry
                     // the whole script.
                     if (trig.Name == null || trig.Name.Length == 0
-                        || trig.UncommentedsqlText == null || trig.UncommentedsqlText.Length == 0)
+                        || trig.GetTriggerText() == null || trig.GetTriggerText().Length == 0)
                     {
                         fAllCatalogsDescribed = true;
                     }
 
                     // A property-only change reuses the trigger's own SQL text instead of building
                     // CREATE text.
-                    if (((IDB2Common)trig).ACTION.Equals(IDB2Common.ACTION_FLAG.ACTION_PROPS.ToString()))
+                    if (trig.ActionFlag.Equals(ServerCore.ACTION_FLAG.UNCHANGED.ToString()))
                     {
-                        createStmtFragment += trig.UncommentedsqlText;
+                        createStmtFragment += trig.GetTriggerText();
                     }
                     else
                     {
@@ -360,7 +360,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     {
                         createStmt += createStmtFragment;
 
-                        trig.GetDDL(createStmtFragment);
+                        trig.SetDDL(createStmtFragment);
                     }
                 }
             }
@@ -433,14 +433,14 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     // Checked before the action test so a trigger that is only altered or dropped
                     // still raises the error.
                     if (((Core)newTrig).Name == null || ((Core)newTrig).Name.Length == 0
-                        || newTrig.UncommentedsqlText == null || newTrig.UncommentedsqlText.Length == 0)
+                        || newTrig.GetTriggerText() == null || newTrig.GetTriggerText().Length == 0)
                     {
                         fAllCatalogsDescribed = true;
                     }
 
                     // Any trigger not marked as a property change goes through GetAlterDDL, which
                     // emits only the leading separator for actions other than new or drop.
-                    if (!((IDB2Common)newTrig).ACTION.Equals(IDB2Common.ACTION_FLAG.ACTION_PROPS.ToString()))
+                    if (!newTrig.ActionFlag.Equals(ServerCore.ACTION_FLAG.UNCHANGED.ToString()))
                     {
                         alterStmt += GetAlterDDL(iTrig);
                         continue;
@@ -454,7 +454,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
                         // Schemas are compared exactly but names after trimming, so "T1 " in one
                         // list matches "T1" in the other. Only the first match is used.
-                        if (newTrig.TRIGSCHEMA == oldTrig.TRIGSCHEMA
+                        if (newTrig.SchemaName == oldTrig.SchemaName
                             && ((Core)newTrig).Name.Trim().Equals(((Core)oldTrig).Name.Trim()))
                         {
                             if (UIUtilities.IsPropertyChanged(((Core)oldTrig).Comment, ((Core)newTrig).Comment))

@@ -206,11 +206,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.Schema;
+                return m_trigger.SchemaName;
             }
             set
             {
-                m_trigger.Schema = value;
+                m_trigger.SchemaName = value;
             }
         }
 		
@@ -223,11 +223,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetActionTime();
+                return m_trigger.GetTriggerTime();
             }
             set
             {
-                m_trigger.SetActionTime(value);
+                m_trigger.SetTriggerTime(value);
             }
         }
 		
@@ -256,11 +256,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetFrequency();
+                return m_trigger.GetTriggerFrequency();
             }
             set
             {
-                m_trigger.SetFrequency(value);
+                m_trigger.SetTriggerFrequency(value);
             }
         }
 
@@ -305,11 +305,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetOlRowRef();
+                return m_trigger.GetOldRow();
             }
             set
             {
-                m_trigger.SetOlRowRef(value);
+                m_trigger.SetOldRow(value);
             }
         }
 
@@ -321,11 +321,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetNewRowRef();
+                return m_trigger.GetNewRow();
             }
             set
             {
-                m_trigger.SetNewRowRef(value);
+                m_trigger.SetNewRow(value);
             }
         }
 		
@@ -338,11 +338,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetOldTableRef();
+                return m_trigger.GetOldTable();
             }
             set
             {
-                m_trigger.SetOldTableRef(value);
+                m_trigger.SetOldTable(value);
             }
         }
 		
@@ -355,11 +355,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetNewTableRef();
+                return m_trigger.GetNewTable();
             }
             set
             {
-                m_trigger.SetNewTableRef(value);
+                m_trigger.SetNewTable(value);
             }
         }
 
@@ -373,11 +373,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetCreationTime();
+                return m_trigger.CreationTimestamp;
             }
             set
             {
-                m_trigger.SetCreationTime(value);
+                m_trigger.CreationTimestamp = value;
             }
         }
 
@@ -391,11 +391,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetDefiner();
+                return m_trigger.GetTriggerDefiner();
             }
             set
             {
-                m_trigger.SetDefiner(value);
+                m_trigger.SetTriggerDefiner(value);
             }
         }
 
@@ -409,11 +409,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return m_trigger.GetQualifier();
+                return m_trigger.GetTriggerQualifier();
             }
             set
             {
-                m_trigger.SetQualifier(value);
+                m_trigger.SetTriggerQualifier(value);
             }
         }
 
@@ -547,13 +547,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // OPEN_TRIGGER nor NEW_TRIGGER adds no property commands at all, and later
                 // indexing of PropertyCommands by name would then fail inside the callers' catch
                 // blocks.
-                if (m_trigger.GetFlagValue().Equals(Trigger.ACTION_FLAG.OPEN_TRIGGER.ToString()))
+                if (m_trigger.ActionFlag.Equals(Trigger.ACTION_FLAG.MODIFIED.ToString()))
                 {
 #pragma warning disable 162
                     EnableDisableProperties_Alter();
 #pragma warning restore 162
                 }
-                else if (m_trigger.GetFlagValue().Equals(Trigger.ACTION_FLAG.NEW_TRIGGER.ToString()))
+                else if (m_trigger.ActionFlag.Equals(Trigger.ACTION_FLAG.NEW.ToString()))
                 {
                     EnableDisableProperties_Create();
                 }
@@ -572,7 +572,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // Everything below runs only when the flag is not OPEN_TRIGGER. For an opened
                 // trigger the reference fields keep the read-only state set by
                 // EnableDisableProperties_Alter.
-                if(!m_trigger.GetFlagValue().Equals(Trigger.ACTION_FLAG.OPEN_TRIGGER.ToString()))
+                if(!m_trigger.ActionFlag.Equals(Trigger.ACTION_FLAG.MODIFIED.ToString()))
                 {
                     // Every reference field is locked first, and the event checks below unlock
                     // only the ones that apply. A field that no branch unlocks stays read-only, so

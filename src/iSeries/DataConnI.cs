@@ -57,6 +57,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
                 return db2vcxml.DbPlatformVersion.I_5_1.ToString();
             }
+            set
+            {
+                base.DbPlatformVersion = value;
+            }
         }
 
         /// <summary>
@@ -71,6 +75,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             get
             {
                 return db2vcxml.DbPlatformName.AS400.ToString();
+            }
+            set
+            {
+                base.DbPlatformName = value;
             }
         }
 

@@ -176,7 +176,10 @@ namespace IBM.Data.DB2
             DataTable table = new DataTable(DbMetaDataCollectionNames.DataSourceInformation);
             table.Columns.Add(DbMetaDataColumnNames.DataSourceProductName, typeof(string));
             table.Columns.Add(DbMetaDataColumnNames.DataSourceProductVersion, typeof(string));
-            table.Rows.Add(ServerType, ServerVersion);
+            table.Columns.Add(DbMetaDataColumnNames.ParameterMarkerFormat, typeof(string));
+            table.Columns.Add(DbMetaDataColumnNames.ParameterNamePattern, typeof(string));
+            table.Columns.Add(DbMetaDataColumnNames.ParameterNameMaxLength, typeof(int));
+            table.Rows.Add(ServerType, ServerVersion, "?", @"[\p{L}_][\p{L}\p{Nd}_$#@]*", 128);
             return table;
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
 // The routines of the server's embedded application server (db2eas): DADX web services are kept
-// as files of the server folder, <server>/webservices/<group>/<name>.dadx, one group a database;
+// as files of the server folder, <server>/webservices/<group>/<name>.dadx, one group a database
+// (named as the server folder);
 // the group's connection (user, password, host, port) in group.ini beside them, and whether the
 // web-service application runs in webservices/app.state. A server without the embedded
 // application server (not LUW, or "WebServices=no" in server.ini) has no such routines.
@@ -31,8 +32,12 @@ namespace IBM.Data.DB2
         {
             string root = Root(call, 8);
             IList<DB2Parameter> a = call.Arguments;
-            string fileName = Text(a[0]), content = Text(a[1]), group = Text(a[2]);
+            string fileName = Text(a[0]), content = Text(a[1]), database = Text(a[2]);
+            // The stand-in names a database by its folder; the group is the database's name.
+            string group = database == null ? null : Path.GetFileName(database.TrimEnd('/', '\\'));
             string error = CheckName(fileName, "file") ?? CheckName(group, "database") ?? CheckDadx(content);
+            if (error == null && !string.Equals(group, call.Connection.OpenServer().Name, StringComparison.OrdinalIgnoreCase))
+                error = "The database " + database + " is not cataloged on this server.";
             string folder = Path.Combine(root, group ?? "");
             if (error == null && File.Exists(Path.Combine(folder, fileName)))
                 error = "The web service " + fileName + " already exists in group " + group + ".";
@@ -42,7 +47,7 @@ namespace IBM.Data.DB2
             byte[] password = a[4].Value as byte[];
             File.WriteAllLines(Path.Combine(folder, "group.ini"), new[]
             {
-                "Database=" + group,
+                "Database=" + database,
                 "User=" + Text(a[3]),
                 "Password=" + (password == null ? "" : Convert.ToBase64String(password)),
                 "Server=" + (a.Count > 8 ? Text(a[5]) : ""),

@@ -45,6 +45,7 @@ namespace IBM.Data.DB2
         static DB2Routines()
         {
             DB2EasRoutines.Register();
+            DB2ZosRoutines.Register();
         }
 
         /// <summary>

@@ -88,6 +88,8 @@ namespace IBM.Data.DB2
             server.Registers.CurrentSchema = server._schemaSetExplicitly ? settings.CurrentSchema.ToUpperInvariant() : server.Registers.User;
             server.Registers.Server = server.Name.ToUpperInvariant();
 
+            if (server.Platform == "ifx")
+                IfxFunctions.Register();
             server.Store = new SqliteConnection("Data Source=:memory:");
             server.Store.Open();
             try

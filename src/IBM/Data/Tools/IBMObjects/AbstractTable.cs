@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,12 +17,14 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        [XmlIgnore]
         public SortedList ListOfColumns
         {
             get { return listOfColumns; }
             set { listOfColumns = value; }
         }
 
+        [XmlIgnore]
         public List<ITrigger> ListOfTriggers
         {
             get { return listOfTriggers; }
@@ -34,5 +37,12 @@ namespace IBM.Data.Tools.IBMObjects
             column.Parent = this;
             listOfColumns.Add(listOfColumns.Count + 1, column);
         }
+
+        // The XmlSerializer form of the lists above.
+        [XmlElement("Column")]
+        public Column[] ColumnsXml { get { return ToArray<Column>(listOfColumns); } set { listOfColumns = ToSortedList(value); } }
+
+        [XmlElement("Trigger")]
+        public Trigger[] TriggersXml { get { return listOfTriggers.ConvertAll(t => (Trigger)t).ToArray(); } set { listOfTriggers = new List<ITrigger>(value); } }
     }
 }

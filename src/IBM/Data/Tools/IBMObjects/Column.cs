@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -24,6 +25,10 @@ namespace IBM.Data.Tools.IBMObjects
         private bool isPrimaryKey;
         private string units;
         private string formula;
+        private int startIndex;
+        private string timeQualifier;
+        private string storage;
+        private int reserve;
 
         public Column()
         {
@@ -162,6 +167,34 @@ namespace IBM.Data.Tools.IBMObjects
             cacheSize = value;
         }
 
+        /// <summary>Informix: the first digit position of a DATETIME or INTERVAL qualifier's first field.</summary>
+        public int StartIndex
+        {
+            get { return startIndex; }
+            set { startIndex = value; }
+        }
+
+        /// <summary>The qualifier of a DATETIME or INTERVAL, e.g. YEAR TO SECOND.</summary>
+        public string TimeQualifier
+        {
+            get { return timeQualifier; }
+            set { timeQualifier = value; }
+        }
+
+        /// <summary>Where a BYTE or TEXT value is stored (IN TABLE or a blobspace).</summary>
+        public string Storage
+        {
+            get { return storage; }
+            set { storage = value; }
+        }
+
+        /// <summary>The reserved length of an NVARCHAR or VARCHAR (its minimum size).</summary>
+        public int Reserve
+        {
+            get { return reserve; }
+            set { reserve = value; }
+        }
+
         /// <summary>
         /// The data type as the DDL spells it: the name, the length for the character and binary
         /// types, precision and scale for DECIMAL, and FOR BIT DATA. With fullDataType the length
@@ -242,5 +275,12 @@ namespace IBM.Data.Tools.IBMObjects
             }
             return ddl;
         }
+
+        // The XmlSerializer form of the identity settings above.
+        public bool Identity { get { return identity; } set { identity = value; } }
+        public long StartWith { get { return startWith; } set { startWith = value; } }
+        public long Increment { get { return increment; } set { increment = value; } }
+        public bool Cache { get { return cache; } set { cache = value; } }
+        public int CacheSize { get { return cacheSize; } set { cacheSize = value; } }
     }
 }

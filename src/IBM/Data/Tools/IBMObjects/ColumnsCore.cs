@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -15,6 +16,7 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        [XmlIgnore]
         public SortedList ListOfColumns
         {
             get { return listOfColumns; }
@@ -52,6 +54,14 @@ namespace IBM.Data.Tools.IBMObjects
                 list += name;
             }
             return list;
+        }
+
+        /// <summary>The XmlSerializer form of the columns: their names in key order.</summary>
+        [XmlElement("ColumnName")]
+        public string[] ColumnNamesXml
+        {
+            get { return ToString().Split(new string[] { ", " }, System.StringSplitOptions.RemoveEmptyEntries); }
+            set { listOfColumns = ToSortedList(value); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Xml.Serialization;
 
 namespace IBM.Data.Tools.IBMObjects
 {
@@ -26,12 +27,14 @@ namespace IBM.Data.Tools.IBMObjects
             set { statementSeparator = value; }
         }
 
+        [XmlAttribute]
         public virtual string Name
         {
             get { return name; }
             set { name = value; }
         }
 
+        [XmlAttribute]
         public virtual string Comment
         {
             get { return comment; }
@@ -39,6 +42,7 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>A table for keys, columns and triggers; the model connection for schema-level objects.</summary>
+        [XmlIgnore]
         public object Parent
         {
             get { return parent; }
@@ -46,6 +50,7 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>The name the object had on the server when it was read; null for a new object.</summary>
+        [XmlAttribute]
         public string OriginalName
         {
             get { return originalName; }
@@ -84,6 +89,24 @@ namespace IBM.Data.Tools.IBMObjects
                 }
             }
             return false;
+        }
+    
+        /// <summary>The entries of a list keyed 1..n, in key order, for the XmlSerializer forms.</summary>
+        protected static T[] ToArray<T>(SortedList list)
+        {
+            T[] items = new T[list.Count];
+            for (int i = 0; i < list.Count; i++)
+                items[i] = (T)list.GetByIndex(i);
+            return items;
+        }
+
+        /// <summary>A list keyed 1..n of the items, as the XmlSerializer forms set it.</summary>
+        protected static SortedList ToSortedList(IEnumerable items)
+        {
+            SortedList list = new SortedList();
+            foreach (object item in items)
+                list.Add(list.Count + 1, item);
+            return list;
         }
     }
 }

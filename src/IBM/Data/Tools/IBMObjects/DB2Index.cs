@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>
@@ -97,5 +98,20 @@ namespace IBM.Data.Tools.IBMObjects
         {
             return ActionFlag == ACTION_FLAG.NEW.ToString();
         }
+
+        // The XmlSerializer form of the members above.
+        public string TableSchema { get { return tableSchema; } set { tableSchema = value; } }
+        public string TableName { get { return tableName; } set { tableName = value; } }
+        public string Columns { get { return columns; } set { columns = value; } }
+        public string IndexType { get { return indexType; } set { indexType = value; } }
+        public string PercentFree { get { return percentFree; } set { percentFree = value; } }
+        public string MinPercentUsed { get { return minPercentUsed; } set { minPercentUsed = value; } }
+        public string XmlColumn { get { return xmlColumn; } set { xmlColumn = value; } }
+        public string XmlPattern { get { return xmlPattern; } set { xmlPattern = value; } }
+        public string SqlType { get { return sqlType; } set { sqlType = value; } }
+        public string NamespaceDeclaration { get { return namespaceDeclaration; } set { namespaceDeclaration = value; } }
+        public bool Unique { get { return unique; } set { unique = value; } }
+        public bool Cluster { get { return cluster; } set { cluster = value; } }
+        public bool ReverseScansDisallowed { get { return disallowReverseScans; } set { disallowReverseScans = value; } }
     }
 }

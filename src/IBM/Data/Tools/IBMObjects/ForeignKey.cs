@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -80,5 +81,13 @@ namespace IBM.Data.Tools.IBMObjects
         {
             return "(" + ToString() + ")";
         }
+
+        // The XmlSerializer form of the members above.
+        public string RefSchema { get { return refSchema; } set { refSchema = value; } }
+        public string RefTableName { get { return refTableName; } set { refTableName = value; } }
+        [XmlElement("RefColumn")]
+        public string[] RefColumnsXml { get { return ToArray<string>(refColumns); } set { refColumns = ToSortedList(value); } }
+        public string DeleteAction { get { return deleteAction; } set { deleteAction = value; } }
+        public string UpdateAction { get { return updateAction; } set { updateAction = value; } }
     }
 }

@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -16,6 +17,7 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        [XmlAttribute]
         public string Grantee
         {
             get { return grantee; }
@@ -23,6 +25,7 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>"U" user, "G" group, "R" role.</summary>
+        [XmlAttribute]
         public string GranteeType
         {
             get { return granteeType; }
@@ -30,6 +33,7 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>Privilege name to its value.</summary>
+        [XmlIgnore]
         public SortedList Privileges
         {
             get { return privileges; }
@@ -60,6 +64,29 @@ namespace IBM.Data.Tools.IBMObjects
                 object value = privileges.GetByIndex(i);
                 string text = value == null ? "" : value.ToString().Trim();
                 privileges.SetByIndex(i, text.Length == 0 ? "N" : text);
+            }
+        }
+
+        /// <summary>The XmlSerializer form of Privileges: one attribute a privilege, e.g. SELECT="Y".</summary>
+        [XmlAnyAttribute]
+        public System.Xml.XmlAttribute[] PrivilegesXml
+        {
+            get
+            {
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                System.Xml.XmlAttribute[] attributes = new System.Xml.XmlAttribute[privileges.Count];
+                for (int i = 0; i < privileges.Count; i++)
+                {
+                    attributes[i] = doc.CreateAttribute(privileges.GetKey(i).ToString());
+                    attributes[i].Value = System.Convert.ToString(privileges.GetByIndex(i));
+                }
+                return attributes;
+            }
+            set
+            {
+                privileges = new SortedList();
+                foreach (System.Xml.XmlAttribute attribute in value)
+                    privileges[attribute.Name] = attribute.Value;
             }
         }
     }

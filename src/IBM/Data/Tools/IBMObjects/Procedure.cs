@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Xml;
 using IBM.Data.Tools.Provider.Common;
 
@@ -162,5 +163,9 @@ namespace IBM.Data.Tools.IBMObjects
                 child = node.AppendChild(node.OwnerDocument.CreateElement(name));
             child.InnerText = text == null ? "" : text;
         }
+
+        // The XmlSerializer form of the members above.
+        public string ModuleName { get { return moduleName; } set { moduleName = value; } }
+        public int ResultSetCount { get { return resultSetCount; } set { resultSetCount = value; } }
     }
 }

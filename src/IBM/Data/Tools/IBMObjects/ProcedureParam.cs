@@ -25,10 +25,6 @@ namespace IBM.Data.Tools.IBMObjects
         private string likeColumnName;
         private string referencesType;
         private bool referencesDefaultNull;
-        private int startIndex;
-        private string timeQualifier;
-        private string storage;
-        private int reserve;
 
         public ProcedureParam()
         {
@@ -100,34 +96,6 @@ namespace IBM.Data.Tools.IBMObjects
         {
             get { return referencesDefaultNull; }
             set { referencesDefaultNull = value; }
-        }
-
-        /// <summary>The first digit position of a DATETIME or INTERVAL qualifier's first field.</summary>
-        public int StartIndex
-        {
-            get { return startIndex; }
-            set { startIndex = value; }
-        }
-
-        /// <summary>The qualifier of a DATETIME or INTERVAL, e.g. YEAR TO SECOND.</summary>
-        public string TimeQualifier
-        {
-            get { return timeQualifier; }
-            set { timeQualifier = value; }
-        }
-
-        /// <summary>Where a BYTE or TEXT value is stored (IN TABLE or a blobspace).</summary>
-        public string Storage
-        {
-            get { return storage; }
-            set { storage = value; }
-        }
-
-        /// <summary>The reserved length of an NVARCHAR or VARCHAR (its minimum size).</summary>
-        public int Reserve
-        {
-            get { return reserve; }
-            set { reserve = value; }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 using IBM.Data.Tools.Provider.Common;
 
@@ -198,6 +199,16 @@ namespace IBM.Data.Tools.IBMObjects
                     return true;
             }
             return false;
+        }
+
+        // The XmlSerializer form of the members above.
+        public string SpecificName { get { return specificName; } set { specificName = value; } }
+
+        [XmlElement("Parameter")]
+        public ProcedureParam[] ParametersXml
+        {
+            get { return ToArray<ProcedureParam>(parameters); }
+            set { parameters = new SortedList(); foreach (ProcedureParam parameter in value) AddParameter(parameter); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace IBM.Data.Tools.IBMObjects
 {
@@ -37,12 +38,14 @@ namespace IBM.Data.Tools.IBMObjects
         {
         }
 
+        [XmlAttribute]
         public virtual string SchemaName
         {
             get { return schema; }
             set { schema = value; }
         }
 
+        [XmlAttribute]
         public virtual string Owner
         {
             get { return owner; }
@@ -50,6 +53,7 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>The name of an ACTION_FLAG member.</summary>
+        [XmlAttribute]
         public string ActionFlag
         {
             get { return actionFlag; }
@@ -57,16 +61,26 @@ namespace IBM.Data.Tools.IBMObjects
         }
 
         /// <summary>Roles that the privileges name and that are to be created before the GRANT statements.</summary>
+        [XmlElement("Role", typeof(string))]
         public System.Collections.ArrayList ListOfRoles
         {
             get { return listOfRoles; }
             set { listOfRoles = value; }
         }
 
+        [XmlIgnore]
         public List<IPrivilege> ListOfPrivileges
         {
             get { return listOfPrivileges; }
             set { listOfPrivileges = value; }
+        }
+
+        /// <summary>The XmlSerializer form of ListOfPrivileges.</summary>
+        [XmlElement("Privilege")]
+        public Privilege[] PrivilegesXml
+        {
+            get { return listOfPrivileges.ConvertAll(p => (Privilege)p).ToArray(); }
+            set { listOfPrivileges = new List<IPrivilege>(value); }
         }
     }
 }

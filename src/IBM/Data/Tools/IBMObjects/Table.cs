@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -31,24 +32,28 @@ namespace IBM.Data.Tools.IBMObjects
             }
         }
 
+        [XmlIgnore]
         public SortedList ListOfForeignKeys
         {
             get { return listOfForeignKeys; }
             set { listOfForeignKeys = value; }
         }
 
+        [XmlIgnore]
         public SortedList ListOfUniqueKeys
         {
             get { return listOfUniqueKeys; }
             set { listOfUniqueKeys = value; }
         }
 
+        [XmlIgnore]
         public SortedList ListOfConstraints
         {
             get { return listOfConstraints; }
             set { listOfConstraints = value; }
         }
 
+        [XmlIgnore]
         public List<IIndex> ListOfIndexes
         {
             get { return listOfIndexes; }
@@ -72,5 +77,18 @@ namespace IBM.Data.Tools.IBMObjects
             constraint.Parent = this;
             listOfConstraints.Add(listOfConstraints.Count + 1, constraint);
         }
+
+        // The XmlSerializer form of the lists above.
+        [XmlElement("ForeignKey")]
+        public ForeignKey[] ForeignKeysXml { get { return ToArray<ForeignKey>(listOfForeignKeys); } set { listOfForeignKeys = ToSortedList(value); } }
+
+        [XmlElement("UniqueKey")]
+        public UniqueKey[] UniqueKeysXml { get { return ToArray<UniqueKey>(listOfUniqueKeys); } set { listOfUniqueKeys = ToSortedList(value); } }
+
+        [XmlElement("Constraint", typeof(Constraint)), XmlElement("CheckConstraint", typeof(CheckConstraint))]
+        public Constraint[] ConstraintsXml { get { return ToArray<Constraint>(listOfConstraints); } set { listOfConstraints = ToSortedList(value); } }
+
+        [XmlElement("Index")]
+        public DB2Index[] IndexesXml { get { return listOfIndexes.ConvertAll(i => (DB2Index)i).ToArray(); } set { listOfIndexes = new List<IIndex>(value); } }
     }
 }

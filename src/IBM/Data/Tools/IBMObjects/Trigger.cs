@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -14,7 +15,9 @@ namespace IBM.Data.Tools.IBMObjects
         {
             INSERT,
             UPDATE,
-            DELETE
+            DELETE,
+            /// <summary>Informix: a SELECT trigger.</summary>
+            SELECT
         }
 
         /// <summary>FOR EACH ROW or FOR EACH STATEMENT.</summary>
@@ -42,6 +45,7 @@ namespace IBM.Data.Tools.IBMObjects
         private string creatorName = "";
         private System.DateTime creationTimestamp;
         private string language;
+        private string catalogText;
 
         public Trigger()
         {
@@ -113,6 +117,16 @@ namespace IBM.Data.Tools.IBMObjects
         public string GetTriggerDefiner() { return triggerDefiner; }
         public void SetTriggerDefiner(string value) { triggerDefiner = value; }
 
+        /// <summary>
+        /// Informix: the text that the catalog holds for a trigger read from the server
+        /// (systrigbody), written after the triggered action; null for a new trigger.
+        /// </summary>
+        public string CatalogText
+        {
+            get { return catalogText; }
+            set { catalogText = value; }
+        }
+
         /// <summary>The statement last generated for this trigger.</summary>
         public string GetDDL() { return ddl; }
         public void SetDDL(string value) { ddl = value; }
@@ -128,5 +142,21 @@ namespace IBM.Data.Tools.IBMObjects
             get { return creationTimestamp; }
             set { creationTimestamp = value; }
         }
+
+        // The XmlSerializer form of the members above.
+        public string TableSchema { get { return tableSchema; } set { tableSchema = value; } }
+        public string TableName { get { return tableName; } set { tableName = value; } }
+        public string TriggerTime { get { return triggerTime; } set { triggerTime = value; } }
+        public string Event { get { return triggerEvent; } set { triggerEvent = value; } }
+        [XmlElement("EventColumn")]
+        public Column[] EventColumnsXml { get { return ToArray<Column>(eventColumns); } set { eventColumns = ToSortedList(value); } }
+        public string OldRow { get { return oldRow; } set { oldRow = value; } }
+        public string NewRow { get { return newRow; } set { newRow = value; } }
+        public string OldTable { get { return oldTable; } set { oldTable = value; } }
+        public string NewTable { get { return newTable; } set { newTable = value; } }
+        public string TriggerFrequency { get { return triggerFrequency; } set { triggerFrequency = value; } }
+        public string TriggerMode { get { return triggerMode; } set { triggerMode = value; } }
+        public string TriggerText { get { return triggerText; } set { triggerText = value; } }
+        public string TriggerQualifier { get { return triggerQualifier; } set { triggerQualifier = value; } }
     }
 }

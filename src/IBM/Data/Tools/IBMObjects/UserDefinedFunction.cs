@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections;
 using IBM.Data.Tools.Provider.Common;
 
@@ -30,6 +31,7 @@ namespace IBM.Data.Tools.IBMObjects
             set { functionType = value; }
         }
 
+        [XmlIgnore]
         public SortedList ReturnColumns
         {
             get { return returnColumns; }
@@ -81,5 +83,9 @@ namespace IBM.Data.Tools.IBMObjects
             errors = nameError + typeError;
             return list;
         }
+
+        /// <summary>The XmlSerializer form of ReturnColumns.</summary>
+        [XmlElement("ReturnColumn")]
+        public Column[] ReturnColumnsXml { get { return ToArray<Column>(returnColumns); } set { returnColumns = ToSortedList(value); } }
     }
 }

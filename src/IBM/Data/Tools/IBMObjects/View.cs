@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>A view: its columns and triggers, its statement text and its check option.</summary>
@@ -17,5 +18,9 @@ namespace IBM.Data.Tools.IBMObjects
         /// <summary>"CASCADED", "LOCAL" or empty for none.</summary>
         public string GetCheckOption() { return checkOption; }
         public void SetCheckOption(string value) { checkOption = value; }
+
+        // The XmlSerializer form of the members above.
+        public string DefinitionText { get { return definitionText; } set { definitionText = value; } }
+        public string CheckOption { get { return checkOption; } set { checkOption = value; } }
     }
 }

@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using System.Collections.Generic;
 
 namespace IBM.Data.Tools.IBMObjects
@@ -28,6 +29,15 @@ namespace IBM.Data.Tools.IBMObjects
         {
             parameterNames.Add(name);
             parameterTypes[name] = type;
+        }
+
+        // The XmlSerializer form of the members above: each operation parameter a name and a type.
+        public string OperationName { get { return operationName; } set { operationName = value; } }
+        [XmlElement("OperationParameter")]
+        public Column[] OperationParametersXml
+        {
+            get { return parameterNames.ConvertAll(n => new Column { Name = n, TypeName = parameterTypes[n] }).ToArray(); }
+            set { parameterNames.Clear(); parameterTypes.Clear(); foreach (Column c in value) AddParameter(c.Name, c.TypeName); }
         }
     }
 }

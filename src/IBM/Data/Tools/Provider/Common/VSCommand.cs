@@ -27,10 +27,23 @@ namespace IBM.Data.Tools.Provider.Common
             get { return vsConnection; }
         }
 
-        /// <summary>Runs the command; the rows it changed.</summary>
+        /// <summary>
+        /// Runs the command; the rows it changed. A statement the server rejects raises
+        /// VSCommandException; a routine call raises the provider's own exception, which its
+        /// callers read (SQLSTATE, native error).
+        /// </summary>
         public int ExecuteCommand()
         {
-            return WithOpenConnection(() => dbCommand.ExecuteNonQuery());
+            try
+            {
+                return WithOpenConnection(() => dbCommand.ExecuteNonQuery());
+            }
+            catch (DbException e)
+            {
+                if (dbCommand.CommandType == CommandType.StoredProcedure)
+                    throw;
+                throw new VSCommandException(e.Message, e);
+            }
         }
 
         /// <summary>

@@ -241,15 +241,16 @@ namespace IBM.Data.Tools.Provider.Common
 
         /// <summary>
         /// Runs a script the designer wrote (a create or alter of one object) with the designer's
-        /// configuration; the server's messages, empty when it gave none. A failing statement
-        /// throws.
+        /// configuration, statement by statement as ExecuteScript(script, config, out message)
+        /// does; the server's messages of the statements that failed, empty when none did.
         /// </summary>
         public virtual string ExecuteScript(string script, string config)
         {
             if (string.IsNullOrEmpty(script))
                 throw new ArgumentException("ExecuteScript");
-            ExecuteCommand(CreateCommand(script), config);
-            return "";
+            string errorMessage;
+            ExecuteScript(script, config, out errorMessage);
+            return errorMessage ?? "";
         }
 
         public virtual VSConnectionStringBuilder CreateVSConnectionStringBuilder()

@@ -55,9 +55,13 @@ namespace IBM.Data.Tools.Provider.Common
             return RunScript(script, config, VSTransactionOption.AutoCommit, out errorMessage);
         }
 
+        /// <summary>
+        /// Runs the script without a configuration; the error text, null on success. A platform
+        /// that adds its own configuration overrides this and comes back here for the run.
+        /// </summary>
         public virtual string ExecuteScript(string script)
         {
-            return ExecuteScript(script, (string)null);
+            return ExecuteScriptNative(script);
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace IBM.Data.Tools.Provider.Common
             return new AdoDotNetDataTableReader(GetDataTableDbObject(GetDbObject(), false));
         }
 
-        public DataReader GetDataReaderDbObject(string schemaName, string uniqueName)
+        public virtual DataReader GetDataReaderDbObject(string schemaName, string uniqueName)
         {
             return new AdoDotNetDataTableReader(GetDataTableDbObject(GetDbObject(schemaName, uniqueName), false));
         }
@@ -194,7 +194,7 @@ namespace IBM.Data.Tools.Provider.Common
             return new AdoDotNetDataTableReader(GetDataTableDbObject(GetDbObjectDetails(), true));
         }
 
-        public DataReader GetDataReaderDbObjectDetails(string schemaName, string uniqueName)
+        public virtual DataReader GetDataReaderDbObjectDetails(string schemaName, string uniqueName)
         {
             return new AdoDotNetDataTableReader(GetDataTableDbObject(GetDbObjectDetails(schemaName, uniqueName), true));
         }

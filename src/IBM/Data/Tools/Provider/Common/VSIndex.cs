@@ -5,6 +5,8 @@ using System.Data;
 using System.Data.Common;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
+using Microsoft.VisualStudio.Data;
+using Microsoft.VisualStudio.Data.AdoDotNet;
 
 namespace IBM.Data.Tools.Provider.Common
 {
@@ -28,6 +30,39 @@ namespace IBM.Data.Tools.Provider.Common
         public virtual VSCommand GetAsConstrainIndexDataTable(string schemaName, string uniqueName)
         {
             return null;
+        }
+
+        /// <summary>The table's indexes, with its primary key as one more where the server keeps it apart.</summary>
+        public override DataReader GetDataReaderDbObject(string schemaName, string uniqueName)
+        {
+            return new AdoDotNetDataTableReader(WithKeyRows(GetDataTableDbObject(GetDbObject(schemaName, uniqueName), false), GetAsConstrainDataTable(schemaName, uniqueName), false));
+        }
+
+        /// <summary>The columns of the table's indexes, with those of its primary key where the server keeps it apart.</summary>
+        public override DataReader GetDataReaderDbObjectDetails(string schemaName, string uniqueName)
+        {
+            return new AdoDotNetDataTableReader(WithKeyRows(GetDataTableDbObject(GetDbObjectDetails(schemaName, uniqueName), true), GetAsConstrainIndexDataTable(schemaName, uniqueName), true));
+        }
+
+        /// <summary>Adds the rows of the key command (none: nothing) after the index rows, column by column name.</summary>
+        private DataTable WithKeyRows(DataTable dt, VSCommand keyCommand, bool details)
+        {
+            if (keyCommand == null)
+                return dt;
+            DataTable key = GetDataTableDbObject(keyCommand, details);
+            foreach (DataColumn column in key.Columns)
+            {
+                if (!dt.Columns.Contains(column.ColumnName))
+                    dt.Columns.Add(column.ColumnName, column.DataType);
+            }
+            foreach (DataRow keyRow in key.Rows)
+            {
+                DataRow row = dt.NewRow();
+                foreach (DataColumn column in key.Columns)
+                    row[column.ColumnName] = keyRow.IsNull(column) ? DBNull.Value : Convert.ChangeType(keyRow[column], dt.Columns[column.ColumnName].DataType);
+                dt.Rows.Add(row);
+            }
+            return dt;
         }
 
         /// <summary>The drop statements of the objects, one after another.</summary>

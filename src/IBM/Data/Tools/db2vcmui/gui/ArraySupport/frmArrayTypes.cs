@@ -75,9 +75,17 @@ namespace IBM.Data.Tools.db2vcmui.gui.ArraySupport
         /// <summary>Gives the parameter the selected array type; with none selected the dialog stays.</summary>
         private void Accept()
         {
-            if (list.SelectedItems.Count == 0)
+            DataRow row = null;
+            foreach (ListViewItem item in list.Items)
+            {
+                if (item.Selected)
+                {
+                    row = (DataRow)item.Tag;
+                    break;
+                }
+            }
+            if (row == null)
                 return;
-            DataRow row = (DataRow)list.SelectedItems[0].Tag;
             if (parameter != null)
             {
                 parameter.SetArrayType(Cell(row, "NAME"));

@@ -1,0 +1,235 @@
+// The designers' part in DDL, and no more: the original object is read from the server's catalog
+// through the connection's providers, the new or changed one from a file in the model's XML form;
+// the providers give the DDL, which is printed; a script file runs on the connection.
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Xml.Serialization;
+using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using Microsoft.VisualStudio.Data;
+
+static class Ddl
+{
+    /// <summary>ddl "cs" create|alter|drop kind schema name [file.xml]; script "cs" file.sql [debug]</summary>
+    public static int Run(VSProvider provider, string[] args)
+    {
+        DB2Connection connection = new DB2Connection(args[2]);
+        try
+        {
+            connection.Open();
+            VSConnection c = provider.CreateConnection(connection);
+            if (args[1] == "script")
+            {
+                // The designer runs its script with its configuration: debug builds procedures in debug mode.
+                string config = args.Length > 4 && args[4] == "debug" ? "<ConfigMisc><Debug>true</Debug></ConfigMisc>" : null;
+                Console.WriteLine(c.ExecuteScript(File.ReadAllText(args[3]), config));
+                Console.WriteLine("script done");
+                return 0;
+            }
+            string action = args[3], kind = args[4], schema = args[5], name = args[6];
+            object changed = args.Length > 7 ? Load(args[7], c) : null;
+            object original = action == "create" ? null : Original(c, kind, schema, name);
+            Console.WriteLine(Statements(c, action, kind, original, changed));
+            return 0;
+        }
+        catch (VSCreateDDLException e)
+        {
+            Console.WriteLine("rejected: " + e.Message.Trim());
+            Console.WriteLine("partial DDL: " + e.DDL);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            Program.Report(provider, e);
+            return 1;
+        }
+        finally
+        {
+            connection.Close();
+        }
+    }
+
+    /// <summary>The providers' DDL for the action on an object of the kind.</summary>
+    public static string Statements(VSConnection c, string action, string kind, object original, object changed)
+    {
+        switch (kind + " " + action)
+        {
+            case "table alter": return c.TablesFolderProvider.GetAlterDDL((ITable)original, (ITable)changed);
+            case "view create": return c.ViewsFolderProvider.GetCreateDDL((IView)changed);
+            case "view alter": return c.ViewsFolderProvider.GetAlterDDL((IView)original, (IView)changed);
+            case "view drop": return c.ViewsFolderProvider.GetDropDDL((IView)original);
+            case "procedure create": return c.ProceduresFolderProvider.GetCreateDDL((IProcedure)changed);
+            case "procedure alter": return c.ProceduresFolderProvider.GetAlterDDL((IProcedure)original, (IProcedure)changed);
+            case "procedure drop": return c.ProceduresFolderProvider.GetDropDDL((IProcedure)original);
+            case "function create": return c.FuncFolderProvider.GetCreateDDL((IFunction)changed);
+            case "function drop": return c.FuncFolderProvider.GetDropDDL((IFunction)original);
+            case "index create": return c.IndexObjectProvider.GetCreateDDL((IIndex)changed);
+            case "index alter": return c.IndexObjectProvider.GetAlterDDL((IIndex)changed);
+            case "index drop": return c.IndexObjectProvider.GetDropDDL((IIndex)original);
+            case "index comment": return c.IndexObjectProvider.GetComments((IIndex)(changed ?? original));
+            case "trigger create": return c.TriggerObjectProvider.GetCreateDDL((ITrigger)changed);
+            case "trigger drop": return c.TriggerObjectProvider.GetDropDDL((ITrigger)original);
+            case "trigger comment": return c.TriggerObjectProvider.GetComments((ITrigger)(changed ?? original));
+            case "key create": return c.PrimaryKeysObjectProvider.GetCreateDDL((IPrimaryKey)changed);
+            case "key alter": return c.PrimaryKeysObjectProvider.GetAlterDDL(((Table)original).PrimaryKey, ((Table)changed).PrimaryKey);
+            case "key drop": return c.PrimaryKeysObjectProvider.GetDropSource(((Table)original).PrimaryKey);
+            case "check alter": return c.ConstraintsObjectProvider.GetAlterDDL(null, (IConstraint)((Table)changed).ListOfConstraints.GetByIndex(0));
+            case "check drop": return c.ConstraintsObjectProvider.GetDropSource((IConstraint)((Table)original).ListOfConstraints.GetByIndex(0));
+            case "grant table": return c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
+            case "grant view": return c.PrivilegeViewObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
+            case "comment table": return c.TablesFolderProvider.GetComments((ITable)changed);
+            case "comment view": return c.ViewsFolderProvider.GetComments((IView)changed);
+            case "comment procedure": return c.ProceduresFolderProvider.GetComments((IProcedure)original, (IProcedure)changed);
+            case "comment function": return c.FuncFolderProvider.GetComments((IFunction)original, (IFunction)changed);
+        }
+        throw new ArgumentException("no DDL for " + action + " " + kind);
+    }
+
+    /// <summary>A model object from its XML form; schema-level objects get the connection's model as parent.</summary>
+    public static object Load(string file, VSConnection c)
+    {
+        string root;
+        using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(file))
+        {
+            reader.MoveToContent();
+            root = reader.LocalName;
+        }
+        Type type = typeof(Table).Assembly.GetType("IBM.Data.Tools.IBMObjects." + root);
+        if (root == "Index") type = typeof(DB2Index);
+        object value;
+        using (StreamReader reader = new StreamReader(file))
+            value = new XmlSerializer(type, new XmlRootAttribute(root)).Deserialize(reader);
+        if (value is View || value is Routine)
+            ((Core)value).Parent = c.DataConn;
+        return value;
+    }
+
+    /// <summary>The object as the server's catalog has it, read through the connection's providers.</summary>
+    public static object Original(VSConnection c, string kind, string schema, string name)
+    {
+        switch (kind)
+        {
+            case "view":
+                View view = new View { SchemaName = schema, Name = name, OriginalName = name, Parent = c.DataConn };
+                view.SetDefinitionText(c.ViewsFolderProvider.GetSource(schema, name) ?? "");
+                ReadPrivileges(c.PrivilegeViewObjectProvider, view, schema, name);
+                ReadTriggers(c, view, schema, name);
+                return view;
+            case "procedure":
+                Procedure procedure = new Procedure(c.DataConn);
+                procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep(schema, name));
+                procedure.OriginalName = procedure.Name;
+                procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
+                return procedure;
+            case "function":
+                UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = schema, Name = name, OriginalName = name };
+                foreach (DataRow row in Rows(c.FuncFolderProvider.GetDataReaderDbObject()))
+                    if (Text(row, "FUNCSCHEMA") == schema && Text(row, "FUNCNAME") == name)
+                        function.SetSpecificName(Text(row, "SPECIFICNAME"));
+                return function;
+            case "index":
+                foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, null)))
+                    if (Text(row, "INDNAME") == name)
+                        return Index(row);
+                break;
+            case "trigger":
+                foreach (DataRow row in Rows(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, null)))
+                    if (Text(row, "TRIGNAME") == name)
+                        return Trigger(row);
+                break;
+        }
+        return Table(c, schema, name);
+    }
+
+    static Table Table(VSConnection c, string schema, string name)
+    {
+        Table table = new Table { SchemaName = schema, Name = name, OriginalName = name };
+        foreach (DataRow row in Rows(c.TablesFolderProvider.GetDataReaderDbObjectDetails(schema, name)))
+        {
+            Column column = new Column { Name = Text(row, "COLNAME"), OriginalName = Text(row, "COLNAME"), TypeName = Text(row, "TYPENAME"),
+                Length = Convert.ToInt32(row["LENGTH"]), Scale = Convert.ToInt32(row["SCALE"]), Nullable = Text(row, "NULLS") == "Y", Comment = Text(row, "REMARKS") };
+            column.SetIdentityValue(Text(row, "IDENTITY") == "Y");
+            table.AddColumn(column);
+        }
+        foreach (DataRow row in Rows(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+        {
+            if (table.PrimaryKey == null)
+                table.PrimaryKey = new PrimaryKey { Name = Text(row, "CONSTNAME"), SchemaName = schema };
+            table.PrimaryKey.AddColumn(Text(row, "COLNAME"));
+        }
+        foreach (DataRow row in Rows(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+            table.AddConstraint(new CheckConstraint { Name = Text(row, "CONSTNAME"), SchemaName = schema, TextExpression = Text(row, "TEXT") });
+        foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+            table.ListOfIndexes.Add(Index(row));
+        ReadPrivileges(c.PrivilegeTableObjectProvider, table, schema, name);
+        ReadTriggers(c, table, schema, name);
+        return table;
+    }
+
+    static DB2Index Index(DataRow row)
+    {
+        DB2Index index = new DB2Index { SchemaName = Text(row, "INDSCHEMA"), Name = Text(row, "INDNAME"), Comment = Text(row, "REMARKS") };
+        index.SetTableSchema(Text(row, "TABSCHEMA"));
+        index.SetTableName(Text(row, "TABNAME"));
+        index.SetColumns("(" + Text(row, "COLNAME") + (Text(row, "COLORDER") == "D" ? " DESC" : " ASC") + ")");
+        index.SetUnique(Text(row, "UNIQUERULE") != "D");
+        index.SetSystemGenerated(Text(row, "USER_DEFINED") == "0");
+        return index;
+    }
+
+    static Trigger Trigger(DataRow row)
+    {
+        Trigger trigger = new Trigger { SchemaName = Text(row, "TRIGSCHEMA"), Name = Text(row, "TRIGNAME"), OriginalName = Text(row, "TRIGNAME"), Comment = Text(row, "REMARKS") };
+        trigger.SetTableSchema(Text(row, "TABSCHEMA"));
+        trigger.SetTableName(Text(row, "TABNAME"));
+        trigger.SetTriggerQualifier(Text(row, "QUALIFIER"));
+        trigger.SetTriggerText(Text(row, "TEXT"));
+        return trigger;
+    }
+
+    static void ReadTriggers(VSConnection c, AbstractTable table, string schema, string name)
+    {
+        foreach (DataRow row in Rows(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+            table.ListOfTriggers.Add(Trigger(row));
+    }
+
+    /// <summary>The grantees' rows: one Privilege each, a value per privilege column.</summary>
+    static void ReadPrivileges(VSPrivilege provider, ServerCore owner, string schema, string name)
+    {
+        foreach (DataRow row in Rows(provider.GetDataReaderDbObjectDetails(schema, name)))
+        {
+            Privilege privilege = new Privilege { Grantee = Text(row, "GRANTEE"), GranteeType = Text(row, "GRANTEETYPE"), SchemaName = schema, Name = name };
+            foreach (DataColumn column in row.Table.Columns)
+                if (column.ColumnName != "GRANTEE" && column.ColumnName != "GRANTEETYPE")
+                    privilege.Privileges[column.ColumnName.ToUpper()] = Text(row, column.ColumnName);
+            owner.ListOfPrivileges.Add(privilege);
+        }
+    }
+
+    /// <summary>The reader's rows as a table.</summary>
+    static DataRowCollection Rows(DataReader reader)
+    {
+        DataTable table = new DataTable();
+        bool first = true;
+        while (reader.Read())
+        {
+            if (first)
+                for (int i = 0; i < reader.ItemCount; i++)
+                    table.Columns.Add(reader.GetName(i), typeof(object));
+            first = false;
+            object[] values = new object[reader.ItemCount];
+            for (int i = 0; i < reader.ItemCount; i++)
+                values[i] = reader.IsNullItem(i) ? DBNull.Value : reader.GetItem(i);
+            table.Rows.Add(values);
+        }
+        return table.Rows;
+    }
+
+    static string Text(DataRow row, string column)
+    {
+        return row.Table.Columns.Contains(column) && !row.IsNull(column) ? Convert.ToString(row[column]).Trim() : null;
+    }
+}

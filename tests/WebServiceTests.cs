@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using IBM.Data.DB2;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2;
+using IBM.Data.Tools.Provider.DB2.Informix;
+using IBM.Data.Tools.Provider.Package.Common;
+using IBM.Data.Tools.Task.Common;
+using IBM.Data.Tools.VSCache;
+using IBM.Data.Tools.WebService.Common;
+using VisualStudioIde;
+using Xunit;
+
+/// <summary>
+/// The user's part in the provider's dialogs (run under xvfb-run): each modal form is answered
+/// on Application.Idle, by default with OK (Yes for a message box); message box texts are kept.
+/// </summary>
+sealed class DialogAnswers : IDisposable
+{
+    public readonly List<string> Messages = new List<string>();
+    readonly List<Form> seen = new List<Form>();
+    readonly Action<Form> fill;
+
+    public DialogAnswers(Action<Form> fill = null)
+    {
+        this.fill = fill;
+        Application.Idle += OnIdle;
+    }
+
+    void OnIdle(object sender, EventArgs e)
+    {
+        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+        {
+            if (!form.Modal || seen.Contains(form))
+                continue;
+            seen.Add(form);
+            var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            if (text != null)
+                Messages.Add((string)text.GetValue(form));
+            else if (fill != null)
+                fill(form);
+            form.DialogResult = text != null ? DialogResult.Yes : DialogResult.OK;
+        }
+    }
+
+    public void Dispose()
+    {
+        Application.Idle -= OnIdle;
+    }
+}
+
+/// <summary>Issue 9: DADX web services on the server, ASP.NET services in the web site, type maps.</summary>
+[Collection("IDE stand-in")]
+public class WebServiceTests
+{
+    static readonly string[] Shop =
+    {
+        "CREATE TABLE SHOP.ORDERS (ORDERNO INTEGER NOT NULL PRIMARY KEY, CUSTID INTEGER, AMOUNT DECIMAL(9,2))",
+        "CREATE VIEW SHOP.BIGORDERS AS SELECT ORDERNO, AMOUNT FROM SHOP.ORDERS WHERE AMOUNT > 100",
+        "INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ROUTINEID, ORIGIN, PARM_COUNT, LANGUAGE, RESULT_SETS, VALID, TEXT) VALUES ('SHOP', 'GETORDERS', 'P', 'DB2ADMIN', 'DB2ADMIN', 'SQL100101', 1, 'Q', 2, 'SQL', 1, 'Y', 'CREATE PROCEDURE SHOP.GETORDERS (IN CUST INTEGER, OUT N INTEGER) BEGIN END')",
+        "INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'GETORDERS', 'SQL100101', 'CUST', 'P', 1, 'SYSIBM', 'INTEGER', 4, 0)",
+        "INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'GETORDERS', 'SQL100101', 'N', 'O', 2, 'SYSIBM', 'INTEGER', 4, 0)"
+    };
+
+    static VSConnection Connect(TestServer server, VSProvider provider = null)
+    {
+        provider = provider ?? new DB2VSProvider();
+        provider.SignUpFeatureList();
+        DB2Connection connection = new DB2Connection(server.ConnectionString());
+        connection.Open();
+        return provider.CreateConnection(connection);
+    }
+
+    static string Temp(string prefix)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    [Fact]
+    public void J30_DeployRedeployPasswordAppAndDropDadxServices()
+    {
+        Model.CacheFolder = Temp("vscache");
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DialogAnswers dialogs = new DialogAnswers(form =>
+        {
+            if (form is EnableWSDialog) ((EnableWSDialog)form).ConnectionString = server.ConnectionString();
+            if (form is IBMWebServiceDlg) ((IBMWebServiceDlg)form).WsCtl.WsdlDescr = "orders of " + ((IBMWebServiceDlg)form).WsCtl.WsNameVal;
+        }))
+        {
+            server.Run(Shop);
+            VSConnection c = Connect(server);
+            string group = Path.GetFileName(server.Folder), folder = Path.Combine(server.Folder, "webservices", group);
+
+            Assert.True(c.TablesFolderProvider.DeployIBMWebService("SHOP", "ORDERS"));
+            Assert.True(c.ViewsFolderProvider.DeployIBMWebService("SHOP", "BIGORDERS"));
+            string dadx = File.ReadAllText(Path.Combine(folder, "SHOP_ORDERS.dadx"));
+            foreach (string operation in new[] { "Select", "Insert", "Update", "Delete" })
+                Assert.Contains("<dadx:operation name=\"" + operation + "\">", dadx);
+            Assert.Contains("<dadx:documentation>orders of SHOP_ORDERS</dadx:documentation>", dadx);
+            Assert.Contains("VALUES (:@ORDERNO, :@CUSTID, :@AMOUNT)", dadx);
+            Assert.Contains("User=db2admin", File.ReadAllText(Path.Combine(folder, "group.ini")));
+            string cached = Model.createMaster().GetVSSpecialServerObject(new VSWebService(c), "SHOP_ORDERS");
+            Assert.Contains("TestUrl=\"http://localhost/" + group + "/SHOP_ORDERS.dadx/TEST\"", cached);
+
+            // redeploy keeps the service where it is, with the dialog's new description
+            Assert.True(c.IBMWebServiceProvider.replaceDeploy("SHOP_ORDERS"));
+            Assert.Contains("orders of SHOP_ORDERS", File.ReadAllText(Path.Combine(folder, "SHOP_ORDERS.dadx")));
+
+            TaskServerDataAccess tasks = new TaskServerDataAccess();
+            Assert.Equal("The password of group " + group + " was changed.", tasks.UpdateWebServicePassword(c, group, "newpw"));
+            Assert.Contains("Password=bmV3cHc=", File.ReadAllText(Path.Combine(folder, "group.ini")));
+            Assert.Equal("The group NOSUCH does not exist.", Assert.Throws<InvalidOperationException>(() => tasks.UpdateWebServicePassword(c, "NOSUCH", "x")).Message);
+            Assert.Equal("The application DB2WebServices was stopped.", tasks.StartStopWebServiceApp(c, false));
+            Assert.Equal("stopped", File.ReadAllText(Path.Combine(server.Folder, "webservices", "app.state")));
+            Assert.Equal("The application DB2WebServices was started.", tasks.StartStopWebServiceApp(c, true));
+
+            // the server's rules: a missing service, a second deploy of the same name, no DADX
+            Assert.Contains("SHOP_NONE.dadx does not exist in group", Assert.Throws<InvalidOperationException>(() => tasks.RemoveWebService(c, group, "SHOP_NONE")).Message);
+            Assert.Contains("already exists", Assert.Throws<InvalidOperationException>(() => tasks.DeployWebService(c, "SHOP_ORDERS", dadx)).Message);
+            Assert.Contains("not a DADX document", Assert.Throws<InvalidOperationException>(() => tasks.DeployWebService(c, "SHOP_X", "<html/>")).Message);
+
+            Assert.True(c.IBMWebServiceProvider.drop("SHOP_ORDERS"));
+            Assert.False(File.Exists(Path.Combine(folder, "SHOP_ORDERS.dadx")));
+            Assert.True(File.Exists(Path.Combine(folder, "SHOP_BIGORDERS.dadx")));
+            // dropped twice: nothing cached under the name, the code's own message
+            Assert.False(c.IBMWebServiceProvider.drop("SHOP_ORDERS"));
+            Assert.Equal(new[] { "The web service could not be dropped. " }, dialogs.Messages);
+        }
+    }
+
+    [Fact]
+    public void J30_DeployOnServerWithoutWebServicesTakesTheMessagePath()
+    {
+        Model.CacheFolder = Temp("vscache");
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000", "WebServices=no\n"))
+        using (DialogAnswers dialogs = new DialogAnswers(form =>
+        {
+            if (form is EnableWSDialog) ((EnableWSDialog)form).ConnectionString = server.ConnectionString();
+        }))
+        {
+            server.Run(Shop);
+            VSConnection c = Connect(server);
+            Assert.False(c.TablesFolderProvider.DeployIBMWebService("SHOP", "ORDERS"));
+            string message = Assert.Single(dialogs.Messages);
+            Assert.StartsWith("The web service could not be deployed. ERROR [42884]", message);
+            Assert.Contains("SQL0440N", message);
+            Assert.False(Directory.Exists(Path.Combine(server.Folder, "webservices")));
+            Assert.Null(Model.createMaster().GetVSSpecialServerObject(new VSWebService(c), "SHOP_ORDERS"));
+        }
+    }
+
+    [Fact]
+    public void J31_AspNetServicesInCSharpAndVbAndXmlDecomposeLandInTheWebSite()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (new DialogAnswers())
+        {
+            server.Run(Shop);
+            VSConnection c = Connect(server);
+            string cs = Temp("websitecs"), vb = Temp("websitevb");
+            Directory.CreateDirectory(Path.Combine(cs, "App_Code"));
+            File.WriteAllText(Path.Combine(cs, "App_Code", "Site.cs"), "");
+            File.WriteAllText(Path.Combine(cs, "Default.asmx"), "");
+            Directory.CreateDirectory(Path.Combine(vb, "App_Code"));
+            File.WriteAllText(Path.Combine(vb, "App_Code", "Site.vb"), "");
+            try
+            {
+                VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                EnvDTE.Project site = IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, cs);
+                c.TablesFolderProvider.DeployMSWebService("SHOP", "ORDERS");
+                string code = File.ReadAllText(Path.Combine(cs, "App_Code", "SHOP_ORDERS.cs"));
+                foreach (string method in new[] { "DataSet Select()", "int Insert(", "int Update(", "int Delete(" })
+                    Assert.Contains(method, code);
+                Assert.Contains("[WebMethod()]", code);
+                Assert.Contains("Class=\"SHOP_ORDERS.SHOP_ORDERS\"", File.ReadAllText(Path.Combine(cs, "SHOP_ORDERS.asmx")));
+                Assert.True(File.Exists(Path.Combine(cs, "Web.config")));
+                List<string> items = new List<string>();
+                foreach (EnvDTE.ProjectItem item in site.ProjectItems)
+                    items.Add(item.Name);
+                Assert.Contains("SHOP_ORDERS.asmx", items);
+
+                c.ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA");
+                code = File.ReadAllText(Path.Combine(cs, "App_Code", "SHOP_GETORDERS.cs"));
+                Assert.Contains("public class XML_DECOMPOSEDOCUMENT", code);
+                Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", code);
+
+                VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, vb);
+                c.ProceduresFolderProvider.DeployMSWebService("SHOP", "GETORDERS");
+                c.ViewsFolderProvider.DeployMSWebService("SHOP", "BIGORDERS");
+                Assert.Contains("Language=\"vb\"", File.ReadAllText(Path.Combine(vb, "SHOP_GETORDERS.asmx")));
+                Assert.Contains("Public Overridable Function [Select](ByVal CUST_param As Integer, ByRef N_param As Integer) As DataSet", File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_GETORDERS.vb")));
+                Assert.Contains("Function [Select]() As DataSet", File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_BIGORDERS.vb")));
+            }
+            finally
+            {
+                VSServiceProvider.DteInst = null;
+            }
+        }
+    }
+
+    [Fact]
+    public void J32_ConsumerTypeMapsAndInformixWrapper()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        {
+            IBMWebServiceConsumer consumer = Connect(server).IBMWebServiceConsumer;
+            Assert.Equal("xsd:int", consumer.GetXsdType("INTEGER"));
+            Assert.Equal("xsd:dateTime", consumer.GetXsdType("timestamp"));
+            Assert.Equal("xsd:decimal", consumer.GetXsdType("NUMERIC"));
+            Assert.Null(consumer.GetXsdType("BLOB"));
+            Assert.Equal("xsd:String", consumer.GetXsdType(""));
+            Assert.Equal("CHAR", consumer.GetDadxSqlType("CHARACTER"));
+            Assert.Equal("VARCHAR", consumer.GetDadxSqlType(null));
+        }
+        using (TestServer ifx = new TestServer("IDS/UNIX64", "11.70.0000"))
+        using (new DialogAnswers())
+        {
+            ifx.Run("CREATE TABLE informix.items (id INTEGER NOT NULL PRIMARY KEY, name VARCHAR(20))");
+            VSConnection c = Connect(ifx, new IfxVSProvider());
+            Assert.Equal("Informix_DWSWrapper", c.MSWebServiceProvider.GetType().Name);
+            string web = Temp("websiteifx");
+            Directory.CreateDirectory(Path.Combine(web, "App_Code"));
+            File.WriteAllText(Path.Combine(web, "App_Code", "Site.cs"), "");
+            try
+            {
+                VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, web);
+                c.ViewsFolderProvider.DeployMSWebService("informix", "items");
+                Assert.Contains("int Insert(", File.ReadAllText(Path.Combine(web, "App_Code", "informix_items.cs")));
+            }
+            finally
+            {
+                VSServiceProvider.DteInst = null;
+            }
+        }
+    }
+}
