@@ -204,7 +204,8 @@ static class Ddl
             Privilege privilege = new Privilege { Grantee = Text(row, "GRANTEE"), GranteeType = Text(row, "GRANTEETYPE"), SchemaName = schema, Name = name };
             foreach (DataColumn column in row.Table.Columns)
                 if (column.ColumnName != "GRANTEE" && column.ColumnName != "GRANTEETYPE")
-                    privilege.Privileges[column.ColumnName.ToUpper()] = Text(row, column.ColumnName);
+                    privilege.Privileges[column.ColumnName.ToUpper()] = IBM.Data.Tools.Utilities.Common.CNLS.loadString(
+                        Text(row, column.ColumnName) == "G" ? "PRIVILEGE_GRANT" : Text(row, column.ColumnName) == "Y" ? "PRIVILEGE_YES" : "PRIVILEGE_NO");
             owner.ListOfPrivileges.Add(privilege);
         }
     }

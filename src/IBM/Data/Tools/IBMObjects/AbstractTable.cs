@@ -43,6 +43,6 @@ namespace IBM.Data.Tools.IBMObjects
         public Column[] ColumnsXml { get { return ToArray<Column>(listOfColumns); } set { listOfColumns = ToSortedList(value); } }
 
         [XmlElement("Trigger")]
-        public Trigger[] TriggersXml { get { return listOfTriggers.ConvertAll(t => (Trigger)t).ToArray(); } set { listOfTriggers = new List<ITrigger>(value); } }
+        public Trigger[] TriggersXml { get { return listOfTriggers.ConvertAll(t => (Trigger)t).ToArray(); } set { listOfTriggers = new List<ITrigger>(value ?? new Trigger[0]); } }
     }
 }

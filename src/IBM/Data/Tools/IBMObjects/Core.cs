@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.IBMObjects
         protected static SortedList ToSortedList(IEnumerable items)
         {
             SortedList list = new SortedList();
-            foreach (object item in items)
+            foreach (object item in items ?? new object[0])
                 list.Add(list.Count + 1, item);
             return list;
         }

@@ -5,7 +5,8 @@ namespace IBM.Data.Tools.IBMObjects
 {
     /// <summary>
     /// The privileges that one grantee holds on one object: each privilege name (SELECT,
-    /// INSERT, …) with its value, "Y" held, "G" held with grant option, "N" not held.
+    /// INSERT, …) with its value in the designer's words: CNLS PRIVILEGE_YES held, PRIVILEGE_GRANT
+    /// held with grant option, PRIVILEGE_NO not held.
     /// </summary>
     public class Privilege : ServerCore, IPrivilege
     {
@@ -55,7 +56,7 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// Gives every privilege a value before statements are built from the list: a privilege
-        /// without one is not held ("N"), and values are trimmed.
+        /// without one is not held (PRIVILEGE_NO), and values are trimmed.
         /// </summary>
         public void NormalizePrivileges()
         {
@@ -63,13 +64,13 @@ namespace IBM.Data.Tools.IBMObjects
             {
                 object value = privileges.GetByIndex(i);
                 string text = value == null ? "" : value.ToString().Trim();
-                privileges.SetByIndex(i, text.Length == 0 ? "N" : text);
+                privileges.SetByIndex(i, text.Length == 0 ? IBM.Data.Tools.Utilities.Common.CNLS.loadString("PRIVILEGE_NO") : text);
             }
         }
 
         /// <summary>The XmlSerializer form of Privileges: one attribute a privilege, e.g. SELECT="Y".</summary>
         [XmlAnyAttribute]
-        public System.Xml.XmlAttribute[] PrivilegesXml
+        public System.Xml.XmlAttribute[] PrivilegeValuesXml
         {
             get
             {
@@ -85,7 +86,7 @@ namespace IBM.Data.Tools.IBMObjects
             set
             {
                 privileges = new SortedList();
-                foreach (System.Xml.XmlAttribute attribute in value)
+                foreach (System.Xml.XmlAttribute attribute in value ?? new System.Xml.XmlAttribute[0])
                     privileges[attribute.Name] = attribute.Value;
             }
         }

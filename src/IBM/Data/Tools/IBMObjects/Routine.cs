@@ -208,7 +208,7 @@ namespace IBM.Data.Tools.IBMObjects
         public ProcedureParam[] ParametersXml
         {
             get { return ToArray<ProcedureParam>(parameters); }
-            set { parameters = new SortedList(); foreach (ProcedureParam parameter in value) AddParameter(parameter); }
+            set { parameters = new SortedList(); foreach (ProcedureParam parameter in value ?? new ProcedureParam[0]) AddParameter(parameter); }
         }
     }
 }

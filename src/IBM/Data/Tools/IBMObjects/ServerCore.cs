@@ -80,7 +80,7 @@ namespace IBM.Data.Tools.IBMObjects
         public Privilege[] PrivilegesXml
         {
             get { return listOfPrivileges.ConvertAll(p => (Privilege)p).ToArray(); }
-            set { listOfPrivileges = new List<IPrivilege>(value); }
+            set { listOfPrivileges = new List<IPrivilege>(value ?? new Privilege[0]); }
         }
     }
 }

@@ -89,6 +89,6 @@ namespace IBM.Data.Tools.IBMObjects
         public Constraint[] ConstraintsXml { get { return ToArray<Constraint>(listOfConstraints); } set { listOfConstraints = ToSortedList(value); } }
 
         [XmlElement("Index")]
-        public DB2Index[] IndexesXml { get { return listOfIndexes.ConvertAll(i => (DB2Index)i).ToArray(); } set { listOfIndexes = new List<IIndex>(value); } }
+        public DB2Index[] IndexesXml { get { return listOfIndexes.ConvertAll(i => (DB2Index)i).ToArray(); } set { listOfIndexes = new List<IIndex>(value ?? new DB2Index[0]); } }
     }
 }

@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.IBMObjects
         public Column[] OperationParametersXml
         {
             get { return parameterNames.ConvertAll(n => new Column { Name = n, TypeName = parameterTypes[n] }).ToArray(); }
-            set { parameterNames.Clear(); parameterTypes.Clear(); foreach (Column c in value) AddParameter(c.Name, c.TypeName); }
+            set { parameterNames.Clear(); parameterTypes.Clear(); foreach (Column c in value ?? new Column[0]) AddParameter(c.Name, c.TypeName); }
         }
     }
 }

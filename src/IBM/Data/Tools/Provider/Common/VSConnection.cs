@@ -26,14 +26,18 @@ namespace IBM.Data.Tools.Provider.Common
         }
 
         /// <summary>
-        /// Starts from the provider's features and data types; the subclasses then set what their
-        /// server supports.
+        /// Takes the provider's features and data types; the subclasses then set what their
+        /// server supports. What InitializeConnection found on the server (a feature the provider
+        /// does not list, a data type the server reports) is kept.
         /// </summary>
         public virtual void SignUpFeatureList()
         {
-            listOfFeatures = new FeatureList();
             listOfFeatures.CopyFrom(vsProvider.ListOfFeatures);
-            listOfDataTypeFeatures = new Dictionary<string, SupportEnum>(vsProvider.ListOfDataTypeFeatures);
+            foreach (KeyValuePair<string, SupportEnum> type in vsProvider.ListOfDataTypeFeatures)
+            {
+                if (!listOfDataTypeFeatures.ContainsKey(type.Key))
+                    listOfDataTypeFeatures.Add(type.Key, type.Value);
+            }
             InitializeFeatureList();
         }
 

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2;
+using IBM.Data.Tools.Provider.DB2.iSeries;
+using Microsoft.VisualStudio.Data;
+using Xunit;
+
+/// <summary>Issue 7: IBM i connections as the IDE makes them, their catalog, DDL and templates.</summary>
+public class IseriesTests
+{
+    static readonly string[] Catalog =
+    {
+        "INSERT INTO SYSIBM.SCHEMATA (SCHEMA_NAME, SCHEMA_OWNER) VALUES ('SHOP', 'DB2ADMIN')",
+        "INSERT INTO SYSIBM.SCHEMATA (SCHEMA_NAME, SCHEMA_OWNER) VALUES ('HR', 'QSECOFR')",
+        "INSERT INTO QSYS2.SYSTABLES (TABLE_SCHEMA, TABLE_NAME, TABLE_OWNER, TABLE_TYPE, TYPE, LONG_COMMENT) VALUES ('SHOP', 'CUSTOMER', 'DB2ADMIN', 'T', 'T', 'customers')",
+        "INSERT INTO QSYS2.SYSTABLES (TABLE_SCHEMA, TABLE_NAME, TABLE_OWNER, TABLE_TYPE, TYPE) VALUES ('SHOP', 'ORDERS', 'DB2ADMIN', 'T', 'T')",
+        "INSERT INTO QSYS2.SYSTABLES (TABLE_SCHEMA, TABLE_NAME, TABLE_OWNER, TABLE_TYPE, TYPE) VALUES ('SHOP', 'BIGORDERS', 'DB2ADMIN', 'V', 'V')",
+        "INSERT INTO QSYS2.SYSTABLES (TABLE_SCHEMA, TABLE_NAME, TABLE_OWNER, TABLE_TYPE, TYPE) VALUES ('HR', 'STAFF', 'QSECOFR', 'P', 'P')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, NUMERIC_SCALE, IS_NULLABLE, HAS_DEFAULT, IS_IDENTITY) VALUES ('SHOP', 'CUSTOMER', 'ID', 1, 'INTEGER', 4, 0, 'N', 'N', 'NO')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, IS_NULLABLE, HAS_DEFAULT, IS_IDENTITY, LONG_COMMENT) VALUES ('SHOP', 'CUSTOMER', 'NAME', 2, 'VARCHAR', 40, 'Y', 'N', 'NO', 'full name')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, NUMERIC_SCALE, IS_NULLABLE, HAS_DEFAULT, IS_IDENTITY) VALUES ('SHOP', 'ORDERS', 'ORDERNO', 1, 'INTEGER', 4, 0, 'N', 'N', 'NO')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, NUMERIC_SCALE, IS_NULLABLE, HAS_DEFAULT, IS_IDENTITY) VALUES ('SHOP', 'ORDERS', 'CUSTID', 2, 'INTEGER', 4, 0, 'Y', 'N', 'NO')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, NUMERIC_SCALE, IS_NULLABLE, HAS_DEFAULT, COLUMN_DEFAULT, IS_IDENTITY) VALUES ('SHOP', 'ORDERS', 'AMOUNT', 3, 'DECIMAL', 9, 2, 'Y', 'Y', '0', 'NO')",
+        "INSERT INTO QSYS2.SYSCOLUMNS (TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, DATA_TYPE, LENGTH, NUMERIC_SCALE, IS_NULLABLE, HAS_DEFAULT, IS_IDENTITY) VALUES ('SHOP', 'BIGORDERS', 'ORDERNO', 1, 'INTEGER', 4, 0, 'N', 'N', 'NO')",
+        "INSERT INTO QSYS2.SYSVIEWS (TABLE_SCHEMA, TABLE_NAME, CHECK_OPTION, VIEW_DEFINITION) VALUES ('SHOP', 'BIGORDERS', 'N', 'SELECT ORDERNO FROM SHOP.ORDERS WHERE AMOUNT > 100')",
+        "INSERT INTO QSYS2.SYSINDEXES (INDEX_SCHEMA, INDEX_NAME, TABLE_SCHEMA, TABLE_NAME, IS_UNIQUE, LONG_COMMENT) VALUES ('SHOP', 'IX_NAME', 'SHOP', 'CUSTOMER', 'D', 'by name')",
+        "INSERT INTO QSYS2.SYSKEYS (INDEX_SCHEMA, INDEX_NAME, COLUMN_NAME, ORDINAL_POSITION, ORDERING) VALUES ('SHOP', 'IX_NAME', 'NAME', 1, 'A')",
+        "INSERT INTO QSYS2.SYSCST (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, CONSTRAINT_TYPE, TABLE_SCHEMA, TABLE_NAME) VALUES ('SHOP', 'PK_CUSTOMER', 'PRIMARY KEY', 'SHOP', 'CUSTOMER')",
+        "INSERT INTO QSYS2.SYSCST (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, CONSTRAINT_TYPE, TABLE_SCHEMA, TABLE_NAME) VALUES ('SHOP', 'UK_NAME', 'UNIQUE', 'SHOP', 'CUSTOMER')",
+        "INSERT INTO QSYS2.SYSCST (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, CONSTRAINT_TYPE, TABLE_SCHEMA, TABLE_NAME) VALUES ('SHOP', 'CK_AMOUNT', 'CHECK', 'SHOP', 'ORDERS')",
+        "INSERT INTO QSYS2.SYSCSTCOL (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME) VALUES ('SHOP', 'PK_CUSTOMER', 'SHOP', 'CUSTOMER', 'ID')",
+        "INSERT INTO QSYS2.SYSKEYCST (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, TABLE_SCHEMA, TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION) VALUES ('SHOP', 'UK_NAME', 'SHOP', 'CUSTOMER', 'NAME', 1)",
+        "INSERT INTO QSYS2.SYSCHKCST (CONSTRAINT_SCHEMA, CONSTRAINT_NAME, CHECK_CLAUSE) VALUES ('SHOP', 'CK_AMOUNT', 'AMOUNT >= 0')",
+        "INSERT INTO SYSIBM.SQLPRIMARYKEYS (TABLE_SCHEM, TABLE_NAME, COLUMN_NAME, KEY_SEQ, PK_NAME) VALUES ('SHOP', 'CUSTOMER', 'ID', 1, 'PK_CUSTOMER')",
+        "INSERT INTO SYSIBM.SQLFOREIGNKEYS (PKTABLE_SCHEM, PKTABLE_NAME, PKCOLUMN_NAME, FKTABLE_SCHEM, FKTABLE_NAME, FKCOLUMN_NAME, KEY_SEQ, UPDATE_RULE, DELETE_RULE, FK_NAME, PK_NAME) VALUES ('SHOP', 'CUSTOMER', 'ID', 'SHOP', 'ORDERS', 'CUSTID', 1, 3, 0, 'FK_CUST', 'PK_CUSTOMER')",
+        "INSERT INTO QSYS2.SYSTRIGGERS (TRIGGER_SCHEMA, TRIGGER_NAME, EVENT_MANIPULATION, EVENT_OBJECT_SCHEMA, EVENT_OBJECT_TABLE, ACTION_STATEMENT, ACTION_ORIENTATION, ACTION_TIMING, ACTION_REFERENCE_NEW_ROW, CREATED, TRIGGER_MODE, LONG_COMMENT) VALUES ('SHOP', 'TR_ORDERS', 'INSERT', 'SHOP', 'ORDERS', 'UPDATE SHOP.CUSTOMER SET NAME = NAME', 'ROW', 'AFTER', 'N', '2010-01-02 00:00:00', 'DB2SQL', 'audit')",
+        "INSERT INTO QSYS2.SYSPROCS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_DEFINER, IN_PARMS, OUT_PARMS, INOUT_PARMS, IS_DETERMINISTIC, PARAMETER_STYLE, SQL_DATA_ACCESS, RESULT_SETS, LONG_COMMENT) VALUES ('SHOP', 'GETORDERS', 'SHOP', 'GETORDERS', 'DB2ADMIN', 1, 1, 0, 'NO', 'SQL', 'MODIFIES', 1, 'orders of a customer')",
+        "INSERT INTO QSYS2.SYSROUTINE (SPECSCHEMA, SPECNAME, RTNSCHEMA, RTNNAME, ROUTINE_TYPE, DEFINER, IN_PARMS, OUT_PARMS, INOUT_PARMS, DETERMINE, PARM_STYLE, DATAACCESS, RESULTS, REMARKS, DEBUG_MODE) VALUES ('SHOP', 'GETORDERS', 'SHOP', 'GETORDERS', 'PROCEDURE', 'DB2ADMIN', 1, 1, 0, 'NO', 'SQL', 'MODIFIES', 1, 'orders of a customer', 'ALLOW')",
+        "INSERT INTO QSYS2.SYSROUTINES (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_TYPE, ROUTINE_DEFINITION) VALUES ('SHOP', 'GETORDERS', 'SHOP', 'GETORDERS', 'PROCEDURE', 'BEGIN SELECT COUNT(*) INTO N FROM SHOP.ORDERS WHERE CUSTID = CUST; END')",
+        "INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) VALUES ('SHOP', 'GETORDERS', 1, 'IN', 'CUST', 'INTEGER', 10, 0, 'YES', 'NO', 'P')",
+        "INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) VALUES ('SHOP', 'GETORDERS', 2, 'OUT', 'N', 'INTEGER', 10, 0, 'YES', 'NO', 'P')",
+        "INSERT INTO QSYS2.SYSFUNCS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_DEFINER, IN_PARMS, IS_DETERMINISTIC, PARAMETER_STYLE, SQL_DATA_ACCESS, FUNCTION_ORIGIN, FUNCTION_TYPE, IS_NULL_CALL, FINAL_CALL, EXTERNAL_ACTION, NUMBER_OF_RESULTS, PARALLELIZABLE, LONG_COMMENT) VALUES ('SHOP', 'TAX', 'SHOP', 'TAX', 'DB2ADMIN', 1, 'YES', 'SQL', 'CONTAINS', 'Q', 'S', 'YES', 'NO', 'NO', 1, 'YES', 'tax')",
+        "INSERT INTO QSYS2.SYSROUTINES (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_TYPE, ROUTINE_DEFINITION) VALUES ('SHOP', 'TAX', 'SHOP', 'TAX', 'FUNCTION', 'RETURN AMT * 0.2')",
+        "INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) VALUES ('SHOP', 'TAX', 1, 'IN', 'AMT', 'DECIMAL', 9, 2, 'YES', 'NO', 'P')",
+        "INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_NAME, DATA_TYPE, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) VALUES ('SHOP', 'TAX', 2, NULL, 'DECIMAL', 9, 2, 'YES', 'NO', 'R')",
+        "INSERT INTO SYSIBM.SQLTABLEPRIVILEGES (TABLE_SCHEM, TABLE_NAME, GRANTOR, GRANTEE, PRIVILEGE, IS_GRANTABLE) VALUES ('SHOP', 'CUSTOMER', 'DB2ADMIN', 'ALICE', 'SELECT', 'YES')",
+        "INSERT INTO SYSIBM.SQLTABLEPRIVILEGES (TABLE_SCHEM, TABLE_NAME, GRANTOR, GRANTEE, PRIVILEGE, IS_GRANTABLE) VALUES ('SHOP', 'CUSTOMER', 'DB2ADMIN', 'ALICE', 'UPDATE', 'NO')"
+    };
+
+    static TestServer Filled(string version)
+    {
+        TestServer server = new TestServer("AS", version);
+        server.Run(Catalog);
+        return server;
+    }
+
+    /// <summary>The provider's connection on the server, as the IDE makes it.</summary>
+    static VSConnection Connect(TestServer server, string schemas = null, string tableTypes = null)
+    {
+        DB2VSProvider provider = new DB2VSProvider();
+        provider.SignUpFeatureList();
+        DB2Connection db = new DB2Connection(server.ConnectionString());
+        db.Open();
+        VSConnection c = provider.CreateConnection(db);
+        c.AddConnection(new FilterInfo { SchemaFilter = schemas, TableTypesFilter = tableTypes });
+        return c;
+    }
+
+    static string[] Read(DataReader reader, string item)
+    {
+        List<string> values = new List<string>();
+        while (reader.Read())
+            {
+            object value = reader.GetItem(item);
+            values.Add(value == null || value is DBNull ? null : Convert.ToString(value).Trim());
+        }
+        return values.ToArray();
+    }
+
+    [Theory]
+    [InlineData("05.01.0000", "VSConnectionIv51", "I5_276")]
+    [InlineData("05.02.0000", "VSConnectionIv52", "I5_276")]
+    [InlineData("05.03.0000", "VSConnectionIv53", "I5_276")]
+    [InlineData("05.04.0000", "VSConnectionIv54", "I5_276")]
+    [InlineData("06.01.0000", "VSConnectionIv61", "I_5_1")]
+    [InlineData("07.01.0000", "VSConnectionIv71", "I_5_1")]
+    public void J3_ConnectionOfEachRelease(string version, string className, string modelVersion)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal("IBM.Data.Tools.Provider.DB2.iSeries." + className, c.GetType().FullName);
+            Assert.IsType<VSDataTypeI>(c.VsDataTypeInst);
+            Assert.Contains("ROWID", c.GetSupportedDataTypes());
+            Assert.DoesNotContain("XML", c.GetSupportedDataTypes());
+            Assert.Equal(version.CompareTo("06") >= 0, c.GetSupportedDataTypes().Contains("DECFLOAT"));
+            Assert.False(c.IsFeatureSupported(ProviderFeature.RenameIndex));
+            Assert.True(c.IsFeatureSupported(ProviderFeature.EditProcedureP));
+            Assert.Equal(version.CompareTo("05.04") >= 0, c.IsFeatureSupported(ProviderFeature.GrantTablePrivilege));
+            Assert.Equal(version == "05.01.0000", c.IsFeatureSupported(ProviderFeature.TABLE_COMPRESS));
+            DataReader row = c.GetDataReaderDbObject();
+            Assert.True(row.Read());
+            Assert.Equal("AS", Convert.ToString(row.GetItem("ServerType")));
+            Assert.Equal(version, Convert.ToString(row.GetItem("ServerVersion")));
+            Assert.IsType<DataConnI>(c.DataConn);
+            Assert.Contains("DBPLATFORMNAME=\"AS400\"", c.GetXml());
+            Assert.Contains("DBPLATFORMVERSION=\"" + modelVersion + "\"", c.GetXml());
+        }
+    }
+
+    [Fact]
+    public void J8_to_J13_SchemasTablesViewsIndexesKeysTriggers()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "HR", "SHOP" }, Read(c.SchemaObjectProvider.GetDataReaderDbObject(), "SCHEMANAME"));
+            Assert.Equal(new[] { "CUSTOMER", "ORDERS" }, Read(c.TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            Assert.Equal(new[] { "CUSTOMER", "ORDERS", "STAFF" }, Read(Connect(server, null, "T,P(iSeries)").TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            Assert.Equal(new[] { "ORDERS" }, Read(Connect(server, "SHOP", null).TablesFolderProvider.GetDataReaderDbObject(), "TABNAME").Where(t => t == "ORDERS"));
+            Assert.Equal(new[] { "ID", "NAME" }, Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"));
+            Assert.Equal(new[] { "1", null }, Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "KEYSEQ"));
+            Assert.Equal(new[] { "BIGORDERS" }, Read(c.ViewsFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            Assert.Equal(new[] { "ORDERNO" }, Read(c.ViewsFolderProvider.GetDataReaderDbObjectDetails("SHOP", "BIGORDERS"), "COLNAME"));
+            Assert.StartsWith("SELECT ORDERNO FROM SHOP.ORDERS", c.ViewsFolderProvider.GetSource("SHOP", "BIGORDERS"));
+
+            // the primary key is listed with the indexes, as a unique ('P') index of its own
+            Assert.Equal(new[] { "IX_NAME", "PK_CUSTOMER" }, Read(c.IndexObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "INDNAME"));
+            Assert.Equal(new[] { "D", "P" }, Read(c.IndexObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UNIQUERULE"));
+            Assert.Equal(new[] { "PK_CUSTOMER" }, Read(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "CONSTNAME"));
+            Assert.Equal(new[] { "UK_NAME" }, Read(c.UniqueKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "CONSTNAME"));
+            Assert.Equal(new[] { "CUSTOMER" }, Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "REFTABNAME"));
+            Assert.Equal(new[] { "AMOUNT >= 0" }, Read(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "text"));
+            Assert.Equal(new[] { "TR_ORDERS" }, Read(c.TriggerObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "TRIGNAME"));
+        }
+    }
+
+    [Theory]
+    [InlineData("05.03.0000")]
+    [InlineData("07.01.0000")]
+    public void J14_J15_J16_RoutinesAndPrivileges(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "GETORDERS" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "PROCNAME"));
+            Assert.Equal(new[] { "IN", "OUT" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "GETORDERS"), "PARM_MODE"));
+            Assert.StartsWith("BEGIN SELECT COUNT(*)", c.ProceduresFolderProvider.GetSource("SHOP", "GETORDERS"));
+            Assert.Equal(new[] { "TAX" }, Read(c.FuncFolderProvider.GetDataReaderDbObject(), "FUNCNAME"));
+            Assert.Contains("AMT", Read(c.FuncFolderProvider.GetDataReaderDbObjectDetails("SHOP", "TAX"), "PARMNAME"));
+            Assert.Equal("RETURN AMT * 0.2", c.FuncFolderProvider.GetSource("SHOP", "TAX"));
+            Assert.Equal(new[] { "G" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "SELECT"));
+            Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UPDATE"));
+        }
+    }
+
+    [Fact]
+    public void J34_NewProcedureAndFunctionTemplates()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            Assert.Contains("CREATE PROCEDURE", c.GenerateScript("NEWPROCEDURE"));
+            Assert.Contains("CREATE FUNCTION", c.GenerateScript("NEWUDF"));
+        }
+    }
+}
