@@ -63,7 +63,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     if (m_sp.TypeName != null) return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
                     return "";
                 }
-                // Unlike the getter, this does not check m_sp.a for null.
+                // Unlike the getter, this does not check the type name for null.
                 set { m_sp.TypeName = value; }
             }
             [Description("OLEDBCOL_WGT_COL_LENGTH_DESC")]
@@ -81,8 +81,7 @@ namespace IBM.Data.Tools.Provider.DB2
             [Editor(typeof(int), typeof(int))]
             public override int Precision
             {
-                // Precision is read through e() but written through f(), the same accessor name
-                // that Scale reads with.
+                // Precision is the parameter's Length, which holds a DECIMAL's precision.
                 get { return m_sp.Length; }
                 set { m_sp.Length = value; }
             }
@@ -92,7 +91,6 @@ namespace IBM.Data.Tools.Provider.DB2
             [Description("OLEDBCOL_WGT_COL_SCALE_DESC")]
             public override int Scale
             {
-                // Scale is read through f() and written through h().
                 get { return m_sp.Scale; }
                 set { m_sp.Scale = value; }
             }

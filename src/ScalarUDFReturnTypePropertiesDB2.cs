@@ -74,7 +74,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 		    get 
                     {
-                	// The getter returns an empty string when m_sp.a is null. The setter has no
+                	// The getter returns an empty string when the type name is null. The setter has no
                 	// such check.
                 	if (m_sp.TypeName == null)
                         {
@@ -132,8 +132,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-                // Precision reads through e() but writes through f(). f() with no argument is also
-                // the Scale getter.
+                // Precision is the parameter's Length, which holds a DECIMAL's precision.
                 return m_sp.Length;
              
 			}
@@ -151,7 +150,6 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-                    // Scale reads through f() but writes through h().
                     return m_sp.Scale;
 			}
 			set
@@ -168,8 +166,6 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                         // IsBinaryData and Length both use g(), told apart by the bool or int
-                         // overload.
                          return m_sp.ForBitData;
             }
             

@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.Provider.DB2
             get
             {
                 // A parameter without a type object shows as an empty string; the setter has no
-                // such check and writes through TypeObj directly.
+                // such check and writes the type name directly.
                 if (m_sp.TypeName == null)
                 {
                     return "";

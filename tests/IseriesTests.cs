@@ -158,6 +158,129 @@ public class IseriesTests
         }
     }
 
+    static Column Col(string name, string type, int length, string flag = "")
+    {
+        Column column = new Column { Name = name, TypeName = type, Length = length, Nullable = true, ActionFlag = flag };
+        if (flag != ServerCore.ACTION_FLAG.NEW.ToString())
+            column.OriginalName = name;
+        return column;
+    }
+
+    static Table Orders(VSConnection c)
+    {
+        Table table = new Table { Name = "ORDERS", SchemaName = "SHOP", OriginalName = "ORDERS", Parent = c.DataConn };
+        table.AddColumn(Col("ORDERNO", "INTEGER", 4));
+        table.AddColumn(Col("NOTE", "VARCHAR", 20));
+        return table;
+    }
+
+    [Fact]
+    public void J18_J22_J24_TableAlterKeysChecksIndexesAndDrop()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            Table before = Orders(c), after = Orders(c);
+            after.ListOfColumns.SetByIndex(1, Col("NOTE", "VARCHAR", 60, "MODIFIED"));
+            after.AddColumn(Col("SHIPPED", "DATE", 4, "NEW"));
+            after.PrimaryKey = new PrimaryKey { Name = "PK_ORDERS", ActionFlag = "NEW" };
+            after.PrimaryKey.AddColumn("ORDERNO");
+            UniqueKey unique = new UniqueKey { Name = "UK_NOTE", ActionFlag = "NEW" };
+            unique.AddColumn("NOTE");
+            after.AddUniqueKey(unique);
+            ForeignKey foreign = new ForeignKey { Name = "FK_CUST", ActionFlag = "NEW", RefSchema = "SHOP", RefTableName = "CUSTOMER", DeleteAction = "CASCADE", UpdateAction = "NO ACTION" };
+            foreign.AddColumn("ORDERNO");
+            foreign.AddRefColumn("ID");
+            after.AddForeignKey(foreign);
+            after.AddConstraint(new CheckConstraint { Name = "CK_NO", TextExpression = "ORDERNO > 0", ActionFlag = "NEW" });
+
+            string ddl = c.TablesFolderProvider.GetAlterDDL(before, after);
+            Assert.StartsWith("ALTER TABLE SHOP.ORDERS ALTER COLUMN NOTE SET DATA TYPE VARCHAR(60)", ddl);
+            Assert.Contains("ADD COLUMN SHIPPED DATE", ddl);
+            Assert.Contains("CONSTRAINT SHOP.PK_ORDERS PRIMARY KEY (ORDERNO)", ddl);
+            Assert.Contains("CONSTRAINT SHOP.UK_NOTE UNIQUE (NOTE)", ddl);
+            Assert.Contains("REFERENCES SHOP.CUSTOMER (ID)", ddl);
+            Assert.Contains("ON DELETE CASCADE", ddl);
+            Assert.Contains("CONSTRAINT SHOP.CK_NO CHECK (ORDERNO > 0)", ddl);
+            Assert.Equal("\r\n\tCONSTRAINT SHOP.CK_NO CHECK (ORDERNO > 0)", c.ConstraintsObjectProvider.GetCreateDDL((IConstraint)after.ListOfConstraints.GetByIndex(0)).Replace("\n", "\r\n").Replace("\r\r", "\r"));
+
+            // a new column without a name is rejected, with the DDL made so far
+            Table nameless = Orders(c);
+            nameless.AddColumn(Col("", "DATE", 4, "NEW"));
+            VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.TablesFolderProvider.GetAlterDDL(before, nameless));
+            Assert.StartsWith("ALTER TABLE SHOP.ORDERS", rejected.DDL);
+
+            // an index changes by drop and create
+            DB2Index index = new DB2Index { Name = "IX1", SchemaName = "SHOP" }, changed = new DB2Index { Name = "IX1", SchemaName = "SHOP" };
+            index.SetTableSchema("SHOP"); index.SetTableName("ORDERS"); index.SetColumns("NOTE");
+            changed.SetTableSchema("SHOP"); changed.SetTableName("ORDERS"); changed.SetColumns("NOTE, ORDERNO"); changed.SetUnique(true);
+            string indexDdl = c.IndexObjectProvider.GetAlterDDL(index, changed);
+            Assert.StartsWith("DROP INDEX SHOP.IX1", indexDdl);
+            Assert.Contains("CREATE  UNIQUE  INDEX SHOP.IX1 ON SHOP.ORDERS(NOTE, ORDERNO)", indexDdl);
+            Assert.Equal("", c.IndexObjectProvider.GetAlterDDL(index, index));
+
+            // dropping a table drops its triggers; the DROP TABLE itself is left commented out
+            Trigger trigger = new Trigger { Name = "TR_ORDERS", SchemaName = "SHOP" };
+            before.ListOfTriggers.Add(trigger);
+            string drop = c.TablesFolderProvider.GetDropSource(before);
+            Assert.Contains("DROP TRIGGER SHOP.TR_ORDERS", drop);
+            Assert.Contains("-- DROP TABLE SHOP.ORDERS", drop);
+        }
+    }
+
+    [Fact]
+    public void J19_J23_ViewAndTriggerDdl()
+    {
+        using (TestServer server = Filled("07.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            View view = new View { Name = "BIGORDERS", SchemaName = "SHOP", OriginalName = "BIGORDERS", Parent = c.DataConn, DefinitionText = "SELECT ORDERNO FROM SHOP.ORDERS" };
+            Assert.Contains("DROP VIEW SHOP.BIGORDERS", c.ViewsFolderProvider.GetDropDDL(view));
+            Assert.Equal("", c.ViewsFolderProvider.GetAlterDDL(view, view));
+
+            Trigger trigger = new Trigger { Name = "TR1", SchemaName = "SHOP", ActionFlag = "NEW" };
+            trigger.SetTableSchema("SHOP"); trigger.SetTableName("ORDERS"); trigger.SetTriggerTime("AFTER"); trigger.SetEvent("INSERT");
+            trigger.SetTriggerFrequency("FOR EACH ROW"); trigger.SetTriggerMode("DB2SQL"); trigger.SetNewRow("N");
+            trigger.SetTriggerText("UPDATE SHOP.CUSTOMER SET NAME = NAME");
+            string ddl = c.TriggerObjectProvider.GenerateCreateStatement(new List<ITrigger> { trigger });
+            Assert.Contains("CREATE TRIGGER SHOP.TR1\r\nAFTER INSERT ON SHOP.ORDERS", ddl);
+            Assert.Contains("REFERENCING NEW AS N", ddl);
+            Assert.Contains("FOR EACH ROW  MODE DB2SQL\r\nUPDATE SHOP.CUSTOMER SET NAME = NAME", ddl);
+
+            // a trigger without a body is rejected with the user error
+            trigger.SetTriggerText("");
+            VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.TriggerObjectProvider.GenerateCreateStatement(new List<ITrigger> { trigger }));
+            Assert.DoesNotContain("USER_ERROR_TRIGGER_DEF", rejected.Message);
+        }
+    }
+
+    [Theory]
+    [InlineData("05.03.0000", false)]
+    [InlineData("05.04.0000", true)]
+    [InlineData("06.01.0000", true)]
+    public void J20_J21_ProcedureCreateAlterDropAndFunctionDrop(string version, bool debugMode)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Procedure proc = new Procedure(c.DataConn) { Name = "GETORDERS", SchemaName = "SHOP", RoutineBody = "BEGIN END", DebugModeOption = Routine.DebugModeOptions.AllowDebugMode };
+            proc.AddParameter(new ProcedureParam { Name = "CUST", TypeName = "INTEGER", Mode = ProcedureParam.ParamMode.IN });
+            string ddl = c.ProceduresFolderProvider.GetCreateDDL(proc);
+            Assert.StartsWith("CREATE PROCEDURE SHOP.GETORDERS", ddl);
+            Assert.Contains("IN CUST INTEGER", ddl);
+            Assert.Equal(debugMode, ddl.Contains("ALLOW DEBUG MODE"));
+            Assert.EndsWith("BEGIN END", ddl.TrimEnd());
+            Assert.Contains("DROP PROCEDURE SHOP.GETORDERS", c.ProceduresFolderProvider.GetDropDDL(proc));
+
+            Procedure nameless = new Procedure(c.DataConn) { Name = "", SchemaName = "SHOP", RoutineBody = "BEGIN END" };
+            Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetCreateDDL(nameless));
+
+            UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { Name = "TAX", SchemaName = "SHOP" };
+            function.SetSpecificName("TAX");
+            Assert.Contains("DROP SPECIFIC FUNCTION SHOP.TAX", c.FuncFolderProvider.GetDropDDL(function));
+        }
+    }
+
     [Fact]
     public void J34_NewProcedureAndFunctionTemplates()
     {

@@ -215,6 +215,7 @@ namespace IBM.Data.DB2
             QuoteDefaultColumn(s);
             QuoteKeywordNames(s);
             ParenthesizeInLiteral(s);
+            DropTableBeforeSubquery(s);
             QualifyOrderBy(s);
             QualifyCreate(s, registers.CurrentSchema, result);
 
@@ -438,6 +439,19 @@ namespace IBM.Data.DB2
                     && (k + 1 == s.Count || s[k + 1].IsPunct(",") || s[k + 1].Is("ASC") || s[k + 1].Is("DESC"));
                 if (bare && qualifiers.TryGetValue(s[k].Name, out qualifier))
                     s[k].Text = qualifier + "." + s[k].Text;
+            }
+        }
+
+        /// <summary>JOIN TABLE (SELECT ...) and FROM|, TABLE (SELECT ...), a nested table expression, lose TABLE.</summary>
+        private static void DropTableBeforeSubquery(List<SqlToken> s)
+        {
+            for (int k = 1; k + 2 < s.Count; k++)
+            {
+                if (At(s, k, "TABLE") && s[k + 1].IsPunct("(") && At(s, k + 2, "SELECT")
+                    && (At(s, k - 1, "JOIN") || At(s, k - 1, "FROM") || s[k - 1].IsPunct(",")))
+                {
+                    Blank(s, k, 1);
+                }
             }
         }
 

@@ -77,7 +77,10 @@ namespace IBM.Data.Tools.Provider.Common
             throw new NotSupportedException("GenerateCreateStatement");
         }
 
-        /// <summary>The statements that bring each index of the list to its state in the designer.</summary>
+        /// <summary>
+        /// The statements that bring each index of the list to its state in the designer, after a
+        /// statement separator: the table's alter script puts them after its ALTER TABLE.
+        /// </summary>
         public virtual string GenerateAlterStatement(List<IIndex> listOfDbObjects)
         {
             string stmt = "";
@@ -86,7 +89,7 @@ namespace IBM.Data.Tools.Provider.Common
                 foreach (IIndex dbObject in listOfDbObjects)
                     stmt += GetAlterDDL(dbObject);
             }
-            return stmt;
+            return stmt.Trim().Length == 0 ? stmt : IBM.Data.Tools.IBMObjects.Core.StatementSeparator + "\r\n" + stmt;
         }
 
         /// <summary>The statements that change the index.</summary>
