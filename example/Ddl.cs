@@ -13,7 +13,7 @@ using Microsoft.VisualStudio.Data;
 
 static class Ddl
 {
-    /// <summary>ddl "cs" create|alter|drop kind schema name [file.xml]; script "cs" file.sql [debug]</summary>
+    /// <summary>ddl "cs" create|alter|drop kind schema name [file.xml [endpoint]]; script "cs" file.sql [debug]</summary>
     public static int Run(VSProvider provider, string[] args)
     {
         DB2Connection connection = new DB2Connection(args[2]);
@@ -31,6 +31,9 @@ static class Ddl
             }
             string action = args[3], kind = args[4], schema = args[5], name = args[6];
             object changed = args.Length > 7 ? Load(args[7], c) : null;
+            // The web-service function wizard names the service's endpoint that the function calls.
+            if (changed is WebServiceFunction && args.Length > 8)
+                c.IBMWebServiceConsumer.ProtocolDescription = args[8];
             object original = action == "create" ? null : Original(c, kind, schema, name);
             Console.WriteLine(Statements(c, action, kind, original, changed));
             return 0;
@@ -131,15 +134,16 @@ static class Ddl
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
                 return function;
             case "index":
-                foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, null)))
-                    if (Text(row, "INDNAME") == name)
+                // An index or trigger is named after its table: TABLE.NAME.
+                foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name.Split('.')[0])))
+                    if (Text(row, "INDNAME") == name.Split('.')[1])
                         return Index(row);
                 break;
             case "trigger":
-                foreach (DataRow row in Rows(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, null)))
-                    if (Text(row, "TRIGNAME") == name)
+                foreach (DataRow row in Rows(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, name.Split('.')[0])))
+                    if (Text(row, "TRIGNAME") == name.Split('.')[1])
                         return Trigger(row);
-                break;
+                throw new ArgumentException("no " + kind + " " + schema + "." + name);
         }
         return Table(c, schema, name);
     }
@@ -150,7 +154,7 @@ static class Ddl
         foreach (DataRow row in Rows(c.TablesFolderProvider.GetDataReaderDbObjectDetails(schema, name)))
         {
             Column column = new Column { Name = Text(row, "COLNAME"), OriginalName = Text(row, "COLNAME"), TypeName = Text(row, "TYPENAME"),
-                Length = Convert.ToInt32(row["LENGTH"]), Scale = Convert.ToInt32(row["SCALE"]), Nullable = Text(row, "NULLS") == "Y", Comment = Text(row, "REMARKS") };
+                Length = Convert.ToInt32(row["LENGTH"]), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]), Nullable = Text(row, "NULLS") == "Y", Comment = Text(row, "REMARKS") };
             column.SetIdentityValue(Text(row, "IDENTITY") == "Y");
             table.AddColumn(column);
         }

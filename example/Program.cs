@@ -23,8 +23,8 @@ static class Program
         "       Example <db2|informix> connect \"<connection string>\"\n" +
         "       Example <db2|informix> exec \"<connection string>\" \"<sql>\"\n" +
         "       Example db2 toolbar [BUTTON]\n" +
-        "       Example db2 list \"<connection string>\" <schemas|tablespaces|tables|views|procedures|functions|users|groups|webservices> [schema] [tabletypes]\n" +
-        "       Example db2 details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>\n" +
+        "       Example <db2|informix> list \"<connection string>\" <schemas|tablespaces|tables|views|procedures|functions|users|groups|webservices> [schema] [tabletypes]\n" +
+        "       Example <db2|informix> details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|funcdetails|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>\n" +
         "       Example db2 wsdeploy \"<connection string>\" <table|view|procedure|function> <schema> <name>\n" +
         "       Example db2 <wsredeploy|wsdrop> \"<connection string>\" <service>\n" +
         "       Example db2 wspassword \"<connection string>\" <group> <password>\n" +
@@ -36,8 +36,13 @@ static class Program
         "       Example <db2|informix> connstring \"<connection string>\" [key=value|key=]...\n" +
         "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
         "       Example db2 deriveparams \"<connection string>\" <schema> <procedure>\n" +
-        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|check> <schema> <name> [file.xml]\n" +
-        "       Example db2 script \"<connection string>\" <file.sql> [debug]";
+        "       Example db2 runfunc \"<connection string>\" <schema> <specific name> <function> [argument]...\n" +
+        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|check> <schema> <name|table.name> [file.xml [web service endpoint]]\n" +
+        "       Example db2 script \"<connection string>\" <file.sql> [debug]\n" +
+        "       Example db2 <build|runscript> \"<connection string>\" <file.sql> [BuildOwner=...|BindOptions=...|CompileOptions=...|PreCompileOptions=...|PreLinkOptions=...|LinkOptions=...|BuildUtility=...]...   (z/OS)\n" +
+        "       Example db2 template \"<connection string>\" <NEWPROCEDURE|NEWUDF>\n" +
+        "       Example <db2|informix> debug \"<connection string>\" <schema> <procedure> [specific name]\n" +
+        "       Example <db2|informix> resultsets \"<connection string>\" <schema> <specific name>";
 
     static int Main(string[] args)
     {
@@ -59,10 +64,13 @@ static class Program
                 case "toolbar": return Toolbar(provider, args.Length > 2 ? args[2] : null);
                 case "list": return Browse(provider, args[2], args[3], args.Length > 4 ? args[4] : null, args.Length > 5 ? args[5] : null, null);
                 case "details": return Browse(provider, args[2], args[3], args[4], null, args[5]);
+                case "runfunc": return RunFunction(provider, args);
                 case "wsdeploy": case "wsredeploy": case "wsdrop": case "wspassword": case "wsapp":
                 case "wsgenerate": case "wsdecompose": case "wstypes": return WebService(provider, args);
                 case "typemap": case "connstring": case "adapter": case "deriveparams": return ProviderServices(provider, args);
                 case "ddl": case "script": return Ddl.Run(provider, args);
+                case "debug": case "resultsets": return Debug.Run(provider, args);
+                case "build": case "runscript": case "template": return Zos.Run(provider, args);
             }
         }
         catch (IndexOutOfRangeException)
@@ -193,6 +201,7 @@ static class Program
                 case "triggers": return Print(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "parameters": return Print(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "funcparameters": return Print(c.FuncFolderProvider.GetDataReaderFunctionDetails(schema, name));
+                case "funcdetails": return Print(c.FuncFolderProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "resultcolumns": return Print(c.FuncFolderProvider.GetDataReaderTableFunctionColumns(schema, name));
                 case "source": Console.WriteLine(c.ProceduresFolderProvider.GetSource(schema, name)); return 0;
                 case "viewsource": Console.WriteLine(c.ViewsFolderProvider.GetSource(schema, name)); return 0;
@@ -203,6 +212,35 @@ static class Program
             }
             Console.Error.WriteLine(Usage);
             return 2;
+        }
+        catch (Exception e)
+        {
+            Report(provider, e);
+            return 1;
+        }
+        finally
+        {
+            connection.Close();
+        }
+    }
+
+    /// <summary>
+    /// Run Function: the provider's command for a scalar function, its parameters given the
+    /// arguments in order, run as the IDE runs it; prints the value.
+    /// </summary>
+    static int RunFunction(VSProvider provider, string[] args)
+    {
+        DB2Connection connection = new DB2Connection(args[2]);
+        try
+        {
+            connection.Open();
+            VSConnection c = provider.CreateConnection(connection);
+            VSCommand command = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF(args[3], args[4], args[5]);
+            for (int i = 0; i < command.DbCommandInst.Parameters.Count && 6 + i < args.Length; i++)
+                command.DbCommandInst.Parameters[i].Value = args[6 + i];
+            Console.WriteLine(command.DbCommandInst.CommandText);
+            Console.WriteLine("value: " + command.DbCommandInst.ExecuteScalar());
+            return 0;
         }
         catch (Exception e)
         {

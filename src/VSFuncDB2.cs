@@ -183,7 +183,7 @@ namespace IBM.Data.Tools.Provider.DB2
           schemaPrefix += ".";
         if (!VSStringUtil.HasValue(((Core)oledbFN).Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
-        function = "CREATE FUNCTION " + ((Core)oledbFN).Name + " ()\r\n";
+        function = "CREATE FUNCTION " + schemaPrefix + ((Core)oledbFN).Name + " ()\r\n";
 
         // The external name is expected to have the form "provider!source". An empty value, or one
         // ending in "!", means no provider was given.
@@ -233,7 +233,7 @@ namespace IBM.Data.Tools.Provider.DB2
         // script keeps a fixed sequence of statement slots.
         function += "\r\n" + Core.StatementSeparator + "\r\n";
         if (((Core)oledbFN).Comment != null && ((Core)oledbFN).Comment.Length != 0)
-          function += "COMMENT ON FUNCTION " + ((Core)oledbFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)oledbFN).Comment) + "'\r\n";
+          function += "COMMENT ON FUNCTION " + schemaPrefix + ((Core)oledbFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)oledbFN).Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         if (oledbParts.CreateViewStatement != null && oledbParts.CreateViewStatement.Length != 0)
@@ -282,7 +282,7 @@ namespace IBM.Data.Tools.Provider.DB2
           wsSchema += ".";
         if (!VSStringUtil.HasValue(((Core)wsFN).Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
-        function = "CREATE FUNCTION " + ((Core)wsFN).Name + " (\r\n";
+        function = "CREATE FUNCTION " + wsSchema + ((Core)wsFN).Name + " (\r\n";
 
         string parameters = null;
         if (wsFN.GetParameterNames().Count != 0)
@@ -363,7 +363,7 @@ namespace IBM.Data.Tools.Provider.DB2
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         if (((Core)wsFN).Comment != null && ((Core)wsFN).Comment.Length != 0)
-          function += "COMMENT ON FUNCTION " + ((Core)wsFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)wsFN).Comment) + "'\r\n";
+          function += "COMMENT ON FUNCTION " + wsSchema + ((Core)wsFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)wsFN).Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         string wsPrivileges = constructAlterPrivilegesSql(wsConn, wsParts);

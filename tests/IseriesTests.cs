@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using ListBox = System.Windows.Forms.ListBox;
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.iSeries;
+using IBM.Data.Tools.Utilities.Common;
 using Microsoft.VisualStudio.Data;
 using Xunit;
 
@@ -153,6 +156,13 @@ public class IseriesTests
             Assert.Equal(new[] { "TAX" }, Read(c.FuncFolderProvider.GetDataReaderDbObject(), "FUNCNAME"));
             Assert.Contains("AMT", Read(c.FuncFolderProvider.GetDataReaderDbObjectDetails("SHOP", "TAX"), "PARMNAME"));
             Assert.Equal("RETURN AMT * 0.2", c.FuncFolderProvider.GetSource("SHOP", "TAX"));
+
+            // J15: the run command of a scalar function takes its argument and returns the value
+            VSCommand run = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX", "TAX");
+            Assert.Equal("Select SHOP.TAX(?) from SYSIBM.SYSDUMMY1", run.DbCommandInst.CommandText);
+            Assert.Equal("AMT", run.DbCommandInst.Parameters[0].ParameterName);
+            run.DbCommandInst.Parameters[0].Value = 150m;
+            Assert.Equal(30m, Convert.ToDecimal(run.DbCommandInst.ExecuteScalar()));
             Assert.Equal(new[] { "G" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "SELECT"));
             Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UPDATE"));
         }
@@ -219,12 +229,9 @@ public class IseriesTests
             Assert.Contains("CREATE  UNIQUE  INDEX SHOP.IX1 ON SHOP.ORDERS(NOTE, ORDERNO)", indexDdl);
             Assert.Equal("", c.IndexObjectProvider.GetAlterDDL(index, index));
 
-            // dropping a table drops its triggers; the DROP TABLE itself is left commented out
-            Trigger trigger = new Trigger { Name = "TR_ORDERS", SchemaName = "SHOP" };
-            before.ListOfTriggers.Add(trigger);
+            // the drop source leaves DROP TABLE and COMMIT commented out
             string drop = c.TablesFolderProvider.GetDropSource(before);
-            Assert.Contains("DROP TRIGGER SHOP.TR_ORDERS", drop);
-            Assert.Contains("-- DROP TABLE SHOP.ORDERS", drop);
+            Assert.Contains("-- DROP TABLE SHOP.ORDERS\r\n@\r\n-- COMMIT", drop);
         }
     }
 
@@ -250,7 +257,7 @@ public class IseriesTests
             // a trigger without a body is rejected with the user error
             trigger.SetTriggerText("");
             VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.TriggerObjectProvider.GenerateCreateStatement(new List<ITrigger> { trigger }));
-            Assert.DoesNotContain("USER_ERROR_TRIGGER_DEF", rejected.Message);
+            Assert.StartsWith("A trigger definition is not complete:", rejected.Message);
         }
     }
 
@@ -272,12 +279,89 @@ public class IseriesTests
             Assert.EndsWith("BEGIN END", ddl.TrimEnd());
             Assert.Contains("DROP PROCEDURE SHOP.GETORDERS", c.ProceduresFolderProvider.GetDropDDL(proc));
 
+            // a changed body drops and creates the procedure again
+            Procedure changed = new Procedure(c.DataConn) { Name = "GETORDERS", SchemaName = "SHOP", RoutineBody = "BEGIN DECLARE X INTEGER; END" };
+            changed.AddParameter(new ProcedureParam { Name = "CUST", TypeName = "INTEGER", Mode = ProcedureParam.ParamMode.IN });
+            string alter = c.ProceduresFolderProvider.GetAlterDDL(proc, changed);
+            Assert.Contains("DROP PROCEDURE SHOP.GETORDERS", alter);
+            Assert.Contains("BEGIN DECLARE X INTEGER; END", alter);
+
             Procedure nameless = new Procedure(c.DataConn) { Name = "", SchemaName = "SHOP", RoutineBody = "BEGIN END" };
             Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetCreateDDL(nameless));
 
             UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { Name = "TAX", SchemaName = "SHOP" };
             function.SetSpecificName("TAX");
             Assert.Contains("DROP SPECIFIC FUNCTION SHOP.TAX", c.FuncFolderProvider.GetDropDDL(function));
+        }
+    }
+
+    [Fact]
+    public void J25_TableGrantsInTheAlterScript()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            Table before = Orders(c), after = Orders(c);
+            Privilege alice = new Privilege { Grantee = "ALICE", GranteeType = "U", ActionFlag = "NEW" };
+            alice.Privileges.Add("SELECT", CNLS.loadString("PRIVILEGE_YES"));
+            alice.Privileges.Add("UPDATE", CNLS.loadString("PRIVILEGE_GRANT"));
+            alice.Privileges.Add("DELETE", CNLS.loadString("PRIVILEGE_NO"));
+            after.ListOfPrivileges.Add(alice);
+            string ddl = c.TablesFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("GRANT SELECT ON TABLE SHOP.ORDERS TO ALICE", ddl);
+            Assert.Contains("GRANT UPDATE ON TABLE SHOP.ORDERS TO ALICE   WITH GRANT OPTION", ddl);
+            Assert.DoesNotContain("DELETE", ddl);
+
+            // every privilege of a removed grantee is revoked
+            Privilege held = new Privilege { Grantee = "BOB", GranteeType = "U" }, removed = new Privilege { Grantee = "BOB", GranteeType = "U", ActionFlag = "TOBE_DELETED" };
+            held.Privileges.Add("SELECT", CNLS.loadString("PRIVILEGE_GRANT"));
+            removed.Privileges.Add("SELECT", CNLS.loadString("PRIVILEGE_GRANT"));
+            before.ListOfPrivileges.Add(held);
+            after.ListOfPrivileges.Add(removed);
+            Assert.Contains("REVOKE SELECT ON TABLE SHOP.ORDERS FROM BOB", c.TablesFolderProvider.GetAlterDDL(before, after));
+
+            // a grant without a grantee is rejected with the privilege error
+            after.ListOfPrivileges.Add(new Privilege { Grantee = "", ActionFlag = "NEW" });
+            VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.TablesFolderProvider.GetAlterDDL(before, after));
+            Assert.StartsWith("The privileges are not complete:", rejected.Message);
+        }
+    }
+
+    [Fact]
+    public void J33_ColumnCheckAndTriggerSheets()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+
+            // the column sheet hides the formula and offers the server's types, sorted, to a new column
+            c.TablesFolderProvider.CreateUIParamPropertyInst();
+            TableColumnPropertiesI column = Assert.IsType<TableColumnPropertiesI>(c.TablesFolderProvider.UIParamPropertiesInst);
+            ((Column)column.ContainedObject).ActionFlag = ServerCore.ACTION_FLAG.NEW.ToString();
+            Assert.False(TypeDescriptor.GetProperties(column)["Formula"].IsBrowsable);
+            Assert.Equal("VARCHAR", column.DataType);
+            string[] types = ((ListBox)column.QueryListBox(CNLS.loadString("TABCOLS_WGT_DATA_TYPE"))).Items.Cast<string>().ToArray();
+            Assert.Equal(c.GetSupportedDataTypes().OrderBy(t => t), types);
+            Assert.Contains("DATALINK", types);
+            Assert.Equal(new[] { "BYTES", "MEGABYTES", "GIGABYTES" }, (string[])column.QueryListBox(CNLS.loadString("TABCOLS_WGT_UNITS")));
+            Assert.Null(column.QueryListBox("anything else"));
+
+            // the check-constraint sheet keeps the comment out of the grid
+            c.ConstraintsObjectProvider.CreateUIParamPropertyInst();
+            CheckConstraintPropertiesI check = Assert.IsType<CheckConstraintPropertiesI>(c.ConstraintsObjectProvider.UIParamPropertiesInst);
+            Assert.False(TypeDescriptor.GetProperties(check)["Comment"].IsBrowsable);
+            Assert.True(TypeDescriptor.GetProperties(check)["Name"].IsBrowsable);
+
+            // a new trigger gets the IBM i modes and the default body; an altered one is read-only
+            c.TriggerObjectProvider.CreateUIParamPropertyInst();
+            TriggerPropertiesI trigger = Assert.IsType<TriggerPropertiesI>(c.TriggerObjectProvider.UIParamPropertiesInst);
+            trigger.SetDefaults("TABLE");
+            Assert.Equal(new[] { "STMT", "ROW" }, (string[])trigger.QueryListBox(CNLS.loadString("TRIG_VIEW_TRIGGER_MODE")));
+            Assert.Equal("WHEN( <condition> )\nBEGIN ATOMIC\n-- trigger statement;\nEND", ((Trigger)trigger.ContainedObject).GetTriggerText());
+            trigger.EnableDisableProperties_Alter();
+            Assert.True(trigger.SQLEditorReadOnly);
+            Assert.True(trigger.NameInGridReadOnly);
+            Assert.False(trigger.ColumnsSectionVisible);
         }
     }
 

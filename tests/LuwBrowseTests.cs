@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>Issue 4: an LUW connection made as the IDE makes it, and its providers browsing the catalog.</summary>
 public class LuwBrowseTests
 {
-    static readonly string[] Catalog =
+    internal static readonly string[] Catalog =
     {
         "INSERT INTO SYSCAT.SCHEMATA (SCHEMANAME, OWNER, OWNERTYPE, DEFINER, CREATE_TIME, REMARKS) VALUES ('SHOP', 'DB2ADMIN', 'U', 'DB2ADMIN', '2010-01-01 00:00:00', 'the shop')",
         "INSERT INTO SYSCAT.SCHEMATA (SCHEMANAME, OWNER, OWNERTYPE, DEFINER, CREATE_TIME) VALUES ('HR', 'DB2ADMIN', 'U', 'DB2ADMIN', '2010-01-01 00:00:00')",

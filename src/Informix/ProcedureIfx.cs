@@ -286,7 +286,11 @@ order by 2, 1");
 				filter = "";
 			
             string procList = null;
-			RoutineIfx.CreateRoutineDetailsTable(base.DbConnection, filter, out procList);
+			// On 11.70 the details are parsed from the routine's CREATE text.
+			if (this is ProcedureIfx1170)
+				RoutineIfx1170.FetchRoutineIfx1170(base.DbConnection, filter, out procList);
+			else
+				RoutineIfx.CreateRoutineDetailsTable(base.DbConnection, filter, out procList);
             
             return 
                 "SELECT \n" +

@@ -45,7 +45,9 @@ namespace IBM.Data.DB2
         static DB2Routines()
         {
             DB2EasRoutines.Register();
+            DB2CatalogDdl.Register();
             DB2ZosRoutines.Register();
+            DB2DebugRoutines.Register();
         }
 
         /// <summary>

@@ -95,6 +95,10 @@ namespace IBM.Data.DB2
             try
             {
                 server.StoreNonQuery("PRAGMA busy_timeout = 10000");
+                // IDS reads a table with no index in the order its rows went in (ViewIfx joins
+                // view text segments by that order); SQLite's automatic indexes would reorder them.
+                if (server.Platform == "ifx")
+                    server.StoreNonQuery("PRAGMA automatic_index = OFF");
                 server.Reattach();
                 server.RunCatalogScript();
             }
@@ -305,6 +309,14 @@ namespace IBM.Data.DB2
                 }
                 return Empty(behavior);
             }
+            if (DB2CatalogDdl.TryRun(this, sig, text))
+            {
+                return Empty(behavior);
+            }
+            if (IfxCatalogDdl.TryRun(this, sig, text))
+            {
+                return Empty(behavior);
+            }
             if (first.Is("COMMIT") || first.Is("ROLLBACK"))
             {
                 try
@@ -322,7 +334,8 @@ namespace IBM.Data.DB2
 
         private DbDataReader RunStore(DB2Command cmd, string text, CommandBehavior behavior)
         {
-            RewrittenSql sql = DB2SqlRewriter.Rewrite(text, Registers);
+            text = DB2SqlFunctions.Inline(this, text);
+            RewrittenSql sql = DB2SqlRewriter.Rewrite(text, Registers, Platform == "ifx");
             EnsureAttached(sql.Qualifiers, sql.CreatedSchema);
             SqliteCommand store = Store.CreateCommand();
             store.CommandText = sql.Text;
@@ -491,6 +504,8 @@ namespace IBM.Data.DB2
                 }
             }
             if (handler == null)
+                handler = DB2SqlProcedures.Find(this, qualified);
+            if (handler == null)
             {
                 throw new DB2Exception(-440, "42884", "No authorized routine named \"" + qualified
                     + "\" of type \"PROCEDURE\" having compatible arguments was found.", ServerType);
@@ -563,6 +578,8 @@ namespace IBM.Data.DB2
             if (lower.StartsWith("no such table") || lower.StartsWith("no such view") || lower.StartsWith("unknown database"))
             {
                 string name = message.Substring(message.LastIndexOf(' ') + 1).Trim(':', ' ').ToUpperInvariant();
+                if (serverType != null && serverType.StartsWith("IDS", StringComparison.OrdinalIgnoreCase))
+                    return new DB2Exception(-206, "42S02", "The specified table (" + name.ToLowerInvariant() + ") is not in the database.", serverType, e);
                 return new DB2Exception(-204, "42704", "\"" + name + "\" is an undefined name.", serverType, e);
             }
             if (lower.StartsWith("no such column"))

@@ -80,7 +80,7 @@ namespace IBM.Data.DB2
         public string CreatedSchema;
     }
 
-    internal static class DB2SqlRewriter
+    internal static partial class DB2SqlRewriter
     {
         internal const string MarkerPrefix = "@db2p_";
 
@@ -204,7 +204,7 @@ namespace IBM.Data.DB2
             return "\"" + name.Replace("\"", "\"\"") + "\"";
         }
 
-        public static RewrittenSql Rewrite(string sql, SqlRegisters registers)
+        public static RewrittenSql Rewrite(string sql, SqlRegisters registers, bool informix = false)
         {
             var result = new RewrittenSql();
             List<SqlToken> tokens = Tokenize(sql);
@@ -236,6 +236,11 @@ namespace IBM.Data.DB2
                 {
                     result.Qualifiers.Add(t.Name);
                 }
+            }
+
+            if (informix)
+            {
+                InformixRules(tokens, s, result);
             }
 
             if (s.Count > 0 && s[0].Is("VALUES"))
@@ -383,7 +388,7 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>Words SQLite reserves that DB2's catalog and the project's column aliases use as names.</summary>
-        private static readonly string[] ReservedNames = { "REFERENCES", "GROUP", "SELECT", "DELETE", "INSERT", "UPDATE", "INDEX", "ALTER", "ORDER" };
+        private static readonly string[] ReservedNames = { "REFERENCES", "GROUP", "SELECT", "DELETE", "INSERT", "UPDATE", "INDEX", "ALTER", "ORDER", "PRIMARY" };
 
         /// <summary>
         /// A reserved word used as a name is quoted, upper-cased as DB2 folds it: after "." (as in

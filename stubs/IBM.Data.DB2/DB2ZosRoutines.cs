@@ -323,8 +323,8 @@ namespace IBM.Data.DB2
         /// <summary>
         /// (environment, subsystem, OUT message, OUT return code). An environment is known when a
         /// routine of the catalog runs in it or server.ini lists it ("WLM=ENV1,ENV2"); each refresh
-        /// is counted in the server folder's wlm/ENV.refresh. The message also comes as a result
-        /// set OUTPUT of one row.
+        /// is counted in the server folder's wlm/ENV.refresh. A refresh that fails also returns its
+        /// message as a result set OUTPUT of one row.
         /// </summary>
         private static DataSet WlmRefresh(DB2RoutineCall call)
         {
@@ -355,6 +355,8 @@ namespace IBM.Data.DB2
             }
             a[2].Value = message;
             a[3].Value = returnCode;
+            if (returnCode == 0)
+                return null;
             DataTable table = new DataTable("OUTPUT");
             table.Columns.Add("OUTPUT", typeof(string));
             table.Rows.Add(message);

@@ -248,3 +248,9 @@ CREATE TABLE IF NOT EXISTS sysmaster.sysdbspaces (
     is_temp INTEGER,
     flags SMALLINT
 );
+
+-- The server's indexes on the segmented text tables: segments come back in seqno order.
+CREATE UNIQUE INDEX IF NOT EXISTS informix.viewidx ON sysviews (tabid, seqno);
+CREATE UNIQUE INDEX IF NOT EXISTS informix.prbodyidx ON sysprocbody (procid, datakey, seqno);
+CREATE UNIQUE INDEX IF NOT EXISTS informix.trigbodyidx ON systrigbody (trigid, datakey, seqno);
+CREATE UNIQUE INDEX IF NOT EXISTS informix.checkidx ON syschecks (constrid, type, seqno);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text;
 using System.Xml;
 using IBM.Data.Tools.Property;
 using Microsoft.VisualStudio.Data;
@@ -199,13 +200,19 @@ namespace IBM.Data.Tools.Provider.Common
             return new AdoDotNetDataTableReader(GetDataTableDbObject(GetDbObjectDetails(schemaName, uniqueName), true));
         }
 
-        /// <summary>The object's source text (a view's or routine's body); null where there is none.</summary>
+        /// <summary>
+        /// The object's source text (a view's or routine's body); null where there is none. A
+        /// server that keeps the text in segments (Informix) gives a row each, joined in order.
+        /// </summary>
         public string GetSource(string owner, string uniqueName)
         {
             DataTable dt = GetDataTableDbObject(GetSourceSQL(owner, uniqueName), false, false);
             if (dt.Rows.Count == 0 || dt.Columns.Count == 0 || dt.Rows[0].IsNull(0))
                 return null;
-            return Convert.ToString(dt.Rows[0][0]);
+            StringBuilder text = new StringBuilder();
+            foreach (DataRow row in dt.Rows)
+                text.Append(Convert.ToString(row[0]));
+            return text.ToString();
         }
 
         /// <summary>The object's row as XML: NewDataSet, then an element named VSCacheElementStr.</summary>

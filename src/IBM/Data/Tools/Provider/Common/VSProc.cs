@@ -56,10 +56,32 @@ namespace IBM.Data.Tools.Provider.Common
             throw new NotSupportedException("DeriveResultSetsDS");
         }
 
-        /// <summary>The command that calls the procedure to learn its result sets.</summary>
+        /// <summary>
+        /// The command that calls the procedure to learn its result sets: a call of the procedure
+        /// (by its name, found by its specific name) with the parameters the provider derives for
+        /// it, or, where the provider derives none, an input for each parameter row of the
+        /// procedure's details; their values not set.
+        /// </summary>
         public virtual VSCommand GetDeriveResultSetRoutineCmd(string schemaName, string uniqueName)
         {
-            throw new NotSupportedException("GetDeriveResultSetRoutineCmd");
+            if (string.IsNullOrEmpty(schemaName) || string.IsNullOrEmpty(uniqueName))
+                throw new ArgumentException("GetDeriveResultSetRoutineCmd");
+            Procedure procedure = new Procedure(VsConnectionInst.DataConn);
+            procedure.SetXML(GetXmlDbObjectDetails(schemaName.Trim(), uniqueName.Trim()));
+            if (string.IsNullOrEmpty(procedure.Name))
+                throw new VSProviderException("GetDeriveResultSetRoutineCmd: no procedure " + schemaName + "." + uniqueName);
+            VSCommand command = VsConnectionInst.CreateCommand(schemaName.Trim() + "." + procedure.Name.Trim(), CommandType.StoredProcedure);
+            try
+            {
+                VsConnectionInst.VsProviderInst.DeriveParameters(ref command);
+            }
+            catch (NotSupportedException)
+            {
+                DataTable parameters = GetDbObjectDetails(schemaName.Trim(), uniqueName.Trim()).GetDataTable();
+                foreach (DataRow row in parameters.Rows)
+                    command.DbCommandInst.Parameters.Add(command.CreateParameter().DbParameterInst);
+            }
+            return command;
         }
 
         /// <summary>

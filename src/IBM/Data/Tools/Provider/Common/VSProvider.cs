@@ -23,6 +23,41 @@ namespace IBM.Data.Tools.Provider.Common
         private Dictionary<string, string> listOfDatabaseTypeToFWType = new Dictionary<string, string>();
         private string userIDProperty = "UID";
 
+        // The base features: on for every server until a provider or a connection class turns
+        // one off for its server (the platforms only ever switch these off).
+        private static readonly ProviderFeature[] s_baseFeatures =
+        {
+            ProviderFeature.ALTER_FUNCTION, ProviderFeature.AdministrationSet,
+            ProviderFeature.AlterColumnDefault, ProviderFeature.AlterColumnNullable,
+            ProviderFeature.AlterDropNonPKColumn, ProviderFeature.AlterRenameColumn,
+            ProviderFeature.BasicPLDOC, ProviderFeature.CLPSupport, ProviderFeature.DEBUG_ERROR,
+            ProviderFeature.DebugSupport, ProviderFeature.Debug_AdvancedBreakpoints,
+            ProviderFeature.Debug_Backtrace, ProviderFeature.Debug_LocalVariable_Change,
+            ProviderFeature.EditConP, ProviderFeature.EditIndexP, ProviderFeature.EditViewP,
+            ProviderFeature.FunctionWithCheckOption, ProviderFeature.Function_Alter,
+            ProviderFeature.Function_Create, ProviderFeature.GetOperationStringOnServerSideWS,
+            ProviderFeature.GrantRoutinePrivilege, ProviderFeature.GrantViewPrivilege,
+            ProviderFeature.IBMDBGlobalNamedCursor, ProviderFeature.IBMDBZVDBServerListOfProtocols,
+            ProviderFeature.IBMDBZvDebugSupport, ProviderFeature.Index,
+            ProviderFeature.InstanceManagement, ProviderFeature.OBTAIN_RESULT_SET_FROM_CALL,
+            ProviderFeature.PopulateEnvFromService, ProviderFeature.Procedure_BodyLanguage_JSRC,
+            ProviderFeature.Procedure_ParameterStyle_Null,
+            ProviderFeature.Procedure_ParameterType_InputOutput,
+            ProviderFeature.Procedure_ParameterType_Output, ProviderFeature.Querylevel8,
+            ProviderFeature.RenameCheckConstraint, ProviderFeature.RenameConstraint,
+            ProviderFeature.RenameForeignKey, ProviderFeature.RenameIndex,
+            ProviderFeature.RenamePrimaryKey, ProviderFeature.RenameUniqueKey,
+            ProviderFeature.ServerManagement, ProviderFeature.SetupDebuggingEnvironment,
+            ProviderFeature.SupportSoap12ClientBindingMH_MultipleParamSets,
+            ProviderFeature.SupportSoapClientBindingMH_MultipleParamSets,
+            ProviderFeature.Table_IsCopyOptionsSupported,
+            ProviderFeature.TransactionSupport_SetIsolation_Repeatable, ProviderFeature.Trigger,
+            ProviderFeature.Trigger_IsEncrypted,
+            ProviderFeature.Trigger_IsReferencingClauseSupported, ProviderFeature.TruncateTable,
+            ProviderFeature.UnparsedRoutine_Environment_Server, ProviderFeature.ViewWithCheckOption,
+            ProviderFeature.ZSeriesHelpIdMappingFile
+        };
+
         protected VSProvider()
         {
         }
@@ -73,12 +108,14 @@ namespace IBM.Data.Tools.Provider.Common
         }
 
         /// <summary>
-        /// Starts the feature and data-type lists afresh and fills them: the IDE calls this once it
-        /// has constructed the provider.
+        /// Starts the feature list afresh from the base features and the data-type lists empty, and
+        /// fills them: the IDE calls this once it has constructed the provider.
         /// </summary>
         public virtual void SignUpFeatureList()
         {
             listOfFeatures = new FeatureList();
+            foreach (ProviderFeature feature in s_baseFeatures)
+                listOfFeatures.SetFeature(feature, SupportEnum.Supported);
             listOfDataTypeFeatures = new Dictionary<string, SupportEnum>();
             listOfDataTypeInfo = new Dictionary<string, VSDataTypeInfo>();
             listOfDatabaseTypeToDbType = new Dictionary<string, DbType>();

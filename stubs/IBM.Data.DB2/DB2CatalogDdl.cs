@@ -1,0 +1,576 @@
+// Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
+// On an LUW server the user objects live in the catalog rows: DDL that SQLite can't run on them
+// (ALTER and RENAME TABLE, CREATE and DROP INDEX, VIEW, TRIGGER, PROCEDURE and FUNCTION, GRANT,
+// REVOKE, CREATE ROLE, COMMENT ON) is recorded in those rows, narrowly, or fails as the server fails.
+
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+namespace IBM.Data.DB2
+{
+    internal sealed class DB2CatalogDdl
+    {
+        private readonly DB2Server _server;
+        private readonly List<SqlToken> _s;
+        private readonly string _text;
+        private int _k;
+
+        /// <summary>The compile mode that SYSPROC.PSMD_SET_COMPILEMODE set, per server folder: 1 builds routines for debugging.</summary>
+        private static readonly Dictionary<string, int> s_compileMode = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Registers the server routine that sets the compile mode.</summary>
+        internal static void Register()
+        {
+            DB2Routines.Register("SYSPROC.PSMD_SET_COMPILEMODE", call =>
+            {
+                lock (s_compileMode) s_compileMode[call.Connection.Server.Folder] = Convert.ToInt32(call.Arguments[0].Value);
+                return null;
+            });
+        }
+
+        private DB2CatalogDdl(DB2Server server, List<SqlToken> s, string text)
+        {
+            _server = server;
+            _s = s;
+            _text = text;
+        }
+
+        /// <summary>Records the statement when it is DDL on catalog objects; false leaves it to the store.</summary>
+        public static bool TryRun(DB2Server server, List<SqlToken> s, string text)
+        {
+            if (server.Platform != "luw" || s.Count < 3) return false;
+            return new DB2CatalogDdl(server, s, text).Run();
+        }
+
+        private bool Run()
+        {
+            string w0 = _s[0].Name, w1 = _s[1].Name;
+            _k = 2;
+            if (w0 == "CREATE" && w1 == "OR" && At("REPLACE")) { _k = 4; w1 = _s[3].Name + " REPLACE"; }
+            if (w0 == "CREATE" && w1 == "UNIQUE" && At("INDEX")) { _k = 3; w1 = "INDEX"; }
+            switch (w0 + " " + w1)
+            {
+                case "RENAME TABLE": return Rename();
+                case "ALTER TABLE": return IsTable(PeekName()) && Alter();
+                case "CREATE INDEX": return CreateIndex();
+                case "DROP INDEX": return Drop("SYSCAT.INDEXES", "INDSCHEMA", "INDNAME", Name());
+                case "CREATE VIEW": case "CREATE VIEW REPLACE": return CreateView(w1.EndsWith("REPLACE"));
+                case "DROP VIEW": return IsTable(PeekName()) && Drop("SYSCAT.VIEWS", "VIEWSCHEMA", "VIEWNAME", PeekName()) && Drop("SYSCAT.TABLES", "TABSCHEMA", "TABNAME", Name());
+                case "CREATE TRIGGER": return CreateTrigger();
+                case "DROP TRIGGER": return Drop("SYSCAT.TRIGGERS", "TRIGSCHEMA", "TRIGNAME", Name());
+                case "CREATE PROCEDURE": case "CREATE PROCEDURE REPLACE": return CreateRoutine("P", w1.EndsWith("REPLACE"));
+                case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return CreateRoutine("F", w1.EndsWith("REPLACE"));
+                case "DROP PROCEDURE": case "DROP FUNCTION": case "DROP SPECIFIC": return DropRoutine();
+                case "CREATE ROLE": return CreateRole();
+                case "COMMENT ON": return Comment();
+            }
+            if (w0 == "GRANT" || w0 == "REVOKE") return Authorize(w0 == "GRANT");
+            return false;
+        }
+
+        // ---- tables ----
+
+        private bool Rename()
+        {
+            string[] old = Name();
+            Expect("TO");
+            string name = _s[_k].Name;
+            Require(IsTable(old), old);
+            foreach (string table in new[] { "TABLES", "COLUMNS", "INDEXES", "TABCONST", "KEYCOLUSE", "CHECKS", "REFERENCES", "TRIGGERS", "TABAUTH" })
+                Exec("UPDATE SYSCAT." + table + " SET TABNAME = ? WHERE TABSCHEMA = ? AND TABNAME = ?", name, old[0], old[1]);
+            return true;
+        }
+
+        /// <summary>ALTER TABLE with its clauses one after another: ADD [COLUMN], ADD [CONSTRAINT n] key or check, ALTER [COLUMN] c SET DATA TYPE, DROP ....</summary>
+        private bool Alter()
+        {
+            string[] t = Name();
+            while (_k < _s.Count)
+            {
+                string verb = _s[_k++].Name;
+                List<SqlToken> clause = Clause();
+                string first = clause.Count > 0 ? clause[0].Name : "";
+                if (verb == "ADD" && (first == "CONSTRAINT" || first == "PRIMARY" || first == "UNIQUE" || first == "CHECK" || first == "FOREIGN"))
+                    AddConstraint(t, clause);
+                else if (verb == "ADD")
+                    AddColumn(t, first == "COLUMN" ? clause.Skip(1).ToList() : clause);
+                else if (verb == "ALTER")
+                {
+                    int i = first == "COLUMN" ? 1 : 0;
+                    int type = clause.FindIndex(x => x.Is("TYPE"));
+                    Require(Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[i].Name) > 0, new[] { t[1], clause[i].Name });
+                    if (type > 0)
+                    {
+                        object[] dt = DataType(clause, type + 1);
+                        Exec("UPDATE SYSCAT.COLUMNS SET TYPENAME = ?, LENGTH = ?, SCALE = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", dt[0], dt[1], dt[2], t[0], t[1], clause[i].Name);
+                    }
+                }
+                else if (verb == "DROP" && first == "PRIMARY")
+                {
+                    string name = Scalar("SELECT CONSTNAME FROM SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'", t[0], t[1]);
+                    Require(name != null, new[] { t[1], "PRIMARY KEY" });
+                    DropConstraint(t, name);
+                }
+                else if (verb == "DROP" && first == "COLUMN")
+                    Exec("DELETE FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[1].Name);
+                else if (verb == "DROP")
+                {
+                    string name = clause[clause.Count - 1].Name;
+                    Require(Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0, new[] { t[1], name });
+                    DropConstraint(t, name);
+                }
+                else
+                    throw Error(-104, "42601", "An unexpected token \"" + verb + "\" was found.");
+            }
+            return true;
+        }
+
+        /// <summary>The tokens up to the next ADD, ALTER or DROP outside parentheses.</summary>
+        private List<SqlToken> Clause()
+        {
+            var clause = new List<SqlToken>();
+            for (int depth = 0; _k < _s.Count; _k++)
+            {
+                SqlToken t = _s[_k];
+                if (depth == 0 && (t.Is("ADD") || t.Is("ALTER") || (t.Is("DROP") && !_s[_k - 1].Is("ON")))) break;
+                if (t.IsPunct("(")) depth++;
+                if (t.IsPunct(")")) depth--;
+                clause.Add(t);
+            }
+            return clause;
+        }
+
+        private void AddColumn(string[] t, List<SqlToken> c)
+        {
+            string name = c[0].Name;
+            if (Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], name) > 0)
+                throw Error(-612, "42711", "\"" + name + "\" is a duplicate name.");
+            object[] dt = DataType(c, 1);
+            int def = c.FindIndex(x => x.Is("DEFAULT"));
+            string defaultText = def > 0 && !c[def - 1].Is("BY") ? DB2SqlRewriter.Join(c.Skip(def + 1).TakeWhile(x => !x.Is("NOT") && !x.Is("GENERATED")).Select(x => new SqlToken(x.Kind, x.Text + " "))).Trim() : null;
+            Exec("INSERT INTO SYSCAT.COLUMNS (TABSCHEMA, TABNAME, COLNAME, COLNO, TYPESCHEMA, TYPENAME, LENGTH, SCALE, NULLS, IDENTITY, GENERATED, HIDDEN, \"DEFAULT\") " +
+                "VALUES (?, ?, ?, (SELECT COUNT(*) FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ?), 'SYSIBM', ?, ?, ?, ?, ?, ?, ' ', ?)",
+                t[0], t[1], name, t[0], t[1], dt[0], dt[1], dt[2], c.Any(x => x.Is("NOT")) ? "N" : "Y", c.Any(x => x.Is("IDENTITY")) ? "Y" : "N",
+                c.Any(x => x.Is("ALWAYS")) ? "A" : c.Any(x => x.Is("GENERATED")) ? "D" : " ", defaultText);
+        }
+
+        private void AddConstraint(string[] t, List<SqlToken> c)
+        {
+            int i = 0;
+            string name = c[0].Is("CONSTRAINT") ? c[1].Name : "SQL" + DateTime.Now.ToString("yyMMddHHmmssfff");
+            if (c[0].Is("CONSTRAINT")) i = 2;
+            if (Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0)
+                throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + name + "\" of type \"CONSTRAINT\".");
+            string type = c[i].Is("PRIMARY") ? "P" : c[i].Is("UNIQUE") ? "U" : c[i].Is("CHECK") ? "K" : "F";
+            if (type == "P" && Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'", t[0], t[1]) > 0)
+                throw Error(-624, "42889", "The table \"" + t[1] + "\" cannot have more than one primary key.");
+            Exec("INSERT INTO SYSCAT.TABCONST (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, ENFORCED) VALUES (?, ?, ?, ?, ?, ?, 'Y')", name, t[0], t[1], User, User, type);
+            int open = c.FindIndex(x => x.IsPunct("("));
+            if (type == "K")
+            {
+                Exec("INSERT INTO SYSCAT.CHECKS (CONSTNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, QUALIFIER, TYPE, TEXT) VALUES (?, ?, ?, ?, ?, ?, 'C', ?)",
+                    name, User, User, t[0], t[1], t[0], Between(c, open));
+                return;
+            }
+            List<string> columns = Names(c, open);
+            for (int n = 0; n < columns.Count; n++)
+                Exec("INSERT INTO SYSCAT.KEYCOLUSE (CONSTNAME, TABSCHEMA, TABNAME, COLNAME, COLSEQ) VALUES (?, ?, ?, ?, ?)", name, t[0], t[1], columns[n], n + 1);
+            if (type == "F")
+            {
+                int refs = c.FindIndex(x => x.Is("REFERENCES"));
+                bool qualified = c[refs + 2].IsPunct(".");
+                string refSchema = qualified ? c[refs + 1].Name : _server.Registers.CurrentSchema, refTable = c[refs + (qualified ? 3 : 1)].Name;
+                Require(IsTable(new[] { refSchema, refTable }), new[] { refSchema, refTable });
+                int delete = c.FindIndex(x => x.Is("DELETE"));
+                Exec("INSERT INTO SYSCAT.REFERENCES (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, REFKEYNAME, REFTABSCHEMA, REFTABNAME, COLCOUNT, DELETERULE, UPDATERULE, FK_COLNAMES, PK_COLNAMES) " +
+                    "VALUES (?, ?, ?, ?, ?, (SELECT CONSTNAME FROM SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'), ?, ?, ?, ?, 'A', ?, ?)",
+                    name, t[0], t[1], User, User, refSchema, refTable, refSchema, refTable, columns.Count,
+                    delete < 0 ? "A" : c[delete + 1].Is("CASCADE") ? "C" : c[delete + 1].Is("SET") ? "N" : c[delete + 1].Is("RESTRICT") ? "R" : "A",
+                    " " + string.Join(" ", columns), " " + string.Join(" ", Names(c, c.FindIndex(refs, x => x.IsPunct("(")))));
+            }
+        }
+
+        private void DropConstraint(string[] t, string name)
+        {
+            foreach (string table in new[] { "TABCONST", "KEYCOLUSE", "CHECKS", "REFERENCES" })
+                Exec("DELETE FROM SYSCAT." + table + " WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name);
+        }
+
+        // ---- indexes, views, triggers ----
+
+        private bool CreateIndex()
+        {
+            string[] i = Name();
+            Expect("ON");
+            string[] t = Name();
+            if (!IsTable(t)) return false;
+            if (Count("SYSCAT.INDEXES WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]) > 0)
+                throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + i[0] + "." + i[1] + "\" of type \"INDEX\".");
+            var columns = new List<string>();
+            var orders = new List<string>();
+            foreach (List<SqlToken> part in Parts(_k))
+            {
+                columns.Add(part[0].Name);
+                orders.Add(part.Count > 1 && part[1].Is("DESC") ? "D" : "A");
+            }
+            Exec("INSERT INTO SYSCAT.INDEXES (INDSCHEMA, INDNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, COLNAMES, UNIQUERULE, COLCOUNT, INDEXTYPE, USER_DEFINED) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'REG', 1)",
+                i[0], i[1], User, User, t[0], t[1], string.Concat(columns.Select((c, n) => (orders[n] == "D" ? "-" : "+") + c)), _s[1].Is("UNIQUE") ? "U" : "D", columns.Count);
+            for (int n = 0; n < columns.Count; n++)
+                Exec("INSERT INTO SYSCAT.INDEXCOLUSE (INDSCHEMA, INDNAME, COLNAME, COLSEQ, COLORDER) VALUES (?, ?, ?, ?, ?)", i[0], i[1], columns[n], n + 1, orders[n]);
+            return true;
+        }
+
+        private bool CreateView(bool replace)
+        {
+            string[] v = Name();
+            if (Count("SYSCAT.SCHEMATA WHERE SCHEMANAME = ?", v[0]) == 0) return false;
+            if (IsTable(v) && !replace)
+                throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + v[0] + "." + v[1] + "\" of type \"VIEW\".");
+            Exec("DELETE FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", v[0], v[1]);
+            Exec("DELETE FROM SYSCAT.VIEWS WHERE VIEWSCHEMA = ? AND VIEWNAME = ?", v[0], v[1]);
+            Exec("INSERT INTO SYSCAT.TABLES (TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, STATUS, CREATE_TIME) VALUES (?, ?, ?, ?, 'V', 'N', ?)", v[0], v[1], User, User, DateTime.Now);
+            Exec("INSERT INTO SYSCAT.VIEWS (VIEWSCHEMA, VIEWNAME, OWNER, DEFINER, SEQNO, VIEWCHECK, READONLY, VALID, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, 1, ?, 'N', 'Y', ?, ?)",
+                v[0], v[1], User, User, _s.Any(x => x.Is("CHECK")) ? "C" : "N", _server.Registers.CurrentSchema, _text.Trim());
+            return true;
+        }
+
+        private bool CreateTrigger()
+        {
+            string[] tr = Name();
+            int on = _s.FindIndex(_k, x => x.Is("ON"));
+            _k = on + 1;
+            string[] t = Name();
+            if (!IsTable(t)) return false;
+            if (Count("SYSCAT.TRIGGERS WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", tr[0], tr[1]) > 0)
+                throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + tr[0] + "." + tr[1] + "\" of type \"TRIGGER\".");
+            List<SqlToken> head = _s.Take(on).ToList();
+            Exec("INSERT INTO SYSCAT.TRIGGERS (TRIGSCHEMA, TRIGNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, TRIGTIME, TRIGEVENT, GRANULARITY, VALID, CREATE_TIME, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
+                tr[0], tr[1], User, User, t[0], t[1], head.Any(x => x.Is("BEFORE")) ? "B" : head.Any(x => x.Is("AFTER")) ? "A" : "I",
+                head.Any(x => x.Is("INSERT")) ? "I" : head.Any(x => x.Is("UPDATE")) ? "U" : "D", _s.Any(x => x.Is("STATEMENT")) ? "S" : "R", DateTime.Now, _server.Registers.CurrentSchema, _text.Trim());
+            return true;
+        }
+
+        // ---- routines ----
+
+        private bool CreateRoutine(string type, bool replace)
+        {
+            string[] r = Name();
+            int parms = _k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Count(p => p.Count > 0) : 0;
+            int specific = _s.FindIndex(x => x.Is("SPECIFIC"));
+            if (specific > 0 && specific + 2 < _s.Count && _s[specific + 2].IsPunct(".")) specific += 2;
+            string specificName = specific > 0 ? _s[specific + 1].Name : "SQL" + DateTime.Now.ToString("yyMMddHHmmssfff");
+            string existing = Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ? AND PARM_COUNT = ?", r[0], r[1], type, parms);
+            if (existing != null && !replace)
+                throw Error(-454, "42723", "A routine with the same signature already exists in the schema, module, or compound block where it is defined (" + r[0] + "." + r[1] + ").");
+            if (existing != null)
+                DeleteRoutine(r[0], existing);
+            int language = _s.FindIndex(x => x.Is("LANGUAGE"));
+            int mode;
+            lock (s_compileMode) s_compileMode.TryGetValue(_server.Folder, out mode);
+            Exec("INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, VALID, CREATE_TIME, DEBUG_MODE, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
+                r[0], r[1], type, User, User, specificName, language < 0 || _s[language + 1].Is("SQL") ? "Q" : "E", parms, language < 0 ? "SQL" : _s[language + 1].Name, DateTime.Now, mode == 1 ? "ALLOW" : "DISALLOW", _text.Trim());
+            if (type == "P")
+                Exec("INSERT INTO SYSCAT.PROCEDURES (PROCSCHEMA, PROCNAME, SPECIFICNAME, DEFINER, PARM_COUNT, ORIGIN, CREATE_TIME, LANGUAGE, VALID, TEXT) VALUES (?, ?, ?, ?, ?, 'Q', ?, 'SQL', 'Y', ?)",
+                    r[0], r[1], specificName, User, parms, DateTime.Now, _text.Trim());
+            else
+            {
+                string functionType = _s.Any(x => x.Is("TABLE")) ? "T" : "S";
+                Exec("INSERT INTO SYSCAT.FUNCTIONS (METHOD, FUNCSCHEMA, FUNCNAME, SPECIFICNAME, DEFINER, ORIGIN, TYPE, PARM_COUNT, CREATE_TIME, LANGUAGE) VALUES ('N', ?, ?, ?, ?, 'Q', ?, ?, ?, ?)",
+                    r[0], r[1], specificName, User, functionType, parms, DateTime.Now, language < 0 ? "SQL" : _s[language + 1].Name);
+                Exec("UPDATE SYSCAT.ROUTINES SET ASSIGN_FUNCTION = 'N', FUNCTIONTYPE = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", functionType, r[0], specificName);
+            }
+            AddParameters(r, type, specificName, parms > 0 ? _k : -1);
+            return true;
+        }
+
+        /// <summary>
+        /// The routine's parameter rows (P for IN, O for OUT, B for INOUT) and a function's result
+        /// rows (C for a scalar result, R for each column of a returned table), in the catalog
+        /// tables that the providers read.
+        /// </summary>
+        private void AddParameters(string[] r, string type, string specificName, int open)
+        {
+            var rows = new List<object[]>();
+            if (open >= 0)
+                foreach (List<SqlToken> p in Parts(open).Where(p => p.Count > 0))
+                {
+                    int i = p[0].Is("IN") || p[0].Is("OUT") || p[0].Is("INOUT") ? 1 : 0;
+                    rows.Add(new object[] { p[i].Name, i == 0 || p[0].Is("IN") ? "P" : p[0].Is("OUT") ? "O" : "B", rows.Count + 1, DataType(p, i + 1) });
+                }
+            int returns = _s.FindIndex(x => x.Is("RETURNS"));
+            if (type == "F" && returns > 0 && At(returns + 1, "TABLE"))
+                foreach (List<SqlToken> c in Parts(returns + 2).Where(c => c.Count > 1))
+                    rows.Add(new object[] { c[0].Name, "R", rows.Count(x => (string)x[1] == "R") + 1, DataType(c, 1) });
+            else if (type == "F" && returns > 0)
+                rows.Add(new object[] { null, "C", 0, DataType(_s, returns + 1) });
+            Exec("UPDATE SYSCAT.ROUTINES SET RESULT_COLS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", Math.Max(1, rows.Count(x => (string)x[1] == "R")), r[0], specificName);
+            foreach (object[] row in rows)
+            {
+                object[] dt = (object[])row[3];
+                Exec("INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                    r[0], r[1], specificName, row[0], row[1], row[2], dt[0], dt[1], dt[2]);
+                Exec("INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                    r[0], r[1], type, specificName, row[0], row[1], row[2], dt[0], dt[1], dt[2]);
+                if (type == "P")
+                    Exec("INSERT INTO SYSCAT.PROCPARMS (PROCSCHEMA, PROCNAME, SPECIFICNAME, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE, PARM_MODE) VALUES (?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?, ?)",
+                        r[0], r[1], specificName, row[2], row[0], dt[0], dt[1], dt[2], (string)row[1] == "P" ? "IN" : (string)row[1] == "O" ? "OUT" : "INOUT");
+                else
+                    Exec("INSERT INTO SYSCAT.FUNCPARMS (FUNCSCHEMA, FUNCNAME, SPECIFICNAME, ROWTYPE, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                        r[0], r[1], specificName, row[1], row[2], row[0], dt[0], dt[1], dt[2]);
+            }
+        }
+
+        private bool DropRoutine()
+        {
+            bool specific = _s[1].Is("SPECIFIC");
+            string type = _s[specific ? 2 : 1].Is("PROCEDURE") ? "P" : "F";
+            _k = specific ? 3 : 2;
+            string[] r = Name();
+            string name = specific ? r[1] : Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", r[0], r[1], type);
+            Require(name != null && Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", r[0], name) > 0, r);
+            DeleteRoutine(r[0], name);
+            return true;
+        }
+
+        private void DeleteRoutine(string schema, string specificName)
+        {
+            Exec("DELETE FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            Exec("DELETE FROM SYSCAT.PROCEDURES WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            Exec("DELETE FROM SYSCAT.FUNCTIONS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            foreach (string table in new[] { "SYSCAT.ROUTINEPARMS", "SYSIBM.SYSROUTINEPARMS" })
+                Exec("DELETE FROM " + table + " WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            Exec("DELETE FROM SYSCAT.PROCPARMS WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            Exec("DELETE FROM SYSCAT.FUNCPARMS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+        }
+
+        // ---- authorization and comments ----
+
+        private bool CreateRole()
+        {
+            string role = _s[2].Name;
+            if (Count("SYSCAT.ROLES WHERE ROLENAME = ?", role) > 0)
+                throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + role + "\" of type \"ROLE\".");
+            Exec("INSERT INTO SYSCAT.ROLES (ROLENAME, CREATE_TIME) VALUES (?, ?)", role, DateTime.Now);
+            return true;
+        }
+
+        /// <summary>GRANT|REVOKE privileges ON [TABLE] t or ON [SPECIFIC] PROCEDURE|FUNCTION r TO|FROM [USER|GROUP|ROLE] name, ... [WITH GRANT OPTION].</summary>
+        private bool Authorize(bool grant)
+        {
+            int on = _s.FindIndex(x => x.Is("ON"));
+            if (on < 0) return false;
+            List<string> privileges = Parts(0, on).Select(p => p[p.Count - 1].Name).ToList();
+            if (privileges.Count == 1 && _s[1].Is("ALL")) privileges = new List<string> { "ALTER", "DELETE", "INDEX", "INSERT", "SELECT", "REFERENCES", "UPDATE" };
+            _k = on + 1;
+            bool specific = At(_k, "SPECIFIC");
+            string routine = At(_k + (specific ? 1 : 0), "PROCEDURE") ? "P" : At(_k + (specific ? 1 : 0), "FUNCTION") ? "F" : null;
+            if (routine != null || At(_k, "TABLE")) _k += routine != null ? (specific ? 2 : 1) : 1;
+            string[] o = Name();
+            if (_k < _s.Count && _s[_k].IsPunct("(")) _k = _s.FindIndex(_k, x => x.IsPunct(")")) + 1;
+            string specificName = routine == null ? null : specific ? o[1] : Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", o[0], o[1], routine);
+            if (routine == null && !IsTable(o)) return false;
+            Require(routine == null || (specificName != null && Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", o[0], specificName) > 0), o);
+            _k++;
+            string value = grant ? (_s.Any(x => x.Is("OPTION")) ? "G" : "Y") : "N";
+            for (; _k < _s.Count && !_s[_k].Is("WITH") && !_s[_k].Is("BY"); _k++)
+            {
+                if (_s[_k].IsPunct(",")) continue;
+                string kind = _s[_k].Is("USER") ? "U" : _s[_k].Is("GROUP") ? "G" : _s[_k].Is("ROLE") ? "R" : null;
+                if (kind != null) _k++;
+                string grantee = _s[_k].Name;
+                if (routine != null)
+                {
+                    Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ?", grantee, o[0], specificName);
+                    if (grant)
+                        Exec("INSERT INTO SYSCAT.ROUTINEAUTH (GRANTOR, GRANTEE, GRANTEETYPE, SCHEMA, SPECIFICNAME, ROUTINETYPE, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, ?, ?)", User, grantee, kind ?? "U", o[0], specificName, routine, value);
+                    continue;
+                }
+                if (Count("SYSCAT.TABAUTH WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", grantee, o[0], o[1]) == 0)
+                    Exec("INSERT INTO SYSCAT.TABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TABSCHEMA, TABNAME, CONTROLAUTH, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, SELECTAUTH, REFAUTH, UPDATEAUTH) VALUES (?, ?, ?, ?, ?, 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N')", User, grantee, kind ?? "U", o[0], o[1]);
+                foreach (string privilege in privileges)
+                    Exec("UPDATE SYSCAT.TABAUTH SET " + (privilege == "REFERENCES" ? "REF" : privilege) + "AUTH = ? WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", value, grantee, o[0], o[1]);
+            }
+            return true;
+        }
+
+        /// <summary>COMMENT ON TABLE|VIEW|COLUMN|INDEX|TRIGGER|CONSTRAINT|[SPECIFIC] PROCEDURE|FUNCTION name IS 'text': the REMARKS of its row.</summary>
+        private bool Comment()
+        {
+            string kind = _s[2].Name;
+            _k = 3;
+            if (kind == "SPECIFIC") { kind = "SPECIFIC " + _s[3].Name; _k = 4; }
+            List<string> parts = new List<string>();
+            for (; _k < _s.Count && !_s[_k].Is("IS"); _k++)
+                if (_s[_k].IsIdentifier) parts.Add(_s[_k].Name);
+                else if (_s[_k].IsPunct("(")) _k = _s.FindIndex(_k, x => x.IsPunct(")"));
+            string text = _s[_s.Count - 1].StringValue;
+            if (parts.Count == 1 || (parts.Count == 2 && (kind == "COLUMN" || kind == "CONSTRAINT"))) parts.Insert(0, _server.Registers.CurrentSchema);
+            int rows;
+            switch (kind)
+            {
+                case "TABLE": case "VIEW": rows = Exec("UPDATE SYSCAT.TABLES SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ?", text, parts[0], parts[1]); break;
+                case "COLUMN": rows = Exec("UPDATE SYSCAT.COLUMNS SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", text, parts[0], parts[1], parts[2]); break;
+                case "CONSTRAINT": rows = Exec("UPDATE SYSCAT.TABCONST SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", text, parts[0], parts[1], parts[2]); break;
+                case "INDEX": rows = Exec("UPDATE SYSCAT.INDEXES SET REMARKS = ? WHERE INDSCHEMA = ? AND INDNAME = ?", text, parts[0], parts[1]); break;
+                case "TRIGGER": rows = Exec("UPDATE SYSCAT.TRIGGERS SET REMARKS = ? WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", text, parts[0], parts[1]); break;
+                case "PROCEDURE": case "FUNCTION":
+                    rows = Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", text, parts[0], parts[1], kind.Substring(0, 1)); break;
+                case "SPECIFIC PROCEDURE": case "SPECIFIC FUNCTION":
+                    rows = Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", text, parts[0], parts[1]); break;
+                default: return false;
+            }
+            Require(rows > 0, parts.ToArray());
+            return true;
+        }
+
+        // ---- helpers ----
+
+        private string User
+        {
+            get { return _server.Registers.User; }
+        }
+
+        private bool At(string word)
+        {
+            return At(_k, word);
+        }
+
+        private bool At(int k, string word)
+        {
+            return k < _s.Count && _s[k].Is(word);
+        }
+
+        private void Expect(string word)
+        {
+            if (!At(word)) throw Error(-104, "42601", "An unexpected token was found; expected \"" + word + "\".");
+            _k++;
+        }
+
+        /// <summary>[schema.]name at the position; the current schema when unqualified.</summary>
+        private string[] Name()
+        {
+            string[] name = PeekName();
+            _k += _k + 1 < _s.Count && _s[_k + 1].IsPunct(".") ? 3 : 1;
+            return name;
+        }
+
+        private string[] PeekName()
+        {
+            bool qualified = _k + 2 < _s.Count && _s[_k + 1].IsPunct(".");
+            return qualified ? new[] { _s[_k].Name, _s[_k + 2].Name } : new[] { _server.Registers.CurrentSchema, _s[_k].Name };
+        }
+
+        /// <summary>A data type at the position: name, length (or precision) and scale.</summary>
+        private static object[] DataType(List<SqlToken> c, int i)
+        {
+            string name = c[i].Name;
+            int length = name == "INTEGER" || name == "INT" ? 4 : name == "SMALLINT" ? 2 : name == "BIGINT" ? 8 : name == "DATE" ? 4 : name == "TIMESTAMP" ? 10 : 0, scale = 0;
+            if (i + 2 < c.Count && c[i + 1].IsPunct("(") && c[i + 2].Kind == SqlTokenKind.Number)
+            {
+                length = int.Parse(c[i + 2].Text.TrimEnd('K', 'M', 'G'));
+                if (i + 4 < c.Count && c[i + 3].IsPunct(",")) scale = int.Parse(c[i + 4].Text);
+            }
+            return new object[] { name == "INT" ? "INTEGER" : name, length, scale };
+        }
+
+        /// <summary>The comma-separated parts inside the parentheses that open at or after the position (or between from and to).</summary>
+        private List<List<SqlToken>> Parts(int open)
+        {
+            open = _s.FindIndex(open, x => x.IsPunct("("));
+            int depth = 0, close = open;
+            for (; close < _s.Count; close++)
+            {
+                if (_s[close].IsPunct("(")) depth++;
+                if (_s[close].IsPunct(")") && --depth == 0) break;
+            }
+            return Parts(open + 1, close);
+        }
+
+        private List<List<SqlToken>> Parts(int from, int to)
+        {
+            var parts = new List<List<SqlToken>> { new List<SqlToken>() };
+            for (int k = from, depth = 0; k < to; k++)
+            {
+                if (_s[k].IsPunct("(")) depth++;
+                if (_s[k].IsPunct(")")) depth--;
+                if (depth == 0 && _s[k].IsPunct(",")) parts.Add(new List<SqlToken>());
+                else if (!(k == from && (_s[k].Is("GRANT") || _s[k].Is("REVOKE")))) parts[parts.Count - 1].Add(_s[k]);
+            }
+            return parts;
+        }
+
+        private static List<string> Names(List<SqlToken> c, int open)
+        {
+            return c.Skip(open + 1).TakeWhile(x => !x.IsPunct(")")).Where(x => x.IsIdentifier).Select(x => x.Name).ToList();
+        }
+
+        /// <summary>The text inside the parentheses that open at the position, as written.</summary>
+        private static string Between(List<SqlToken> c, int open)
+        {
+            var inner = new List<SqlToken>();
+            for (int k = open + 1, depth = 1; k < c.Count; k++)
+            {
+                if (c[k].IsPunct("(")) depth++;
+                if (c[k].IsPunct(")") && --depth == 0) break;
+                inner.Add(c[k]);
+            }
+            return string.Join(" ", inner.Select(x => x.Text));
+        }
+
+        private bool IsTable(string[] t)
+        {
+            return Count("SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", t[0], t[1]) > 0;
+        }
+
+        private bool Drop(string table, string schemaColumn, string nameColumn, string[] name)
+        {
+            Require(Exec("DELETE FROM " + table + " WHERE " + schemaColumn + " = ? AND " + nameColumn + " = ?", name[0], name[1]) > 0, name);
+            return true;
+        }
+
+        private void Require(bool found, string[] name)
+        {
+            if (!found) throw Error(-204, "42704", "\"" + string.Join(".", name) + "\" is an undefined name.");
+        }
+
+        private DB2Exception Error(int code, string state, string text)
+        {
+            return new DB2Exception(code, state, text, _server.ServerType);
+        }
+
+        private int Count(string from, params object[] values)
+        {
+            return Convert.ToInt32(Query("SELECT COUNT(*) FROM " + from, values).Rows[0][0]);
+        }
+
+        private string Scalar(string sql, params object[] values)
+        {
+            DataTable table = Query(sql, values);
+            return table.Rows.Count == 0 || table.Rows[0].IsNull(0) ? null : Convert.ToString(table.Rows[0][0]).Trim();
+        }
+
+        private DataTable Query(string sql, object[] values)
+        {
+            DataTable table = new DataTable();
+            using (IDataReader reader = Command(sql, values).ExecuteReader())
+                table.Load(reader);
+            return table;
+        }
+
+        private int Exec(string sql, params object[] values)
+        {
+            return Command(sql, values).ExecuteNonQuery();
+        }
+
+        private DB2Command Command(string sql, object[] values)
+        {
+            DB2Command command = new DB2Command(sql, _server.Connection);
+            foreach (object value in values)
+                command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
+            return command;
+        }
+    }
+}

@@ -1,0 +1,191 @@
+// Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
+// A statement that calls a user SQL scalar function, schema.name(arguments), runs the function as
+// the server's catalog records it (QSYS2.SYSROUTINES and QSYS2.SYSPARMS on IBM i, SYSCAT.ROUTINES
+// and SYSCAT.ROUTINEPARMS on LUW), narrowly: a function whose body is RETURN expression is called
+// by putting the expression, with the call's arguments in place of the parameters, where the call
+// stands, in a query. A call of a function the server has no such text of is refused as the server refuses
+// a routine it does not find.
+
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+
+namespace IBM.Data.DB2
+{
+    internal static class DB2SqlFunctions
+    {
+        /// <summary>The statement with each call of a user SQL scalar function replaced by its expression.</summary>
+        internal static string Inline(DB2Server server, string text)
+        {
+            if ((server.Platform != "iseries" && server.Platform != "luw") || text.IndexOf('(') < 0)
+                return text;
+            List<SqlToken> tokens = DB2SqlRewriter.Tokenize(text);
+            List<int> sig = new List<int>();
+            for (int i = 0; i < tokens.Count; i++)
+            {
+                if (tokens[i].Kind != SqlTokenKind.Space && tokens[i].Kind != SqlTokenKind.Comment)
+                    sig.Add(i);
+            }
+            // Only a query calls functions; in other statements S.T ( names a table and its columns.
+            if (sig.Count == 0 || !(tokens[sig[0]].Is("SELECT") || tokens[sig[0]].Is("VALUES") || tokens[sig[0]].Is("WITH")))
+                return text;
+            StringBuilder sql = new StringBuilder();
+            int next = 0;
+            bool changed = false;
+            for (int p = 0; p + 3 < sig.Count; p++)
+            {
+                SqlToken schema = tokens[sig[p]], name = tokens[sig[p + 2]];
+                if (!schema.IsIdentifier || !tokens[sig[p + 1]].IsPunct(".") || !name.IsIdentifier || !tokens[sig[p + 3]].IsPunct("(")
+                    || (p > 0 && (tokens[sig[p - 1]].IsPunct(".") || tokens[sig[p - 1]].Is("TABLE"))) || IsCatalog(schema.Name))
+                    continue;
+                List<string> arguments = new List<string>();
+                int close = Arguments(tokens, sig[p + 3], arguments);
+                if (close < 0)
+                    continue;
+                List<string> parameters;
+                List<SqlToken> expression = Expression(server, schema.Name, name.Name, arguments.Count, out parameters);
+                if (expression == null)
+                    throw new DB2Exception(-440, "42884", "No authorized routine named \"" + schema.Name + "." + name.Name
+                        + "\" of type \"FUNCTION\" having compatible arguments was found.", server.ServerType);
+                for (int k = next; k < sig[p]; k++)
+                    sql.Append(tokens[k].Text);
+                sql.Append('(');
+                SqlToken previous = null;
+                foreach (SqlToken t in expression)
+                {
+                    int index = t.Kind == SqlTokenKind.Word && (previous == null || !previous.IsPunct(".")) ? parameters.IndexOf(t.Name) : -1;
+                    sql.Append(index >= 0 ? "(" + arguments[index] + ")" : t.Text);
+                    if (t.Kind != SqlTokenKind.Space && t.Kind != SqlTokenKind.Comment)
+                        previous = t;
+                }
+                sql.Append(')');
+                next = close + 1;
+                changed = true;
+                while (p + 1 < sig.Count && sig[p + 1] <= close)
+                    p++;
+            }
+            if (!changed)
+                return text;
+            for (int k = next; k < tokens.Count; k++)
+                sql.Append(tokens[k].Text);
+            return sql.ToString();
+        }
+
+        private static bool IsCatalog(string schema)
+        {
+            return schema == "SYSIBM" || schema == "SYSCAT" || schema == "QSYS2" || schema == "SYSFUN" || schema == "SYSPROC" || schema == "SYSTOOLS";
+        }
+
+        /// <summary>The arguments' text between the parenthesis at open and its match; the match's index, -1 when none.</summary>
+        private static int Arguments(List<SqlToken> tokens, int open, List<string> arguments)
+        {
+            int depth = 0;
+            StringBuilder argument = new StringBuilder();
+            for (int k = open + 1; k < tokens.Count; k++)
+            {
+                SqlToken t = tokens[k];
+                if (depth == 0 && (t.IsPunct(",") || t.IsPunct(")")))
+                {
+                    if (argument.ToString().Trim().Length > 0 || t.IsPunct(","))
+                        arguments.Add(argument.ToString().Trim());
+                    argument.Length = 0;
+                    if (t.IsPunct(")"))
+                        return k;
+                    continue;
+                }
+                if (t.IsPunct("("))
+                    depth++;
+                else if (t.IsPunct(")"))
+                    depth--;
+                argument.Append(t.Text);
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The RETURN expression of the schema's SQL scalar function of that name and number of
+        /// parameters, and its parameter names in order; null where the catalog has none.
+        /// </summary>
+        private static List<SqlToken> Expression(DB2Server server, string schema, string name, int count, out List<string> parameters)
+        {
+            parameters = null;
+            string routines, parms;
+            if (server.Platform == "iseries")
+            {
+                routines = "SELECT SPECIFIC_NAME, ROUTINE_DEFINITION FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'FUNCTION'";
+                parms = "SELECT PARAMETER_NAME FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION";
+            }
+            else
+            {
+                routines = "SELECT SPECIFICNAME, TEXT FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'F'";
+                parms = "SELECT PARMNAME FROM SYSCAT.ROUTINEPARMS WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'B') ORDER BY ORDINAL";
+            }
+            try
+            {
+                foreach (string[] routine in Rows(server, routines, schema, name))
+                {
+                    List<string> names = new List<string>();
+                    foreach (string[] parm in Rows(server, parms, schema, routine[0]))
+                        names.Add((parm[0] ?? "").Trim().ToUpperInvariant());
+                    List<SqlToken> expression = names.Count == count ? ReturnExpression(routine[1]) : null;
+                    if (expression != null)
+                    {
+                        parameters = names;
+                        return expression;
+                    }
+                }
+            }
+            catch (DB2Exception)
+            {
+            }
+            return null;
+        }
+
+        /// <summary>The tokens after the body's RETURN up to its end, a ";" or the END of its block.</summary>
+        private static List<SqlToken> ReturnExpression(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+            List<SqlToken> tokens = DB2SqlRewriter.Tokenize(text);
+            int start = tokens.FindIndex(t => t.Is("RETURN"));
+            if (start < 0)
+                return null;
+            List<SqlToken> expression = new List<SqlToken>();
+            int depth = 0;
+            for (int k = start + 1; k < tokens.Count; k++)
+            {
+                SqlToken t = tokens[k];
+                if (depth == 0 && (t.IsPunct(";") || t.Is("END")))
+                    break;
+                if (t.IsPunct("("))
+                    depth++;
+                else if (t.IsPunct(")"))
+                    depth--;
+                expression.Add(t);
+            }
+            return DB2SqlRewriter.Significant(expression).Count == 0 ? null : expression;
+        }
+
+        private static List<string[]> Rows(DB2Server server, string sql, string first, string second)
+        {
+            List<string[]> rows = new List<string[]>();
+            using (var cmd = new DB2Command(sql, server.Connection))
+            {
+                cmd.Parameters.Add(new DB2Parameter("", first));
+                cmd.Parameters.Add(new DB2Parameter("", second));
+                using (DB2DataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        string[] row = new string[reader.FieldCount];
+                        for (int i = 0; i < row.Length; i++)
+                            row[i] = reader.IsDBNull(i) ? null : Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
+                        rows.Add(row);
+                    }
+                }
+            }
+            return rows;
+        }
+    }
+}

@@ -1,0 +1,319 @@
+// Stand-in for the Informix server behind the DB2 .NET client stand-in, used only so the project runs here.
+// On an IDS server routines live in the informix catalog: CREATE [DBA] PROCEDURE|FUNCTION (SPL or
+// external) records the routine, its parameters, return values and text there; DROP [SPECIFIC]
+// PROCEDURE|FUNCTION|ROUTINE removes them, or fails as the server fails.
+
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+namespace IBM.Data.DB2
+{
+    internal sealed class IfxCatalogDdl
+    {
+        private static readonly string[] RoutineKinds = { "PROCEDURE", "FUNCTION", "ROUTINE" };
+        private static readonly string[] Modes = { "IN", "OUT", "INOUT" };
+
+        private readonly DB2Server _server;
+        private readonly List<SqlToken> _s;
+        private readonly string _text;
+        private int _k;
+
+        private IfxCatalogDdl(DB2Server server, List<SqlToken> s, string text)
+        {
+            _server = server;
+            _s = s;
+            _text = text;
+        }
+
+        /// <summary>Records the statement when it is routine DDL on an IDS server; false leaves it to the store.</summary>
+        public static bool TryRun(DB2Server server, List<SqlToken> s, string text)
+        {
+            if (server.Platform != "ifx" || s.Count < 3) return false;
+            var ddl = new IfxCatalogDdl(server, s, text);
+            if (s[0].Is("CREATE"))
+            {
+                ddl._k = s[1].Is("DBA") ? 2 : 1;
+                return ddl.At("PROCEDURE", "FUNCTION") && ddl.Create(s[1].Is("DBA"));
+            }
+            if (s[0].Is("DROP"))
+            {
+                ddl._k = 1;
+                bool specific = ddl.At("SPECIFIC");
+                if (specific) ddl._k++;
+                return ddl.At(RoutineKinds) && ddl.Drop(specific);
+            }
+            return false;
+        }
+
+        private bool At(params string[] words)
+        {
+            return _k < _s.Count && words.Any(w => _s[_k].Is(w));
+        }
+
+        /// <summary>An Informix name: quoted as written, otherwise lower case.</summary>
+        private static string NameOf(SqlToken t)
+        {
+            return t.Kind == SqlTokenKind.Quoted ? t.Name : t.Text.ToLowerInvariant();
+        }
+
+        /// <summary>[owner.]name at _k: owner (null if not given) and name.</summary>
+        private string[] Name()
+        {
+            string owner = null, name = NameOf(_s[_k++]);
+            if (_k + 1 < _s.Count && _s[_k].IsPunct(".") && _s[_k + 1].IsIdentifier)
+            {
+                owner = name;
+                name = NameOf(_s[_k + 1]);
+                _k += 2;
+            }
+            return new[] { owner, name };
+        }
+
+        // ---- CREATE ----
+
+        private bool Create(bool dba)
+        {
+            bool isProcedure = _s[_k++].Is("PROCEDURE");
+            string[] name = Name();
+            string owner = name[0] ?? _server.Registers.User.ToLowerInvariant();
+            var columns = new List<object[]>();
+            if (_k < _s.Count && _s[_k].IsPunct("("))
+            {
+                foreach (List<SqlToken> parameter in List())
+                {
+                    int i = 0;
+                    int mode = 1;
+                    if (parameter.Count > 1 && (parameter[0].Is("OUT") || parameter[0].Is("INOUT") || parameter[0].Is("IN")))
+                        mode = parameter[i++].Is("IN") ? 1 : parameter[0].Is("OUT") ? 4 : 2;
+                    string parmName = "";
+                    if (i + 1 < parameter.Count && parameter[i + 1].IsIdentifier)
+                        parmName = NameOf(parameter[i++]);
+                    columns.Add(Column(parmName, parameter, i, mode));
+                }
+            }
+            int numargs = columns.Count;
+            string specific = null, external = null, language = null, document = null;
+            bool variant = true, inBody = false;
+            for (; _k < _s.Count; _k++)
+            {
+                if (At("DOCUMENT") && _k + 1 < _s.Count && _s[_k + 1].Kind == SqlTokenKind.String)
+                    document = _s[++_k].StringValue;
+                else if (inBody || _s[_k].IsPunct(";"))
+                    inBody = true;
+                else if (At("RETURNS", "RETURNING"))
+                {
+                    _k++;
+                    foreach (List<SqlToken> value in Returns())
+                    {
+                        int asAt = value.FindIndex(t => t.Is("AS"));
+                        columns.Add(Column(asAt > 0 && asAt + 1 < value.Count ? NameOf(value[asAt + 1]) : "", value, 0, 5));
+                    }
+                    _k--;
+                }
+                else if (At("SPECIFIC") && _k + 1 < _s.Count && _s[_k + 1].IsIdentifier)
+                {
+                    _k++;
+                    specific = Name()[1];
+                    _k--;
+                }
+                else if (At("EXTERNAL") && _k + 2 < _s.Count && _s[_k + 1].Is("NAME") && _s[_k + 2].Kind == SqlTokenKind.String)
+                    external = _s[_k += 2].StringValue;
+                else if (At("LANGUAGE") && _k + 1 < _s.Count)
+                    language = _s[++_k].Text;
+                else if (At("NOT") && _k + 1 < _s.Count && _s[_k + 1].Is("VARIANT"))
+                    variant = false;
+            }
+            if (language == null) language = external == null ? "SPL" : "C";
+
+            string types = string.Join(",", columns.Take(numargs).Select(c => Convert.ToString(c[4])));
+            foreach (DataRow row in Query("SELECT procid FROM informix.sysprocedures WHERE rtrim(owner) = ? AND procname = ?", owner, name[1]).Rows)
+            {
+                if (ParamTypes(Convert.ToInt32(row[0])) == types || (specific != null && Count("informix.sysprocedures WHERE specificname = ?", specific) > 0))
+                    throw new DB2Exception(-674, "42710", "Routine (" + name[1] + ") already exists in the database.", _server.ServerType);
+            }
+
+            int procid = Convert.ToInt32(Query("SELECT coalesce(max(procid), 0) + 1 FROM informix.sysprocedures").Rows[0][0]);
+            object langid = Query("SELECT langid FROM informix.sysroutinelangs WHERE lower(rtrim(langname)) = lower(?)", language).Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault()
+                ?? (language.Equals("C", StringComparison.OrdinalIgnoreCase) ? 1 : language.Equals("JAVA", StringComparison.OrdinalIgnoreCase) ? 3 : 2);
+            Exec("INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, specificname, externalname, paramstyle, langid, variant, paramtypes)"
+                + " VALUES (?, ?, ?, ?, ?, ?, ?, ?, 'I', ?, ?, ?)",
+                name[1], owner, procid, dba ? "D" : "O", numargs, isProcedure ? "t" : "f", specific, external, langid, variant ? "t" : "f", types);
+            for (int i = 0; i < columns.Count; i++)
+            {
+                Exec("INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (?, ?, ?, ?, ?, ?)",
+                    procid, i + 1, columns[i][0], columns[i][1], columns[i][2], columns[i][3]);
+            }
+            for (int at = 0, seqno = 1; at < _text.Length; at += 256, seqno++)
+            {
+                Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'T', ?, ?)", procid, seqno, _text.Substring(at, Math.Min(256, _text.Length - at)));
+            }
+            if (document != null)
+                Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'D', 1, ?)", procid, document);
+            Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, 'public', ?, 'e')", owner, procid);
+            return true;
+        }
+
+        /// <summary>The parenthesized list at _k, split at its top-level commas; _k moves past it.</summary>
+        private List<List<SqlToken>> List()
+        {
+            var items = new List<List<SqlToken>>();
+            var item = new List<SqlToken>();
+            int depth = 0;
+            for (_k++; _k < _s.Count; _k++)
+            {
+                if (_s[_k].IsPunct("(")) depth++;
+                else if (_s[_k].IsPunct(")") && depth-- == 0) break;
+                if (depth == 0 && _s[_k].IsPunct(","))
+                {
+                    items.Add(item);
+                    item = new List<SqlToken>();
+                    continue;
+                }
+                item.Add(_s[_k]);
+            }
+            _k++;
+            if (item.Count > 0) items.Add(item);
+            return items;
+        }
+
+        /// <summary>The RETURNS/RETURNING list at _k: type [(n[, s])] [AS name], ...; _k moves past it.</summary>
+        private List<List<SqlToken>> Returns()
+        {
+            var values = new List<List<SqlToken>>();
+            while (_k < _s.Count && _s[_k].Kind == SqlTokenKind.Word)
+            {
+                var value = new List<SqlToken> { _s[_k++] };
+                if (_k < _s.Count && _s[_k].Kind == SqlTokenKind.Word && (value[0].Is("DOUBLE") || value[0].Is("CHARACTER")))
+                    value.Add(_s[_k++]);
+                if (_k < _s.Count && _s[_k].IsPunct("("))
+                {
+                    while (_k < _s.Count && !_s[_k].IsPunct(")")) value.Add(_s[_k++]);
+                    if (_k < _s.Count) value.Add(_s[_k++]);
+                }
+                if (_k + 1 < _s.Count && _s[_k].Is("AS"))
+                {
+                    value.Add(_s[_k++]);
+                    value.Add(_s[_k++]);
+                }
+                values.Add(value);
+                if (_k < _s.Count && _s[_k].IsPunct(",")) _k++;
+                else break;
+            }
+            return values;
+        }
+
+        /// <summary>A sysproccolumns row (name, type code, length, mode) and its ifx_param_types name, of the type at t[i].</summary>
+        private static object[] Column(string name, List<SqlToken> t, int i, int mode)
+        {
+            string type = i < t.Count ? t[i].Text.ToLowerInvariant() : "";
+            if (type == "double" || type == "character") type += i + 1 < t.Count && t[i + 1].Kind == SqlTokenKind.Word ? " " + t[i + 1].Text.ToLowerInvariant() : "";
+            var sizes = new List<int>();
+            int open = t.FindIndex(i, x => x.IsPunct("("));
+            for (int j = open + 1; open > 0 && j < t.Count && !t[j].IsPunct(")"); j++)
+            {
+                if (t[j].Kind == SqlTokenKind.Number) sizes.Add(int.Parse(t[j].Text));
+            }
+            int code = TypeCode(type);
+            int length;
+            switch (code)
+            {
+                case 1: length = 2; break;
+                case 2: case 4: case 6: case 7: length = 4; break;
+                case 3: case 17: case 18: case 52: case 53: length = 8; break;
+                case 5: case 8: length = sizes.Count == 0 ? (16 << 8) + 255 : (sizes[0] << 8) + (sizes.Count > 1 ? sizes[1] : code == 8 ? 2 : 255); break;
+                case 0: case 15: length = sizes.Count > 0 ? sizes[0] : 1; break;
+                case 13: case 16: length = sizes.Count > 0 ? sizes[0] : 1; break;
+                case 40: length = sizes.Count > 0 ? sizes[0] : 2048; break;
+                default: length = sizes.Count > 0 ? sizes[0] : 0; break;
+            }
+            string listed;
+            IfxFunctions.TypeNames.TryGetValue(code, out listed);
+            return new object[] { name, code, length, mode, mode == 2 ? "inout " + listed : mode == 4 ? "out " + listed : listed };
+        }
+
+        /// <summary>The Informix type code of a type name; its synonyms as the server takes them.</summary>
+        private static int TypeCode(string type)
+        {
+            switch (type)
+            {
+                case "int": return 2;
+                case "character": return 0;
+                case "dec": case "numeric": return 5;
+                case "double precision": case "double": return 3;
+                case "real": return 4;
+                case "character varying": return 13;
+                case "clob": return 41;
+            }
+            foreach (KeyValuePair<int, string> name in IfxFunctions.TypeNames)
+            {
+                if (name.Value == type) return name.Key;
+            }
+            throw new DB2Exception(-201, "42601", "A syntax error has occurred (unknown type " + type + ").", null);
+        }
+
+        // ---- DROP ----
+
+        private bool Drop(bool specific)
+        {
+            string kind = _s[_k++].Text.ToUpperInvariant();
+            string[] name = Name();
+            string types = null;
+            if (!specific && _k < _s.Count && _s[_k].IsPunct("("))
+            {
+                types = string.Join(",", List().Select(t =>
+                {
+                    int mode = t.Count > 1 && t[0].Is("OUT") ? 4 : t.Count > 1 && t[0].Is("INOUT") ? 2 : 1;
+                    return Convert.ToString(Column("", t, mode == 1 ? 0 : 1, mode)[4]);
+                }));
+            }
+            string sql = "SELECT procid FROM informix.sysprocedures WHERE " + (specific ? "specificname" : "procname") + " = ?"
+                + (name[0] != null ? " AND rtrim(owner) = ?" : "")
+                + (kind == "PROCEDURE" ? " AND isproc = 't'" : kind == "FUNCTION" ? " AND isproc = 'f'" : "");
+            List<int> found = Query(sql, name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] }).Rows.Cast<DataRow>()
+                .Select(r => Convert.ToInt32(r[0])).Where(id => types == null || ParamTypes(id) == types).ToList();
+            if (found.Count != 1)
+            {
+                throw new DB2Exception(-9700, "42884", "Routine (" + name[1] + ") can not be resolved.", _server.ServerType);
+            }
+            foreach (string table in new[] { "sysproccolumns", "sysprocbody", "sysprocauth", "sysprocedures" })
+                Exec("DELETE FROM informix." + table + " WHERE procid = ?", found[0]);
+            return true;
+        }
+
+        /// <summary>The routine's parameter types as ifx_param_types lists them.</summary>
+        private string ParamTypes(int procid)
+        {
+            return Convert.ToString(Query("SELECT ifx_param_types(?)", procid).Rows[0][0]);
+        }
+
+        // ---- the store ----
+
+        private int Count(string from, params object[] values)
+        {
+            return Convert.ToInt32(Query("SELECT COUNT(*) FROM " + from, values).Rows[0][0]);
+        }
+
+        private DataTable Query(string sql, params object[] values)
+        {
+            DataTable table = new DataTable();
+            using (IDataReader reader = Command(sql, values).ExecuteReader())
+                table.Load(reader);
+            return table;
+        }
+
+        private int Exec(string sql, params object[] values)
+        {
+            return Command(sql, values).ExecuteNonQuery();
+        }
+
+        private DB2Command Command(string sql, object[] values)
+        {
+            DB2Command command = new DB2Command(sql, _server.Connection);
+            foreach (object value in values)
+                command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
+            return command;
+        }
+    }
+}

@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using IBM.Data.DB2;
+using IBM.Data.Tools.DataType.Common;
+using IBM.Data.Tools.IBMObjects;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2;
+using IBM.Data.Tools.Provider.DB2.zSeries;
+using Microsoft.VisualStudio.Data;
+using Xunit;
+
+/// <summary>Issue 6: z/OS connections, catalog browsing, DDL, the procedure build through DSNTPSMP, scripts and templates.</summary>
+public class ZosTests
+{
+    /// <summary>A z/OS server of the version with the example's catalog rows (example/zos-server.sql).</summary>
+    static TestServer Filled(string version = "09.01.0005", string settings = "WLM=WLMENV1\n")
+    {
+        TestServer server = new TestServer("DB2", version, settings);
+        server.Run(File.ReadAllLines(ExampleFile("zos-server.sql")).Where(l => l.Trim().Length > 0).ToArray());
+        return server;
+    }
+
+    /// <summary>A file of the example, found from this source file.</summary>
+    static string ExampleFile(string folderOrName, string name = null, [CallerFilePath] string here = "")
+    {
+        string path = Path.Combine(Path.GetDirectoryName(here), "..", "example", folderOrName);
+        return name == null ? path : Path.Combine(path, name);
+    }
+
+    /// <summary>The provider's connection, added with the IDE's filter, with the build options the user saved.</summary>
+    static VSConnection Connect(TestServer server, string buildOwner = "DEV")
+    {
+        DB2VSProvider provider = new DB2VSProvider();
+        provider.SignUpFeatureList();
+        DB2Connection connection = new DB2Connection(server.ConnectionString("dev", "x"));
+        connection.Open();
+        VSConnection c = provider.CreateConnection(connection);
+        c.AddConnection(new FilterInfo());
+        DataConnZ dataConn = c.DataConn as DataConnZ;
+        if (dataConn != null)
+        {
+            dataConn.Options.BuildOwner = buildOwner;
+            dataConn.Options.BindOptions = "ISOLATION(CS)";
+        }
+        return c;
+    }
+
+    static List<string> Read(DataReader reader, string column)
+    {
+        List<string> values = new List<string>();
+        while (reader.Read())
+            values.Add(Convert.ToString(reader.GetItem(column)).Trim());
+        return values;
+    }
+
+    static string Scalar(TestServer server, string sql)
+    {
+        using (DB2Connection connection = new DB2Connection(server.ConnectionString("dev", "x")))
+        {
+            connection.Open();
+            DB2Command command = connection.CreateCommand();
+            command.CommandText = sql;
+            return Convert.ToString(command.ExecuteScalar());
+        }
+    }
+
+    // ---- J3 ----
+
+    [Theory]
+    [InlineData("06.01.0000", "VSConnectionZv6")]
+    [InlineData("07.01.0000", "VSConnectionZv7")]
+    [InlineData("08.01.0005", "VSConnectionZv8")]
+    [InlineData("09.01.0005", "VSConnectionZv9")]
+    [InlineData("10.01.0005", "VSConnectionZv10")]
+    public void J3_EachVersionGetsItsConnectionTypesRowAndModel(string version, string className)
+    {
+        using (TestServer server = new TestServer("DB2", version))
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(className, c.GetType().Name);
+            Assert.IsType<VSDataTypeZ>(c.VsDataTypeInst);
+            Assert.Equal(string.Compare(version, "09") >= 0, c.GetSupportedDataTypes().Contains("DECFLOAT"));
+            Assert.Equal(string.Compare(version, "09") >= 0, c.IsFeatureSupported(ProviderFeature.IDENTITY_BUILTIN));
+            Assert.DoesNotContain("XML", c.GetSupportedDataTypes().Where(t => string.Compare(version, "09") < 0));
+            DataReader row = c.GetDataReaderDbObject();
+            Assert.True(row.Read());
+            Assert.Equal("DB2", Convert.ToString(row.GetItem("ServerType")));
+            Assert.Contains("<BUILD_OWNER>DEV</BUILD_OWNER>", c.GetXml());
+            Assert.Contains("<BIND_OPTIONS>ISOLATION(CS)</BIND_OPTIONS>", c.GetXml());
+        }
+    }
+
+    [Fact]
+    public void J3_DebuggerLevelRaisesFeaturesUnlessTheServerHasNoDebugger()
+    {
+        using (TestServer with = new TestServer("DB2", "09.01.0005"))
+        using (TestServer without = new TestServer("DB2", "09.01.0005", "Debugger=no\n"))
+        {
+            Assert.True(Connect(with).IsFeatureSupported(ProviderFeature.InstanceObjectsDB2));
+            Assert.False(Connect(without).IsFeatureSupported(ProviderFeature.QueryBuilder));
+        }
+    }
+
+    // ---- J8-J16 ----
+
+    [Fact]
+    public void J8_J9_SchemasTablesAndColumns()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "SHOP" }, Read(c.SchemaObjectProvider.GetDataReaderDbObject(), "SCHEMANAME"));
+            Assert.Equal(new[] { "CUSTOMER", "ORDERS" }, Read(c.TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            Assert.Equal(new[] { "ID", "NAME" }, Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"));
+        }
+    }
+
+    [Fact]
+    public void J10_ViewsTheirColumnsAndText()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "BIGORDERS" }, Read(c.ViewsFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            Assert.Equal(new[] { "ORDERNO", "AMOUNT" }, Read(c.ViewsFolderProvider.GetDataReaderDbObjectDetails("SHOP", "BIGORDERS"), "COLNAME"));
+            Assert.Contains("WHERE AMOUNT > 100", c.ViewsFolderProvider.GetSource("SHOP", "BIGORDERS"));
+        }
+    }
+
+    [Fact]
+    public void J11_J12_IndexesKeysAndChecks()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "PK_CUSTOMER", "IX_NAME" }, Read(c.IndexObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "INDNAME"));
+            Assert.Equal(new[] { "ID" }, Read(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"));
+            Assert.Equal(new[] { "UK_NAME" }, Read(c.UniqueKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "CONSTNAME"));
+            Assert.Contains("CUSTID", Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "FKCOLUMN_NAME"));
+            Assert.Equal(new[] { "AMOUNT >= 0" }, Read(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "text"));
+        }
+    }
+
+    [Fact]
+    public void J13_Triggers()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "TR_ORDERS" }, Read(c.TriggerObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "TRIGNAME"));
+        }
+    }
+
+    [Fact]
+    public void J14_ProceduresTheirParametersVersionAndSource()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "V1" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "VERSION"));
+            Assert.Equal(new[] { "IN", "OUT" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "NEWORDER"), "PARM_MODE"));
+            Assert.Contains("SET ORDERNO = CUST", Scalar(server, "SELECT TEXT FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER'"));
+        }
+    }
+
+    [Fact]
+    public void J15_FunctionsTheirParametersSourceAndRunCommand()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "TAX" }, Read(c.FuncFolderProvider.GetDataReaderDbObject(), "FUNCNAME"));
+            Assert.Contains("AMOUNT", Read(c.FuncFolderProvider.GetDataReaderFunctionDetails("SHOP", "TAX"), "PARMNAME"));
+            Assert.Contains("RETURN AMOUNT * 0.2", c.FuncFolderProvider.GetSource("SHOP", "TAX"));
+            VSCommand run = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX", "TAX");
+            Assert.Equal("Select SHOP.TAX(?) from SYSIBM.SYSDUMMY1", run.DbCommandInst.CommandText);
+            Assert.Single(run.DbCommandInst.Parameters);
+        }
+    }
+
+    [Fact]
+    public void J16_UsersAndPrivileges()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal(new[] { "CLERK", "DEV" }, Read(c.PrivilegeUserObjectProvider.GetDataReaderDbObject(), "user"));
+            Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "INSERT"));
+            Assert.Equal(new[] { "Y" }, Read(c.PrivilegeViewObjectProvider.GetDataReaderDbObjectDetails("SHOP", "BIGORDERS"), "SELECT"));
+            Assert.Equal(new[] { "CLERK" }, Read(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails("SHOP", "NEWORDER"), "GRANTEE"));
+        }
+    }
+
+    // ---- J18-J26 ----
+
+    [Fact]
+    public void J18_J26_TableAlterAndDropsOfViewProcedureFunction()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Table original = new Table { SchemaName = "SHOP", Name = "CUSTOMER", OriginalName = "CUSTOMER" };
+            foreach (string name in Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"))
+                original.AddColumn(new Column { Name = name, OriginalName = name, TypeName = name == "ID" ? "INTEGER" : "VARCHAR", Length = name == "ID" ? 4 : 40 });
+            Table changed;
+            using (StreamReader file = new StreamReader(ExampleFile("ddl", "customer-alter.xml")))
+                changed = (Table)new XmlSerializer(typeof(Table), new XmlRootAttribute("Table")).Deserialize(file);
+            string alter = c.TablesFolderProvider.GetAlterDDL(original, changed);
+            Assert.Contains("RENAME TABLE SHOP.CUSTOMER TO CLIENT", alter);
+            Assert.Contains("ALTER COLUMN NAME SET DATA TYPE VARCHAR(80)", alter);
+
+            Assert.StartsWith("DROP VIEW SHOP.BIGORDERS", c.ViewsFolderProvider.GetDropDDL(new View { SchemaName = "SHOP", Name = "BIGORDERS", Parent = c.DataConn }));
+            Procedure procedure = new Procedure(c.DataConn);
+            procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP", "NEWORDER"));
+            Assert.StartsWith("DROP PROCEDURE SHOP.NEWORDER", c.ProceduresFolderProvider.GetDropDDL(procedure));
+            UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = "SHOP", Name = "TAX" };
+            function.SetSpecificName("TAX");
+            Assert.StartsWith("DROP SPECIFIC FUNCTION SHOP.TAX", c.FuncFolderProvider.GetDropDDL(function));
+        }
+    }
+
+    // ---- J33 ----
+
+    static string[] Shown(object sheet)
+    {
+        return TypeDescriptor.GetProperties(sheet, new Attribute[] { BrowsableAttribute.Yes }).Cast<PropertyDescriptor>().Select(p => p.Name).ToArray();
+    }
+
+    [Fact]
+    public void J33_TheZosSheetsShowTheirOwnProperties()
+    {
+        using (TestServer server = new TestServer("DB2", "09.01.0005"))
+        {
+            VSConnection c = Connect(server);
+            Assert.Contains("SubCharDtpe", Shown(new SPPARAMOS390Properties(c)));
+            Assert.NotEmpty(Shown(new UDFPARAMOS390Properties(c)));
+            Assert.NotEmpty(Shown(new TableColumnPropertiesZ(c)));
+            Assert.DoesNotContain("Comment", Shown(new CheckConstraintPropertiesZ(new CheckConstraint())));
+            Assert.False(string.IsNullOrEmpty(new UniqueKeyPropertiesZ(new UniqueKey()).GetANewName()));
+            TriggerPropertiesZ trigger = new TriggerPropertiesZ(c.DataConn);
+            trigger.SetProviderDefaults("NEW");
+            Assert.Contains("BEGIN ATOMIC", trigger.m_trigger.GetTriggerText());
+        }
+    }
+
+    // ---- J27 ----
+
+    const string Build = "CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y DECIMAL(9,2)) LANGUAGE SQL WLM ENVIRONMENT WLMENV1 BEGIN SET Y = X + 1; END";
+
+    [Fact]
+    public void J27_BuildRebuildAndDropThroughDsntpsmpWithTheSavedOptions()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal("", c.ExecuteScript(Build, "<CONFIG></CONFIG>") ?? "");
+            Assert.Contains("ADDONE", Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "PROCNAME"));
+            Assert.Equal(new[] { "X", "Y" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "ADDONE"), "PARMNAME"));
+            Assert.Equal("ISOLATION(CS)", Scalar(server, "SELECT BIND_OPTS FROM SYSIBM.SYSROUTINES_OPTS WHERE ROUTINENAME = 'ADDONE'"));
+            Assert.Equal("DEV", Scalar(server, "SELECT BUILDOWNER FROM SYSIBM.SYSROUTINES_OPTS WHERE ROUTINENAME = 'ADDONE'"));
+
+            Assert.Equal("", c.ExecuteScript(Build.Replace("CREATE", "ALTER REBUILD").Replace("X + 1", "X + 2"), "<CONFIG></CONFIG>") ?? "");
+            Assert.Contains("X + 2", Scalar(server, "SELECT CREATESTMT FROM SYSIBM.SYSROUTINES_SRC WHERE ROUTINENAME = 'ADDONE'"));
+
+            Assert.Equal("", c.ExecuteScript("DROP PROCEDURE SHOP.ADDONE", "<CONFIG></CONFIG>") ?? "");
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
+        }
+    }
+
+    [Fact]
+    public void J27_AFailedBuildReportsTheUtilitysMessages()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal("", c.ExecuteScript(Build, "<CONFIG></CONFIG>") ?? "");
+            string again = c.ExecuteScript(Build, "<CONFIG></CONFIG>");
+            Assert.Contains("SHOP.ADDONE already exists", again);
+            string missing = c.ExecuteScript("DROP PROCEDURE SHOP.NOSUCH", "<CONFIG></CONFIG>");
+            Assert.Contains("SHOP.NOSUCH does not exist", missing);
+            string broken = c.ExecuteScript("CREATE PROCEDURE SHOP.BAD (IN X) LANGUAGE SQL BEGIN END", "<CONFIG></CONFIG>");
+            Assert.Contains("has no name or type", broken);
+        }
+    }
+
+    [Fact]
+    public void J27_ScriptsRunWithTheirOptionsAndRefreshTheWlmEnvironment()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            string error;
+            c.ExecuteScript("-- <ScriptOptions WLMRefresh=\"WLMENV1\"/>\n" + Build + "\n@\n", VSTransactionOption.AutoCommit, out error);
+            Assert.Null(error);
+            Assert.Equal("1", File.ReadAllText(Path.Combine(server.Folder, "wlm", "WLMENV1.refresh")));
+            Assert.Equal("1", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
+
+            c.ExecuteScript("-- <ScriptOptions errors=\"off\"/>\nINSERT INTO NOSUCH.T VALUES (1)\n@\nCOMMENT ON TABLE SHOP.CUSTOMER IS 'x'\n@\n", VSTransactionOption.AutoCommit, out error);
+            Assert.Contains("NOSUCH", error);
+        }
+    }
+
+    [Fact]
+    public void J27_DebugModeIsSetAroundAStatementAndItsFailureIsOnlyTraced()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            string error;
+            server.Run("CREATE TABLE SHOP.T (A INTEGER)");
+            c.ExecuteScript("UPDATE SHOP.T SET A = 1", "<ConfigMisc><Debug>true</Debug></ConfigMisc>", out error);
+            Assert.Null(error);
+            Assert.Equal(0, c.CreateCommand("SET CURRENT DEBUG MODE ALLOW").ExecuteCommand());
+            Assert.IsType<DB2Exception>(Assert.Throws<VSCommandException>(() => c.CreateCommand("SELEC 1 FROM SYSIBM.SYSDUMMY1").ExecuteCommand()).InnerException);
+        }
+    }
+
+    [Fact]
+    public void StandInRoutinesExistOnlyOnZosAndCheckTheirArguments()
+    {
+        using (TestServer other = new TestServer("AS", "06.01.0000"))
+        using (TestServer zos = Filled())
+        {
+            Assert.Equal(-440, Assert.Throws<DB2Exception>(() => other.Run("CALL SYSPROC.WLM_REFRESH('WLMENV1', '', '', 0)")).SqlCode);
+            Assert.Equal(-440, Assert.Throws<DB2Exception>(() => zos.Run("CALL SYSPROC.DSNTPSMP('QUERYLEVEL')")).SqlCode);
+            using (DB2Connection connection = new DB2Connection(zos.ConnectionString("dev", "x")))
+            {
+                connection.Open();
+                DB2Command refresh = new DB2Command("SYSPROC.WLM_REFRESH", connection) { CommandType = System.Data.CommandType.StoredProcedure };
+                refresh.Parameters.Add(new DB2Parameter("", "NOENV"));
+                refresh.Parameters.Add(new DB2Parameter("", "    "));
+                refresh.Parameters.Add(new DB2Parameter { Direction = System.Data.ParameterDirection.Output });
+                refresh.Parameters.Add(new DB2Parameter { Direction = System.Data.ParameterDirection.Output });
+                refresh.ExecuteNonQuery();
+                Assert.Equal(8, refresh.Parameters[3].Value);
+                Assert.Contains("NOENV is not defined", (string)refresh.Parameters[2].Value);
+                refresh.Parameters[0].Value = "WLMENV1";
+                Assert.Empty(refresh.ExecuteReader().Cast<object>());
+                Assert.Equal(0, refresh.Parameters[3].Value);
+            }
+        }
+    }
+
+    // ---- J34 ----
+
+    [Fact]
+    public void J34_NewProcedureAndUdfTemplates()
+    {
+        using (TestServer server = new TestServer("DB2", "09.01.0005"))
+        {
+            VSConnection c = Connect(server);
+            Assert.Contains("CREATE PROCEDURE", c.GenerateScript("NEWPROCEDURE"));
+            Assert.Contains("CREATE FUNCTION", c.GenerateScript("NEWUDF"));
+        }
+    }
+}
