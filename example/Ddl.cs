@@ -81,12 +81,13 @@ static class Ddl
             case "key drop": return c.PrimaryKeysObjectProvider.GetDropSource(((Table)original).PrimaryKey);
             case "check alter": return c.ConstraintsObjectProvider.GetAlterDDL(null, (IConstraint)((Table)changed).ListOfConstraints.GetByIndex(0));
             case "check drop": return c.ConstraintsObjectProvider.GetDropSource((IConstraint)((Table)original).ListOfConstraints.GetByIndex(0));
-            case "grant table": return c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
-            case "grant view": return c.PrivilegeViewObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
-            case "comment table": return c.TablesFolderProvider.GetComments((ITable)changed);
-            case "comment view": return c.ViewsFolderProvider.GetComments((IView)changed);
-            case "comment procedure": return c.ProceduresFolderProvider.GetComments((IProcedure)original, (IProcedure)changed);
-            case "comment function": return c.FuncFolderProvider.GetComments((IFunction)original, (IFunction)changed);
+            case "table grant": return c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
+            case "view grant": return c.PrivilegeViewObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
+            case "procedure grant": case "function grant": return c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
+            case "table comment": return c.TablesFolderProvider.GetComments((ITable)changed);
+            case "view comment": return c.ViewsFolderProvider.GetComments((IView)changed);
+            case "procedure comment": return c.ProceduresFolderProvider.GetComments((IProcedure)original, (IProcedure)changed);
+            case "function comment": return c.FuncFolderProvider.GetComments((IFunction)original, (IFunction)changed);
         }
         throw new ArgumentException("no DDL for " + action + " " + kind);
     }
@@ -126,12 +127,15 @@ static class Ddl
                 procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep(schema, name));
                 procedure.OriginalName = procedure.Name;
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
+                ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, procedure.GetSpecificName());
                 return procedure;
             case "function":
                 UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = schema, Name = name, OriginalName = name };
                 foreach (DataRow row in Rows(c.FuncFolderProvider.GetDataReaderDbObject()))
                     if (Text(row, "FUNCSCHEMA") == schema && Text(row, "FUNCNAME") == name)
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
+                c.PrivilegeRoutineObjectProvider.VSCacheElementStr = "UDF";
+                ReadPrivileges(c.PrivilegeRoutineObjectProvider, function, schema, function.GetSpecificName());
                 return function;
             case "index":
                 // An index or trigger is named after its table: TABLE.NAME.

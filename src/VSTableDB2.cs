@@ -35,6 +35,19 @@ namespace IBM.Data.Tools.Provider.DB2
 		/// this method is used to massage the output from the system catalogs
 		/// to reflect privileges on the object to a specific grantee and their
 		/// associated authid name.
+		/// <summary>
+		/// The COMMENT ON TABLE statement of the table, written as the view provider writes it for
+		/// a view; null when the comment is null or blank.
+		/// </summary>
+		public override string GetComments(ITable dbObject)
+		{
+			AbstractTable table = dbObject as AbstractTable;
+			if (table == null || table.Comment == null || table.Comment.Trim().Length == 0)
+				return null;
+			string ddl = BgenNewLine ? "\r\n\r\n" : "";
+			return ddl + "COMMENT ON TABLE " + UIUtilities.GetQualifiedName(table.SchemaName, table.Name, null) + " IS '" + table.Comment.Replace("'", "''") + "'";
+		}
+
 		public override String GetXmlDbObjectDetailsDeep(String schemaName, String uniqueName) 
 		{ 
 			IBM.Data.Tools.Utilities.Common.VsaiDB2Trace.FncEntry(69);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
@@ -17,7 +18,30 @@ public class InformixTests
         "INSERT INTO informix.systables (tabname, owner, tabid, ncols, tabtype) VALUES ('orders', 'shop', 101, 2, 'T')",
         "INSERT INTO informix.syscolumns (colname, tabid, colno, coltype, collength) VALUES ('id', 100, 1, 262, 4)",
         "INSERT INTO informix.syscolumns (colname, tabid, colno, coltype, collength) VALUES ('name', 100, 2, 13, 40)",
-        "INSERT INTO informix.sysusers (username, usertype) VALUES ('alice', 'C')"
+        "INSERT INTO informix.sysusers (username, usertype) VALUES ('alice', 'C')",
+        "INSERT INTO informix.sysusers (username, usertype) VALUES ('clerks', 'G')",
+        "INSERT INTO informix.systables (tabname, owner, tabid, ncols, tabtype) VALUES ('rich', 'shop', 102, 1, 'V')",
+        "INSERT INTO informix.syscolumns (colname, tabid, colno, coltype, collength) VALUES ('name', 102, 1, 13, 40)",
+        "INSERT INTO informix.sysviews (tabid, seqno, viewtext) VALUES (102, 1, 'from \"shop\".customer x0 where (x0.id > 100 ) ; ')",
+        "INSERT INTO informix.sysviews (tabid, seqno, viewtext) VALUES (102, 0, 'create view \"shop\".rich (name) as select x0.name ')",
+        "INSERT INTO informix.syscolumns (colname, tabid, colno, coltype, collength) VALUES ('orderno', 101, 1, 258, 4)",
+        "INSERT INTO informix.syscolumns (colname, tabid, colno, coltype, collength) VALUES ('custid', 101, 2, 2, 4)",
+        "INSERT INTO informix.sysindexes (idxname, owner, tabid, idxtype, clustered, part1) VALUES (' 100_1', 'shop', 100, 'U', ' ', 1)",
+        "INSERT INTO informix.sysindexes (idxname, owner, tabid, idxtype, clustered, part1) VALUES ('ix_cust', 'shop', 101, 'D', ' ', 2)",
+        "INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype, idxname) VALUES (1, 'pk_customer', 'shop', 100, 'P', ' 100_1')",
+        "INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype, idxname) VALUES (2, 'fk_cust', 'shop', 101, 'R', 'ix_cust')",
+        "INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype) VALUES (3, 'ck_id', 'shop', 100, 'C')",
+        "INSERT INTO informix.sysreferences (constrid, \"primary\", ptabid, updrule, delrule) VALUES (2, 1, 100, 'R', 'C')",
+        "INSERT INTO informix.syschecks (constrid, type, seqno, checktext) VALUES (3, 'T', 0, '(id > 0 )')",
+        "INSERT INTO informix.systriggers (trigid, trigname, owner, tabid, event, new) VALUES (1, 'tr_orders', 'shop', 101, 'I', 'n')",
+        "INSERT INTO informix.systrigbody (trigid, datakey, seqno, data) VALUES (1, 'D', 0, 'create trigger \"shop\".tr_orders insert on \"shop\".orders referencing new as n')",
+        "INSERT INTO informix.systrigbody (trigid, datakey, seqno, data) VALUES (1, 'A', 0, ' for each row (delete from \"shop\".log )')",
+        "INSERT INTO informix.sysroutinelangs (langid, langname) VALUES (2, 'SPL')",
+        "INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES ('shop', 'alice', 100, 's--idx---')",
+        "CREATE PROCEDURE shop.bump(pct DECIMAL(5,2), OUT total INTEGER) LET total = 1; END PROCEDURE DOCUMENT 'bumps'",
+        "CREATE FUNCTION shop.half(x INTEGER) RETURNING DECIMAL(8,2) AS h RETURN x / 2; END FUNCTION",
+        "CREATE FUNCTION shop.half(x FLOAT) RETURNING FLOAT RETURN x / 2; END FUNCTION",
+        "INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) SELECT 'shop', 'alice', procid, 'e' FROM informix.sysprocedures WHERE procname = 'bump'"
     };
 
     static TestServer Filled(string version)
@@ -191,6 +215,187 @@ public class InformixTests
             Assert.Contains("REFERENCES shop.customer (id)", clause);
             Assert.Contains("ON DELETE CASCADE", clause);
             Assert.Contains("CONSTRAINT fk_cust", clause);
+        }
+    }
+
+    static List<string> Rows(DB2Connection db, string sql)
+    {
+        List<string> rows = new List<string>();
+        DB2Command command = db.CreateCommand();
+        command.CommandText = sql;
+        using (System.Data.IDataReader reader = command.ExecuteReader())
+            while (reader.Read())
+            {
+                object[] values = new object[reader.FieldCount];
+                reader.GetValues(values);
+                rows.Add(string.Join("|", values));
+            }
+        return rows;
+    }
+
+    [Fact]
+    public void StandInRunsTheInformixStatementsAndReportsMissingTables()
+    {
+        using (TestServer server = Filled("11.70.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            db.Open();
+            // routine type lists, nvl, trim ... from, casts, old-style outer joins, into temp
+            Assert.Equal(new[] { "bump|decimal,out integer||decimal,out integer", "half|integer|decimal|integer", "half|float|float|float" },
+                Rows(db, "select p.procname, ifx_param_types(p.procid), ifx_ret_types(procid), trim(trailing ' ' from ifx_param_types(p.procid))::lvarchar || "
+                    + "nvl(b.data, '') from informix.sysprocedures p, outer informix.sysprocbody b where b.procid = p.procid and b.datakey = 'D' order by p.procid")
+                    .Select(r => r.Replace("bumps", "")).ToArray());
+            Assert.Equal(new[] { "2|1" }, Rows(db, "select ifx_param_ids(procid), numargs from informix.sysprocedures where procname = 'half' and ifx_ret_ids(procid) = '5'"));
+            DB2Command into = db.CreateCommand();
+            into.CommandText = "select tabid, seqno, viewtext::lvarchar viewtext from informix.sysviews order by tabid, seqno desc into temp t1 with no log";
+            into.ExecuteNonQuery();
+            // sum() over strings joins the segments as the plus(lvarchar, lvarchar) function does; the function is recorded
+            into.CommandText = "create function plus(a lvarchar, b lvarchar) returns lvarchar with (not variant) external name '(lvarchar_concat)' language c";
+            into.ExecuteNonQuery();
+            Assert.Equal(new[] { "1|False|(lvarchar_concat)" }, Rows(db, "select langid, variant, externalname from informix.sysprocedures where procname = 'plus'"));
+            Assert.Equal(new[] { "create view \"shop\".rich (name) as select x0.name from \"shop\".customer x0 where (x0.id > 100 ) ; " }, Rows(db, "select sum(viewtext) from t1 group by tabid"));
+            into.CommandText = "drop function plus(lvarchar, lvarchar)";
+            into.ExecuteNonQuery();
+            DB2Exception gone = Assert.Throws<DB2Exception>(() => into.ExecuteNonQuery());
+            Assert.Equal("42884", gone.SqlState);
+            // a missing table is SQLSTATE 42S02, which the routine classes take as "nothing to drop"
+            into.CommandText = "drop table t2";
+            DB2Exception missing = Assert.Throws<DB2Exception>(() => into.ExecuteNonQuery());
+            Assert.Contains("42S02", missing.Message);
+        }
+    }
+
+    [Theory]
+    [InlineData("11.50.0000")]
+    [InlineData("11.70.0000")]
+    public void J10_J16_BrowseViewsKeysTriggersRoutinesAndPrivileges(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            const string text = "create view \"shop\".rich (name) as select x0.name from \"shop\".customer x0 where (x0.id > 100 ) ;";
+            Assert.Equal(new[] { text }, Read(c.ViewsFolderProvider.GetDataReaderDbObject(), "TEXT"));
+            Assert.Equal(text + " ", c.ViewsFolderProvider.GetSource("shop", "rich"));
+            Assert.Equal(new[] { "name" }, Read(c.ViewsFolderProvider.GetDataReaderDbObjectDetails("shop", "rich"), "COLNAME"));
+            Assert.Contains("ix_cust", Read(c.IndexObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "INDNAME"));
+            Assert.Equal(new[] { "pk_customer" }, Read(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "customer"), "CONSTNAME"));
+            Assert.Equal(new[] { "customer" }, Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "REFTABNAME"));
+            Assert.Equal(new[] { "(id > 0 )" }, Read(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails("shop", "customer"), "TEXT"));
+            Assert.Equal(new[] { "create trigger \"shop\".tr_orders insert on \"shop\".orders referencing new as n for each row (delete from \"shop\".log )" },
+                Read(c.TriggerObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "TEXT"));
+
+            // routines: the list with signatures, one overload, its parameters, return values and source
+            // a row per grantee, as the list's outer join on sysprocauth gives them (public and alice)
+            Assert.Equal(new[] { "bump(decimal,out integer)", "bump(decimal,out integer)" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "SIGNATURE"));
+            Assert.Equal(new[] { "half(float)", "half(integer)" }, Read(c.FuncFolderProvider.GetDataReaderDbObject(), "SIGNATURE").OrderBy(s => s));
+            Assert.Equal(new[] { "bumps", "bumps" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "REMARKS"));
+            Assert.Equal(new[] { "pct DECIMAL 5 2 IN", "total INTEGER 0 0 OUT" },
+                Rows(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("shop", "bump(decimal,out integer)")).Select(r => r["PARMNAME"] + " " + r["TYPENAME"].ToString().ToUpper() + " "
+                    + (r["TYPENAME"].ToString() == "INTEGER" || r["TYPENAME"].ToString() == "integer" ? "0" : r["LENGTH"]) + " " + r["SCALE"] + " " + r["PARM_MODE"]).ToArray());
+            Assert.Equal(new[] { "x integer IN", "h DECIMAL R" }, Rows(c.FuncFolderProvider.GetDataReaderDbObjectDetails("shop", "half(integer)"))
+                .Select(r => (r["PARMNAME"] + " " + r["TYPENAME"] + " " + r["ROWTYPE"]).Trim()).ToArray());
+            Assert.StartsWith("CREATE PROCEDURE shop.bump(", c.ProceduresFolderProvider.GetSource("shop", "bump(decimal,out integer)"));
+            Assert.EndsWith("RETURN x / 2; END FUNCTION", c.FuncFolderProvider.GetSource("shop", "half(float)"));
+
+            // users, roles and the privileges held on a table and a procedure
+            Assert.Equal(new[] { "clerks" }, Read(c.PrivilegeGroupObjectProvider.GetDataReaderDbObject(), "GROUP"));
+            Assert.Equal(new[] { "s--idx---" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("shop", "customer"), "SELECT"));
+            Assert.Contains("alice", Read(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails("shop", "bump(decimal,out integer)"), "GRANTEE"));
+        }
+    }
+
+    static List<System.Data.DataRow> Rows(DataReader reader)
+    {
+        System.Data.DataTable table = new System.Data.DataTable();
+        while (reader.Read())
+        {
+            if (table.Columns.Count == 0)
+                for (int i = 0; i < reader.ItemCount; i++)
+                    table.Columns.Add(reader.GetName(i));
+            object[] values = new object[reader.ItemCount];
+            for (int i = 0; i < reader.ItemCount; i++)
+                values[i] = Convert.ToString(reader.GetItem(i)).Trim();
+            table.Rows.Add(values);
+        }
+        return table.Rows.Cast<System.Data.DataRow>().ToList();
+    }
+
+    [Fact]
+    public void J21_J25_J34_AlterInPlaceGrantsAndScriptTemplates()
+    {
+        using (TestServer server = Filled("11.70.0000"))
+        {
+            VSConnection c = Connect(server);
+            // only the modifiers changed: ALTER PROCEDURE in place on 11.70
+            Procedure before = Model(c, new Procedure()), after = Model(c, new Procedure());
+            foreach (Procedure p in new[] { before, after })
+            {
+                p.Name = "bump"; p.SchemaName = "shop"; p.RoutineBody = "LET total = 1;"; p.SetSpecificName("bump");
+            }
+            before.RoutineModifiers = "NOT VARIANT";
+            after.RoutineModifiers = "VARIANT";
+            string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("ALTER PROCEDURE shop.bump\r\n WITH (MODIFY VARIANT)", alter);
+            Assert.DoesNotContain("DROP", alter);
+
+            // nothing but privileges changed: grants only
+            after.RoutineModifiers = "NOT VARIANT";
+            Privilege alice = new Privilege { Grantee = "alice", GranteeType = "U", ActionFlag = "NEW" };
+            alice.Privileges.Add("EXECUTE", CNLS.loadString("PRIVILEGE_YES"));
+            after.ListOfPrivileges.Add(alice);
+            string grants = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.EndsWith("GRANT EXECUTE ON SPECIFIC PROCEDURE shop.bump TO \"alice\"", grants);
+            Assert.DoesNotContain("CREATE", grants);
+
+            // the IDS templates of the new-object scripts
+            foreach (string type in new[] { "NEWINDEX", "NEWPROCEDURE", "NEWQUERY", "NEWSCRIPT", "NEWTABLE", "NEWTRIGGER", "NEWUDF", "NEWVIEW" })
+            {
+                Assert.True(c.SupportsScriptType(type));
+                Assert.False(string.IsNullOrEmpty(c.GenerateScript(type)), type);
+            }
+            Assert.Contains("CREATE PROCEDURE", c.GenerateScript("NEWPROCEDURE").ToUpper());
+            Assert.False(c.SupportsScriptType("NEWSEQUENCE"));
+        }
+    }
+
+    /// <summary>The sheet's rows as a PropertyGrid shows them: display name = value.</summary>
+    static Dictionary<string, object> Sheet(object sheet)
+    {
+        Dictionary<string, object> rows = new Dictionary<string, object>();
+        foreach (System.ComponentModel.PropertyDescriptor p in System.ComponentModel.TypeDescriptor.GetProperties(sheet, new Attribute[] { System.ComponentModel.BrowsableAttribute.Yes }))
+            rows[p.Name] = p.GetValue(sheet);
+        return rows;
+    }
+
+    [Fact]
+    public void J33_InformixPropertySheets()
+    {
+        using (TestServer server = Filled("11.70.0000"))
+        {
+            VSConnection c = Connect(server);
+            ProcedureParam param = new ProcedureParam { Name = "pct", TypeName = "DECIMAL", Length = 5, Scale = 2 };
+            Dictionary<string, object> sp = Sheet(new SPParamPropertiesIfx(param));
+            Assert.Equal("\"pct\"", sp["Name"]);   // a lower-case name is shown delimited
+            Assert.Equal("DECIMAL", sp["DataType"]);
+            Dictionary<string, object> udf = Sheet(new UDFPARAMPropertiesIfx(param));
+            Assert.Equal("\"pct\"", udf["Name"]);
+            Assert.Contains("DECIMAL", Sheet(new RoutineReturnTypePropertiesIfx(param)).Values);
+
+            Trigger trigger = new Trigger { Name = "tr_orders", SchemaName = "shop" };
+            trigger.SetNewRow("n");
+            TriggerPropertiesIfx trig = new TriggerPropertiesIfx(c.DataConn);
+            trig.ContainedObject = trigger;
+            Assert.Contains("\"tr_orders\"", Sheet(trig).Values);
+
+            ForeignKey fk = new ForeignKey { Name = "fk_cust" };
+            fk.SetRefSchema("shop"); fk.SetRefTableName("customer");
+            Assert.Contains("customer", Sheet(new ForeignKeyPropertiesIfx(fk)).Values);
+            Assert.Equal("ck_id", Sheet(new CheckConstraintPropertiesIfx(new CheckConstraint { Name = "ck_id", TextExpression = "(id > 0)" }))["Name"]);
+
+            IBM.Data.Tools.Provider.DB2.TableColumnPropertiesIfx column = new IBM.Data.Tools.Provider.DB2.TableColumnPropertiesIfx(c);
+            System.ComponentModel.PropertyDescriptor name = System.ComponentModel.TypeDescriptor.GetProperties(column)["Name"];
+            name.SetValue(column, "amount");
+            Assert.Equal("amount", ((Column)column.ContainedObject).Name);
         }
     }
 }

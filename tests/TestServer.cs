@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using IBM.Data.DB2;
 
+// The tests share static state (the IDE stand-in, the type-class router, Windows Forms), so they
+// run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>A stand-in server folder of one platform and version, removed after the test.</summary>
 sealed class TestServer : IDisposable
 {

@@ -55,7 +55,7 @@ namespace IBM.Data.DB2
                 case "RENAME TABLE": return Rename();
                 case "ALTER TABLE": return IsTable(PeekName()) && Alter();
                 case "CREATE INDEX": return CreateIndex();
-                case "DROP INDEX": return Drop("SYSCAT.INDEXES", "INDSCHEMA", "INDNAME", Name());
+                case "DROP INDEX": return Drop("SYSCAT.INDEXES", "INDSCHEMA", "INDNAME", PeekName()) && DropIndexRows(Name());
                 case "CREATE VIEW": case "CREATE VIEW REPLACE": return CreateView(w1.EndsWith("REPLACE"));
                 case "DROP VIEW": return IsTable(PeekName()) && Drop("SYSCAT.VIEWS", "VIEWSCHEMA", "VIEWNAME", PeekName()) && Drop("SYSCAT.TABLES", "TABSCHEMA", "TABNAME", Name());
                 case "CREATE TRIGGER": return CreateTrigger();
@@ -215,10 +215,27 @@ namespace IBM.Data.DB2
                 columns.Add(part[0].Name);
                 orders.Add(part.Count > 1 && part[1].Is("DESC") ? "D" : "A");
             }
-            Exec("INSERT INTO SYSCAT.INDEXES (INDSCHEMA, INDNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, COLNAMES, UNIQUERULE, COLCOUNT, INDEXTYPE, USER_DEFINED) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'REG', 1)",
-                i[0], i[1], User, User, t[0], t[1], string.Concat(columns.Select((c, n) => (orders[n] == "D" ? "-" : "+") + c)), _s[1].Is("UNIQUE") ? "U" : "D", columns.Count);
+            // The options after the key: CLUSTER, PCTFREE n, MINPCTUSED n, ALLOW|DISALLOW REVERSE SCANS,
+            // or for an XML index GENERATE KEY USING XMLPATTERN 'pattern' AS SQL type.
+            List<SqlToken> options = _s.Skip(_s.FindIndex(_k, x => x.IsPunct(")")) + 1).ToList();
+            int pctFree = options.FindIndex(x => x.Is("PCTFREE")), minPctUsed = options.FindIndex(x => x.Is("MINPCTUSED")), pattern = options.FindIndex(x => x.Is("XMLPATTERN"));
+            Exec("INSERT INTO SYSCAT.INDEXES (INDSCHEMA, INDNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, COLNAMES, UNIQUERULE, COLCOUNT, INDEXTYPE, PCTFREE, MINPCTUSED, REVERSE_SCANS, USER_DEFINED) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, 1)",
+                i[0], i[1], User, User, t[0], t[1], string.Concat(columns.Select((c, n) => (orders[n] == "D" ? "-" : "+") + c)), _s[1].Is("UNIQUE") ? "U" : "D", columns.Count,
+                pattern >= 0 ? "XVIL" : options.Any(x => x.Is("CLUSTER")) ? "CLUS" : "REG", pctFree >= 0 ? int.Parse(options[pctFree + 1].Text) : 10,
+                minPctUsed >= 0 ? int.Parse(options[minPctUsed + 1].Text) : 0, options.Any(x => x.Is("DISALLOW")) ? "N" : "Y");
+            if (pattern >= 0)
+                Exec("INSERT INTO SYSIBM.SYSINDEXXMLPATTERNS (INDSCHEMA, INDNAME, PINDNAME, PATTERN, DATATYPE) VALUES (?, ?, ?, ?, ?)", i[0], i[1], i[1],
+                    options[pattern + 1].StringValue, string.Concat(options.Skip(options.FindIndex(x => x.Is("SQL")) + 1).Select(x => x.Text)));
             for (int n = 0; n < columns.Count; n++)
                 Exec("INSERT INTO SYSCAT.INDEXCOLUSE (INDSCHEMA, INDNAME, COLNAME, COLSEQ, COLORDER) VALUES (?, ?, ?, ?, ?)", i[0], i[1], columns[n], n + 1, orders[n]);
+            return true;
+        }
+
+        /// <summary>The dropped index's columns and XML pattern.</summary>
+        private bool DropIndexRows(string[] i)
+        {
+            Exec("DELETE FROM SYSCAT.INDEXCOLUSE WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
+            Exec("DELETE FROM SYSIBM.SYSINDEXXMLPATTERNS WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
             return true;
         }
 

@@ -113,5 +113,7 @@ namespace IBM.Data.Tools.IBMObjects
         public bool Unique { get { return unique; } set { unique = value; } }
         public bool Cluster { get { return cluster; } set { cluster = value; } }
         public bool ReverseScansDisallowed { get { return disallowReverseScans; } set { disallowReverseScans = value; } }
+        public bool PercentFreeSet { get { return hasPercentFree; } set { hasPercentFree = value; } }
+        public bool ClusterSet { get { return hasCluster; } set { hasCluster = value; } }
     }
 }
