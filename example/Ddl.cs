@@ -126,16 +126,25 @@ static class Ddl
                 Procedure procedure = new Procedure(c.DataConn);
                 procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep(schema, name));
                 procedure.OriginalName = procedure.Name;
+                // Without a specific name, an Informix routine is dropped by the signature it is named by.
+                if (name.IndexOf('(') >= 0 && procedure.GetSpecificName().Length == 0)
+                    procedure.Name = name;
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
-                ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, procedure.GetSpecificName());
+                // An Informix routine is named by its signature, name(types), and its privileges read under it.
+                ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());
                 return procedure;
             case "function":
                 UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = schema, Name = name, OriginalName = name };
                 foreach (DataRow row in Rows(c.FuncFolderProvider.GetDataReaderDbObject()))
-                    if (Text(row, "FUNCSCHEMA") == schema && Text(row, "FUNCNAME") == name)
+                    if (Text(row, "FUNCSCHEMA") == schema && (Text(row, "FUNCNAME") == name || Text(row, "SIGNATURE") == name))
+                    {
+                        function.Name = function.OriginalName = Text(row, "FUNCNAME");
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
+                        if (name.IndexOf('(') >= 0 && function.GetSpecificName().Length == 0)
+                            function.Name = name;
+                    }
                 c.PrivilegeRoutineObjectProvider.VSCacheElementStr = "UDF";
-                ReadPrivileges(c.PrivilegeRoutineObjectProvider, function, schema, function.GetSpecificName());
+                ReadPrivileges(c.PrivilegeRoutineObjectProvider, function, schema, name.IndexOf('(') >= 0 ? name : function.GetSpecificName());
                 return function;
             case "index":
                 // An index or trigger is named after its table: TABLE.NAME.

@@ -154,4 +154,204 @@ public class LuwDdlTests
             Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.ROUTINES WHERE ROUTINENAME = 'GETORDERS'"));
         }
     }
+
+    [Fact]
+    public void J21_J25_FunctionsCreateRunAndDrop()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            // an SQL scalar function with a role made for its grants
+            UserDefinedFunction sql = Xml<UserDefinedFunction>("<UserDefinedFunction SchemaName='SHOP' Name='NETAMOUNT' ActionFlag='NEW'>" +
+                "<Parameter Name='AMT'><TypeName>DECIMAL</TypeName><Length>9</Length><Scale>2</Scale></Parameter><Language>SQL</Language>" +
+                "<ReturnColumn Name='R'><TypeName>DECIMAL</TypeName><Length>9</Length><Scale>2</Scale></ReturnColumn><RoutineBody>RETURN AMT * 0.8</RoutineBody>" +
+                "<Role>AUDITORS</Role><Privilege Grantee='AUDITORS' GranteeType='R' EXECUTE='Grant'/></UserDefinedFunction>", c);
+            string ddl = c.FuncFolderProvider.GetCreateDDL(sql);
+            Assert.StartsWith("CREATE FUNCTION SHOP.NETAMOUNT (AMT DECIMAL(9, 2))\r\nRETURNS DECIMAL(9, 2)", ddl);
+            Assert.Contains("CREATE ROLE AUDITORS", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("80", Scalar(server, "VALUES SHOP.NETAMOUNT(100)"));
+            Assert.Equal("G", Scalar(server, "SELECT EXECUTEAUTH FROM SYSCAT.ROUTINEAUTH WHERE GRANTEE = 'AUDITORS'"));
+            Assert.Equal("1", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.ROLES WHERE ROLENAME = 'AUDITORS'"));
+
+            // an OLE DB table function with its view, and a web-service function calling the consumer's endpoint
+            OLEDBFunction oledb = Xml<OLEDBFunction>("<OLEDBFunction SchemaName='SHOP' Name='REMOTEORDERS' Comment='branch orders'>" +
+                "<ExternalName>'!ORDERS!Provider=Microsoft.Jet.OLEDB.4.0'</ExternalName><ReturnsClause>\"ORDERNO\" INTEGER, \"AMOUNT\" DECIMAL(9,2))</ReturnsClause>" +
+                "<SpecificName>REMOTEORDERS_1</SpecificName><CreateViewStatement>CREATE VIEW SHOP.BRANCHORDERS AS SELECT * FROM TABLE (SHOP.REMOTEORDERS()) AS T</CreateViewStatement></OLEDBFunction>", c);
+            ddl = c.FuncFolderProvider.GetCreateDDL(oledb);
+            Assert.StartsWith("CREATE FUNCTION SHOP.REMOTEORDERS ()\r\nRETURNS TABLE( \"ORDERNO\" INTEGER", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("2", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.FUNCPARMS WHERE SPECIFICNAME = 'REMOTEORDERS_1' AND ROWTYPE = 'R'"));
+            Assert.Equal("branch orders", Scalar(server, "SELECT REMARKS FROM SYSCAT.ROUTINES WHERE SPECIFICNAME = 'REMOTEORDERS_1'"));
+            Assert.Equal("V", Scalar(server, "SELECT TYPE FROM SYSCAT.TABLES WHERE TABNAME = 'BRANCHORDERS'"));
+
+            c.IBMWebServiceConsumer.ProtocolDescription = "http://quotes.example.com/QuoteService.asmx";
+            WebServiceFunction ws = Xml<WebServiceFunction>("<WebServiceFunction SchemaName='SHOP' Name='GETQUOTE'><OperationName>GetQuote</OperationName>" +
+                "<OperationParameter Name='SYMBOL'><TypeName>VARCHAR</TypeName></OperationParameter></WebServiceFunction>", c);
+            ddl = c.FuncFolderProvider.GetCreateDDL(ws);
+            Assert.Contains("db2xml.SOAPHTTPC('http://quotes.example.com/QuoteService.asmx'", ddl);
+            Assert.Contains("<GetQuote xmlns=\"http://tempuri.org/\"> <SYMBOL>' || TRIM(L ' ' From SYMBOL)|| '</SYMBOL>", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+
+            // each is listed by the provider and dropped by its specific name
+            Assert.Equal(4, Rows(c.FuncFolderProvider.GetDataReaderDbObject()));
+            foreach (string specific in new[] { "REMOTEORDERS_1", "GETQUOTE" })
+            {
+                UserDefinedFunction original = new UserDefinedFunction(c.DataConn) { SchemaName = "SHOP" };
+                original.SetSpecificName(specific);
+                Assert.Equal("DROP SPECIFIC FUNCTION SHOP." + specific + "\r\n@\r\n", c.FuncFolderProvider.GetDropDDL(original));
+                Assert.Equal("", c.ExecuteScript(c.FuncFolderProvider.GetDropDDL(original), null));
+            }
+            Assert.Equal(2, Rows(c.FuncFolderProvider.GetDataReaderDbObject()));
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.FUNCPARMS WHERE SPECIFICNAME = 'REMOTEORDERS_1'"));
+
+            // the code's own checks: an OLE DB function without provider and columns, a web-service function without parameters
+            VSCreateDDLException e = Assert.Throws<VSCreateDDLException>(() => c.FuncFolderProvider.GetCreateDDL(Xml<OLEDBFunction>("<OLEDBFunction SchemaName='SHOP' Name='F'/>", c)));
+            Assert.Contains("names no provider", e.Message);
+            Assert.Contains("returns no columns", e.Message);
+            e = Assert.Throws<VSCreateDDLException>(() => c.FuncFolderProvider.GetCreateDDL(Xml<WebServiceFunction>("<WebServiceFunction SchemaName='SHOP' Name='W'/>", c)));
+            Assert.Contains("has no parameters", e.Message);
+            Assert.StartsWith("CREATE FUNCTION SHOP.W (\r\n)", e.DDL);
+        }
+    }
+
+    static int Rows(Microsoft.VisualStudio.Data.DataReader reader)
+    {
+        int n = 0;
+        while (reader.Read())
+            n++;
+        return n;
+    }
+
+    [Fact]
+    public void J22_IndexCreateAlterDropAndComments()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            server.Run("ALTER TABLE SHOP.ORDERS ADD COLUMN DOC XML");
+            DB2Index index = Xml<DB2Index>("<DB2Index SchemaName='SHOP' Name='IX_AMOUNT' ActionFlag='NEW' Comment='by amount'><TableSchema>SHOP</TableSchema><TableName>ORDERS</TableName>" +
+                "<Columns>(AMOUNT DESC, ORDERNO ASC)</Columns><PercentFree>10</PercentFree><MinPercentUsed>20</MinPercentUsed><Unique>true</Unique><Cluster>true</Cluster>" +
+                "<ReverseScansDisallowed>true</ReverseScansDisallowed></DB2Index>");
+            string ddl = c.IndexObjectProvider.GetCreateDDL(index);
+            Assert.StartsWith("CREATE  UNIQUE  INDEX SHOP.IX_AMOUNT ON SHOP.ORDERS( AMOUNT DESC, ORDERNO ASC)  CLUSTER  PCTFREE 10  MINPCTUSED 20 DISALLOW REVERSE SCANS", ddl);
+            Assert.Contains("COMMENT ON INDEX SHOP.IX_AMOUNT IS 'by amount'", ddl);
+            DB2Index xml = Xml<DB2Index>("<DB2Index SchemaName='SHOP' Name='IX_CITY' ActionFlag='NEW'><TableSchema>SHOP</TableSchema><TableName>ORDERS</TableName>" +
+                "<IndexType>XML INDEX</IndexType><XmlColumn>(DOC)</XmlColumn><NamespaceDeclaration>s=\"http://shop.example.com\"</NamespaceDeclaration>" +
+                "<XmlPattern>/s:order/s:city</XmlPattern><SqlType>VARCHAR(40)</SqlType></DB2Index>");
+            ddl += c.IndexObjectProvider.GenerateCreateStatement(new System.Collections.Generic.List<IIndex> { xml });
+            Assert.Contains("GENERATE KEY USING XMLPATTERN 'declare namespace s=\"http://shop.example.com\";/s:order/s:city' AS SQL VARCHAR(40)", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("-AMOUNT+ORDERNO|U|CLUS|10|20|N|by amount", Scalar(server, "SELECT COLNAMES || '|' || UNIQUERULE || '|' || INDEXTYPE || '|' || PCTFREE || '|' || MINPCTUSED || '|' || REVERSE_SCANS || '|' || REMARKS FROM SYSCAT.INDEXES WHERE INDNAME = 'IX_AMOUNT'"));
+            Assert.Equal("VARCHAR(40)", Scalar(server, "SELECT DATATYPE FROM SYSIBM.SYSINDEXXMLPATTERNS WHERE INDNAME = 'IX_CITY'"));
+
+            // a changed index is dropped and created again; a dropped one goes with its pattern
+            index = Xml<DB2Index>("<DB2Index SchemaName='SHOP' Name='IX_AMOUNT' ActionFlag='MODIFIED'><TableSchema>SHOP</TableSchema><TableName>ORDERS</TableName>" +
+                "<Columns>(CUSTID)</Columns><PercentFree>25</PercentFree><PercentFreeSet>true</PercentFreeSet><Cluster>true</Cluster></DB2Index>");
+            ddl = c.IndexObjectProvider.GetAlterDDL(index);
+            Assert.StartsWith("DROP INDEX SHOP.IX_AMOUNT\r\n\r\n@\r\nCREATE  INDEX SHOP.IX_AMOUNT ON SHOP.ORDERS( CUSTID)  PCTFREE 25", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl + "\r\n@\r\n" + c.IndexObjectProvider.GetDropDDL(xml), null));
+            Assert.Equal("+CUSTID|REG|25", Scalar(server, "SELECT COLNAMES || '|' || INDEXTYPE || '|' || PCTFREE FROM SYSCAT.INDEXES WHERE INDNAME = 'IX_AMOUNT'"));
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSINDEXXMLPATTERNS"));
+            index.Comment = "by customer";
+            Assert.Equal("", c.ExecuteScript(c.IndexObjectProvider.GetComments(index), null));
+            Assert.Equal("by customer", Scalar(server, "SELECT REMARKS FROM SYSCAT.INDEXES WHERE INDNAME = 'IX_AMOUNT'"));
+            Assert.Equal("-- DROP INDEX SHOP.IX_AMOUNT\r\n@\r\n", c.IndexObjectProvider.GetDropSource(index));
+
+            // an XML index without its pattern, an index without columns; a second create fails as the server reports it
+            xml.SetXmlPattern("");
+            VSCreateDDLException e = Assert.Throws<VSCreateDDLException>(() => c.IndexObjectProvider.GenerateCreateStatement(new System.Collections.Generic.List<IIndex> { xml }));
+            Assert.Contains("XML index definition is not complete", e.Message);
+            index.SetColumns("");
+            e = Assert.Throws<VSCreateDDLException>(() => c.IndexObjectProvider.GenerateCreateStatement(new System.Collections.Generic.List<IIndex> { index }));
+            Assert.Contains("needs a name and at least one column", e.Message);
+            index.SetColumns("(CUSTID)");
+            Assert.Contains("SQL0601N", c.ExecuteScript(c.IndexObjectProvider.GetCreateDDL(index), null));
+        }
+    }
+
+    [Theory]
+    [InlineData("08.02.0000")]
+    [InlineData("09.07.0000")]
+    public void J20_J25_ProcedureAlterGrantsAndModules(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Procedure original = new Procedure(c.DataConn);
+            original.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP", "SQL100101"));
+            original.RoutineBody = c.ProceduresFolderProvider.GetSource("SHOP", "SQL100101");
+            Procedure changed = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='GETORDERS' ActionFlag='MODIFIED'><SpecificName>SQL100101</SpecificName>" +
+                "<Parameter Name='CUST'><TypeName>INTEGER</TypeName></Parameter><Parameter Name='N'><Mode>OUT</Mode><TypeName>INTEGER</TypeName></Parameter>" +
+                "<RoutineBody>LANGUAGE SQL BEGIN SELECT COUNT(*) INTO N FROM SHOP.ORDERS; END</RoutineBody></Procedure>", c);
+            string ddl = c.ProceduresFolderProvider.GetAlterDDL(original, changed);
+            Assert.Contains((version == "09.07.0000" ? "CREATE OR REPLACE" : "CREATE") + " PROCEDURE SHOP.GETORDERS (IN CUST INTEGER, OUT N INTEGER)", ddl);
+            Assert.Equal(version != "09.07.0000", ddl.Contains("DROP SPECIFIC PROCEDURE SHOP.SQL100101"));
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Contains("SELECT COUNT(*) INTO N", Scalar(server, "SELECT TEXT FROM SYSCAT.ROUTINES WHERE SPECIFICNAME = 'SQL100101'"));
+            Assert.Equal(version == "09.07.0000" ? "O" : "OUT", Scalar(server, version == "09.07.0000"
+                ? "SELECT ROWTYPE FROM SYSCAT.ROUTINEPARMS WHERE SPECIFICNAME = 'SQL100101' AND PARMNAME = 'N'" : "SELECT PARM_MODE FROM SYSCAT.PROCPARMS WHERE SPECIFICNAME = 'SQL100101' AND PARMNAME = 'N'"));
+
+            // routine grants: ALICE's EXECUTE revoked, CLERKS given it with grant option
+            server.Run("INSERT INTO SYSCAT.ROUTINEAUTH (GRANTOR, GRANTEE, GRANTEETYPE, SCHEMA, SPECIFICNAME, ROUTINETYPE, EXECUTEAUTH) VALUES ('DB2ADMIN', 'ALICE', 'U', 'SHOP', 'SQL100101', 'P', 'Y')");
+            Procedure granted = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='GETORDERS'><SpecificName>SQL100101</SpecificName>" +
+                "<Privilege Grantee='ALICE' GranteeType='U' EXECUTE='Yes' ActionFlag='TOBE_DELETED'/><Privilege Grantee='CLERKS' GranteeType='G' EXECUTE='Grant'/></Procedure>", c);
+            original.ListOfPrivileges.Add(Xml<Privilege>("<Privilege Grantee='ALICE' GranteeType='U' EXECUTE='Yes'/>"));
+            ddl = c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges, granted.ListOfPrivileges, granted);
+            Assert.Equal("\r\n@\r\nREVOKE EXECUTE ON SPECIFIC PROCEDURE SHOP.SQL100101 FROM USER ALICE RESTRICT" +
+                "\r\n@\r\nGRANT EXECUTE ON SPECIFIC PROCEDURE SHOP.SQL100101 TO GROUP CLERKS WITH GRANT OPTION", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("CLERKS G", Scalar(server, "SELECT GRANTEE || ' ' || EXECUTEAUTH FROM SYSCAT.ROUTINEAUTH WHERE SPECIFICNAME = 'SQL100101'"));
+            Assert.Throws<VSCreateDDLException>(() => c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges,
+                Xml<Procedure>("<Procedure Name='P'><Privilege Grantee='' EXECUTE='Yes'/></Procedure>").ListOfPrivileges, granted));
+            if (version != "09.07.0000")
+                return;
+
+            // 9.7: a procedure of a module is read as SCHEMA.MODULE and dropped from its module
+            server.Run("INSERT INTO SYSCAT.MODULES (MODULESCHEMA, MODULENAME, MODULEID, OWNER, OWNERTYPE, MODULETYPE) VALUES ('SHOP', 'ORDERMOD', 7, 'DB2ADMIN', 'U', 'M')",
+                "INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINEMODULENAME, ROUTINEMODULEID, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ROUTINEID, ORIGIN, PARM_COUNT, LANGUAGE, VALID, TEXT) " +
+                "VALUES ('SHOP', 'ORDERMOD', 7, 'TOTAL', 'P', 'DB2ADMIN', 'DB2ADMIN', 'SQL100103', 3, 'Q', 0, 'SQL', 'Y', 'PROCEDURE TOTAL () BEGIN END')");
+            Procedure inModule = new Procedure(c.DataConn);
+            inModule.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP.ORDERMOD", "SQL100103"));
+            Assert.Equal("ORDERMOD", inModule.GetModuleName());
+            Assert.Equal("PROCEDURE TOTAL () BEGIN END", c.ProceduresFolderProvider.GetSource("SHOP.ORDERMOD", "SQL100103"));
+            ddl = c.ProceduresFolderProvider.GetDropDDL(inModule);
+            Assert.Equal("ALTER MODULE SHOP.ORDERMOD\r\n   DROP PROCEDURE TOTAL\r\n@\r\n", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.ROUTINES WHERE ROUTINENAME = 'TOTAL'"));
+            Assert.Contains("SQL0204N", c.ExecuteScript(ddl, null));
+        }
+    }
+
+    [Fact]
+    public void J26_CommentsOnTablesViewsAndRoutines()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Table table = Xml<Table>("<Table SchemaName='SHOP' Name='CUSTOMER' Comment=\"the shop's customers\"/>");
+            View view = Xml<View>("<View SchemaName='SHOP' Name='BIGORDERS' Comment='orders over 100'/>", c);
+            UserDefinedFunction tax = Xml<UserDefinedFunction>("<UserDefinedFunction SchemaName='SHOP' Name='TAX' Comment='tax'><SpecificName>SQL100102</SpecificName></UserDefinedFunction>", c);
+            UserDefinedFunction taxChanged = Xml<UserDefinedFunction>("<UserDefinedFunction SchemaName='SHOP' Name='TAX' Comment='tax at 20%'><SpecificName>SQL100102</SpecificName></UserDefinedFunction>", c);
+            Procedure proc = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='GETORDERS'><SpecificName>SQL100101</SpecificName></Procedure>", c);
+            Procedure procChanged = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='GETORDERS' Comment='orders of a customer'><SpecificName>SQL100101</SpecificName></Procedure>", c);
+
+            string ddl = c.TablesFolderProvider.GetComments(table);
+            Assert.Equal("COMMENT ON TABLE SHOP.CUSTOMER IS 'the shop''s customers'", ddl.Trim());
+            Assert.Equal("COMMENT ON TABLE SHOP.BIGORDERS IS 'orders over 100'", c.ViewsFolderProvider.GetComments(view).Trim());
+            Assert.Null(c.FuncFolderProvider.GetComments(tax, tax));
+            ddl += "\r\n@\r\n" + c.ViewsFolderProvider.GetComments(view) + "\r\n@\r\n" + c.FuncFolderProvider.GetComments(tax, taxChanged) + c.ProceduresFolderProvider.GetComments(proc, procChanged);
+            Assert.Contains("COMMENT ON SPECIFIC FUNCTION SHOP.SQL100102 IS 'tax at 20%'", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Equal("the shop's customers", Scalar(server, "SELECT REMARKS FROM SYSCAT.TABLES WHERE TABNAME = 'CUSTOMER'"));
+            Assert.Equal("orders over 100", Scalar(server, "SELECT REMARKS FROM SYSCAT.TABLES WHERE TABNAME = 'BIGORDERS'"));
+            Assert.Equal("tax at 20%", Scalar(server, "SELECT REMARKS FROM SYSCAT.ROUTINES WHERE SPECIFICNAME = 'SQL100102'"));
+            Assert.Equal("orders of a customer", Scalar(server, "SELECT REMARKS FROM SYSCAT.ROUTINES WHERE SPECIFICNAME = 'SQL100101'"));
+
+            // a blank comment gives no statement; a comment on a table that is not there fails as the server reports it
+            table.Comment = " ";
+            Assert.Null(c.TablesFolderProvider.GetComments(table));
+            Assert.Contains("SQL0204N", c.ExecuteScript(c.TablesFolderProvider.GetComments(Xml<Table>("<Table SchemaName='SHOP' Name='NONE' Comment='x'/>")), null));
+        }
+    }
 }

@@ -793,10 +793,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             signature = signature.Replace("\"", "");
 
-            // The name ends one character before the parenthesis, so a space is assumed between
-            // name and "("; "f (a int)" gives "\"f\"(". Quotes are removed from the input first,
-            // so an index taken before that step points past the shortened text.
-            string funcName = "\"" + signature.Substring(0, (inOutIndex - 1)) + "\"(";
+            // The name ends before the parenthesis of the text without quotes; "f(a int)" gives "\"f\"(".
+            string funcName = "\"" + signature.Substring(0, signature.IndexOf("(")) + "\"(";
             string funcSignature = funcName;
             // Skips the quoted name by its own length minus the added quotes and parenthesis, then
             // strips every ")" so only the parameter list is left.

@@ -250,7 +250,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			}
 			// All double quotes are removed first so that the quoting added below is not doubled.
 			signature = signature.Replace( "\"", "" );
-			new_signature = "\"" + signature.Substring( 0,open_paren_index - 1 ) + "\"(";
+			new_signature = "\"" + signature.Substring( 0, signature.IndexOf( "(" ) ) + "\"(";
 			signature_param += new_signature;
 			signature = signature.Substring( new_signature.Length - 2 ).Replace( ")", "" );
 			string[] params_without_modes = signature.Split( new Char[1]{ ',' } );

@@ -1235,10 +1235,9 @@ order by 2, 1";
 				//Remove " from PROC_NAME
 				signature = signature.Replace("\"","");
 
-				// The name ends one character before "(" and is taken after quotes were removed,
-				// while the "(" position comes from the quoted text. For example, "\"p\"(in int)"
+				// The name ends before "(" in the text without quotes. For example, "\"p\"(in int)"
 				// gives "\"p\"(".
-				procName = "\"" + signature.Substring(0, ifx_para_start-1) + "\"(";
+				procName = "\"" + signature.Substring(0, signature.IndexOf("(")) + "\"(";
 
 				Nsign += procName;
 

@@ -221,7 +221,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             {
                 qualifier += currentProc.GetModuleName();
                 ddl = "ALTER MODULE " + qualifier + "\r\n";
-                ddl += "--   DROP PROCEDURE " + ((Core)currentProc).Name + "\r\n";
+                ddl += "   DROP PROCEDURE " + ((Core)currentProc).Name + "\r\n";
                 ddl += separator + "\r\n";
                 return ddl;
             }

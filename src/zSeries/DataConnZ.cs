@@ -7,7 +7,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 {
     /// <summary>
     /// Serialized as the DATACONNECTION element. Only DBPLATFORMNAME and DBPLATFORMVERSION are
-    /// redeclared here, and both are derived, so neither takes a value from the file.
+    /// redeclared here; both are derived, and a value read from the file goes to the base.
     /// </summary>
     [XmlRoot("DATACONNECTION", IsNullable = false)]
     public class DataConnZ : DataConnDB2
@@ -105,6 +105,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 							return (db2vcxml.DbPlatformVersion.SERIES_ZOS_V6.ToString());
 				return (db2vcxml.DbPlatformVersion.Unknown.ToString());
       }  // get
+      set {
+        base.DbPlatformVersion = value;
+      }
     }  // DbPlatformVersion ()
 
         /// <dev>
@@ -115,6 +118,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
       // Always DB2ZOS, whatever platform name was passed to the constructor.
       get {
         return (db2vcxml.DbPlatformName.OS390.ToString());
+      }
+      set {
+        base.DbPlatformName = value;
       }
     }
 	}  // class DataConnZ

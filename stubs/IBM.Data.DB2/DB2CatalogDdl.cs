@@ -63,6 +63,7 @@ namespace IBM.Data.DB2
                 case "CREATE PROCEDURE": case "CREATE PROCEDURE REPLACE": return CreateRoutine("P", w1.EndsWith("REPLACE"));
                 case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return CreateRoutine("F", w1.EndsWith("REPLACE"));
                 case "DROP PROCEDURE": case "DROP FUNCTION": case "DROP SPECIFIC": return DropRoutine();
+                case "ALTER MODULE": return AlterModule();
                 case "CREATE ROLE": return CreateRole();
                 case "COMMENT ON": return Comment();
             }
@@ -348,6 +349,18 @@ namespace IBM.Data.DB2
             string name = specific ? r[1] : Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", r[0], r[1], type);
             Require(name != null && Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", r[0], name) > 0, r);
             DeleteRoutine(r[0], name);
+            return true;
+        }
+
+        /// <summary>ALTER MODULE m DROP PROCEDURE|FUNCTION name: the module's routine of that name; other forms are left to the store.</summary>
+        private bool AlterModule()
+        {
+            string[] m = Name();
+            if (!At("DROP") || !(At(_k + 1, "PROCEDURE") || At(_k + 1, "FUNCTION"))) return false;
+            string type = _s[_k + 1].Name.Substring(0, 1), name = _s[_k + 2].Name;
+            string specificName = Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINEMODULENAME = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", m[0], m[1], name, type);
+            Require(specificName != null, new[] { m[0], m[1], name });
+            DeleteRoutine(m[0], specificName);
             return true;
         }
 

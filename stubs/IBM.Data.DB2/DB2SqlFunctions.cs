@@ -1,7 +1,7 @@
 // Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
 // A statement that calls a user SQL scalar function, schema.name(arguments), runs the function as
 // the server's catalog records it (QSYS2.SYSROUTINES and QSYS2.SYSPARMS on IBM i, SYSCAT.ROUTINES
-// and SYSCAT.ROUTINEPARMS on LUW), narrowly: a function whose body is RETURN expression is called
+// and SYSCAT.ROUTINEPARMS on LUW, SYSIBM.SYSROUTINES and SYSIBM.SYSPARMS on z/OS), narrowly: a function whose body is RETURN expression is called
 // by putting the expression, with the call's arguments in place of the parameters, where the call
 // stands, in a query. A call of a function the server has no such text of is refused as the server refuses
 // a routine it does not find.
@@ -18,7 +18,7 @@ namespace IBM.Data.DB2
         /// <summary>The statement with each call of a user SQL scalar function replaced by its expression.</summary>
         internal static string Inline(DB2Server server, string text)
         {
-            if ((server.Platform != "iseries" && server.Platform != "luw") || text.IndexOf('(') < 0)
+            if ((server.Platform != "iseries" && server.Platform != "luw" && server.Platform != "zos") || text.IndexOf('(') < 0)
                 return text;
             List<SqlToken> tokens = DB2SqlRewriter.Tokenize(text);
             List<int> sig = new List<int>();
@@ -115,6 +115,11 @@ namespace IBM.Data.DB2
             {
                 routines = "SELECT SPECIFIC_NAME, ROUTINE_DEFINITION FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'FUNCTION'";
                 parms = "SELECT PARAMETER_NAME FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION";
+            }
+            else if (server.Platform == "zos")
+            {
+                routines = "SELECT SPECIFICNAME, TEXT FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'F'";
+                parms = "SELECT PARMNAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL";
             }
             else
             {

@@ -207,7 +207,7 @@ namespace IBM.Data.DB2
         /// <summary>A sysproccolumns row (name, type code, length, mode) and its ifx_param_types name, of the type at t[i].</summary>
         private static object[] Column(string name, List<SqlToken> t, int i, int mode)
         {
-            string type = i < t.Count ? t[i].Text.ToLowerInvariant() : "";
+            string type = i < t.Count ? NameOf(t[i]) : "";
             if (type == "double" || type == "character") type += i + 1 < t.Count && t[i + 1].Kind == SqlTokenKind.Word ? " " + t[i + 1].Text.ToLowerInvariant() : "";
             var sizes = new List<int>();
             int open = t.FindIndex(i, x => x.IsPunct("("));

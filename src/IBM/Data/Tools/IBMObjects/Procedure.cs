@@ -63,8 +63,8 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// Reads the procedure from its catalog row as XML (GetXmlDbObjectDetails): the name,
-        /// schema, specific name, comment and result sets come from PROCNAME, PROCSCHEMA,
-        /// SPECIFICNAME, REMARKS and RESULT_SETS, the Informix clauses from ROUTINE_MODIFIER,
+        /// schema, specific name, comment, module (9.7 on) and result sets come from PROCNAME,
+        /// PROCSCHEMA, SPECIFICNAME, REMARKS, MODULENAME and RESULT_SETS, the Informix clauses from ROUTINE_MODIFIER,
         /// LISTING_FILE_NAME and REFERENCING; the other columns are kept for GetXML.
         /// </summary>
         public void SetXML(string text)
@@ -90,6 +90,8 @@ namespace IBM.Data.Tools.IBMObjects
                 SetSpecificName(value.Trim());
             if (TryGetChildText(sp, "REMARKS", out value))
                 Comment = value;
+            if (TryGetChildText(sp, "MODULENAME", out value) && value.Trim().Length != 0)
+                moduleName = value.Trim();
             if (TryGetChildText(sp, "VERSION", out value) && value.Trim().Length != 0)
                 version = value.Trim();
             int count;
