@@ -66,7 +66,7 @@ static class Ddl
             case "view drop": return c.ViewsFolderProvider.GetDropDDL((IView)original);
             case "procedure create": return c.ProceduresFolderProvider.GetCreateDDL((IProcedure)changed);
             case "procedure alter": return c.ProceduresFolderProvider.GetAlterDDL((IProcedure)original, (IProcedure)changed);
-            case "procedure drop": return c.ProceduresFolderProvider.GetDropDDL((IProcedure)original);
+            case "procedure drop": return c.ProceduresFolderProvider.GetDropDDL((IProcedure)(changed ?? original));
             case "function create": return c.FuncFolderProvider.GetCreateDDL((IFunction)changed);
             case "function drop": return c.FuncFolderProvider.GetDropDDL((IFunction)original);
             case "index create": return c.IndexObjectProvider.GetCreateDDL((IIndex)changed);
@@ -130,6 +130,8 @@ static class Ddl
                 if (name.IndexOf('(') >= 0 && procedure.GetSpecificName().Length == 0)
                     procedure.Name = name;
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
+                if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
+                    Zos.ReadProcedure(c, procedure);
                 // An Informix routine is named by its signature, name(types), and its privileges read under it.
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());
                 return procedure;
@@ -221,10 +223,31 @@ static class Ddl
             Privilege privilege = new Privilege { Grantee = Text(row, "GRANTEE"), GranteeType = Text(row, "GRANTEETYPE"), SchemaName = schema, Name = name };
             foreach (DataColumn column in row.Table.Columns)
                 if (column.ColumnName != "GRANTEE" && column.ColumnName != "GRANTEETYPE")
-                    privilege.Privileges[column.ColumnName.ToUpper()] = IBM.Data.Tools.Utilities.Common.CNLS.loadString(
-                        Text(row, column.ColumnName) == "G" ? "PRIVILEGE_GRANT" : Text(row, column.ColumnName) == "Y" ? "PRIVILEGE_YES" : "PRIVILEGE_NO");
+                {
+                    // Informix gives its authority letters, lower case held, upper case with grant option:
+                    // systabauth.tabauth ("su*idxar-") under SELECT, sysprocauth.procauth ("e") under EXECUTE.
+                    string value = Text(row, column.ColumnName) ?? "";
+                    if (column.ColumnName == "SELECT" && value.Length == 9)
+                    {
+                        for (int i = 0; i < InformixTableAuthority.Length; i++)
+                            if (InformixTableAuthority[i] != null)
+                                privilege.Privileges[InformixTableAuthority[i]] = Word(value[i] == '-' ? "N" : char.IsUpper(value[i]) ? "G" : "Y");
+                        continue;
+                    }
+                    if (value == "e" || value == "E")
+                        value = value == "E" ? "G" : "Y";
+                    privilege.Privileges[column.ColumnName.ToUpper()] = Word(value);
+                }
             owner.ListOfPrivileges.Add(privilege);
         }
+    }
+
+    static readonly string[] InformixTableAuthority = { "SELECT", "UPDATE", null, "INSERT", "DELETE", "INDEX", "ALTER", "REFERENCES" };
+
+    /// <summary>The designer's word of a catalog's G (with grant option), Y (held) or other (not held).</summary>
+    static string Word(string value)
+    {
+        return IBM.Data.Tools.Utilities.Common.CNLS.loadString(value == "G" ? "PRIVILEGE_GRANT" : value == "Y" ? "PRIVILEGE_YES" : "PRIVILEGE_NO");
     }
 
     /// <summary>The reader's rows as a table.</summary>

@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using IBM.Data.DB2;
+using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.Informix;
@@ -32,6 +33,7 @@ static class Program
         "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
         "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <xsr schema> <xsr name> <web site folder>\n" +
         "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...\n" +
+        "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length|precision,scale] [value]\n" +
         "       Example <db2|informix> typemap \"<connection string>\" <TYPENAME[(size)]>...\n" +
         "       Example <db2|informix> connstring \"<connection string>\" [key=value|key=]...\n" +
         "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
@@ -67,7 +69,7 @@ static class Program
                 case "runfunc": return RunFunction(provider, args);
                 case "wsdeploy": case "wsredeploy": case "wsdrop": case "wspassword": case "wsapp":
                 case "wsgenerate": case "wsdecompose": case "wstypes": return WebService(provider, args);
-                case "typemap": case "connstring": case "adapter": case "deriveparams": return ProviderServices(provider, args);
+                case "datatype": case "typemap": case "connstring": case "adapter": case "deriveparams": return ProviderServices(provider, args);
                 case "ddl": case "script": return Ddl.Run(provider, args);
                 case "debug": case "resultsets": return Debug.Run(provider, args);
                 case "build": case "runscript": case "template": return Zos.Run(provider, args);
@@ -404,6 +406,21 @@ static class Program
             VSConnection c = provider.CreateConnection(connection);
             switch (args[1])
             {
+                case "datatype":
+                    // the connection's type class makes the type, as the designers do
+                    VSDataType dt = VSDataType.ClassFactory(args[3]);
+                    if (args.Length > 4 && args[4].Length > 0)
+                    {
+                        string[] size = args[4].Split(',');
+                        if (size.Length > 1) { dt.Precision = int.Parse(size[0]); dt.Scale = int.Parse(size[1]); }
+                        else dt.Length = int.Parse(size[0]);
+                    }
+                    Console.WriteLine(dt.GetType().Name + ": " + dt.GetFormalDecl(false, false) + ", length valid " + dt.ValidateLength(dt.Length)
+                        + ", .NET " + dt._GetVSSystemEquivDataType(dt.Type) + ", provider type " + dt._GetIBMDataDB2EquivalentDtypeEnum(dt.Type));
+                    Console.WriteLine("compatible: " + string.Join(", ", new List<object>(dt.CompatibleDataTypes.Keys.Cast<object>()).ConvertAll(k => k.ToString())));
+                    if (args.Length > 5)
+                        Console.WriteLine(args[5] + " -> " + (dt.ConvertValue(args[5]) ?? "not a value of this type"));
+                    return 0;
                 case "typemap":
                     for (int i = 3; i < args.Length; i++)
                     {

@@ -2,10 +2,14 @@
 // (name=value, as the build options dialog keeps them), a procedure script built through the
 // server's build utility, a script run as the IDE runs one, a new-object template.
 using System;
+using System.Data;
 using System.IO;
+using System.Xml;
 using IBM.Data.DB2;
+using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2.zSeries;
+using Microsoft.VisualStudio.Data;
 
 static class Zos
 {
@@ -58,5 +62,51 @@ static class Zos
         {
             connection.Close();
         }
+    }
+    /// <summary>
+    /// The procedure designer's part on z/OS: the options, debug mode and parameters of a
+    /// procedure read from its catalog row, and the source of its version.
+    /// </summary>
+    public static void ReadProcedure(VSConnection c, Procedure procedure)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(procedure.GetXML());
+        XmlNode sp = doc.DocumentElement.SelectSingleNode("SP");
+        Func<string, string> column = name => sp.SelectSingleNode(name) == null ? "" : sp.SelectSingleNode(name).InnerText.Trim();
+        zProcedureOptions options = new zProcedureOptions();
+        options.SetValue("PROCEDURE_TYPE", column("ORIGIN") == "N" ? "SQL" : zProcedureOptions.SourceTypeEXTERNAL);
+        options.SetValue("WLM_ENVIRONMENT", column("WLM_ENVIRONMENT"));
+        options.SetValue("COLLECTION_ID", column("COLLID"));
+        options.SetValue("ASUTIME", column("ASUTIME"));
+        options.SetValue("ACTIVE", column("ACTIVE"));
+        options.SetValue("STAY_RESIDENT", column("STAYRESIDENT"));
+        options.SetValue("RUNTIMEOPTIONS", column("RUNOPTS"));
+        switch (column("SQLDATAACCESS"))
+        {
+            case "M": options.SetValue("SQL_DATA_ACCESS", "MODIFIES SQL DATA"); break;
+            case "R": options.SetValue("SQL_DATA_ACCESS", "READS SQL DATA"); break;
+            case "C": options.SetValue("SQL_DATA_ACCESS", "CONTAINS SQL"); break;
+            case "N": options.SetValue("SQL_DATA_ACCESS", "NO SQL"); break;
+        }
+        if (column("ORIGIN") != "N")
+            options.SetValue("EXTERNAL_NAME", column("IMPLEMENTATION"));
+        procedure.SetOptions(options);
+        procedure.DebugModeOption = column("DEBUG_MODE") == "A" ? Routine.DebugModeOptions.AllowDebugMode
+            : column("DEBUG_MODE") == "D" ? Routine.DebugModeOptions.DisallowDebugMode
+            : column("DEBUG_MODE") == "N" ? Routine.DebugModeOptions.DisableDebugMode : Routine.DebugModeOptions.None;
+
+        using (DataReader reader = c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(procedure.SchemaName, procedure.Name))
+            while (reader.Read())
+            {
+                ProcedureParam parameter = new ProcedureParam { Name = Convert.ToString(reader.GetItem("PARMNAME")).Trim(), TypeName = Convert.ToString(reader.GetItem("TYPENAME")).Trim(),
+                    Length = Convert.ToInt32(reader.GetItem("LENGTH")), Scale = Convert.ToInt32(reader.GetItem("SCALE")) };
+                parameter.Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), Convert.ToString(reader.GetItem("PARM_MODE")).Trim());
+                procedure.AddParameter(parameter);
+            }
+
+        // A native procedure's text is kept per version; an external one's with its build.
+        VSCommand source = procedure.GetVersion() == null ? null : c.ProceduresFolderProvider.GetSourceSQL(procedure.SchemaName, procedure.Name, procedure.GetVersion());
+        if (source != null)
+            procedure.RoutineBody = Convert.ToString(source.DbCommandInst.ExecuteScalar());
     }
 }

@@ -358,6 +358,45 @@ public class InformixTests
         }
     }
 
+    [Fact]
+    public void J20_J25_DdlRunsOnTheStandInAndGrantsAreRecorded()
+    {
+        using (TestServer server = Filled("11.50.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            VSConnection c = Connect(server);
+            db.Open();
+            // a function created with a grant, its SPL body run whole
+            UserDefinedFunction f = Model(c, new UserDefinedFunction());
+            f.Name = "third"; f.SchemaName = "shop"; f.SetSpecificName("third_int");
+            f.AddParameter(new ProcedureParam { Name = "x", TypeName = "INTEGER" });
+            f.ReturnColumns.Add(1, new ProcedureParam { DataTypeStyle = CNLS.loadString("IDS_PARAM_SPECIFY_DTYPE_SQL"), TypeName = "INTEGER" });
+            f.RoutineBody = "DEFINE y INTEGER;\r\nLET y = x / 3;\r\nRETURN y;";
+            Privilege alice = new Privilege { Grantee = "alice", GranteeType = "U", ActionFlag = "NEW" };
+            alice.Privileges.Add("EXECUTE", CNLS.loadString("PRIVILEGE_GRANT"));
+            f.ListOfPrivileges.Add(alice);
+            Assert.Equal("", c.ExecuteScript(c.FuncFolderProvider.GetCreateDDL(f), null));
+            Assert.Contains("RETURN y;", string.Join("", Rows(db, "SELECT data FROM informix.sysprocbody b, informix.sysprocedures p WHERE b.procid = p.procid AND specificname = 'third_int'")));
+            Assert.Contains("alice|E", Rows(db, "SELECT grantee, procauth FROM informix.sysprocauth a, informix.sysprocedures p WHERE a.procid = p.procid AND specificname = 'third_int'"));
+
+            // an overload dropped by its signature
+            UserDefinedFunction half = Model(c, new UserDefinedFunction());
+            half.Name = "half(float)"; half.SchemaName = "shop";
+            Assert.Equal("", c.ExecuteScript(c.FuncFolderProvider.GetDropDDL(half), null));
+            Assert.Equal(new[] { "integer" }, Rows(db, "SELECT ifx_param_types(procid) FROM informix.sysprocedures WHERE procname = 'half'"));
+
+            // table grants and revokes
+            Table customer = new Table { SchemaName = "shop", Name = "customer" };
+            Privilege bob = new Privilege { Grantee = "bob", GranteeType = "U", ActionFlag = "NEW" };
+            bob.Privileges.Add("SELECT", CNLS.loadString("PRIVILEGE_GRANT"));
+            bob.Privileges.Add("UPDATE", CNLS.loadString("PRIVILEGE_YES"));
+            customer.ListOfPrivileges.Add(bob);
+            string grants = c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(new List<IPrivilege>(), customer.ListOfPrivileges, customer);
+            Assert.Equal("", c.ExecuteScript(grants + "\r\n@\r\nREVOKE INSERT, DELETE ON shop.customer FROM alice", null));
+            Assert.Equal(new[] { "alice|s----x---", "bob|Su-------" }, Rows(db, "SELECT grantee, tabauth FROM informix.systabauth WHERE tabid = 100 ORDER BY grantee"));
+        }
+    }
+
     /// <summary>The sheet's rows as a PropertyGrid shows them: display name = value.</summary>
     static Dictionary<string, object> Sheet(object sheet)
     {

@@ -133,6 +133,48 @@ public class WebServiceTests
         }
     }
 
+    /// <summary>A DADX deploy with the enable dialog answered; the deployed document read from the server.</summary>
+    static string DeployDadx(TestServer server, Func<VSConnection, bool> deploy, string service, params string[] catalog)
+    {
+        using (new DialogAnswers(form => { if (form is EnableWSDialog) ((EnableWSDialog)form).ConnectionString = server.ConnectionString(); }))
+        {
+            Model.CacheFolder = Temp("vscache");
+            server.Run(Shop);
+            server.Run(catalog);
+            Assert.True(deploy(Connect(server)));
+            return File.ReadAllText(Path.Combine(server.Folder, "webservices", Path.GetFileName(server.Folder), service + ".dadx"));
+        }
+    }
+
+    [Fact]
+    public void J30_DeployProcedureAsDadxCallWithItsResultSet()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        {
+            string dadx = DeployDadx(server, c => c.ProceduresFolderProvider.DeployIBMWebService("SHOP", "GETORDERS"), "SHOP_GETORDERS",
+                "UPDATE SYSCAT.ROUTINES SET TEXT = 'CREATE PROCEDURE SHOP.GETORDERS (IN CUST INTEGER, OUT N INTEGER) DYNAMIC RESULT SETS 1 BEGIN"
+                + " DECLARE C1 CURSOR WITH RETURN FOR SELECT ORDERNO, AMOUNT FROM SHOP.ORDERS WHERE CUSTID = CUST; OPEN C1; END' WHERE ROUTINENAME = 'GETORDERS'");
+            Assert.Contains("<dadx:SQL_call>call SHOP.GETORDERS(:CUST, :N)</dadx:SQL_call>", dadx);
+            Assert.Contains("<dadx:parameter name=\"N\" type=\"xsd:int\" kind=\"out\" />", dadx);
+            Assert.Contains("<dadx:result_set name=\"ResultSet11\" metadata=\"ResultSet1\" />", dadx);
+            Assert.Contains("<dadx:column name=\"AMOUNT\"", dadx);
+        }
+    }
+
+    [Fact]
+    public void J30_DeployScalarFunctionAsDadxQuery()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        {
+            string dadx = DeployDadx(server, c => c.FuncFolderProvider.DeployIBMWebService("SHOP", "TAX", "S"), "SHOP_TAX",
+                "INSERT INTO SYSCAT.ROUTINES (ASSIGN_FUNCTION, RESULT_COLS, ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ROUTINEID, ORIGIN, FUNCTIONTYPE, PARM_COUNT, LANGUAGE, DETERMINISTIC, FENCED, SQL_DATA_ACCESS, VALID, PARAMETER_STYLE, CREATE_TIME, TEXT, REMARKS) VALUES ('N', 1, 'SHOP', 'TAX', 'F', 'DB2ADMIN', 'DB2ADMIN', 'SQL100102', 2, 'Q', 'S', 1, 'SQL', 'Y', 'N', 'C', 'Y', 'SQL', '2010-01-01 00:00:00', 'CREATE FUNCTION SHOP.TAX (AMT DECIMAL(9,2)) RETURNS DECIMAL(9,2) RETURN AMT * 0.2', 'tax')",
+                "INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'TAX', 'F', 'SQL100102', 'AMT', 'P', 1, 'SYSIBM', 'DECIMAL', 9, 2)",
+                "INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'TAX', 'F', 'SQL100102', NULL, 'C', 0, 'SYSIBM', 'DECIMAL', 9, 2)");
+            Assert.Contains("<dadx:SQL_query>Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1</dadx:SQL_query>", dadx);
+            Assert.Contains("<dadx:parameter name=\"AMT\"", dadx);
+        }
+    }
+
     [Fact]
     public void J30_DeployOnServerWithoutWebServicesTakesTheMessagePath()
     {

@@ -224,6 +224,136 @@ public class ZosTests
         }
     }
 
+    /// <summary>A procedure in the model's XML form, with the connection's model as parent.</summary>
+    static Procedure Proc(VSConnection c, string xml)
+    {
+        Procedure procedure = (Procedure)new XmlSerializer(typeof(Procedure), new XmlRootAttribute("Procedure")).Deserialize(new StringReader(xml));
+        procedure.Parent = c.DataConn;
+        return procedure;
+    }
+
+    const string NewOrder = "<Procedure SchemaName='SHOP' Name='NEWORDER' OriginalName='NEWORDER'><SpecificName>NEWORDER</SpecificName>{0}" +
+        "<Parameter Name='CUST'><TypeName>INTEGER</TypeName></Parameter><Parameter Name='ORDERNO'><Mode>OUT</Mode><TypeName>INTEGER</TypeName></Parameter>" +
+        "<RoutineBody>BEGIN SET ORDERNO = {1}; END</RoutineBody><OS390OPTIONS><PROCEDURE_TYPE>SQL</PROCEDURE_TYPE><ASUTIME>{2}</ASUTIME><ACTIVE>Y</ACTIVE></OS390OPTIONS></Procedure>";
+
+    static string Run(VSConnection c, string ddl)
+    {
+        string error;
+        c.ExecuteScript(ddl, VSTransactionOption.AutoCommit, out error);
+        return error;
+    }
+
+    [Fact]
+    public void J19_J20_ProcedureCreateAndVersionsAddReplaceAlterDrop()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Procedure created = Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-addone-proc.xml")));
+            string create = c.ProceduresFolderProvider.GetCreateDDL(created);
+            Assert.StartsWith("CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y INTEGER)\r\n VERSION V1", create);
+            Assert.Contains("WLM ENVIRONMENT FOR DEBUG MODE WLMENV1", create);
+            Assert.Contains("GRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK", create);
+
+            Procedure original = Proc(c, string.Format(NewOrder, "<Version>V1</Version>", "CUST", 0));
+            Procedure v2 = Proc(c, string.Format(NewOrder, "<Version>V2</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST + 1000", 0));
+            string add = c.ProceduresFolderProvider.GetAlterDDL(original, v2);
+            Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER ADD VERSION V2 (IN CUST INTEGER, OUT ORDERNO INTEGER)", add);
+            Assert.Null(Run(c, add));
+            Assert.Equal("N", Scalar(server, "SELECT ACTIVE FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));
+            Assert.Equal("2", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSPARMS WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));
+
+            string alter = c.ProceduresFolderProvider.GetAlterDDL(original, Proc(c, string.Format(NewOrder, "<Version>V1</Version>", "CUST", 500)));
+            Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER ALTER  ACTIVE VERSION \r\n ASUTIME LIMIT 500", alter);
+            Assert.Null(Run(c, alter));
+            Assert.Equal("500", Scalar(server, "SELECT ASUTIME FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V1'"));
+
+            string replace = c.ProceduresFolderProvider.GetAlterDDL(original, Proc(c, string.Format(NewOrder, "<Version>V1</Version>", "CUST * 10", 0)));
+            Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER REPLACE  ACTIVE VERSION (IN CUST INTEGER", replace);
+            Assert.Null(Run(c, replace));
+            Assert.Contains("CUST * 10", Scalar(server, "SELECT TEXT FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V1'"));
+
+            string drop = c.ProceduresFolderProvider.GetDropDDL(Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-neworder-dropv2.xml"))));
+            Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER DROP VERSION V2", drop);
+            Assert.Null(Run(c, drop));
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));
+            Assert.Contains("V1", Run(c, drop.Replace("V2", "V1")));
+        }
+    }
+
+    [Fact]
+    public void J20_AlterRebuildOfAnExternalProcedureGoesThroughTheBuild()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Assert.Equal("", c.ExecuteScript(Build.Replace("DECIMAL(9,2)", "INTEGER"), "<CONFIG></CONFIG>") ?? "");
+            Procedure changed = Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-addone-rebuild.xml")));
+            Procedure original = Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-addone-rebuild.xml")).Replace("X + 2", "X + 1"));
+            string ddl = c.ProceduresFolderProvider.GetAlterDDL(original, changed);
+            Assert.Contains("ALTER REBUILD PROCEDURE SHOP.ADDONE()", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, "<CONFIG></CONFIG>") ?? "");
+            Assert.Contains("X + 2", Scalar(server, "SELECT CREATESTMT FROM SYSIBM.SYSROUTINES_SRC WHERE ROUTINENAME = 'ADDONE'"));
+        }
+    }
+
+    [Fact]
+    public void J23_J24_GrantsAndCommentsAreRecordedInTheCatalog()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            Table original = new Table { SchemaName = "SHOP", Name = "CUSTOMER" };
+            original.ListOfPrivileges.Add(new Privilege { Grantee = "CLERK", GranteeType = "U", SchemaName = "SHOP", Name = "CUSTOMER" });
+            Table changed;
+            using (StreamReader file = new StreamReader(ExampleFile("ddl", "zos-customer-grant.xml")))
+                changed = (Table)new XmlSerializer(typeof(Table), new XmlRootAttribute("Table")).Deserialize(file);
+            string grant = c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges, changed.ListOfPrivileges, changed);
+            Assert.Contains("GRANT SELECT, UPDATE ON TABLE SHOP.CUSTOMER TO BOB", grant);
+            Assert.Null(Run(c, grant));
+            Assert.Equal("Y", Scalar(server, "SELECT UPDATEAUTH FROM SYSIBM.SYSTABAUTH WHERE GRANTEE = 'BOB'"));
+
+            Procedure before = Proc(c, string.Format(NewOrder, "", "CUST", 0));
+            Privilege clerk = new Privilege { Grantee = "CLERK", GranteeType = "U", SchemaName = "SHOP", Name = "NEWORDER" };
+            clerk.Privileges["EXECUTE"] = IBM.Data.Tools.Utilities.Common.CNLS.loadString("PRIVILEGE_YES");
+            before.ListOfPrivileges.Add(clerk);
+            Procedure after = Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-neworder-alter.xml")));
+            string routine = c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(before.ListOfPrivileges, after.ListOfPrivileges, after);
+            Assert.Contains("REVOKE EXECUTE ON PROCEDURE SHOP.NEWORDER FROM CLERK BY ALL RESTRICT", routine);
+            Assert.Null(Run(c, routine));
+            Assert.Equal(new[] { "ALICE" }, Read(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails("SHOP", "NEWORDER"), "GRANTEE"));
+
+            string comment = c.ProceduresFolderProvider.GetComments(after);
+            Assert.Equal("COMMENT ON PROCEDURE SHOP.NEWORDER IS 'places an order, in time'\r\n@\r\n", comment);
+            Assert.Null(Run(c, comment + c.TablesFolderProvider.GetComments(new Table { SchemaName = "SHOP", Name = "CUSTOMER", Comment = "buyers" })));
+            Assert.Equal("places an order, in time", Scalar(server, "SELECT REMARKS FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER'"));
+            Assert.Equal("buyers", Scalar(server, "SELECT REMARKS FROM SYSIBM.SYSTABLES WHERE NAME = 'CUSTOMER'"));
+        }
+    }
+
+    [Fact]
+    public void J15_AScalarFunctionRunsAsTheCatalogRecordsIt()
+    {
+        using (TestServer server = Filled())
+        {
+            VSConnection c = Connect(server);
+            VSCommand run = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX", "TAX");
+            run.DbCommandInst.Parameters[0].Value = 100;
+            Assert.Equal(20m, Convert.ToDecimal(run.DbCommandInst.ExecuteScalar()));
+        }
+    }
+
+    [Fact]
+    public void J3_TheModelConnectionKeepsItsPlatform()
+    {
+        using (TestServer server = new TestServer("DB2", "09.01.0005"))
+        {
+            string xml = Connect(server).GetXml();
+            Assert.Contains("DBPLATFORMNAME=\"OS390\"", xml);
+            Assert.Contains("DBPLATFORMVERSION=\"SERIES_ZOS_V9\"", xml);
+        }
+    }
+
     // ---- J33 ----
 
     static string[] Shown(object sheet)

@@ -214,6 +214,30 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             return ddl;
         }
         #endregion Overrides of base class DBObject
+
+        /// <summary>
+        /// The command that runs a scalar function named by its schema and name (as a web
+        /// service deploy names it): the first function of that name in the list gives the
+        /// specific name that its parameters are read by.
+        /// </summary>
+        public override VSCommand GetRunRoutineCmdScalarUDF(string schemaName, string functionName)
+        {
+            foreach (System.Data.DataRow row in GetDbObject().GetDataTable().Rows)
+            {
+                if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schemaName.Trim() && Convert.ToString(row["FUNCNAME"]).Trim() == functionName.Trim())
+                    return GetRunRoutineCmdScalarUDF(schemaName, Convert.ToString(row["SPECIFICNAME"]).Trim(), functionName);
+            }
+            throw new VSProviderException("GetRunRoutineCmd: no function " + schemaName + "." + functionName);
+        }
+
+        /// <summary>The command that runs a scalar function: Select schema.name(?, ...) from SYSIBM.SYSDUMMY1.</summary>
+        public override VSCommand GetRunRoutineCmdScalarUDF(string schemaName, string specificName, string functionName)
+        {
+            VSCommand cmd = VsConnectionInst.CreateCommand("Select " + schemaName + "." + functionName + "(", System.Data.CommandType.Text);
+            fixRunRtnCmd(ref cmd, schemaName.Replace("\"", " ").Trim(), specificName.Replace("\"", " ").Trim());
+            cmd.DbCommandInst.CommandText += ") from SYSIBM.SYSDUMMY1";
+            return cmd;
+        }
     } //FunctionLUW
   
 }

@@ -582,7 +582,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 
 				string stmtEnd;
-				if (IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
+				if (!IBM.Data.Tools.db2vcxml.ScriptSettings.TryGetStatementTerminator(out stmtEnd))
 					stmtEnd = "@";
 
 				if (newSp.Comment != null)

@@ -317,6 +317,10 @@ namespace IBM.Data.DB2
             {
                 return Empty(behavior);
             }
+            if (ZosCatalogDdl.TryRun(this, sig, text))
+            {
+                return Empty(behavior);
+            }
             if (first.Is("COMMIT") || first.Is("ROLLBACK"))
             {
                 try

@@ -1,7 +1,8 @@
 // Stand-in for the Informix server behind the DB2 .NET client stand-in, used only so the project runs here.
 // On an IDS server routines live in the informix catalog: CREATE [DBA] PROCEDURE|FUNCTION (SPL or
 // external) records the routine, its parameters, return values and text there; DROP [SPECIFIC]
-// PROCEDURE|FUNCTION|ROUTINE removes them, or fails as the server fails.
+// PROCEDURE|FUNCTION|ROUTINE removes them, or fails as the server fails. GRANT and REVOKE of
+// privileges on a routine or a table record them in sysprocauth and systabauth.
 
 using System;
 using System.Collections.Generic;
@@ -43,6 +44,11 @@ namespace IBM.Data.DB2
                 bool specific = ddl.At("SPECIFIC");
                 if (specific) ddl._k++;
                 return ddl.At(RoutineKinds) && ddl.Drop(specific);
+            }
+            if (s[0].Is("GRANT") || s[0].Is("REVOKE"))
+            {
+                ddl._k = 1;
+                return ddl.Authorize(s[0].Is("GRANT"));
             }
             return false;
         }
@@ -257,6 +263,15 @@ namespace IBM.Data.DB2
 
         private bool Drop(bool specific)
         {
+            int procid = Routine(specific);
+            foreach (string table in new[] { "sysproccolumns", "sysprocbody", "sysprocauth", "sysprocedures" })
+                Exec("DELETE FROM informix." + table + " WHERE procid = ?", procid);
+            return true;
+        }
+
+        /// <summary>The procid of the routine named at _k: PROCEDURE|FUNCTION|ROUTINE name [(types)], or its specific name.</summary>
+        private int Routine(bool specific)
+        {
             string kind = _s[_k++].Text.ToUpperInvariant();
             string[] name = Name();
             string types = null;
@@ -277,8 +292,74 @@ namespace IBM.Data.DB2
             {
                 throw new DB2Exception(-9700, "42884", "Routine (" + name[1] + ") can not be resolved.", _server.ServerType);
             }
-            foreach (string table in new[] { "sysproccolumns", "sysprocbody", "sysprocauth", "sysprocedures" })
-                Exec("DELETE FROM informix." + table + " WHERE procid = ?", found[0]);
+            return found[0];
+        }
+
+        // ---- GRANT / REVOKE ----
+
+        /// <summary>The letter of each table privilege and its place in systabauth.tabauth.</summary>
+        private static readonly string[] TablePrivileges = { "SELECT", "UPDATE", "", "INSERT", "DELETE", "INDEX", "ALTER", "REFERENCES", "UNDER" };
+        private const string TableLetters = "su*idxarn";
+
+        /// <summary>GRANT|REVOKE privileges ON [SPECIFIC] routine | [TABLE] table TO|FROM grantees [WITH GRANT OPTION].</summary>
+        private bool Authorize(bool grant)
+        {
+            var privileges = new List<string>();
+            for (int depth = 0; _k < _s.Count && (depth > 0 || !At("ON")); _k++)
+            {
+                if (_s[_k].IsPunct("(")) depth++;
+                else if (_s[_k].IsPunct(")")) depth--;
+                else if (depth == 0 && _s[_k].Kind == SqlTokenKind.Word && !At("PRIVILEGES")) privileges.Add(_s[_k].Text.ToUpperInvariant());
+            }
+            if (_k++ >= _s.Count) return false;
+            bool specific = At("SPECIFIC");
+            if (specific) _k++;
+            bool routine = At(RoutineKinds);
+            int id;
+            if (routine)
+                id = Routine(specific);
+            else
+            {
+                if (At("TABLE")) _k++;
+                string[] name = Name();
+                DataTable found = Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+                    name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
+                if (found.Rows.Count == 0)
+                    throw new DB2Exception(-206, "42704", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
+                id = Convert.ToInt32(found.Rows[0][0]);
+            }
+            if (!At(grant ? "TO" : "FROM"))
+                throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+            var grantees = new List<string>();
+            for (_k++; _k < _s.Count && !At("WITH", "AS", "CASCADE", "RESTRICT"); _k++)
+            {
+                if (!_s[_k].IsPunct(",")) grantees.Add(NameOf(_s[_k]));
+            }
+            bool withGrant = At("WITH");
+            string grantor = _server.Registers.User.ToLowerInvariant();
+            foreach (string grantee in grantees)
+            {
+                if (routine)
+                {
+                    if (!privileges.All(p => p == "EXECUTE" || p == "ALL"))
+                        throw new DB2Exception(-201, "42601", "A syntax error has occurred (" + string.Join(", ", privileges) + " on a routine).", _server.ServerType);
+                    Exec("DELETE FROM informix.sysprocauth WHERE procid = ? AND grantee = ?", id, grantee);
+                    if (grant)
+                        Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, ?, ?, ?)", grantor, grantee, id, withGrant ? "E" : "e");
+                    continue;
+                }
+                DataTable held = Query("SELECT grantor, tabauth FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
+                char[] auth = (held.Rows.Count > 0 ? Convert.ToString(held.Rows[0][1]) : "").PadRight(9, '-').ToCharArray();
+                for (int i = 0; i < TableLetters.Length; i++)
+                {
+                    if (TablePrivileges[i].Length == 0 || !privileges.Contains(TablePrivileges[i]) && !(privileges.Contains("ALL") && i < 8)) continue;
+                    auth[i] = !grant ? '-' : withGrant ? char.ToUpperInvariant(TableLetters[i]) : auth[i] == char.ToUpperInvariant(TableLetters[i]) ? auth[i] : TableLetters[i];
+                }
+                Exec("DELETE FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
+                if (new string(auth).Trim('-').Length != 0)
+                    Exec("INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES (?, ?, ?, ?)",
+                        held.Rows.Count > 0 ? held.Rows[0][0] : grantor, grantee, id, new string(auth));
+            }
             return true;
         }
 

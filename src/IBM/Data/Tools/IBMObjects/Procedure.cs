@@ -169,5 +169,21 @@ namespace IBM.Data.Tools.IBMObjects
         // The XmlSerializer form of the members above.
         public string ModuleName { get { return moduleName; } set { moduleName = value; } }
         public int ResultSetCount { get { return resultSetCount; } set { resultSetCount = value; } }
+        public string Version { get { return version; } set { version = value; } }
+
+        /// <summary>The z/OS options as their OS390OPTIONS element.</summary>
+        [XmlAnyElement(zProcedureOptions.ElementName)]
+        public XmlElement OptionsXml
+        {
+            get
+            {
+                if (options == null)
+                    return null;
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(options.GetWrapperXml(true));
+                return doc.DocumentElement;
+            }
+            set { options = value == null ? null : new zProcedureOptions(value); }
+        }
     }
 }

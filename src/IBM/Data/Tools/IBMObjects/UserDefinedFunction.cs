@@ -84,8 +84,9 @@ namespace IBM.Data.Tools.IBMObjects
             return list;
         }
 
-        /// <summary>The XmlSerializer form of ReturnColumns.</summary>
-        [XmlElement("ReturnColumn")]
+        /// <summary>The XmlSerializer form of ReturnColumns; an Informix return value is a parameter with its data type style.</summary>
+        [XmlElement("ReturnColumn", typeof(Column))]
+        [XmlElement("ReturnParameter", typeof(ProcedureParam))]
         public Column[] ReturnColumnsXml { get { return ToArray<Column>(returnColumns); } set { returnColumns = ToSortedList(value); } }
     }
 }

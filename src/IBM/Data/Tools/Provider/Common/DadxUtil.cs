@@ -543,7 +543,7 @@ namespace IBM.Data.Tools.Provider.Common
 						if (lastIndex >= 0)
 							sqlStr.Replace("?", ":" + (string)nameArr[index], lastIndex, 1);
 						else
-							sqlStr.Append(":" + (string)nameArr[index]);
+							sqlStr.Append((sqlStr[sqlStr.Length - 1] == '(' ? ":" : ", :") + (string)nameArr[index]);
 
 						newNode = ownerDoc.ImportNode(tempDoc.DocumentElement, true);
 						if (newNode != null)

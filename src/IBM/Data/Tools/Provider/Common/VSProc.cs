@@ -68,9 +68,9 @@ namespace IBM.Data.Tools.Provider.Common
                 throw new ArgumentException("GetDeriveResultSetRoutineCmd");
             Procedure procedure = new Procedure(VsConnectionInst.DataConn);
             procedure.SetXML(GetXmlDbObjectDetails(schemaName.Trim(), uniqueName.Trim()));
-            if (string.IsNullOrEmpty(procedure.Name))
-                throw new VSProviderException("GetDeriveResultSetRoutineCmd: no procedure " + schemaName + "." + uniqueName);
-            VSCommand command = VsConnectionInst.CreateCommand(schemaName.Trim() + "." + procedure.Name.Trim(), CommandType.StoredProcedure);
+            // A DADX deploy passes the procedure's name (its call's text) for the specific name.
+            string name = string.IsNullOrEmpty(procedure.Name) ? uniqueName.Trim() : procedure.Name.Trim();
+            VSCommand command = VsConnectionInst.CreateCommand(schemaName.Trim() + "." + name, CommandType.StoredProcedure);
             try
             {
                 VsConnectionInst.VsProviderInst.DeriveParameters(ref command);
