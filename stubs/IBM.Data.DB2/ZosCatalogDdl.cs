@@ -3,8 +3,9 @@
 // procedure adds, replaces, alters, activates or drops a version (a row of SYSROUTINES each, its
 // parameters in SYSPARMS); ALTER PROCEDURE on an external one records its options; GRANT and
 // REVOKE of EXECUTE on a routine or of table privileges record them in SYSROUTINEAUTH and
-// SYSTABAUTH (a user's GRANTEETYPE empty, as the catalog queries compare it); COMMENT ON a table, view, column or routine records it in REMARKS. A statement on an
-// object the catalog lacks fails as the server fails.
+// SYSTABAUTH (a user's GRANTEETYPE empty, as the catalog queries compare it); COMMENT ON a table,
+// view, column or routine records it in REMARKS. A statement on an object the catalog lacks fails
+// as the server fails.
 
 using System;
 using System.Collections.Generic;
