@@ -79,6 +79,10 @@ static class Ddl
             case "key create": return c.PrimaryKeysObjectProvider.GetCreateDDL((IPrimaryKey)changed);
             case "key alter": return c.PrimaryKeysObjectProvider.GetAlterDDL(((Table)original).PrimaryKey, ((Table)changed).PrimaryKey);
             case "key drop": return c.PrimaryKeysObjectProvider.GetDropSource(((Table)original).PrimaryKey);
+            // Informix: the designer puts the provider's foreign-key clause into the table's ALTER TABLE.
+            case "foreignkey create": return AlterTable(changed) + " ADD CONSTRAINT" + c.ForeignKeysObjectProvider.GetCreateDDL(Key(changed, null));
+            case "foreignkey alter": return AlterTable(changed) + " " + c.ForeignKeysObjectProvider.GetAlterDDL(Key(original, Key(changed, null).OriginalName), Key(changed, null));
+            case "foreignkey drop": return AlterTable(original) + " " + c.ForeignKeysObjectProvider.GetDropDDL(Key(changed ?? original, null));
             case "check alter": return c.ConstraintsObjectProvider.GetAlterDDL(null, (IConstraint)((Table)changed).ListOfConstraints.GetByIndex(0));
             case "check drop": return c.ConstraintsObjectProvider.GetDropSource((IConstraint)((Table)original).ListOfConstraints.GetByIndex(0));
             case "table grant": return c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
@@ -154,6 +158,25 @@ static class Ddl
                     if (Text(row, "INDNAME") == name.Split('.')[1])
                         return Index(row);
                 break;
+            case "foreignkey":
+                Table keys = Table(c, schema, name);
+                ForeignKey key = null;
+                foreach (DataRow row in Rows(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+                {
+                    if (key == null || key.Name != Text(row, "CONSTNAME"))
+                    {
+                        key = new ForeignKey { Name = Text(row, "CONSTNAME"), OriginalName = Text(row, "CONSTNAME"), SchemaName = schema };
+                        key.SetRefSchema(Text(row, "REFTABSCHEMA"));
+                        key.SetRefTableName(Text(row, "REFTABNAME"));
+                        key.SetDeleteAction(c.ForeignKeysObjectProvider.ConvertOnDeleteRuleToString(Text(row, "DELETE_RULE")));
+                        keys.AddForeignKey(key);
+                    }
+                    if (!key.ListOfColumns.ContainsValue(Text(row, "FKCOLUMN_NAME")))
+                        key.AddColumn(Text(row, "FKCOLUMN_NAME"));
+                    if (!key.GetRefColumns().ContainsValue(Text(row, "PKCOLUMN_NAME")))
+                        key.AddRefColumn(Text(row, "PKCOLUMN_NAME"));
+                }
+                return keys;
             case "trigger":
                 foreach (DataRow row in Rows(c.TriggerObjectProvider.GetDataReaderDbObjectDetails(schema, name.Split('.')[0])))
                     if (Text(row, "TRIGNAME") == name.Split('.')[1])
@@ -186,6 +209,22 @@ static class Ddl
         ReadPrivileges(c.PrivilegeTableObjectProvider, table, schema, name);
         ReadTriggers(c, table, schema, name);
         return table;
+    }
+
+    static string AlterTable(object table)
+    {
+        return "ALTER TABLE " + ((Table)table).SchemaName + "." + ((Table)table).Name;
+    }
+
+    /// <summary>The table's foreign key of the name (null if none), or its first.</summary>
+    static ForeignKey Key(object table, string name)
+    {
+        foreach (ForeignKey key in ((Table)table).ListOfForeignKeys.Values)
+            if (name == null || key.Name == name)
+                return key;
+        if (name == null)
+            throw new ArgumentException("no foreign key");
+        return null;
     }
 
     static DB2Index Index(DataRow row)

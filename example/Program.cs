@@ -39,7 +39,7 @@ static class Program
         "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
         "       Example db2 deriveparams \"<connection string>\" <schema> <procedure>\n" +
         "       Example db2 runfunc \"<connection string>\" <schema> <specific name> <function> [argument]...\n" +
-        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|check> <schema> <name|table.name> [file.xml [web service endpoint]]\n" +
+        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|foreignkey|check> <schema> <name|table.name> [file.xml [web service endpoint]]\n" +
         "       Example db2 script \"<connection string>\" <file.sql> [debug]\n" +
         "       Example db2 <build|runscript> \"<connection string>\" <file.sql> [BuildOwner=...|BindOptions=...|CompileOptions=...|PreCompileOptions=...|PreLinkOptions=...|LinkOptions=...|BuildUtility=...]...   (z/OS)\n" +
         "       Example db2 template \"<connection string>\" <NEWPROCEDURE|NEWUDF>\n" +

@@ -202,6 +202,13 @@ public class InformixTests
             Assert.Contains("REFERENCING NEW AS n", create);
             Assert.Contains("FOR EACH ROW (INSERT INTO shop.log VALUES (n.id))", create);
             Assert.StartsWith("DROP TRIGGER ", c.TriggerObjectProvider.GetDropDDL(t));
+            // the stand-in records the trigger, drops it, and fails on a table that is not there
+            server.Run(create);
+            Assert.Contains("trg", Read(c.TriggerObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "TRIGNAME"));
+            server.Run(c.TriggerObjectProvider.GetDropDDL(t));
+            Assert.Equal(new[] { "tr_orders" }, Read(c.TriggerObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "TRIGNAME"));
+            t.SetTableName("nosuch");
+            Assert.Equal("42S02", Assert.Throws<DB2Exception>(() => server.Run(c.TriggerObjectProvider.GetCreateDDL(t))).SqlState);
 
             ForeignKey fk = new ForeignKey();
             fk.Name = "fk_cust";
@@ -215,6 +222,12 @@ public class InformixTests
             Assert.Contains("REFERENCES shop.customer (id)", clause);
             Assert.Contains("ON DELETE CASCADE", clause);
             Assert.Contains("CONSTRAINT fk_cust", clause);
+            // the clause in the table's ALTER TABLE, as the designer sends it, after the old key is dropped
+            server.Run("ALTER TABLE shop.orders DROP CONSTRAINT fk_cust");
+            Assert.Empty(Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "CONSTNAME"));
+            server.Run("ALTER TABLE shop.orders ADD CONSTRAINT" + clause);
+            Assert.Equal(new[] { "fk_cust|custid|id|C" }, Rows(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"))
+                .Select(r => r["CONSTNAME"] + "|" + r["FKCOLUMN_NAME"] + "|" + r["PKCOLUMN_NAME"] + "|" + r["DELETE_RULE"]).ToArray());
         }
     }
 

@@ -582,25 +582,14 @@ namespace IBM.Data.DB2
             return table.Rows.Count == 0 || table.Rows[0].IsNull(0) ? null : Convert.ToString(table.Rows[0][0]).Trim();
         }
 
-        private DataTable Query(string sql, object[] values)
+        private DataTable Query(string sql, params object[] values)
         {
-            DataTable table = new DataTable();
-            using (IDataReader reader = Command(sql, values).ExecuteReader())
-                table.Load(reader);
-            return table;
+            return _server.Query(sql, values);
         }
 
         private int Exec(string sql, params object[] values)
         {
-            return Command(sql, values).ExecuteNonQuery();
-        }
-
-        private DB2Command Command(string sql, object[] values)
-        {
-            DB2Command command = new DB2Command(sql, _server.Connection);
-            foreach (object value in values)
-                command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
-            return command;
+            return _server.Exec(sql, values);
         }
     }
 }

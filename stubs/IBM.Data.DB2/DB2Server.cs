@@ -40,6 +40,28 @@ namespace IBM.Data.DB2
         /// attaches the schema files (the current schema first) and runs the platform's catalog
         /// script.
         /// </summary>
+        /// <summary>A statement of the stand-in's own on this connection, its values bound in order.</summary>
+        internal DataTable Query(string sql, params object[] values)
+        {
+            DataTable table = new DataTable();
+            using (IDataReader reader = Command(sql, values).ExecuteReader())
+                table.Load(reader);
+            return table;
+        }
+
+        internal int Exec(string sql, params object[] values)
+        {
+            return Command(sql, values).ExecuteNonQuery();
+        }
+
+        private DB2Command Command(string sql, object[] values)
+        {
+            DB2Command command = new DB2Command(sql, Connection);
+            foreach (object value in values)
+                command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
+            return command;
+        }
+
         public static DB2Server Open(DB2Connection connection, DB2ConnectionStringBuilder settings)
         {
             string folder = settings.Database;

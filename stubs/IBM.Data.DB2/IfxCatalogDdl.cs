@@ -2,7 +2,9 @@
 // On an IDS server routines live in the informix catalog: CREATE [DBA] PROCEDURE|FUNCTION (SPL or
 // external) records the routine, its parameters, return values and text there; DROP [SPECIFIC]
 // PROCEDURE|FUNCTION|ROUTINE removes them, or fails as the server fails. GRANT and REVOKE of
-// privileges on a routine or a table record them in sysprocauth and systabauth.
+// privileges on a routine or a table record them in sysprocauth and systabauth. CREATE and DROP
+// TRIGGER record the trigger in systriggers and systrigbody; ALTER TABLE ADD CONSTRAINT FOREIGN KEY
+// and DROP CONSTRAINT record the key in sysconstraints, sysreferences and sysindexes.
 
 using System;
 using System.Collections.Generic;
@@ -33,6 +35,16 @@ namespace IBM.Data.DB2
         {
             if (server.Platform != "ifx" || s.Count < 3) return false;
             var ddl = new IfxCatalogDdl(server, s, text);
+            if (s[1].Is("TRIGGER") && (s[0].Is("CREATE") || s[0].Is("DROP")))
+            {
+                ddl._k = 2;
+                return s[0].Is("CREATE") ? ddl.CreateTrigger() : ddl.DropTrigger();
+            }
+            if (s[0].Is("ALTER") && s[1].Is("TABLE"))
+            {
+                ddl._k = 2;
+                return ddl.AlterTable();
+            }
             if (s[0].Is("CREATE"))
             {
                 ddl._k = s[1].Is("DBA") ? 2 : 1;
@@ -363,6 +375,191 @@ namespace IBM.Data.DB2
             return true;
         }
 
+        // ---- triggers ----
+
+        /// <summary>CREATE TRIGGER [owner.]name [INSTEAD OF] event [OF columns] ON table [REFERENCING OLD|NEW [AS] name ...] action.</summary>
+        private bool CreateTrigger()
+        {
+            string[] name = Name();
+            bool instead = At("INSTEAD");
+            if (instead) _k += 2;
+            string trigEvent = At("INSERT") ? "I" : At("DELETE") ? "D" : At("UPDATE") ? "U" : At("SELECT") ? "S" : null;
+            int on = _s.FindIndex(_k, t => t.Is("ON"));
+            if (trigEvent == null || on < 0)
+                throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+            _k = on + 1;
+            int tabid = TableId(Name());
+            string oldName = null, newName = null;
+            if (At("REFERENCING"))
+            {
+                for (_k++; At("OLD", "NEW"); _k++)
+                {
+                    bool old = At("OLD");
+                    if (++_k < _s.Count && At("AS")) _k++;
+                    if (_k >= _s.Count) break;
+                    if (old) oldName = NameOf(_s[_k]);
+                    else newName = NameOf(_s[_k]);
+                }
+            }
+            if (!At("BEFORE", "FOR", "AFTER"))
+                throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+            if (Count("informix.systriggers WHERE trigname = ?", name[1]) > 0)
+                throw new DB2Exception(-601, "42710", "Trigger (" + name[1] + ") already exists in the database.", _server.ServerType);
+
+            int trigid = Convert.ToInt32(Query("SELECT coalesce(max(trigid), 0) + 1 FROM informix.systriggers").Rows[0][0]);
+            Exec("INSERT INTO informix.systriggers (trigid, trigname, owner, tabid, event, old, new) VALUES (?, ?, ?, ?, ?, ?, ?)",
+                trigid, name[1], name[0] ?? _server.Registers.User.ToLowerInvariant(), tabid, instead ? trigEvent.ToLowerInvariant() : trigEvent, oldName, newName);
+            // The header (D) is the text before the action's first word, the action (A) the rest.
+            List<SqlToken> all = DB2SqlRewriter.Tokenize(_text);
+            int split = all.IndexOf(DB2SqlRewriter.Significant(all)[_k]);
+            Body(trigid, "D", DB2SqlRewriter.Join(all.Take(split)).Trim());
+            Body(trigid, "A", DB2SqlRewriter.Join(all.Skip(split)).Trim().TrimEnd(';'));
+            return true;
+        }
+
+        /// <summary>Trigger text in systrigbody rows of 256 characters at most.</summary>
+        private void Body(int trigid, string datakey, string text)
+        {
+            for (int at = 0, seqno = 0; at < text.Length; at += 256, seqno++)
+                Exec("INSERT INTO informix.systrigbody (trigid, datakey, seqno, data) VALUES (?, ?, ?, ?)", trigid, datakey, seqno, text.Substring(at, Math.Min(256, text.Length - at)));
+        }
+
+        /// <summary>DROP TRIGGER [owner.]name.</summary>
+        private bool DropTrigger()
+        {
+            string[] name = Name();
+            DataTable found = Query("SELECT trigid FROM informix.systriggers WHERE trigname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+                name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
+            if (found.Rows.Count == 0)
+                throw new DB2Exception(-204, "42704", "Trigger (" + name[1] + ") not found.", _server.ServerType);
+            Exec("DELETE FROM informix.systrigbody WHERE trigid = ?", found.Rows[0][0]);
+            Exec("DELETE FROM informix.systriggers WHERE trigid = ?", found.Rows[0][0]);
+            return true;
+        }
+
+        // ---- foreign keys ----
+
+        /// <summary>
+        /// ALTER TABLE table ADD CONSTRAINT foreign key | (foreign keys), or DROP CONSTRAINT name | (names);
+        /// other ALTER TABLE statements are left to the store.
+        /// </summary>
+        private bool AlterTable()
+        {
+            string[] table = Name();
+            if (!At("ADD", "DROP") || _k + 1 >= _s.Count || !_s[_k + 1].Is("CONSTRAINT")) return false;
+            bool add = At("ADD");
+            _k += 2;
+            List<List<SqlToken>> items;
+            if (_k < _s.Count && _s[_k].IsPunct("("))
+                items = List();
+            else
+            {
+                items = new List<List<SqlToken>> { _s.Skip(_k).ToList() };
+                _k = _s.Count;
+            }
+            if (_k < _s.Count || (add && !items.All(t => t.Count > 1 && t[0].Is("FOREIGN") && t[1].Is("KEY")))) return false;
+            int tabid = TableId(table);
+            foreach (List<SqlToken> item in items)
+            {
+                if (add) AddForeignKey(tabid, item);
+                else DropConstraint(tabid, NameOf(item[0]));
+            }
+            return true;
+        }
+
+        /// <summary>FOREIGN KEY (columns) REFERENCES [owner.]table [(columns)] [ON DELETE CASCADE] [CONSTRAINT name].</summary>
+        private void AddForeignKey(int tabid, List<SqlToken> item)
+        {
+            int refs = item.FindIndex(t => t.Is("REFERENCES"));
+            if (refs < 0 || refs + 1 >= item.Count)
+                throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+            List<int> columns = ColumnNumbers(tabid, item, 2);
+            int at = refs + 1;
+            bool qualified = at + 2 < item.Count && item[at + 1].IsPunct(".");
+            int ptabid = TableId(qualified ? new[] { NameOf(item[at]), NameOf(item[at + 2]) } : new[] { null, NameOf(item[at]) });
+            at += qualified ? 3 : 1;
+            List<int> refColumns = at < item.Count && item[at].IsPunct("(") ? ColumnNumbers(ptabid, item, at) : null;
+            int named = item.FindIndex(refs, t => t.Is("CONSTRAINT"));
+            int delete = item.FindIndex(refs, t => t.Is("DELETE"));
+
+            // The referenced key: the primary key, or the primary or unique key on the columns named.
+            object primary = null;
+            List<int> key = null;
+            foreach (DataRow row in Query("SELECT k.constrid, k.constrtype, i.* FROM informix.sysconstraints k, informix.sysindexes i "
+                + "WHERE k.tabid = ? AND k.constrtype IN ('P', 'U') AND i.idxname = k.idxname AND i.tabid = k.tabid", ptabid).Rows)
+            {
+                List<int> parts = IndexParts(row);
+                if (refColumns == null ? Convert.ToString(row[1]) == "P" : parts.SequenceEqual(refColumns))
+                {
+                    primary = row[0];
+                    key = parts;
+                }
+            }
+            if (primary == null || key.Count != columns.Count)
+                throw new DB2Exception(-573, "42890", "The referenced columns are not a primary or unique key of the referenced table.", _server.ServerType);
+
+            int constrid = Convert.ToInt32(Query("SELECT coalesce(max(constrid), 0) + 1 FROM informix.sysconstraints").Rows[0][0]);
+            string name = named > 0 && named + 1 < item.Count ? NameOf(item[named + 1]) : "r" + tabid + "_" + constrid;
+            if (Count("informix.sysconstraints WHERE constrname = ?", name) > 0)
+                throw new DB2Exception(-601, "42710", "Constraint (" + name + ") already exists in the database.", _server.ServerType);
+            string owner = _server.Registers.User.ToLowerInvariant(), index = " " + tabid + "_" + constrid;
+            var indexParts = new object[16];
+            for (int i = 0; i < 16; i++) indexParts[i] = i < columns.Count ? columns[i] : 0;
+            Exec("INSERT INTO informix.sysindexes (idxname, owner, tabid, idxtype, clustered, part1, part2, part3, part4, part5, part6, part7, part8, "
+                + "part9, part10, part11, part12, part13, part14, part15, part16) VALUES (?, ?, ?, 'D', ' ', ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+                new object[] { index, owner, tabid }.Concat(indexParts).ToArray());
+            Exec("INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype, idxname) VALUES (?, ?, ?, ?, 'R', ?)", constrid, name, owner, tabid, index);
+            Exec("INSERT INTO informix.sysreferences (constrid, \"primary\", ptabid, updrule, delrule, matchtype, pendant) VALUES (?, ?, ?, 'R', ?, 'N', 'N')",
+                constrid, primary, ptabid, delete > 0 && delete + 1 < item.Count && item[delete + 1].Is("CASCADE") ? "C" : "R");
+        }
+
+        /// <summary>The column numbers of the parenthesized names at t[open].</summary>
+        private List<int> ColumnNumbers(int tabid, List<SqlToken> t, int open)
+        {
+            var numbers = new List<int>();
+            for (int i = open + 1; open < t.Count && t[open].IsPunct("(") && i < t.Count && !t[i].IsPunct(")"); i++)
+            {
+                if (t[i].IsPunct(",")) continue;
+                DataTable found = Query("SELECT colno FROM informix.syscolumns WHERE tabid = ? AND colname = ?", tabid, NameOf(t[i]));
+                if (found.Rows.Count == 0)
+                    throw new DB2Exception(-217, "42703", "Column (" + NameOf(t[i]) + ") not found in any table in the query (or SLV is undefined).", _server.ServerType);
+                numbers.Add(Convert.ToInt32(found.Rows[0][0]));
+            }
+            return numbers;
+        }
+
+        /// <summary>The column numbers of an index row's parts, up to the first empty part.</summary>
+        private static List<int> IndexParts(DataRow row)
+        {
+            var parts = new List<int>();
+            for (int i = 1; i <= 16 && !row.IsNull("part" + i) && Convert.ToInt32(row["part" + i]) != 0; i++)
+                parts.Add(Math.Abs(Convert.ToInt32(row["part" + i])));
+            return parts;
+        }
+
+        /// <summary>DROP CONSTRAINT name: the constraint, its reference or check rows, and the index made for it.</summary>
+        private void DropConstraint(int tabid, string name)
+        {
+            DataTable found = Query("SELECT constrid, idxname FROM informix.sysconstraints WHERE tabid = ? AND constrname = ?", tabid, name);
+            if (found.Rows.Count == 0)
+                throw new DB2Exception(-623, "42704", "Unable to find CONSTRAINT (" + name + ").", _server.ServerType);
+            object constrid = found.Rows[0][0], index = found.Rows[0][1];
+            foreach (string table in new[] { "sysreferences", "syschecks", "sysconstraints" })
+                Exec("DELETE FROM informix." + table + " WHERE constrid = ?", constrid);
+            if (index is string && ((string)index).StartsWith(" ") && Count("informix.sysconstraints WHERE idxname = ?", index) == 0)
+                Exec("DELETE FROM informix.sysindexes WHERE idxname = ? AND tabid = ?", index, tabid);
+        }
+
+        /// <summary>The tabid of [owner.]table, or the server's error for a table that is not there.</summary>
+        private int TableId(string[] name)
+        {
+            DataTable found = Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+                name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
+            if (found.Rows.Count == 0)
+                throw new DB2Exception(-206, "42S02", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
+            return Convert.ToInt32(found.Rows[0][0]);
+        }
+
         /// <summary>The routine's parameter types as ifx_param_types lists them.</summary>
         private string ParamTypes(int procid)
         {
@@ -378,23 +575,12 @@ namespace IBM.Data.DB2
 
         private DataTable Query(string sql, params object[] values)
         {
-            DataTable table = new DataTable();
-            using (IDataReader reader = Command(sql, values).ExecuteReader())
-                table.Load(reader);
-            return table;
+            return _server.Query(sql, values);
         }
 
         private int Exec(string sql, params object[] values)
         {
-            return Command(sql, values).ExecuteNonQuery();
-        }
-
-        private DB2Command Command(string sql, object[] values)
-        {
-            DB2Command command = new DB2Command(sql, _server.Connection);
-            foreach (object value in values)
-                command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
-            return command;
+            return _server.Exec(sql, values);
         }
     }
 }
