@@ -319,7 +319,7 @@ static class Program
                     done = kind == "table" ? c.TablesFolderProvider.DeployIBMWebService(args[4], args[5])
                         : kind == "view" ? c.ViewsFolderProvider.DeployIBMWebService(args[4], args[5])
                         : kind == "procedure" ? c.ProceduresFolderProvider.DeployIBMWebService(args[4], args[5])
-                        : c.FuncFolderProvider.DeployIBMWebService(args[4], args[5], "S");
+                        : c.FuncFolderProvider.DeployIBMWebService(args[4], args[5], FunctionType(c, args[4], args[5]));
                     break;
                 case "wsredeploy": done = c.IBMWebServiceProvider.replaceDeploy(args[3]); break;
                 case "wsdrop": done = c.IBMWebServiceProvider.drop(args[3]); break;
@@ -491,6 +491,15 @@ static class Program
         {
             connection.Close();
         }
+    }
+
+    /// <summary>The function's type as the function list shows it: S scalar, T table.</summary>
+    static string FunctionType(VSConnection c, string schema, string name)
+    {
+        foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
+            if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && Convert.ToString(row["FUNCNAME"]).Trim() == name)
+                return Convert.ToString(row["TYPE"]).Trim();
+        return "S";
     }
 
     internal static void Report(VSProvider provider, Exception e)

@@ -161,16 +161,18 @@ public class WebServiceTests
         }
     }
 
-    [Fact]
-    public void J30_DeployScalarFunctionAsDadxQuery()
+    [Theory]
+    [InlineData("S", "Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1")]
+    [InlineData("T", "Select * from TABLE(SHOP.TAX(:AMT)) AS T")]
+    public void J30_DeployFunctionAsDadxQuery(string type, string query)
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
-            string dadx = DeployDadx(server, c => c.FuncFolderProvider.DeployIBMWebService("SHOP", "TAX", "S"), "SHOP_TAX",
+            string dadx = DeployDadx(server, c => c.FuncFolderProvider.DeployIBMWebService("SHOP", "TAX", type), "SHOP_TAX",
                 "INSERT INTO SYSCAT.ROUTINES (ASSIGN_FUNCTION, RESULT_COLS, ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ROUTINEID, ORIGIN, FUNCTIONTYPE, PARM_COUNT, LANGUAGE, DETERMINISTIC, FENCED, SQL_DATA_ACCESS, VALID, PARAMETER_STYLE, CREATE_TIME, TEXT, REMARKS) VALUES ('N', 1, 'SHOP', 'TAX', 'F', 'DB2ADMIN', 'DB2ADMIN', 'SQL100102', 2, 'Q', 'S', 1, 'SQL', 'Y', 'N', 'C', 'Y', 'SQL', '2010-01-01 00:00:00', 'CREATE FUNCTION SHOP.TAX (AMT DECIMAL(9,2)) RETURNS DECIMAL(9,2) RETURN AMT * 0.2', 'tax')",
                 "INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'TAX', 'F', 'SQL100102', 'AMT', 'P', 1, 'SYSIBM', 'DECIMAL', 9, 2)",
                 "INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'TAX', 'F', 'SQL100102', NULL, 'C', 0, 'SYSIBM', 'DECIMAL', 9, 2)");
-            Assert.Contains("<dadx:SQL_query>Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1</dadx:SQL_query>", dadx);
+            Assert.Contains("<dadx:SQL_query>" + query + "</dadx:SQL_query>", dadx);
             Assert.Contains("<dadx:parameter name=\"AMT\"", dadx);
         }
     }

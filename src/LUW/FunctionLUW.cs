@@ -222,12 +222,32 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         /// </summary>
         public override VSCommand GetRunRoutineCmdScalarUDF(string schemaName, string functionName)
         {
+            return GetRunRoutineCmdScalarUDF(schemaName, SpecificNameOf(schemaName, functionName), functionName);
+        }
+
+        public override VSCommand GetRunRoutineCmdTableUDF(string schemaName, string functionName)
+        {
+            return GetRunRoutineCmdTableUDF(schemaName, SpecificNameOf(schemaName, functionName), functionName);
+        }
+
+        /// <summary>The specific name of a function, from the function list.</summary>
+        private string SpecificNameOf(string schemaName, string functionName)
+        {
             foreach (System.Data.DataRow row in GetDbObject().GetDataTable().Rows)
             {
                 if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schemaName.Trim() && Convert.ToString(row["FUNCNAME"]).Trim() == functionName.Trim())
-                    return GetRunRoutineCmdScalarUDF(schemaName, Convert.ToString(row["SPECIFICNAME"]).Trim(), functionName);
+                    return Convert.ToString(row["SPECIFICNAME"]).Trim();
             }
             throw new VSProviderException("GetRunRoutineCmd: no function " + schemaName + "." + functionName);
+        }
+
+        /// <summary>The command that selects from a table function: Select * from TABLE(schema.name(?, ...)) AS T.</summary>
+        public override VSCommand GetRunRoutineCmdTableUDF(string schemaName, string specificName, string functionName)
+        {
+            VSCommand cmd = VsConnectionInst.CreateCommand("Select * from TABLE(" + schemaName + "." + functionName + "(", System.Data.CommandType.Text);
+            fixRunRtnCmd(ref cmd, schemaName.Replace("\"", " ").Trim(), specificName.Replace("\"", " ").Trim());
+            cmd.DbCommandInst.CommandText += ")) AS T";
+            return cmd;
         }
 
         /// <summary>The command that runs a scalar function: Select schema.name(?, ...) from SYSIBM.SYSDUMMY1.</summary>
