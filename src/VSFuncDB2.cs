@@ -833,7 +833,7 @@ namespace IBM.Data.Tools.Provider.DB2
     /// Completes a "Select schema.name(" command that runs a function: appends one parameter
     /// marker for each input parameter (ROWTYPE P or B in the function's parameter rows, read by
     /// GetDbObjectDetails with the catalog names) and gives the command a parameter named as the
-    /// function's, which the host fills in before it runs the command.
+    /// function's, typed from its catalog type name, which the host fills in before it runs the command.
     /// </summary>
     protected void fixRunRtnCmd(ref VSCommand cmd, string schemaName, string specificName)
     {
@@ -847,6 +847,8 @@ namespace IBM.Data.Tools.Provider.DB2
         VSParameter parm = cmd.CreateParameter();
         parm.DbParameterInst.ParameterName = Convert.ToString(row["PARMNAME"]).Trim();
         parm.DbParameterInst.Direction = ParameterDirection.Input;
+        if (parms.Columns.Contains("TYPENAME"))
+          VsConnectionInst.SetParameterTypeFromDatabaseType(Convert.ToString(row["TYPENAME"]).Trim(), ref parm);
         cmd.DbCommandInst.Parameters.Add(parm.DbParameterInst);
         markers += (markers.Length == 0 ? "?" : ", ?");
       }
