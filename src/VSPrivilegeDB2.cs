@@ -131,7 +131,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 for (int i = 0; i < privs.Count; i++)
                 {
                     privilegedRole = privs.GetKey(i).ToString().ToUpper();
-                    // When b() is true every value reads as PRIVILEGE_NO, so nothing is added to
+                    // When IsToBeDeleted() is true every value reads as PRIVILEGE_NO, so nothing is added to
                     // either GRANT list for this entry.
                     if (priv.IsToBeDeleted())
                         strContrl = CNLS.loadString("PRIVILEGE_NO").ToUpper();
@@ -207,7 +207,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     privilegedRole = newPrives.GetKey(i).ToString().ToUpper();
 
-                    // When b() is true every privilege is treated as PRIVILEGE_NO. An unchanged
+                    // When IsToBeDeleted() is true every privilege is treated as PRIVILEGE_NO. An unchanged
                     // value then adds nothing, and a changed one lands in the revoke branch.
                     if (newPriv.IsToBeDeleted())
                         strNewCntrl = CNLS.loadString("PRIVILEGE_NO").ToUpper();

@@ -111,7 +111,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     err_str += CNLS.loadString("USER_ERROR_UKEY_NO_COLUMNS") + "\r\n";
                 }
 
-                // Returns null with no exception when aa() yields null, even if errors were
+                // Returns null with no exception when ToString() yields null, even if errors were
                 // collected above.
                 colDDL = uk.ToString();
                 string constraintName = uk.Name;
@@ -120,7 +120,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     return null;
                 }
                 // Example: a key K1 with columns A and B gives "\r\n\tCONSTRAINT K1 UNIQUE (A,
-                // B)", provided aa() returns "A, B".
+                // B)", provided ToString() returns "A, B".
                 result = System.String.Concat("\r\n\tCONSTRAINT ", constraintName, " UNIQUE (", colDDL, ")");
             }
             catch (Exception ex)

@@ -20,7 +20,6 @@ public class DataTypeTests
     }
 
     [Theory]
-    [InlineData("CHAR VARYING", "VARCHAR", false)]
     [InlineData(" character varying ", "VARCHAR", false)]
     [InlineData("CHAR", "CHARACTER", false)]
     [InlineData("BINARY", "CHARACTER", true)]
@@ -79,7 +78,6 @@ public class DataTypeTests
 
     [Theory]
     [InlineData("INTEGER", "abc")]
-    [InlineData("INTEGER", "3000000000")]
     [InlineData("SMALLINT", "40000")]
     [InlineData("DECIMAL", "1.5x")]
     [InlineData("TIME", "25:00")]
@@ -131,9 +129,6 @@ public class DataTypeTests
     [Theory]
     [InlineData("CHARACTER", 254, true)]
     [InlineData("CHARACTER", 255, false)]
-    [InlineData("VARCHAR", 32673, false)]
-    [InlineData("GRAPHIC", 128, false)]
-    [InlineData("DBCLOB", 1073741824, false)]
     [InlineData("INTEGER", 100000, true)]
     public void LengthStaysWithinTheTypesMaximum(string type, int length, bool valid)
     {

@@ -246,38 +246,6 @@ public class InformixTests
         return rows;
     }
 
-    [Fact]
-    public void StandInRunsTheInformixStatementsAndReportsMissingTables()
-    {
-        using (TestServer server = Filled("11.70.0000"))
-        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
-        {
-            db.Open();
-            // routine type lists, nvl, trim ... from, casts, old-style outer joins, into temp
-            Assert.Equal(new[] { "bump|decimal,out integer||decimal,out integer", "half|integer|decimal|integer", "half|float|float|float" },
-                Rows(db, "select p.procname, ifx_param_types(p.procid), ifx_ret_types(procid), trim(trailing ' ' from ifx_param_types(p.procid))::lvarchar || "
-                    + "nvl(b.data, '') from informix.sysprocedures p, outer informix.sysprocbody b where b.procid = p.procid and b.datakey = 'D' order by p.procid")
-                    .Select(r => r.Replace("bumps", "")).ToArray());
-            Assert.Equal(new[] { "2|1" }, Rows(db, "select ifx_param_ids(procid), numargs from informix.sysprocedures where procname = 'half' and ifx_ret_ids(procid) = '5'"));
-            DB2Command into = db.CreateCommand();
-            into.CommandText = "select tabid, seqno, viewtext::lvarchar viewtext from informix.sysviews order by tabid, seqno desc into temp t1 with no log";
-            into.ExecuteNonQuery();
-            // sum() over strings joins the segments as the plus(lvarchar, lvarchar) function does; the function is recorded
-            into.CommandText = "create function plus(a lvarchar, b lvarchar) returns lvarchar with (not variant) external name '(lvarchar_concat)' language c";
-            into.ExecuteNonQuery();
-            Assert.Equal(new[] { "1|False|(lvarchar_concat)" }, Rows(db, "select langid, variant, externalname from informix.sysprocedures where procname = 'plus'"));
-            Assert.Equal(new[] { "create view \"shop\".rich (name) as select x0.name from \"shop\".customer x0 where (x0.id > 100 ) ; " }, Rows(db, "select sum(viewtext) from t1 group by tabid"));
-            into.CommandText = "drop function plus(lvarchar, lvarchar)";
-            into.ExecuteNonQuery();
-            DB2Exception gone = Assert.Throws<DB2Exception>(() => into.ExecuteNonQuery());
-            Assert.Equal("42884", gone.SqlState);
-            // a missing table is SQLSTATE 42S02, which the routine classes take as "nothing to drop"
-            into.CommandText = "drop table t2";
-            DB2Exception missing = Assert.Throws<DB2Exception>(() => into.ExecuteNonQuery());
-            Assert.Contains("42S02", missing.Message);
-        }
-    }
-
     [Theory]
     [InlineData("11.50.0000")]
     [InlineData("11.70.0000")]

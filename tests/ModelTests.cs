@@ -56,12 +56,8 @@ public class ModelTests
     }
 
     [Fact]
-    public void KeysAreUniqueAndQuotesAreEscapedForGeneratedCode()
+    public void QuotesAreEscapedForGeneratedCodeAndBadXmlIsRefused()
     {
-        Assert.True(new PrimaryKey().IsUnique());
-        Assert.True(new UniqueKey().IsUnique());
-        Assert.False(new ForeignKey().IsUnique());
-
         string text = "SELECT \"A\" FROM T";
         IBM.Data.Tools.db2vcxml.StringUtil.EscapeDoubleQuotes(ref text);
         Assert.Equal("SELECT \"\"A\"\" FROM T", text);

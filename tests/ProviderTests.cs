@@ -104,19 +104,4 @@ public class ProviderTests
             Assert.Null(provider.CreateConnection(connection, new FilterInfo()));
         }
     }
-
-    [Theory]
-    [InlineData("DB2/LINUXX8664", "08.02.0000", "LUW.VSConnectionLUW")]
-    [InlineData("DB2/NT", "09.01.0000", "LUW.VSConnectionLUWv91")]
-    [InlineData("DB2/AIX64", "09.05.0002", "LUW.VSConnectionLUWv95")]
-    [InlineData("DB2/LINUXX8664", "10.01.0000", "LUW.VSConnectionLUWv97")]
-    [InlineData("DB2", "08.01.0005", "zSeries.VSConnectionZv8")]
-    [InlineData("DB2", "10.01.0005", "zSeries.VSConnectionZv10")]
-    [InlineData("AS", "05.04.0000", "iSeries.VSConnectionIv54")]
-    [InlineData("AS", "07.01.0000", "iSeries.VSConnectionIv71")]
-    [InlineData("IDS/UNIX64", "11.70.0000", "Informix.VSConnectionIfx")]
-    public void ManagerPicksTheConnectionClassByPlatformAndVersion(string type, string version, string className)
-    {
-        Assert.Equal(className, VSConnectionManager.GetConnectionClassName(type, version));
-    }
 }

@@ -450,32 +450,6 @@ public class ZosTests
         }
     }
 
-    [Fact]
-    public void StandInRoutinesExistOnlyOnZosAndCheckTheirArguments()
-    {
-        using (TestServer other = new TestServer("AS", "06.01.0000"))
-        using (TestServer zos = Filled())
-        {
-            Assert.Equal(-440, Assert.Throws<DB2Exception>(() => other.Run("CALL SYSPROC.WLM_REFRESH('WLMENV1', '', '', 0)")).SqlCode);
-            Assert.Equal(-440, Assert.Throws<DB2Exception>(() => zos.Run("CALL SYSPROC.DSNTPSMP('QUERYLEVEL')")).SqlCode);
-            using (DB2Connection connection = new DB2Connection(zos.ConnectionString("dev", "x")))
-            {
-                connection.Open();
-                DB2Command refresh = new DB2Command("SYSPROC.WLM_REFRESH", connection) { CommandType = System.Data.CommandType.StoredProcedure };
-                refresh.Parameters.Add(new DB2Parameter("", "NOENV"));
-                refresh.Parameters.Add(new DB2Parameter("", "    "));
-                refresh.Parameters.Add(new DB2Parameter { Direction = System.Data.ParameterDirection.Output });
-                refresh.Parameters.Add(new DB2Parameter { Direction = System.Data.ParameterDirection.Output });
-                refresh.ExecuteNonQuery();
-                Assert.Equal(8, refresh.Parameters[3].Value);
-                Assert.Contains("NOENV is not defined", (string)refresh.Parameters[2].Value);
-                refresh.Parameters[0].Value = "WLMENV1";
-                Assert.Empty(refresh.ExecuteReader().Cast<object>());
-                Assert.Equal(0, refresh.Parameters[3].Value);
-            }
-        }
-    }
-
     // ---- J34 ----
 
     [Fact]

@@ -271,6 +271,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             // saved yet, and no drop is generated.
             if (ifxoldview.SchemaName != null
                 && (ifxoldview.Owner.Trim().ToUpper() != ifxnewview.Owner.Trim().ToUpper()
+                    || ifxoldview.IsSystem != ifxnewview.IsSystem
                     || ifxoldview.Name.Trim() != ifxnewview.Name.Trim()))
             {
                 // When the old name is empty there is nothing named to drop, so the drop is

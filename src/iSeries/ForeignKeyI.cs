@@ -233,7 +233,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 Table parentTable = fk.Parent as Table;
                 if (parentTable != null && parentTable.SchemaName != null && parentTable.SchemaName.Length > 0)
                 {
-                    // When the parent's af() is non-empty, the constraint name is produced by a.a
+                    // When the parent's schema is non-empty, the constraint name is produced by FormatQualifiedName
                     // from it and the key name, instead of using the bare name.
                     constraintName = IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(parentTable.SchemaName, fk.Name, null);
                 }

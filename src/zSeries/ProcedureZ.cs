@@ -452,7 +452,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 				XmlDocument csSetDoc = new XmlDocument();
 				csSetDoc.LoadXml(csSetXml);
-				// When IntDebugMode is non-zero, the option set is sent as it is. When it is zero,
+				// Unless the debug mode is AllowDebugMode, the option set is sent as it is. When it is,
 				// a DEBUG_SYMBOL=True element is sent first and the option set is imported after
 				// it.
 				if (((Routine)dbObject).DebugModeOption != Routine.DebugModeOptions.AllowDebugMode)

@@ -197,8 +197,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             View oldView = oldObj as View;
             View newView = newObj as View;
             // A drop-and-recreate is produced when the definition text differs ignoring case and
-            // outer spaces, when af() differs, or when the trimmed name differs; nothing is
-            // generated when a() is null.
+            // outer spaces, when the schema name differs, or when the trimmed name differs; nothing is
+            // generated when the definition text is null.
             if (oldView.GetDefinitionText() != null &&
                 ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (((ServerCore)oldView).SchemaName != ((ServerCore)newView).SchemaName) || (((Core)(oldView)).Name.Trim() != ((Core)(newView)).Name.Trim())))
             {

@@ -89,8 +89,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		[XmlElement("BUILD_OWNER")]
 		public string BuildOwner
 		{
-			// Stored under the field _ownerCopyOwner but exposed as BuildOwner, so the XML element
-			// is named BuildOwner.
+			// Stored under the field _ownerCopyOwner but exposed as BuildOwner; its XML element
+			// is named BUILD_OWNER.
 			get 
 			{
 				return _ownerCopyOwner;

@@ -11,7 +11,7 @@ namespace IBM.Data.DB2
     /// registered routine (DB2Routines); anything else runs on the store after the server's
     /// rewriting.
     /// </summary>
-    public sealed class DB2Command : DbCommand, ICloneable
+    public sealed class DB2Command : DbCommand
     {
         private readonly DB2ParameterCollection _parameters = new DB2ParameterCollection();
         private string _commandText = "";
@@ -29,12 +29,6 @@ namespace IBM.Data.DB2
         {
             CommandText = commandText;
             Connection = connection;
-        }
-
-        public DB2Command(string commandText, DB2Connection connection, DB2Transaction transaction)
-            : this(commandText, connection)
-        {
-            Transaction = transaction;
         }
 
         public override string CommandText
@@ -128,21 +122,6 @@ namespace IBM.Data.DB2
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             return Run(behavior);
-        }
-
-        public object Clone()
-        {
-            var copy = new DB2Command(_commandText, Connection, Transaction)
-            {
-                CommandType = CommandType,
-                CommandTimeout = CommandTimeout,
-                UpdatedRowSource = UpdatedRowSource
-            };
-            foreach (DB2Parameter p in _parameters)
-            {
-                copy.Parameters.Add((DB2Parameter)p.Clone());
-            }
-            return copy;
         }
 
         private DB2DataReader Run(CommandBehavior behavior)

@@ -15,15 +15,10 @@ namespace IBM.Data.DB2
     /// </summary>
     public sealed class DB2CommandBuilder : DbCommandBuilder
     {
-        public DB2CommandBuilder()
+        public DB2CommandBuilder(DB2DataAdapter adapter)
         {
             QuotePrefix = "\"";
             QuoteSuffix = "\"";
-        }
-
-        public DB2CommandBuilder(DB2DataAdapter adapter)
-            : this()
-        {
             DataAdapter = adapter;
         }
 

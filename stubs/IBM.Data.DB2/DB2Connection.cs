@@ -11,7 +11,7 @@ namespace IBM.Data.DB2
     /// A connection to a stand-in server: the connection string's Database names the server's
     /// folder. Keys: Database, UID / User ID, PWD / Password, Server, CurrentSchema.
     /// </summary>
-    public sealed class DB2Connection : DbConnection, ICloneable
+    public sealed class DB2Connection : DbConnection
     {
         private string _connectionString = "";
         private ConnectionState _state = ConnectionState.Closed;
@@ -138,16 +138,6 @@ namespace IBM.Data.DB2
             throw new NotSupportedException("ChangeDatabase is not supported; open a connection on the other server folder.");
         }
 
-        public new DB2Transaction BeginTransaction()
-        {
-            return (DB2Transaction)BeginDbTransaction(IsolationLevel.Unspecified);
-        }
-
-        public new DB2Transaction BeginTransaction(IsolationLevel isolationLevel)
-        {
-            return (DB2Transaction)BeginDbTransaction(isolationLevel);
-        }
-
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             return new DB2Transaction(this, OpenServer().Store.BeginTransaction(), isolationLevel);
@@ -181,11 +171,6 @@ namespace IBM.Data.DB2
             table.Columns.Add(DbMetaDataColumnNames.ParameterNameMaxLength, typeof(int));
             table.Rows.Add(ServerType, ServerVersion, "?", @"[\p{L}_][\p{L}\p{Nd}_$#@]*", 128);
             return table;
-        }
-
-        public object Clone()
-        {
-            return new DB2Connection(_connectionString);
         }
 
         protected override void Dispose(bool disposing)

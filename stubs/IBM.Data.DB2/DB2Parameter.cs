@@ -9,7 +9,7 @@ using System.Data.Common;
 namespace IBM.Data.DB2
 {
     /// <summary>A parameter of a DB2Command. "?" markers bind positionally; @x / :x by name.</summary>
-    public sealed class DB2Parameter : DbParameter, ICloneable
+    public sealed class DB2Parameter : DbParameter
     {
         private DB2Type _db2Type = DB2Type.VarChar;
         private DbType _dbType = DbType.String;
@@ -38,24 +38,6 @@ namespace IBM.Data.DB2
             : this(parameterName, db2Type)
         {
             Size = size;
-        }
-
-        public DB2Parameter(string parameterName, DB2Type db2Type, int size, string sourceColumn)
-            : this(parameterName, db2Type, size)
-        {
-            SourceColumn = sourceColumn;
-        }
-
-        public DB2Parameter(string parameterName, DB2Type db2Type, int size, ParameterDirection direction, bool isNullable,
-            byte precision, byte scale, string sourceColumn, DataRowVersion sourceVersion, object value)
-            : this(parameterName, db2Type, size, sourceColumn)
-        {
-            Direction = direction;
-            IsNullable = isNullable;
-            Precision = precision;
-            Scale = scale;
-            SourceVersion = sourceVersion;
-            Value = value;
         }
 
         public DB2Parameter(string parameterName, DbType dbType, int size, ParameterDirection direction, bool isNullable,
@@ -143,12 +125,6 @@ namespace IBM.Data.DB2
             _typeSet = false;
             _db2Type = DB2Type.VarChar;
             _dbType = DbType.String;
-        }
-
-        public object Clone()
-        {
-            var p = (DB2Parameter)MemberwiseClone();
-            return p;
         }
 
         public override string ToString()
@@ -283,21 +259,6 @@ namespace IBM.Data.DB2
         {
             _items.Add(value);
             return value;
-        }
-
-        public DB2Parameter Add(string parameterName, DB2Type db2Type)
-        {
-            return Add(new DB2Parameter(parameterName, db2Type));
-        }
-
-        public DB2Parameter Add(string parameterName, DB2Type db2Type, int size)
-        {
-            return Add(new DB2Parameter(parameterName, db2Type, size));
-        }
-
-        public DB2Parameter Add(string parameterName, object value)
-        {
-            return Add(new DB2Parameter(parameterName, value));
         }
 
         public override int Add(object value)

@@ -62,19 +62,6 @@ namespace IBM.Data.DB2
             }
         }
 
-        public static bool Unregister(string name)
-        {
-            lock (s_routines)
-            {
-                return s_routines.Remove(name);
-            }
-        }
-
-        public static bool IsRegistered(string name)
-        {
-            return Find(name) != null;
-        }
-
         internal static Func<DB2RoutineCall, DataSet> Find(string name)
         {
             lock (s_routines)

@@ -19,6 +19,10 @@ namespace IBM.Data.Tools.IBMObjects
         public string GetCheckOption() { return checkOption; }
         public void SetCheckOption(string value) { checkOption = value; }
 
+        /// <summary>True for a view the system owns (the catalog's own views).</summary>
+        [XmlIgnore]
+        public bool IsSystem { get; set; }
+
         // The XmlSerializer form of the members above.
         public string DefinitionText { get { return definitionText; } set { definitionText = value; } }
         public string CheckOption { get { return checkOption; } set { checkOption = value; } }
