@@ -16,43 +16,34 @@ static class Ddl
     /// <summary>ddl "cs" create|alter|drop kind schema name [file.xml [endpoint]]; script "cs" file.sql [debug]</summary>
     public static int Run(VSProvider provider, string[] args)
     {
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
-            if (args[1] == "script")
+            try
             {
-                // The designer runs its script with its configuration: debug builds procedures in debug mode.
-                string config = args.Length > 4 && args[4] == "debug" ? "<ConfigMisc><Debug>true</Debug></ConfigMisc>" : null;
-                Console.WriteLine(c.ExecuteScript(File.ReadAllText(args[3]), config));
-                Console.WriteLine("script done");
+                if (args[1] == "script")
+                {
+                    // The designer runs its script with its configuration: debug builds procedures in debug mode.
+                    string config = args.Length > 4 && args[4] == "debug" ? "<ConfigMisc><Debug>true</Debug></ConfigMisc>" : null;
+                    Console.WriteLine(c.ExecuteScript(File.ReadAllText(args[3]), config));
+                    Console.WriteLine("script done");
+                    return 0;
+                }
+                string action = args[3], kind = args[4], schema = args[5], name = args[6];
+                object changed = args.Length > 7 ? Load(args[7], c) : null;
+                // The web-service function wizard names the service's endpoint that the function calls.
+                if (changed is WebServiceFunction && args.Length > 8)
+                    c.IBMWebServiceConsumer.ProtocolDescription = args[8];
+                object original = action == "create" ? null : Original(c, kind, schema, name);
+                Console.WriteLine(Statements(c, action, kind, original, changed));
                 return 0;
             }
-            string action = args[3], kind = args[4], schema = args[5], name = args[6];
-            object changed = args.Length > 7 ? Load(args[7], c) : null;
-            // The web-service function wizard names the service's endpoint that the function calls.
-            if (changed is WebServiceFunction && args.Length > 8)
-                c.IBMWebServiceConsumer.ProtocolDescription = args[8];
-            object original = action == "create" ? null : Original(c, kind, schema, name);
-            Console.WriteLine(Statements(c, action, kind, original, changed));
-            return 0;
-        }
-        catch (VSCreateDDLException e)
-        {
-            Console.WriteLine("rejected: " + e.Message.Trim());
-            Console.WriteLine("partial DDL: " + e.DDL);
-            return 1;
-        }
-        catch (Exception e)
-        {
-            Program.Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+            catch (VSCreateDDLException e)
+            {
+                Console.WriteLine("rejected: " + e.Message.Trim());
+                Console.WriteLine("partial DDL: " + e.DDL);
+                return 1;
+            }
+        });
     }
 
     /// <summary>The providers' DDL for the action on an object of the kind.</summary>

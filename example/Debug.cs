@@ -24,24 +24,12 @@ static class Debug
     /// <summary>debug "cs" schema procedure [specific name]; resultsets "cs" schema specific name</summary>
     public static int Run(VSProvider provider, string[] args)
     {
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             if (args[1] == "resultsets")
                 return ResultSets(c, args[3], args[4]);
             return DebugProcedure(c, args[3], args[4], args.Length > 5 ? args[5] : args[4]);
-        }
-        catch (Exception e)
-        {
-            Program.Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
 
     static int DebugProcedure(VSConnection c, string schema, string name, string specificName)

@@ -107,11 +107,8 @@ static class Program
 
     static int Connect(VSProvider provider, string connectionString)
     {
-        DB2Connection connection = new DB2Connection(connectionString);
-        try
+        return Program.OnConnection(provider, connectionString, vsConnection =>
         {
-            connection.Open();
-            VSConnection vsConnection = provider.CreateConnection(connection);
             Console.WriteLine("connection: " + vsConnection.GetType().FullName);
             foreach (ProviderFeature feature in Enum.GetValues(typeof(ProviderFeature)))
             {
@@ -122,16 +119,7 @@ static class Program
             Print(vsConnection.GetDataReaderDbObject());
             Console.WriteLine("model: " + vsConnection.GetXml());
             return 0;
-        }
-        catch (Exception e)
-        {
-            Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
 
     static int Exec(VSProvider provider, string connectionString, string sql)
@@ -175,11 +163,8 @@ static class Program
     /// </summary>
     static int Browse(VSProvider provider, string connectionString, string kind, string schema, string tableTypes, string name)
     {
-        DB2Connection connection = new DB2Connection(connectionString);
-        try
+        return Program.OnConnection(provider, connectionString, c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             if (name == null)
                 c.AddConnection(new FilterInfo { SchemaFilter = schema, TableTypesFilter = tableTypes });
             switch (kind)
@@ -214,16 +199,7 @@ static class Program
             }
             Console.Error.WriteLine(Usage);
             return 2;
-        }
-        catch (Exception e)
-        {
-            Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
 
     /// <summary>
@@ -232,27 +208,15 @@ static class Program
     /// </summary>
     static int RunFunction(VSProvider provider, string[] args)
     {
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             VSCommand command = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF(args[3], args[4], args[5]);
             for (int i = 0; i < command.DbCommandInst.Parameters.Count && 6 + i < args.Length; i++)
                 command.DbCommandInst.Parameters[i].Value = args[6 + i];
             Console.WriteLine(command.DbCommandInst.CommandText);
             Console.WriteLine("value: " + command.DbCommandInst.ExecuteScalar());
             return 0;
-        }
-        catch (Exception e)
-        {
-            Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
 
     /// <summary>The rows as the IDE reads them: a header line of item names, then a line a row.</summary>
@@ -306,11 +270,8 @@ static class Program
     static int WebService(VSProvider provider, string[] args)
     {
         string verb = args[1], kind = args.Length > 3 ? args[3] : null;
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             AnswerDialogs(args[2]);
             bool done;
             switch (verb)
@@ -356,16 +317,7 @@ static class Program
             }
             Console.WriteLine(verb + (done ? " done" : " not done"));
             return done ? 0 : 1;
-        }
-        catch (Exception e)
-        {
-            Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
 
     /// <summary>
@@ -399,11 +351,8 @@ static class Program
     /// </summary>
     static int ProviderServices(VSProvider provider, string[] args)
     {
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             switch (args[1])
             {
                 case "datatype":
@@ -481,6 +430,29 @@ static class Program
             }
             Console.Error.WriteLine(Usage);
             return 2;
+        });
+    }
+
+    /// <summary>The function's type as the function list shows it: S scalar, T table.</summary>
+    static string FunctionType(VSConnection c, string schema, string name)
+    {
+        foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
+            if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && Convert.ToString(row["FUNCNAME"]).Trim() == name)
+                return Convert.ToString(row["TYPE"]).Trim();
+        return "S";
+    }
+
+    /// <summary>
+    /// Opens a DB2Connection on the server that the connection string names, wraps it as the IDE
+    /// does and runs a host action on it; a failure is reported as the provider sees it.
+    /// </summary>
+    internal static int OnConnection(VSProvider provider, string connectionString, Func<VSConnection, int> action)
+    {
+        DB2Connection connection = new DB2Connection(connectionString);
+        try
+        {
+            connection.Open();
+            return action(provider.CreateConnection(connection));
         }
         catch (Exception e)
         {
@@ -491,15 +463,6 @@ static class Program
         {
             connection.Close();
         }
-    }
-
-    /// <summary>The function's type as the function list shows it: S scalar, T table.</summary>
-    static string FunctionType(VSConnection c, string schema, string name)
-    {
-        foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
-            if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && Convert.ToString(row["FUNCNAME"]).Trim() == name)
-                return Convert.ToString(row["TYPE"]).Trim();
-        return "S";
     }
 
     internal static void Report(VSProvider provider, Exception e)

@@ -16,11 +16,8 @@ static class Zos
     /// <summary>build|runscript "cs" file.sql [option=value]...; template "cs" NEWPROCEDURE|NEWUDF</summary>
     public static int Run(VSProvider provider, string[] args)
     {
-        DB2Connection connection = new DB2Connection(args[2]);
-        try
+        return Program.OnConnection(provider, args[2], c =>
         {
-            connection.Open();
-            VSConnection c = provider.CreateConnection(connection);
             if (args[1] == "template")
             {
                 Console.WriteLine(c.GenerateScript(args[3]));
@@ -52,16 +49,7 @@ static class Zos
                 Console.WriteLine(messages.Trim());
             Console.WriteLine(args[1] + (string.IsNullOrEmpty(messages) ? " done" : " reported errors"));
             return string.IsNullOrEmpty(messages) ? 0 : 1;
-        }
-        catch (Exception e)
-        {
-            Program.Report(provider, e);
-            return 1;
-        }
-        finally
-        {
-            connection.Close();
-        }
+        });
     }
     /// <summary>
     /// The procedure designer's part on z/OS: the options, debug mode and parameters of a
