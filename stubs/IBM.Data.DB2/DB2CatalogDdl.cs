@@ -80,7 +80,7 @@ namespace IBM.Data.DB2
             string name = _s[_k].Name;
             Require(IsTable(old), old);
             foreach (string table in new[] { "TABLES", "COLUMNS", "INDEXES", "TABCONST", "KEYCOLUSE", "CHECKS", "REFERENCES", "TRIGGERS", "TABAUTH" })
-                Exec("UPDATE SYSCAT." + table + " SET TABNAME = ? WHERE TABSCHEMA = ? AND TABNAME = ?", name, old[0], old[1]);
+                _server.Exec("UPDATE SYSCAT." + table + " SET TABNAME = ? WHERE TABSCHEMA = ? AND TABNAME = ?", name, old[0], old[1]);
             return true;
         }
 
@@ -101,11 +101,11 @@ namespace IBM.Data.DB2
                 {
                     int i = first == "COLUMN" ? 1 : 0;
                     int type = clause.FindIndex(x => x.Is("TYPE"));
-                    Require(Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[i].Name) > 0, new[] { t[1], clause[i].Name });
+                    Require(_server.Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[i].Name) > 0, new[] { t[1], clause[i].Name });
                     if (type > 0)
                     {
                         object[] dt = DataType(clause, type + 1);
-                        Exec("UPDATE SYSCAT.COLUMNS SET TYPENAME = ?, LENGTH = ?, SCALE = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", dt[0], dt[1], dt[2], t[0], t[1], clause[i].Name);
+                        _server.Exec("UPDATE SYSCAT.COLUMNS SET TYPENAME = ?, LENGTH = ?, SCALE = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", dt[0], dt[1], dt[2], t[0], t[1], clause[i].Name);
                     }
                 }
                 else if (verb == "DROP" && first == "PRIMARY")
@@ -115,11 +115,11 @@ namespace IBM.Data.DB2
                     DropConstraint(t, name);
                 }
                 else if (verb == "DROP" && first == "COLUMN")
-                    Exec("DELETE FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[1].Name);
+                    _server.Exec("DELETE FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], clause[1].Name);
                 else if (verb == "DROP")
                 {
                     string name = clause[clause.Count - 1].Name;
-                    Require(Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0, new[] { t[1], name });
+                    Require(_server.Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0, new[] { t[1], name });
                     DropConstraint(t, name);
                 }
                 else
@@ -146,12 +146,12 @@ namespace IBM.Data.DB2
         private void AddColumn(string[] t, List<SqlToken> c)
         {
             string name = c[0].Name;
-            if (Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], name) > 0)
+            if (_server.Count("SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", t[0], t[1], name) > 0)
                 throw Error(-612, "42711", "\"" + name + "\" is a duplicate name.");
             object[] dt = DataType(c, 1);
             int def = c.FindIndex(x => x.Is("DEFAULT"));
             string defaultText = def > 0 && !c[def - 1].Is("BY") ? DB2SqlRewriter.Join(c.Skip(def + 1).TakeWhile(x => !x.Is("NOT") && !x.Is("GENERATED")).Select(x => new SqlToken(x.Kind, x.Text + " "))).Trim() : null;
-            Exec("INSERT INTO SYSCAT.COLUMNS (TABSCHEMA, TABNAME, COLNAME, COLNO, TYPESCHEMA, TYPENAME, LENGTH, SCALE, NULLS, IDENTITY, GENERATED, HIDDEN, \"DEFAULT\") " +
+            _server.Exec("INSERT INTO SYSCAT.COLUMNS (TABSCHEMA, TABNAME, COLNAME, COLNO, TYPESCHEMA, TYPENAME, LENGTH, SCALE, NULLS, IDENTITY, GENERATED, HIDDEN, \"DEFAULT\") " +
                 "VALUES (?, ?, ?, (SELECT COUNT(*) FROM SYSCAT.COLUMNS WHERE TABSCHEMA = ? AND TABNAME = ?), 'SYSIBM', ?, ?, ?, ?, ?, ?, ' ', ?)",
                 t[0], t[1], name, t[0], t[1], dt[0], dt[1], dt[2], c.Any(x => x.Is("NOT")) ? "N" : "Y", c.Any(x => x.Is("IDENTITY")) ? "Y" : "N",
                 c.Any(x => x.Is("ALWAYS")) ? "A" : c.Any(x => x.Is("GENERATED")) ? "D" : " ", defaultText);
@@ -162,22 +162,22 @@ namespace IBM.Data.DB2
             int i = 0;
             string name = c[0].Is("CONSTRAINT") ? c[1].Name : "SQL" + DateTime.Now.ToString("yyMMddHHmmssfff");
             if (c[0].Is("CONSTRAINT")) i = 2;
-            if (Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0)
+            if (_server.Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name) > 0)
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + name + "\" of type \"CONSTRAINT\".");
             string type = c[i].Is("PRIMARY") ? "P" : c[i].Is("UNIQUE") ? "U" : c[i].Is("CHECK") ? "K" : "F";
-            if (type == "P" && Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'", t[0], t[1]) > 0)
+            if (type == "P" && _server.Count("SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'", t[0], t[1]) > 0)
                 throw Error(-624, "42889", "The table \"" + t[1] + "\" cannot have more than one primary key.");
-            Exec("INSERT INTO SYSCAT.TABCONST (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, ENFORCED) VALUES (?, ?, ?, ?, ?, ?, 'Y')", name, t[0], t[1], User, User, type);
+            _server.Exec("INSERT INTO SYSCAT.TABCONST (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, ENFORCED) VALUES (?, ?, ?, ?, ?, ?, 'Y')", name, t[0], t[1], User, User, type);
             int open = c.FindIndex(x => x.IsPunct("("));
             if (type == "K")
             {
-                Exec("INSERT INTO SYSCAT.CHECKS (CONSTNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, QUALIFIER, TYPE, TEXT) VALUES (?, ?, ?, ?, ?, ?, 'C', ?)",
+                _server.Exec("INSERT INTO SYSCAT.CHECKS (CONSTNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, QUALIFIER, TYPE, TEXT) VALUES (?, ?, ?, ?, ?, ?, 'C', ?)",
                     name, User, User, t[0], t[1], t[0], Between(c, open));
                 return;
             }
             List<string> columns = Names(c, open);
             for (int n = 0; n < columns.Count; n++)
-                Exec("INSERT INTO SYSCAT.KEYCOLUSE (CONSTNAME, TABSCHEMA, TABNAME, COLNAME, COLSEQ) VALUES (?, ?, ?, ?, ?)", name, t[0], t[1], columns[n], n + 1);
+                _server.Exec("INSERT INTO SYSCAT.KEYCOLUSE (CONSTNAME, TABSCHEMA, TABNAME, COLNAME, COLSEQ) VALUES (?, ?, ?, ?, ?)", name, t[0], t[1], columns[n], n + 1);
             if (type == "F")
             {
                 int refs = c.FindIndex(x => x.Is("REFERENCES"));
@@ -185,7 +185,7 @@ namespace IBM.Data.DB2
                 string refSchema = qualified ? c[refs + 1].Name : _server.Registers.CurrentSchema, refTable = c[refs + (qualified ? 3 : 1)].Name;
                 Require(IsTable(new[] { refSchema, refTable }), new[] { refSchema, refTable });
                 int delete = c.FindIndex(x => x.Is("DELETE"));
-                Exec("INSERT INTO SYSCAT.REFERENCES (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, REFKEYNAME, REFTABSCHEMA, REFTABNAME, COLCOUNT, DELETERULE, UPDATERULE, FK_COLNAMES, PK_COLNAMES) " +
+                _server.Exec("INSERT INTO SYSCAT.REFERENCES (CONSTNAME, TABSCHEMA, TABNAME, OWNER, DEFINER, REFKEYNAME, REFTABSCHEMA, REFTABNAME, COLCOUNT, DELETERULE, UPDATERULE, FK_COLNAMES, PK_COLNAMES) " +
                     "VALUES (?, ?, ?, ?, ?, (SELECT CONSTNAME FROM SYSCAT.TABCONST WHERE TABSCHEMA = ? AND TABNAME = ? AND TYPE = 'P'), ?, ?, ?, ?, 'A', ?, ?)",
                     name, t[0], t[1], User, User, refSchema, refTable, refSchema, refTable, columns.Count,
                     delete < 0 ? "A" : c[delete + 1].Is("CASCADE") ? "C" : c[delete + 1].Is("SET") ? "N" : c[delete + 1].Is("RESTRICT") ? "R" : "A",
@@ -196,7 +196,7 @@ namespace IBM.Data.DB2
         private void DropConstraint(string[] t, string name)
         {
             foreach (string table in new[] { "TABCONST", "KEYCOLUSE", "CHECKS", "REFERENCES" })
-                Exec("DELETE FROM SYSCAT." + table + " WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name);
+                _server.Exec("DELETE FROM SYSCAT." + table + " WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", t[0], t[1], name);
         }
 
         // ---- indexes, views, triggers ----
@@ -207,7 +207,7 @@ namespace IBM.Data.DB2
             Expect("ON");
             string[] t = Name();
             if (!IsTable(t)) return false;
-            if (Count("SYSCAT.INDEXES WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]) > 0)
+            if (_server.Count("SYSCAT.INDEXES WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]) > 0)
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + i[0] + "." + i[1] + "\" of type \"INDEX\".");
             var columns = new List<string>();
             var orders = new List<string>();
@@ -220,36 +220,36 @@ namespace IBM.Data.DB2
             // or for an XML index GENERATE KEY USING XMLPATTERN 'pattern' AS SQL type.
             List<SqlToken> options = _s.Skip(_s.FindIndex(_k, x => x.IsPunct(")")) + 1).ToList();
             int pctFree = options.FindIndex(x => x.Is("PCTFREE")), minPctUsed = options.FindIndex(x => x.Is("MINPCTUSED")), pattern = options.FindIndex(x => x.Is("XMLPATTERN"));
-            Exec("INSERT INTO SYSCAT.INDEXES (INDSCHEMA, INDNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, COLNAMES, UNIQUERULE, COLCOUNT, INDEXTYPE, PCTFREE, MINPCTUSED, REVERSE_SCANS, USER_DEFINED) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, 1)",
+            _server.Exec("INSERT INTO SYSCAT.INDEXES (INDSCHEMA, INDNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, COLNAMES, UNIQUERULE, COLCOUNT, INDEXTYPE, PCTFREE, MINPCTUSED, REVERSE_SCANS, USER_DEFINED) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, 1)",
                 i[0], i[1], User, User, t[0], t[1], string.Concat(columns.Select((c, n) => (orders[n] == "D" ? "-" : "+") + c)), _s[1].Is("UNIQUE") ? "U" : "D", columns.Count,
                 pattern >= 0 ? "XVIL" : options.Any(x => x.Is("CLUSTER")) ? "CLUS" : "REG", pctFree >= 0 ? int.Parse(options[pctFree + 1].Text) : 10,
                 minPctUsed >= 0 ? int.Parse(options[minPctUsed + 1].Text) : 0, options.Any(x => x.Is("DISALLOW")) ? "N" : "Y");
             if (pattern >= 0)
-                Exec("INSERT INTO SYSIBM.SYSINDEXXMLPATTERNS (INDSCHEMA, INDNAME, PINDNAME, PATTERN, DATATYPE) VALUES (?, ?, ?, ?, ?)", i[0], i[1], i[1],
+                _server.Exec("INSERT INTO SYSIBM.SYSINDEXXMLPATTERNS (INDSCHEMA, INDNAME, PINDNAME, PATTERN, DATATYPE) VALUES (?, ?, ?, ?, ?)", i[0], i[1], i[1],
                     options[pattern + 1].StringValue, string.Concat(options.Skip(options.FindIndex(x => x.Is("SQL")) + 1).Select(x => x.Text)));
             for (int n = 0; n < columns.Count; n++)
-                Exec("INSERT INTO SYSCAT.INDEXCOLUSE (INDSCHEMA, INDNAME, COLNAME, COLSEQ, COLORDER) VALUES (?, ?, ?, ?, ?)", i[0], i[1], columns[n], n + 1, orders[n]);
+                _server.Exec("INSERT INTO SYSCAT.INDEXCOLUSE (INDSCHEMA, INDNAME, COLNAME, COLSEQ, COLORDER) VALUES (?, ?, ?, ?, ?)", i[0], i[1], columns[n], n + 1, orders[n]);
             return true;
         }
 
         /// <summary>The dropped index's columns and XML pattern.</summary>
         private bool DropIndexRows(string[] i)
         {
-            Exec("DELETE FROM SYSCAT.INDEXCOLUSE WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
-            Exec("DELETE FROM SYSIBM.SYSINDEXXMLPATTERNS WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
+            _server.Exec("DELETE FROM SYSCAT.INDEXCOLUSE WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
+            _server.Exec("DELETE FROM SYSIBM.SYSINDEXXMLPATTERNS WHERE INDSCHEMA = ? AND INDNAME = ?", i[0], i[1]);
             return true;
         }
 
         private bool CreateView(bool replace)
         {
             string[] v = Name();
-            if (Count("SYSCAT.SCHEMATA WHERE SCHEMANAME = ?", v[0]) == 0) return false;
+            if (_server.Count("SYSCAT.SCHEMATA WHERE SCHEMANAME = ?", v[0]) == 0) return false;
             if (IsTable(v) && !replace)
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + v[0] + "." + v[1] + "\" of type \"VIEW\".");
-            Exec("DELETE FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", v[0], v[1]);
-            Exec("DELETE FROM SYSCAT.VIEWS WHERE VIEWSCHEMA = ? AND VIEWNAME = ?", v[0], v[1]);
-            Exec("INSERT INTO SYSCAT.TABLES (TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, STATUS, CREATE_TIME) VALUES (?, ?, ?, ?, 'V', 'N', ?)", v[0], v[1], User, User, DateTime.Now);
-            Exec("INSERT INTO SYSCAT.VIEWS (VIEWSCHEMA, VIEWNAME, OWNER, DEFINER, SEQNO, VIEWCHECK, READONLY, VALID, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, 1, ?, 'N', 'Y', ?, ?)",
+            _server.Exec("DELETE FROM SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", v[0], v[1]);
+            _server.Exec("DELETE FROM SYSCAT.VIEWS WHERE VIEWSCHEMA = ? AND VIEWNAME = ?", v[0], v[1]);
+            _server.Exec("INSERT INTO SYSCAT.TABLES (TABSCHEMA, TABNAME, OWNER, DEFINER, TYPE, STATUS, CREATE_TIME) VALUES (?, ?, ?, ?, 'V', 'N', ?)", v[0], v[1], User, User, DateTime.Now);
+            _server.Exec("INSERT INTO SYSCAT.VIEWS (VIEWSCHEMA, VIEWNAME, OWNER, DEFINER, SEQNO, VIEWCHECK, READONLY, VALID, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, 1, ?, 'N', 'Y', ?, ?)",
                 v[0], v[1], User, User, _s.Any(x => x.Is("CHECK")) ? "C" : "N", _server.Registers.CurrentSchema, _text.Trim());
             return true;
         }
@@ -261,10 +261,10 @@ namespace IBM.Data.DB2
             _k = on + 1;
             string[] t = Name();
             if (!IsTable(t)) return false;
-            if (Count("SYSCAT.TRIGGERS WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", tr[0], tr[1]) > 0)
+            if (_server.Count("SYSCAT.TRIGGERS WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", tr[0], tr[1]) > 0)
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + tr[0] + "." + tr[1] + "\" of type \"TRIGGER\".");
             List<SqlToken> head = _s.Take(on).ToList();
-            Exec("INSERT INTO SYSCAT.TRIGGERS (TRIGSCHEMA, TRIGNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, TRIGTIME, TRIGEVENT, GRANULARITY, VALID, CREATE_TIME, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
+            _server.Exec("INSERT INTO SYSCAT.TRIGGERS (TRIGSCHEMA, TRIGNAME, OWNER, DEFINER, TABSCHEMA, TABNAME, TRIGTIME, TRIGEVENT, GRANULARITY, VALID, CREATE_TIME, QUALIFIER, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
                 tr[0], tr[1], User, User, t[0], t[1], head.Any(x => x.Is("BEFORE")) ? "B" : head.Any(x => x.Is("AFTER")) ? "A" : "I",
                 head.Any(x => x.Is("INSERT")) ? "I" : head.Any(x => x.Is("UPDATE")) ? "U" : "D", _s.Any(x => x.Is("STATEMENT")) ? "S" : "R", DateTime.Now, _server.Registers.CurrentSchema, _text.Trim());
             return true;
@@ -287,17 +287,17 @@ namespace IBM.Data.DB2
             int language = _s.FindIndex(x => x.Is("LANGUAGE"));
             int mode;
             lock (s_compileMode) s_compileMode.TryGetValue(_server.Folder, out mode);
-            Exec("INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, VALID, CREATE_TIME, DEBUG_MODE, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
+            _server.Exec("INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, VALID, CREATE_TIME, DEBUG_MODE, TEXT) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'Y', ?, ?, ?)",
                 r[0], r[1], type, User, User, specificName, language < 0 || _s[language + 1].Is("SQL") ? "Q" : "E", parms, language < 0 ? "SQL" : _s[language + 1].Name, DateTime.Now, mode == 1 ? "ALLOW" : "DISALLOW", _text.Trim());
             if (type == "P")
-                Exec("INSERT INTO SYSCAT.PROCEDURES (PROCSCHEMA, PROCNAME, SPECIFICNAME, DEFINER, PARM_COUNT, ORIGIN, CREATE_TIME, LANGUAGE, VALID, TEXT) VALUES (?, ?, ?, ?, ?, 'Q', ?, 'SQL', 'Y', ?)",
+                _server.Exec("INSERT INTO SYSCAT.PROCEDURES (PROCSCHEMA, PROCNAME, SPECIFICNAME, DEFINER, PARM_COUNT, ORIGIN, CREATE_TIME, LANGUAGE, VALID, TEXT) VALUES (?, ?, ?, ?, ?, 'Q', ?, 'SQL', 'Y', ?)",
                     r[0], r[1], specificName, User, parms, DateTime.Now, _text.Trim());
             else
             {
                 string functionType = _s.Any(x => x.Is("TABLE")) ? "T" : "S";
-                Exec("INSERT INTO SYSCAT.FUNCTIONS (METHOD, FUNCSCHEMA, FUNCNAME, SPECIFICNAME, DEFINER, ORIGIN, TYPE, PARM_COUNT, CREATE_TIME, LANGUAGE) VALUES ('N', ?, ?, ?, ?, 'Q', ?, ?, ?, ?)",
+                _server.Exec("INSERT INTO SYSCAT.FUNCTIONS (METHOD, FUNCSCHEMA, FUNCNAME, SPECIFICNAME, DEFINER, ORIGIN, TYPE, PARM_COUNT, CREATE_TIME, LANGUAGE) VALUES ('N', ?, ?, ?, ?, 'Q', ?, ?, ?, ?)",
                     r[0], r[1], specificName, User, functionType, parms, DateTime.Now, language < 0 ? "SQL" : _s[language + 1].Name);
-                Exec("UPDATE SYSCAT.ROUTINES SET ASSIGN_FUNCTION = 'N', FUNCTIONTYPE = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", functionType, r[0], specificName);
+                _server.Exec("UPDATE SYSCAT.ROUTINES SET ASSIGN_FUNCTION = 'N', FUNCTIONTYPE = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", functionType, r[0], specificName);
             }
             AddParameters(r, type, specificName, parms > 0 ? _k : -1);
             return true;
@@ -323,19 +323,19 @@ namespace IBM.Data.DB2
                     rows.Add(new object[] { c[0].Name, "R", rows.Count(x => (string)x[1] == "R") + 1, DataType(c, 1) });
             else if (type == "F" && returns > 0)
                 rows.Add(new object[] { null, "C", 0, DataType(_s, returns + 1) });
-            Exec("UPDATE SYSCAT.ROUTINES SET RESULT_COLS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", Math.Max(1, rows.Count(x => (string)x[1] == "R")), r[0], specificName);
+            _server.Exec("UPDATE SYSCAT.ROUTINES SET RESULT_COLS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", Math.Max(1, rows.Count(x => (string)x[1] == "R")), r[0], specificName);
             foreach (object[] row in rows)
             {
                 object[] dt = (object[])row[3];
-                Exec("INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                _server.Exec("INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
                     r[0], r[1], specificName, row[0], row[1], row[2], dt[0], dt[1], dt[2]);
-                Exec("INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                _server.Exec("INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
                     r[0], r[1], type, specificName, row[0], row[1], row[2], dt[0], dt[1], dt[2]);
                 if (type == "P")
-                    Exec("INSERT INTO SYSCAT.PROCPARMS (PROCSCHEMA, PROCNAME, SPECIFICNAME, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE, PARM_MODE) VALUES (?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?, ?)",
+                    _server.Exec("INSERT INTO SYSCAT.PROCPARMS (PROCSCHEMA, PROCNAME, SPECIFICNAME, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE, PARM_MODE) VALUES (?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?, ?)",
                         r[0], r[1], specificName, row[2], row[0], dt[0], dt[1], dt[2], (string)row[1] == "P" ? "IN" : (string)row[1] == "O" ? "OUT" : "INOUT");
                 else
-                    Exec("INSERT INTO SYSCAT.FUNCPARMS (FUNCSCHEMA, FUNCNAME, SPECIFICNAME, ROWTYPE, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
+                    _server.Exec("INSERT INTO SYSCAT.FUNCPARMS (FUNCSCHEMA, FUNCNAME, SPECIFICNAME, ROWTYPE, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES (?, ?, ?, ?, ?, ?, 'SYSIBM', ?, ?, ?)",
                         r[0], r[1], specificName, row[1], row[2], row[0], dt[0], dt[1], dt[2]);
             }
         }
@@ -347,7 +347,7 @@ namespace IBM.Data.DB2
             _k = specific ? 3 : 2;
             string[] r = Name();
             string name = specific ? r[1] : Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", r[0], r[1], type);
-            Require(name != null && Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", r[0], name) > 0, r);
+            Require(name != null && _server.Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", r[0], name) > 0, r);
             DeleteRoutine(r[0], name);
             return true;
         }
@@ -366,14 +366,14 @@ namespace IBM.Data.DB2
 
         private void DeleteRoutine(string schema, string specificName)
         {
-            Exec("DELETE FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            Exec("DELETE FROM SYSCAT.PROCEDURES WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            Exec("DELETE FROM SYSCAT.FUNCTIONS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.PROCEDURES WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.FUNCTIONS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
             foreach (string table in new[] { "SYSCAT.ROUTINEPARMS", "SYSIBM.SYSROUTINEPARMS" })
-                Exec("DELETE FROM " + table + " WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            Exec("DELETE FROM SYSCAT.PROCPARMS WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            Exec("DELETE FROM SYSCAT.FUNCPARMS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+                _server.Exec("DELETE FROM " + table + " WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.PROCPARMS WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            _server.Exec("DELETE FROM SYSCAT.FUNCPARMS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
         }
 
         // ---- authorization and comments ----
@@ -381,9 +381,9 @@ namespace IBM.Data.DB2
         private bool CreateRole()
         {
             string role = _s[2].Name;
-            if (Count("SYSCAT.ROLES WHERE ROLENAME = ?", role) > 0)
+            if (_server.Count("SYSCAT.ROLES WHERE ROLENAME = ?", role) > 0)
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + role + "\" of type \"ROLE\".");
-            Exec("INSERT INTO SYSCAT.ROLES (ROLENAME, CREATE_TIME) VALUES (?, ?)", role, DateTime.Now);
+            _server.Exec("INSERT INTO SYSCAT.ROLES (ROLENAME, CREATE_TIME) VALUES (?, ?)", role, DateTime.Now);
             return true;
         }
 
@@ -402,7 +402,7 @@ namespace IBM.Data.DB2
             if (_k < _s.Count && _s[_k].IsPunct("(")) _k = _s.FindIndex(_k, x => x.IsPunct(")")) + 1;
             string specificName = routine == null ? null : specific ? o[1] : Scalar("SELECT SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", o[0], o[1], routine);
             if (routine == null && !IsTable(o)) return false;
-            Require(routine == null || (specificName != null && Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", o[0], specificName) > 0), o);
+            Require(routine == null || (specificName != null && _server.Count("SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", o[0], specificName) > 0), o);
             _k++;
             string value = grant ? (_s.Any(x => x.Is("OPTION")) ? "G" : "Y") : "N";
             for (; _k < _s.Count && !_s[_k].Is("WITH") && !_s[_k].Is("BY"); _k++)
@@ -413,15 +413,15 @@ namespace IBM.Data.DB2
                 string grantee = _s[_k].Name;
                 if (routine != null)
                 {
-                    Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ?", grantee, o[0], specificName);
+                    _server.Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ?", grantee, o[0], specificName);
                     if (grant)
-                        Exec("INSERT INTO SYSCAT.ROUTINEAUTH (GRANTOR, GRANTEE, GRANTEETYPE, SCHEMA, SPECIFICNAME, ROUTINETYPE, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, ?, ?)", User, grantee, kind ?? "U", o[0], specificName, routine, value);
+                        _server.Exec("INSERT INTO SYSCAT.ROUTINEAUTH (GRANTOR, GRANTEE, GRANTEETYPE, SCHEMA, SPECIFICNAME, ROUTINETYPE, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, ?, ?)", User, grantee, kind ?? "U", o[0], specificName, routine, value);
                     continue;
                 }
-                if (Count("SYSCAT.TABAUTH WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", grantee, o[0], o[1]) == 0)
-                    Exec("INSERT INTO SYSCAT.TABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TABSCHEMA, TABNAME, CONTROLAUTH, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, SELECTAUTH, REFAUTH, UPDATEAUTH) VALUES (?, ?, ?, ?, ?, 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N')", User, grantee, kind ?? "U", o[0], o[1]);
+                if (_server.Count("SYSCAT.TABAUTH WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", grantee, o[0], o[1]) == 0)
+                    _server.Exec("INSERT INTO SYSCAT.TABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TABSCHEMA, TABNAME, CONTROLAUTH, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, SELECTAUTH, REFAUTH, UPDATEAUTH) VALUES (?, ?, ?, ?, ?, 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N')", User, grantee, kind ?? "U", o[0], o[1]);
                 foreach (string privilege in privileges)
-                    Exec("UPDATE SYSCAT.TABAUTH SET " + (privilege == "REFERENCES" ? "REF" : privilege) + "AUTH = ? WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", value, grantee, o[0], o[1]);
+                    _server.Exec("UPDATE SYSCAT.TABAUTH SET " + (privilege == "REFERENCES" ? "REF" : privilege) + "AUTH = ? WHERE GRANTEE = ? AND TABSCHEMA = ? AND TABNAME = ?", value, grantee, o[0], o[1]);
             }
             return true;
         }
@@ -441,15 +441,15 @@ namespace IBM.Data.DB2
             int rows;
             switch (kind)
             {
-                case "TABLE": case "VIEW": rows = Exec("UPDATE SYSCAT.TABLES SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ?", text, parts[0], parts[1]); break;
-                case "COLUMN": rows = Exec("UPDATE SYSCAT.COLUMNS SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", text, parts[0], parts[1], parts[2]); break;
-                case "CONSTRAINT": rows = Exec("UPDATE SYSCAT.TABCONST SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", text, parts[0], parts[1], parts[2]); break;
-                case "INDEX": rows = Exec("UPDATE SYSCAT.INDEXES SET REMARKS = ? WHERE INDSCHEMA = ? AND INDNAME = ?", text, parts[0], parts[1]); break;
-                case "TRIGGER": rows = Exec("UPDATE SYSCAT.TRIGGERS SET REMARKS = ? WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", text, parts[0], parts[1]); break;
+                case "TABLE": case "VIEW": rows = _server.Exec("UPDATE SYSCAT.TABLES SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ?", text, parts[0], parts[1]); break;
+                case "COLUMN": rows = _server.Exec("UPDATE SYSCAT.COLUMNS SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND COLNAME = ?", text, parts[0], parts[1], parts[2]); break;
+                case "CONSTRAINT": rows = _server.Exec("UPDATE SYSCAT.TABCONST SET REMARKS = ? WHERE TABSCHEMA = ? AND TABNAME = ? AND CONSTNAME = ?", text, parts[0], parts[1], parts[2]); break;
+                case "INDEX": rows = _server.Exec("UPDATE SYSCAT.INDEXES SET REMARKS = ? WHERE INDSCHEMA = ? AND INDNAME = ?", text, parts[0], parts[1]); break;
+                case "TRIGGER": rows = _server.Exec("UPDATE SYSCAT.TRIGGERS SET REMARKS = ? WHERE TRIGSCHEMA = ? AND TRIGNAME = ?", text, parts[0], parts[1]); break;
                 case "PROCEDURE": case "FUNCTION":
-                    rows = Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", text, parts[0], parts[1], kind.Substring(0, 1)); break;
+                    rows = _server.Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = ?", text, parts[0], parts[1], kind.Substring(0, 1)); break;
                 case "SPECIFIC PROCEDURE": case "SPECIFIC FUNCTION":
-                    rows = Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", text, parts[0], parts[1]); break;
+                    rows = _server.Exec("UPDATE SYSCAT.ROUTINES SET REMARKS = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", text, parts[0], parts[1]); break;
                 default: return false;
             }
             Require(rows > 0, parts.ToArray());
@@ -552,12 +552,12 @@ namespace IBM.Data.DB2
 
         private bool IsTable(string[] t)
         {
-            return Count("SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", t[0], t[1]) > 0;
+            return _server.Count("SYSCAT.TABLES WHERE TABSCHEMA = ? AND TABNAME = ?", t[0], t[1]) > 0;
         }
 
         private bool Drop(string table, string schemaColumn, string nameColumn, string[] name)
         {
-            Require(Exec("DELETE FROM " + table + " WHERE " + schemaColumn + " = ? AND " + nameColumn + " = ?", name[0], name[1]) > 0, name);
+            Require(_server.Exec("DELETE FROM " + table + " WHERE " + schemaColumn + " = ? AND " + nameColumn + " = ?", name[0], name[1]) > 0, name);
             return true;
         }
 
@@ -571,25 +571,11 @@ namespace IBM.Data.DB2
             return new DB2Exception(code, state, text, _server.ServerType);
         }
 
-        private int Count(string from, params object[] values)
-        {
-            return Convert.ToInt32(Query("SELECT COUNT(*) FROM " + from, values).Rows[0][0]);
-        }
-
         private string Scalar(string sql, params object[] values)
         {
-            DataTable table = Query(sql, values);
+            DataTable table = _server.Query(sql, values);
             return table.Rows.Count == 0 || table.Rows[0].IsNull(0) ? null : Convert.ToString(table.Rows[0][0]).Trim();
         }
 
-        private DataTable Query(string sql, params object[] values)
-        {
-            return _server.Query(sql, values);
-        }
-
-        private int Exec(string sql, params object[] values)
-        {
-            return _server.Exec(sql, values);
-        }
     }
 }

@@ -19,6 +19,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
+using static IBM.Data.DB2.DB2Routines;
 
 namespace IBM.Data.DB2
 {
@@ -331,7 +332,7 @@ namespace IBM.Data.DB2
             bool luw = server.Platform == "luw";
             int major;
             int.TryParse((server.ServerVersion ?? "").Split('.')[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out major);
-            bool exists = server.Platform != null && Setting(server.Folder, "Debugger") != "no";
+            bool exists = server.Platform != null && !string.Equals(server.Setting("Debugger"), "no", StringComparison.OrdinalIgnoreCase);
             if (psmd || call.Name.StartsWith("DB2DEBUG.", StringComparison.OrdinalIgnoreCase))
                 exists = exists && luw;
             else if (luw && major < 9)
@@ -517,25 +518,10 @@ namespace IBM.Data.DB2
             return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (long)d : 0;
         }
 
-        private static string Text(DB2Parameter parameter)
-        {
-            return parameter.Value == null || parameter.Value is DBNull ? null : Convert.ToString(parameter.Value, CultureInfo.InvariantCulture).Trim();
-        }
-
         private static string Escape(string text)
         {
             return System.Security.SecurityElement.Escape(text ?? "");
         }
 
-        private static string Setting(string folder, string key)
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(folder, "server.ini")))
-            {
-                int eq = line.IndexOf('=');
-                if (eq > 0 && line.Substring(0, eq).Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    return line.Substring(eq + 1).Trim().ToLowerInvariant();
-            }
-            return null;
-        }
     }
 }

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Xml;
+using static IBM.Data.DB2.DB2Routines;
 
 namespace IBM.Data.DB2
 {
@@ -132,7 +133,7 @@ namespace IBM.Data.DB2
         private static string Root(DB2RoutineCall call, int minArguments)
         {
             DB2Server server = call.Connection.OpenServer();
-            if (server.Platform != "luw" || Setting(server.Folder, "WebServices") == "no")
+            if (server.Platform != "luw" || string.Equals(server.Setting("WebServices"), "no", StringComparison.OrdinalIgnoreCase))
             {
                 throw new DB2Exception(-440, "42884", "No authorized routine named \"" + call.Name
                     + "\" of type \"PROCEDURE\" having compatible arguments was found.", server.ServerType);
@@ -143,17 +144,6 @@ namespace IBM.Data.DB2
                     + "\" of type \"PROCEDURE\" having compatible arguments was found.", server.ServerType);
             }
             return Path.Combine(server.Folder, "webservices");
-        }
-
-        private static string Setting(string folder, string key)
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(folder, "server.ini")))
-            {
-                int eq = line.IndexOf('=');
-                if (eq > 0 && line.Substring(0, eq).Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    return line.Substring(eq + 1).Trim().ToLowerInvariant();
-            }
-            return null;
         }
 
         /// <summary>Sets outmsg and outrc, the last two arguments (and url, before them, to null on an error).</summary>
@@ -170,11 +160,6 @@ namespace IBM.Data.DB2
         private static string Url(string group, string fileName)
         {
             return "http://localhost/" + group + "/" + fileName + "/TEST";
-        }
-
-        private static string Text(DB2Parameter p)
-        {
-            return p.Value == null || p.Value is DBNull ? null : Convert.ToString(p.Value).Trim();
         }
 
         private static string CheckName(string name, string what)

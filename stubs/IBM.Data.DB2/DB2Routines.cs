@@ -3,6 +3,7 @@
 // work through the calling connection, on the stand-in's store.
 
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Data;
 
@@ -41,6 +42,12 @@ namespace IBM.Data.DB2
     {
         private static readonly Dictionary<string, Func<DB2RoutineCall, DataSet>> s_routines =
             new Dictionary<string, Func<DB2RoutineCall, DataSet>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>An argument's value as trimmed text; null for NULL.</summary>
+        internal static string Text(DB2Parameter parameter)
+        {
+            return parameter.Value == null || parameter.Value is DBNull ? null : Convert.ToString(parameter.Value, CultureInfo.InvariantCulture).Trim();
+        }
 
         static DB2Routines()
         {

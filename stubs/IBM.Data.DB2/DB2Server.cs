@@ -31,6 +31,8 @@ namespace IBM.Data.DB2
         public string ServerType;
         public string ServerVersion;
         public SqlRegisters Registers = new SqlRegisters();
+        /// <summary>The other lines of server.ini (WLM=, Debugger=, WebServices=, …): what this server offers.</summary>
+        public readonly Dictionary<string, string> Settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<string, string> OtherRegisters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public SqliteConnection Store;
         public DB2Connection Connection;
@@ -49,6 +51,11 @@ namespace IBM.Data.DB2
             return table;
         }
 
+        internal int Count(string from, params object[] values)
+        {
+            return Convert.ToInt32(Query("SELECT COUNT(*) FROM " + from, values).Rows[0][0]);
+        }
+
         internal int Exec(string sql, params object[] values)
         {
             return Command(sql, values).ExecuteNonQuery();
@@ -60,6 +67,13 @@ namespace IBM.Data.DB2
             foreach (object value in values)
                 command.Parameters.Add(new DB2Parameter("", value ?? DBNull.Value));
             return command;
+        }
+
+        /// <summary>A setting of server.ini; null where the file has none.</summary>
+        internal string Setting(string key)
+        {
+            string value;
+            return Settings.TryGetValue(key, out value) ? value : null;
         }
 
         public static DB2Server Open(DB2Connection connection, DB2ConnectionStringBuilder settings)
@@ -91,6 +105,7 @@ namespace IBM.Data.DB2
                     int colon = value.IndexOf(':');
                     users[colon < 0 ? value : value.Substring(0, colon)] = colon < 0 ? "" : value.Substring(colon + 1);
                 }
+                else server.Settings[key] = value;
             }
 
             string user = settings.UserID;

@@ -13,6 +13,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using static IBM.Data.DB2.DB2Routines;
 
 namespace IBM.Data.DB2
 {
@@ -367,7 +368,7 @@ namespace IBM.Data.DB2
 
         private static bool KnownEnvironment(DB2Connection connection, DB2Server server, string environment)
         {
-            string listed = Setting(server.Folder, "WLM");
+            string listed = server.Setting("WLM");
             if (listed != null && listed.Split(',').Any(e => e.Trim().Equals(environment, StringComparison.OrdinalIgnoreCase)))
                 return true;
             using (var cmd = new DB2Command("SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE UPPER(WLM_ENVIRONMENT) = ?", connection))
@@ -383,7 +384,7 @@ namespace IBM.Data.DB2
         private static DataSet DebuggerLevel(DB2RoutineCall call)
         {
             DB2Server server = Server(call, 2);
-            if (string.Equals(Setting(server.Folder, "Debugger"), "no", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(server.Setting("Debugger"), "no", StringComparison.OrdinalIgnoreCase))
                 throw NoRoutine(call, server);
             string[] parts = (server.ServerVersion ?? "").Split('.');
             int major, minor;
@@ -426,25 +427,10 @@ namespace IBM.Data.DB2
             }
         }
 
-        private static string Setting(string folder, string key)
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(folder, "server.ini")))
-            {
-                int eq = line.IndexOf('=');
-                if (eq > 0 && line.Substring(0, eq).Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    return line.Substring(eq + 1).Trim();
-            }
-            return null;
-        }
-
         private static bool Empty(DB2Parameter p)
         {
             return string.IsNullOrEmpty(Text(p));
         }
 
-        private static string Text(DB2Parameter p)
-        {
-            return p.Value == null || p.Value is DBNull ? null : Convert.ToString(p.Value, CultureInfo.InvariantCulture).Trim();
-        }
     }
 }

@@ -146,30 +146,30 @@ namespace IBM.Data.DB2
             if (language == null) language = external == null ? "SPL" : "C";
 
             string types = string.Join(",", columns.Take(numargs).Select(c => Convert.ToString(c[4])));
-            foreach (DataRow row in Query("SELECT procid FROM informix.sysprocedures WHERE rtrim(owner) = ? AND procname = ?", owner, name[1]).Rows)
+            foreach (DataRow row in _server.Query("SELECT procid FROM informix.sysprocedures WHERE rtrim(owner) = ? AND procname = ?", owner, name[1]).Rows)
             {
-                if (ParamTypes(Convert.ToInt32(row[0])) == types || (specific != null && Count("informix.sysprocedures WHERE specificname = ?", specific) > 0))
+                if (ParamTypes(Convert.ToInt32(row[0])) == types || (specific != null && _server.Count("informix.sysprocedures WHERE specificname = ?", specific) > 0))
                     throw new DB2Exception(-674, "42710", "Routine (" + name[1] + ") already exists in the database.", _server.ServerType);
             }
 
-            int procid = Convert.ToInt32(Query("SELECT coalesce(max(procid), 0) + 1 FROM informix.sysprocedures").Rows[0][0]);
-            object langid = Query("SELECT langid FROM informix.sysroutinelangs WHERE lower(rtrim(langname)) = lower(?)", language).Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault()
+            int procid = Convert.ToInt32(_server.Query("SELECT coalesce(max(procid), 0) + 1 FROM informix.sysprocedures").Rows[0][0]);
+            object langid = _server.Query("SELECT langid FROM informix.sysroutinelangs WHERE lower(rtrim(langname)) = lower(?)", language).Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault()
                 ?? (language.Equals("C", StringComparison.OrdinalIgnoreCase) ? 1 : language.Equals("JAVA", StringComparison.OrdinalIgnoreCase) ? 3 : 2);
-            Exec("INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, specificname, externalname, paramstyle, langid, variant, paramtypes)"
+            _server.Exec("INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, specificname, externalname, paramstyle, langid, variant, paramtypes)"
                 + " VALUES (?, ?, ?, ?, ?, ?, ?, ?, 'I', ?, ?, ?)",
                 name[1], owner, procid, dba ? "D" : "O", numargs, isProcedure ? "t" : "f", specific, external, langid, variant ? "t" : "f", types);
             for (int i = 0; i < columns.Count; i++)
             {
-                Exec("INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (?, ?, ?, ?, ?, ?)",
+                _server.Exec("INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (?, ?, ?, ?, ?, ?)",
                     procid, i + 1, columns[i][0], columns[i][1], columns[i][2], columns[i][3]);
             }
             for (int at = 0, seqno = 1; at < _text.Length; at += 256, seqno++)
             {
-                Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'T', ?, ?)", procid, seqno, _text.Substring(at, Math.Min(256, _text.Length - at)));
+                _server.Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'T', ?, ?)", procid, seqno, _text.Substring(at, Math.Min(256, _text.Length - at)));
             }
             if (document != null)
-                Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'D', 1, ?)", procid, document);
-            Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, 'public', ?, 'e')", owner, procid);
+                _server.Exec("INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (?, 'D', 1, ?)", procid, document);
+            _server.Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, 'public', ?, 'e')", owner, procid);
             return true;
         }
 
@@ -277,7 +277,7 @@ namespace IBM.Data.DB2
         {
             int procid = Routine(specific);
             foreach (string table in new[] { "sysproccolumns", "sysprocbody", "sysprocauth", "sysprocedures" })
-                Exec("DELETE FROM informix." + table + " WHERE procid = ?", procid);
+                _server.Exec("DELETE FROM informix." + table + " WHERE procid = ?", procid);
             return true;
         }
 
@@ -298,7 +298,7 @@ namespace IBM.Data.DB2
             string sql = "SELECT procid FROM informix.sysprocedures WHERE " + (specific ? "specificname" : "procname") + " = ?"
                 + (name[0] != null ? " AND rtrim(owner) = ?" : "")
                 + (kind == "PROCEDURE" ? " AND isproc = 't'" : kind == "FUNCTION" ? " AND isproc = 'f'" : "");
-            List<int> found = Query(sql, name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] }).Rows.Cast<DataRow>()
+            List<int> found = _server.Query(sql, name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] }).Rows.Cast<DataRow>()
                 .Select(r => Convert.ToInt32(r[0])).Where(id => types == null || ParamTypes(id) == types).ToList();
             if (found.Count != 1)
             {
@@ -334,7 +334,7 @@ namespace IBM.Data.DB2
             {
                 if (At("TABLE")) _k++;
                 string[] name = Name();
-                DataTable found = Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+                DataTable found = _server.Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
                     name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
                 if (found.Rows.Count == 0)
                     throw new DB2Exception(-206, "42704", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
@@ -355,21 +355,21 @@ namespace IBM.Data.DB2
                 {
                     if (!privileges.All(p => p == "EXECUTE" || p == "ALL"))
                         throw new DB2Exception(-201, "42601", "A syntax error has occurred (" + string.Join(", ", privileges) + " on a routine).", _server.ServerType);
-                    Exec("DELETE FROM informix.sysprocauth WHERE procid = ? AND grantee = ?", id, grantee);
+                    _server.Exec("DELETE FROM informix.sysprocauth WHERE procid = ? AND grantee = ?", id, grantee);
                     if (grant)
-                        Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, ?, ?, ?)", grantor, grantee, id, withGrant ? "E" : "e");
+                        _server.Exec("INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES (?, ?, ?, ?)", grantor, grantee, id, withGrant ? "E" : "e");
                     continue;
                 }
-                DataTable held = Query("SELECT grantor, tabauth FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
+                DataTable held = _server.Query("SELECT grantor, tabauth FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
                 char[] auth = (held.Rows.Count > 0 ? Convert.ToString(held.Rows[0][1]) : "").PadRight(9, '-').ToCharArray();
                 for (int i = 0; i < TableLetters.Length; i++)
                 {
                     if (TablePrivileges[i].Length == 0 || !privileges.Contains(TablePrivileges[i]) && !(privileges.Contains("ALL") && i < 8)) continue;
                     auth[i] = !grant ? '-' : withGrant ? char.ToUpperInvariant(TableLetters[i]) : auth[i] == char.ToUpperInvariant(TableLetters[i]) ? auth[i] : TableLetters[i];
                 }
-                Exec("DELETE FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
+                _server.Exec("DELETE FROM informix.systabauth WHERE tabid = ? AND grantee = ?", id, grantee);
                 if (new string(auth).Trim('-').Length != 0)
-                    Exec("INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES (?, ?, ?, ?)",
+                    _server.Exec("INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES (?, ?, ?, ?)",
                         held.Rows.Count > 0 ? held.Rows[0][0] : grantor, grantee, id, new string(auth));
             }
             return true;
@@ -403,11 +403,11 @@ namespace IBM.Data.DB2
             }
             if (!At("BEFORE", "FOR", "AFTER"))
                 throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
-            if (Count("informix.systriggers WHERE trigname = ?", name[1]) > 0)
+            if (_server.Count("informix.systriggers WHERE trigname = ?", name[1]) > 0)
                 throw new DB2Exception(-601, "42710", "Trigger (" + name[1] + ") already exists in the database.", _server.ServerType);
 
-            int trigid = Convert.ToInt32(Query("SELECT coalesce(max(trigid), 0) + 1 FROM informix.systriggers").Rows[0][0]);
-            Exec("INSERT INTO informix.systriggers (trigid, trigname, owner, tabid, event, old, new) VALUES (?, ?, ?, ?, ?, ?, ?)",
+            int trigid = Convert.ToInt32(_server.Query("SELECT coalesce(max(trigid), 0) + 1 FROM informix.systriggers").Rows[0][0]);
+            _server.Exec("INSERT INTO informix.systriggers (trigid, trigname, owner, tabid, event, old, new) VALUES (?, ?, ?, ?, ?, ?, ?)",
                 trigid, name[1], name[0] ?? _server.Registers.User.ToLowerInvariant(), tabid, instead ? trigEvent.ToLowerInvariant() : trigEvent, oldName, newName);
             // The header (D) is the text before the action's first word, the action (A) the rest.
             List<SqlToken> all = DB2SqlRewriter.Tokenize(_text);
@@ -421,19 +421,19 @@ namespace IBM.Data.DB2
         private void Body(int trigid, string datakey, string text)
         {
             for (int at = 0, seqno = 0; at < text.Length; at += 256, seqno++)
-                Exec("INSERT INTO informix.systrigbody (trigid, datakey, seqno, data) VALUES (?, ?, ?, ?)", trigid, datakey, seqno, text.Substring(at, Math.Min(256, text.Length - at)));
+                _server.Exec("INSERT INTO informix.systrigbody (trigid, datakey, seqno, data) VALUES (?, ?, ?, ?)", trigid, datakey, seqno, text.Substring(at, Math.Min(256, text.Length - at)));
         }
 
         /// <summary>DROP TRIGGER [owner.]name.</summary>
         private bool DropTrigger()
         {
             string[] name = Name();
-            DataTable found = Query("SELECT trigid FROM informix.systriggers WHERE trigname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+            DataTable found = _server.Query("SELECT trigid FROM informix.systriggers WHERE trigname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
                 name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
             if (found.Rows.Count == 0)
                 throw new DB2Exception(-204, "42704", "Trigger (" + name[1] + ") not found.", _server.ServerType);
-            Exec("DELETE FROM informix.systrigbody WHERE trigid = ?", found.Rows[0][0]);
-            Exec("DELETE FROM informix.systriggers WHERE trigid = ?", found.Rows[0][0]);
+            _server.Exec("DELETE FROM informix.systrigbody WHERE trigid = ?", found.Rows[0][0]);
+            _server.Exec("DELETE FROM informix.systriggers WHERE trigid = ?", found.Rows[0][0]);
             return true;
         }
 
@@ -485,7 +485,7 @@ namespace IBM.Data.DB2
             // The referenced key: the primary key, or the primary or unique key on the columns named.
             object primary = null;
             List<int> key = null;
-            foreach (DataRow row in Query("SELECT k.constrid, k.constrtype, i.* FROM informix.sysconstraints k, informix.sysindexes i "
+            foreach (DataRow row in _server.Query("SELECT k.constrid, k.constrtype, i.* FROM informix.sysconstraints k, informix.sysindexes i "
                 + "WHERE k.tabid = ? AND k.constrtype IN ('P', 'U') AND i.idxname = k.idxname AND i.tabid = k.tabid", ptabid).Rows)
             {
                 List<int> parts = IndexParts(row);
@@ -498,18 +498,18 @@ namespace IBM.Data.DB2
             if (primary == null || key.Count != columns.Count)
                 throw new DB2Exception(-573, "42890", "The referenced columns are not a primary or unique key of the referenced table.", _server.ServerType);
 
-            int constrid = Convert.ToInt32(Query("SELECT coalesce(max(constrid), 0) + 1 FROM informix.sysconstraints").Rows[0][0]);
+            int constrid = Convert.ToInt32(_server.Query("SELECT coalesce(max(constrid), 0) + 1 FROM informix.sysconstraints").Rows[0][0]);
             string name = named > 0 && named + 1 < item.Count ? NameOf(item[named + 1]) : "r" + tabid + "_" + constrid;
-            if (Count("informix.sysconstraints WHERE constrname = ?", name) > 0)
+            if (_server.Count("informix.sysconstraints WHERE constrname = ?", name) > 0)
                 throw new DB2Exception(-601, "42710", "Constraint (" + name + ") already exists in the database.", _server.ServerType);
             string owner = _server.Registers.User.ToLowerInvariant(), index = " " + tabid + "_" + constrid;
             var indexParts = new object[16];
             for (int i = 0; i < 16; i++) indexParts[i] = i < columns.Count ? columns[i] : 0;
-            Exec("INSERT INTO informix.sysindexes (idxname, owner, tabid, idxtype, clustered, part1, part2, part3, part4, part5, part6, part7, part8, "
+            _server.Exec("INSERT INTO informix.sysindexes (idxname, owner, tabid, idxtype, clustered, part1, part2, part3, part4, part5, part6, part7, part8, "
                 + "part9, part10, part11, part12, part13, part14, part15, part16) VALUES (?, ?, ?, 'D', ' ', ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
                 new object[] { index, owner, tabid }.Concat(indexParts).ToArray());
-            Exec("INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype, idxname) VALUES (?, ?, ?, ?, 'R', ?)", constrid, name, owner, tabid, index);
-            Exec("INSERT INTO informix.sysreferences (constrid, \"primary\", ptabid, updrule, delrule, matchtype, pendant) VALUES (?, ?, ?, 'R', ?, 'N', 'N')",
+            _server.Exec("INSERT INTO informix.sysconstraints (constrid, constrname, owner, tabid, constrtype, idxname) VALUES (?, ?, ?, ?, 'R', ?)", constrid, name, owner, tabid, index);
+            _server.Exec("INSERT INTO informix.sysreferences (constrid, \"primary\", ptabid, updrule, delrule, matchtype, pendant) VALUES (?, ?, ?, 'R', ?, 'N', 'N')",
                 constrid, primary, ptabid, delete > 0 && delete + 1 < item.Count && item[delete + 1].Is("CASCADE") ? "C" : "R");
         }
 
@@ -520,7 +520,7 @@ namespace IBM.Data.DB2
             for (int i = open + 1; open < t.Count && t[open].IsPunct("(") && i < t.Count && !t[i].IsPunct(")"); i++)
             {
                 if (t[i].IsPunct(",")) continue;
-                DataTable found = Query("SELECT colno FROM informix.syscolumns WHERE tabid = ? AND colname = ?", tabid, NameOf(t[i]));
+                DataTable found = _server.Query("SELECT colno FROM informix.syscolumns WHERE tabid = ? AND colname = ?", tabid, NameOf(t[i]));
                 if (found.Rows.Count == 0)
                     throw new DB2Exception(-217, "42703", "Column (" + NameOf(t[i]) + ") not found in any table in the query (or SLV is undefined).", _server.ServerType);
                 numbers.Add(Convert.ToInt32(found.Rows[0][0]));
@@ -540,20 +540,20 @@ namespace IBM.Data.DB2
         /// <summary>DROP CONSTRAINT name: the constraint, its reference or check rows, and the index made for it.</summary>
         private void DropConstraint(int tabid, string name)
         {
-            DataTable found = Query("SELECT constrid, idxname FROM informix.sysconstraints WHERE tabid = ? AND constrname = ?", tabid, name);
+            DataTable found = _server.Query("SELECT constrid, idxname FROM informix.sysconstraints WHERE tabid = ? AND constrname = ?", tabid, name);
             if (found.Rows.Count == 0)
                 throw new DB2Exception(-623, "42704", "Unable to find CONSTRAINT (" + name + ").", _server.ServerType);
             object constrid = found.Rows[0][0], index = found.Rows[0][1];
             foreach (string table in new[] { "sysreferences", "syschecks", "sysconstraints" })
-                Exec("DELETE FROM informix." + table + " WHERE constrid = ?", constrid);
-            if (index is string && ((string)index).StartsWith(" ") && Count("informix.sysconstraints WHERE idxname = ?", index) == 0)
-                Exec("DELETE FROM informix.sysindexes WHERE idxname = ? AND tabid = ?", index, tabid);
+                _server.Exec("DELETE FROM informix." + table + " WHERE constrid = ?", constrid);
+            if (index is string && ((string)index).StartsWith(" ") && _server.Count("informix.sysconstraints WHERE idxname = ?", index) == 0)
+                _server.Exec("DELETE FROM informix.sysindexes WHERE idxname = ? AND tabid = ?", index, tabid);
         }
 
         /// <summary>The tabid of [owner.]table, or the server's error for a table that is not there.</summary>
         private int TableId(string[] name)
         {
-            DataTable found = Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
+            DataTable found = _server.Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
                 name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
             if (found.Rows.Count == 0)
                 throw new DB2Exception(-206, "42S02", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
@@ -563,24 +563,10 @@ namespace IBM.Data.DB2
         /// <summary>The routine's parameter types as ifx_param_types lists them.</summary>
         private string ParamTypes(int procid)
         {
-            return Convert.ToString(Query("SELECT ifx_param_types(?)", procid).Rows[0][0]);
+            return Convert.ToString(_server.Query("SELECT ifx_param_types(?)", procid).Rows[0][0]);
         }
 
         // ---- the store ----
 
-        private int Count(string from, params object[] values)
-        {
-            return Convert.ToInt32(Query("SELECT COUNT(*) FROM " + from, values).Rows[0][0]);
-        }
-
-        private DataTable Query(string sql, params object[] values)
-        {
-            return _server.Query(sql, values);
-        }
-
-        private int Exec(string sql, params object[] values)
-        {
-            return _server.Exec(sql, values);
-        }
     }
 }

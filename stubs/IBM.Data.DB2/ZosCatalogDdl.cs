@@ -77,7 +77,7 @@ namespace IBM.Data.DB2
         {
             string[] name = Name();
             string full = name[0] + "." + name[1];
-            DataTable active = Query("SELECT SPECIFICNAME, VERSION, ORIGIN FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND ACTIVE = 'Y'", name[0], name[1]);
+            DataTable active = _server.Query("SELECT SPECIFICNAME, VERSION, ORIGIN FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND ACTIVE = 'Y'", name[0], name[1]);
             if (active.Rows.Count == 0) throw Undefined(full);
             string activeVersion = Convert.ToString(active.Rows[0]["VERSION"]).Trim();
             if (At("ADD") && _k + 2 < _s.Count && _s[_k + 1].Is("VERSION"))
@@ -85,11 +85,11 @@ namespace IBM.Data.DB2
                 string version = _s[_k + 2].Name;
                 if (Versions(name, version) > 0)
                     throw new DB2Exception(-601, "42710", "The name of the object to be created is identical to the existing name \"" + full + " VERSION " + version + "\".", _server.ServerType);
-                Exec("INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, FUNCTION_TYPE, PARM_COUNT, LANGUAGE, COLLID, PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, "
+                _server.Exec("INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, FUNCTION_TYPE, PARM_COUNT, LANGUAGE, COLLID, PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, "
                     + "DETERMINISTIC, WLM_ENVIRONMENT, RESULT_SETS, CREATEDTS, EXTERNAL_NAME, VERSION, ACTIVE, TEXT, REMARKS) SELECT SCHEMA, OWNER, NAME, ROUTINETYPE, ?, SPECIFICNAME, ORIGIN, "
                     + "FUNCTION_TYPE, PARM_COUNT, LANGUAGE, COLLID, PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, DETERMINISTIC, WLM_ENVIRONMENT, RESULT_SETS, ?, EXTERNAL_NAME, ?, 'N', ?, REMARKS "
                     + "FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND ACTIVE = 'Y'", _server.Registers.User, Now(), version, _text, name[0], name[1]);
-                Exec("INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, DATATYPEID, SOURCETYPEID, LENGTH, SCALE, LOCATOR, "
+                _server.Exec("INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, DATATYPEID, SOURCETYPEID, LENGTH, SCALE, LOCATOR, "
                     + "ENCODING_SCHEME, SUBTYPE, VERSION) SELECT SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, DATATYPEID, SOURCETYPEID, LENGTH, "
                     + "SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, ? FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", version, name[0], name[1], activeVersion);
                 return true;
@@ -103,11 +103,11 @@ namespace IBM.Data.DB2
                     throw new DB2Exception(-478, "42893", "The active version " + version + " of " + full + " cannot be dropped.", _server.ServerType);
                 if (drop)
                 {
-                    Exec("DELETE FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version);
-                    Exec("DELETE FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version);
+                    _server.Exec("DELETE FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version);
+                    _server.Exec("DELETE FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version);
                 }
                 else
-                    Exec("UPDATE SYSIBM.SYSROUTINES SET ACTIVE = CASE WHEN VERSION = ? THEN 'Y' ELSE 'N' END WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'", version, name[0], name[1]);
+                    _server.Exec("UPDATE SYSIBM.SYSROUTINES SET ACTIVE = CASE WHEN VERSION = ? THEN 'Y' ELSE 'N' END WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'", version, name[0], name[1]);
                 return true;
             }
             // REPLACE or ALTER of the active version or a named one; an external procedure is altered as a whole.
@@ -121,7 +121,7 @@ namespace IBM.Data.DB2
                 if (Versions(name, target) == 0) throw Undefined(full + " VERSION " + target);
             }
             if (replace)
-                Exec("UPDATE SYSIBM.SYSROUTINES SET TEXT = ?, ALTEREDTS = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", _text, Now(), name[0], name[1], target);
+                _server.Exec("UPDATE SYSIBM.SYSROUTINES SET TEXT = ?, ALTEREDTS = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", _text, Now(), name[0], name[1], target);
             // The options that the catalog keeps, as the statement names them.
             for (; _k < _s.Count && !At("BEGIN"); _k++)
             {
@@ -139,12 +139,12 @@ namespace IBM.Data.DB2
 
         private int Versions(string[] name, string version)
         {
-            return Convert.ToInt32(Query("SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version).Rows[0][0]);
+            return Convert.ToInt32(_server.Query("SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", name[0], name[1], version).Rows[0][0]);
         }
 
         private void Set(string[] name, string version, string column, object value)
         {
-            Exec("UPDATE SYSIBM.SYSROUTINES SET " + column + " = ?, ALTEREDTS = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", value, Now(), name[0], name[1], version);
+            _server.Exec("UPDATE SYSIBM.SYSROUTINES SET " + column + " = ?, ALTEREDTS = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", value, Now(), name[0], name[1], version);
         }
 
         // ---- COMMENT ON ----
@@ -172,9 +172,9 @@ namespace IBM.Data.DB2
             }
             if (!At("IS") || _k + 1 >= _s.Count) return false;
             string remarks = _s[_k + 1].StringValue;
-            int rows = kind == "TABLE" ? Exec("UPDATE SYSIBM.SYSTABLES SET REMARKS = ? WHERE CREATOR = ? AND NAME = ?", remarks, name[0], name[1])
-                : kind == "COLUMN" ? Exec("UPDATE SYSIBM.SYSCOLUMNS SET REMARKS = ? WHERE TBCREATOR = ? AND TBNAME = ? AND NAME = ?", remarks, name[0], name[1], column)
-                : Exec("UPDATE SYSIBM.SYSROUTINES SET REMARKS = ? WHERE SCHEMA = ? AND (NAME = ? OR SPECIFICNAME = ?) AND ROUTINETYPE = ?", remarks, name[0], name[1], name[1], kind == "PROCEDURE" ? "P" : "F");
+            int rows = kind == "TABLE" ? _server.Exec("UPDATE SYSIBM.SYSTABLES SET REMARKS = ? WHERE CREATOR = ? AND NAME = ?", remarks, name[0], name[1])
+                : kind == "COLUMN" ? _server.Exec("UPDATE SYSIBM.SYSCOLUMNS SET REMARKS = ? WHERE TBCREATOR = ? AND TBNAME = ? AND NAME = ?", remarks, name[0], name[1], column)
+                : _server.Exec("UPDATE SYSIBM.SYSROUTINES SET REMARKS = ? WHERE SCHEMA = ? AND (NAME = ? OR SPECIFICNAME = ?) AND ROUTINETYPE = ?", remarks, name[0], name[1], name[1], kind == "PROCEDURE" ? "P" : "F");
             if (rows == 0) throw Undefined(name[0] + "." + name[1] + (column == null ? "" : "." + column));
             return true;
         }
@@ -202,28 +202,28 @@ namespace IBM.Data.DB2
             string value = At("WITH") ? "G" : "Y";
             if (routineType != null)
             {
-                DataTable routine = Query("SELECT SPECIFICNAME FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND " + (specific ? "SPECIFICNAME" : "NAME") + " = ? AND ROUTINETYPE = ?", name[0], name[1], routineType);
+                DataTable routine = _server.Query("SELECT SPECIFICNAME FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND " + (specific ? "SPECIFICNAME" : "NAME") + " = ? AND ROUTINETYPE = ?", name[0], name[1], routineType);
                 if (routine.Rows.Count == 0) throw Undefined(name[0] + "." + name[1]);
                 string specificName = Convert.ToString(routine.Rows[0][0]).Trim();
                 foreach (string grantee in grantees)
                 {
-                    Exec("DELETE FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ? AND ROUTINETYPE = ?", grantee, name[0], specificName, routineType);
+                    _server.Exec("DELETE FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ? AND ROUTINETYPE = ?", grantee, name[0], specificName, routineType);
                     if (grant)
-                        Exec("INSERT INTO SYSIBM.SYSROUTINEAUTH (GRANTOR, GRANTEE, SCHEMA, SPECIFICNAME, ROUTINETYPE, GRANTEETYPE, AUTHHOWGOT, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, '', ' ', ?)",
+                        _server.Exec("INSERT INTO SYSIBM.SYSROUTINEAUTH (GRANTOR, GRANTEE, SCHEMA, SPECIFICNAME, ROUTINETYPE, GRANTEETYPE, AUTHHOWGOT, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, '', ' ', ?)",
                             _server.Registers.User, grantee, name[0], specificName, routineType, value);
                 }
                 return true;
             }
-            if (Query("SELECT 1 FROM SYSIBM.SYSTABLES WHERE CREATOR = ? AND NAME = ?", name[0], name[1]).Rows.Count == 0) throw Undefined(name[0] + "." + name[1]);
+            if (_server.Query("SELECT 1 FROM SYSIBM.SYSTABLES WHERE CREATOR = ? AND NAME = ?", name[0], name[1]).Rows.Count == 0) throw Undefined(name[0] + "." + name[1]);
             IEnumerable<string> granted = privileges.Contains("ALL") ? TablePrivileges : privileges.Where(p => TablePrivileges.Contains(p));
             foreach (string grantee in grantees)
             {
-                if (Query("SELECT 1 FROM SYSIBM.SYSTABAUTH WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grantee, name[0], name[1]).Rows.Count == 0)
-                    Exec("INSERT INTO SYSIBM.SYSTABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TCREATOR, TTNAME, SCREATOR, STNAME, AUTHHOWGOT, UPDATECOLS, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, "
+                if (_server.Query("SELECT 1 FROM SYSIBM.SYSTABAUTH WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grantee, name[0], name[1]).Rows.Count == 0)
+                    _server.Exec("INSERT INTO SYSIBM.SYSTABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TCREATOR, TTNAME, SCREATOR, STNAME, AUTHHOWGOT, UPDATECOLS, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, "
                         + "SELECTAUTH, UPDATEAUTH, REFERENCESAUTH, TRIGGERAUTH) VALUES (?, ?, '', ?, ?, ?, ?, ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ')",
                         _server.Registers.User, grantee, name[0], name[1], name[0], name[1]);
                 foreach (string privilege in granted)
-                    Exec("UPDATE SYSIBM.SYSTABAUTH SET " + privilege + "AUTH = ? WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grant ? value : " ", grantee, name[0], name[1]);
+                    _server.Exec("UPDATE SYSIBM.SYSTABAUTH SET " + privilege + "AUTH = ? WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grant ? value : " ", grantee, name[0], name[1]);
             }
             return true;
         }
@@ -233,14 +233,5 @@ namespace IBM.Data.DB2
             return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        private DataTable Query(string sql, params object[] values)
-        {
-            return _server.Query(sql, values);
-        }
-
-        private int Exec(string sql, params object[] values)
-        {
-            return _server.Exec(sql, values);
-        }
     }
 }
