@@ -819,7 +819,7 @@ namespace IBM.Data.Tools.Provider.DB2
         // signature form.
         if (tfn.GetSpecificName() != null && tfn.GetSpecificName().Length != 0)
           {
-            tmp += "COMMENT ON SPECIFIC FUNCTION " + SQLIdentifierFormatter.CombineTheNames(((VSIBMDbObject)tfn).SchemaName, tfn.GetSpecificName(), null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
+            tmp += "COMMENT ON SPECIFIC FUNCTION " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(((VSIBMDbObject)tfn).SchemaName, tfn.GetSpecificName(), null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
             return tmp;
           }
         tmp += "COMMENT ON FUNCTION ";

@@ -348,7 +348,7 @@ namespace IBM.Data.Tools.Provider.DB2
       // plain name. That statement is returned on its own.
       if (!string.IsNullOrEmpty(inputDbObj.GetSpecificName()))
       {
-        comment += "COMMENT ON SPECIFIC PROCEDURE " + SQLIdentifierFormatter.CombineTheNames(inputDbObj.SchemaName, inputDbObj.GetSpecificName(), null) +
+        comment += "COMMENT ON SPECIFIC PROCEDURE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(inputDbObj.SchemaName, inputDbObj.GetSpecificName(), null) +
           " IS '" + SQLIdentifierFormatter.FormatUserComment(inputDbObj.Comment) + "'\r\n" + terminator + "\r\n";
         return comment;
       }

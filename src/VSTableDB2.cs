@@ -45,7 +45,7 @@ namespace IBM.Data.Tools.Provider.DB2
 			if (table == null || table.Comment == null || table.Comment.Trim().Length == 0)
 				return null;
 			string ddl = BgenNewLine ? "\r\n\r\n" : "";
-			return ddl + "COMMENT ON TABLE " + UIUtilities.GetQualifiedName(table.SchemaName, table.Name, null) + " IS '" + table.Comment.Replace("'", "''") + "'";
+			return ddl + "COMMENT ON TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(table.SchemaName, table.Name, null) + " IS '" + table.Comment.Replace("'", "''") + "'";
 		}
 
 		public override String GetXmlDbObjectDetailsDeep(String schemaName, String uniqueName) 

@@ -269,7 +269,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 // Single quotes are doubled for the SQL literal. For example, O'Neil becomes
                 // 'O''Neil'.
                 ddl = ddl + "COMMENT ON TABLE " +
-                         UIUtilities.GetQualifiedName(schemaName, tableOrViewName, null) +
+                         IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(schemaName, tableOrViewName, null) +
                          " IS '" + comment.Replace("'", "''") + "'";
 
             }

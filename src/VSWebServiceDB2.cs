@@ -273,7 +273,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     // COMMENT ON SPECIFIC FUNC .....
                     sqlcmd += "COMMENT ON SPECIFIC FUNCTION "
-                        + SQLIdentifierFormatter.CombineTheNames(func.SchemaName,
+                        + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(func.SchemaName,
                             func.GetSpecificName(), null)
                         + " IS '"
                         + SQLIdentifierFormatter.FormatUserComment(func.Comment)

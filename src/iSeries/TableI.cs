@@ -1153,7 +1153,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// The DROP TABLE and COMMIT lines are written as SQL comments. Running the script
 			// therefore removes only the dependent objects, unless these lines are uncommented.
-			result = result + "-- DROP TABLE " + SQLIdentifierFormatter.CombineTheNames(((IServerCore)iTbl).SchemaName, ((IServerCore)iTbl).Name, null);
+			result = result + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(((IServerCore)iTbl).SchemaName, ((IServerCore)iTbl).Name, null);
 
 			// result always contains at least the DROP TABLE line at this point.
 			if (result != null && result.Length > 0)

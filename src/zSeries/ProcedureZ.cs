@@ -650,7 +650,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string dossComments = "";
 			// The comment text is passed through FormatUserComment before it is placed in the
 			// quoted literal.
-			dossComments = dossComments + "COMMENT ON PROCEDURE " + SQLIdentifierFormatter.CombineTheNames(sp.SchemaName, sp.Name, null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(sp.Comment) + "'\r\n" + stmtEnd + "\r\n";
+			dossComments = dossComments + "COMMENT ON PROCEDURE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(sp.SchemaName, sp.Name, null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(sp.Comment) + "'\r\n" + stmtEnd + "\r\n";
 
 			return dossComments;
 		}

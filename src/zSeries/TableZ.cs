@@ -209,14 +209,14 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				// uses m_alterPrefix built from the new name.
 				if (String.Compare(oldTable.Name, newTable.Name, false) != 0)
 				{
-					alterSql = "RENAME TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.CombineNames(oldTable.SchemaName, oldTable.Name, null ) + " TO " + newTable.Name + "\n\r" + m_statementSeparator + "\n\r";
+					alterSql = "RENAME TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, null ) + " TO " + newTable.Name + "\n\r" + m_statementSeparator + "\n\r";
 				}
 
 				// The key and check clauses below are appended to this one ALTER TABLE prefix, and
 				// hasAlterPrefix makes sure it is written only once. Index, trigger and privilege
 				// text is added without the prefix because those generators return whole
 				// statements of their own.
-				m_alterPrefix = "ALTER TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.CombineNames(newTable.SchemaName, newTable.Name, null );
+				m_alterPrefix = "ALTER TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, null );
 				hasAlterPrefix = false;
 
 				//Columns
@@ -851,7 +851,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			}
 			#endregion for triggers
 
-			dropSrcStr = dropSrcStr + "-- DROP TABLE " + SQLIdentifierFormatter.CombineTheNames(table.SchemaName, table.Name, null );
+			dropSrcStr = dropSrcStr + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(table.SchemaName, table.Name, null );
 			dropSrcStr = dropSrcStr + "\r\n" + Core.StatementSeparator + "\r\n-- COMMIT\r\n" + Core.StatementSeparator + "\r\n";
 			return VSProviderUtil.GenerateDrop(dropSrcStr);
 		}

@@ -38,12 +38,6 @@ namespace IBM.Data.Tools.Utilities.Common
             return comment.Replace("'", "''");
         }
 
-        /// <summary>schema.name(.part), each formatted as the user sees it.</summary>
-        public static string CombineTheNames(string schema, string name, string part)
-        {
-            return NameFormatter.FormatQualifiedName(schema, name, part);
-        }
-
         /// <summary>
         /// Splits a qualified name (SCHEMA.NAME, "My Schema"."Name") at the dots outside quotes;
         /// each part in catalog form.

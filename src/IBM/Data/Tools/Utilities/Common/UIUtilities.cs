@@ -76,12 +76,6 @@ namespace IBM.Data.Tools.Utilities.Common
             return !string.Equals(oldValue ?? "", newValue ?? "", StringComparison.Ordinal);
         }
 
-        /// <summary>schema.name(.part) in SQL form.</summary>
-        public static string GetQualifiedName(string schema, string name, string part)
-        {
-            return IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(schema, name, part);
-        }
-
         /// <summary>
         /// The schemas of the server behind the connection, sorted, for the schema choices of a
         /// sheet. Null when there is no open connection; a failing query leaves what was read.

@@ -71,10 +71,5 @@ namespace IBM.Data.Tools.db2vcmui.nongui.utilities
                 sb.Append('.').Append(IBM.Data.Tools.Utilities.Common.SQLIdentifierFormatter.FormatUserIdentifier(part));
             return sb.ToString();
         }
-
-        public static string CombineNames(string schema, string name, string part)
-        {
-            return FormatQualifiedName(schema, name, part);
-        }
     }
 }
