@@ -145,7 +145,7 @@ namespace IBM.Data.DB2
             {
                 XmlElement manager = Reached(store, call, false);
                 reply = manager == null
-                    ? Reply(8, "No session manager runs at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null)
+                    ? NotReached(call, "No session manager runs at ")
                     : Reply(0, "The session manager at " + manager.GetAttribute("host") + ":" + manager.GetAttribute("port") + " has "
                         + Clients(store, manager).Count + " client(s).", null);
             });
@@ -163,7 +163,7 @@ namespace IBM.Data.DB2
                 XmlElement manager = Manager(store, Text(call.Arguments[0]), Number(call.Arguments[1]));
                 if (manager == null)
                 {
-                    reply = Reply(8, "No session manager runs at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
+                    reply = NotReached(call, "No session manager runs at ");
                     return;
                 }
                 List<XmlElement> clients = Clients(store, manager);
@@ -192,7 +192,7 @@ namespace IBM.Data.DB2
                 XmlElement manager = Reached(store, call, call.Name.StartsWith("DB2DEBUG.", StringComparison.OrdinalIgnoreCase));
                 if (manager == null)
                 {
-                    reply = Reply(8, "No session manager runs at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
+                    reply = NotReached(call, "No session manager runs at ");
                     return;
                 }
                 int id = 1;
@@ -235,7 +235,7 @@ namespace IBM.Data.DB2
                 XmlElement client = Client(store, call, request);
                 if (client == null)
                 {
-                    reply = Reply(8, "The request names no client of the session manager at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
+                    reply = NotReached(call, "The request names no client of the session manager at ");
                     return;
                 }
                 int queued = 0;
@@ -273,7 +273,7 @@ namespace IBM.Data.DB2
                 XmlElement client = Client(store, call, request);
                 if (client == null)
                 {
-                    reply = Reply(8, "The request names no client of the session manager at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
+                    reply = NotReached(call, "The request names no client of the session manager at ");
                     return;
                 }
                 var reports = new StringBuilder("<Reports client=\"" + client.GetAttribute("id") + "\">");
@@ -308,7 +308,7 @@ namespace IBM.Data.DB2
                 XmlElement client = Client(store, call, request);
                 if (client == null)
                 {
-                    reply = Reply(8, "The request names no client of the session manager at " + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
+                    reply = NotReached(call, "The request names no client of the session manager at ");
                     return;
                 }
                 int pending = client.SelectNodes("Pending").Count;
@@ -480,6 +480,12 @@ namespace IBM.Data.DB2
                 return null;
             }
             return document.DocumentElement;
+        }
+
+        /// <summary>The failure reply for the session manager at the call's HOST and PORT.</summary>
+        private static string NotReached(DB2RoutineCall call, string message)
+        {
+            return Reply(8, message + Text(call.Arguments[0]) + ":" + Number(call.Arguments[1]) + ".", null);
         }
 
         private static string Reply(int rc, string message, string content)

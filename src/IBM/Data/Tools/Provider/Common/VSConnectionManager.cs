@@ -1,6 +1,9 @@
-using System;
 using System.Data.Common;
 using System.Globalization;
+using IBM.Data.Tools.Provider.DB2.Informix;
+using IBM.Data.Tools.Provider.DB2.LUW;
+using IBM.Data.Tools.Provider.DB2.iSeries;
+using IBM.Data.Tools.Provider.DB2.zSeries;
 
 namespace IBM.Data.Tools.Provider.Common
 {
@@ -10,7 +13,6 @@ namespace IBM.Data.Tools.Provider.Common
     /// </summary>
     public class VSConnectionManager
     {
-        private const string DB2Namespace = "IBM.Data.Tools.Provider.DB2.";
         private static readonly VSConnectionManager s_manager = new VSConnectionManager();
 
         public static VSConnectionManager GetManager()
@@ -24,55 +26,50 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         public VSConnection GetConnection(string serverType, string serverVersion, VSProvider vsProvider, DbConnection dbConnection)
         {
-            string className = GetConnectionClassName(serverType, serverVersion);
-            if (className == null)
+            VSConnection vsConnection = NewConnection(serverType, serverVersion);
+            if (vsConnection == null)
                 throw new CreateConnectionException("Unknown server: " + serverType + " " + serverVersion);
 
-            Type connectionType = typeof(VSConnectionManager).Assembly.GetType(DB2Namespace + className);
-            if (connectionType == null)
-                throw new CreateConnectionException("The connection class " + className + " for " + serverType + " " + serverVersion + " is not in this build");
-
-            VSConnection vsConnection = (VSConnection)Activator.CreateInstance(connectionType);
             vsConnection.InitializeConnection(vsProvider, dbConnection);
             vsConnection.SignUpFeatureList();
             return vsConnection;
         }
 
-        /// <summary>The class, under IBM.Data.Tools.Provider.DB2, for a server type and version.</summary>
-        public static string GetConnectionClassName(string serverType, string serverVersion)
+        /// <summary>A new VSConnection of the class for a server type and version; null for an unknown server.</summary>
+        private static VSConnection NewConnection(string serverType, string serverVersion)
         {
             string type = (serverType ?? "").Trim().ToUpperInvariant();
             int version = VersionNumber(serverVersion);
 
             if (type.StartsWith("DB2/"))
             {
-                if (version < 900) return "LUW.VSConnectionLUW";
-                if (version < 901) return "LUW.VSConnectionLUWv9";
-                if (version < 905) return "LUW.VSConnectionLUWv91";
-                if (version < 907) return "LUW.VSConnectionLUWv95";
-                return "LUW.VSConnectionLUWv97";
+                if (version < 900) return new VSConnectionLUW();
+                if (version < 901) return new VSConnectionLUWv9();
+                if (version < 905) return new VSConnectionLUWv91();
+                if (version < 907) return new VSConnectionLUWv95();
+                return new VSConnectionLUWv97();
             }
             if (type == "DB2")
             {
-                if (version < 600) return "zSeries.VSConnectionZ";
-                if (version < 700) return "zSeries.VSConnectionZv6";
-                if (version < 800) return "zSeries.VSConnectionZv7";
-                if (version < 900) return "zSeries.VSConnectionZv8";
-                if (version < 1000) return "zSeries.VSConnectionZv9";
-                return "zSeries.VSConnectionZv10";
+                if (version < 600) return new VSConnectionZ();
+                if (version < 700) return new VSConnectionZv6();
+                if (version < 800) return new VSConnectionZv7();
+                if (version < 900) return new VSConnectionZv8();
+                if (version < 1000) return new VSConnectionZv9();
+                return new VSConnectionZv10();
             }
             if (type == "AS")
             {
-                if (version < 501) return "iSeries.VSConnectionI";
-                if (version < 502) return "iSeries.VSConnectionIv51";
-                if (version < 503) return "iSeries.VSConnectionIv52";
-                if (version < 504) return "iSeries.VSConnectionIv53";
-                if (version < 601) return "iSeries.VSConnectionIv54";
-                if (version < 701) return "iSeries.VSConnectionIv61";
-                return "iSeries.VSConnectionIv71";
+                if (version < 501) return new VSConnectionI();
+                if (version < 502) return new VSConnectionIv51();
+                if (version < 503) return new VSConnectionIv52();
+                if (version < 504) return new VSConnectionIv53();
+                if (version < 601) return new VSConnectionIv54();
+                if (version < 701) return new VSConnectionIv61();
+                return new VSConnectionIv71();
             }
             if (type.StartsWith("IDS") || type.StartsWith("INFORMIX"))
-                return "Informix.VSConnectionIfx";
+                return new VSConnectionIfx();
             return null;
         }
 
