@@ -30,11 +30,7 @@ public class DebuggerTests
 
     static VSConnection Connect(TestServer server, VSProvider provider = null, string user = "db2admin")
     {
-        provider = provider ?? new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString(user));
-        connection.Open();
-        return provider.CreateConnection(connection);
+        return server.Connect(provider, user);
     }
 
     /// <summary>

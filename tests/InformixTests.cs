@@ -8,6 +8,7 @@ using IBM.Data.Tools.Provider.DB2.Informix;
 using IBM.Data.Tools.Utilities.Common;
 using Microsoft.VisualStudio.Data;
 using Xunit;
+using static TestServer;
 
 /// <summary>Issue 8: an Informix connection made as the IDE makes it, its catalog and its DDL.</summary>
 public class InformixTests
@@ -54,19 +55,7 @@ public class InformixTests
     /// <summary>The provider's connection on the server; the DB2Connection stays open.</summary>
     static VSConnection Connect(TestServer server)
     {
-        IfxVSProvider provider = new IfxVSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString("informix"));
-        connection.Open();
-        return provider.CreateConnection(connection);
-    }
-
-    static List<string> Read(DataReader reader, string column)
-    {
-        List<string> values = new List<string>();
-        while (reader.Read())
-            values.Add(Convert.ToString(reader.GetItem(column)).Trim());
-        return values;
+        return server.Connect(new IfxVSProvider(), "informix");
     }
 
     static T Model<T>(VSConnection c, T routine) where T : Routine

@@ -64,11 +64,7 @@ public class IseriesTests
     /// <summary>The provider's connection on the server, as the IDE makes it.</summary>
     static VSConnection Connect(TestServer server, string schemas = null, string tableTypes = null)
     {
-        DB2VSProvider provider = new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection db = new DB2Connection(server.ConnectionString());
-        db.Open();
-        VSConnection c = provider.CreateConnection(db);
+        VSConnection c = server.Connect();
         c.AddConnection(new FilterInfo { SchemaFilter = schemas, TableTypesFilter = tableTypes });
         return c;
     }

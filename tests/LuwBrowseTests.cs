@@ -5,6 +5,7 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using Microsoft.VisualStudio.Data;
 using Xunit;
+using static TestServer;
 
 /// <summary>Issue 4: an LUW connection made as the IDE makes it, and its providers browsing the catalog.</summary>
 public class LuwBrowseTests
@@ -76,22 +77,9 @@ public class LuwBrowseTests
     /// <summary>The provider's connection on the server, added with the IDE's filter.</summary>
     static VSConnection Connect(TestServer server, string schemas = null, string tableTypes = null)
     {
-        DB2VSProvider provider = new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString());
-        connection.Open();
-        VSConnection c = provider.CreateConnection(connection);
+        VSConnection c = server.Connect();
         c.AddConnection(new FilterInfo { SchemaFilter = schemas, TableTypesFilter = tableTypes });
         return c;
-    }
-
-    /// <summary>Column of each row, as the IDE reads the rows.</summary>
-    static List<string> Read(DataReader reader, string column)
-    {
-        List<string> values = new List<string>();
-        while (reader.Read())
-            values.Add(Convert.ToString(reader.GetItem(column)).Trim());
-        return values;
     }
 
     [Theory]

@@ -12,11 +12,7 @@ public class LuwDdlTests
 {
     static VSConnection Connect(TestServer server)
     {
-        DB2VSProvider provider = new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString());
-        connection.Open();
-        return provider.CreateConnection(connection);
+        return server.Connect();
     }
 
     /// <summary>A model object from its XML form, as the designer hands it over.</summary>

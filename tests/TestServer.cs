@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using IBM.Data.DB2;
+using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2;
+using Microsoft.VisualStudio.Data;
 
 // The tests share static state (the IDE stand-in, the type-class router, Windows Forms), so they
 // run one at a time.
@@ -22,6 +26,25 @@ sealed class TestServer : IDisposable
     public string ConnectionString(string user = "db2admin", string password = "secret")
     {
         return "Database=" + Folder + ";UID=" + user + ";PWD=" + password;
+    }
+
+    /// <summary>The provider (DB2 by default), signed up, wraps a connection to this server as the IDE does.</summary>
+    public VSConnection Connect(VSProvider provider = null, string user = "db2admin", string password = "secret")
+    {
+        provider = provider ?? new DB2VSProvider();
+        provider.SignUpFeatureList();
+        DB2Connection connection = new DB2Connection(ConnectionString(user, password));
+        connection.Open();
+        return provider.CreateConnection(connection);
+    }
+
+    /// <summary>A column of each row, as the IDE reads the rows.</summary>
+    public static List<string> Read(DataReader reader, string column)
+    {
+        List<string> values = new List<string>();
+        while (reader.Read())
+            values.Add(Convert.ToString(reader.GetItem(column)).Trim());
+        return values;
     }
 
     /// <summary>Runs statements that fill the server, one a line.</summary>

@@ -67,11 +67,7 @@ public class WebServiceTests
 
     static VSConnection Connect(TestServer server, VSProvider provider = null)
     {
-        provider = provider ?? new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString());
-        connection.Open();
-        return provider.CreateConnection(connection);
+        return server.Connect(provider);
     }
 
     static string Temp(string prefix)

@@ -13,6 +13,7 @@ using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.zSeries;
 using Microsoft.VisualStudio.Data;
 using Xunit;
+using static TestServer;
 
 /// <summary>Issue 6: z/OS connections, catalog browsing, DDL, the procedure build through DSNTPSMP, scripts and templates.</summary>
 public class ZosTests
@@ -35,11 +36,7 @@ public class ZosTests
     /// <summary>The provider's connection, added with the IDE's filter, with the build options the user saved.</summary>
     static VSConnection Connect(TestServer server, string buildOwner = "DEV")
     {
-        DB2VSProvider provider = new DB2VSProvider();
-        provider.SignUpFeatureList();
-        DB2Connection connection = new DB2Connection(server.ConnectionString("dev", "x"));
-        connection.Open();
-        VSConnection c = provider.CreateConnection(connection);
+        VSConnection c = server.Connect(null, "dev", "x");
         c.AddConnection(new FilterInfo());
         DataConnZ dataConn = c.DataConn as DataConnZ;
         if (dataConn != null)
@@ -48,14 +45,6 @@ public class ZosTests
             dataConn.Options.BindOptions = "ISOLATION(CS)";
         }
         return c;
-    }
-
-    static List<string> Read(DataReader reader, string column)
-    {
-        List<string> values = new List<string>();
-        while (reader.Read())
-            values.Add(Convert.ToString(reader.GetItem(column)).Trim());
-        return values;
     }
 
     static string Scalar(TestServer server, string sql)
