@@ -34,8 +34,7 @@ namespace IBM.Data.Tools.IBMObjects
         /// <summary>Adds a column after the last one and makes this table its parent.</summary>
         public void AddColumn(Column column)
         {
-            column.Parent = this;
-            listOfColumns.Add(listOfColumns.Count + 1, column);
+            AddChild(listOfColumns, column);
         }
 
         // The XmlSerializer form of the lists above.

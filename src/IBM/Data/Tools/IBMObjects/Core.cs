@@ -91,6 +91,13 @@ namespace IBM.Data.Tools.IBMObjects
             return false;
         }
     
+        /// <summary>Adds an item after the last one of a list keyed 1..n and makes this object its parent.</summary>
+        protected void AddChild(SortedList list, Core item)
+        {
+            item.Parent = this;
+            list.Add(list.Count + 1, item);
+        }
+
         /// <summary>The entries of a list keyed 1..n, in key order, for the XmlSerializer forms.</summary>
         protected static T[] ToArray<T>(SortedList list)
         {

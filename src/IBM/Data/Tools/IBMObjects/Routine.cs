@@ -47,8 +47,7 @@ namespace IBM.Data.Tools.IBMObjects
         /// <summary>Adds a parameter after the last one and makes this routine its parent.</summary>
         public void AddParameter(ProcedureParam parameter)
         {
-            parameter.Parent = this;
-            parameters.Add(parameters.Count + 1, parameter);
+            AddChild(parameters, parameter);
         }
 
         /// <summary>The options and body that follow the routine's header in its CREATE statement.</summary>

@@ -62,20 +62,17 @@ namespace IBM.Data.Tools.IBMObjects
 
         public void AddForeignKey(ForeignKey foreignKey)
         {
-            foreignKey.Parent = this;
-            listOfForeignKeys.Add(listOfForeignKeys.Count + 1, foreignKey);
+            AddChild(listOfForeignKeys, foreignKey);
         }
 
         public void AddUniqueKey(UniqueKey uniqueKey)
         {
-            uniqueKey.Parent = this;
-            listOfUniqueKeys.Add(listOfUniqueKeys.Count + 1, uniqueKey);
+            AddChild(listOfUniqueKeys, uniqueKey);
         }
 
         public void AddConstraint(Constraint constraint)
         {
-            constraint.Parent = this;
-            listOfConstraints.Add(listOfConstraints.Count + 1, constraint);
+            AddChild(listOfConstraints, constraint);
         }
 
         // The XmlSerializer form of the lists above.
