@@ -7,7 +7,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
-using System.Windows.Forms;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Extension.Common;
 using IBM.Data.Tools.Provider.Common;
@@ -155,9 +154,8 @@ static class Debug
     /// </summary>
     static int ResultSets(VSConnection c, string schema, string specificName)
     {
-        Application.Idle += AcceptDialog;
+        Program.AnswerDialogs(c.DbConnectionInst.ConnectionString);
         DataSet resultSets = c.ProceduresFolderProvider.DeriveResultSetsDS(schema, specificName);
-        Application.Idle -= AcceptDialog;
         if (resultSets == null || resultSets.Tables.Count == 0)
             Console.WriteLine("no result sets");
         foreach (DataTable table in resultSets == null ? new DataTable[0] : resultSets.Tables.Cast<DataTable>())
@@ -170,17 +168,6 @@ static class Debug
             }
         }
         return 0;
-    }
-
-    static void AcceptDialog(object sender, EventArgs e)
-    {
-        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-        {
-            if (!form.Modal || form.DialogResult != DialogResult.None)
-                continue;
-            Console.WriteLine("dialog: " + form.Text);
-            form.DialogResult = DialogResult.OK;
-        }
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ static class Program
         "       Example db2 toolbar [BUTTON]\n" +
         "       Example <db2|informix> list \"<connection string>\" <schemas|tablespaces|tables|views|procedures|functions|users|groups|webservices> [schema] [tabletypes]\n" +
         "       Example <db2|informix> details \"<connection string>\" <columns|viewcolumns|indexes|primarykey|uniquekeys|foreignkeys|checks|triggers|parameters|funcparameters|funcdetails|resultcolumns|source|viewsource|funcsource|tableprivileges|viewprivileges|routineprivileges> <schema> <name>\n" +
+        "       Example db2 details \"<connection string>\" <versions|setversion> <schema> <procedure> [version]   (z/OS)\n" +
         "       Example db2 wsdeploy \"<connection string>\" <table|view|procedure|function> <schema> <name>\n" +
         "       Example db2 <wsredeploy|wsdrop> \"<connection string>\" <service>\n" +
         "       Example db2 wspassword \"<connection string>\" <group> <password>\n" +
@@ -33,7 +34,7 @@ static class Program
         "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
         "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <xsr schema> <xsr name> <web site folder>\n" +
         "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...\n" +
-        "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length|precision,scale] [value]\n" +
+        "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length[K|M|G]|precision,scale|start=N] [value]\n" +
         "       Example <db2|informix> typemap \"<connection string>\" <TYPENAME[(size)]>...\n" +
         "       Example <db2|informix> connstring \"<connection string>\" [key=value|key=]...\n" +
         "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
@@ -64,8 +65,8 @@ static class Program
                 case "connect": return Connect(provider, args[2]);
                 case "exec": return Exec(provider, args[2], args[3]);
                 case "toolbar": return Toolbar(provider, args.Length > 2 ? args[2] : null);
-                case "list": return Browse(provider, args[2], args[3], args.Length > 4 ? args[4] : null, args.Length > 5 ? args[5] : null, null);
-                case "details": return Browse(provider, args[2], args[3], args[4], null, args[5]);
+                case "list": return Browse(provider, args[2], args[3], args.Length > 4 ? args[4] : null, args.Length > 5 ? args[5] : null, null, null);
+                case "details": return Browse(provider, args[2], args[3], args[4], null, args[5], args.Length > 6 ? args[6] : null);
                 case "runfunc": return RunFunction(provider, args);
                 case "wsdeploy": case "wsredeploy": case "wsdrop": case "wspassword": case "wsapp":
                 case "wsgenerate": case "wsdecompose": case "wstypes": return WebService(provider, args);
@@ -118,6 +119,11 @@ static class Program
             Console.WriteLine("types: " + string.Join(", ", vsConnection.GetSupportedDataTypes().ToArray()));
             Print(vsConnection.GetDataReaderDbObject());
             Console.WriteLine("model: " + vsConnection.GetXml());
+            // the designers' model connection record, as the connection's DataConn fills it
+            IBM.Data.Tools.db2vcxml.DataConnection record = new IBM.Data.Tools.db2vcxml.DataConnection();
+            vsConnection.DataConn.InitializeModelConnection(ref record);
+            Console.WriteLine("model connection: user " + record.UserName + ", database " + record.DatabaseName + ", server " + record.ServerPlatform
+                + " " + record.ServerVersion + ", platform " + record.DbPlatformName + " " + record.DbPlatformVersion);
             return 0;
         });
     }
@@ -159,9 +165,10 @@ static class Program
 
     /// <summary>
     /// The explorer's part: the connection's object providers list a folder (filtered by schema
-    /// and table types as the IDE adds the connection) or read one object's parts or source.
+    /// and table types as the IDE adds the connection) or read one object's parts or source; on
+    /// z/OS list a procedure's versions or make one the current one.
     /// </summary>
-    static int Browse(VSProvider provider, string connectionString, string kind, string schema, string tableTypes, string name)
+    static int Browse(VSProvider provider, string connectionString, string kind, string schema, string tableTypes, string name, string version)
     {
         return Program.OnConnection(provider, connectionString, c =>
         {
@@ -190,12 +197,18 @@ static class Program
                 case "funcparameters": return Print(c.FuncFolderProvider.GetDataReaderFunctionDetails(schema, name));
                 case "funcdetails": return Print(c.FuncFolderProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "resultcolumns": return Print(c.FuncFolderProvider.GetDataReaderTableFunctionColumns(schema, name));
-                case "source": Console.WriteLine(c.ProceduresFolderProvider.GetSource(schema, name)); return 0;
+                case "source": Console.WriteLine(c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ ? Zos.Source(c, schema, name) : c.ProceduresFolderProvider.GetSource(schema, name)); return 0;
+                case "versions": return Zos.Versions(c, schema, name);
+                case "setversion": return Zos.SetVersion(c, schema, name, version);
                 case "viewsource": Console.WriteLine(c.ViewsFolderProvider.GetSource(schema, name)); return 0;
                 case "funcsource": Console.WriteLine(c.FuncFolderProvider.GetSource(schema, name)); return 0;
                 case "tableprivileges": return Print(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "viewprivileges": return Print(c.PrivilegeViewObjectProvider.GetDataReaderDbObjectDetails(schema, name));
-                case "routineprivileges": return Print(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails(schema, name));
+                case "routineprivileges":
+                    // a function's grantees are read in the function form, as the function's node reads them
+                    if (IsFunction(c, schema, name))
+                        c.PrivilegeRoutineObjectProvider.VSCacheElementStr = "UDF";
+                    return Print(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails(schema, name));
             }
             Console.Error.WriteLine(Usage);
             return 2;
@@ -242,6 +255,7 @@ static class Program
     /// <summary>Lists the toolbar that the provider adds to the IDE, and clicks one of its buttons.</summary>
     static int Toolbar(VSProvider provider, string button)
     {
+        AnswerDialogs(null);
         VSServiceProvider.DteInst = IdeStandIn.CreateDte();
         provider.CreateProviderToolbars();
         CommandBars bars = (CommandBars)VSServiceProvider.DteInst.CommandBars;
@@ -321,10 +335,12 @@ static class Program
     }
 
     /// <summary>
-    /// The user's part in the provider's dialogs: each is printed and accepted (OK; Yes for a
-    /// question); the enable dialog is given the connection string. A message box prints its text.
+    /// The user's part in the provider's dialogs: each is printed and answered with its own OK
+    /// button (Yes for a question), so that its OK handler runs; the enable dialog is given the
+    /// connection string, a password prompt the password typed on the console. A dialog that stays
+    /// open after OK (a wrong password) is cancelled. A message box prints its text.
     /// </summary>
-    static void AnswerDialogs(string connectionString)
+    internal static void AnswerDialogs(string connectionString)
     {
         List<Form> answered = new List<Form>();
         Application.Idle += delegate
@@ -338,9 +354,26 @@ static class Program
                 Console.WriteLine("dialog: " + form.Text + (text != null ? ": " + text.GetValue(form) : ""));
                 if (form is EnableWSDialog)
                     ((EnableWSDialog)form).ConnectionString = connectionString;
-                form.DialogResult = text != null ? DialogResult.Yes : DialogResult.OK;
+                if (form is CodegenPromptDlg)
+                {
+                    Console.Write("password for " + ((CodegenPromptDlg)form).UserID + ": ");
+                    AllControls(form).OfType<TextBox>().First(box => box.UseSystemPasswordChar).Text = Console.ReadLine() ?? "";
+                }
+                List<Button> buttons = AllControls(form).OfType<Button>().ToList();
+                (buttons.Find(b => b.DialogResult == DialogResult.Yes || b.Text.Replace("&", "") == "Yes") ?? form.AcceptButton as Button
+                    ?? buttons.Find(b => b.DialogResult == DialogResult.OK || b.Text.Replace("&", "") == "OK")).PerformClick();
+                if (form.DialogResult == DialogResult.None && form.CancelButton is Button)
+                {
+                    Console.WriteLine("dialog: " + form.Text + " stays open; cancelled");
+                    ((Button)form.CancelButton).PerformClick();
+                }
             }
         };
+    }
+
+    static IEnumerable<Control> AllControls(Control parent)
+    {
+        return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(AllControls(child)));
     }
 
     /// <summary>
@@ -360,15 +393,21 @@ static class Program
                     VSDataType dt = VSDataType.ClassFactory(args[3]);
                     if (args.Length > 4 && args[4].Length > 0)
                     {
+                        // as the type sheet holds them: length with a LOB's unit (K, M, G), precision,scale, or a serial's start=N
                         string[] size = args[4].Split(',');
-                        if (size.Length > 1) { dt.Precision = int.Parse(size[0]); dt.Scale = int.Parse(size[1]); }
-                        else dt.Length = int.Parse(size[0]);
+                        string unit = size[0].TrimStart("0123456789".ToCharArray());
+                        if (size[0].StartsWith("start=")) dt.StartIndexForSerial = int.Parse(size[0].Substring(6));
+                        else if (size.Length > 1) { dt.Precision = int.Parse(size[0]); dt.Scale = int.Parse(size[1]); }
+                        else { dt.Length = int.Parse(size[0].Substring(0, size[0].Length - unit.Length)); if (unit.Length > 0) dt.Unit = unit; }
                     }
                     Console.WriteLine(dt.GetType().Name + ": " + dt.GetFormalDecl(false, false) + ", length valid " + dt.ValidateLength(dt.Length)
                         + ", .NET " + dt._GetVSSystemEquivDataType(dt.Type) + ", provider type " + dt._GetIBMDataDB2EquivalentDtypeEnum(dt.Type));
                     Console.WriteLine("compatible: " + string.Join(", ", new List<object>(dt.CompatibleDataTypes.Keys.Cast<object>()).ConvertAll(k => k.ToString())));
                     if (args.Length > 5)
-                        Console.WriteLine(args[5] + " -> " + (dt.ConvertValue(args[5]) ?? "not a value of this type"));
+                    {
+                        object converted = dt.ConvertValue(args[5]);
+                        Console.WriteLine(args[5] + " -> " + (converted == null ? "not a value of this type" : dt.ConvertToString(new DB2Parameter("p", converted))));
+                    }
                     return 0;
                 case "typemap":
                     for (int i = 3; i < args.Length; i++)
@@ -431,6 +470,16 @@ static class Program
             Console.Error.WriteLine(Usage);
             return 2;
         });
+    }
+
+    /// <summary>Whether the function list has the routine, by its specific name or its signature.</summary>
+    static bool IsFunction(VSConnection c, string schema, string name)
+    {
+        foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
+            foreach (string column in new[] { "SPECIFICNAME", "SIGNATURE" })
+                if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && row.Table.Columns.Contains(column) && Convert.ToString(row[column]).Trim() == name)
+                    return true;
+        return false;
     }
 
     /// <summary>The function's type as the function list shows it: S scalar, T table.</summary>

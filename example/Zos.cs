@@ -52,6 +52,50 @@ static class Zos
         });
     }
     /// <summary>
+    /// A procedure's source: a native one's is the text of the version its row shows (the active
+    /// one); an external one's is kept with its build.
+    /// </summary>
+    public static string Source(VSConnection c, string schema, string name)
+    {
+        foreach (DataRow row in c.ProceduresFolderProvider.GetDbObject(schema, name).GetDataTable().Rows)
+        {
+            VSCommand source = Convert.ToString(row["ORIGIN"]).Trim() != "N" ? null : c.ProceduresFolderProvider.GetSourceSQL(schema, name, Convert.ToString(row["VERSION"]));
+            if (source != null)
+                return Convert.ToString(source.DbCommandInst.ExecuteScalar());
+        }
+        return c.ProceduresFolderProvider.GetSource(schema, name);
+    }
+
+    /// <summary>The versions of a native procedure beside its active one, as the explorer lists them.</summary>
+    public static int Versions(VSConnection c, string schema, string name)
+    {
+        foreach (DataRow procedure in c.ProceduresFolderProvider.GetDbObject(schema, name).GetDataTable().Rows)
+        {
+            Console.WriteLine("active version: " + Convert.ToString(procedure["VERSION"]).Trim());
+            VSCommand versions = c.ProceduresFolderProvider.GetVersionRoutineCmd(schema, name, Convert.ToString(procedure["SPECIFICNAME"]).Trim());
+            foreach (DataRow row in versions == null ? new DataRow[0] : versions.GetDataTable().Select())
+                Console.WriteLine("version: " + Convert.ToString(row["VERSION"]).Trim() + ", active " + row["ACTIVE"] + ", created " + row["CREATEDTS"] + " by " + row["CREATEDBY"]);
+        }
+        return 0;
+    }
+
+    /// <summary>Makes the version the one that the connection's calls of the procedure run, and shows its text.</summary>
+    public static int SetVersion(VSConnection c, string schema, string name, string version)
+    {
+        VSCommand set = c.ProceduresFolderProvider.GetSetCurrentRoutineVersion(version);
+        if (set == null)
+        {
+            Console.WriteLine("setversion: the server has no procedure versions");
+            return 1;
+        }
+        set.ExecuteCommand();
+        Console.WriteLine(set.DbCommandInst.CommandText + ": " + set.DbCommandInst.Parameters[0].Value);
+        VSCommand source = c.ProceduresFolderProvider.GetSourceSQL(schema, name, version);
+        Console.WriteLine(source == null ? "" : Convert.ToString(source.DbCommandInst.ExecuteScalar()));
+        return 0;
+    }
+
+    /// <summary>
     /// The procedure designer's part on z/OS: the options, debug mode and parameters of a
     /// procedure read from its catalog row, and the source of its version.
     /// </summary>
