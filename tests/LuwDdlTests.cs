@@ -303,6 +303,10 @@ public class LuwDdlTests
             if (version != "09.07.0000")
                 return;
 
+            // 9.7: CREATE OR REPLACE keeps the procedure's grants
+            Assert.Equal("", c.ExecuteScript(c.ProceduresFolderProvider.GetAlterDDL(original, changed), null));
+            Assert.Equal("CLERKS G", Scalar(server, "SELECT GRANTEE || ' ' || EXECUTEAUTH FROM SYSCAT.ROUTINEAUTH WHERE SPECIFICNAME = 'SQL100101'"));
+
             // 9.7: a procedure of a module is read as SCHEMA.MODULE and dropped from its module
             server.Run("INSERT INTO SYSCAT.MODULES (MODULESCHEMA, MODULENAME, MODULEID, OWNER, OWNERTYPE, MODULETYPE) VALUES ('SHOP', 'ORDERMOD', 7, 'DB2ADMIN', 'U', 'M')",
                 "INSERT INTO SYSCAT.ROUTINES (ROUTINESCHEMA, ROUTINEMODULENAME, ROUTINEMODULEID, ROUTINENAME, ROUTINETYPE, OWNER, DEFINER, SPECIFICNAME, ROUTINEID, ORIGIN, PARM_COUNT, LANGUAGE, VALID, TEXT) " +

@@ -94,6 +94,7 @@ public class WebServiceTests
 
             Assert.True(c.TablesFolderProvider.DeployIBMWebService("SHOP", "ORDERS"));
             Assert.True(c.ViewsFolderProvider.DeployIBMWebService("SHOP", "BIGORDERS"));
+            Assert.Equal(new[] { "SHOP_ORDERS", "SHOP_BIGORDERS" }, TestServer.Read(c.WebServiceFolderProvider.GetDataReaderDbObject(), "SVCNAME"));
             string dadx = File.ReadAllText(Path.Combine(folder, "SHOP_ORDERS.dadx"));
             foreach (string operation in new[] { "Select", "Insert", "Update", "Delete" })
                 Assert.Contains("<dadx:operation name=\"" + operation + "\">", dadx);
@@ -123,6 +124,7 @@ public class WebServiceTests
             Assert.True(c.IBMWebServiceProvider.drop("SHOP_ORDERS"));
             Assert.False(File.Exists(Path.Combine(folder, "SHOP_ORDERS.dadx")));
             Assert.True(File.Exists(Path.Combine(folder, "SHOP_BIGORDERS.dadx")));
+            Assert.Equal(new[] { "SHOP_BIGORDERS" }, TestServer.Read(c.WebServiceFolderProvider.GetDataReaderDbObject(), "SVCNAME"));
             // dropped twice: nothing cached under the name, the code's own message
             Assert.False(c.IBMWebServiceProvider.drop("SHOP_ORDERS"));
             Assert.Equal(new[] { "The web service could not be dropped. " }, dialogs.Messages);

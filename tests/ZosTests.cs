@@ -179,6 +179,8 @@ public class ZosTests
         {
             VSConnection c = Connect(server);
             Assert.Equal(new[] { "CLERK", "DEV" }, Read(c.PrivilegeUserObjectProvider.GetDataReaderDbObject(), "user"));
+            Assert.Null(Run(c, "GRANT SELECT ON TABLE SHOP.ORDERS TO AUDITOR"));
+            Assert.Equal(new[] { "AUDITOR", "CLERK", "DEV" }, Read(c.PrivilegeUserObjectProvider.GetDataReaderDbObject(), "user"));
             Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "INSERT"));
             Assert.Equal(new[] { "Y" }, Read(c.PrivilegeViewObjectProvider.GetDataReaderDbObjectDetails("SHOP", "BIGORDERS"), "SELECT"));
             Assert.Equal(new[] { "CLERK" }, Read(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails("SHOP", "NEWORDER"), "GRANTEE"));
@@ -282,6 +284,7 @@ public class ZosTests
             string ddl = c.ProceduresFolderProvider.GetAlterDDL(original, changed);
             Assert.Contains("ALTER REBUILD PROCEDURE SHOP.ADDONE()", ddl);
             Assert.Equal("", c.ExecuteScript(ddl, "<CONFIG></CONFIG>") ?? "");
+            Assert.Equal(new[] { "X", "Y" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "ADDONE"), "PARMNAME"));
             Assert.Contains("X + 2", Scalar(server, "SELECT CREATESTMT FROM SYSIBM.SYSROUTINES_SRC WHERE ROUTINENAME = 'ADDONE'"));
         }
     }

@@ -283,7 +283,7 @@ namespace IBM.Data.DB2
             if (existing != null && !replace)
                 throw Error(-454, "42723", "A routine with the same signature already exists in the schema, module, or compound block where it is defined (" + r[0] + "." + r[1] + ").");
             if (existing != null)
-                DeleteRoutine(r[0], existing);
+                DeleteRoutine(r[0], existing, true);
             int language = _s.FindIndex(x => x.Is("LANGUAGE"));
             int mode;
             lock (s_compileMode) s_compileMode.TryGetValue(_server.Folder, out mode);
@@ -300,6 +300,9 @@ namespace IBM.Data.DB2
                 _server.Exec("UPDATE SYSCAT.ROUTINES SET ASSIGN_FUNCTION = 'N', FUNCTIONTYPE = ? WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", functionType, r[0], specificName);
             }
             AddParameters(r, type, specificName, parms > 0 ? _k : -1);
+            // A replaced routine keeps its grants, as a 9.7 server does.
+            if (existing != null)
+                _server.Exec("UPDATE SYSCAT.ROUTINEAUTH SET SPECIFICNAME = ? WHERE SCHEMA = ? AND SPECIFICNAME = ?", specificName, r[0], existing);
             return true;
         }
 
@@ -364,12 +367,13 @@ namespace IBM.Data.DB2
             return true;
         }
 
-        private void DeleteRoutine(string schema, string specificName)
+        private void DeleteRoutine(string schema, string specificName, bool keepGrants = false)
         {
             _server.Exec("DELETE FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
             _server.Exec("DELETE FROM SYSCAT.PROCEDURES WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
             _server.Exec("DELETE FROM SYSCAT.FUNCTIONS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
-            _server.Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
+            if (!keepGrants)
+                _server.Exec("DELETE FROM SYSCAT.ROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
             foreach (string table in new[] { "SYSCAT.ROUTINEPARMS", "SYSIBM.SYSROUTINEPARMS" })
                 _server.Exec("DELETE FROM " + table + " WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
             _server.Exec("DELETE FROM SYSCAT.PROCPARMS WHERE PROCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);

@@ -5,6 +5,8 @@
 // the group's connection (user, password, host, port) in group.ini beside them, and whether the
 // web-service application runs in webservices/app.state. A server without the embedded
 // application server (not LUW, or "WebServices=no" in server.ini) has no such routines.
+// Each deployed service is also a row of SYSWS.DTWSPRJ95 (ID the group, SVCNAME the service,
+// SVCINFO its DADX document), which the web-service folder lists.
 
 using System;
 using System.Collections.Generic;
@@ -55,6 +57,8 @@ namespace IBM.Data.DB2
                 "Port=" + (a.Count > 8 ? Text(a[6]) : "")
             });
             File.WriteAllText(Path.Combine(folder, fileName), content);
+            call.Connection.OpenServer().Exec("INSERT INTO SYSWS.DTWSPRJ95 (ID, SVCNAME, SVCINFO) VALUES (?, ?, ?)",
+                group, Path.GetFileNameWithoutExtension(fileName), content);
             a[a.Count - 3].Value = Url(group, fileName);
             return Answer(call, 0, "The web service " + fileName + " was deployed in group " + group + ".", false);
         }
@@ -69,6 +73,8 @@ namespace IBM.Data.DB2
             if (error != null)
                 return Answer(call, 1, error, true);
             File.WriteAllText(Path.Combine(root, group, fileName), content);
+            call.Connection.OpenServer().Exec("UPDATE SYSWS.DTWSPRJ95 SET SVCINFO = ? WHERE ID = ? AND SVCNAME = ?",
+                content, group, Path.GetFileNameWithoutExtension(fileName));
             a[3].Value = Url(group, fileName);
             return Answer(call, 0, "The web service " + fileName + " was replaced in group " + group + ".", false);
         }
@@ -83,6 +89,8 @@ namespace IBM.Data.DB2
                 return Answer(call, 1, error, false);
             string folder = Path.Combine(root, group);
             File.Delete(Path.Combine(folder, fileName));
+            call.Connection.OpenServer().Exec("DELETE FROM SYSWS.DTWSPRJ95 WHERE ID = ? AND SVCNAME = ?",
+                group, Path.GetFileNameWithoutExtension(fileName));
             if (Directory.GetFiles(folder, "*.dadx").Length == 0)
                 Directory.Delete(folder, true);
             return Answer(call, 0, "The web service " + fileName + " was removed from group " + group + ".", false);

@@ -2,9 +2,10 @@
 // A statement that calls a user SQL scalar function, schema.name(arguments), runs the function as
 // the server's catalog records it (QSYS2.SYSROUTINES and QSYS2.SYSPARMS on IBM i, SYSCAT.ROUTINES
 // and SYSCAT.ROUTINEPARMS on LUW, SYSIBM.SYSROUTINES and SYSIBM.SYSPARMS on z/OS), narrowly: a function whose body is RETURN expression is called
-// by putting the expression, with the call's arguments in place of the parameters, where the call
-// stands, in a query. A call of a function the server has no such text of is refused as the server refuses
-// a routine it does not find.
+// by putting the expression where the call stands, in a query, as a subquery over one row of its
+// parameters: each argument once, cast to the store's type of the parameter's declared type. A
+// call of a function the server has no such text of is refused as the server refuses a routine it
+// does not find.
 
 using System;
 using System.Collections.Generic;
@@ -43,23 +44,24 @@ namespace IBM.Data.DB2
                 int close = Arguments(tokens, sig[p + 3], arguments);
                 if (close < 0)
                     continue;
-                List<string> parameters;
+                List<string[]> parameters;
                 List<SqlToken> expression = Expression(server, schema.Name, name.Name, arguments.Count, out parameters);
                 if (expression == null)
                     throw new DB2Exception(-440, "42884", "No authorized routine named \"" + schema.Name + "." + name.Name
                         + "\" of type \"FUNCTION\" having compatible arguments was found.", server.ServerType);
                 for (int k = next; k < sig[p]; k++)
                     sql.Append(tokens[k].Text);
-                sql.Append('(');
-                SqlToken previous = null;
+                // In parentheses twice, so that VALUES reads the subquery as one value.
+                sql.Append("((SELECT ");
                 foreach (SqlToken t in expression)
+                    sql.Append(t.Text);
+                for (int i = 0; i < parameters.Count; i++)
                 {
-                    int index = t.Kind == SqlTokenKind.Word && (previous == null || !previous.IsPunct(".")) ? parameters.IndexOf(t.Name) : -1;
-                    sql.Append(index >= 0 ? "(" + arguments[index] + ")" : t.Text);
-                    if (t.Kind != SqlTokenKind.Space && t.Kind != SqlTokenKind.Comment)
-                        previous = t;
+                    string type = StoreType(parameters[i][1]);
+                    sql.Append(i == 0 ? " FROM (SELECT " : ", ").Append(type == null ? "(" + arguments[i] + ")" : "CAST((" + arguments[i] + ") AS " + type + ")")
+                        .Append(" AS \"").Append(parameters[i][0]).Append('"');
                 }
-                sql.Append(')');
+                sql.Append(parameters.Count == 0 ? "))" : ")))");
                 next = close + 1;
                 changed = true;
                 while (p + 1 < sig.Count && sig[p + 1] <= close)
@@ -105,34 +107,34 @@ namespace IBM.Data.DB2
 
         /// <summary>
         /// The RETURN expression of the schema's SQL scalar function of that name and number of
-        /// parameters, and its parameter names in order; null where the catalog has none.
+        /// parameters, and its parameters' names and declared types in order; null where the catalog has none.
         /// </summary>
-        private static List<SqlToken> Expression(DB2Server server, string schema, string name, int count, out List<string> parameters)
+        private static List<SqlToken> Expression(DB2Server server, string schema, string name, int count, out List<string[]> parameters)
         {
             parameters = null;
             string routines, parms;
             if (server.Platform == "iseries")
             {
                 routines = "SELECT SPECIFIC_NAME, ROUTINE_DEFINITION FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'FUNCTION'";
-                parms = "SELECT PARAMETER_NAME FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION";
+                parms = "SELECT PARAMETER_NAME, DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION";
             }
             else if (server.Platform == "zos")
             {
                 routines = "SELECT SPECIFICNAME, TEXT FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'F'";
-                parms = "SELECT PARMNAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL";
+                parms = "SELECT PARMNAME, TYPENAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL";
             }
             else
             {
                 routines = "SELECT SPECIFICNAME, TEXT FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'F'";
-                parms = "SELECT PARMNAME FROM SYSCAT.ROUTINEPARMS WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'B') ORDER BY ORDINAL";
+                parms = "SELECT PARMNAME, TYPENAME FROM SYSCAT.ROUTINEPARMS WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'B') ORDER BY ORDINAL";
             }
             try
             {
                 foreach (string[] routine in Rows(server, routines, schema, name))
                 {
-                    List<string> names = new List<string>();
+                    List<string[]> names = new List<string[]>();
                     foreach (string[] parm in Rows(server, parms, schema, routine[0]))
-                        names.Add((parm[0] ?? "").Trim().ToUpperInvariant());
+                        names.Add(new[] { (parm[0] ?? "").Trim().ToUpperInvariant(), (parm[1] ?? "").Trim().ToUpperInvariant() });
                     List<SqlToken> expression = names.Count == count ? ReturnExpression(routine[1]) : null;
                     if (expression != null)
                     {
@@ -145,6 +147,19 @@ namespace IBM.Data.DB2
             {
             }
             return null;
+        }
+
+        /// <summary>
+        /// The store's type of a declared type: exact and floating numbers as REAL, so that decimal
+        /// arithmetic keeps its fraction; null (no cast) for binary types.
+        /// </summary>
+        private static string StoreType(string type)
+        {
+            if (type == "SMALLINT" || type == "INTEGER" || type == "INT" || type == "BIGINT")
+                return "INTEGER";
+            if (type.StartsWith("DEC") || type == "NUMERIC" || type == "REAL" || type.StartsWith("DOUBLE") || type == "FLOAT")
+                return "REAL";
+            return type.Contains("BLOB") || type.Contains("BINARY") ? null : "TEXT";
         }
 
         /// <summary>The tokens after the body's RETURN up to its end, a ";" or the END of its block.</summary>

@@ -127,10 +127,14 @@ namespace IBM.Data.DB2
                 owner = server.Registers.User;
             messages.Add("Precompile of " + qualified + (Empty(a[5]) ? "" : " with " + Text(a[5])) + " ended.");
             messages.Add("Compile" + (Empty(a[4]) ? "" : " with " + Text(a[4])) + " and link" + (Empty(a[7]) ? "" : " with " + Text(a[7])) + " ended.");
+            // A rebuild keeps the procedure's definition (parameters, WLM environment, collection,
+            // external name) and replaces its source and build options.
+            if (exists)
+                definition.Collid = Convert.ToString(server.Query("SELECT COLLID FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'", schema, name).Rows[0][0], CultureInfo.InvariantCulture);
             messages.Add("Bind of package " + definition.Collid + "." + name + (Empty(a[3]) ? "" : " with " + Text(a[3])) + " by " + owner + " ended.");
             if (exists)
-                Remove(call.Connection, schema, name);
-            Record(call.Connection, server, definition, sql, owner, debug, a);
+                RemoveBuild(call.Connection, schema, name);
+            Record(call.Connection, server, definition, sql, owner, debug, a, !exists);
             messages.Add("The procedure " + qualified + " was " + (rebuild ? "rebuilt" : "built") + (debug ? " for debugging" : "") + ".");
             return "0";
         }
@@ -249,24 +253,30 @@ namespace IBM.Data.DB2
             }
         }
 
-        /// <summary>Writes the built procedure into the catalog.</summary>
-        private static void Record(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, IList<DB2Parameter> a)
+        /// <summary>Writes the built procedure into the catalog; its definition rows only when define is set.</summary>
+        private static void Record(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, IList<DB2Parameter> a, bool define)
         {
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture);
             bool external = d.Language != "SQL" || d.ExternalName != null || d.Wlm != null;
-            Run(connection, "INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, COLLID, "
-                + "PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, WLM_ENVIRONMENT, PROGRAM_TYPE, RESULT_SETS, CREATEDTS, ALTEREDTS, EXTERNAL_NAME, "
-                + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
-                + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', 0, '', 'Y', ?, ?, 'N')",
-                d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
-                d.Wlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, debug ? "A" : "D", sql);
-            for (int i = 0; i < d.Parameters.Count; i++)
+            if (!define)
+                Run(connection, "UPDATE SYSIBM.SYSROUTINES SET ALTEREDTS = ?, DEBUG_MODE = ?, TEXT = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'",
+                    now, debug ? "A" : "D", sql, d.Schema, d.Name);
+            else
             {
-                string[] p = d.Parameters[i];
-                Run(connection, "INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, "
-                    + "LENGTH, SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, VERSION, IBMREQD) VALUES (?, ?, ?, ?, 'P', ?, ?, ?, 'SYSIBM', ?, ?, ?, 'N', 'E', ' ', '', 'N')",
-                    d.Schema, owner, d.Name, d.Name, p[1], p[0] == "IN" ? "P" : p[0] == "OUT" ? "O" : "B", i + 1, p[2],
-                    int.Parse(p[3], CultureInfo.InvariantCulture), int.Parse(p[4], CultureInfo.InvariantCulture));
+                Run(connection, "INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, COLLID, "
+                    + "PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, WLM_ENVIRONMENT, PROGRAM_TYPE, RESULT_SETS, CREATEDTS, ALTEREDTS, EXTERNAL_NAME, "
+                    + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
+                    + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', 0, '', 'Y', ?, ?, 'N')",
+                    d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
+                    d.Wlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, debug ? "A" : "D", sql);
+                for (int i = 0; i < d.Parameters.Count; i++)
+                {
+                    string[] p = d.Parameters[i];
+                    Run(connection, "INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, "
+                        + "LENGTH, SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, VERSION, IBMREQD) VALUES (?, ?, ?, ?, 'P', ?, ?, ?, 'SYSIBM', ?, ?, ?, 'N', 'E', ' ', '', 'N')",
+                        d.Schema, owner, d.Name, d.Name, p[1], p[0] == "IN" ? "P" : p[0] == "OUT" ? "O" : "B", i + 1, p[2],
+                        int.Parse(p[3], CultureInfo.InvariantCulture), int.Parse(p[4], CultureInfo.InvariantCulture));
+                }
             }
 
             bool before8 = server.ServerVersion != null && string.CompareOrdinal(server.ServerVersion, "08") < 0;
@@ -284,11 +294,17 @@ namespace IBM.Data.DB2
         {
             Run(connection, "DELETE FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'", schema, name);
             Run(connection, "DELETE FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'", schema, name);
+            RemoveBuild(connection, schema, name);
+            Run(connection, "DELETE FROM SYSIBM.SYSROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROUTINETYPE = 'P'", schema, name);
+        }
+
+        /// <summary>The procedure's build options and source.</summary>
+        private static void RemoveBuild(DB2Connection connection, string schema, string name)
+        {
             Run(connection, "DELETE FROM SYSIBM.SYSROUTINES_OPTS WHERE SCHEMA = ? AND ROUTINENAME = ?", schema, name);
             Run(connection, "DELETE FROM SYSIBM.SYSROUTINES_SRC WHERE SCHEMA = ? AND ROUTINENAME = ?", schema, name);
             Run(connection, "DELETE FROM SYSIBM.SYSPSMOPTS WHERE SCHEMA = ? AND PROCEDURENAME = ?", schema, name);
             Run(connection, "DELETE FROM SYSIBM.SYSPSM WHERE SCHEMA = ? AND PROCEDURENAME = ?", schema, name);
-            Run(connection, "DELETE FROM SYSIBM.SYSROUTINEAUTH WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROUTINETYPE = 'P'", schema, name);
         }
 
         private static bool Exists(DB2Connection connection, string schema, string name)

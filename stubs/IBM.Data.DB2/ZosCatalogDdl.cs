@@ -3,9 +3,9 @@
 // procedure adds, replaces, alters, activates or drops a version (a row of SYSROUTINES each, its
 // parameters in SYSPARMS); ALTER PROCEDURE on an external one records its options; GRANT and
 // REVOKE of EXECUTE on a routine or of table privileges record them in SYSROUTINEAUTH and
-// SYSTABAUTH (a user's GRANTEETYPE empty, as the catalog queries compare it); COMMENT ON a table,
-// view, column or routine records it in REMARKS. A statement on an object the catalog lacks fails
-// as the server fails.
+// SYSTABAUTH (a user's GRANTEETYPE blank; the catalog compares it blank-padded, as the server
+// compares CHAR); COMMENT ON a table, view, column or routine records it in REMARKS. A statement
+// on an object the catalog lacks fails as the server fails.
 
 using System;
 using System.Collections.Generic;
@@ -209,7 +209,7 @@ namespace IBM.Data.DB2
                 {
                     _server.Exec("DELETE FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = ? AND SCHEMA = ? AND SPECIFICNAME = ? AND ROUTINETYPE = ?", grantee, name[0], specificName, routineType);
                     if (grant)
-                        _server.Exec("INSERT INTO SYSIBM.SYSROUTINEAUTH (GRANTOR, GRANTEE, SCHEMA, SPECIFICNAME, ROUTINETYPE, GRANTEETYPE, AUTHHOWGOT, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, '', ' ', ?)",
+                        _server.Exec("INSERT INTO SYSIBM.SYSROUTINEAUTH (GRANTOR, GRANTEE, SCHEMA, SPECIFICNAME, ROUTINETYPE, GRANTEETYPE, AUTHHOWGOT, EXECUTEAUTH) VALUES (?, ?, ?, ?, ?, ' ', ' ', ?)",
                             _server.Registers.User, grantee, name[0], specificName, routineType, value);
                 }
                 return true;
@@ -220,7 +220,7 @@ namespace IBM.Data.DB2
             {
                 if (_server.Query("SELECT 1 FROM SYSIBM.SYSTABAUTH WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grantee, name[0], name[1]).Rows.Count == 0)
                     _server.Exec("INSERT INTO SYSIBM.SYSTABAUTH (GRANTOR, GRANTEE, GRANTEETYPE, TCREATOR, TTNAME, SCREATOR, STNAME, AUTHHOWGOT, UPDATECOLS, ALTERAUTH, DELETEAUTH, INDEXAUTH, INSERTAUTH, "
-                        + "SELECTAUTH, UPDATEAUTH, REFERENCESAUTH, TRIGGERAUTH) VALUES (?, ?, '', ?, ?, ?, ?, ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ')",
+                        + "SELECTAUTH, UPDATEAUTH, REFERENCESAUTH, TRIGGERAUTH) VALUES (?, ?, ' ', ?, ?, ?, ?, ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ', ' ')",
                         _server.Registers.User, grantee, name[0], name[1], name[0], name[1]);
                 foreach (string privilege in granted)
                     _server.Exec("UPDATE SYSIBM.SYSTABAUTH SET " + privilege + "AUTH = ? WHERE GRANTEE = ? AND TCREATOR = ? AND TTNAME = ?", grant ? value : " ", grantee, name[0], name[1]);
