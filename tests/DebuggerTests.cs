@@ -233,6 +233,7 @@ public class DebuggerTests
             DataSet sets = c.ProceduresFolderProvider.DeriveResultSetsDS("SHOP", "SQL100101");
             DataTable set = sets.Tables.Cast<DataTable>().Single();
             Assert.Equal(new[] { "ORDERNO", "AMOUNT" }, set.Rows.Cast<DataRow>().Select(r => (string)r["ColumnName"]));
+            Assert.Equal("System.Int32", set.Rows[0]["DataType"]);
             Assert.Equal("SQL100101", set.Rows[0]["SPECIFICNAME"]);
             Assert.Throws<ArgumentException>(() => c.ProceduresFolderProvider.DeriveResultSetsDS("SHOP", ""));
         }

@@ -131,10 +131,13 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>
-        /// Fills the command's parameters from the catalog table SYSCAT.ROUTINEPARMS (ROWTYPE P,
-        /// O, B), after a RETURN parameter for the return status, for a stored procedure
-        /// (CommandType.StoredProcedure, or CALL text). When the catalog has no such table, the
-        /// parameters are left empty; an unknown procedure raises SQL0440N.
+        /// Fills the command's parameters from the server's catalog (SYSCAT.ROUTINEPARMS on LUW,
+        /// SYSIBM.SYSPARMS of the active version on z/OS, QSYS2.SYSPARMS on IBM i,
+        /// informix.sysproccolumns on Informix; ROWTYPE P, O, B), after a RETURN parameter for the
+        /// return status, for a stored procedure (CommandType.StoredProcedure, or CALL text). The
+        /// procedure is found in the routines catalog, so one without parameters gets the return
+        /// value alone. When the catalog has no such table, the parameters are left empty; an
+        /// unknown procedure raises SQL0440N.
         /// </summary>
         public static void DeriveParameters(DB2Command command)
         {
@@ -165,10 +168,7 @@ namespace IBM.Data.DB2
             var rows = new List<object[]>();
             try
             {
-                using (var query = new DB2Command(
-                    "SELECT ROUTINESCHEMA, SPECIFICNAME, PARMNAME, ORDINAL, TYPENAME, LENGTH, SCALE, ROWTYPE "
-                    + "FROM SYSCAT.ROUTINEPARMS WHERE ROUTINENAME = ? AND ROWTYPE IN ('P', 'O', 'B') "
-                    + "ORDER BY ROUTINESCHEMA, SPECIFICNAME, ORDINAL", command.Connection))
+                using (var query = new DB2Command(ParameterQuery(server.Platform), command.Connection))
                 {
                     query.Parameters.Add(new DB2Parameter("name", routine));
                     using (DB2DataReader reader = query.ExecuteReader())
@@ -204,7 +204,7 @@ namespace IBM.Data.DB2
             command.Parameters.Clear();
             // As the client does: the procedure's return status comes first, named RETURN.
             command.Parameters.Add(new DB2Parameter("RETURN", DB2Type.Integer) { Direction = ParameterDirection.ReturnValue });
-            foreach (object[] r in matching.Where(r => Convert.ToString(r[1]) == specific))
+            foreach (object[] r in matching.Where(r => Convert.ToString(r[1]) == specific && !(r[3] is DBNull)))
             {
                 var p = new DB2Parameter();
                 p.ParameterName = Convert.ToString(r[2]);
@@ -219,6 +219,43 @@ namespace IBM.Data.DB2
                 p.Direction = rowType == "O" ? ParameterDirection.Output
                     : rowType == "B" ? ParameterDirection.InputOutput : ParameterDirection.Input;
                 command.Parameters.Add(p);
+            }
+        }
+
+        /// <summary>
+        /// The procedures of a name (the one argument) with their parameters, a row each (one row
+        /// with NULL ORDINAL for a procedure without): schema, specific name, parameter name,
+        /// ordinal, type name, length, scale, row type.
+        /// </summary>
+        private static string ParameterQuery(string platform)
+        {
+            switch (platform)
+            {
+                case "zos":
+                    return "SELECT R.SCHEMA, R.SPECIFICNAME, P.PARMNAME, P.ORDINAL, P.TYPENAME, P.LENGTH, P.SCALE, P.ROWTYPE "
+                        + "FROM SYSIBM.SYSROUTINES R LEFT OUTER JOIN SYSIBM.SYSPARMS P ON P.SCHEMA = R.SCHEMA AND P.SPECIFICNAME = R.SPECIFICNAME "
+                        + "AND P.VERSION = R.VERSION AND P.ROUTINETYPE = 'P' AND P.ROWTYPE IN ('P', 'O', 'B') "
+                        + "WHERE R.NAME = ? AND R.ROUTINETYPE = 'P' AND R.ACTIVE = 'Y' ORDER BY R.SCHEMA, R.SPECIFICNAME, P.ORDINAL";
+                case "iseries":
+                    return "SELECT R.ROUTINE_SCHEMA, R.SPECIFIC_NAME, P.PARAMETER_NAME, P.ORDINAL_POSITION, P.DATA_TYPE, "
+                        + "COALESCE(P.CHARACTER_MAXIMUM_LENGTH, P.NUMERIC_PRECISION), P.NUMERIC_SCALE, "
+                        + "CASE P.PARAMETER_MODE WHEN 'IN' THEN 'P' WHEN 'OUT' THEN 'O' WHEN 'INOUT' THEN 'B' END "
+                        + "FROM QSYS2.SYSROUTINES R LEFT OUTER JOIN QSYS2.SYSPARMS P ON P.SPECIFIC_SCHEMA = R.SPECIFIC_SCHEMA "
+                        + "AND P.SPECIFIC_NAME = R.SPECIFIC_NAME AND COALESCE(P.ROW_TYPE, 'P') = 'P' "
+                        + "WHERE R.ROUTINE_NAME = ? AND R.ROUTINE_TYPE = 'PROCEDURE' ORDER BY R.ROUTINE_SCHEMA, R.SPECIFIC_NAME, P.ORDINAL_POSITION";
+                case "ifx":
+                    // paramattr 1 in, 2 inout, 4 out; a decimal's paramlen is precision * 256 + scale
+                    return "SELECT TRIM(r.owner), r.procid, c.paramname, c.paramid, IFX_TYPE_NAME(c.paramtype, 1), "
+                        + "CASE WHEN MOD(c.paramtype, 256) IN (5, 8) THEN c.paramlen / 256 ELSE c.paramlen END, "
+                        + "CASE WHEN MOD(c.paramtype, 256) IN (5, 8) THEN MOD(c.paramlen, 256) ELSE 0 END, "
+                        + "CASE c.paramattr WHEN 1 THEN 'P' WHEN 2 THEN 'B' WHEN 4 THEN 'O' END "
+                        + "FROM informix.sysprocedures r LEFT OUTER JOIN informix.sysproccolumns c ON c.procid = r.procid AND c.paramattr IN (1, 2, 4) "
+                        + "WHERE UPPER(r.procname) = UPPER(?) ORDER BY r.owner, r.procid, c.paramid";
+                default:
+                    return "SELECT R.ROUTINESCHEMA, R.SPECIFICNAME, P.PARMNAME, P.ORDINAL, P.TYPENAME, P.LENGTH, P.SCALE, P.ROWTYPE "
+                        + "FROM SYSCAT.ROUTINES R LEFT OUTER JOIN SYSCAT.ROUTINEPARMS P ON P.ROUTINESCHEMA = R.ROUTINESCHEMA "
+                        + "AND P.SPECIFICNAME = R.SPECIFICNAME AND P.ROWTYPE IN ('P', 'O', 'B') "
+                        + "WHERE R.ROUTINENAME = ? AND R.ROUTINETYPE = 'P' ORDER BY R.ROUTINESCHEMA, R.SPECIFICNAME, P.ORDINAL";
             }
         }
 

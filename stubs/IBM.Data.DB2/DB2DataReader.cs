@@ -2,15 +2,20 @@
 
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Mono.Data.Sqlite;
 
 namespace IBM.Data.DB2
 {
     /// <summary>
     /// Reads the rows of a statement. It wraps the store's reader (or a table a routine
-    /// returned); store errors while reading come out as DB2Exception.
+    /// returned); store errors while reading come out as DB2Exception. A store column of a
+    /// declared numeric type comes as that type (INTEGER as Int32, SMALLINT as Int16, DECIMAL as
+    /// Decimal), not as SQLite's storage class; on a DB2 server a column named by an unquoted
+    /// identifier or alias comes upper-cased, as DB2 folds unquoted names.
     /// </summary>
     public sealed class DB2DataReader : DbDataReader
     {
@@ -18,14 +23,17 @@ namespace IBM.Data.DB2
         private readonly DB2Connection _connection;
         private readonly CommandBehavior _behavior;
         private readonly int _recordsAffected;
+        /// <summary>The names that the statement quotes; null where names come as the store gives them.</summary>
+        private readonly ICollection<string> _quoted;
         private bool _closed;
 
-        internal DB2DataReader(DbDataReader inner, DB2Connection connection, CommandBehavior behavior, int recordsAffected)
+        internal DB2DataReader(DbDataReader inner, DB2Connection connection, CommandBehavior behavior, int recordsAffected, ICollection<string> quoted = null)
         {
             _inner = inner;
             _connection = connection;
             _behavior = behavior;
             _recordsAffected = recordsAffected;
+            _quoted = quoted;
         }
 
         public override object this[int ordinal] { get { return GetValue(ordinal); } }
@@ -73,7 +81,7 @@ namespace IBM.Data.DB2
 
         public override double GetDouble(int ordinal) { return Convert.ToDouble(GetValue(ordinal)); }
 
-        public override Type GetFieldType(int ordinal) { return _inner.GetFieldType(ordinal); }
+        public override Type GetFieldType(int ordinal) { return DeclaredType(ordinal) ?? _inner.GetFieldType(ordinal); }
 
         public override float GetFloat(int ordinal) { return Convert.ToSingle(GetValue(ordinal)); }
 
@@ -85,7 +93,7 @@ namespace IBM.Data.DB2
 
         public override long GetInt64(int ordinal) { return Convert.ToInt64(GetValue(ordinal)); }
 
-        public override string GetName(int ordinal) { return _inner.GetName(ordinal); }
+        public override string GetName(int ordinal) { return Fold(_inner.GetName(ordinal)); }
 
         public override int GetOrdinal(string name) { return _inner.GetOrdinal(name); }
 
@@ -93,7 +101,37 @@ namespace IBM.Data.DB2
 
         public override object GetValue(int ordinal)
         {
-            return Guard(() => _inner.GetValue(ordinal));
+            object value = Guard(() => _inner.GetValue(ordinal));
+            Type type = DeclaredType(ordinal);
+            return type == null || value is DBNull ? value : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The CLR type of a store column's declared numeric type; null for others and for a routine's table.</summary>
+        private Type DeclaredType(int ordinal)
+        {
+            return _inner is SqliteDataReader ? NumericType(_inner.GetDataTypeName(ordinal)) : null;
+        }
+
+        /// <summary>The CLR type of a numeric type name (INTEGER Int32, SMALLINT Int16, DECIMAL Decimal, ...); null for other types.</summary>
+        internal static Type NumericType(string typeName)
+        {
+            if (string.IsNullOrEmpty(typeName))
+                return null;
+            switch (DB2Parameter.ToDbType(DB2Parameter.FromTypeName(typeName)))
+            {
+                case DbType.Int16: return typeof(short);
+                case DbType.Int32: return typeof(int);
+                case DbType.Int64: return typeof(long);
+                case DbType.Single: return typeof(float);
+                case DbType.Double: return typeof(double);
+                case DbType.Decimal: return typeof(decimal);
+                default: return null;
+            }
+        }
+
+        private string Fold(string name)
+        {
+            return _quoted == null || _quoted.Contains(name) ? name : name.ToUpperInvariant();
         }
 
         public override int GetValues(object[] values)
@@ -113,12 +151,18 @@ namespace IBM.Data.DB2
 
         /// <summary>
         /// The store's schema table, with the store's database name (the schema the table lives
-        /// in) as BaseSchemaName and no catalog name, as a DB2 server reports them.
+        /// in) as BaseSchemaName and no catalog name, and the column's name and type, as a DB2
+        /// server reports them.
         /// </summary>
         public override DataTable GetSchemaTable()
         {
             DataTable table = _inner.GetSchemaTable();
             if (table == null) return null;
+            for (int i = 0; i < table.Rows.Count; i++)
+            {
+                table.Rows[i]["ColumnName"] = GetName(i);
+                table.Rows[i]["DataType"] = GetFieldType(i);
+            }
             DataColumn catalog = table.Columns["BaseCatalogName"];
             DataColumn schema = table.Columns["BaseSchemaName"];
             if (catalog != null && schema != null)

@@ -403,7 +403,10 @@ namespace IBM.Data.DB2
             try
             {
                 DbDataReader reader = store.ExecuteReader(behavior & ~CommandBehavior.CloseConnection);
-                return new DB2DataReader(reader, Connection, behavior, -1);
+                // DB2 folds the names that the statement does not quote; Informix keeps them
+                HashSet<string> quoted = Platform == "ifx" ? null : new HashSet<string>(DB2SqlRewriter.Tokenize(text)
+                    .Where(t => t.Kind == SqlTokenKind.Quoted).Select(t => t.Name));
+                return new DB2DataReader(reader, Connection, behavior, -1, quoted);
             }
             catch (SqliteException e)
             {

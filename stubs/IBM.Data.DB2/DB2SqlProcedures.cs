@@ -5,7 +5,10 @@
 // result set, in order: a cursor declared WITH RETURN ... FOR SELECT ..., or a SELECT statement of
 // the body itself that has no INTO. The procedure's parameters named in a SELECT take the call's
 // values. A procedure whose body returns nothing returns no result set; one the server has no text
-// of is not found.
+// of is not found. An Informix SPL routine with RETURNING returns the rows of its RETURN statements
+// as one result set typed by that clause: a RETURN of expressions gives one row (and ends the
+// routine unless WITH RESUME), a RETURN inside FOREACH SELECT ... INTO variables one row for each
+// row of that SELECT.
 
 using System;
 using System.Collections.Generic;
@@ -72,35 +75,24 @@ namespace IBM.Data.DB2
             return text;
         }
 
-        /// <summary>Runs the SELECTs that the body returns, one result set each.</summary>
+        /// <summary>Runs the SELECTs that the body returns, one result set each, or the rows that an SPL routine with RETURNING returns.</summary>
         private static DataSet Run(DB2RoutineCall call, string text)
         {
             List<SqlToken> tokens = DB2SqlRewriter.Tokenize(text);
             List<string> parameters;
             int body = Header(tokens, out parameters);
             DataSet result = new DataSet();
+            DataTable returned = Returning(tokens, ref body);
+            if (returned != null)
+            {
+                AddReturnedRows(call, tokens, body, parameters, returned);
+                result.Tables.Add(returned);
+                return result;
+            }
             foreach (List<SqlToken> select in ReturnedSelects(tokens, body))
             {
-                using (var cmd = new DB2Command("", call.Connection))
+                using (DB2Command cmd = Command(call, select, parameters))
                 {
-                    var sql = new System.Text.StringBuilder();
-                    SqlToken previous = null;
-                    foreach (SqlToken t in select)
-                    {
-                        int index = t.Kind == SqlTokenKind.Word && (previous == null || !previous.IsPunct(".")) ? parameters.IndexOf(t.Name) : -1;
-                        if (index >= 0 && index < call.Arguments.Count)
-                        {
-                            sql.Append('?');
-                            cmd.Parameters.Add(new DB2Parameter("", call.Arguments[index].Value ?? DBNull.Value));
-                        }
-                        else
-                        {
-                            sql.Append(t.Text);
-                        }
-                        if (t.Kind != SqlTokenKind.Space && t.Kind != SqlTokenKind.Comment)
-                            previous = t;
-                    }
-                    cmd.CommandText = sql.ToString();
                     DataTable table = new DataTable("ResultSet" + (result.Tables.Count + 1).ToString(CultureInfo.InvariantCulture));
                     using (DB2DataReader reader = cmd.ExecuteReader())
                     {
@@ -112,6 +104,164 @@ namespace IBM.Data.DB2
             return result;
         }
 
+        /// <summary>A command of the tokens, each of the procedure's parameters named in them bound to the call's value.</summary>
+        private static DB2Command Command(DB2RoutineCall call, List<SqlToken> tokens, List<string> parameters)
+        {
+            var cmd = new DB2Command("", call.Connection);
+            var sql = new System.Text.StringBuilder();
+            SqlToken previous = null;
+            foreach (SqlToken t in tokens)
+            {
+                int index = t.Kind == SqlTokenKind.Word && (previous == null || !previous.IsPunct(".")) ? parameters.IndexOf(t.Name) : -1;
+                if (index >= 0 && index < call.Arguments.Count)
+                {
+                    sql.Append('?');
+                    cmd.Parameters.Add(new DB2Parameter("", call.Arguments[index].Value ?? DBNull.Value));
+                }
+                else
+                {
+                    sql.Append(t.Text);
+                }
+                if (t.Kind != SqlTokenKind.Space && t.Kind != SqlTokenKind.Comment)
+                    previous = t;
+            }
+            cmd.CommandText = sql.ToString();
+            return cmd;
+        }
+
+        private static readonly string[] BodyStarts = { "DEFINE", "LET", "RETURN", "FOREACH", "FOR", "WHILE", "IF", "ON", "BEGIN", "SPECIFIC", "WITH", "SELECT", "INSERT", "UPDATE", "DELETE", "CALL", "EXECUTE", "SYSTEM", "TRACE", "RAISE" };
+
+        /// <summary>
+        /// The result set of a RETURNING (or RETURNS) clause at body: a column per value, named by
+        /// its AS name or (expression), of the value's type; body moves past the clause. Null where
+        /// the routine has no such clause.
+        /// </summary>
+        private static DataTable Returning(List<SqlToken> tokens, ref int body)
+        {
+            int k = body;
+            while (k < tokens.Count && (tokens[k].Kind == SqlTokenKind.Space || tokens[k].Kind == SqlTokenKind.Comment))
+                k++;
+            if (k == tokens.Count || !(tokens[k].Is("RETURNING") || tokens[k].Is("RETURNS")))
+                return null;
+            // the clause ends at its ';', or where the body starts without one
+            List<SqlToken> clause = Statement(tokens, k + 1);
+            int end = clause.FindIndex(t => BodyStarts.Any(t.Is));
+            if (end >= 0)
+                clause = clause.GetRange(0, end);
+            body = k + 1 + clause.Count;
+            DataTable table = new DataTable("ResultSet1");
+            foreach (List<SqlToken> value in Split(DB2SqlRewriter.Significant(clause)))
+            {
+                int asAt = value.FindIndex(t => t.Is("AS"));
+                string name = asAt > 0 && asAt + 1 < value.Count ? (value[asAt + 1].Kind == SqlTokenKind.Quoted ? value[asAt + 1].Name : value[asAt + 1].Text.ToLowerInvariant()) : "(expression)";
+                string type = string.Join(" ", value.Take(asAt > 0 ? asAt : value.Count).Select(t => t.Text));
+                table.Columns.Add(table.Columns.Contains(name) ? name + (table.Columns.Count + 1) : name, DB2DataReader.NumericType(type) ?? typeof(string));
+            }
+            return table;
+        }
+
+        /// <summary>Adds the rows of the body's RETURN statements (from token index start) to the table.</summary>
+        private static void AddReturnedRows(DB2RoutineCall call, List<SqlToken> tokens, int start, List<string> parameters, DataTable table)
+        {
+            List<SqlToken> loop = null;
+            SqlToken previous = null;
+            for (int k = start; k < tokens.Count; k++)
+            {
+                SqlToken t = tokens[k];
+                if (t.Kind == SqlTokenKind.Space || t.Kind == SqlTokenKind.Comment)
+                    continue;
+                if (t.Is("FOREACH"))
+                {
+                    // FOREACH [cursor FOR] SELECT ... INTO ...; END FOREACH ends the loop
+                    int select = tokens.FindIndex(k, w => w.Is("SELECT"));
+                    loop = previous != null && previous.Is("END") || select < 0 ? null : Statement(tokens, select);
+                    int inner = loop == null ? -1 : loop.FindIndex(w => w.Is("RETURN"));
+                    if (inner >= 0)
+                        loop = loop.GetRange(0, inner);
+                    if (loop != null)
+                        k = select + loop.Count - 1;
+                }
+                else if (t.Is("RETURN"))
+                {
+                    List<SqlToken> values = Statement(tokens, k + 1);
+                    k += values.Count;
+                    List<SqlToken> sig = DB2SqlRewriter.Significant(values);
+                    bool resume = sig.Count >= 2 && sig[sig.Count - 2].Is("WITH") && sig[sig.Count - 1].Is("RESUME");
+                    if (resume)
+                        values = values.GetRange(0, values.IndexOf(sig[sig.Count - 2]));
+                    AddRows(call, ReturnQuery(values, loop), parameters, table);
+                    if (!resume)
+                        return;
+                }
+                previous = t;
+            }
+        }
+
+        /// <summary>
+        /// SELECT values; inside a FOREACH, SELECT values FROM (the loop's SELECT, each value of its
+        /// INTO list as the variable's name).
+        /// </summary>
+        private static List<SqlToken> ReturnQuery(List<SqlToken> values, List<SqlToken> loop)
+        {
+            var query = new List<SqlToken> { new SqlToken(SqlTokenKind.Space, "SELECT ") };
+            query.AddRange(values);
+            if (loop == null)
+                return query;
+            int into = loop.FindIndex(w => w.Is("INTO"));
+            int from = into < 0 ? -1 : loop.FindIndex(into, w => w.Is("FROM"));
+            query.Add(new SqlToken(SqlTokenKind.Space, " FROM ("));
+            if (from < 0)
+            {
+                query.AddRange(loop);
+            }
+            else
+            {
+                List<List<SqlToken>> items = Split(loop.GetRange(1, into - 1)), variables = Split(DB2SqlRewriter.Significant(loop.GetRange(into + 1, from - into - 1)));
+                query.Add(new SqlToken(SqlTokenKind.Space, "SELECT "));
+                for (int i = 0; i < items.Count; i++)
+                {
+                    query.AddRange(items[i]);
+                    query.Add(new SqlToken(SqlTokenKind.Space, i < variables.Count ? " AS " + variables[i][0].Text + (i + 1 < items.Count ? ", " : " ") : " "));
+                }
+                query.AddRange(loop.Skip(from));
+            }
+            query.Add(new SqlToken(SqlTokenKind.Space, ") AS foreach_rows"));
+            return query;
+        }
+
+        private static void AddRows(DB2RoutineCall call, List<SqlToken> query, List<string> parameters, DataTable table)
+        {
+            using (DB2Command cmd = Command(call, query, parameters))
+            using (DB2DataReader reader = cmd.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    var values = new object[reader.FieldCount];
+                    reader.GetValues(values);
+                    table.Rows.Add(values);
+                }
+            }
+        }
+
+        /// <summary>The tokens split at their top-level commas.</summary>
+        private static List<List<SqlToken>> Split(List<SqlToken> tokens)
+        {
+            var items = new List<List<SqlToken>> { new List<SqlToken>() };
+            int depth = 0;
+            foreach (SqlToken t in tokens)
+            {
+                if (t.IsPunct("("))
+                    depth++;
+                else if (t.IsPunct(")"))
+                    depth--;
+                if (depth == 0 && t.IsPunct(","))
+                    items.Add(new List<SqlToken>());
+                else
+                    items[items.Count - 1].Add(t);
+            }
+            return items;
+        }
+
         /// <summary>
         /// The parameter names of CREATE PROCEDURE name (...), in order, upper-cased; the index of
         /// the first token after the parameter list (after the name where there is none).
@@ -119,7 +269,7 @@ namespace IBM.Data.DB2
         private static int Header(List<SqlToken> tokens, out List<string> parameters)
         {
             parameters = new List<string>();
-            int i = tokens.FindIndex(t => t.Is("PROCEDURE"));
+            int i = tokens.FindIndex(t => t.Is("PROCEDURE") || t.Is("FUNCTION"));
             if (i < 0)
                 return 0;
             int open = -1;
