@@ -109,8 +109,11 @@ public class InformixTests
             p.RoutineModifiers = "NOT VARIANT";
             p.RoutineBody = "RETURN 1;";
             p.Comment = "adds one";
+            p.AddParameter(new ProcedureParam { Name = "amt", TypeName = "MONEY", Length = 10, Scale = 2 });
+            p.AddParameter(new ProcedureParam { Name = "note", TypeName = "LVARCHAR", Length = 200 });
             string create = c.ProceduresFolderProvider.GetCreateDDL(p);
             Assert.StartsWith("CREATE PROCEDURE shop.", create);
+            Assert.Contains("(IN amt MONEY(10, 2), IN note LVARCHAR(200))", create);
             Assert.Contains("RETURNING INTEGER\r\n WITH (NOT VARIANT)\r\nRETURN 1;\r\nEND PROCEDURE \r\nDOCUMENT 'adds one'", create);
 
             p.SetSpecificName("addone1");

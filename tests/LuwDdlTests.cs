@@ -86,11 +86,13 @@ public class LuwDdlTests
         {
             VSConnection c = Connect(server);
             Table old = Xml<Table>(Customer);
-            // a new column without a type, a key without columns, and two rows for one grantee
+            // a new column without a type, keys without columns, and two rows for one grantee
             Table changed = Xml<Table>(Customer.Replace("<ColumnName>ID</ColumnName>", "").Replace("PK_CUSTOMER", "PK_NEW")
-                .Replace("</Table>", "<Column Name='X' ActionFlag='NEW'/><Privilege Grantee='ALICE' GranteeType='U' SELECT='Yes'/></Table>"));
+                .Replace("</Table>", "<Column Name='X' ActionFlag='NEW'/><UniqueKey Name='UK_X' ActionFlag='NEW'/><Privilege Grantee='ALICE' GranteeType='U' SELECT='Yes'/></Table>"));
             VSCreateDDLException e = Assert.Throws<VSCreateDDLException>(() => c.TablesFolderProvider.GetAlterDDL(old, changed));
             Assert.Contains("has no data type", e.Message);
+            Assert.Contains("A unique key definition is not complete:", e.Message);
+            Assert.Contains("a user or group is listed more than once", e.Message);
             Assert.Contains("ADD COLUMN X", e.DDL);
             Assert.Throws<VSCreateDDLException>(() => c.PrimaryKeysObjectProvider.GetCreateDDL(changed.PrimaryKey));
         }
@@ -298,8 +300,8 @@ public class LuwDdlTests
                 "\r\n@\r\nGRANT EXECUTE ON SPECIFIC PROCEDURE SHOP.SQL100101 TO GROUP CLERKS WITH GRANT OPTION", ddl);
             Assert.Equal("", c.ExecuteScript(ddl, null));
             Assert.Equal("CLERKS G", Scalar(server, "SELECT GRANTEE || ' ' || EXECUTEAUTH FROM SYSCAT.ROUTINEAUTH WHERE SPECIFICNAME = 'SQL100101'"));
-            Assert.Throws<VSCreateDDLException>(() => c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges,
-                Xml<Procedure>("<Procedure Name='P'><Privilege Grantee='' EXECUTE='Yes'/></Procedure>").ListOfPrivileges, granted));
+            Assert.Equal("A privilege names no user or group", Assert.Throws<VSCreateDDLException>(() => c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges,
+                Xml<Procedure>("<Procedure Name='P'><Privilege Grantee='' EXECUTE='Yes'/></Procedure>").ListOfPrivileges, granted)).Message);
             if (version != "09.07.0000")
                 return;
 

@@ -4,6 +4,7 @@ using System.Data.Common;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
+using IBM.Data.Tools.Provider.DB2.Informix;
 using Xunit;
 
 /// <summary>Issue 11: parameter type maps, connection strings, data adapters and derived parameters.</summary>
@@ -68,21 +69,20 @@ public class ProviderServicesTests
     public void InformixTypeMapsNameTheDbTypeAndFrameworkType()
     {
         using (TestServer server = new TestServer("IDS/UNIX64", "11.70.0000"))
-            OnConnection(server, (provider, c) =>
-            {
-                Assert.Equal(DbType.Currency, c.GetProviderDBType(null, "MONEY"));
-                Assert.Equal(DB2Type.Decimal, c.GetDbTypeAsObjectFromDatabaseType("MONEY"));
-                Assert.Equal(DB2Type.Integer, c.GetDbTypeAsObjectFromDatabaseType("serial8"));
-                Assert.Equal(typeof(long), c.GetFrameworkType(null, "SERIAL8"));
-                Assert.Equal("System.TimeSpan", c.GetFrameworkType(null, "TIME"));
-                Assert.Equal("VARCHAR", Cast(c, "LVARCHAR", 0));
-                Assert.Equal("VARCHAR(100)", Cast(c, "LVARCHAR", 100));
-                Assert.Equal("INTEGER", Cast(c, "SERIAL", 4));
-                Assert.Throws<Exception>(() => c.GetProviderDBType(null, "money"));
-                Assert.Throws<Exception>(() => c.GetFrameworkType(null, null));
-                Assert.Throws<ArgumentException>(() => c.GetDbTypeAsObjectFromDatabaseType(""));
-                return 0;
-            });
+        {
+            VSConnection c = server.Connect(new IfxVSProvider(), "informix");
+            Assert.Equal(DbType.Currency, c.GetProviderDBType(null, "MONEY"));
+            Assert.Equal(DB2Type.Decimal, c.GetDbTypeAsObjectFromDatabaseType("MONEY"));
+            Assert.Equal(DB2Type.Integer, c.GetDbTypeAsObjectFromDatabaseType("serial8"));
+            Assert.Equal(typeof(long), c.GetFrameworkType(null, "SERIAL8"));
+            Assert.Equal("System.TimeSpan", c.GetFrameworkType(null, "TIME"));
+            Assert.Equal("VARCHAR", Cast(c, "LVARCHAR", 0));
+            Assert.Equal("VARCHAR(100)", Cast(c, "LVARCHAR", 100));
+            Assert.Equal("INTEGER", Cast(c, "SERIAL", 4));
+            Assert.Throws<Exception>(() => c.GetProviderDBType(null, "money"));
+            Assert.Throws<Exception>(() => c.GetFrameworkType(null, null));
+            Assert.Throws<ArgumentException>(() => c.GetDbTypeAsObjectFromDatabaseType(""));
+        }
     }
 
     [Fact]

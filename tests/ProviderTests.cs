@@ -31,8 +31,8 @@ public class ProviderTests
         Assert.Equal(DB2Type.VarGraphic, provider.ListOfDatabaseTypeToDbTypeAsObjectInst["GRAPHIC VARYING"]);
         Assert.Equal(DB2Type.TimeStampWithTimeZone, provider.ListOfDatabaseTypeToDbTypeAsObjectInst[VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE]);
 
-        // a second provider finds the shared type map filled and keeps it
-        SignedUp(new DB2VSProvider());
+        // a second sign-up finds the type map filled and keeps it
+        SignedUp(provider);
     }
 
     [Fact]
@@ -68,6 +68,20 @@ public class ProviderTests
             Assert.Null(error);
             Assert.False(provider.TestConn("Database=" + server.Folder + "-missing;UID=a;PWD=b", out error));
             Assert.False(string.IsNullOrEmpty(error));
+        }
+    }
+
+    [Fact]
+    public void J2_InformixTestConnGivesTheServersMessage()
+    {
+        IfxVSProvider provider = new IfxVSProvider();
+        string error;
+        using (TestServer server = new TestServer("IDS/UNIX64", "11.70.0000", "User=informix:secret\n"))
+        {
+            Assert.True(provider.TestConn(server.ConnectionString("informix", "secret"), out error));
+            Assert.Null(error);
+            Assert.False(provider.TestConn(server.ConnectionString("informix", "guess"), out error));
+            Assert.Contains("SQL30082N", error);
         }
     }
 

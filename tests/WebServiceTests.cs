@@ -212,7 +212,7 @@ public class WebServiceTests
             {
                 VSServiceProvider.DteInst = IdeStandIn.CreateDte();
                 EnvDTE.Project site = IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, cs);
-                c.TablesFolderProvider.DeployMSWebService("SHOP", "ORDERS");
+                Assert.True(c.TablesFolderProvider.DeployMSWebService("SHOP", "ORDERS"));
                 string code = File.ReadAllText(Path.Combine(cs, "App_Code", "SHOP_ORDERS.cs"));
                 foreach (string method in new[] { "DataSet Select()", "int Insert(", "int Update(", "int Delete(" })
                     Assert.Contains(method, code);
@@ -224,7 +224,7 @@ public class WebServiceTests
                     items.Add(item.Name);
                 Assert.Contains("SHOP_ORDERS.asmx", items);
 
-                c.ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA");
+                Assert.True(c.ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA"));
                 code = File.ReadAllText(Path.Combine(cs, "App_Code", "SHOP_GETORDERS.cs"));
                 Assert.Contains("public class XML_DECOMPOSEDOCUMENT", code);
                 Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", code);

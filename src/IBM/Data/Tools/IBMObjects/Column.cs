@@ -197,8 +197,8 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// The data type as the DDL spells it: the name, the length for the character and binary
-        /// types, precision and scale for DECIMAL, and FOR BIT DATA. With fullDataType the length
-        /// of a TIMESTAMP (its fractional digits) is written too.
+        /// types, precision and scale for DECIMAL and MONEY, and FOR BIT DATA. With fullDataType
+        /// the length of a TIMESTAMP (its fractional digits) is written too.
         /// </summary>
         public string GetDataTypeString(VSConnection connection, bool fullDataType)
         {
@@ -206,13 +206,13 @@ namespace IBM.Data.Tools.IBMObjects
             string upper = type.ToUpper();
             string result = type;
 
-            if (upper == "DECIMAL" || upper == "NUMERIC" || upper == "DEC")
+            if (upper == "DECIMAL" || upper == "NUMERIC" || upper == "DEC" || upper == "MONEY")
             {
                 result += "(" + length + ", " + scale + ")";
             }
             else if (upper == "CHAR" || upper == "CHARACTER" || upper == "VARCHAR" || upper == "GRAPHIC" ||
                 upper == "VARGRAPHIC" || upper == "BLOB" || upper == "CLOB" || upper == "DBCLOB" ||
-                upper == "BINARY" || upper == "VARBINARY")
+                upper == "BINARY" || upper == "VARBINARY" || upper == "LVARCHAR" || upper == "NCHAR" || upper == "NVARCHAR")
             {
                 if (length > 0)
                 {

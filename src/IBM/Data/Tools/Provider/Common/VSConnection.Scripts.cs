@@ -150,7 +150,11 @@ namespace IBM.Data.Tools.Provider.Common
                     command.DbCommandInst.Transaction = transaction;
                     try
                     {
-                        results.Add(ExecuteCommand(command, config == null ? "" : config));
+                        int result = ExecuteCommand(command, config == null ? "" : config);
+                        // -1 under z/OS build options: not a build statement, so it runs as a plain one.
+                        if (result == -1 && config != null && config.Contains("OS390OPTIONS"))
+                            result = ExecuteCommand(command);
+                        results.Add(result);
                     }
                     catch (Exception e)
                     {

@@ -13,8 +13,8 @@ namespace IBM.Data.Tools.Provider.Common
     /// </summary>
     public abstract class VSProvider
     {
-        // Shared by every provider instance: a second sign-up finds it filled and keeps it.
-        private static readonly Dictionary<string, object> s_databaseTypeToDbTypeAsObject = new Dictionary<string, object>();
+        // Filled once per provider: a second sign-up finds it filled and keeps it.
+        private readonly Dictionary<string, object> databaseTypeToDbTypeAsObject = new Dictionary<string, object>();
 
         private FeatureList listOfFeatures = new FeatureList();
         private Dictionary<string, SupportEnum> listOfDataTypeFeatures = new Dictionary<string, SupportEnum>();
@@ -94,7 +94,7 @@ namespace IBM.Data.Tools.Provider.Common
 
         public Dictionary<string, object> ListOfDatabaseTypeToDbTypeAsObjectInst
         {
-            get { return s_databaseTypeToDbTypeAsObject; }
+            get { return databaseTypeToDbTypeAsObject; }
         }
 
         public Dictionary<string, DbType> ListOfDatabaseTypeToDbTypeInst
@@ -129,6 +129,10 @@ namespace IBM.Data.Tools.Provider.Common
         /// </summary>
         protected virtual void InitializeFeatureList()
         {
+            // A provider that filled no client type table of its own gets the DB2 client's names.
+            if (databaseTypeToDbTypeAsObject.Count == 0)
+                foreach (string name in Enum.GetNames(typeof(IBM.Data.DB2.DB2Type)))
+                    databaseTypeToDbTypeAsObject[name.ToUpper()] = Enum.Parse(typeof(IBM.Data.DB2.DB2Type), name);
             foreach (KeyValuePair<string, VSDataTypeInfo> type in listOfDataTypeInfo)
             {
                 listOfDatabaseTypeToDbType[type.Key] = type.Value.DbType;
@@ -290,10 +294,24 @@ namespace IBM.Data.Tools.Provider.Common
             return new Dictionary<string, string>();
         }
 
+        /// <summary>
+        /// Opens and closes a DB2 client connection on the string; the failure's message goes into
+        /// errorString, which stays null on success.
+        /// </summary>
         public virtual bool TestConn(string connStr, out string errorString)
         {
-            errorString = "TestConn";
-            return false;
+            errorString = null;
+            try
+            {
+                using (IBM.Data.DB2.DB2Connection connection = new IBM.Data.DB2.DB2Connection(connStr))
+                    connection.Open();
+                return true;
+            }
+            catch (Exception e)
+            {
+                errorString = e.Message;
+                return false;
+            }
         }
 
         public virtual void CreateProviderToolbars() { }

@@ -434,7 +434,7 @@ namespace IBM.Data.Tools.WebService.DB2
 
         public static bool GenerateXmlDecomposeWebService(string serviceName, DB2DataAdapter adapter, CodeDomProvider provider, Project project, string projectPath, string language, string className, string decomposeArguments, string xmlSchemaName)
         {
-            // flag4 starts false, and only the catch assigns it afterwards.
+            // flag4 starts false and turns true once the files are written and opened.
             bool flag4 = false;
             codeLanguage = language;
             try
@@ -623,6 +623,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 project.ProjectItems.AddFromFile(webConfigFile);
                 // Opens the generated code file in the editor.
                 VSServiceProvider.DteInst.ItemOperations.OpenFile(codeFileName, "{FFFFFFFF-FFFF-FFFF-FFFF-FFFFFFFFFFFF}");
+                flag4 = true;
             }
             catch
             {
@@ -830,6 +831,7 @@ namespace IBM.Data.Tools.WebService.DB2
                 }
                 project.ProjectItems.AddFromFile(webConfigFile);
                 VSServiceProvider.DteInst.ItemOperations.OpenFile(codeFileName, "{FFFFFFFF-FFFF-FFFF-FFFF-FFFFFFFFFFFF}");
+                flag4 = true;
             }
             catch
             {
