@@ -83,6 +83,19 @@ static class Program
         return 2;
     }
 
+    /// <summary>A mapping's answer, or the message it refuses a name with.</summary>
+    static object Answer(Func<object> map)
+    {
+        try
+        {
+            return map() ?? "-";
+        }
+        catch (Exception e)
+        {
+            return e.Message;
+        }
+    }
+
     static int Start(VSProvider provider, string typeName)
     {
         Console.WriteLine("provider: " + provider.GetValidateKey());
@@ -415,10 +428,18 @@ static class Program
                         string[] type = args[i].Split('(', ')');
                         VSParameter p = new VSCommand("", CommandType.Text, c).CreateParameter();
                         c.SetParameterTypeFromDatabaseType(type[0], ref p);
-                        p.DbParameterInst.Size = type.Length > 1 ? int.Parse(type[1]) : 0;
+                        // A size is a length, or precision,scale as the type sheet holds them.
+                        string[] size = type.Length > 1 ? type[1].Split(',') : new string[0];
+                        if (size.Length == 2)
+                        {
+                            p.DbParameterInst.Precision = byte.Parse(size[0]);
+                            p.DbParameterInst.Scale = byte.Parse(size[1]);
+                        }
+                        else
+                            p.DbParameterInst.Size = size.Length == 1 ? int.Parse(size[0]) : 0;
                         Console.WriteLine(args[i] + ": " + c.GetDbTypeAsObjectFromDatabaseType(type[0]) + ", DbType " + p.DbParameterInst.DbType
-                            + ", cast " + c.GetCastAsStringForType(p) + ", provider type " + (c.GetProviderDBType(null, type[0]) ?? "-")
-                            + ", framework type " + (c.GetFrameworkType(null, type[0]) ?? "-"));
+                            + ", cast " + c.GetCastAsStringForType(p) + ", provider type " + Answer(() => c.GetProviderDBType(null, type[0]))
+                            + ", framework type " + Answer(() => c.GetFrameworkType(null, type[0])));
                     }
                     return 0;
                 case "connstring":
