@@ -395,14 +395,21 @@ public class ZosTests
     }
 
     [Theory]
-    [InlineData("08.01.0005")]
-    [InlineData("09.01.0005")]
-    public void J27_GrantAndAlterAfterABuildRunAsPlainStatements(string version)
+    [InlineData("08.01.0005", true)]
+    [InlineData("09.01.0005", true)]
+    [InlineData("08.01.0005", false)]
+    [InlineData("09.01.0005", false)]
+    public void J27_GrantAndAlterAfterABuildRunAsPlainStatements(string version, bool build)
     {
         using (TestServer server = Filled(version))
         {
             VSConnection c = Connect(server);
-            Assert.Equal("", c.ExecuteScript(Build + "\n@\nGRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK\n@\nALTER PROCEDURE SHOP.ADDONE WLM ENVIRONMENT WLMENV2\n@\n", "<CONFIG></CONFIG>") ?? "");
+            string script = Build + "\n@\nGRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK\n@\nALTER PROCEDURE SHOP.ADDONE WLM ENVIRONMENT WLMENV2\n@\n", error = null;
+            if (build)
+                error = c.ExecuteScript(script, "<CONFIG></CONFIG>");
+            else
+                c.ExecuteScript(script, VSTransactionOption.AutoCommit, out error);
+            Assert.Equal("", error ?? "");
             Assert.Equal("WLMENV2", Scalar(server, "SELECT WLM_ENVIRONMENT FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
             Assert.Equal("Y", Scalar(server, "SELECT EXECUTEAUTH FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = 'CLERK' AND SPECIFICNAME = 'ADDONE'"));
         }

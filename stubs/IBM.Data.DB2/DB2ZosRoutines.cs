@@ -257,27 +257,11 @@ namespace IBM.Data.DB2
         private static void Record(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, IList<DB2Parameter> a, bool define)
         {
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture);
-            bool external = d.Language != "SQL" || d.ExternalName != null || d.Wlm != null;
             if (!define)
                 Run(connection, "UPDATE SYSIBM.SYSROUTINES SET ALTEREDTS = ?, DEBUG_MODE = ?, TEXT = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'",
                     now, debug ? "A" : "D", sql, d.Schema, d.Name);
             else
-            {
-                Run(connection, "INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, COLLID, "
-                    + "PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, WLM_ENVIRONMENT, PROGRAM_TYPE, RESULT_SETS, CREATEDTS, ALTEREDTS, EXTERNAL_NAME, "
-                    + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
-                    + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', 0, '', 'Y', ?, ?, 'N')",
-                    d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
-                    d.Wlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, debug ? "A" : "D", sql);
-                for (int i = 0; i < d.Parameters.Count; i++)
-                {
-                    string[] p = d.Parameters[i];
-                    Run(connection, "INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, "
-                        + "LENGTH, SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, VERSION, IBMREQD) VALUES (?, ?, ?, ?, 'P', ?, ?, ?, 'SYSIBM', ?, ?, ?, 'N', 'E', ' ', '', 'N')",
-                        d.Schema, owner, d.Name, d.Name, p[1], p[0] == "IN" ? "P" : p[0] == "OUT" ? "O" : "B", i + 1, p[2],
-                        int.Parse(p[3], CultureInfo.InvariantCulture), int.Parse(p[4], CultureInfo.InvariantCulture));
-                }
-            }
+                Define(connection, server, d, sql, owner, debug, "", now);
 
             bool before8 = server.ServerVersion != null && string.CompareOrdinal(server.ServerVersion, "08") < 0;
             string options = before8 ? "SYSIBM.SYSPSMOPTS (SCHEMA, PROCEDURENAME" : "SYSIBM.SYSROUTINES_OPTS (SCHEMA, ROUTINENAME";
@@ -288,6 +272,42 @@ namespace IBM.Data.DB2
             string source = before8 ? "SYSIBM.SYSPSM (SCHEMA, PROCEDURENAME, SEQNO, PROCCREATESTMT, IBMREQD)" : "SYSIBM.SYSROUTINES_SRC (SCHEMA, ROUTINENAME, SEQNO, CREATESTMT, IBMREQD)";
             for (int seq = 0, at = 0; at < sql.Length; seq++, at += 7500)
                 Run(connection, "INSERT INTO " + source + " VALUES (?, ?, ?, ?, 'N')", d.Schema, d.Name, seq + 1, sql.Substring(at, Math.Min(7500, sql.Length - at)));
+        }
+
+        /// <summary>The procedure's definition rows: its routine row and its parameters, of the given version.</summary>
+        private static void Define(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, string version, string now)
+        {
+            bool external = d.Language != "SQL" || d.ExternalName != null || d.Wlm != null;
+            Run(connection, "INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, COLLID, "
+                + "PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, WLM_ENVIRONMENT, PROGRAM_TYPE, RESULT_SETS, CREATEDTS, ALTEREDTS, EXTERNAL_NAME, "
+                + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
+                + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', 0, ?, 'Y', ?, ?, 'N')",
+                d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
+                d.Wlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, version, debug ? "A" : "D", sql);
+            for (int i = 0; i < d.Parameters.Count; i++)
+            {
+                string[] p = d.Parameters[i];
+                Run(connection, "INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, "
+                    + "LENGTH, SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, VERSION, IBMREQD) VALUES (?, ?, ?, ?, 'P', ?, ?, ?, 'SYSIBM', ?, ?, ?, 'N', 'E', ' ', ?, 'N')",
+                    d.Schema, owner, d.Name, d.Name, p[1], p[0] == "IN" ? "P" : p[0] == "OUT" ? "O" : "B", i + 1, p[2],
+                    int.Parse(p[3], CultureInfo.InvariantCulture), int.Parse(p[4], CultureInfo.InvariantCulture), version);
+            }
+        }
+
+        /// <summary>
+        /// A CREATE PROCEDURE run as a plain statement on a server of version 9 on defines a native
+        /// SQL procedure, version V1 and active, with no build; an existing name fails as the server fails.
+        /// </summary>
+        internal static bool CreateNative(DB2Server server, string sql)
+        {
+            ProcedureDefinition d;
+            string error = Parse(sql, server.Connection, out d);
+            if (error != null)
+                throw new DB2Exception(-104, "42601", error, server.ServerType);
+            if (Exists(server.Connection, d.Schema, d.Name))
+                throw new DB2Exception(-601, "42710", "The name of the object to be created is identical to the existing name \"" + d.Schema + "." + d.Name + "\".", server.ServerType);
+            Define(server.Connection, server, d, sql, server.Registers.User, false, "V1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+            return true;
         }
 
         private static void Remove(DB2Connection connection, string schema, string name)

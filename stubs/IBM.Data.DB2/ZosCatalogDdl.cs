@@ -1,5 +1,6 @@
 // Stand-in for the DB2 for z/OS server behind the DB2 .NET client stand-in, used only so the project runs here.
-// What the designers' DDL does to the SYSIBM catalog, narrowly: ALTER PROCEDURE on a native SQL
+// What the designers' DDL does to the SYSIBM catalog, narrowly: CREATE PROCEDURE on a 9 or later
+// server defines a native SQL procedure (DB2ZosRoutines); ALTER PROCEDURE on a native SQL
 // procedure adds, replaces, alters, activates or drops a version (a row of SYSROUTINES each, its
 // parameters in SYSPARMS); ALTER PROCEDURE on an external one records its options; GRANT and
 // REVOKE of EXECUTE on a routine or of table privileges record them in SYSROUTINEAUTH and
@@ -38,6 +39,8 @@ namespace IBM.Data.DB2
             ddl._k = 2;
             if (s[0].Is("ALTER") && s[1].Is("PROCEDURE"))
                 return ddl.AlterProcedure();
+            if (s[0].Is("CREATE") && s[1].Is("PROCEDURE") && string.CompareOrdinal(server.ServerVersion, "09") >= 0)
+                return DB2ZosRoutines.CreateNative(server, text);
             if (s[0].Is("COMMENT") && s[1].Is("ON"))
                 return ddl.Comment();
             if (s[0].Is("GRANT") || s[0].Is("REVOKE"))
