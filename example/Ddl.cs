@@ -231,12 +231,29 @@ static class Ddl
 
     static Trigger Trigger(DataRow row)
     {
-        Trigger trigger = new Trigger { SchemaName = Text(row, "TRIGSCHEMA"), Name = Text(row, "TRIGNAME"), OriginalName = Text(row, "TRIGNAME"), Comment = Text(row, "REMARKS") };
+        Trigger trigger = new Trigger { SchemaName = Text(row, "TRIGSCHEMA"), Name = Text(row, "TRIGNAME"), OriginalName = Text(row, "TRIGNAME"), Comment = Text(row, "REMARKS"), CreatorName = Text(row, "TRIGSCHEMA") };
         trigger.SetTableSchema(Text(row, "TABSCHEMA"));
         trigger.SetTableName(Text(row, "TABNAME"));
         trigger.SetTriggerQualifier(Text(row, "QUALIFIER"));
         trigger.SetTriggerText(Text(row, "TEXT"));
+        trigger.SetTriggerDefiner(Text(row, "DEFINER"));
+        trigger.SetOldRow(Text(row, "OLDROW")); trigger.SetNewRow(Text(row, "NEWROW"));
+        trigger.SetOldTable(Text(row, "OLDTABLE")); trigger.SetNewTable(Text(row, "NEWTABLE"));
+        if (Text(row, "CREATE_TIME") != null)
+            trigger.CreationTimestamp = Convert.ToDateTime(row["CREATE_TIME"]);
+        // The catalog's letters (IBM i: words) as the trigger designer shows them.
+        trigger.SetTriggerTime(Spelt(Text(row, "TRIGTIME"), "BEFORE", "AFTER", "INSTEAD OF"));
+        trigger.SetEvent(Spelt(Text(row, "TRIGEVENT"), "INSERT", "UPDATE", "DELETE"));
+        trigger.SetTriggerFrequency(Text(row, "GRANULARITY") == null ? null : "FOR EACH " + Spelt(Text(row, "GRANULARITY"), "ROW", "STATEMENT"));
         return trigger;
+    }
+
+    static string Spelt(string code, params string[] words)
+    {
+        foreach (string word in words)
+            if (code != null && word.StartsWith(code))
+                return word;
+        return code;
     }
 
     static void ReadTriggers(VSConnection c, AbstractTable table, string schema, string name)
@@ -281,7 +298,7 @@ static class Ddl
     }
 
     /// <summary>The reader's rows as a table.</summary>
-    static DataRowCollection Rows(DataReader reader)
+    internal static DataRowCollection Rows(DataReader reader)
     {
         DataTable table = new DataTable();
         bool first = true;
@@ -299,7 +316,7 @@ static class Ddl
         return table.Rows;
     }
 
-    static string Text(DataRow row, string column)
+    internal static string Text(DataRow row, string column)
     {
         return row.Table.Columns.Contains(column) && !row.IsNull(column) ? Convert.ToString(row[column]).Trim() : null;
     }

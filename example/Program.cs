@@ -44,7 +44,8 @@ static class Program
         "       Example db2 <build|runscript> \"<connection string>\" <file.sql> [BuildOwner=...|BindOptions=...|CompileOptions=...|PreCompileOptions=...|PreLinkOptions=...|LinkOptions=...|BuildUtility=...]...   (z/OS)\n" +
         "       Example db2 template \"<connection string>\" <NEWPROCEDURE|NEWUDF>\n" +
         "       Example <db2|informix> debug \"<connection string>\" <schema> <procedure> [specific name]\n" +
-        "       Example <db2|informix> resultsets \"<connection string>\" <schema> <specific name>";
+        "       Example <db2|informix> resultsets \"<connection string>\" <schema> <specific name>\n" +
+        "       Example <db2|informix> properties \"<connection string>\" <column|parameter|funcparameter|returntype|key|uniquekey|foreignkey|check|trigger|newtrigger> <schema> <name|owner.name> [Property=value]...";
 
     static int Main(string[] args)
     {
@@ -73,6 +74,7 @@ static class Program
                 case "ddl": case "script": return Ddl.Run(provider, args);
                 case "debug": case "resultsets": return Debug.Run(provider, args);
                 case "build": case "runscript": case "template": return Zos.Run(provider, args);
+                case "properties": return Properties.Run(provider, args);
             }
         }
         catch (IndexOutOfRangeException)

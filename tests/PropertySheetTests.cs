@@ -150,6 +150,41 @@ public class PropertySheetTests
     }
 
     [Fact]
+    public void J23_J33_TheProvidersSheetsGoIntoTheGridWithTheirDefaultsAndTakeTypedRows()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
+        {
+            db.Open();
+            VSConnection conn = Luw97(db);
+            // the provider's sheet of a new trigger on a table carries the default body
+            conn.TriggerObjectProvider.CreateUIParamPropertyInst();
+            TriggerProperties trigger = (TriggerProperties)conn.TriggerObjectProvider.UIParamPropertiesInst;
+            trigger.SetDefaults("TABLE");
+            Assert.StartsWith("WHEN( <condition> )\nBEGIN ATOMIC", ((Trigger)trigger.ContainedObject).GetTriggerText());
+
+            // the provider's column sheet, holding a column, shows it in a grid; a row takes what is typed into it
+            conn.TablesFolderProvider.CreateUIParamPropertyInst();
+            TableColumnProperties sheet = (TableColumnProperties)conn.TablesFolderProvider.UIParamPropertiesInst;
+            Column column = new Column { Name = "NAME", TypeName = "VARCHAR", Length = 40 };
+            sheet.ContainedObject = column;
+            using (Form form = new Form())
+            {
+                PropertyGrid grid = new PropertyGrid { SelectedObject = sheet };
+                form.Controls.Add(grid);
+                form.Show();
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                    root = root.Parent;
+                GridItem length = root.GridItems["General"].GridItems["Length"];
+                Assert.Equal(40, length.Value);
+                length.PropertyDescriptor.SetValue(sheet, length.PropertyDescriptor.Converter.ConvertFromString((ITypeDescriptorContext)length, "60"));
+                Assert.Equal(60, column.Length);
+            }
+        }
+    }
+
+    [Fact]
     public void CheckConstraintSheetShowsAndTakesValues()
     {
         CheckConstraint constraint = new CheckConstraint { Name = "CK1", Comment = "old" };
