@@ -5,10 +5,13 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Xml;
 using System.Xml.Serialization;
 using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
+using IBM.Data.Tools.Provider.DB2.Informix;
 using Microsoft.VisualStudio.Data;
 
 static class Ddl
@@ -29,11 +32,12 @@ static class Ddl
                     return 0;
                 }
                 string action = args[3], kind = args[4], schema = args[5], name = args[6];
-                object changed = args.Length > 7 ? Load(args[7], c) : null;
+                object original = action == "create" ? null : Original(c, kind, schema, name);
+                // A changed object is the original with the file's changes, as the designer hands it.
+                object changed = args.Length > 7 ? Load(args[7], c, action == "drop" ? null : original) : null;
                 // The web-service function wizard names the service's endpoint that the function calls.
                 if (changed is WebServiceFunction && args.Length > 8)
                     c.IBMWebServiceConsumer.ProtocolDescription = args[8];
-                object original = action == "create" ? null : Original(c, kind, schema, name);
                 Console.WriteLine(Statements(c, action, kind, original, changed));
                 return 0;
             }
@@ -51,6 +55,7 @@ static class Ddl
     {
         switch (kind + " " + action)
         {
+            case "table drop": return c.TablesFolderProvider.GetDropSource((ITable)original);
             case "table alter": return c.TablesFolderProvider.GetAlterDDL((ITable)original, (ITable)changed);
             case "view create": return c.ViewsFolderProvider.GetCreateDDL((IView)changed);
             case "view alter": return c.ViewsFolderProvider.GetAlterDDL((IView)original, (IView)changed);
@@ -69,13 +74,16 @@ static class Ddl
             case "trigger comment": return c.TriggerObjectProvider.GetComments((ITrigger)(changed ?? original));
             case "key create": return c.PrimaryKeysObjectProvider.GetCreateDDL((IPrimaryKey)changed);
             case "key alter": return c.PrimaryKeysObjectProvider.GetAlterDDL(((Table)original).PrimaryKey, ((Table)changed).PrimaryKey);
-            case "key drop": return c.PrimaryKeysObjectProvider.GetDropSource(((Table)original).PrimaryKey);
-            // Informix: the designer puts the provider's foreign-key clause into the table's ALTER TABLE.
-            case "foreignkey create": return AlterTable(changed) + " ADD CONSTRAINT" + c.ForeignKeysObjectProvider.GetCreateDDL(Key(changed, null));
+            // The designer puts the providers' key clauses into the table's ALTER TABLE.
+            case "key drop": return AlterTable(original) + " " + c.PrimaryKeysObjectProvider.GetDropDDL(((Table)original).PrimaryKey);
+            // Informix's clause names its constraint at the end (ADD CONSTRAINT FOREIGN KEY … CONSTRAINT name); DB2's starts with it.
+            case "foreignkey create": return AlterTable(changed) + (c is VSConnectionIfx ? " ADD CONSTRAINT" : " ADD") + c.ForeignKeysObjectProvider.GetCreateDDL(Key(changed, null));
             case "foreignkey alter": return AlterTable(changed) + " " + c.ForeignKeysObjectProvider.GetAlterDDL(Key(original, Key(changed, null).OriginalName), Key(changed, null));
-            case "foreignkey drop": return AlterTable(original) + " " + c.ForeignKeysObjectProvider.GetDropDDL(Key(changed ?? original, null));
+            // Informix: the key dropped from the server's list gets the provider's drop source.
+            case "foreignkey drop": return c is VSConnectionIfx ? c.ForeignKeysObjectProvider.GetDropSource(Key(changed ?? original, null))
+                : AlterTable(original) + " " + c.ForeignKeysObjectProvider.GetDropDDL(Key(changed ?? original, null));
             case "check alter": return c.ConstraintsObjectProvider.GetAlterDDL(null, (IConstraint)((Table)changed).ListOfConstraints.GetByIndex(0));
-            case "check drop": return c.ConstraintsObjectProvider.GetDropSource((IConstraint)((Table)original).ListOfConstraints.GetByIndex(0));
+            case "check drop": return AlterTable(original) + " " + c.ConstraintsObjectProvider.GetDropDDL((IConstraint)((Table)original).ListOfConstraints.GetByIndex(0));
             case "table grant": return c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
             case "view grant": return c.PrivilegeViewObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
             case "procedure grant": case "function grant": return c.PrivilegeRoutineObjectProvider.GetGrantRevokeStatement(((ServerCore)original).ListOfPrivileges, ((ServerCore)changed).ListOfPrivileges, (IServerCore)changed);
@@ -87,23 +95,75 @@ static class Ddl
         throw new ArgumentException("no DDL for " + action + " " + kind);
     }
 
-    /// <summary>A model object from its XML form; schema-level objects get the connection's model as parent.</summary>
-    public static object Load(string file, VSConnection c)
+    /// <summary>
+    /// A model object from its XML form, or, given the original of its kind, a copy of the original
+    /// with the file's changes applied; schema-level objects get the connection's model as parent.
+    /// </summary>
+    public static object Load(string file, VSConnection c, object original = null)
     {
-        string root;
-        using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(file))
-        {
-            reader.MoveToContent();
-            root = reader.LocalName;
-        }
+        XmlDocument doc = new XmlDocument();
+        doc.Load(file);
+        string root = doc.DocumentElement.LocalName;
         Type type = typeof(Table).Assembly.GetType("IBM.Data.Tools.IBMObjects." + root);
         if (root == "Index") type = typeof(DB2Index);
+        XmlSerializer serializer = new XmlSerializer(type, new XmlRootAttribute(root));
+        if (original != null && original.GetType() == type)
+        {
+            XmlDocument copy = new XmlDocument();
+            using (StringWriter writer = new StringWriter())
+            {
+                serializer.Serialize(writer, original);
+                copy.LoadXml(writer.ToString());
+            }
+            Apply(copy.DocumentElement, doc.DocumentElement);
+            doc = copy;
+        }
         object value;
-        using (StreamReader reader = new StreamReader(file))
-            value = new XmlSerializer(type, new XmlRootAttribute(root)).Deserialize(reader);
+        using (XmlNodeReader reader = new XmlNodeReader(doc))
+            value = serializer.Deserialize(reader);
         if (value is View || value is Routine)
             ((Core)value).Parent = c.DataConn;
+        if (value is Procedure && original is Procedure)
+        {
+            // The catalog row (definer, language, specific schema, …) goes with the copy, under the copy's own values and parameter count.
+            XmlDocument row = new XmlDocument(), own = new XmlDocument();
+            row.LoadXml(((Procedure)original).GetXML());
+            own.LoadXml(((Procedure)value).GetXML());
+            Apply(row.DocumentElement, own.DocumentElement);
+            XmlNode count = row.SelectSingleNode("/NewDataSet/SP/PARM_COUNT");
+            if (count != null)
+                count.InnerText = ((Procedure)value).GetParameters().Count.ToString();
+            ((Procedure)value).SetXML(row.OuterXml);
+        }
         return value;
+    }
+
+    /// <summary>
+    /// The changes on an XML form: their attributes, and their elements in place of those of the
+    /// same name; a group of values (one element without attributes, holding elements) on both
+    /// sides takes the changes of its own.
+    /// </summary>
+    static void Apply(XmlElement into, XmlElement changes)
+    {
+        foreach (XmlAttribute attribute in changes.Attributes)
+            into.SetAttribute(attribute.Name, attribute.Value);
+        ArrayList names = new ArrayList();
+        foreach (XmlNode node in changes.ChildNodes)
+            if (node is XmlElement && !names.Contains(node.Name))
+                names.Add(node.Name);
+        foreach (string name in names)
+        {
+            XmlNodeList held = into.SelectNodes(name), given = changes.SelectNodes(name);
+            if (held.Count == 1 && given.Count == 1 && held[0].Attributes.Count == 0 && given[0].Attributes.Count == 0 && given[0].FirstChild is XmlElement)
+            {
+                Apply((XmlElement)held[0], (XmlElement)given[0]);
+                continue;
+            }
+            foreach (XmlNode node in held)
+                into.RemoveChild(node);
+            foreach (XmlNode node in given)
+                into.AppendChild(into.OwnerDocument.ImportNode(node, true));
+        }
     }
 
     /// <summary>The object as the server's catalog has it, read through the connection's providers.</summary>
@@ -127,6 +187,9 @@ static class Ddl
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
                 if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
                     Zos.ReadProcedure(c, procedure);
+                else // A DB2 LUW routine's parameters are read under its specific name, an Informix one's under its signature.
+                    ReadParameters(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name.IndexOf('(') >= 0 || c.DataConn.DbPlatformName != "UW" ? name : procedure.GetSpecificName()), procedure);
+                procedure.RoutineBody = Body(c, procedure.RoutineBody);
                 // An Informix routine is named by its signature, name(types), and its privileges read under it.
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());
                 return procedure;
@@ -179,7 +242,7 @@ static class Ddl
 
     static Table Table(VSConnection c, string schema, string name)
     {
-        Table table = new Table { SchemaName = schema, Name = name, OriginalName = name };
+        Table table = new Table { SchemaName = schema, Name = name, OriginalName = name, Parent = c.DataConn };
         foreach (DataRow row in Rows(c.TablesFolderProvider.GetDataReaderDbObjectDetails(schema, name)))
         {
             Column column = new Column { Name = Text(row, "COLNAME"), OriginalName = Text(row, "COLNAME"), TypeName = Text(row, "TYPENAME"),
@@ -200,6 +263,38 @@ static class Ddl
         ReadPrivileges(c.PrivilegeTableObjectProvider, table, schema, name);
         ReadTriggers(c, table, schema, name);
         return table;
+    }
+
+    /// <summary>Procedure parameters of the catalog's rows, in their order (IN, OUT, INOUT, or LUW's P, O, B).</summary>
+    static void ReadParameters(DataReader reader, Routine routine)
+    {
+        foreach (DataRow row in Rows(reader))
+        {
+            string mode = Text(row, "PARM_MODE");
+            if (mode == "P" || mode == "O" || mode == "B")
+                mode = mode == "P" ? "IN" : mode == "O" ? "OUT" : "INOUT";
+            if (mode != "IN" && mode != "OUT" && mode != "INOUT")
+                continue;
+            routine.AddParameter(new ProcedureParam { Name = Text(row, "PARMNAME"), TypeName = Text(row, "TYPENAME"), Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode),
+                Length = row.IsNull("LENGTH") ? 0 : Convert.ToInt32(row["LENGTH"]), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]) });
+        }
+    }
+
+    static readonly Regex InformixHeader = new Regex(@"^\s*create\s+(?:dba\s+)?(procedure|function)\s+[^(]*\((?:[^()]|\([^()]*\))*\)"
+        + @"(?:\s*return(?:s|ing)\s+\w+(?:\s*\([^()]*\))?(?:\s*,\s*\w+(?:\s*\([^()]*\))?)*\s*;?)?(?:\s*specific\s+\S+)?(?:\s*with\s*\([^()]*\))?"
+        + @"(?<body>.*?)\s*end\s+\1\b", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+    /// <summary>
+    /// The body as the designer edits it, from a routine's catalog text: an Informix routine's text
+    /// between its header and END PROCEDURE (or FUNCTION), a DB2 CREATE text from its BEGIN (or
+    /// RETURN); a catalog's body as it is.
+    /// </summary>
+    static string Body(VSConnection c, string text)
+    {
+        if (text == null || !(c is VSConnectionIfx))
+            return IBM.Data.Tools.GUI.Designers.IBMVSDesignerUtilities.LocateSPBody(text);
+        Match header = InformixHeader.Match(text);
+        return header.Success ? header.Groups["body"].Value.Trim() : text;
     }
 
     static string AlterTable(object table)

@@ -26,21 +26,15 @@ INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (0, 'b
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (1, 'C', 'C')
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (2, 'SPL', 'SPL')
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (3, 'Java', 'Java')
-INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('raise_price', 'shop', 200, 'O', 1, 't', 2, 'I', 't', NULL)
+INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('raise_price', 'shop', 200, 'O', 1, 't', 2, 'I', 'f', NULL)
 INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('half', 'shop', 201, 'O', 1, 'f', 2, 'I', 'f', 'half_int')
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (200, 1, 'pct', 5, 1282, 1)
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (201, 1, 'x', 2, 4, 1)
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (201, 2, '', 5, 2050, 5)
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 1, 'create procedure "shop".raise_price(pct decimal(5,2))')
-INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 2, '
-  update orders set amount = amount * (1 + pct / 100);
-end procedure
-')
+INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 2, ' update orders set amount = amount * (1 + pct / 100); end procedure ')
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'D', 1, 'raises every price')
-INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (201, 'T', 1, 'create function "shop".half(x integer) returning decimal(8,2)
-  return x / 2;
-end function
-with (not variant)')
+INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (201, 'T', 1, 'create function "shop".half(x integer) returning decimal(8,2) return x / 2; end function with (not variant)')
 INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES ('shop', 'bob', 200, 'e')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('shop', 'R')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('bob', 'C')

@@ -211,6 +211,7 @@ public class InformixTests
             Assert.Contains("REFERENCES shop.customer (id)", clause);
             Assert.Contains("ON DELETE CASCADE", clause);
             Assert.Contains("CONSTRAINT fk_cust", clause);
+            Assert.Equal("-- DROP FOREIGN KEY fk_cust\r\n@\r\n", c.ForeignKeysObjectProvider.GetDropSource(fk));
             // the clause in the table's ALTER TABLE, as the designer sends it, after the old key is dropped
             server.Run("ALTER TABLE shop.orders DROP CONSTRAINT fk_cust");
             Assert.Empty(Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "CONSTNAME"));
@@ -325,6 +326,25 @@ public class InformixTests
             }
             Assert.Contains("CREATE PROCEDURE", c.GenerateScript("NEWPROCEDURE").ToUpper());
             Assert.False(c.SupportsScriptType("NEWSEQUENCE"));
+        }
+    }
+
+    [Fact]
+    public void J21_OnIds1150AProcedureAsTheCatalogHoldsItIsAlteredInPlace()
+    {
+        using (TestServer server = Filled("11.50.0000"))
+        {
+            VSConnection c = Connect(server);
+            // the original and its copy in the designer, both from the catalog's row; only the modifiers changed
+            string bump = Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "SIGNATURE").First(s => s.StartsWith("bump"));
+            Procedure before = Model(c, new Procedure()), after = Model(c, new Procedure());
+            before.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", bump));
+            after.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", bump));
+            after.RoutineModifiers = "HANDLESNULLS";
+            string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("ALTER PROCEDURE shop.bump", alter);
+            Assert.Contains("HANDLESNULLS)", alter);
+            Assert.DoesNotContain("DROP", alter);
         }
     }
 

@@ -292,6 +292,31 @@ public class IseriesTests
     }
 
     [Fact]
+    public void J20_J21_AParameterAddedToTheCatalogsProcedureIsAlteredInPlace()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            VSConnection c = Connect(server);
+            // the original and its copy in the designer, both from the catalog's row, body and parameters
+            string row = c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP", "GETORDERS");
+            Procedure before = new Procedure(c.DataConn), after = new Procedure(c.DataConn);
+            before.SetXML(row);
+            after.SetXML(row.Replace("<PARM_COUNT>2</PARM_COUNT>", "<PARM_COUNT>3</PARM_COUNT>"));
+            foreach (Procedure p in new[] { before, after })
+            {
+                p.RoutineBody = c.ProceduresFolderProvider.GetSource("SHOP", "GETORDERS");
+                p.AddParameter(new ProcedureParam { Name = "CUST", TypeName = "INTEGER" });
+                p.AddParameter(new ProcedureParam { Name = "N", TypeName = "INTEGER", Mode = ProcedureParam.ParamMode.OUT });
+            }
+            after.AddParameter(new ProcedureParam { Name = "SINCE", TypeName = "DATE" });
+            string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("ALTER PROCEDURE SHOP.GETORDERS( \r\n    INTEGER , \r\n    INTEGER \r\n )", alter);
+            Assert.Contains("IN SINCE DATE", alter);
+            Assert.DoesNotContain("DROP", alter);
+        }
+    }
+
+    [Fact]
     public void J25_TableGrantsInTheAlterScript()
     {
         using (TestServer server = Filled("06.01.0000"))

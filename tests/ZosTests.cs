@@ -210,6 +210,12 @@ public class ZosTests
             UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = "SHOP", Name = "TAX" };
             function.SetSpecificName("TAX");
             Assert.StartsWith("DROP SPECIFIC FUNCTION SHOP.TAX", c.FuncFolderProvider.GetDropDDL(function));
+
+            // a table's drop source drops its triggers first and leaves DROP TABLE commented out
+            Table orders = new Table { SchemaName = "SHOP", Name = "ORDERS", Parent = c.DataConn };
+            orders.ListOfTriggers.Add(new Trigger { SchemaName = "SHOP", Name = "TR_ORDERS" });
+            Assert.StartsWith("-- DROP TRIGGER SHOP.TR_ORDERS\r\n@", c.TablesFolderProvider.GetDropSource(orders));
+            Assert.Contains("-- DROP TABLE SHOP.ORDERS\r\n@\r\n-- COMMIT", c.TablesFolderProvider.GetDropSource(orders));
         }
     }
 

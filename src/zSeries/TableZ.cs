@@ -834,7 +834,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			}
 			#endregion for indexes
 			#region for triggers
-			if (origin.VsConnInst.IsFeatureSupported(ProviderFeature.Triggers))
+			if (origin.VsConnInst.IsFeatureSupported(ProviderFeature.Trigger))
 			{
 				VSTrigger compObj = origin.VsConnInst.TriggerObjectProvider;
 				if(compObj != null)

@@ -97,8 +97,9 @@ namespace IBM.Data.Tools.IBMObjects
             int count;
             if (TryGetChildText(sp, "RESULT_SETS", out value) && int.TryParse(value.Trim(), out count))
                 resultSetCount = count;
+            // An Informix catalog row gives the variant flag there (true or false): false is NOT VARIANT.
             if (TryGetChildText(sp, "ROUTINE_MODIFIER", out value))
-                RoutineModifiers = value.Trim();
+                RoutineModifiers = value.Trim() == "false" ? "NOT VARIANT" : value.Trim() == "true" ? "" : value.Trim();
             if (TryGetChildText(sp, "LISTING_FILE_NAME", out value))
                 ListingFileName = value.Trim();
             if (TryGetChildText(sp, "REFERENCING", out value))

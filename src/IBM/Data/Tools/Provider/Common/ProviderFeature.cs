@@ -164,7 +164,6 @@ namespace IBM.Data.Tools.Provider.Common
         Trigger_IsEncrypted,
         Trigger_IsReferencingClauseSupported,
         Trigger_Language_Sql,
-        Triggers,
         TruncateTable,
         UDFParamRestrictedDataTypes,
         UnifiedDebugger,
