@@ -187,8 +187,8 @@ static class Ddl
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
                 if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
                     Zos.ReadProcedure(c, procedure);
-                else // A DB2 LUW routine's parameters are read under its specific name, an Informix one's under its signature.
-                    ReadParameters(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name.IndexOf('(') >= 0 || c.DataConn.DbPlatformName != "UW" ? name : procedure.GetSpecificName()), procedure);
+                else
+                    ReadParameters(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name), procedure);
                 procedure.RoutineBody = Body(c, procedure.RoutineBody);
                 // An Informix routine is named by its signature, name(types), and its privileges read under it.
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());
@@ -203,6 +203,10 @@ static class Ddl
                         if (name.IndexOf('(') >= 0 && function.GetSpecificName().Length == 0)
                             function.Name = name;
                     }
+                // A DB2 LUW routine is read under its specific name, an Informix one under its signature.
+                string unique = name.IndexOf('(') >= 0 || c.DataConn.DbPlatformName != "UW" ? name : function.GetSpecificName();
+                function.RoutineBody = Body(c, c.FuncFolderProvider.GetSource(schema, unique));
+                ReadParameters(c.FuncFolderProvider.GetDataReaderDbObjectDetails(schema, unique), function);
                 c.PrivilegeRoutineObjectProvider.VSCacheElementStr = "UDF";
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, function, schema, name.IndexOf('(') >= 0 ? name : function.GetSpecificName());
                 return function;
@@ -265,18 +269,18 @@ static class Ddl
         return table;
     }
 
-    /// <summary>Procedure parameters of the catalog's rows, in their order (IN, OUT, INOUT, or LUW's P, O, B).</summary>
+    /// <summary>A routine's parameters of the catalog's rows, in their order (IN, OUT, INOUT, or P, O, B); a function's results left out.</summary>
     static void ReadParameters(DataReader reader, Routine routine)
     {
         foreach (DataRow row in Rows(reader))
         {
-            string mode = Text(row, "PARM_MODE");
+            string mode = Text(row, "PARM_MODE") ?? Text(row, "ROWTYPE");
             if (mode == "P" || mode == "O" || mode == "B")
                 mode = mode == "P" ? "IN" : mode == "O" ? "OUT" : "INOUT";
             if (mode != "IN" && mode != "OUT" && mode != "INOUT")
                 continue;
             routine.AddParameter(new ProcedureParam { Name = Text(row, "PARMNAME"), TypeName = Text(row, "TYPENAME"), Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode),
-                Length = row.IsNull("LENGTH") ? 0 : Convert.ToInt32(row["LENGTH"]), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]) });
+                Length = Convert.ToInt32(Text(row, "LENGTH") ?? Text(row, "PRECISION") ?? "0"), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]) });
         }
     }
 
