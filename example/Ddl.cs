@@ -1,6 +1,7 @@
 // The designers' part in DDL, and no more: the original object is read from the server's catalog
-// through the connection's providers, the new or changed one from a file in the model's XML form;
-// the providers give the DDL, which is printed; a script file runs on the connection.
+// through the connection's providers, a new one from a file in the model's XML form, a changed one
+// as the original with the file's changes; the providers give the DDL, which is printed; a script
+// file runs on the connection.
 using System;
 using System.Collections;
 using System.Data;

@@ -26,7 +26,7 @@ INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (0, 'b
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (1, 'C', 'C')
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (2, 'SPL', 'SPL')
 INSERT INTO informix.sysroutinelangs (langid, langname, langclass) VALUES (3, 'Java', 'Java')
-INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('raise_price', 'shop', 200, 'O', 1, 't', 2, 'I', 'f', NULL)
+INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('raise_price', 'shop', 200, 'O', 1, 't', 2, 'I', 't', NULL)
 INSERT INTO informix.sysprocedures (procname, owner, procid, mode, numargs, isproc, langid, paramstyle, variant, specificname) VALUES ('half', 'shop', 201, 'O', 1, 'f', 2, 'I', 'f', 'half_int')
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (200, 1, 'pct', 5, 1282, 1)
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (201, 1, 'x', 2, 4, 1)
