@@ -32,15 +32,9 @@ INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, para
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (201, 1, 'x', 2, 4, 1)
 INSERT INTO informix.sysproccolumns (procid, paramid, paramname, paramtype, paramlen, paramattr) VALUES (201, 2, '', 5, 2050, 5)
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 1, 'create procedure "shop".raise_price(pct decimal(5,2))')
-INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 2, '
-  update orders set amount = amount * (1 + pct / 100);
-end procedure
-')
+INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T', 2, ' update orders set amount = amount * (1 + pct / 100); end procedure ')
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'D', 1, 'raises every price')
-INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (201, 'T', 1, 'create function "shop".half(x integer) returning decimal(8,2)
-  return x / 2;
-end function
-with (not variant)')
+INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (201, 'T', 1, 'create function "shop".half(x integer) returning decimal(8,2) return x / 2; end function with (not variant)')
 INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES ('shop', 'bob', 200, 'e')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('shop', 'R')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('bob', 'C')
