@@ -1,6 +1,8 @@
 // Stand-in for the DB2 .NET client (and the server behind it), used only so the project runs here.
 
+using System;
 using System.Data.Common;
+using System.Linq;
 
 namespace IBM.Data.DB2
 {
@@ -19,14 +21,23 @@ namespace IBM.Data.DB2
             ConnectionString = connectionString;
         }
 
+        /// <summary>The client's synonyms: the keys of a group name one keyword, kept under the first.</summary>
+        private static readonly string[][] Synonyms = { new[] { "UID", "User ID", "UserID" }, new[] { "PWD", "Password" }, new[] { "Database", "DB" } };
+
         public override object this[string keyword]
         {
-            get
+            get { return Get(Group(keyword)); }
+            set
             {
-                object value;
-                return TryGetValue(keyword, out value) ? value : null;
+                foreach (string key in Group(keyword))
+                    Remove(key);
+                base[Group(keyword)[0]] = value;
             }
-            set { base[keyword] = value; }
+        }
+
+        private static string[] Group(string keyword)
+        {
+            return Synonyms.FirstOrDefault(g => g.Any(k => string.Equals(k, keyword, StringComparison.OrdinalIgnoreCase))) ?? new[] { keyword };
         }
 
         /// <summary>The server: a folder path for the stand-in.</summary>
