@@ -36,6 +36,7 @@ INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'T'
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (200, 'D', 1, 'raises every price')
 INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (201, 'T', 1, 'create function "shop".half(x integer) returning decimal(8,2) return x / 2; end function with (not variant)')
 INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES ('shop', 'bob', 200, 'e')
+INSERT INTO informix.sysprocauth (grantor, grantee, procid, procauth) VALUES ('shop', 'clerks', 201, 'e')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('shop', 'R')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('bob', 'C')
 INSERT INTO informix.sysusers (username, usertype) VALUES ('clerks', 'G')
