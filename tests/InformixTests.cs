@@ -311,6 +311,7 @@ public class InformixTests
             string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
             Assert.Contains("ALTER PROCEDURE shop.bump\r\n WITH (MODIFY VARIANT)", alter);
             Assert.DoesNotContain("DROP", alter);
+            Assert.Contains("<ROUTINE_MODIFIER>true</ROUTINE_MODIFIER>", c.ExecuteScript(alter, null) == "" ? c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", "bump(decimal,out integer)") : "");
 
             // nothing but privileges changed: grants only
             after.RoutineModifiers = "NOT VARIANT";

@@ -2,6 +2,7 @@
 // On an LUW server the user objects live in the catalog rows: DDL that SQLite can't run on them
 // (ALTER and RENAME TABLE, CREATE and DROP INDEX, VIEW, TRIGGER, PROCEDURE and FUNCTION, GRANT,
 // REVOKE, CREATE ROLE, COMMENT ON) is recorded in those rows, narrowly, or fails as the server fails.
+// On an IBM i server ALTER PROCEDURE is recorded in the procedure's QSYS2 rows in the same way.
 
 using System;
 using System.Collections.Generic;
@@ -40,7 +41,7 @@ namespace IBM.Data.DB2
         /// <summary>Records the statement when it is DDL on catalog objects; false leaves it to the store.</summary>
         public static bool TryRun(DB2Server server, List<SqlToken> s, string text)
         {
-            if (server.Platform != "luw" || s.Count < 3) return false;
+            if (s.Count < 3 || (server.Platform != "luw" && !(server.Platform == "iseries" && s[0].Is("ALTER") && s[1].Is("PROCEDURE")))) return false;
             return new DB2CatalogDdl(server, s, text).Run();
         }
 
@@ -64,6 +65,7 @@ namespace IBM.Data.DB2
                 case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return CreateRoutine("F", w1.EndsWith("REPLACE"));
                 case "DROP PROCEDURE": case "DROP FUNCTION": case "DROP SPECIFIC": return DropRoutine();
                 case "ALTER MODULE": return AlterModule();
+                case "ALTER PROCEDURE": return _server.Platform == "iseries" && AlterProcedureI();
                 case "CREATE ROLE": return CreateRole();
                 case "COMMENT ON": return Comment();
             }
@@ -380,6 +382,67 @@ namespace IBM.Data.DB2
             _server.Exec("DELETE FROM SYSCAT.FUNCPARMS WHERE FUNCSCHEMA = ? AND SPECIFICNAME = ?", schema, specificName);
         }
 
+        /// <summary>
+        /// IBM i: ALTER PROCEDURE name [(types)] [REPLACE [(parameters)]] [RESULT SETS n] [ALLOW|DISALLOW|DISABLE DEBUG MODE] [BEGIN ... END]:
+        /// the procedure's parameters, options and body in its QSYS2 rows, in place; its other rows stay.
+        /// </summary>
+        private bool AlterProcedureI()
+        {
+            string[] r = Name();
+            List<string> types = null;
+            if (_k < _s.Count && _s[_k].IsPunct("("))
+            {
+                types = Parts(_k).Where(p => p.Count > 0).Select(p => (string)DataType(p, 0)[0]).ToList();
+                _k = Close(_k) + 1;
+            }
+            List<string[]> found = _server.Query("SELECT SPECIFIC_SCHEMA, SPECIFIC_NAME FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'PROCEDURE'", r[0], r[1]).Rows.Cast<DataRow>()
+                .Select(x => new[] { Convert.ToString(x[0]).Trim(), Convert.ToString(x[1]).Trim() })
+                .Where(n => types == null || _server.Query("SELECT DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? ORDER BY ORDINAL_POSITION", n[0], n[1]).Rows.Cast<DataRow>()
+                    .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)).ToList();
+            Require(found.Count > 0, r);
+            if (found.Count > 1) throw Error(-476, "42725", "Reference to routine " + r[0] + "." + r[1] + " was not unique.");
+            string[] sp = found[0];
+            if (At("REPLACE"))
+            {
+                List<List<SqlToken>> parms = ++_k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
+                if (_k < _s.Count && _s[_k].IsPunct("(")) _k = Close(_k) + 1;
+                _server.Exec("DELETE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", sp[0], sp[1]);
+                var modes = new List<string>();
+                foreach (List<SqlToken> p in parms)
+                {
+                    int i = p[0].Is("IN") || p[0].Is("OUT") || p[0].Is("INOUT") ? 1 : 0;
+                    modes.Add(i == 0 ? "IN" : p[0].Name);
+                    object[] dt = DataType(p, i + 1);
+                    string type = (string)dt[0];
+                    object precision = type == "INTEGER" ? 10 : type == "SMALLINT" ? 5 : type == "BIGINT" ? 19 : type == "DECIMAL" || type == "NUMERIC" ? ((int)dt[1] == 0 ? 5 : dt[1]) : null;
+                    _server.Exec("INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) " +
+                        "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'YES', 'NO', 'P')", sp[0], sp[1], modes.Count, modes[modes.Count - 1], p[i].Name, type,
+                        type.Contains("CHAR") || type.EndsWith("LOB") ? dt[1] : null, precision, precision == null ? null : dt[2]);
+                }
+                object[] counts = { modes.Count(m => m == "IN"), modes.Count(m => m == "OUT"), modes.Count(m => m == "INOUT"), sp[0], sp[1] };
+                _server.Exec("UPDATE QSYS2.SYSPROCS SET IN_PARMS = ?, OUT_PARMS = ?, INOUT_PARMS = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", counts);
+                _server.Exec("UPDATE QSYS2.SYSROUTINE SET IN_PARMS = ?, OUT_PARMS = ?, INOUT_PARMS = ? WHERE SPECSCHEMA = ? AND SPECNAME = ?", counts);
+            }
+            // The options that the catalog keeps, up to the body.
+            for (; _k < _s.Count && !At("BEGIN"); _k++)
+            {
+                if (At("RESULT") && At(_k + 1, "SETS") && _k + 2 < _s.Count)
+                {
+                    _server.Exec("UPDATE QSYS2.SYSPROCS SET RESULT_SETS = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", int.Parse(_s[_k + 2].Text), sp[0], sp[1]);
+                    _server.Exec("UPDATE QSYS2.SYSROUTINE SET RESULTS = ? WHERE SPECSCHEMA = ? AND SPECNAME = ?", int.Parse(_s[_k + 2].Text), sp[0], sp[1]);
+                }
+                else if ((At("ALLOW") || At("DISALLOW") || At("DISABLE")) && At(_k + 1, "DEBUG"))
+                    _server.Exec("UPDATE QSYS2.SYSROUTINE SET DEBUG_MODE = ? WHERE SPECSCHEMA = ? AND SPECNAME = ?", _s[_k].Name, sp[0], sp[1]);
+            }
+            if (_k < _s.Count)
+            {
+                List<SqlToken> all = DB2SqlRewriter.Tokenize(_text);
+                string body = DB2SqlRewriter.Join(all.Skip(all.IndexOf(DB2SqlRewriter.Significant(all)[_k]))).Trim();
+                _server.Exec("UPDATE QSYS2.SYSROUTINES SET ROUTINE_DEFINITION = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", body, sp[0], sp[1]);
+            }
+            return true;
+        }
+
         // ---- authorization and comments ----
 
         private bool CreateRole()
@@ -534,6 +597,18 @@ namespace IBM.Data.DB2
                 else if (!(k == from && (_s[k].Is("GRANT") || _s[k].Is("REVOKE")))) parts[parts.Count - 1].Add(_s[k]);
             }
             return parts;
+        }
+
+        /// <summary>The position of the parenthesis that closes the one at open.</summary>
+        private int Close(int open)
+        {
+            int close = open;
+            for (int depth = 0; close < _s.Count; close++)
+            {
+                if (_s[close].IsPunct("(")) depth++;
+                if (_s[close].IsPunct(")") && --depth == 0) break;
+            }
+            return close;
         }
 
         private static List<string> Names(List<SqlToken> c, int open)

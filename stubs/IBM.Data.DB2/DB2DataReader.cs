@@ -102,6 +102,9 @@ namespace IBM.Data.DB2
         public override object GetValue(int ordinal)
         {
             object value = Guard(() => _inner.GetValue(ordinal));
+            // The store reads a BOOLEAN kept as text, 't' or 'f' as Informix keeps it, as false: 't' is true (one kept as a number reads as it is).
+            if (value is bool && !(bool)value && _inner is SqliteDataReader)
+                try { value = _inner.GetString(ordinal) == "t"; } catch (InvalidCastException) { }
             Type type = DeclaredType(ordinal);
             return type == null || value is DBNull ? value : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }

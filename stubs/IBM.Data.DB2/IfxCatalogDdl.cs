@@ -4,7 +4,8 @@
 // PROCEDURE|FUNCTION|ROUTINE removes them, or fails as the server fails. GRANT and REVOKE of
 // privileges on a routine or a table record them in sysprocauth and systabauth. CREATE and DROP
 // TRIGGER record the trigger in systriggers and systrigbody; ALTER TABLE ADD CONSTRAINT FOREIGN KEY
-// and DROP CONSTRAINT record the key in sysconstraints, sysreferences and sysindexes.
+// and DROP CONSTRAINT record the key in sysconstraints, sysreferences and sysindexes; ALTER
+// PROCEDURE|FUNCTION|ROUTINE ... WITH (ADD|MODIFY|DROP modifier) records the routine's modifiers.
 
 using System;
 using System.Collections.Generic;
@@ -44,6 +45,13 @@ namespace IBM.Data.DB2
             {
                 ddl._k = 2;
                 return ddl.AlterTable();
+            }
+            if (s[0].Is("ALTER"))
+            {
+                ddl._k = 1;
+                bool specific = ddl.At("SPECIFIC");
+                if (specific) ddl._k++;
+                return ddl.At(RoutineKinds) && ddl.AlterRoutine(specific);
             }
             if (s[0].Is("CREATE"))
             {
@@ -305,6 +313,42 @@ namespace IBM.Data.DB2
                 throw new DB2Exception(-9700, "42884", "Routine (" + name[1] + ") can not be resolved.", _server.ServerType);
             }
             return found[0];
+        }
+
+        // ---- ALTER ----
+
+        /// <summary>The sysprocedures column of each routine modifier: a flag ('t' or 'f') or one that takes the value after =.</summary>
+        private static readonly Dictionary<string, string> Modifiers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "VARIANT", "variant" }, { "HANDLESNULLS", "handlesnulls" }, { "ITERATOR", "iterator" }, { "INTERNAL", "internal" }, { "PARALLELIZABLE", "parallelizable" },
+            { "PERCALL_COST", "percallcost" }, { "SELCONST", "selconst" }, { "STACK", "stack" }, { "CLASS", "class" }, { "COSTFUNC", "costfunc" },
+            { "NEGATOR", "negator" }, { "COMMUTATOR", "commutator" }, { "SELFUNC", "selfunc" }, { "EXTERNAL", "externalname" }
+        };
+        private static readonly string[] Flags = { "variant", "handlesnulls", "iterator", "internal", "parallelizable" };
+
+        /// <summary>ALTER [SPECIFIC] PROCEDURE|FUNCTION|ROUTINE name [(types)] WITH (ADD|MODIFY|DROP modifier, ...): the modifiers of its sysprocedures row.</summary>
+        private bool AlterRoutine(bool specific)
+        {
+            int procid = Routine(specific);
+            if (!At("WITH") || _k + 1 >= _s.Count || !_s[_k + 1].IsPunct("("))
+                throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+            _k++;
+            foreach (List<SqlToken> item in List())
+            {
+                bool drop = item.Count > 0 && item[0].Is("DROP"), not = item.Count > 2 && item[1].Is("NOT");
+                int eq = item.FindIndex(t => t.IsPunct("="));
+                string column = null;
+                if (item.Count > (not ? 2 : 1) && (drop || item[0].Is("ADD") || item[0].Is("MODIFY")))
+                    Modifiers.TryGetValue(item[not ? 2 : 1].Text, out column);
+                bool flag = Flags.Contains(column);
+                if (column == null || (not && column != "variant") || (flag ? eq >= 0 : !drop && (eq < 0 || eq + 1 == item.Count)))
+                    throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
+                // A dropped flag goes back to its default (a routine is VARIANT unless declared NOT VARIANT), a dropped value to none.
+                object value = flag ? (drop ? (column == "variant" ? "t" : "f") : not ? "f" : "t") : drop ? null
+                    : item[eq + 1].Kind == SqlTokenKind.String ? item[eq + 1].StringValue : item[eq + 1].Kind == SqlTokenKind.Number ? item[eq + 1].Text : NameOf(item[eq + 1]);
+                _server.Exec("UPDATE informix.sysprocedures SET " + column + " = ? WHERE procid = ?", value, procid);
+            }
+            return true;
         }
 
         // ---- GRANT / REVOKE ----
