@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
@@ -60,6 +62,19 @@ sealed class TestServer : IDisposable
                 command.ExecuteNonQuery();
             }
         }
+    }
+
+    /// <summary>Runs an example file that fills a server, a statement a line.</summary>
+    public void RunFile(string name)
+    {
+        Run(File.ReadAllLines(ExampleFile(name)).Where(l => l.Trim().Length > 0).ToArray());
+    }
+
+    /// <summary>A file of the example, found from this source file.</summary>
+    public static string ExampleFile(string folderOrName, string name = null, [CallerFilePath] string here = "")
+    {
+        string path = Path.Combine(Path.GetDirectoryName(here), "..", "example", folderOrName);
+        return name == null ? path : Path.Combine(path, name);
     }
 
     public void Dispose()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using IBM.Data.DB2;
@@ -22,15 +21,8 @@ public class ZosTests
     static TestServer Filled(string version = "09.01.0005", string settings = "WLM=WLMENV1\n")
     {
         TestServer server = new TestServer("DB2", version, settings);
-        server.Run(File.ReadAllLines(ExampleFile("zos-server.sql")).Where(l => l.Trim().Length > 0).ToArray());
+        server.RunFile("zos-server.sql");
         return server;
-    }
-
-    /// <summary>A file of the example, found from this source file.</summary>
-    static string ExampleFile(string folderOrName, string name = null, [CallerFilePath] string here = "")
-    {
-        string path = Path.Combine(Path.GetDirectoryName(here), "..", "example", folderOrName);
-        return name == null ? path : Path.Combine(path, name);
     }
 
     /// <summary>The provider's connection, added with the IDE's filter, with the build options the user saved.</summary>
