@@ -32,7 +32,7 @@ static class Program
         "       Example db2 wspassword \"<connection string>\" <group> <password>\n" +
         "       Example db2 wsapp \"<connection string>\" <start|stop>\n" +
         "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
-        "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <xsr schema> <xsr name> <web site folder>\n" +
+        "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <relational schema^document id> <xml schema name> <web site folder>\n" +
         "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...\n" +
         "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length[K|M|G]|precision,scale|start=N] [value]\n" +
         "       Example <db2|informix> typemap \"<connection string>\" <TYPENAME[(size)]>...\n" +

@@ -29,6 +29,10 @@ static class Zos
                 Console.WriteLine(args[1] + ": not a z/OS connection");
                 return 1;
             }
+            // The build options dialog keeps each option as text, empty where the user gave none.
+            foreach (System.Reflection.PropertyInfo option in typeof(zOptions).GetProperties())
+                if (option.PropertyType == typeof(string) && option.GetValue(dataConn.Options, null) == null)
+                    option.SetValue(dataConn.Options, "", null);
             for (int i = 4; i < args.Length; i++)
             {
                 int eq = args[i].IndexOf('=');
@@ -59,7 +63,8 @@ static class Zos
     {
         foreach (DataRow row in c.ProceduresFolderProvider.GetDbObject(schema, name).GetDataTable().Rows)
         {
-            VSCommand source = Convert.ToString(row["ORIGIN"]).Trim() != "N" ? null : c.ProceduresFolderProvider.GetSourceSQL(schema, name, Convert.ToString(row["VERSION"]));
+            // Before 9 the row has no origin: every procedure is external.
+            VSCommand source = !row.Table.Columns.Contains("ORIGIN") || Convert.ToString(row["ORIGIN"]).Trim() != "N" ? null : c.ProceduresFolderProvider.GetSourceSQL(schema, name, Convert.ToString(row["VERSION"]));
             if (source != null)
                 return Convert.ToString(source.DbCommandInst.ExecuteScalar());
         }
@@ -71,6 +76,11 @@ static class Zos
     {
         foreach (DataRow procedure in c.ProceduresFolderProvider.GetDbObject(schema, name).GetDataTable().Rows)
         {
+            if (!procedure.Table.Columns.Contains("VERSION"))
+            {
+                Console.WriteLine("versions: the server has no procedure versions");
+                return 1;
+            }
             Console.WriteLine("active version: " + Convert.ToString(procedure["VERSION"]).Trim());
             VSCommand versions = c.ProceduresFolderProvider.GetVersionRoutineCmd(schema, name, Convert.ToString(procedure["SPECIFICNAME"]).Trim());
             foreach (DataRow row in versions == null ? new DataRow[0] : versions.GetDataTable().Select())

@@ -44,3 +44,5 @@ INSERT INTO informix.sysroleauth (rolename, grantee, is_grantable) VALUES ('cler
 INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES ('shop', 'bob', 100, 's--idx---')
 INSERT INTO informix.systabauth (grantor, grantee, tabid, tabauth) VALUES ('shop', 'clerks', 102, 's--------')
 CREATE PROCEDURE "shop".table_list(low integer) returning varchar(128) as tabname, integer as ncols; define n varchar(128); define c integer; foreach select tabname, ncols into n, c from informix.systables where owner = 'shop' and ncols >= low return n, c with resume; end foreach; end procedure
+CREATE TABLE shop.customer (id SERIAL NOT NULL PRIMARY KEY, name VARCHAR(40))
+CREATE TABLE shop.orders (orderno INTEGER NOT NULL PRIMARY KEY, custid INTEGER, amount DECIMAL(9,2))
