@@ -113,7 +113,7 @@ public class InformixTests
             p.AddParameter(new ProcedureParam { Name = "note", TypeName = "LVARCHAR", Length = 200 });
             string create = c.ProceduresFolderProvider.GetCreateDDL(p);
             Assert.StartsWith("CREATE PROCEDURE shop.", create);
-            Assert.Contains("(IN amt MONEY(10, 2), IN note LVARCHAR(200))", create);
+            Assert.Contains("(amt MONEY(10, 2), note LVARCHAR(200))", create);
             Assert.Contains("RETURNING INTEGER\r\n WITH (NOT VARIANT)\r\nRETURN 1;\r\nEND PROCEDURE \r\nDOCUMENT 'adds one'", create);
 
             p.SetSpecificName("addone1");

@@ -122,8 +122,9 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// Writes what this connection knows into the model's connection record: the server type
-        /// and version and the database, user and server of the connection string. The platform
-        /// classes add their platform name, version, timeout and schema.
+        /// and version, its platform name and version, and the database, user and server of the
+        /// connection string. The platform classes add or override their platform name, version,
+        /// timeout and schema.
         /// </summary>
         public virtual void InitializeModelConnection(ref IBM.Data.Tools.db2vcxml.DataConnection modelConn)
         {
@@ -132,6 +133,13 @@ namespace IBM.Data.Tools.IBMObjects
 
             modelConn.ServerPlatform = serverPlatform;
             modelConn.ServerVersion = serverVersion;
+            // The platform name and version this connection reports, where the model spells them.
+            IBM.Data.Tools.db2vcxml.DbPlatformName platformName;
+            IBM.Data.Tools.db2vcxml.DbPlatformVersion platformVersion;
+            if (System.Enum.TryParse(DbPlatformName, out platformName))
+                modelConn.DbPlatformName = platformName;
+            if (System.Enum.TryParse(DbPlatformVersion, out platformVersion))
+                modelConn.DbPlatformVersion = platformVersion;
             if (vsConn != null && vsConn.DbConnectionInst != null)
             {
                 modelConn.DatabaseName = DatabaseAliasName;

@@ -100,8 +100,9 @@ namespace IBM.Data.Tools.IBMObjects
 
         /// <summary>
         /// The parameter as the routine's header writes it: "IN NAME TYPE" for a procedure
-        /// parameter, "NAME TYPE" for a function's input parameter (a function's header names no
-        /// mode but OUT and INOUT). A missing name or type is added to errors.
+        /// parameter, "NAME TYPE" for a function's input parameter and for any input parameter on
+        /// Informix (their headers name no mode but OUT and INOUT). A missing name or type is added
+        /// to errors.
         /// </summary>
         public string GetParameterDDL(VSConnection connection, ref string errors)
         {
@@ -109,7 +110,8 @@ namespace IBM.Data.Tools.IBMObjects
                 errors += "A parameter has no name.\r\n";
             if (TypeName == null || TypeName.Trim().Length == 0)
                 errors += "Parameter " + Name + " has no data type.\r\n";
-            string modeText = Parent is UserDefinedFunction && mode == ParamMode.IN ? "" : mode.ToString() + " ";
+            bool informix = connection != null && connection.DataConn != null && connection.DataConn.DbPlatformName == "DBPLATFORM_INFORMIX";
+            string modeText = (Parent is UserDefinedFunction || informix) && mode == ParamMode.IN ? "" : mode.ToString() + " ";
             return modeText + Name + " " + GetDataTypeString(connection, false);
         }
     }

@@ -10,14 +10,14 @@ namespace IBM.Data.Tools.Provider.Package.Common
 
         /// <summary>
         /// Writes the message on a line of its own: in the IDE's output window where an IDE hosts
-        /// the provider, on the console otherwise.
+        /// the provider, on the console's error stream otherwise, apart from what a job prints.
         /// </summary>
         public void AddMessage(string message)
         {
             DTE dte = VSServiceProvider.DteInst;
             if (dte == null)
             {
-                Console.WriteLine(message);
+                Console.Error.WriteLine(message);
                 return;
             }
             OutputWindow window = (OutputWindow)dte.Windows.Item(Constants.vsWindowKindOutput).Object;
