@@ -2,7 +2,8 @@
 // On an LUW server the user objects live in the catalog rows: DDL that SQLite can't run on them
 // (ALTER and RENAME TABLE, CREATE and DROP INDEX, VIEW, TRIGGER, PROCEDURE and FUNCTION, GRANT,
 // REVOKE, CREATE ROLE, COMMENT ON) is recorded in those rows, narrowly, or fails as the server fails.
-// On an IBM i server ALTER PROCEDURE is recorded in the procedure's QSYS2 rows in the same way.
+// On an IBM i server ALTER PROCEDURE and an SQL scalar function's CREATE FUNCTION are recorded in
+// the routine's QSYS2 rows in the same way.
 
 using System;
 using System.Collections.Generic;
@@ -41,7 +42,7 @@ namespace IBM.Data.DB2
         /// <summary>Records the statement when it is DDL on catalog objects; false leaves it to the store.</summary>
         public static bool TryRun(DB2Server server, List<SqlToken> s, string text)
         {
-            if (s.Count < 3 || (server.Platform != "luw" && !(server.Platform == "iseries" && s[0].Is("ALTER") && s[1].Is("PROCEDURE")))) return false;
+            if (s.Count < 3 || (server.Platform != "luw" && !(server.Platform == "iseries" && (s[0].Is("ALTER") && s[1].Is("PROCEDURE") || s[0].Is("CREATE") && s[1].Is("FUNCTION"))))) return false;
             return new DB2CatalogDdl(server, s, text).Run();
         }
 
@@ -62,7 +63,7 @@ namespace IBM.Data.DB2
                 case "CREATE TRIGGER": return CreateTrigger();
                 case "DROP TRIGGER": return Drop("SYSCAT.TRIGGERS", "TRIGSCHEMA", "TRIGNAME", Name());
                 case "CREATE PROCEDURE": case "CREATE PROCEDURE REPLACE": return CreateRoutine("P", w1.EndsWith("REPLACE"));
-                case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return CreateRoutine("F", w1.EndsWith("REPLACE"));
+                case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return _server.Platform == "iseries" ? CreateFunctionI() : CreateRoutine("F", w1.EndsWith("REPLACE"));
                 case "DROP PROCEDURE": case "DROP FUNCTION": case "DROP SPECIFIC": return DropRoutine();
                 case "ALTER MODULE": return AlterModule();
                 case "ALTER PROCEDURE": return _server.Platform == "iseries" && AlterProcedureI();
@@ -412,12 +413,7 @@ namespace IBM.Data.DB2
                 {
                     int i = p[0].Is("IN") || p[0].Is("OUT") || p[0].Is("INOUT") ? 1 : 0;
                     modes.Add(i == 0 ? "IN" : p[0].Name);
-                    object[] dt = DataType(p, i + 1);
-                    string type = (string)dt[0];
-                    object precision = type == "INTEGER" ? 10 : type == "SMALLINT" ? 5 : type == "BIGINT" ? 19 : type == "DECIMAL" || type == "NUMERIC" ? ((int)dt[1] == 0 ? 5 : dt[1]) : null;
-                    _server.Exec("INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) " +
-                        "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'YES', 'NO', 'P')", sp[0], sp[1], modes.Count, modes[modes.Count - 1], p[i].Name, type,
-                        type.Contains("CHAR") || type.EndsWith("LOB") ? dt[1] : null, precision, precision == null ? null : dt[2]);
+                    AddParameterI(sp, modes.Count, modes[modes.Count - 1], p[i].Name, DataType(p, i + 1), "P");
                 }
                 object[] counts = { modes.Count(m => m == "IN"), modes.Count(m => m == "OUT"), modes.Count(m => m == "INOUT"), sp[0], sp[1] };
                 _server.Exec("UPDATE QSYS2.SYSPROCS SET IN_PARMS = ?, OUT_PARMS = ?, INOUT_PARMS = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", counts);
@@ -435,12 +431,59 @@ namespace IBM.Data.DB2
                     _server.Exec("UPDATE QSYS2.SYSROUTINE SET DEBUG_MODE = ? WHERE SPECSCHEMA = ? AND SPECNAME = ?", _s[_k].Name, sp[0], sp[1]);
             }
             if (_k < _s.Count)
-            {
-                List<SqlToken> all = DB2SqlRewriter.Tokenize(_text);
-                string body = DB2SqlRewriter.Join(all.Skip(all.IndexOf(DB2SqlRewriter.Significant(all)[_k]))).Trim();
-                _server.Exec("UPDATE QSYS2.SYSROUTINES SET ROUTINE_DEFINITION = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", body, sp[0], sp[1]);
-            }
+                _server.Exec("UPDATE QSYS2.SYSROUTINES SET ROUTINE_DEFINITION = ? WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", From(_k), sp[0], sp[1]);
             return true;
+        }
+
+        /// <summary>
+        /// IBM i: CREATE FUNCTION name (parameters) RETURNS type [SPECIFIC s] ... RETURN expression (or BEGIN ... END),
+        /// an SQL scalar function: its SYSFUNCS and SYSROUTINES rows (the body as ROUTINE_DEFINITION) and its
+        /// parameters and result (ROW_TYPE R) in SYSPARMS. Without SPECIFIC the specific name is the name, or
+        /// when that is taken its first five characters and a number, as the server makes one; other functions
+        /// are left to the store.
+        /// </summary>
+        private bool CreateFunctionI()
+        {
+            string[] r = Name();
+            List<List<SqlToken>> parms = _k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
+            int returns = _s.FindIndex(x => x.Is("RETURNS")), body = returns < 0 ? -1 : _s.FindIndex(returns, x => x.Is("RETURN") || x.Is("BEGIN"));
+            if (body < 0 || At(returns + 1, "TABLE")) return false;
+            List<string> types = parms.Select(p => (string)DataType(p, 1)[0]).ToList();
+            if (_server.Query("SELECT SPECIFIC_NAME FROM QSYS2.SYSFUNCS WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ?", r[0], r[1]).Rows.Cast<DataRow>()
+                .Any(f => _server.Query("SELECT DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION", r[0], f[0]).Rows.Cast<DataRow>()
+                    .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)))
+                throw Error(-454, "42723", "Function or procedure " + r[1] + " in " + r[0] + " with the same signature already exists.");
+            int specific = _s.FindIndex(0, body, x => x.Is("SPECIFIC"));
+            if (specific > 0 && _s[specific + 2].IsPunct(".")) specific += 2;
+            string[] sp = { r[0], specific > 0 ? _s[specific + 1].Name : r[1] };
+            for (int n = 1; specific < 0 && _server.Count("QSYS2.SYSROUTINES WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", sp[0], sp[1]) > 0; n++)
+                sp[1] = r[1].Substring(0, Math.Min(5, r[1].Length)) + n.ToString("00000");
+            int deterministic = _s.FindIndex(0, body, x => x.Is("DETERMINISTIC"));
+            _server.Exec("INSERT INTO QSYS2.SYSFUNCS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_DEFINER, IN_PARMS, IS_DETERMINISTIC, PARAMETER_STYLE, SQL_DATA_ACCESS, FUNCTION_ORIGIN, " +
+                "FUNCTION_TYPE, IS_NULL_CALL, FINAL_CALL, EXTERNAL_ACTION, NUMBER_OF_RESULTS, PARALLELIZABLE) VALUES (?, ?, ?, ?, ?, ?, ?, 'SQL', 'CONTAINS', 'Q', 'S', 'YES', 'NO', 'NO', 1, 'YES')",
+                sp[0], sp[1], r[0], r[1], User, parms.Count, deterministic > 0 && !At(deterministic - 1, "NOT") ? "YES" : "NO");
+            _server.Exec("INSERT INTO QSYS2.SYSROUTINES (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_TYPE, ROUTINE_DEFINITION) VALUES (?, ?, ?, ?, 'FUNCTION', ?)", sp[0], sp[1], r[0], r[1], From(body));
+            for (int i = 0; i < parms.Count; i++)
+                AddParameterI(sp, i + 1, "IN", parms[i][0].Name, DataType(parms[i], 1), "P");
+            AddParameterI(sp, parms.Count + 1, null, null, DataType(_s, returns + 1), "R");
+            return true;
+        }
+
+        /// <summary>An IBM i routine's parameter row (ROW_TYPE P) or a function's result row (R, no mode or name) in QSYS2.SYSPARMS.</summary>
+        private void AddParameterI(string[] sp, int ordinal, string mode, string name, object[] dt, string rowType)
+        {
+            string type = (string)dt[0];
+            object precision = type == "INTEGER" ? 10 : type == "SMALLINT" ? 5 : type == "BIGINT" ? 19 : type == "DECIMAL" || type == "NUMERIC" ? ((int)dt[1] == 0 ? 5 : dt[1]) : null;
+            _server.Exec("INSERT INTO QSYS2.SYSPARMS (SPECIFIC_SCHEMA, SPECIFIC_NAME, ORDINAL_POSITION, PARAMETER_MODE, PARAMETER_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, AS_LOCATOR, ROW_TYPE) " +
+                "VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, 'YES', 'NO', ?)", sp[0], sp[1], ordinal, mode, name, type,
+                type.Contains("CHAR") || type.EndsWith("LOB") ? dt[1] : null, precision, precision == null ? null : dt[2], rowType);
+        }
+
+        /// <summary>The statement's text from the significant token at k on, as written.</summary>
+        private string From(int k)
+        {
+            List<SqlToken> all = DB2SqlRewriter.Tokenize(_text);
+            return DB2SqlRewriter.Join(all.Skip(all.IndexOf(DB2SqlRewriter.Significant(all)[k]))).Trim();
         }
 
         // ---- authorization and comments ----
@@ -561,7 +604,7 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>A data type at the position: name, length (or precision) and scale.</summary>
-        private static object[] DataType(List<SqlToken> c, int i)
+        internal static object[] DataType(List<SqlToken> c, int i)
         {
             string name = c[i].Name;
             int length = name == "INTEGER" || name == "INT" ? 4 : name == "SMALLINT" ? 2 : name == "BIGINT" ? 8 : name == "DATE" ? 4 : name == "TIMESTAMP" ? 10 : 0, scale = 0;
@@ -571,6 +614,12 @@ namespace IBM.Data.DB2
                 if (i + 4 < c.Count && c[i + 3].IsPunct(",")) scale = int.Parse(c[i + 4].Text);
             }
             return new object[] { name == "INT" ? "INTEGER" : name, length, scale };
+        }
+
+        /// <summary>The parts of the parentheses that open at or after the position in another recorder's statement.</summary>
+        internal static List<List<SqlToken>> Parts(DB2Server server, List<SqlToken> s, int open)
+        {
+            return new DB2CatalogDdl(server, s, null).Parts(open);
         }
 
         /// <summary>The comma-separated parts inside the parentheses that open at or after the position (or between from and to).</summary>

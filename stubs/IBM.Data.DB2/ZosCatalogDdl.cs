@@ -2,7 +2,8 @@
 // What the designers' DDL does to the SYSIBM catalog, narrowly: CREATE PROCEDURE on a 9 or later
 // server defines a native SQL procedure (DB2ZosRoutines); ALTER PROCEDURE on a native SQL
 // procedure adds, replaces, alters, activates or drops a version (a row of SYSROUTINES each, its
-// parameters in SYSPARMS); ALTER PROCEDURE on an external one records its options; GRANT and
+// parameters in SYSPARMS); ALTER PROCEDURE on an external one records its options; CREATE FUNCTION
+// of an SQL scalar function records its routine row, parameters and text; GRANT and
 // REVOKE of EXECUTE on a routine or of table privileges record them in SYSROUTINEAUTH and
 // SYSTABAUTH (a user's GRANTEETYPE blank; the catalog compares it blank-padded, as the server
 // compares CHAR); COMMENT ON a table, view, column or routine records it in REMARKS. A statement
@@ -41,6 +42,8 @@ namespace IBM.Data.DB2
                 return ddl.AlterProcedure();
             if (s[0].Is("CREATE") && s[1].Is("PROCEDURE") && string.CompareOrdinal(server.ServerVersion, "09") >= 0)
                 return DB2ZosRoutines.CreateNative(server, text);
+            if (s[0].Is("CREATE") && s[1].Is("FUNCTION"))
+                return ddl.CreateFunction();
             if (s[0].Is("COMMENT") && s[1].Is("ON"))
                 return ddl.Comment();
             if (s[0].Is("GRANT") || s[0].Is("REVOKE"))
@@ -148,6 +151,46 @@ namespace IBM.Data.DB2
         private void Set(string[] name, string version, string column, object value)
         {
             _server.Exec("UPDATE SYSIBM.SYSROUTINES SET " + column + " = ?, ALTEREDTS = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' AND VERSION = ?", value, Now(), name[0], name[1], version);
+        }
+
+        // ---- CREATE FUNCTION ----
+
+        /// <summary>
+        /// CREATE FUNCTION name (parameters) RETURNS type [SPECIFIC s] ... RETURN expression, an SQL scalar
+        /// function: its SYSROUTINES row, its parameters and result (ROWTYPE C) in SYSPARMS and its text in
+        /// SYSVIEWS (TYPE F, under the specific name). Without SPECIFIC the specific name is the name, or
+        /// SQL and a timestamp when that is taken, as the server makes one; other functions are left to the store.
+        /// </summary>
+        private bool CreateFunction()
+        {
+            string[] name = Name();
+            List<List<SqlToken>> parms = _k < _s.Count && _s[_k].IsPunct("(") ? DB2CatalogDdl.Parts(_server, _s, _k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
+            int returns = _s.FindIndex(x => x.Is("RETURNS")), body = returns < 0 ? -1 : _s.FindIndex(returns, x => x.Is("RETURN"));
+            if (body < 0 || _s[returns + 1].Is("TABLE")) return false;
+            List<string> types = parms.Select(p => (string)DB2CatalogDdl.DataType(p, 1)[0]).ToList();
+            if (_server.Query("SELECT SPECIFICNAME FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'F'", name[0], name[1]).Rows.Cast<DataRow>()
+                .Any(f => _server.Query("SELECT TYPENAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL", name[0], f[0]).Rows.Cast<DataRow>()
+                    .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)))
+                throw new DB2Exception(-454, "42723", "The signature provided in the CREATE FUNCTION statement for " + name[0] + "." + name[1] + " matches the signature of some other function already existing in the schema.", _server.ServerType);
+            int specific = _s.FindIndex(0, body, x => x.Is("SPECIFIC"));
+            if (specific > 0 && _s[specific + 2].IsPunct(".")) specific += 2;
+            string specificName = specific > 0 ? _s[specific + 1].Name
+                : _server.Query("SELECT 1 FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND SPECIFICNAME = ?", name[0], name[1]).Rows.Count == 0 ? name[1] : "SQL" + DateTime.Now.ToString("yyMMddHHmmssfff");
+            int deterministic = _s.FindIndex(0, body, x => x.Is("DETERMINISTIC"));
+            string user = _server.Registers.User, text = _text.Trim();
+            _server.Exec("INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, FUNCTION_TYPE, PARM_COUNT, LANGUAGE, PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, "
+                + "DETERMINISTIC, RESULT_SETS, RESULT_COLS, CREATEDTS, VERSION, ACTIVE, TEXT) VALUES (?, ?, ?, 'F', ?, ?, 'Q', 'S', ?, 'SQL', ' ', 'N', 'C', ?, 0, 1, ?, '', 'Y', ?)",
+                name[0], user, name[1], user, specificName, parms.Count, deterministic > 0 && !_s[deterministic - 1].Is("NOT") ? "Y" : "N", Now(), text);
+            var rows = parms.Select((p, i) => new object[] { p[0].Name, "P", i + 1, DB2CatalogDdl.DataType(p, 1) }).ToList();
+            rows.Add(new object[] { "", "C", 0, DB2CatalogDdl.DataType(_s, returns + 1) });
+            foreach (object[] row in rows)
+            {
+                object[] dt = (object[])row[3];
+                _server.Exec("INSERT INTO SYSIBM.SYSPARMS (SCHEMA, OWNER, NAME, SPECIFICNAME, ROUTINETYPE, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE, LOCATOR, ENCODING_SCHEME, SUBTYPE, VERSION) "
+                    + "VALUES (?, ?, ?, ?, 'F', ?, ?, ?, 'SYSIBM', ?, ?, ?, 'N', 'E', ' ', '')", name[0], user, name[1], specificName, row[0], row[1], row[2], dt[0], dt[1], dt[2]);
+            }
+            _server.Exec("INSERT INTO SYSIBM.SYSVIEWS (NAME, CREATOR, SEQNO, TYPE, OWNER, TEXT) VALUES (?, ?, 1, 'F', ?, ?)", specificName, name[0], user, text);
+            return true;
         }
 
         // ---- COMMENT ON ----
