@@ -14,7 +14,8 @@ namespace IBM.Data.DB2
     /// Reads the rows of a statement. It wraps the store's reader (or a table a routine
     /// returned); store errors while reading come out as DB2Exception. A store column of a
     /// declared numeric type comes as that type (INTEGER as Int32, SMALLINT as Int16, DECIMAL as
-    /// Decimal), not as SQLite's storage class; on a DB2 server a column named by an unquoted
+    /// Decimal), not as SQLite's storage class, and a COUNT column as INTEGER; other columns of no
+    /// declared type come as the store's value; on a DB2 server a column named by an unquoted
     /// identifier or alias comes upper-cased, as DB2 folds unquoted names.
     /// </summary>
     public sealed class DB2DataReader : DbDataReader
@@ -25,15 +26,18 @@ namespace IBM.Data.DB2
         private readonly int _recordsAffected;
         /// <summary>The names that the statement quotes; null where names come as the store gives them.</summary>
         private readonly ICollection<string> _quoted;
+        /// <summary>The ordinals of the statement's COUNT columns; null where none are known.</summary>
+        private readonly ICollection<int> _counts;
         private bool _closed;
 
-        internal DB2DataReader(DbDataReader inner, DB2Connection connection, CommandBehavior behavior, int recordsAffected, ICollection<string> quoted = null)
+        internal DB2DataReader(DbDataReader inner, DB2Connection connection, CommandBehavior behavior, int recordsAffected, ICollection<string> quoted = null, ICollection<int> counts = null)
         {
             _inner = inner;
             _connection = connection;
             _behavior = behavior;
             _recordsAffected = recordsAffected;
             _quoted = quoted;
+            _counts = counts;
         }
 
         public override object this[int ordinal] { get { return GetValue(ordinal); } }
@@ -109,10 +113,12 @@ namespace IBM.Data.DB2
             return type == null || value is DBNull ? value : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The CLR type of a store column's declared numeric type; null for others and for a routine's table.</summary>
+        /// <summary>The CLR type of a store column's declared numeric type, Int32 for a COUNT; null for others and for a routine's table.</summary>
         private Type DeclaredType(int ordinal)
         {
-            return _inner is SqliteDataReader ? NumericType(_inner.GetDataTypeName(ordinal)) : null;
+            if (!(_inner is SqliteDataReader))
+                return null;
+            return NumericType(_inner.GetDataTypeName(ordinal)) ?? (_counts != null && _counts.Contains(ordinal) ? typeof(int) : null);
         }
 
         /// <summary>The CLR type of a numeric type name (INTEGER Int32, SMALLINT Int16, DECIMAL Decimal, ...); null for other types.</summary>
@@ -155,7 +161,7 @@ namespace IBM.Data.DB2
         /// <summary>
         /// The store's schema table, with the store's database name (the schema the table lives
         /// in) as BaseSchemaName and no catalog name, and the column's name and type, as a DB2
-        /// server reports them.
+        /// server reports them; a routine's result has no base table and no key.
         /// </summary>
         public override DataTable GetSchemaTable()
         {
@@ -165,6 +171,12 @@ namespace IBM.Data.DB2
             {
                 table.Rows[i]["ColumnName"] = GetName(i);
                 table.Rows[i]["DataType"] = GetFieldType(i);
+                if (!(_inner is SqliteDataReader))
+                {
+                    table.Rows[i]["BaseSchemaName"] = DBNull.Value;
+                    table.Rows[i]["BaseTableName"] = DBNull.Value;
+                    table.Rows[i]["IsKey"] = false;
+                }
             }
             DataColumn catalog = table.Columns["BaseCatalogName"];
             DataColumn schema = table.Columns["BaseSchemaName"];

@@ -406,12 +406,38 @@ namespace IBM.Data.DB2
                 // DB2 folds the names that the statement does not quote; Informix keeps them
                 HashSet<string> quoted = Platform == "ifx" ? null : new HashSet<string>(DB2SqlRewriter.Tokenize(text)
                     .Where(t => t.Kind == SqlTokenKind.Quoted).Select(t => t.Name));
-                return new DB2DataReader(reader, Connection, behavior, -1, quoted);
+                return new DB2DataReader(reader, Connection, behavior, -1, quoted, CountColumns(text));
             }
             catch (SqliteException e)
             {
                 throw Translate(e, Connection);
             }
+        }
+
+        /// <summary>The ordinals of the query's result columns that are a COUNT, up to the first * of its select list.</summary>
+        private static HashSet<int> CountColumns(string text)
+        {
+            var counts = new HashSet<int>();
+            List<SqlToken> s = DB2SqlRewriter.Significant(DB2SqlRewriter.Tokenize(text));
+            int depth = 0, k = 0;
+            for (; k < s.Count && !(depth == 0 && s[k].Is("SELECT")); k++)
+                depth += s[k].IsPunct("(") ? 1 : s[k].IsPunct(")") ? -1 : 0;
+            if (k + 1 < s.Count && (s[k + 1].Is("DISTINCT") || s[k + 1].Is("ALL")))
+                k++;
+            for (int ordinal = 0, d = 0, start = k + 1; ++k < s.Count && !(d == 0 && s[k].Is("FROM")); )
+            {
+                if (d == 0 && s[k].IsPunct(","))
+                {
+                    ordinal++;
+                    start = k + 1;
+                }
+                else if (d == 0 && s[k].IsPunct("*") && (k == start || s[k - 1].IsPunct(".")))
+                    break;
+                else if (k == start && s[k].Is("COUNT") && k + 1 < s.Count && s[k + 1].IsPunct("("))
+                    counts.Add(ordinal);
+                d += s[k].IsPunct("(") ? 1 : s[k].IsPunct(")") ? -1 : 0;
+            }
+            return counts;
         }
 
         /// <summary>A parameter's value as the store keeps it: dates as yyyy-MM-dd, times as HH:mm:ss, timestamps as both.</summary>

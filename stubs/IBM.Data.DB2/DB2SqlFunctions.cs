@@ -3,7 +3,9 @@
 // the server's catalog records it (QSYS2.SYSROUTINES and QSYS2.SYSPARMS on IBM i, SYSCAT.ROUTINES
 // and SYSCAT.ROUTINEPARMS on LUW, SYSIBM.SYSROUTINES and SYSIBM.SYSPARMS on z/OS), narrowly: a function whose body is RETURN expression is called
 // by putting the expression where the call stands, in a query, as a subquery over one row of its
-// parameters: each argument once, cast to the store's type of the parameter's declared type. A
+// parameters: each argument once, assigned to the parameter's declared type, and the value assigned
+// to the declared return type, as the server assigns (a DECIMAL truncates to its scale, an INTEGER
+// drops the fraction; other types cast to the store's type). A
 // call of a function the server has no such text of is refused as the server refuses a routine it
 // does not find.
 
@@ -45,20 +47,21 @@ namespace IBM.Data.DB2
                 if (close < 0)
                     continue;
                 List<string[]> parameters;
-                List<SqlToken> expression = Expression(server, schema.Name, name.Name, arguments.Count, out parameters);
+                string[] result;
+                List<SqlToken> expression = Expression(server, schema.Name, name.Name, arguments.Count, out parameters, out result);
                 if (expression == null)
                     throw new DB2Exception(-440, "42884", "No authorized routine named \"" + schema.Name + "." + name.Name
                         + "\" of type \"FUNCTION\" having compatible arguments was found.", server.ServerType);
                 for (int k = next; k < sig[p]; k++)
                     sql.Append(tokens[k].Text);
                 // In parentheses twice, so that VALUES reads the subquery as one value.
-                sql.Append("((SELECT ");
+                StringBuilder value = new StringBuilder();
                 foreach (SqlToken t in expression)
-                    sql.Append(t.Text);
+                    value.Append(t.Text);
+                sql.Append("((SELECT ").Append(result == null ? value.ToString() : Assign(value.ToString(), result[0], result[1]));
                 for (int i = 0; i < parameters.Count; i++)
                 {
-                    string type = StoreType(parameters[i][1]);
-                    sql.Append(i == 0 ? " FROM (SELECT " : ", ").Append(type == null ? "(" + arguments[i] + ")" : "CAST((" + arguments[i] + ") AS " + type + ")")
+                    sql.Append(i == 0 ? " FROM (SELECT " : ", ").Append(Assign(arguments[i], parameters[i][1], parameters[i][2]))
                         .Append(" AS \"").Append(parameters[i][0]).Append('"');
                 }
                 sql.Append(parameters.Count == 0 ? "))" : ")))");
@@ -107,38 +110,48 @@ namespace IBM.Data.DB2
 
         /// <summary>
         /// The RETURN expression of the schema's SQL scalar function of that name and number of
-        /// parameters, and its parameters' names and declared types in order; null where the catalog has none.
+        /// parameters, its parameters' names, declared types and scales in order, and its return
+        /// type and scale (null when the catalog has no result row); null where the catalog has none.
         /// </summary>
-        private static List<SqlToken> Expression(DB2Server server, string schema, string name, int count, out List<string[]> parameters)
+        private static List<SqlToken> Expression(DB2Server server, string schema, string name, int count, out List<string[]> parameters, out string[] result)
         {
             parameters = null;
+            result = null;
             string routines, parms;
             if (server.Platform == "iseries")
             {
                 routines = "SELECT SPECIFIC_NAME, ROUTINE_DEFINITION FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'FUNCTION'";
-                parms = "SELECT PARAMETER_NAME, DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION";
+                parms = "SELECT PARAMETER_NAME, DATA_TYPE, NUMERIC_SCALE, ROW_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE IN ('P', 'R') ORDER BY ORDINAL_POSITION";
             }
             else if (server.Platform == "zos")
             {
                 routines = "SELECT SPECIFICNAME, TEXT FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'F'";
-                parms = "SELECT PARMNAME, TYPENAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL";
+                parms = "SELECT PARMNAME, TYPENAME, SCALE, ROWTYPE FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'C') ORDER BY ORDINAL";
             }
             else
             {
                 routines = "SELECT SPECIFICNAME, TEXT FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'F'";
-                parms = "SELECT PARMNAME, TYPENAME FROM SYSCAT.ROUTINEPARMS WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'B') ORDER BY ORDINAL";
+                parms = "SELECT PARMNAME, TYPENAME, SCALE, ROWTYPE FROM SYSCAT.ROUTINEPARMS WHERE ROUTINESCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE IN ('P', 'B', 'C') ORDER BY ORDINAL";
             }
             try
             {
                 foreach (string[] routine in Rows(server, routines, schema, name))
                 {
                     List<string[]> names = new List<string[]>();
+                    string[] returns = null;
                     foreach (string[] parm in Rows(server, parms, schema, routine[0]))
-                        names.Add(new[] { (parm[0] ?? "").Trim().ToUpperInvariant(), (parm[1] ?? "").Trim().ToUpperInvariant() });
+                    {
+                        string[] row = { (parm[0] ?? "").Trim().ToUpperInvariant(), (parm[1] ?? "").Trim().ToUpperInvariant(), parm[2] };
+                        if ((parm[3] ?? "").Trim() == "C" || (parm[3] ?? "").Trim() == "R")
+                            returns = new[] { row[1], row[2] };
+                        else
+                            names.Add(row);
+                    }
                     List<SqlToken> expression = names.Count == count ? ReturnExpression(routine[1]) : null;
                     if (expression != null)
                     {
                         parameters = names;
+                        result = returns;
                         return expression;
                     }
                 }
@@ -147,6 +160,23 @@ namespace IBM.Data.DB2
             {
             }
             return null;
+        }
+
+        /// <summary>
+        /// The value assigned to a declared type of that scale: a DECIMAL truncates to its scale (rounded
+        /// first at 9 places, so that the store's binary fraction of 0.29 * 100 stays 29), an INTEGER
+        /// drops its fraction, other types are cast to the store's type.
+        /// </summary>
+        private static string Assign(string value, string type, string scale)
+        {
+            int digits;
+            if ((type.StartsWith("DEC") || type == "NUMERIC") && int.TryParse(scale, NumberStyles.Integer, CultureInfo.InvariantCulture, out digits) && digits >= 0)
+            {
+                string power = "1" + new string('0', digits);
+                return "CAST(CAST(ROUND(CAST((" + value + ") AS REAL) * " + power + ", 9) AS INTEGER) AS REAL) / " + power;
+            }
+            string store = StoreType(type);
+            return store == null ? "(" + value + ")" : "CAST((" + value + ") AS " + store + ")";
         }
 
         /// <summary>

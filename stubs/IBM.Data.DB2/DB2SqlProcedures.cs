@@ -5,10 +5,11 @@
 // result set, in order: a cursor declared WITH RETURN ... FOR SELECT ..., or a SELECT statement of
 // the body itself that has no INTO. The procedure's parameters named in a SELECT take the call's
 // values. A procedure whose body returns nothing returns no result set; one the server has no text
-// of is not found. An Informix SPL routine with RETURNING returns the rows of its RETURN statements
-// as one result set typed by that clause: a RETURN of expressions gives one row (and ends the
-// routine unless WITH RESUME), a RETURN inside FOREACH SELECT ... INTO variables one row for each
-// row of that SELECT.
+// of is not found, and a call whose number of arguments is that of no procedure of the name is
+// refused as the server refuses it. An Informix SPL routine with RETURNING returns the rows of its
+// RETURN statements as one result set typed by that clause: a RETURN of expressions gives one row
+// (and ends the routine unless WITH RESUME), a RETURN inside FOREACH SELECT ... INTO variables one
+// row for each row of that SELECT.
 
 using System;
 using System.Collections.Generic;
@@ -20,48 +21,65 @@ namespace IBM.Data.DB2
 {
     internal static class DB2SqlProcedures
     {
-        /// <summary>The routine that runs the procedure's text; null where the catalog has no text for it.</summary>
+        /// <summary>
+        /// The routine that runs the text of the procedure of that name whose number of parameters
+        /// is the call's number of arguments; null where the catalog has no text for the name.
+        /// </summary>
         internal static Func<DB2RoutineCall, DataSet> Find(DB2Server server, string qualified)
         {
             int dot = qualified.LastIndexOf('.');
             string schema = dot < 0 ? server.Registers.CurrentSchema : qualified.Substring(0, dot);
             string name = qualified.Substring(dot + 1);
-            string text;
+            List<KeyValuePair<string, int?>> texts;
             try
             {
-                text = Text(server, schema, name);
+                texts = Texts(server, schema, name);
             }
             catch (DB2Exception)
             {
                 return null;
             }
-            if (string.IsNullOrEmpty(text))
+            if (!texts.Any(t => !string.IsNullOrEmpty(t.Key)))
                 return null;
-            return call => Run(call, text);
+            return call =>
+            {
+                // A count the catalog does not record matches any call.
+                string text = texts.Where(t => t.Value == null || t.Value == call.Arguments.Count).Select(t => t.Key).FirstOrDefault();
+                if (text == null && server.Platform == "ifx")
+                    throw new DB2Exception(-674, "42884", "Routine (" + name.ToLowerInvariant() + ") can not be resolved.", server.ServerType);
+                if (text == null)
+                    throw new DB2Exception(-440, "42884", "No authorized routine named \"" + qualified
+                        + "\" of type \"PROCEDURE\" having compatible arguments was found.", server.ServerType);
+                return Run(call, text);
+            };
         }
 
-        private static string Text(DB2Server server, string schema, string name)
+        /// <summary>The text and number of parameters of each procedure of the name (the active version first on z/OS).</summary>
+        private static List<KeyValuePair<string, int?>> Texts(DB2Server server, string schema, string name)
         {
             string sql;
             switch (server.Platform)
             {
                 case "luw":
-                    sql = "SELECT TEXT FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'P'";
+                    sql = "SELECT TEXT, PARM_COUNT, SPECIFICNAME FROM SYSCAT.ROUTINES WHERE ROUTINESCHEMA = ? AND ROUTINENAME = ? AND ROUTINETYPE = 'P'";
                     break;
                 case "zos":
-                    sql = "SELECT TEXT FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'";
+                    sql = "SELECT TEXT, PARM_COUNT, VERSION FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P' ORDER BY ACTIVE DESC";
                     break;
                 case "iseries":
-                    sql = "SELECT ROUTINE_DEFINITION FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'PROCEDURE'";
+                    sql = "SELECT ROUTINE_DEFINITION, (SELECT IN_PARMS + OUT_PARMS + INOUT_PARMS FROM QSYS2.SYSPROCS P WHERE P.SPECIFIC_SCHEMA = R.SPECIFIC_SCHEMA"
+                        + " AND P.SPECIFIC_NAME = R.SPECIFIC_NAME), SPECIFIC_NAME FROM QSYS2.SYSROUTINES R WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'PROCEDURE'";
                     break;
                 case "ifx":
-                    sql = "SELECT b.data FROM informix.sysprocedures p, informix.sysprocbody b WHERE p.procid = b.procid"
-                        + " AND UPPER(TRIM(p.owner)) = UPPER(?) AND UPPER(p.procname) = UPPER(?) AND b.datakey = 'T' ORDER BY b.seqno";
+                    sql = "SELECT b.data, p.numargs, p.procid FROM informix.sysprocedures p, informix.sysprocbody b WHERE p.procid = b.procid"
+                        + " AND UPPER(TRIM(p.owner)) = UPPER(?) AND UPPER(p.procname) = UPPER(?) AND b.datakey = 'T' ORDER BY p.procid, b.seqno";
                     break;
                 default:
-                    return null;
+                    return new List<KeyValuePair<string, int?>>();
             }
-            string text = "";
+            // Rows of one routine (an Informix body in pieces) follow each other under one key.
+            var texts = new List<KeyValuePair<string, int?>>();
+            object key = null;
             using (var cmd = new DB2Command(sql, server.Connection))
             {
                 cmd.Parameters.Add(new DB2Parameter("", schema));
@@ -69,10 +87,18 @@ namespace IBM.Data.DB2
                 using (DB2DataReader reader = cmd.ExecuteReader())
                 {
                     while (reader.Read())
-                        text += reader.IsDBNull(0) ? "" : Convert.ToString(reader.GetValue(0), CultureInfo.InvariantCulture);
+                    {
+                        string text = reader.IsDBNull(0) ? "" : Convert.ToString(reader.GetValue(0), CultureInfo.InvariantCulture);
+                        int? count = reader.IsDBNull(1) ? (int?)null : Convert.ToInt32(reader.GetValue(1), CultureInfo.InvariantCulture);
+                        if (texts.Count > 0 && Equals(reader.GetValue(2), key))
+                            texts[texts.Count - 1] = new KeyValuePair<string, int?>(texts[texts.Count - 1].Key + text, count);
+                        else
+                            texts.Add(new KeyValuePair<string, int?>(text, count));
+                        key = reader.GetValue(2);
+                    }
                 }
             }
-            return text;
+            return texts;
         }
 
         /// <summary>Runs the SELECTs that the body returns, one result set each, or the rows that an SPL routine with RETURNING returns.</summary>

@@ -146,9 +146,14 @@ namespace IBM.Data.DB2
             public string Name;
             public string Language = "SQL";
             public string Wlm;
+            public string DebugWlm;
             public string Collid = "";
             public string ExternalName;
+            public bool External;
             public int ResultSets;
+            public int AsuTime;
+            public string DebugMode; // A, D or N as the statement says
+            public string Version;
             public readonly List<string[]> Parameters = new List<string[]>(); // mode, name, type, length, scale
         }
 
@@ -200,12 +205,26 @@ namespace IBM.Data.DB2
                     definition.Language = s[k + 1].Name;
                 else if (s[k].Is("RESULT") && k + 2 < s.Count && s[k + 2].Kind == SqlTokenKind.Number)
                     definition.ResultSets = int.Parse(s[k + 2].Text, CultureInfo.InvariantCulture);
+                else if (s[k].Is("WLM") && k + 5 < s.Count && s[k + 1].Is("ENVIRONMENT") && s[k + 2].Is("FOR") && s[k + 3].Is("DEBUG") && s[k + 4].Is("MODE"))
+                    definition.DebugWlm = s[k + 5].Name;
                 else if (s[k].Is("WLM") && k + 2 < s.Count && s[k + 1].Is("ENVIRONMENT") && s[k + 2].IsIdentifier)
                     definition.Wlm = s[k + 2].Name;
-                else if (s[k].Is("COLLID") && k + 1 < s.Count)
+                else if (s[k].Is("COLLID") && k + 1 < s.Count && !(k > 0 && s[k - 1].Is("NO")))
                     definition.Collid = s[k + 1].Name;
-                else if (s[k].Is("EXTERNAL") && k + 2 < s.Count && s[k + 1].Is("NAME"))
-                    definition.ExternalName = s[k + 2].Kind == SqlTokenKind.String ? s[k + 2].StringValue : s[k + 2].Name;
+                else if (s[k].Is("ASUTIME") && k + 2 < s.Count && s[k + 1].Is("LIMIT") && s[k + 2].Kind == SqlTokenKind.Number)
+                    definition.AsuTime = int.Parse(s[k + 2].Text, CultureInfo.InvariantCulture);
+                else if ((s[k].Is("ALLOW") || s[k].Is("DISALLOW") || s[k].Is("DISABLE")) && k + 2 < s.Count && s[k + 1].Is("DEBUG") && s[k + 2].Is("MODE"))
+                    definition.DebugMode = s[k].Is("ALLOW") ? "A" : s[k].Is("DISALLOW") ? "D" : "N";
+                else if (s[k].Is("VERSION") && k + 1 < s.Count && s[k + 1].IsIdentifier)
+                    definition.Version = s[k + 1].Name;
+                else if (s[k].Is("FENCED"))
+                    definition.External = true;
+                else if (s[k].Is("EXTERNAL") && !(k + 1 < s.Count && s[k + 1].Is("SECURITY")))
+                {
+                    definition.External = true;
+                    if (k + 2 < s.Count && s[k + 1].Is("NAME"))
+                        definition.ExternalName = s[k + 2].Kind == SqlTokenKind.String ? s[k + 2].StringValue : s[k + 2].Name;
+                }
                 else if (s[k].Is("BEGIN") || s[k].Is("RETURN") || s[k].Is("SET") || s[k].Is("CALL"))
                     break;
             }
@@ -259,7 +278,7 @@ namespace IBM.Data.DB2
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture);
             if (!define)
                 Run(connection, "UPDATE SYSIBM.SYSROUTINES SET ALTEREDTS = ?, DEBUG_MODE = ?, TEXT = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'",
-                    now, debug ? "A" : "D", sql, d.Schema, d.Name);
+                    now, debug ? "A" : d.DebugMode ?? "D", sql, d.Schema, d.Name);
             else
                 Define(connection, server, d, sql, owner, debug, "", now);
 
@@ -268,7 +287,7 @@ namespace IBM.Data.DB2
             Run(connection, "INSERT INTO " + options + ", BUILDDATE, BUILDTIME, BUILDSCHEMA, BUILDNAME, BUILDOWNER, PRECOMPILE_OPTS, COMPILE_OPTS, "
                 + "PRELINK_OPTS, LINK_OPTS, BIND_OPTS, SOURCEDSN" + (before8 ? "" : ", DEBUG_MODE") + ", IBMREQD) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?" + (before8 ? "" : ", ?") + ", 'N')",
                 new object[] { d.Schema, d.Name, now.Substring(0, 10), now.Substring(11, 8), "SYSPROC", "DSNTPSMP", owner, Text(a[5]) ?? "", Text(a[4]) ?? "",
-                    Text(a[6]) ?? "", Text(a[7]) ?? "", Text(a[3]) ?? "", Text(a[9]) ?? "" }.Concat(before8 ? new object[0] : new object[] { debug ? "A" : "D" }).ToArray());
+                    Text(a[6]) ?? "", Text(a[7]) ?? "", Text(a[3]) ?? "", Text(a[9]) ?? "" }.Concat(before8 ? new object[0] : new object[] { debug ? "A" : d.DebugMode ?? "D" }).ToArray());
             string source = before8 ? "SYSIBM.SYSPSM (SCHEMA, PROCEDURENAME, SEQNO, PROCCREATESTMT, IBMREQD)" : "SYSIBM.SYSROUTINES_SRC (SCHEMA, ROUTINENAME, SEQNO, CREATESTMT, IBMREQD)";
             for (int seq = 0, at = 0; at < sql.Length; seq++, at += 7500)
                 Run(connection, "INSERT INTO " + source + " VALUES (?, ?, ?, ?, 'N')", d.Schema, d.Name, seq + 1, sql.Substring(at, Math.Min(7500, sql.Length - at)));
@@ -277,13 +296,15 @@ namespace IBM.Data.DB2
         /// <summary>The procedure's definition rows: its routine row and its parameters, of the given version.</summary>
         private static void Define(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, string version, string now)
         {
-            bool external = d.Language != "SQL" || d.ExternalName != null || d.Wlm != null;
+            // A LANGUAGE SQL procedure is external with FENCED, EXTERNAL [NAME] or a WLM ENVIRONMENT
+            // that is not FOR DEBUG MODE; a native one keeps its debug environment in WLM_ENVIRONMENT.
+            bool external = d.Language != "SQL" || d.External || d.Wlm != null;
             Run(connection, "INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, PARM_COUNT, LANGUAGE, COLLID, "
                 + "PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, WLM_ENVIRONMENT, PROGRAM_TYPE, RESULT_SETS, CREATEDTS, ALTEREDTS, EXTERNAL_NAME, "
                 + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
-                + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', 0, ?, 'Y', ?, ?, 'N')",
+                + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', ?, ?, 'Y', ?, ?, 'N')",
                 d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
-                d.Wlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, version, debug ? "A" : "D", sql);
+                d.Wlm ?? d.DebugWlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, d.AsuTime, version, debug ? "A" : d.DebugMode ?? "D", sql);
             for (int i = 0; i < d.Parameters.Count; i++)
             {
                 string[] p = d.Parameters[i];
@@ -296,7 +317,7 @@ namespace IBM.Data.DB2
 
         /// <summary>
         /// A CREATE PROCEDURE run as a plain statement on a server of version 9 on defines a native
-        /// SQL procedure, version V1 and active, with no build; an existing name fails as the server fails.
+        /// SQL procedure, of its VERSION (V1 when it names none) and active, with no build; an existing name fails as the server fails.
         /// </summary>
         internal static bool CreateNative(DB2Server server, string sql)
         {
@@ -306,7 +327,7 @@ namespace IBM.Data.DB2
                 throw new DB2Exception(-104, "42601", error, server.ServerType);
             if (Exists(server.Connection, d.Schema, d.Name))
                 throw new DB2Exception(-601, "42710", "The name of the object to be created is identical to the existing name \"" + d.Schema + "." + d.Name + "\".", server.ServerType);
-            Define(server.Connection, server, d, sql, server.Registers.User, false, "V1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+            Define(server.Connection, server, d, sql, server.Registers.User, false, d.Version ?? "V1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
             return true;
         }
 

@@ -77,9 +77,11 @@ namespace IBM.Data.Tools.Provider.Common
             }
             catch (NotSupportedException)
             {
+                // One parameter per parameter row; a value that an Informix routine returns is a row of mode R.
                 DataTable parameters = GetDbObjectDetails(schemaName.Trim(), uniqueName.Trim()).GetDataTable();
                 foreach (DataRow row in parameters.Rows)
-                    command.DbCommandInst.Parameters.Add(command.CreateParameter().DbParameterInst);
+                    if (!parameters.Columns.Contains("PARM_MODE") || Convert.ToString(row["PARM_MODE"]).Trim() != "R")
+                        command.DbCommandInst.Parameters.Add(command.CreateParameter().DbParameterInst);
             }
             return command;
         }
