@@ -34,6 +34,9 @@ static class Ddl
                 }
                 string action = args[3], kind = args[4], schema = args[5], name = args[6];
                 object original = action == "create" ? null : Original(c, kind, schema, name);
+                // Without a specific name, an Informix routine is dropped by the signature it is named by.
+                if (action == "drop" && name.IndexOf('(') >= 0 && original is Routine && ((Routine)original).GetSpecificName().Length == 0)
+                    ((Routine)original).Name = name;
                 // A changed object is the original with the file's changes, as the designer hands it.
                 object changed = args.Length > 7 ? Load(args[7], c, action == "drop" ? null : original) : null;
                 // The web-service function wizard names the service's endpoint that the function calls.
@@ -142,7 +145,7 @@ static class Ddl
     /// <summary>
     /// The changes on an XML form: their attributes, and their elements in place of those of the
     /// same name; a group of values (one element without attributes, holding elements) on both
-    /// sides takes the changes of its own.
+    /// sides, and a grantee's privileges, take the changes of their own.
     /// </summary>
     static void Apply(XmlElement into, XmlElement changes)
     {
@@ -160,10 +163,19 @@ static class Ddl
                 Apply((XmlElement)held[0], (XmlElement)given[0]);
                 continue;
             }
+            // A grantee's privileges change in place, as the designer changes them: the original's entry takes the file's values.
+            ArrayList nodes = new ArrayList();
+            foreach (XmlElement node in given)
+            {
+                XmlElement same = name == "Privilege" ? (XmlElement)into.SelectSingleNode("Privilege[@Grantee='" + node.GetAttribute("Grantee") + "']") : null;
+                if (same != null)
+                    Apply(same, node);
+                nodes.Add(same ?? into.OwnerDocument.ImportNode(node, true));
+            }
             foreach (XmlNode node in held)
                 into.RemoveChild(node);
-            foreach (XmlNode node in given)
-                into.AppendChild(into.OwnerDocument.ImportNode(node, true));
+            foreach (XmlNode node in nodes)
+                into.AppendChild(node);
         }
     }
 
@@ -182,14 +194,13 @@ static class Ddl
                 Procedure procedure = new Procedure(c.DataConn);
                 procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep(schema, name));
                 procedure.OriginalName = procedure.Name;
-                // Without a specific name, an Informix routine is dropped by the signature it is named by.
-                if (name.IndexOf('(') >= 0 && procedure.GetSpecificName().Length == 0)
-                    procedure.Name = name;
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
                 if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
                     Zos.ReadProcedure(c, procedure);
                 else
-                    ReadParameters(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name), procedure);
+                    // IBM i's rows for the IDE hold no length or scale (its provider sets them to 0); its details command's rows hold them.
+                    ReadParameters(c.DataConn is IBM.Data.Tools.Provider.DB2.iSeries.DataConnI ? new Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader(c.ProceduresFolderProvider.GetDbObjectDetails(schema, name).GetDataTable())
+                        : c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name), procedure);
                 procedure.RoutineBody = Body(c, procedure.RoutineBody);
                 // An Informix routine is named by its signature, name(types), and its privileges read under it.
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());
@@ -201,8 +212,6 @@ static class Ddl
                     {
                         function.Name = function.OriginalName = Text(row, "FUNCNAME");
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
-                        if (name.IndexOf('(') >= 0 && function.GetSpecificName().Length == 0)
-                            function.Name = name;
                     }
                 // A DB2 LUW routine is read under its specific name, an Informix one under its signature.
                 string unique = name.IndexOf('(') >= 0 || c.DataConn.DbPlatformName != "UW" ? name : function.GetSpecificName();
@@ -228,6 +237,7 @@ static class Ddl
                         key.SetRefSchema(Text(row, "REFTABSCHEMA"));
                         key.SetRefTableName(Text(row, "REFTABNAME"));
                         key.SetDeleteAction(c.ForeignKeysObjectProvider.ConvertOnDeleteRuleToString(Text(row, "DELETE_RULE")));
+                        key.SetUpdateAction(c.ForeignKeysObjectProvider.ConvertOnUpdateRuleToString(Text(row, "UPDATE_RULE")));
                         keys.AddForeignKey(key);
                     }
                     if (!key.ListOfColumns.ContainsValue(Text(row, "FKCOLUMN_NAME")))
@@ -251,7 +261,7 @@ static class Ddl
         foreach (DataRow row in Rows(c.TablesFolderProvider.GetDataReaderDbObjectDetails(schema, name)))
         {
             Column column = new Column { Name = Text(row, "COLNAME"), OriginalName = Text(row, "COLNAME"), TypeName = Text(row, "TYPENAME"),
-                Length = Convert.ToInt32(row["LENGTH"]), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]), Nullable = Text(row, "NULLS") == "Y", Comment = Text(row, "REMARKS") };
+                Length = Convert.ToInt32(row["LENGTH"]), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]), Nullable = Text(row, "NULLS") == "Y", Comment = Text(row, "REMARKS"), DataTypeSchema = Text(row, "TYPESCHEMA") };
             column.SetIdentityValue(Text(row, "IDENTITY") == "Y");
             table.AddColumn(column);
         }
@@ -260,6 +270,9 @@ static class Ddl
             if (table.PrimaryKey == null)
                 table.PrimaryKey = new PrimaryKey { Name = Text(row, "CONSTNAME"), SchemaName = schema };
             table.PrimaryKey.AddColumn(Text(row, "COLNAME"));
+            foreach (Column column in table.ListOfColumns.Values)
+                if (column.Name == Text(row, "COLNAME"))
+                    column.SetPrimaryKey(true);
         }
         foreach (DataRow row in Rows(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
             table.AddConstraint(new CheckConstraint { Name = Text(row, "CONSTNAME"), SchemaName = schema, TextExpression = Text(row, "TEXT") });
@@ -281,8 +294,17 @@ static class Ddl
             if (mode != "IN" && mode != "OUT" && mode != "INOUT")
                 continue;
             routine.AddParameter(new ProcedureParam { Name = Text(row, "PARMNAME"), TypeName = Text(row, "TYPENAME"), Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode),
-                Length = Convert.ToInt32(Text(row, "LENGTH") ?? Text(row, "PRECISION") ?? "0"), Scale = row.IsNull("SCALE") ? 0 : Convert.ToInt32(row["SCALE"]) });
+                Length = Number(row, "LENGTH", "PRECISION"), Scale = Number(row, "SCALE") });
         }
+    }
+
+    /// <summary>The first of the columns that holds a number other than 0 (IBM i gives a number's precision, not its length).</summary>
+    internal static int Number(DataRow row, params string[] columns)
+    {
+        foreach (string column in columns)
+            if (!string.IsNullOrEmpty(Text(row, column)) && Convert.ToInt32(Text(row, column)) != 0)
+                return Convert.ToInt32(Text(row, column));
+        return 0;
     }
 
     static readonly Regex InformixHeader = new Regex(@"^\s*create\s+(?:dba\s+)?(procedure|function)\s+[^(]*\((?:[^()]|\([^()]*\))*\)"

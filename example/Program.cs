@@ -34,19 +34,21 @@ static class Program
         "       Example <db2|informix> wsgenerate \"<connection string>\" <table|view|procedure|function> <schema> <name> <web site folder>\n" +
         "       Example db2 wsdecompose \"<connection string>\" <schema> <procedure> <relational schema^document id> <xml schema name> <web site folder>\n" +
         "       Example <db2|informix> wstypes \"<connection string>\" <sql type>...\n" +
-        "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length[K|M|G]|precision,scale|start=N] [value]\n" +
+        "       Example <db2|informix> datatype \"<connection string>\" <TYPENAME> [length[K|M|G|B]|precision,scale|[start=]N for a serial] [value]\n" +
         "       Example <db2|informix> typemap \"<connection string>\" <TYPENAME[(size)]>...\n" +
         "       Example <db2|informix> connstring \"<connection string>\" [key=value|key=]...\n" +
         "       Example db2 adapter \"<connection string>\" <schema> <table> [update col=value... where keycol=value | insert col=value... | delete where keycol=value]\n" +
         "       Example db2 deriveparams \"<connection string>\" <schema> <procedure>\n" +
         "       Example db2 runfunc \"<connection string>\" <schema> <specific name> <function> [argument]...\n" +
-        "       Example db2 ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|foreignkey|check> <schema> <name|table.name> [file.xml [web service endpoint]]\n" +
-        "       Example db2 script \"<connection string>\" <file.sql> [debug]\n" +
+        "       Example <db2|informix> ddl \"<connection string>\" <create|alter|drop|comment|grant> <table|view|procedure|function|index|trigger|key|foreignkey|check> <schema> <name|table.name> [file.xml [web service endpoint]]\n" +
+        "       Example <db2|informix> script \"<connection string>\" <file.sql> [debug]\n" +
         "       Example db2 <build|runscript> \"<connection string>\" <file.sql> [BuildOwner=...|BindOptions=...|CompileOptions=...|PreCompileOptions=...|PreLinkOptions=...|LinkOptions=...|BuildUtility=...]...   (z/OS)\n" +
         "       Example db2 template \"<connection string>\" <NEWPROCEDURE|NEWUDF>\n" +
         "       Example <db2|informix> debug \"<connection string>\" <schema> <procedure> [specific name]\n" +
         "       Example <db2|informix> resultsets \"<connection string>\" <schema> <specific name>\n" +
-        "       Example <db2|informix> properties \"<connection string>\" <column|parameter|funcparameter|returntype|key|uniquekey|foreignkey|check|trigger|newtrigger> <schema> <name|owner.name> [Property=value]...";
+        "       Example <db2|informix> properties \"<connection string>\" <column|parameter|funcparameter|returntype|key|uniquekey|foreignkey|check|trigger|newtrigger> <schema> <name|owner.name> [Property=value]...\n" +
+        "       A routine (details routineprivileges|source|parameters, ddl, properties, resultsets) is named by its specific name on LUW,\n" +
+        "       by its signature on Informix (e.g. \"half(integer)\"), by its name elsewhere.";
 
     static int Main(string[] args)
     {
@@ -408,10 +410,16 @@ static class Program
                     VSDataType dt = VSDataType.ClassFactory(args[3]);
                     if (args.Length > 4 && args[4].Length > 0)
                     {
-                        // as the type sheet holds them: length with a LOB's unit (K, M, G), precision,scale, or a serial's start=N
+                        // as the type sheet holds them: length with a LOB's unit (K, M, G; B bytes), precision,scale, or a serial's start (N or start=N)
                         string[] size = args[4].Split(',');
                         string unit = size[0].TrimStart("0123456789".ToCharArray());
+                        if (unit.Length > 0 && !size[0].StartsWith("start=") && Array.IndexOf(new[] { "K", "M", "G", "B" }, unit.ToUpper()) < 0)
+                        {
+                            Console.WriteLine(args[4] + ": the unit of a length is K, M, G or B");
+                            return 1;
+                        }
                         if (size[0].StartsWith("start=")) dt.StartIndexForSerial = int.Parse(size[0].Substring(6));
+                        else if (Array.IndexOf(new[] { "SERIAL", "SERIAL8", "BIGSERIAL" }, args[3].ToUpper()) >= 0) dt.StartIndexForSerial = int.Parse(size[0]);
                         else if (size.Length > 1) { dt.Precision = int.Parse(size[0]); dt.Scale = int.Parse(size[1]); }
                         else { dt.Length = int.Parse(size[0].Substring(0, size[0].Length - unit.Length)); if (unit.Length > 0) dt.Unit = unit; }
                     }

@@ -168,7 +168,7 @@ static class Properties
             if (name == null ? rowType != "C" && rowType != "R" : Ddl.Text(row, "PARMNAME") != name && Ddl.Text(row, "COLNAME") != name)
                 continue;
             ProcedureParam param = new ProcedureParam { Name = Ddl.Text(row, "PARMNAME") ?? Ddl.Text(row, "COLNAME"), TypeName = Ddl.Text(row, "TYPENAME"),
-                Length = Number(row, "LENGTH", "PRECISION"), Scale = Number(row, "SCALE") };
+                Length = Ddl.Number(row, "LENGTH", "PRECISION"), Scale = Ddl.Number(row, "SCALE") };
             // LUW gives the parameter's row type (P in, O out, B in and out), the others the mode.
             string mode = Ddl.Text(row, "PARM_MODE");
             if (mode != null)
@@ -177,15 +177,6 @@ static class Properties
             return param;
         }
         throw new ArgumentException("no " + (name ?? "return type"));
-    }
-
-    /// <summary>The first of the columns that holds a number other than 0 (IBM i gives a number's precision, not its length).</summary>
-    static int Number(DataRow row, params string[] columns)
-    {
-        foreach (string column in columns)
-            if (!string.IsNullOrEmpty(Ddl.Text(row, column)) && Convert.ToInt32(Ddl.Text(row, column)) != 0)
-                return Convert.ToInt32(Ddl.Text(row, column));
-        return 0;
     }
 
     /// <summary>The grid's top item, over its categories.</summary>
@@ -197,11 +188,12 @@ static class Properties
         return item;
     }
 
+    /// <summary>The row of the label as the grid shows it, or of the descriptor's name.</summary>
     static GridItem Find(GridItem item, string property)
     {
         foreach (GridItem child in item.GridItems)
         {
-            if (child.PropertyDescriptor != null && child.PropertyDescriptor.Name == property)
+            if (child.PropertyDescriptor != null && (child.PropertyDescriptor.Name == property || child.Label == property))
                 return child;
             GridItem found = child.GridItemType == GridItemType.Category ? Find(child, property) : null;
             if (found != null)
