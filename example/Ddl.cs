@@ -34,9 +34,6 @@ static class Ddl
                 }
                 string action = args[3], kind = args[4], schema = args[5], name = args[6];
                 object original = action == "create" ? null : Original(c, kind, schema, name);
-                // Without a specific name, an Informix routine is dropped by the signature it is named by.
-                if (action == "drop" && name.IndexOf('(') >= 0 && original is Routine && ((Routine)original).GetSpecificName().Length == 0)
-                    ((Routine)original).Name = name;
                 // A changed object is the original with the file's changes, as the designer hands it.
                 object changed = args.Length > 7 ? Load(args[7], c, action == "drop" ? null : original) : null;
                 // The web-service function wizard names the service's endpoint that the function calls.
@@ -193,6 +190,9 @@ static class Ddl
             case "procedure":
                 Procedure procedure = new Procedure(c.DataConn);
                 procedure.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep(schema, name));
+                // Without a specific name, an Informix routine is named by its signature, name(types), as the explorer lists it.
+                if (name.IndexOf('(') >= 0 && procedure.GetSpecificName().Length == 0)
+                    procedure.Name = name;
                 procedure.OriginalName = procedure.Name;
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
                 if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
@@ -212,6 +212,8 @@ static class Ddl
                     {
                         function.Name = function.OriginalName = Text(row, "FUNCNAME");
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
+                        if (name.IndexOf('(') >= 0 && function.GetSpecificName().Length == 0)
+                            function.Name = function.OriginalName = name;
                     }
                 // A DB2 LUW routine is read under its specific name, an Informix one under its signature.
                 string unique = name.IndexOf('(') >= 0 || c.DataConn.DbPlatformName != "UW" ? name : function.GetSpecificName();

@@ -101,10 +101,15 @@ namespace IBM.Data.Tools.IBMObjects
         public bool IsUniqueName() { return uniqueName; }
         public void SetUniqueName(bool value) { uniqueName = value; }
 
-        /// <summary>The name, in double quotes when it is not an ordinary upper-case identifier.</summary>
+        /// <summary>
+        /// The name, in double quotes when it is not an ordinary upper-case identifier; of a routine
+        /// named by its signature, name(types), as Informix routines are, the name before the list.
+        /// </summary>
         public string GetQuotedName()
         {
             string name = Name == null ? "" : Name;
+            if (name.IndexOf('(') > 0)
+                name = name.Substring(0, name.IndexOf('('));
             for (int i = 0; i < name.Length; i++)
             {
                 char c = name[i];
