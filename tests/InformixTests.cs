@@ -114,6 +114,10 @@ public class InformixTests
             string create = c.ProceduresFolderProvider.GetCreateDDL(p);
             Assert.StartsWith("CREATE PROCEDURE shop.", create);
             Assert.Contains("(amt MONEY(10, 2), note LVARCHAR(200))", create);
+            // a procedure named by its signature, as the explorer lists it, is created under its name
+            p.Name = "addone(money, lvarchar)";
+            Assert.Contains("shop.\"addone\" (amt", c.ProceduresFolderProvider.GetCreateDDL(p));
+            p.Name = "addone";
             Assert.Contains("RETURNING INTEGER\r\n WITH (NOT VARIANT)\r\nRETURN 1;\r\nEND PROCEDURE \r\nDOCUMENT 'adds one'", create);
 
             p.SetSpecificName("addone1");

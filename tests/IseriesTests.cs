@@ -69,6 +69,10 @@ public class IseriesTests
             Assert.IsType<DataConnI>(c.DataConn);
             Assert.Contains("DBPLATFORMNAME=\"AS400\"", c.GetXml());
             Assert.Contains("DBPLATFORMVERSION=\"" + modelVersion + "\"", c.GetXml());
+            // the designers' model connection record carries the same platform and version
+            IBM.Data.Tools.db2vcxml.DataConnection record = new IBM.Data.Tools.db2vcxml.DataConnection();
+            c.DataConn.InitializeModelConnection(ref record);
+            Assert.Equal("AS400 " + modelVersion, record.DbPlatformName + " " + record.DbPlatformVersion);
         }
     }
 
