@@ -245,6 +245,11 @@ public class DebuggerTests
             VSConnection c = Connect(server, new IfxVSProvider(), "informix");
             DataSet sets = c.ProceduresFolderProvider.DeriveResultSetsDS("shop", "getorders");
             Assert.Equal(new[] { "tabname", "owner" }, sets.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["ColumnName"]));
+            // an SPL procedure's RETURN ... WITH RESUME rows, typed by its RETURNING clause
+            server.RunFile("ifx-server.sql");
+            Assert.Equal(1, c.ProceduresFolderProvider.GetDeriveResultSetRoutineCmd("shop", "table_list(integer)").DbCommandInst.Parameters.Count);
+            DataTable returned = c.ProceduresFolderProvider.DeriveResultSetsDS("shop", "table_list(integer)").Tables[0];
+            Assert.Equal(new[] { "tabname:System.String", "ncols:System.Int32" }, returned.Rows.Cast<DataRow>().Select(r => r["ColumnName"] + ":" + r["DataType"]));
         }
     }
 
