@@ -398,8 +398,7 @@ namespace IBM.Data.DB2
             }
             List<string[]> found = _server.Query("SELECT SPECIFIC_SCHEMA, SPECIFIC_NAME FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'PROCEDURE'", r[0], r[1]).Rows.Cast<DataRow>()
                 .Select(x => new[] { Convert.ToString(x[0]).Trim(), Convert.ToString(x[1]).Trim() })
-                .Where(n => types == null || _server.Query("SELECT DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? ORDER BY ORDINAL_POSITION", n[0], n[1]).Rows.Cast<DataRow>()
-                    .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)).ToList();
+                .Where(n => types == null || ParameterTypesI(n[0], n[1]).SequenceEqual(types)).ToList();
             Require(found.Count > 0, r);
             if (found.Count > 1) throw Error(-476, "42725", "Reference to routine " + r[0] + "." + r[1] + " was not unique.");
             string[] sp = found[0];
@@ -450,8 +449,7 @@ namespace IBM.Data.DB2
             if (body < 0 || At(returns + 1, "TABLE")) return false;
             List<string> types = parms.Select(p => (string)DataType(p, 1)[0]).ToList();
             if (_server.Query("SELECT SPECIFIC_NAME FROM QSYS2.SYSFUNCS WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ?", r[0], r[1]).Rows.Cast<DataRow>()
-                .Any(f => _server.Query("SELECT DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND ROW_TYPE = 'P' ORDER BY ORDINAL_POSITION", r[0], f[0]).Rows.Cast<DataRow>()
-                    .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)))
+                .Any(f => ParameterTypesI(r[0], Convert.ToString(f[0]).Trim()).SequenceEqual(types)))
                 throw Error(-454, "42723", "Function or procedure " + r[1] + " in " + r[0] + " with the same signature already exists.");
             int specific = _s.FindIndex(0, body, x => x.Is("SPECIFIC"));
             if (specific > 0 && _s[specific + 2].IsPunct(".")) specific += 2;
@@ -467,6 +465,13 @@ namespace IBM.Data.DB2
                 AddParameterI(sp, i + 1, "IN", parms[i][0].Name, DataType(parms[i], 1), "P");
             AddParameterI(sp, parms.Count + 1, null, null, DataType(_s, returns + 1), "R");
             return true;
+        }
+
+        /// <summary>The data types of an IBM i routine's parameters (ROW_TYPE P, or none given), in order: its signature.</summary>
+        private IEnumerable<string> ParameterTypesI(string schema, string specificName)
+        {
+            return _server.Query("SELECT DATA_TYPE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ? AND COALESCE(ROW_TYPE, 'P') = 'P' ORDER BY ORDINAL_POSITION",
+                schema, specificName).Rows.Cast<DataRow>().Select(x => Convert.ToString(x[0]).Trim());
         }
 
         /// <summary>An IBM i routine's parameter row (ROW_TYPE P) or a function's result row (R, no mode or name) in QSYS2.SYSPARMS.</summary>

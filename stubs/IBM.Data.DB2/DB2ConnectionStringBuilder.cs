@@ -43,32 +43,32 @@ namespace IBM.Data.DB2
         /// <summary>The server: a folder path for the stand-in.</summary>
         public string Database
         {
-            get { return Get("Database", "DB"); }
-            set { base["Database"] = value; }
+            get { return (string)this["Database"]; }
+            set { this["Database"] = value; }
         }
 
         public string UserID
         {
-            get { return Get("UID", "User ID", "UserID"); }
-            set { base["UID"] = value; }
+            get { return (string)this["UID"]; }
+            set { this["UID"] = value; }
         }
 
         public string Password
         {
-            get { return Get("PWD", "Password"); }
-            set { base["PWD"] = value; }
+            get { return (string)this["PWD"]; }
+            set { this["PWD"] = value; }
         }
 
         public string Server
         {
-            get { return Get("Server"); }
-            set { base["Server"] = value; }
+            get { return (string)this["Server"]; }
+            set { this["Server"] = value; }
         }
 
         public string CurrentSchema
         {
-            get { return Get("CurrentSchema"); }
-            set { base["CurrentSchema"] = value; }
+            get { return (string)this["CurrentSchema"]; }
+            set { this["CurrentSchema"] = value; }
         }
 
         private string Get(params string[] keys)

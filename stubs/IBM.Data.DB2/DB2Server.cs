@@ -370,10 +370,11 @@ namespace IBM.Data.DB2
                 }
                 return Empty(behavior);
             }
-            return RunStore(cmd, text, behavior);
+            return RunStore(cmd, text, sig, behavior);
         }
 
-        private DbDataReader RunStore(DB2Command cmd, string text, CommandBehavior behavior)
+        /// <summary>Runs the statement in the store; sig is its significant tokens, as the statement was given.</summary>
+        private DbDataReader RunStore(DB2Command cmd, string text, List<SqlToken> sig, CommandBehavior behavior)
         {
             text = DB2SqlFunctions.Inline(this, text);
             RewrittenSql sql = DB2SqlRewriter.Rewrite(text, Registers, Platform == "ifx");
@@ -404,9 +405,9 @@ namespace IBM.Data.DB2
             {
                 DbDataReader reader = store.ExecuteReader(behavior & ~CommandBehavior.CloseConnection);
                 // DB2 folds the names that the statement does not quote; Informix keeps them
-                HashSet<string> quoted = Platform == "ifx" ? null : new HashSet<string>(DB2SqlRewriter.Tokenize(text)
+                HashSet<string> quoted = Platform == "ifx" ? null : new HashSet<string>(sig
                     .Where(t => t.Kind == SqlTokenKind.Quoted).Select(t => t.Name));
-                return new DB2DataReader(reader, Connection, behavior, -1, quoted, CountColumns(text));
+                return new DB2DataReader(reader, Connection, behavior, -1, quoted, CountColumns(sig));
             }
             catch (SqliteException e)
             {
@@ -415,10 +416,9 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>The ordinals of the query's result columns that are a COUNT, up to the first * of its select list.</summary>
-        private static HashSet<int> CountColumns(string text)
+        private static HashSet<int> CountColumns(List<SqlToken> s)
         {
             var counts = new HashSet<int>();
-            List<SqlToken> s = DB2SqlRewriter.Significant(DB2SqlRewriter.Tokenize(text));
             int depth = 0, k = 0;
             for (; k < s.Count && !(depth == 0 && s[k].Is("SELECT")); k++)
                 depth += s[k].IsPunct("(") ? 1 : s[k].IsPunct(")") ? -1 : 0;
