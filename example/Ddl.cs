@@ -4,8 +4,10 @@
 // file runs on the connection.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
@@ -119,6 +121,10 @@ static class Ddl
             Apply(copy.DocumentElement, doc.DocumentElement);
             doc = copy;
         }
+        // An empty <PrimaryKey/> drops the key: the designer hands over a table without one.
+        XmlNode dropped = doc.DocumentElement.SelectSingleNode("PrimaryKey[not(@*) and not(node())]");
+        if (dropped != null)
+            doc.DocumentElement.RemoveChild(dropped);
         object value;
         using (XmlNodeReader reader = new XmlNodeReader(doc))
             value = serializer.Deserialize(reader);
@@ -208,7 +214,7 @@ static class Ddl
             case "function":
                 UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { SchemaName = schema, Name = name, OriginalName = name };
                 foreach (DataRow row in Rows(c.FuncFolderProvider.GetDataReaderDbObject()))
-                    if (Text(row, "FUNCSCHEMA") == schema && (Text(row, "FUNCNAME") == name || Text(row, "SIGNATURE") == name))
+                    if (Text(row, "FUNCSCHEMA") == schema && (Text(row, "FUNCNAME") == name || Text(row, "SPECIFICNAME") == name || Text(row, "SIGNATURE") == name))
                     {
                         function.Name = function.OriginalName = Text(row, "FUNCNAME");
                         function.SetSpecificName(Text(row, "SPECIFICNAME"));
@@ -224,9 +230,9 @@ static class Ddl
                 return function;
             case "index":
                 // An index or trigger is named after its table: TABLE.NAME.
-                foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name.Split('.')[0])))
-                    if (Text(row, "INDNAME") == name.Split('.')[1])
-                        return Index(row);
+                foreach (DB2Index index in Indexes(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name.Split('.')[0])))
+                    if (index.Name == name.Split('.')[1])
+                        return index;
                 break;
             case "foreignkey":
                 Table keys = Table(c, schema, name);
@@ -278,8 +284,8 @@ static class Ddl
         }
         foreach (DataRow row in Rows(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
             table.AddConstraint(new CheckConstraint { Name = Text(row, "CONSTNAME"), SchemaName = schema, TextExpression = Text(row, "TEXT") });
-        foreach (DataRow row in Rows(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
-            table.ListOfIndexes.Add(Index(row));
+        foreach (DB2Index index in Indexes(c.IndexObjectProvider.GetDataReaderDbObjectDetails(schema, name)))
+            table.ListOfIndexes.Add(index);
         ReadPrivileges(c.PrivilegeTableObjectProvider, table, schema, name);
         ReadTriggers(c, table, schema, name);
         return table;
@@ -342,15 +348,27 @@ static class Ddl
         return null;
     }
 
-    static DB2Index Index(DataRow row)
+    /// <summary>The indexes of the catalog's rows, a row per key column: each with its columns in COLSEQ order and the options its rows give.</summary>
+    static IEnumerable<DB2Index> Indexes(DataReader reader)
     {
-        DB2Index index = new DB2Index { SchemaName = Text(row, "INDSCHEMA"), Name = Text(row, "INDNAME"), Comment = Text(row, "REMARKS") };
-        index.SetTableSchema(Text(row, "TABSCHEMA"));
-        index.SetTableName(Text(row, "TABNAME"));
-        index.SetColumns("(" + Text(row, "COLNAME") + (Text(row, "COLORDER") == "D" ? " DESC" : " ASC") + ")");
-        index.SetUnique(Text(row, "UNIQUERULE") != "D");
-        index.SetSystemGenerated(Text(row, "USER_DEFINED") == "0");
-        return index;
+        foreach (IGrouping<string, DataRow> rows in Rows(reader).Cast<DataRow>().GroupBy(row => Text(row, "INDSCHEMA") + "." + Text(row, "INDNAME")))
+        {
+            DataRow row = rows.First();
+            DB2Index index = new DB2Index { SchemaName = Text(row, "INDSCHEMA"), Name = Text(row, "INDNAME"), Comment = Text(row, "REMARKS") };
+            index.SetTableSchema(Text(row, "TABSCHEMA"));
+            index.SetTableName(Text(row, "TABNAME"));
+            index.SetColumns("(" + string.Join(", ", rows.OrderBy(key => Convert.ToInt32(key["COLSEQ"])).Select(key => Text(key, "COLNAME") + (Text(key, "COLORDER") == "D" ? " DESC" : " ASC"))) + ")");
+            index.SetUnique(Text(row, "UNIQUERULE") != "D");
+            index.SetSystemGenerated(Text(row, "USER_DEFINED") == "0");
+            // PCTFREE (LUW's -1 is the default), MINPCTUSED (0 for none), reverse scans, and cluster (LUW CLUS, z/OS CLUSTERING Y).
+            index.SetHasPercentFree(Number(row, "PCTFREE") > 0);
+            index.SetPercentFree(index.HasPercentFree() ? Text(row, "PCTFREE") : "");
+            index.SetMinPercentUsed(Number(row, "MINPCTUSED") > 0 ? Text(row, "MINPCTUSED") : "");
+            index.SetDisallowReverseScans(Text(row, "REVERSE_SCANS") == "N");
+            index.SetHasCluster(Text(row, "INDEXTYPE") == "CLUS" || Text(row, "CLUSTERING") == "Y");
+            index.SetCluster(index.HasCluster());
+            yield return index;
+        }
     }
 
     static Trigger Trigger(DataRow row)
