@@ -207,7 +207,7 @@ namespace IBM.Data.DB2
             return DB2Type.VarChar;
         }
 
-        /// <summary>A catalog type name (VARCHAR, CHARACTER, LONG VARCHAR, DECFLOAT, ...) as a DB2Type.</summary>
+        /// <summary>A catalog type name (VARCHAR, CHARACTER, LONG VARCHAR, DECFLOAT, Informix MONEY, ...) as a DB2Type.</summary>
         internal static DB2Type FromTypeName(string typeName)
         {
             string name = (typeName ?? "").Trim().ToUpperInvariant();
@@ -218,7 +218,8 @@ namespace IBM.Data.DB2
                 case "CHARACTER": return DB2Type.Char;
                 case "CHARACTER VARYING": return DB2Type.VarChar;
                 case "INT": return DB2Type.Integer;
-                case "DEC": return DB2Type.Decimal;
+                case "DEC":
+                case "MONEY": return DB2Type.Decimal;
                 case "DECFLOAT": return DB2Type.DecimalFloat;
                 case "DOUBLE PRECISION": return DB2Type.Double;
                 case "TIMESTAMP WITH TIME ZONE": return DB2Type.TimeStampWithTimeZone;

@@ -440,11 +440,20 @@ namespace IBM.Data.DB2
             return counts;
         }
 
-        /// <summary>A parameter's value as the store keeps it: dates as yyyy-MM-dd, times as HH:mm:ss, timestamps as both.</summary>
-        private static object ToStore(DB2Parameter parameter)
+        /// <summary>
+        /// A parameter's value as the store keeps it: dates as yyyy-MM-dd, times as HH:mm:ss, timestamps as both.
+        /// A text that is no number of the parameter's numeric type is refused, as the client refuses it.
+        /// </summary>
+        private object ToStore(DB2Parameter parameter)
         {
             object value = parameter.Value;
             if (value == null) return DBNull.Value;
+            Type numeric = value is string ? DB2DataReader.NumericType(parameter.DB2Type.ToString()) : null;
+            try { if (numeric != null) Convert.ChangeType(value, numeric, CultureInfo.InvariantCulture); }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                throw new DB2Exception(-302, "22018", "The value \"" + value + "\" of parameter \"" + parameter.ParameterName + "\" is not valid for its type " + parameter.DB2Type.ToString().ToUpperInvariant() + ".", ServerType, e);
+            }
             if (value is bool) return (bool)value ? 1 : 0;
             if (value is TimeSpan) return ((TimeSpan)value).ToString("hh\\:mm\\:ss", CultureInfo.InvariantCulture);
             if (value is DateTime && parameter.DB2Type == DB2Type.Date) return ((DateTime)value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
