@@ -297,13 +297,19 @@ static class Ddl
         foreach (DataRow row in Rows(reader))
         {
             string mode = Text(row, "PARM_MODE") ?? Text(row, "ROWTYPE");
-            if (mode == "P" || mode == "O" || mode == "B")
-                mode = mode == "P" ? "IN" : mode == "O" ? "OUT" : "INOUT";
-            if (mode != "IN" && mode != "OUT" && mode != "INOUT")
-                continue;
-            routine.AddParameter(new ProcedureParam { Name = Text(row, "PARMNAME"), TypeName = Text(row, "TYPENAME"), Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode),
-                Length = Number(row, "LENGTH", "PRECISION"), Scale = Number(row, "SCALE") });
+            if (Array.IndexOf(new[] { "P", "O", "B", "IN", "OUT", "INOUT" }, mode) >= 0)
+                routine.AddParameter(Param(row, mode));
         }
+    }
+
+    /// <summary>A parameter (or result column) of a catalog row; the mode, if given, as a word or as LUW's row type (P in, O out, B in and out).</summary>
+    internal static ProcedureParam Param(DataRow row, string mode)
+    {
+        ProcedureParam param = new ProcedureParam { Name = Text(row, "PARMNAME") ?? Text(row, "COLNAME"), TypeName = Text(row, "TYPENAME"),
+            Length = Number(row, "LENGTH", "PRECISION"), Scale = Number(row, "SCALE") };
+        if (mode != null)
+            param.Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode == "P" ? "IN" : mode == "O" ? "OUT" : mode == "B" ? "INOUT" : mode);
+        return param;
     }
 
     /// <summary>The first of the columns that holds a number other than 0 (IBM i gives a number's precision, not its length).</summary>

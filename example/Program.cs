@@ -223,7 +223,7 @@ static class Program
                 case "viewprivileges": return Print(c.PrivilegeViewObjectProvider.GetDataReaderDbObjectDetails(schema, name));
                 case "routineprivileges":
                     // a function's grantees are read in the function form, as the function's node reads them
-                    if (IsFunction(c, schema, name))
+                    if (FunctionRow(c, schema, name, "SPECIFICNAME", "SIGNATURE") != null)
                         c.PrivilegeRoutineObjectProvider.VSCacheElementStr = "UDF";
                     return Print(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails(schema, name));
             }
@@ -311,7 +311,7 @@ static class Program
                     done = kind == "table" ? c.TablesFolderProvider.DeployIBMWebService(args[4], args[5])
                         : kind == "view" ? c.ViewsFolderProvider.DeployIBMWebService(args[4], args[5])
                         : kind == "procedure" ? c.ProceduresFolderProvider.DeployIBMWebService(args[4], args[5])
-                        : c.FuncFolderProvider.DeployIBMWebService(args[4], args[5], FunctionType(c, args[4], args[5]));
+                        : c.FuncFolderProvider.DeployIBMWebService(args[4], args[5], Convert.ToString(FunctionRow(c, args[4], args[5], "FUNCNAME")?["TYPE"] ?? "S").Trim());
                     break;
                 case "wsredeploy": done = c.IBMWebServiceProvider.replaceDeploy(args[3]); break;
                 case "wsdrop": done = c.IBMWebServiceProvider.drop(args[3]); break;
@@ -503,23 +503,14 @@ static class Program
         });
     }
 
-    /// <summary>Whether the function list has the routine, by its specific name or its signature.</summary>
-    static bool IsFunction(VSConnection c, string schema, string name)
+    /// <summary>The function list's first row of the routine by one of the columns (FUNCNAME, SPECIFICNAME, SIGNATURE); null if none.</summary>
+    static DataRow FunctionRow(VSConnection c, string schema, string name, params string[] columns)
     {
         foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
-            foreach (string column in new[] { "SPECIFICNAME", "SIGNATURE" })
+            foreach (string column in columns)
                 if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && row.Table.Columns.Contains(column) && Convert.ToString(row[column]).Trim() == name)
-                    return true;
-        return false;
-    }
-
-    /// <summary>The function's type as the function list shows it: S scalar, T table.</summary>
-    static string FunctionType(VSConnection c, string schema, string name)
-    {
-        foreach (DataRow row in c.FuncFolderProvider.GetDbObject().GetDataTable().Rows)
-            if (Convert.ToString(row["FUNCSCHEMA"]).Trim() == schema && Convert.ToString(row["FUNCNAME"]).Trim() == name)
-                return Convert.ToString(row["TYPE"]).Trim();
-        return "S";
+                    return row;
+        return null;
     }
 
     /// <summary>

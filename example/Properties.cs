@@ -167,14 +167,8 @@ static class Properties
             string rowType = Ddl.Text(row, "ROWTYPE");
             if (name == null ? rowType != "C" && rowType != "R" : Ddl.Text(row, "PARMNAME") != name && Ddl.Text(row, "COLNAME") != name)
                 continue;
-            ProcedureParam param = new ProcedureParam { Name = Ddl.Text(row, "PARMNAME") ?? Ddl.Text(row, "COLNAME"), TypeName = Ddl.Text(row, "TYPENAME"),
-                Length = Ddl.Number(row, "LENGTH", "PRECISION"), Scale = Ddl.Number(row, "SCALE") };
-            // LUW gives the parameter's row type (P in, O out, B in and out), the others the mode.
-            string mode = Ddl.Text(row, "PARM_MODE");
-            if (mode != null)
-                param.Mode = mode == "P" ? ProcedureParam.ParamMode.IN : mode == "O" ? ProcedureParam.ParamMode.OUT : mode == "B" ? ProcedureParam.ParamMode.INOUT
-                    : (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), mode);
-            return param;
+            // LUW gives the parameter's row type, the others the mode.
+            return Ddl.Param(row, Ddl.Text(row, "PARM_MODE"));
         }
         throw new ArgumentException("no " + (name ?? "return type"));
     }
