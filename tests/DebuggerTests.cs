@@ -28,11 +28,6 @@ public class DebuggerTests
         "INSERT INTO SYSCAT.PROCPARMS (PROCSCHEMA, PROCNAME, SPECIFICNAME, ORDINAL, PARMNAME, TYPESCHEMA, TYPENAME, LENGTH, SCALE, PARM_MODE) VALUES ('SHOP', 'GETORDERS', 'SQL100101', 1, 'CUST', 'SYSIBM', 'INTEGER', 4, 0, 'IN')"
     };
 
-    static VSConnection Connect(TestServer server, VSProvider provider = null, string user = "db2admin")
-    {
-        return server.Connect(provider, user);
-    }
-
     /// <summary>
     /// The IDE's part: its debugger (the stand-in), and its check of the server, which offers the
     /// unified debugger where the server answers the unified debugger's session manager.
@@ -75,7 +70,7 @@ public class DebuggerTests
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
             server.Run(Luw);
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             bool visible, enabled;
             c.ProceduresFolderProvider.QueryStatusDebug("\"GETORDERS\"", "SHOP", "SQL100101", out visible, out enabled);
             Assert.False(visible);
@@ -117,7 +112,7 @@ public class DebuggerTests
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "08.02.0000"))
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             DebuggerStandIn debugger = Ide(c);
             Assert.False(c.IsFeatureSupported(ProviderFeature.UnifiedDebugger));
             VSCommand set, cleanup;
@@ -147,7 +142,7 @@ public class DebuggerTests
         using (TestServer server = new TestServer("DB2/LINUXX8664", "08.02.0008"))
         {
             bool visible, enabled;
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Ide(c);
             c.ProceduresFolderProvider.QueryStatusDebug("GETORDERS", "SHOP", "SQL100101", out visible, out enabled);
             Assert.False(visible || enabled);
@@ -161,7 +156,7 @@ public class DebuggerTests
     {
         using (TestServer server = new TestServer("DB2", version))
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             DebuggerStandIn debugger = Ide(c);
             int rc;
             string platform, level, build, serverVersion;
@@ -191,7 +186,7 @@ public class DebuggerTests
         {
             int rc;
             string platform, level, build, serverVersion;
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Ide(c);
             Assert.False(((ProcedureZ)c.ProceduresFolderProvider).CheckDebugLevel(out rc, out platform, out serverVersion, out level, out build));
             Assert.Null(c.GetDebuggerCommandBuilder() as Zv8UnifiedDebuggerCommandBuilder);
@@ -207,7 +202,7 @@ public class DebuggerTests
     {
         using (TestServer server = new TestServer(type, version))
         {
-            VSConnection c = Connect(server, type == "AS" ? new DB2VSProvider() : new IfxVSProvider(), type == "AS" ? "db2admin" : "informix");
+            VSConnection c = server.Connect(type == "AS" ? new DB2VSProvider() : new IfxVSProvider(), type == "AS" ? "db2admin" : "informix");
             DebuggerStandIn debugger = Ide(c);
             bool visible, enabled;
             c.ProceduresFolderProvider.QueryStatusDebug("GETORDERS", "SHOP", "GETORDERS", out visible, out enabled);
@@ -226,7 +221,7 @@ public class DebuggerTests
         {
             server.Run(Luw);
             server.Run("CREATE TABLE SHOP.ORDERS (ORDERNO INTEGER, CUSTID INTEGER, AMOUNT DECIMAL(9,2))");
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             VSCommand call = c.ProceduresFolderProvider.GetDeriveResultSetRoutineCmd("SHOP", "SQL100101");
             Assert.Equal("SHOP.GETORDERS", call.DbCommandInst.CommandText);
             Assert.Equal("CUST", call.DbCommandInst.Parameters.Cast<DB2Parameter>().Single(p => p.Direction == ParameterDirection.Input).ParameterName);
@@ -242,7 +237,7 @@ public class DebuggerTests
             server.Run("INSERT INTO informix.sysprocedures (procname, owner, procid, numargs, isproc, specificname) VALUES ('getorders', 'shop', 10, 0, 't', 'getorders')",
                 "INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (10, 'T', 1, 'CREATE PROCEDURE shop.getorders() ')",
                 "INSERT INTO informix.sysprocbody (procid, datakey, seqno, data) VALUES (10, 'T', 2, 'SELECT tabname, owner FROM informix.systables; END PROCEDURE')");
-            VSConnection c = Connect(server, new IfxVSProvider(), "informix");
+            VSConnection c = server.Connect(new IfxVSProvider(), "informix");
             DataSet sets = c.ProceduresFolderProvider.DeriveResultSetsDS("shop", "getorders");
             Assert.Equal(new[] { "tabname", "owner" }, sets.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["ColumnName"]));
             // an SPL procedure's RETURN ... WITH RESUME rows, typed by its RETURNING clause
@@ -261,7 +256,7 @@ public class DebuggerTests
             string shown = null;
             DialogAnswers answers = new DialogAnswers(form => shown = form.Text);
             server.Run(Luw);
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             DataSet sets = c.ProceduresFolderProvider.DeriveResultSetsDS("SHOP", "SQL100101");
             Assert.Equal("ResultSet1", sets.Tables.Cast<DataTable>().Single().TableName);
             Assert.True(sets.Tables[0].Columns.Contains("ColumnName"));

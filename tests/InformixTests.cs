@@ -315,7 +315,8 @@ public class InformixTests
             string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
             Assert.Contains("ALTER PROCEDURE shop.bump\r\n WITH (MODIFY VARIANT)", alter);
             Assert.DoesNotContain("DROP", alter);
-            Assert.Contains("<ROUTINE_MODIFIER>true</ROUTINE_MODIFIER>", c.ExecuteScript(alter, null) == "" ? c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", "bump(decimal,out integer)") : "");
+            Assert.Equal("", c.ExecuteScript(alter, null));
+            Assert.Contains("<ROUTINE_MODIFIER>true</ROUTINE_MODIFIER>", c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", "bump(decimal,out integer)"));
 
             // nothing but privileges changed: grants only
             after.RoutineModifiers = "NOT VARIANT";
@@ -346,8 +347,9 @@ public class InformixTests
             // the original and its copy in the designer, both from the catalog's row; only the modifiers changed
             string bump = Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "SIGNATURE").First(s => s.StartsWith("bump"));
             Procedure before = Model(c, new Procedure()), after = Model(c, new Procedure());
-            before.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", bump));
-            after.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", bump));
+            string row = c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("shop", bump);
+            before.SetXML(row);
+            after.SetXML(row);
             after.RoutineModifiers = "HANDLESNULLS";
             string alter = c.ProceduresFolderProvider.GetAlterDDL(before, after);
             Assert.Contains("ALTER PROCEDURE shop.bump", alter);

@@ -278,7 +278,8 @@ public class IseriesTests
             Assert.Contains("ALTER PROCEDURE SHOP.GETORDERS( \r\n    INTEGER , \r\n    INTEGER \r\n )", alter);
             Assert.Contains("IN SINCE DATE", alter);
             Assert.DoesNotContain("DROP", alter);
-            Assert.Equal("CUST N SINCE", c.ExecuteScript(alter, null) + string.Join(" ", Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "GETORDERS"), "PARMNAME")));
+            Assert.Equal("", c.ExecuteScript(alter, null) ?? "");
+            Assert.Equal("CUST N SINCE", string.Join(" ", Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "GETORDERS"), "PARMNAME")));
         }
     }
 

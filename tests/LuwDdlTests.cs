@@ -10,11 +10,6 @@ using Xunit;
 /// <summary>Issue 5: DDL from the LUW providers for objects in the model's XML form, run on the stand-in server.</summary>
 public class LuwDdlTests
 {
-    static VSConnection Connect(TestServer server)
-    {
-        return server.Connect();
-    }
-
     /// <summary>A model object from its XML form, as the designer hands it over.</summary>
     static T Xml<T>(string xml, VSConnection c = null) where T : Core
     {
@@ -50,7 +45,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Table old = Xml<Table>(Customer);
             Table changed = Xml<Table>(Customer.Replace("Name='CUSTOMER'>", "Name='CLIENT' OriginalName='CUSTOMER'>")
                 .Replace("<Length>40</Length></Column>", "<Length>80</Length></Column><Column Name='NO' ActionFlag='NEW'><TypeName>INTEGER</TypeName><Nullable>false</Nullable><Identity>true</Identity></Column>")
@@ -84,7 +79,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Table old = Xml<Table>(Customer);
             // a new column without a type, keys without columns, and two rows for one grantee
             Table changed = Xml<Table>(Customer.Replace("<ColumnName>ID</ColumnName>", "").Replace("PK_CUSTOMER", "PK_NEW")
@@ -103,7 +98,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             View old = Xml<View>("<View SchemaName='SHOP' Name='BIGORDERS'/>", c);
             old.SetDefinitionText(c.ViewsFolderProvider.GetSource("SHOP", "BIGORDERS"));
             View changed = Xml<View>("<View SchemaName='SHOP' Name='BIGORDERS'><DefinitionText>SELECT ORDERNO FROM SHOP.ORDERS</DefinitionText>" +
@@ -138,7 +133,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled(version))
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Procedure p = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='ADDORDER'><Parameter Name='AMT'><TypeName>INTEGER</TypeName></Parameter>" +
                 "<RoutineBody>LANGUAGE SQL BEGIN END</RoutineBody></Procedure>", c);
             string ddl = c.ProceduresFolderProvider.GetCreateDDL(p);
@@ -158,7 +153,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             // an SQL scalar function with a role made for its grants
             UserDefinedFunction sql = Xml<UserDefinedFunction>("<UserDefinedFunction SchemaName='SHOP' Name='NETAMOUNT' ActionFlag='NEW'>" +
                 "<Parameter Name='AMT'><TypeName>DECIMAL</TypeName><Length>9</Length><Scale>2</Scale></Parameter><Language>SQL</Language>" +
@@ -226,7 +221,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             server.Run("ALTER TABLE SHOP.ORDERS ADD COLUMN DOC XML");
             DB2Index index = Xml<DB2Index>("<DB2Index SchemaName='SHOP' Name='IX_AMOUNT' ActionFlag='NEW' Comment='by amount'><TableSchema>SHOP</TableSchema><TableName>ORDERS</TableName>" +
                 "<Columns>(AMOUNT DESC, ORDERNO ASC)</Columns><PercentFree>10</PercentFree><MinPercentUsed>20</MinPercentUsed><Unique>true</Unique><Cluster>true</Cluster>" +
@@ -275,7 +270,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled(version))
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Procedure original = new Procedure(c.DataConn);
             original.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP", "SQL100101"));
             original.RoutineBody = c.ProceduresFolderProvider.GetSource("SHOP", "SQL100101");
@@ -330,7 +325,7 @@ public class LuwDdlTests
     {
         using (TestServer server = Filled())
         {
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Table table = Xml<Table>("<Table SchemaName='SHOP' Name='CUSTOMER' Comment=\"the shop's customers\"/>");
             View view = Xml<View>("<View SchemaName='SHOP' Name='BIGORDERS' Comment='orders over 100'/>", c);
             UserDefinedFunction tax = Xml<UserDefinedFunction>("<UserDefinedFunction SchemaName='SHOP' Name='TAX' Comment='tax'><SpecificName>SQL100102</SpecificName></UserDefinedFunction>", c);

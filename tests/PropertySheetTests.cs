@@ -68,24 +68,14 @@ public class PropertySheetTests
         return props.Cast<PropertyDescriptor>().Where(p => p.IsReadOnly == readOnly).Select(p => p.Name).OrderBy(n => n).ToArray();
     }
 
-    /// <summary>The connection the IDE gets for the server (VSConnectionLUWv97 for 9.7).</summary>
-    static VSConnection Luw97(DB2Connection db)
-    {
-        DB2VSProvider provider = new DB2VSProvider();
-        provider.SignUpFeatureList();
-        return VSConnectionManager.GetManager().GetConnection(db.ServerType, db.ServerVersion, provider, db);
-    }
-
     class OtherKey : Core, IForeignKey, IConstraint, IPrimaryKey { }
 
     [Fact]
     public void J33_ColumnAndParameterSheetsShowAndTakeValuesThroughTheGrid()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
-        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
         {
-            db.Open();
-            VSConnection conn = Luw97(db);
+            VSConnection conn = server.Connect();
             Assert.Equal("VSConnectionLUWv97", conn.GetType().Name);
 
             // a new column starts as a nullable VARCHAR of the default length, with no name
@@ -153,10 +143,8 @@ public class PropertySheetTests
     public void J23_J33_TheProvidersSheetsGoIntoTheGridWithTheirDefaultsAndTakeTypedRows()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
-        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
         {
-            db.Open();
-            VSConnection conn = Luw97(db);
+            VSConnection conn = server.Connect();
             // the provider's sheet of a new trigger on a table carries the default body
             conn.TriggerObjectProvider.CreateUIParamPropertyInst();
             TriggerProperties trigger = (TriggerProperties)conn.TriggerObjectProvider.UIParamPropertiesInst;
@@ -362,10 +350,8 @@ public class PropertySheetTests
     public void ParameterSheetsOfferOnlyTheTypesTheServerTakes()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
-        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
         {
-            db.Open();
-            VSConnection conn = Luw97(db);
+            VSConnection conn = server.Connect();
             foreach (string t in new[] { "LONGVARCHAR", "LONG VARCHAR", "DATALINK", "ROWID", "SERIAL", "CLOB", "INTEGER" })
                 conn.ListOfDataTypeFeatures[t] = SupportEnum.Supported;
             foreach (ProviderFeature f in new[] { ProviderFeature.DataTypeLongVarChar, ProviderFeature.DataTypeDatalink, ProviderFeature.DataTypeRowId,
@@ -405,11 +391,9 @@ public class PropertySheetTests
     public void ArrayTypeOfA97ParameterIsPickedInItsDialog()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
-        using (DB2Connection db = new DB2Connection(server.ConnectionString()))
         {
-            db.Open();
             server.Run("INSERT INTO SYSIBM.SYSDATATYPES (NAME, SCHEMA, DEFINERTYPE, SOURCETYPE, LENGTH, SCALE, ARRAY_LENGTH) VALUES ('PHONES', 'HR', 'U', 'VARCHAR', 20, 0, 10)");
-            VSProc procedures = Luw97(db).ProceduresFolderProvider;
+            VSProc procedures = server.Connect().ProceduresFolderProvider;
             procedures.CreateUIParamPropertyInst();
             SPParamPropLUW97 sheet = (SPParamPropLUW97)procedures.UIParamPropertiesInst;
             ProcedureParam param = (ProcedureParam)sheet.ContainedObject;

@@ -65,11 +65,6 @@ public class WebServiceTests
         "INSERT INTO SYSCAT.ROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'GETORDERS', 'SQL100101', 'N', 'O', 2, 'SYSIBM', 'INTEGER', 4, 0)"
     };
 
-    static VSConnection Connect(TestServer server, VSProvider provider = null)
-    {
-        return server.Connect(provider);
-    }
-
     static string Temp(string prefix)
     {
         string folder = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
@@ -89,7 +84,7 @@ public class WebServiceTests
         }))
         {
             server.Run(Shop);
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             string group = Path.GetFileName(server.Folder), folder = Path.Combine(server.Folder, "webservices", group);
 
             Assert.True(c.TablesFolderProvider.DeployIBMWebService("SHOP", "ORDERS"));
@@ -139,7 +134,7 @@ public class WebServiceTests
             Model.CacheFolder = Temp("vscache");
             server.Run(Shop);
             server.Run(catalog);
-            Assert.True(deploy(Connect(server)));
+            Assert.True(deploy(server.Connect()));
             return File.ReadAllText(Path.Combine(server.Folder, "webservices", Path.GetFileName(server.Folder), service + ".dadx"));
         }
     }
@@ -186,7 +181,7 @@ public class WebServiceTests
         }))
         {
             server.Run(Shop);
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             Assert.False(c.TablesFolderProvider.DeployIBMWebService("SHOP", "ORDERS"));
             string message = Assert.Single(dialogs.Messages);
             Assert.StartsWith("The web service could not be deployed. ERROR [42884]", message);
@@ -203,7 +198,7 @@ public class WebServiceTests
         using (new DialogAnswers())
         {
             server.Run(Shop);
-            VSConnection c = Connect(server);
+            VSConnection c = server.Connect();
             string cs = Temp("websitecs"), vb = Temp("websitevb");
             Directory.CreateDirectory(Path.Combine(cs, "App_Code"));
             File.WriteAllText(Path.Combine(cs, "App_Code", "Site.cs"), "");
@@ -251,7 +246,7 @@ public class WebServiceTests
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
-            IBMWebServiceConsumer consumer = Connect(server).IBMWebServiceConsumer;
+            IBMWebServiceConsumer consumer = server.Connect().IBMWebServiceConsumer;
             Assert.Equal("xsd:int", consumer.GetXsdType("INTEGER"));
             Assert.Equal("xsd:dateTime", consumer.GetXsdType("timestamp"));
             Assert.Equal("xsd:decimal", consumer.GetXsdType("NUMERIC"));
@@ -264,7 +259,7 @@ public class WebServiceTests
         using (new DialogAnswers())
         {
             ifx.Run("CREATE TABLE informix.items (id INTEGER NOT NULL PRIMARY KEY, name VARCHAR(20))");
-            VSConnection c = Connect(ifx, new IfxVSProvider());
+            VSConnection c = ifx.Connect(new IfxVSProvider());
             Assert.Equal("Informix_DWSWrapper", c.MSWebServiceProvider.GetType().Name);
             string web = Temp("websiteifx");
             Directory.CreateDirectory(Path.Combine(web, "App_Code"));

@@ -208,8 +208,9 @@ public class ZosTests
             // a table's drop source drops its triggers first and leaves DROP TABLE commented out
             Table orders = new Table { SchemaName = "SHOP", Name = "ORDERS", Parent = c.DataConn };
             orders.ListOfTriggers.Add(new Trigger { SchemaName = "SHOP", Name = "TR_ORDERS" });
-            Assert.StartsWith("-- DROP TRIGGER SHOP.TR_ORDERS\r\n@", c.TablesFolderProvider.GetDropSource(orders));
-            Assert.Contains("-- DROP TABLE SHOP.ORDERS\r\n@\r\n-- COMMIT", c.TablesFolderProvider.GetDropSource(orders));
+            string drop = c.TablesFolderProvider.GetDropSource(orders);
+            Assert.StartsWith("-- DROP TRIGGER SHOP.TR_ORDERS\r\n@", drop);
+            Assert.Contains("-- DROP TABLE SHOP.ORDERS\r\n@\r\n-- COMMIT", drop);
         }
     }
 
@@ -402,11 +403,8 @@ public class ZosTests
         using (TestServer server = Filled(version))
         {
             VSConnection c = Connect(server);
-            string script = Build + "\n@\nGRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK\n@\nALTER PROCEDURE SHOP.ADDONE WLM ENVIRONMENT WLMENV2\n@\n", error = null;
-            if (build)
-                error = c.ExecuteScript(script, "<CONFIG></CONFIG>");
-            else
-                c.ExecuteScript(script, VSTransactionOption.AutoCommit, out error);
+            string script = Build + "\n@\nGRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK\n@\nALTER PROCEDURE SHOP.ADDONE WLM ENVIRONMENT WLMENV2\n@\n";
+            string error = build ? c.ExecuteScript(script, "<CONFIG></CONFIG>") : Run(c, script);
             Assert.Equal("", error ?? "");
             Assert.Equal("WLMENV2", Scalar(server, "SELECT WLM_ENVIRONMENT FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
             Assert.Equal("Y", Scalar(server, "SELECT EXECUTEAUTH FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = 'CLERK' AND SPECIFICNAME = 'ADDONE'"));
