@@ -124,9 +124,13 @@ namespace IBM.Data.DB2
         /// <summary>The CLR type of a numeric type name (INTEGER Int32, SMALLINT Int16, DECIMAL Decimal, ...); null for other types.</summary>
         internal static Type NumericType(string typeName)
         {
-            if (string.IsNullOrEmpty(typeName))
-                return null;
-            switch (DB2Parameter.ToDbType(DB2Parameter.FromTypeName(typeName)))
+            return string.IsNullOrEmpty(typeName) ? null : NumericType(DB2Parameter.FromTypeName(typeName));
+        }
+
+        /// <summary>The CLR type of a numeric DB2Type; null for other types.</summary>
+        internal static Type NumericType(DB2Type type)
+        {
+            switch (DB2Parameter.ToDbType(type))
             {
                 case DbType.Int16: return typeof(short);
                 case DbType.Int32: return typeof(int);

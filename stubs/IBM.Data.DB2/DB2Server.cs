@@ -37,11 +37,6 @@ namespace IBM.Data.DB2
         public SqliteConnection Store;
         public DB2Connection Connection;
 
-        /// <summary>
-        /// Opens a session: checks the folder, the user and password against server.ini,
-        /// attaches the schema files (the current schema first) and runs the platform's catalog
-        /// script.
-        /// </summary>
         /// <summary>A statement of the stand-in's own on this connection, its values bound in order.</summary>
         internal DataTable Query(string sql, params object[] values)
         {
@@ -76,6 +71,11 @@ namespace IBM.Data.DB2
             return Settings.TryGetValue(key, out value) ? value : null;
         }
 
+        /// <summary>
+        /// Opens a session: checks the folder, the user and password against server.ini,
+        /// attaches the schema files (the current schema first) and runs the platform's catalog
+        /// script.
+        /// </summary>
         public static DB2Server Open(DB2Connection connection, DB2ConnectionStringBuilder settings)
         {
             string folder = settings.Database;
@@ -448,7 +448,7 @@ namespace IBM.Data.DB2
         {
             object value = parameter.Value;
             if (value == null) return DBNull.Value;
-            Type numeric = value is string ? DB2DataReader.NumericType(parameter.DB2Type.ToString()) : null;
+            Type numeric = value is string ? DB2DataReader.NumericType(parameter.DB2Type) : null;
             try { if (numeric != null) Convert.ChangeType(value, numeric, CultureInfo.InvariantCulture); }
             catch (Exception e) when (e is FormatException || e is OverflowException)
             {

@@ -55,10 +55,8 @@ namespace IBM.Data.DB2
                 for (int k = next; k < sig[p]; k++)
                     sql.Append(tokens[k].Text);
                 // In parentheses twice, so that VALUES reads the subquery as one value.
-                StringBuilder value = new StringBuilder();
-                foreach (SqlToken t in expression)
-                    value.Append(t.Text);
-                sql.Append("((SELECT ").Append(result == null ? value.ToString() : Assign(value.ToString(), result[0], result[1]));
+                string value = DB2SqlRewriter.Join(expression);
+                sql.Append("((SELECT ").Append(result == null ? value : Assign(value, result[0], result[1]));
                 for (int i = 0; i < parameters.Count; i++)
                 {
                     sql.Append(i == 0 ? " FROM (SELECT " : ", ").Append(Assign(arguments[i], parameters[i][1], parameters[i][2]))

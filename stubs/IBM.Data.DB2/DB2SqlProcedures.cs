@@ -176,7 +176,7 @@ namespace IBM.Data.DB2
                 clause = clause.GetRange(0, end);
             body = k + 1 + clause.Count;
             DataTable table = new DataTable("ResultSet1");
-            foreach (List<SqlToken> value in Split(DB2SqlRewriter.Significant(clause)))
+            foreach (List<SqlToken> value in DB2SqlRewriter.SplitTopLevel(DB2SqlRewriter.Significant(clause)))
             {
                 int asAt = value.FindIndex(t => t.Is("AS"));
                 string name = asAt > 0 && asAt + 1 < value.Count ? (value[asAt + 1].Kind == SqlTokenKind.Quoted ? value[asAt + 1].Name : value[asAt + 1].Text.ToLowerInvariant()) : "(expression)";
@@ -242,7 +242,7 @@ namespace IBM.Data.DB2
             }
             else
             {
-                List<List<SqlToken>> items = Split(loop.GetRange(1, into - 1)), variables = Split(DB2SqlRewriter.Significant(loop.GetRange(into + 1, from - into - 1)));
+                List<List<SqlToken>> items = DB2SqlRewriter.SplitTopLevel(loop.GetRange(1, into - 1)), variables = DB2SqlRewriter.SplitTopLevel(DB2SqlRewriter.Significant(loop.GetRange(into + 1, from - into - 1)));
                 query.Add(new SqlToken(SqlTokenKind.Space, "SELECT "));
                 for (int i = 0; i < items.Count; i++)
                 {
@@ -267,25 +267,6 @@ namespace IBM.Data.DB2
                     table.Rows.Add(values);
                 }
             }
-        }
-
-        /// <summary>The tokens split at their top-level commas.</summary>
-        private static List<List<SqlToken>> Split(List<SqlToken> tokens)
-        {
-            var items = new List<List<SqlToken>> { new List<SqlToken>() };
-            int depth = 0;
-            foreach (SqlToken t in tokens)
-            {
-                if (t.IsPunct("("))
-                    depth++;
-                else if (t.IsPunct(")"))
-                    depth--;
-                if (depth == 0 && t.IsPunct(","))
-                    items.Add(new List<SqlToken>());
-                else
-                    items[items.Count - 1].Add(t);
-            }
-            return items;
         }
 
         /// <summary>

@@ -561,6 +561,12 @@ namespace IBM.Data.DB2
             return false;
         }
 
+        /// <summary>The tokens split at their top-level commas (a top-level ';' left out).</summary>
+        internal static List<List<SqlToken>> SplitTopLevel(List<SqlToken> tokens)
+        {
+            return SplitTopLevel(tokens, 0, tokens.Count);
+        }
+
         private static List<List<SqlToken>> SplitTopLevel(List<SqlToken> tokens, int from, int to)
         {
             var parts = new List<List<SqlToken>>();
