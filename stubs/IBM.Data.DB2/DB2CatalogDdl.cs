@@ -214,7 +214,7 @@ namespace IBM.Data.DB2
                 throw Error(-601, "42710", "The name of the object to be created is identical to the existing name \"" + i[0] + "." + i[1] + "\" of type \"INDEX\".");
             var columns = new List<string>();
             var orders = new List<string>();
-            foreach (List<SqlToken> part in Parts(_k))
+            foreach (List<SqlToken> part in Parts(_s, _k))
             {
                 columns.Add(part[0].Name);
                 orders.Add(part.Count > 1 && part[1].Is("DESC") ? "D" : "A");
@@ -278,7 +278,7 @@ namespace IBM.Data.DB2
         private bool CreateRoutine(string type, bool replace)
         {
             string[] r = Name();
-            int parms = _k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Count(p => p.Count > 0) : 0;
+            int parms = _k < _s.Count && _s[_k].IsPunct("(") ? Parts(_s, _k).Count(p => p.Count > 0) : 0;
             int specific = _s.FindIndex(x => x.Is("SPECIFIC"));
             if (specific > 0 && specific + 2 < _s.Count && _s[specific + 2].IsPunct(".")) specific += 2;
             string specificName = specific > 0 ? _s[specific + 1].Name : "SQL" + DateTime.Now.ToString("yyMMddHHmmssfff");
@@ -318,14 +318,14 @@ namespace IBM.Data.DB2
         {
             var rows = new List<object[]>();
             if (open >= 0)
-                foreach (List<SqlToken> p in Parts(open).Where(p => p.Count > 0))
+                foreach (List<SqlToken> p in Parts(_s, open).Where(p => p.Count > 0))
                 {
                     int i = p[0].Is("IN") || p[0].Is("OUT") || p[0].Is("INOUT") ? 1 : 0;
                     rows.Add(new object[] { p[i].Name, i == 0 || p[0].Is("IN") ? "P" : p[0].Is("OUT") ? "O" : "B", rows.Count + 1, DataType(p, i + 1) });
                 }
             int returns = _s.FindIndex(x => x.Is("RETURNS"));
             if (type == "F" && returns > 0 && At(returns + 1, "TABLE"))
-                foreach (List<SqlToken> c in Parts(returns + 2).Where(c => c.Count > 1))
+                foreach (List<SqlToken> c in Parts(_s, returns + 2).Where(c => c.Count > 1))
                     rows.Add(new object[] { c[0].Name, "R", rows.Count(x => (string)x[1] == "R") + 1, DataType(c, 1) });
             else if (type == "F" && returns > 0)
                 rows.Add(new object[] { null, "C", 0, DataType(_s, returns + 1) });
@@ -390,12 +390,7 @@ namespace IBM.Data.DB2
         private bool AlterProcedureI()
         {
             string[] r = Name();
-            List<string> types = null;
-            if (_k < _s.Count && _s[_k].IsPunct("("))
-            {
-                types = Parts(_k).Where(p => p.Count > 0).Select(p => (string)DataType(p, 0)[0]).ToList();
-                _k = Close(_k) + 1;
-            }
+            List<string> types = _k < _s.Count && _s[_k].IsPunct("(") ? PartsAt(_s, ref _k).Select(p => (string)DataType(p, 0)[0]).ToList() : null;
             List<string[]> found = _server.Query("SELECT SPECIFIC_SCHEMA, SPECIFIC_NAME FROM QSYS2.SYSROUTINES WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ? AND ROUTINE_TYPE = 'PROCEDURE'", r[0], r[1]).Rows.Cast<DataRow>()
                 .Select(x => new[] { Convert.ToString(x[0]).Trim(), Convert.ToString(x[1]).Trim() })
                 .Where(n => types == null || ParameterTypesI(n[0], n[1]).SequenceEqual(types)).ToList();
@@ -404,8 +399,8 @@ namespace IBM.Data.DB2
             string[] sp = found[0];
             if (At("REPLACE"))
             {
-                List<List<SqlToken>> parms = ++_k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
-                if (_k < _s.Count && _s[_k].IsPunct("(")) _k = Close(_k) + 1;
+                _k++;
+                List<List<SqlToken>> parms = PartsAt(_s, ref _k);
                 _server.Exec("DELETE FROM QSYS2.SYSPARMS WHERE SPECIFIC_SCHEMA = ? AND SPECIFIC_NAME = ?", sp[0], sp[1]);
                 var modes = new List<string>();
                 foreach (List<SqlToken> p in parms)
@@ -444,10 +439,11 @@ namespace IBM.Data.DB2
         private bool CreateFunctionI()
         {
             string[] r = Name();
-            List<List<SqlToken>> parms = _k < _s.Count && _s[_k].IsPunct("(") ? Parts(_k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
+            List<List<SqlToken>> parms = PartsAt(_s, ref _k);
             int returns = _s.FindIndex(x => x.Is("RETURNS")), body = returns < 0 ? -1 : _s.FindIndex(returns, x => x.Is("RETURN") || x.Is("BEGIN"));
             if (body < 0 || At(returns + 1, "TABLE")) return false;
-            List<string> types = parms.Select(p => (string)DataType(p, 1)[0]).ToList();
+            List<object[]> dataTypes = parms.Select(p => DataType(p, 1)).ToList();
+            List<string> types = dataTypes.Select(t => (string)t[0]).ToList();
             if (_server.Query("SELECT SPECIFIC_NAME FROM QSYS2.SYSFUNCS WHERE ROUTINE_SCHEMA = ? AND ROUTINE_NAME = ?", r[0], r[1]).Rows.Cast<DataRow>()
                 .Any(f => ParameterTypesI(r[0], Convert.ToString(f[0]).Trim()).SequenceEqual(types)))
                 throw Error(-454, "42723", "Function or procedure " + r[1] + " in " + r[0] + " with the same signature already exists.");
@@ -462,7 +458,7 @@ namespace IBM.Data.DB2
                 sp[0], sp[1], r[0], r[1], User, parms.Count, deterministic > 0 && !At(deterministic - 1, "NOT") ? "YES" : "NO");
             _server.Exec("INSERT INTO QSYS2.SYSROUTINES (SPECIFIC_SCHEMA, SPECIFIC_NAME, ROUTINE_SCHEMA, ROUTINE_NAME, ROUTINE_TYPE, ROUTINE_DEFINITION) VALUES (?, ?, ?, ?, 'FUNCTION', ?)", sp[0], sp[1], r[0], r[1], From(body));
             for (int i = 0; i < parms.Count; i++)
-                AddParameterI(sp, i + 1, "IN", parms[i][0].Name, DataType(parms[i], 1), "P");
+                AddParameterI(sp, i + 1, "IN", parms[i][0].Name, dataTypes[i], "P");
             AddParameterI(sp, parms.Count + 1, null, null, DataType(_s, returns + 1), "R");
             return true;
         }
@@ -507,7 +503,7 @@ namespace IBM.Data.DB2
         {
             int on = _s.FindIndex(x => x.Is("ON"));
             if (on < 0) return false;
-            List<string> privileges = Parts(0, on).Select(p => p[p.Count - 1].Name).ToList();
+            List<string> privileges = Parts(_s, 0, on).Select(p => p[p.Count - 1].Name).ToList();
             if (privileges.Count == 1 && _s[1].Is("ALL")) privileges = new List<string> { "ALTER", "DELETE", "INDEX", "INSERT", "SELECT", "REFERENCES", "UPDATE" };
             _k = on + 1;
             bool specific = At(_k, "SPECIFIC");
@@ -621,46 +617,43 @@ namespace IBM.Data.DB2
             return new object[] { name == "INT" ? "INTEGER" : name, length, scale };
         }
 
-        /// <summary>The parts of the parentheses that open at or after the position in another recorder's statement.</summary>
-        internal static List<List<SqlToken>> Parts(DB2Server server, List<SqlToken> s, int open)
+        /// <summary>The non-empty parts of the parentheses at k, and k past them; none when k is not at a parenthesis.</summary>
+        internal static List<List<SqlToken>> PartsAt(List<SqlToken> c, ref int k)
         {
-            return new DB2CatalogDdl(server, s, null).Parts(open);
+            if (k >= c.Count || !c[k].IsPunct("(")) return new List<List<SqlToken>>();
+            List<List<SqlToken>> parts = Parts(c, k).Where(p => p.Count > 0).ToList();
+            k = Close(c, k) + 1;
+            return parts;
         }
 
         /// <summary>The comma-separated parts inside the parentheses that open at or after the position (or between from and to).</summary>
-        private List<List<SqlToken>> Parts(int open)
+        private static List<List<SqlToken>> Parts(List<SqlToken> c, int open)
         {
-            open = _s.FindIndex(open, x => x.IsPunct("("));
-            int depth = 0, close = open;
-            for (; close < _s.Count; close++)
-            {
-                if (_s[close].IsPunct("(")) depth++;
-                if (_s[close].IsPunct(")") && --depth == 0) break;
-            }
-            return Parts(open + 1, close);
+            open = c.FindIndex(open, x => x.IsPunct("("));
+            return Parts(c, open + 1, Close(c, open));
         }
 
-        private List<List<SqlToken>> Parts(int from, int to)
+        private static List<List<SqlToken>> Parts(List<SqlToken> c, int from, int to)
         {
             var parts = new List<List<SqlToken>> { new List<SqlToken>() };
             for (int k = from, depth = 0; k < to; k++)
             {
-                if (_s[k].IsPunct("(")) depth++;
-                if (_s[k].IsPunct(")")) depth--;
-                if (depth == 0 && _s[k].IsPunct(",")) parts.Add(new List<SqlToken>());
-                else if (!(k == from && (_s[k].Is("GRANT") || _s[k].Is("REVOKE")))) parts[parts.Count - 1].Add(_s[k]);
+                if (c[k].IsPunct("(")) depth++;
+                if (c[k].IsPunct(")")) depth--;
+                if (depth == 0 && c[k].IsPunct(",")) parts.Add(new List<SqlToken>());
+                else if (!(k == from && (c[k].Is("GRANT") || c[k].Is("REVOKE")))) parts[parts.Count - 1].Add(c[k]);
             }
             return parts;
         }
 
         /// <summary>The position of the parenthesis that closes the one at open.</summary>
-        private int Close(int open)
+        private static int Close(List<SqlToken> c, int open)
         {
             int close = open;
-            for (int depth = 0; close < _s.Count; close++)
+            for (int depth = 0; close < c.Count; close++)
             {
-                if (_s[close].IsPunct("(")) depth++;
-                if (_s[close].IsPunct(")") && --depth == 0) break;
+                if (c[close].IsPunct("(")) depth++;
+                if (c[close].IsPunct(")") && --depth == 0) break;
             }
             return close;
         }

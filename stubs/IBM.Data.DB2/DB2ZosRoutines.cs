@@ -134,7 +134,9 @@ namespace IBM.Data.DB2
             messages.Add("Bind of package " + definition.Collid + "." + name + (Empty(a[3]) ? "" : " with " + Text(a[3])) + " by " + owner + " ended.");
             if (exists)
                 RemoveBuild(call.Connection, schema, name);
-            Record(call.Connection, server, definition, sql, owner, debug, a, !exists);
+            if (debug)
+                definition.DebugMode = "A";
+            Record(call.Connection, server, definition, sql, owner, a, !exists);
             messages.Add("The procedure " + qualified + " was " + (rebuild ? "rebuilt" : "built") + (debug ? " for debugging" : "") + ".");
             return "0";
         }
@@ -152,7 +154,7 @@ namespace IBM.Data.DB2
             public bool External;
             public int ResultSets;
             public int AsuTime;
-            public string DebugMode; // A, D or N as the statement says
+            public string DebugMode = "D"; // A, D or N as the statement says (D when it says none), A when built for debugging
             public string Version;
             public readonly List<string[]> Parameters = new List<string[]>(); // mode, name, type, length, scale
         }
@@ -273,28 +275,28 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>Writes the built procedure into the catalog; its definition rows only when define is set.</summary>
-        private static void Record(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, IList<DB2Parameter> a, bool define)
+        private static void Record(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, IList<DB2Parameter> a, bool define)
         {
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture);
             if (!define)
                 Run(connection, "UPDATE SYSIBM.SYSROUTINES SET ALTEREDTS = ?, DEBUG_MODE = ?, TEXT = ? WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'P'",
-                    now, debug ? "A" : d.DebugMode ?? "D", sql, d.Schema, d.Name);
+                    now, d.DebugMode, sql, d.Schema, d.Name);
             else
-                Define(connection, server, d, sql, owner, debug, "", now);
+                Define(connection, server, d, sql, owner, "", now);
 
             bool before8 = server.ServerVersion != null && string.CompareOrdinal(server.ServerVersion, "08") < 0;
             string options = before8 ? "SYSIBM.SYSPSMOPTS (SCHEMA, PROCEDURENAME" : "SYSIBM.SYSROUTINES_OPTS (SCHEMA, ROUTINENAME";
             Run(connection, "INSERT INTO " + options + ", BUILDDATE, BUILDTIME, BUILDSCHEMA, BUILDNAME, BUILDOWNER, PRECOMPILE_OPTS, COMPILE_OPTS, "
                 + "PRELINK_OPTS, LINK_OPTS, BIND_OPTS, SOURCEDSN" + (before8 ? "" : ", DEBUG_MODE") + ", IBMREQD) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?" + (before8 ? "" : ", ?") + ", 'N')",
                 new object[] { d.Schema, d.Name, now.Substring(0, 10), now.Substring(11, 8), "SYSPROC", "DSNTPSMP", owner, Text(a[5]) ?? "", Text(a[4]) ?? "",
-                    Text(a[6]) ?? "", Text(a[7]) ?? "", Text(a[3]) ?? "", Text(a[9]) ?? "" }.Concat(before8 ? new object[0] : new object[] { debug ? "A" : d.DebugMode ?? "D" }).ToArray());
+                    Text(a[6]) ?? "", Text(a[7]) ?? "", Text(a[3]) ?? "", Text(a[9]) ?? "" }.Concat(before8 ? new object[0] : new object[] { d.DebugMode }).ToArray());
             string source = before8 ? "SYSIBM.SYSPSM (SCHEMA, PROCEDURENAME, SEQNO, PROCCREATESTMT, IBMREQD)" : "SYSIBM.SYSROUTINES_SRC (SCHEMA, ROUTINENAME, SEQNO, CREATESTMT, IBMREQD)";
             for (int seq = 0, at = 0; at < sql.Length; seq++, at += 7500)
                 Run(connection, "INSERT INTO " + source + " VALUES (?, ?, ?, ?, 'N')", d.Schema, d.Name, seq + 1, sql.Substring(at, Math.Min(7500, sql.Length - at)));
         }
 
         /// <summary>The procedure's definition rows: its routine row and its parameters, of the given version.</summary>
-        private static void Define(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, bool debug, string version, string now)
+        private static void Define(DB2Connection connection, DB2Server server, ProcedureDefinition d, string sql, string owner, string version, string now)
         {
             // A LANGUAGE SQL procedure is external with FENCED, EXTERNAL [NAME] or a WLM ENVIRONMENT
             // that is not FOR DEBUG MODE; a native one keeps its debug environment in WLM_ENVIRONMENT.
@@ -304,7 +306,7 @@ namespace IBM.Data.DB2
                 + "EXTERNAL_SECURITY, STAYRESIDENT, ASUTIME, VERSION, ACTIVE, DEBUG_MODE, TEXT, IBMREQD) "
                 + "VALUES (?, ?, ?, 'P', ?, ?, ?, ?, ?, ?, 'D', 'Y', 'M', ?, 'M', ?, ?, ?, ?, 'D', 'N', ?, ?, 'Y', ?, ?, 'N')",
                 d.Schema, owner, d.Name, server.Registers.User, d.Name, external ? "E" : "N", d.Parameters.Count, d.Language, d.Collid,
-                d.Wlm ?? d.DebugWlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, d.AsuTime, version, debug ? "A" : d.DebugMode ?? "D", sql);
+                d.Wlm ?? d.DebugWlm ?? "", d.ResultSets, now, now, d.ExternalName ?? d.Name, d.AsuTime, version, d.DebugMode, sql);
             for (int i = 0; i < d.Parameters.Count; i++)
             {
                 string[] p = d.Parameters[i];
@@ -327,7 +329,7 @@ namespace IBM.Data.DB2
                 throw new DB2Exception(-104, "42601", error, server.ServerType);
             if (Exists(server.Connection, d.Schema, d.Name))
                 throw new DB2Exception(-601, "42710", "The name of the object to be created is identical to the existing name \"" + d.Schema + "." + d.Name + "\".", server.ServerType);
-            Define(server.Connection, server, d, sql, server.Registers.User, false, d.Version ?? "V1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+            Define(server.Connection, server, d, sql, server.Registers.User, d.Version ?? "V1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
             return true;
         }
 

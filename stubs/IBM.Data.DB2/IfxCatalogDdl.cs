@@ -46,24 +46,17 @@ namespace IBM.Data.DB2
                 ddl._k = 2;
                 return ddl.AlterTable();
             }
-            if (s[0].Is("ALTER"))
+            if (s[0].Is("ALTER") || s[0].Is("DROP"))
             {
                 ddl._k = 1;
                 bool specific = ddl.At("SPECIFIC");
                 if (specific) ddl._k++;
-                return ddl.At(RoutineKinds) && ddl.AlterRoutine(specific);
+                return ddl.At(RoutineKinds) && (s[0].Is("ALTER") ? ddl.AlterRoutine(specific) : ddl.Drop(specific));
             }
             if (s[0].Is("CREATE"))
             {
                 ddl._k = s[1].Is("DBA") ? 2 : 1;
                 return ddl.At("PROCEDURE", "FUNCTION") && ddl.Create(s[1].Is("DBA"));
-            }
-            if (s[0].Is("DROP"))
-            {
-                ddl._k = 1;
-                bool specific = ddl.At("SPECIFIC");
-                if (specific) ddl._k++;
-                return ddl.At(RoutineKinds) && ddl.Drop(specific);
             }
             if (s[0].Is("GRANT") || s[0].Is("REVOKE"))
             {
@@ -377,12 +370,7 @@ namespace IBM.Data.DB2
             else
             {
                 if (At("TABLE")) _k++;
-                string[] name = Name();
-                DataTable found = _server.Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
-                    name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
-                if (found.Rows.Count == 0)
-                    throw new DB2Exception(-206, "42704", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
-                id = Convert.ToInt32(found.Rows[0][0]);
+                id = TableId(Name(), "42704");
             }
             if (!At(grant ? "TO" : "FROM"))
                 throw new DB2Exception(-201, "42601", "A syntax error has occurred.", _server.ServerType);
@@ -594,13 +582,13 @@ namespace IBM.Data.DB2
                 _server.Exec("DELETE FROM informix.sysindexes WHERE idxname = ? AND tabid = ?", index, tabid);
         }
 
-        /// <summary>The tabid of [owner.]table, or the server's error for a table that is not there.</summary>
-        private int TableId(string[] name)
+        /// <summary>The tabid of [owner.]table, or the server's error (of the given SQLSTATE) for a table that is not there.</summary>
+        private int TableId(string[] name, string state = "42S02")
         {
             DataTable found = _server.Query("SELECT tabid FROM informix.systables WHERE tabname = ?" + (name[0] != null ? " AND rtrim(owner) = ?" : ""),
                 name[0] != null ? new object[] { name[1], name[0] } : new object[] { name[1] });
             if (found.Rows.Count == 0)
-                throw new DB2Exception(-206, "42S02", "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
+                throw new DB2Exception(-206, state, "The specified table (" + name[1] + ") is not in the database.", _server.ServerType);
             return Convert.ToInt32(found.Rows[0][0]);
         }
 
@@ -609,8 +597,5 @@ namespace IBM.Data.DB2
         {
             return Convert.ToString(_server.Query("SELECT ifx_param_types(?)", procid).Rows[0][0]);
         }
-
-        // ---- the store ----
-
     }
 }

@@ -164,10 +164,11 @@ namespace IBM.Data.DB2
         private bool CreateFunction()
         {
             string[] name = Name();
-            List<List<SqlToken>> parms = _k < _s.Count && _s[_k].IsPunct("(") ? DB2CatalogDdl.Parts(_server, _s, _k).Where(p => p.Count > 0).ToList() : new List<List<SqlToken>>();
+            List<List<SqlToken>> parms = DB2CatalogDdl.PartsAt(_s, ref _k);
             int returns = _s.FindIndex(x => x.Is("RETURNS")), body = returns < 0 ? -1 : _s.FindIndex(returns, x => x.Is("RETURN"));
             if (body < 0 || _s[returns + 1].Is("TABLE")) return false;
-            List<string> types = parms.Select(p => (string)DB2CatalogDdl.DataType(p, 1)[0]).ToList();
+            List<object[]> dataTypes = parms.Select(p => DB2CatalogDdl.DataType(p, 1)).ToList();
+            List<string> types = dataTypes.Select(t => (string)t[0]).ToList();
             if (_server.Query("SELECT SPECIFICNAME FROM SYSIBM.SYSROUTINES WHERE SCHEMA = ? AND NAME = ? AND ROUTINETYPE = 'F'", name[0], name[1]).Rows.Cast<DataRow>()
                 .Any(f => _server.Query("SELECT TYPENAME FROM SYSIBM.SYSPARMS WHERE SCHEMA = ? AND SPECIFICNAME = ? AND ROWTYPE = 'P' ORDER BY ORDINAL", name[0], f[0]).Rows.Cast<DataRow>()
                     .Select(x => Convert.ToString(x[0]).Trim()).SequenceEqual(types)))
@@ -181,7 +182,7 @@ namespace IBM.Data.DB2
             _server.Exec("INSERT INTO SYSIBM.SYSROUTINES (SCHEMA, OWNER, NAME, ROUTINETYPE, CREATEDBY, SPECIFICNAME, ORIGIN, FUNCTION_TYPE, PARM_COUNT, LANGUAGE, PARAMETER_STYLE, FENCED, SQL_DATA_ACCESS, "
                 + "DETERMINISTIC, RESULT_SETS, RESULT_COLS, CREATEDTS, VERSION, ACTIVE, TEXT) VALUES (?, ?, ?, 'F', ?, ?, 'Q', 'S', ?, 'SQL', ' ', 'N', 'C', ?, 0, 1, ?, '', 'Y', ?)",
                 name[0], user, name[1], user, specificName, parms.Count, deterministic > 0 && !_s[deterministic - 1].Is("NOT") ? "Y" : "N", Now(), text);
-            var rows = parms.Select((p, i) => new object[] { p[0].Name, "P", i + 1, DB2CatalogDdl.DataType(p, 1) }).ToList();
+            var rows = parms.Select((p, i) => new object[] { p[0].Name, "P", i + 1, dataTypes[i] }).ToList();
             rows.Add(new object[] { "", "C", 0, DB2CatalogDdl.DataType(_s, returns + 1) });
             foreach (object[] row in rows)
             {
