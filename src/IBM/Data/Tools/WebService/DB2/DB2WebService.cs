@@ -177,7 +177,7 @@ namespace IBM.Data.Tools.WebService.DB2
 					}
 					else
 					{
-						adapter.InsertCommand.CommandText=dlg.WsCtl.InsertStmt;
+						adapter.InsertCommand.CommandText="";
 					}
 				}
 				catch
@@ -528,7 +528,7 @@ namespace IBM.Data.Tools.WebService.DB2
 				}
 				else
 				{
-					adapter.InsertCommand.CommandText=dlg.WsCtl.InsertStmt;
+					adapter.InsertCommand.CommandText="";
 				}
 			}
 			catch
