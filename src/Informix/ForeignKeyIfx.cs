@@ -262,6 +262,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Code).TraceError, e.Message); 
                 VsaiDB2Trace.FncData(444, 1, e.Message);
+				if (e is VSCreateDDLException)
+					throw;
 			}
 			finally
 			{
