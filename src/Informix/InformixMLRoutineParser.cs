@@ -226,10 +226,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		internal static string INFORMIX_ML_DATE_TIME_INTERVAL = "(?:" + INFORMIX_ML_DATE_TIME + "|" + INFORMIX_ML_INTERVAL + ")";
 
 		/// <summary>
-		/// The "(:" opens a plain group that begins with a literal colon, not a non-capturing
-		/// group, so a colon is expected before the first alternative.
+		/// The "(?:" opens a non-capturing group around the alternatives, so no colon is
+		/// expected before the first alternative.
 		/// </summary>
-		internal static string ML_GENERIC_TYPE_STRING_SINGLE_ITEM = @"(?<SingleUnitType>(?i)(:" + INFORMIX_ML_UDT_CHARACTER + "|" + INFORMIX_ML_UDT_NUMERIC + "|" + INFORMIX_ML_UDT_REMAINING + "|" + LIKE_TABLE_TYPE_STRING + "|" + LIKE_TABLE_COLUMN_TYPE_STRING + "|" + INFORMIX_ML_UDT_DATE + "|BOOLEAN))";
+		internal static string ML_GENERIC_TYPE_STRING_SINGLE_ITEM = @"(?<SingleUnitType>(?i)(?:" + INFORMIX_ML_UDT_CHARACTER + "|" + INFORMIX_ML_UDT_NUMERIC + "|" + INFORMIX_ML_UDT_REMAINING + "|" + LIKE_TABLE_TYPE_STRING + "|" + LIKE_TABLE_COLUMN_TYPE_STRING + "|" + INFORMIX_ML_UDT_DATE + "|BOOLEAN))";
 		
 		internal static string ML_GENERIC_TYPE_STRING = @"(?<Type>" + ML_GENERIC_TYPE_STRING_SINGLE_ITEM + OPTIONAL_PRECISION_OR_SCALE_STRING + ")";
 		#endregion
