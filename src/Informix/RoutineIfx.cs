@@ -284,7 +284,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     // kept.
                     while (typesReader.Read())
                     {
-                        paramTypes = typesReader.GetString(0);
+                        paramTypes = typesReader.IsDBNull(0) ? "" : typesReader.GetString(0);
                     }
                 }
                 catch (Exception exception)
@@ -423,18 +423,17 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                             locatorParameter.Value = "N";
                         }
                         typeParameter.Value = typeName;
-                        // Precision and scale are read from the routine text: the first "(...)"
-                        // after the parameter name's first occurrence is split on commas, so
-                        // "amount decimal(10,2)" gives length 10 and scale 2. If the text has no
-                        // comma inside the parentheses, the length from the catalog and the
-                        // previous scale value stay in place.
+                        // Precision and scale are read from the routine text: the "(...)" of the
+                        // parameter's own declaration, its name as a whole word in any case followed
+                        // by the type, is split on commas, so "amount decimal(10,2)" gives length 10
+                        // and scale 2. If there is no comma inside those parentheses, or the row is
+                        // a return value, the length from the catalog stays in place and the scale is 0.
                         if (typeName.ToUpper() == "DECIMAL" || typeName.ToUpper() == "NUMERIC" || typeName.ToUpper() == "MONEY")
                         {
                             string text = procText;
-                            int index = text.IndexOf(nameParameter.Value.ToString());
-                            text = text.Substring(index, text.Length - index);
-                            index = text.IndexOf("(");
-                            text = text.Substring(index + 1, text.IndexOf(")") - index - 1);
+                            scaleParameter.Value = 0;
+                            Match nameMatch = Regex.Match(text, @"\b" + Regex.Escape(nameParameter.Value.ToString()) + @"\s+\w+\s*\(([^)]*)\)", RegexOptions.IgnoreCase);
+                            text = (string)directionParameter.Value != "R" ? nameMatch.Groups[1].Value : "";
                             string[] precision = text.Split(new char[] { ',' });
                             if (precision != null && precision.Length > 1)
                             {
