@@ -302,7 +302,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			{
 				// Sorting happens before the reduction so the list shown stays in alphabetical
 				// order; removal does not disturb the order.
-				List<string> rgDataTypes = vsConnInst.GetSupportedDataTypes();
+				List<string> rgDataTypes = vsConnInst != null ? vsConnInst.GetSupportedDataTypes() : new List<string>();
 				rgDataTypes.Sort();
 				ReduceTypesForVersion(ref rgDataTypes);
 				// The data-type branch returns a ListBox while the other branches return string
