@@ -166,7 +166,6 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 //Add in connection
                 connection = base.AddConnection(filterInfo);
-                connection = base.AddConnection(filterInfo);
 
                 // always populate the necessary nodes:
                 // we have to retrieve all the schemas first, so that the
