@@ -487,7 +487,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             else if (type.Equals(VSDataType.SQL_TYPE_FLOAT))
             {
-                return System.Type.GetType("System.Single");
+                return System.Type.GetType("System.Double");
             }
             else if (type.Equals(VSDataType.SQL_TYPE_REAL))
             {
@@ -1166,11 +1166,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             else if (type.Equals(IBM.Data.DB2.DB2Type.VarBinary))
             {
-                return VSDataType.SQL_TYPE_LONGVARCHAR;
+                return VSDataType.SQL_TYPE_VARBINARY;
             }
             else if (type.Equals(IBM.Data.DB2.DB2Type.LongVarBinary))
             {
-                return VSDataType.SQL_TYPE_LONGVARGRAPHIC;
+                return VSDataType.SQL_TYPE_LONGVARBINARY;
             }
             else if (type.Equals(IBM.Data.DB2.DB2Type.Decimal))
             {
