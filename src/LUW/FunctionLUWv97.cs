@@ -149,8 +149,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       {
         if (! fm.Equals(owner[1]))
         {
-          // The module is matched by looking up its id from its name in SYSCAT.MODULES.
-          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
+          // The module is matched by looking up its id from its schema and name in SYSCAT.MODULES.
+          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
         }
       }
       else
@@ -186,7 +186,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       {
         if (! fm.Equals(owner[1]))
         {
-          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
+          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
         }
       }
       else
@@ -217,7 +217,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       {
         if (! fm.Equals(owner[1]))
         {
-          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
+          criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
         }
       }
       else
