@@ -52,7 +52,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			// When system schemas are excluded, the condition starts the where clause if the
 			// filter gave none, and is joined with "and" otherwise.
-			if (Filter.ExcludeSystemSchemas == true)
+			if (Filter != null && Filter.ExcludeSystemSchemas == true)
 			{
 				if(sqlWhere == null || sqlWhere.Length == 0)
 					sqlWhere = " where PROCSCHEMA not in 'SQLJ' ";
@@ -195,7 +195,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 			// The schema exclusion is added the same way as in GetDbObject, so object lists and
 			// parameter lists cover the same schemas.
-			if (Filter.ExcludeSystemSchemas == true)
+			if (Filter != null && Filter.ExcludeSystemSchemas == true)
 			{
 				if(sqlWhere == null || sqlWhere.Length == 0)
 					sqlWhere = " where PROCSCHEMA not in 'SQLJ' ";
