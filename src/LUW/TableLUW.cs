@@ -896,7 +896,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 int index;
 
 
-                tableTypesFilter = Filter.TableTypesFilter;
+                tableTypesFilter = Filter != null ? Filter.TableTypesFilter : null;
 
                 if (tableTypesFilter == null)
                     return filter;
@@ -934,7 +934,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                         }
                     }
 
-                    return formattedString;
+                    return formattedString.TrimEnd(',', ' ');
                 }
            
 
