@@ -92,8 +92,13 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 		// the compile-mode call replaced both. Parameters cleared above are not restored.
 		vsCmd.DbCommandInst.CommandText = command;
 		vsCmd.DbCommandInst.CommandType = System.Data.CommandType.Text;
-        // If this throws, the reset to compile mode 0 below never runs.
+        // If this throws, the reset to compile mode 0 below still runs.
+        try
+        {
         rowsAffected = base.ExecuteCommand(vsCmd);
+        }
+        finally
+        {
               
         // The reset runs only when the switch to mode 1 worked, so the server is not reset when it
         // was never changed.
@@ -133,6 +138,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 	            VSServiceProvider.OutputManagerInst.AddMessage(messageText);
 	            errorOccurred = true;
 	        }
+        }
         }
 
     	return rowsAffected;  
