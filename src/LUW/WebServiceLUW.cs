@@ -38,8 +38,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             }
 
             // RTRIM strips the padding of fixed-width catalog columns so they match untrimmed
-            // names; rowtype 'R' limits the rows to result columns.
-            sql = " where RTRIM(FUNCSCHEMA) = '" + EscapeLiteral(schemaName) + "' and RTRIM(SPECIFICNAME) = '" + EscapeLiteral(uniqueName) + "' and rowtype ='R'";
+            // names; schemaName is matched against ID and uniqueName against SVCNAME.
+            sql = " where RTRIM(SVCNAME) = '" + EscapeLiteral(uniqueName) + "' and RTRIM(ID) = '" + EscapeLiteral(schemaName) + "'";
             return base.GetSQLCommand(SQLFunctionColumns(sql));
         }
 
@@ -54,9 +54,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 throw new ArgumentException("GetFunctionDetails");
             }
 
-            // Every row type except 'C' is returned, unlike the 'R'-only filter used for table
-            // function columns.
-            sql = " where RTRIM(FUNCSCHEMA) = '" + EscapeLiteral(schemaName) + "' and RTRIM(SPECIFICNAME) = '" + EscapeLiteral(uniqueName) + "' and rowtype !='C'";
+            // schemaName is matched against ID and uniqueName against SVCNAME.
+            sql = " where RTRIM(SVCNAME) = '" + EscapeLiteral(uniqueName) + "' and RTRIM(ID) = '" + EscapeLiteral(schemaName) + "'";
             return base.GetSQLCommand(SQLFunctionColumns(sql));
         }
 
