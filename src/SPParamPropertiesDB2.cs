@@ -218,7 +218,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // The list is sorted before filtering. Removal keeps that order, so the menu shows
                 // the remaining types alphabetically.
-                List<string> supportedDataTypes = this.vsConnInst.GetSupportedDataTypes();
+                List<string> supportedDataTypes = this.vsConnInst != null ? this.vsConnInst.GetSupportedDataTypes() : new List<string>();
                 supportedDataTypes.Sort();
                 this.RemoveDataType(ref supportedDataTypes);
                 listBox.Items.AddRange(supportedDataTypes.ToArray());
@@ -294,31 +294,30 @@ namespace IBM.Data.Tools.Provider.DB2
 				}
 			}
 			// This check runs the other way from those above: types are removed when the feature
-			// is supported. The chain is else-if, so it stops at the first of these types found in
-			// the list.
+			// is supported. Each of these types found in the list is removed.
 			if (base.VsConnInst.IsFeatureSupported(ProviderFeature.ProvFeatureExcludeIDSDataTypesInSP))
 			{
 				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_SERIAL))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_SERIAL);
 				}
-				else if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_SERIAL8))
+				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_SERIAL8))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_SERIAL8);
 				}
-				else if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_TEXT))
+				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_TEXT))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_TEXT);
 				}
-				else if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BYTE))
+				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BYTE))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BYTE);
 				}
-				else if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_CLOB))
+				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_CLOB))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_CLOB);
 				}
-				else if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BLOB))
+				if (lstDataTypes.Contains(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BLOB))
 				{
 					lstDataTypes.Remove(IBM.Data.Tools.DataType.Common.VSDataType.SQL_TYPE_BLOB);
 				}

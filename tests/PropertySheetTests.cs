@@ -374,11 +374,11 @@ public class PropertySheetTests
             Assert.DoesNotContain("CLOB", udf);
             Assert.Contains("INTEGER", udf);
 
-            // a procedure's parameters drop only the first of those types found
+            // a procedure's parameters drop every one of those types found
             conn.ListOfFeatures.SetFeature(ProviderFeature.ProvFeatureExcludeIDSDataTypesInSP, SupportEnum.Supported);
             string[] sp = offered(new SPParamPropertiesDB2(conn), "Data type");
             Assert.DoesNotContain("SERIAL", sp);
-            Assert.Contains("CLOB", sp);
+            Assert.DoesNotContain("CLOB", sp);
 
             // units need no server; rows the sheet does not know offer nothing
             UDFParamPropertiesDB2 wrapped = new UDFParamPropertiesDB2(new ProcedureParam());
