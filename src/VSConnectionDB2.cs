@@ -219,10 +219,17 @@ namespace IBM.Data.Tools.Provider.DB2
                     // to the connection's user name.
                     VSCommand command = new VSCommand(GetCurrentSchemaSQL, System.Data.CommandType.Text, this);
                     VSDataReader reader = command.ExecuteReader();
-                    // The first column of the first row is taken as the schema and trimmed of
-                    // padding.
-                    reader.DbDataReaderInst.Read();
-                    base.CurrentSchema = reader.DbDataReaderInst[0].ToString().Trim();
+                    try
+                    {
+                        // The first column of the first row is taken as the schema and trimmed of
+                        // padding.
+                        reader.DbDataReaderInst.Read();
+                        base.CurrentSchema = reader.DbDataReaderInst[0].ToString().Trim();
+                    }
+                    finally
+                    {
+                        reader.DbDataReaderInst.Close();
+                    }
                 }
                 catch
                 {
