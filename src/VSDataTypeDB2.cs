@@ -776,9 +776,9 @@ namespace IBM.Data.Tools.Provider.DB2
             else if (type.Equals(IBM.Data.DB2.DB2Type.LongVarGraphic))
                 return VSDataType.SQL_TYPE_LONGVARGRAPHIC;
             else if (type.Equals(IBM.Data.DB2.DB2Type.VarBinary))
-                return VSDataType.SQL_TYPE_LONGVARCHAR;
+                return VSDataType.SQL_TYPE_VARBINARY;
             else if (type.Equals(IBM.Data.DB2.DB2Type.LongVarBinary))
-                return VSDataType.SQL_TYPE_LONGVARGRAPHIC;
+                return VSDataType.SQL_TYPE_LONGVARBINARY;
             else if (type.Equals(IBM.Data.DB2.DB2Type.Decimal))
                 return VSDataType.SQL_TYPE_DECIMAL;
             else if (type.Equals(IBM.Data.DB2.DB2Type.Numeric))
@@ -1634,7 +1634,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     m_forBitData = false;
                     m_forMixedData = false;
-                    m_forMixedData = false;
+                    m_forSBCSData = false;
                     m_CCSID = false;
                 }
             }
