@@ -221,6 +221,8 @@ namespace IBM.Data.Tools.Provider.DB2
       {
         VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.VC).TraceError, e.Message);
         VsaiDB2Trace.FncData(42, 1, e.Message);
+        if (e is VSCreateDDLException)
+          throw;
       }
       VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.VC).TraceInfo);
       VsaiDB2Trace.FncRetcode(42, 0);
