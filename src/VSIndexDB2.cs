@@ -161,10 +161,10 @@ namespace IBM.Data.Tools.Provider.DB2
                 }
                 else if (source.ActionFlag == DB2Index.ACTION_FLAG.RENAMED.ToString())
                 {
-                    // Unlike the modified case, no separator is placed between the DROP and the
-                    // CREATE here; the CREATE text begins with whatever GetCreateDDL emits first
-                    // (a separator line for XML indexes, "CREATE" otherwise).
+                    // As in the modified case, a separator is placed between the DROP and the
+                    // CREATE so they remain separate statements in the script.
                     stmt += this.GetDropDDL(source);
+                    stmt = stmt + "\r\n" + cv + "\r\n";
                     stmt += this.GetCreateDDL(source);
                 }
             }
@@ -197,7 +197,11 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     foreach (IIndex dbObject in listOfDbObjects)
                     {
-                        stmt += this.GetDropDDL(dbObject);
+                        string drop = this.GetDropDDL(dbObject);
+                        if (drop.Length > 0)
+                        {
+                            stmt = stmt + drop + "\r\n" + cv + "\r\n";
+                        }
                     }
                 }
             }
@@ -543,7 +547,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 commonName = (GUIUtilities.GetFormattedString(schema, name));
                 unique = "";
 
-                tableAnd = idx.GetColumns();
+                tableAnd = idx.GetColumns() ?? "";
                 // Parentheses in the column list are stripped in the same way as for XML columns,
                 // for example "(A) ASC" becomes " A ASC".
                 tableAnd = tableAnd.Replace("(", " ");
