@@ -296,8 +296,9 @@ namespace IBM.Data.Tools.Provider.DB2
                 {
                     newPriv = itNew.Current as Privilege;
 
-                    // Only entries whose action flag equals TOBE_DELETED are diffed against an old
-                    // entry. All others are scripted as a fresh grant from their own values.
+                    // Entries whose action flag equals TOBE_DELETED are diffed against a changed old
+                    // entry. Others are diffed against their matching old entry, or scripted as a
+                    // fresh grant when no old entry matches.
                     if (((ServerCore)newPriv).ActionFlag == ServerCore.ACTION_FLAG.TOBE_DELETED.ToString())
                     {
                         IEnumerator itOld = listOfOldPrivObjects.GetEnumerator();
@@ -316,7 +317,18 @@ namespace IBM.Data.Tools.Provider.DB2
                     }
                     else
                     {
-                        stmt = stmt + CreateGrantRevokeStatement(newPriv);
+                        Privilege matchedOld = null;
+                        IEnumerator itOldMatch = listOfOldPrivObjects != null ? (IEnumerator)listOfOldPrivObjects.GetEnumerator() : null;
+                        while (matchedOld == null && itOldMatch != null && itOldMatch.MoveNext())
+                        {
+                            oldPriv = itOldMatch.Current as Privilege;
+                            if (newPriv.Grantee.Equals(oldPriv.Grantee) && newPriv.IsUser() == oldPriv.IsUser())
+                                matchedOld = oldPriv;
+                        }
+                        if (matchedOld == null)
+                            stmt = stmt + CreateGrantRevokeStatement(newPriv);
+                        else if (IsPrivilegeChanged(newPriv, matchedOld))
+                            stmt = stmt + CreateGrantRevokeStatement(newPriv, matchedOld);
                     }
                 }
             }
