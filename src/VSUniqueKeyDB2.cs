@@ -233,14 +233,16 @@ namespace IBM.Data.Tools.Provider.DB2
 				{
 					return true;
 				}
-				// Columns are matched by key. A name found only in the new list looks up null on
-				// the old side and does not count as a difference.
+				// Columns are matched by key, their position. A column is a Column or a name, and a
+				// different name at the same position counts as a difference.
 				foreach (object colname in newUK.ListOfColumns.Keys)
 				{
 					Core oldcol = oldUK.ListOfColumns[colname] as Core;
 					Core newcol = newUK.ListOfColumns[colname] as Core;
+					string oldname = oldcol != null ? oldcol.Name : oldUK.ListOfColumns[colname] as string;
+					string newname = newcol != null ? newcol.Name : newUK.ListOfColumns[colname] as string;
 
-					if (oldcol != null && newcol != null && string.Compare(oldcol.Name, newcol.Name, false) != 0)
+					if (string.Compare(oldname, newname, false) != 0)
 					{
 						bsame = true;
 						return bsame;
