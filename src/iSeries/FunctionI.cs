@@ -249,7 +249,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 // removal or trimming.
                 cmd = conn.CreateCommand("Select " + schemaName + "." + specificName + "(" , CommandType.Text);
                 fixRunRtnCmd(ref cmd, schemaName, specificName);
-                cmd.DbCommandInst.CommandText += ") ) from SYSIBM.SYSDUMMY1";
+                cmd.DbCommandInst.CommandText += ") from SYSIBM.SYSDUMMY1";
             }
             catch (Exception ex)
             {
