@@ -534,8 +534,10 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								strIdentity = GetAlterIdentityString(origCol, curCol);
 								if (strIdentity != null && strIdentity.Length > 0)
 								{
-									sqlAlterClause = " ALTER COLUMN ";
-									sqlAlterClause += curCol.Name;
+									// A column is named in one ALTER COLUMN clause only: the identity
+									// options follow its SET DATA TYPE when there is one.
+									if (sqlAlterClause.Length == 0)
+										sqlAlterClause = " ALTER COLUMN " + curCol.Name;
 									sqlAlterClause += strIdentity;
 								}
 							}
@@ -1262,7 +1264,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				}
 			}
 								
-			return filterOut;
+			return filterOut.TrimEnd(',', ' ');
 		}
 	}
 }
