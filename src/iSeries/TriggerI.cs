@@ -155,8 +155,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
             // Single quotes are doubled so a name such as O'BRIEN becomes 'O''BRIEN' and stays one
             // string literal inside the where clause.
-            buf.Append(" where tabschema='").Append(schemaName.Replace("'", "''")).Append(
-                "'and tabname = '").Append(uniqueName.Replace("'", "''")).Append("'");
+            buf.Append(" where EVENT_OBJECT_SCHEMA='").Append(schemaName.Replace("'", "''")).Append(
+                "' and EVENT_OBJECT_TABLE = '").Append(uniqueName.Replace("'", "''")).Append("'");
 
             return GetSQLCommand(IseriesCatalogQuery(buf.ToString()));
         }
