@@ -278,7 +278,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			//
 			// Generate privileges' alter sql
 			//
-			if (alterSQL == null || alterSQL.Trim() == "")
+			if (alterSQL != null)
 			{
 				privilegessql = this.GenerateAlterPrivilegeSQL(oldView, newView);
 				if (privilegessql != null && privilegessql.Trim().Length > 0)
