@@ -112,7 +112,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				dt.Columns.Add("UNIQUERULE");
 			if (dt.Columns["UNIQUERULE"] != null) {
 				foreach (DataRow drow in dt.Rows) {
-					drow["UNIQUERULE"] = "P";
+					if (drow["UNIQUERULE"] == DBNull.Value)
+						drow["UNIQUERULE"] = "P";
 				}				
 			}
 			// INDEXTYPE values that already exist are kept. Only a newly added column is filled,
