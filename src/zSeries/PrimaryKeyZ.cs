@@ -72,7 +72,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				"b.COLNAME, b.COLSEQ  " +
 				"FROM SYSIBM.SYSTABCONST a, SYSIBM.SYSKEYCOLUSE b , SYSIBM.SYSCOLUMNS c " +
 				"WHERE a.TBCREATOR = b.TBCREATOR AND  a.TBNAME = b.TBNAME  AND  a.CONSTNAME = " + 
-				"b.CONSTNAME AND a.TYPE IN ('P')  AND b.TBNAME = c.TBNAME AND " +
+				"b.CONSTNAME AND a.TYPE IN ('P')  AND b.TBCREATOR = c.TBCREATOR AND b.TBNAME = c.TBNAME AND " +
 				"b.COLNAME = c.NAME " + 
 				conditionalFilter + 
 				" ORDER BY a.CONSTNAME, COLSEQ");
