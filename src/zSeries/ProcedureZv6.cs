@@ -55,7 +55,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				filter=" where PROCSCHEMA not like 'SYS%' ";
 			}
 			
-			// ROUTINETYPE = 'P' is part of the outer join ON clause, not a WHERE on SYSROUTINES.
+			// ROUTINETYPE = 'P' is a WHERE on SYSROUTINES, not part of the outer join ON clause.
 			return GetSQLCommand(
 				"SELECT PROCSCHEMA, " +
 				"PROCNAME, " +
@@ -106,7 +106,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				"FROM SYSIBM.SYSROUTINES PP " +
 				"LEFT OUTER JOIN SYSIBM.SYSPSMOPTS OPTS ON ( PP.SCHEMA = OPTS.SCHEMA " +
 				"AND PP.NAME = OPTS.PROCEDURENAME)  " +
-                "and ROUTINETYPE = 'P') AS TEMP " + filter + " ORDER BY PROCNAME, PROCSCHEMA");
+                "WHERE PP.ROUTINETYPE = 'P') AS TEMP " + filter + " ORDER BY PROCNAME, PROCSCHEMA");
 		}
 		#endregion
 
