@@ -72,8 +72,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 if (value == null)
                     value = VSDataType.CHAR_NO_SUBTYPE;
 
-                // Only the matching flag is set to true here and the others are not cleared, so
-                // what the getter then reports depends on the check order above.
+                // All flags are cleared first, so only the matching flag is left set to true.
+                this.m_sp.OS390SPParamProp.NoCharSubType = false;
+                this.m_sp.OS390SPParamProp.ForMixedData = false;
+                this.m_sp.OS390SPParamProp.ForSBCSData = false;
+                this.m_sp.OS390SPParamProp.ForBitData = false;
                 if (value.Equals(VSDataType.CHAR_FOR_SBCS_DATA))
                     this.m_sp.OS390SPParamProp.ForSBCSData = true;
                 else if (value.Equals(VSDataType.CHAR_FOR_MIXED_DATA))
@@ -141,6 +144,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
                 // Any value other than ASCII or EBCDIC, including one not in the list, is stored
                 // as the default scheme.
+                this.m_sp.OS390SPParamProp.DefaultSchema = false;
+                this.m_sp.OS390SPParamProp.EBCDICSchema = false;
+                this.m_sp.OS390SPParamProp.ASCIISchema = false;
                 if (value.Equals(VSDataType.ENCODING_ASCII))
                     this.m_sp.OS390SPParamProp.ASCIISchema = true;
                 else if (value.Equals(VSDataType.ENCODING_EBCDIC))
