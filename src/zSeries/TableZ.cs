@@ -66,7 +66,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			// DBNAME is not projected by the subquery, so its filter has to go inside, against
 			// SYSIBM.SYSTABLES itself.
-			if(!string.IsNullOrEmpty(this.Filter.DbNameFilter))
+			if(this.Filter != null && !string.IsNullOrEmpty(this.Filter.DbNameFilter))
 				dbNameFilter = " WHERE DBNAME = '" + EscapeLiteral(this.Filter.DbNameFilter) + "'";
 			else
 				dbNameFilter = "";
@@ -430,14 +430,16 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 								}
 							}
 
-							// If identity settings changed, this assignment replaces any SET DATA
-							// TYPE text built above for the same column.
+							// If identity settings changed, they follow any SET DATA TYPE text built
+							// above for the same column, in an ALTER TABLE statement of their own.
 							if(m_vsConnection.IsFeatureSupported(ProviderFeature.IdentityAlter))
 							{
 								string identityStr = GetAlterIdentityString(origCol, curCol);
 								if(identityStr != null && identityStr.Length != 0)
 								{
-									colStr = " ALTER COLUMN ";
+									if(colStr.Length != 0 && !string.IsNullOrEmpty(m_alterPrefix))
+										colStr = colStr + " \r\n" + m_statementSeparator + "\r\n" + m_alterPrefix;
+									colStr += " ALTER COLUMN ";
 									colStr = colStr + curCol.Name + " SET GENERATED ALWAYS ";
 									colStr += identityStr;
 								}
@@ -882,7 +884,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			int zosIndex, start, end, comma, pos;
 			bool found;
 
-			typeFilter = Filter.TableTypesFilter;
+			typeFilter = Filter != null ? Filter.TableTypesFilter : null;
 			if(typeFilter == null)
 				return defaultFilter;
 
@@ -931,7 +933,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					pos = comma + 1;
 				}
 			}
-			return strReturn;
+			return strReturn.TrimEnd(',', ' ');
 		}
 
 		/// <summary>
