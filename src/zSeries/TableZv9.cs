@@ -25,9 +25,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			if ( Filter != null)
 				cmdText = Filter.GetFilterString("tabschema", "tabname");
 
-			// With no filter, cmdText is null here and the result starts with " and", directly
-			// after the derived table alias.
-			cmdText += " and HIDDEN <> 'P' ";
+			// With no filter, cmdText is null or empty here, so the condition needs its own
+			// WHERE after the derived table alias.
+			if (cmdText == null || cmdText.Trim().Length == 0)
+				cmdText = " where HIDDEN <> 'P' ";
+			else
+				cmdText += " and HIDDEN <> 'P' ";
 			VsaiDB2Trace.FncData(646, 3, getSQL(cmdText));
 			return GetSQLCommand(getSQL(cmdText));
 		}
