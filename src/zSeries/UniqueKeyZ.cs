@@ -37,15 +37,15 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		}
 		private string GetSQLStatement(string cond)
 		{
-			// Only constraints of type 'U' are read. SYSCOLUMNS is joined on table and column name
-			// only, without the creator.
+			// Only constraints of type 'U' are read. SYSCOLUMNS is joined on creator, table and
+			// column name.
 			string sqlStr = "SELECT a.CONSTNAME, a.TBCREATOR AS TABSCHEMA, a.TBNAME AS TABNAME, " +
 				"a.CREATOR AS DEFINER, a.TYPE, c.TYPENAME, b.COLNAME, b.COLSEQ " +
 				" FROM SYSIBM.SYSTABCONST a, " +
 				"SYSIBM.SYSKEYCOLUSE b , " +
 				"SYSIBM.SYSCOLUMNS c WHERE a.TBCREATOR = b.TBCREATOR " +
 				"AND  a.TBNAME = b.TBNAME  AND  a.CONSTNAME = b.CONSTNAME AND a.TYPE IN ('U') " +
-				" AND b.TBNAME = c.TBNAME AND b.COLNAME = c.NAME ";
+				" AND b.TBCREATOR = c.TBCREATOR AND b.TBNAME = c.TBNAME AND b.COLNAME = c.NAME ";
 			// Sorting by constraint and then COLSEQ keeps each key's columns together and in key
 			// order.
 			string orderBy = " ORDER BY a.CONSTNAME, COLSEQ";
