@@ -86,7 +86,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				"SYSIBM.SYSKEYCOLUSE b , " +
 				"SYSIBM.SYSCOLUMNS c WHERE a.TBCREATOR = b.TBCREATOR " +
 				"AND  a.TBNAME = b.TBNAME  AND  a.CONSTNAME = b.CONSTNAME AND a.TYPE IN ('U') " +
-				" AND b.TBNAME = c.TBNAME AND b.COLNAME = c.NAME ";
+				" AND b.TBCREATOR = c.TBCREATOR AND b.TBNAME = c.TBNAME AND b.COLNAME = c.NAME ";
 			string orderBy = " ORDER BY a.CONSTNAME, COLSEQ";
             VsaiDB2Trace.FncData(VsaiDB2pFnc.GetSQLStatementV6, VsaiDB2pDta.sql_stmt, sqlStr + cond + orderBy);
 			return sqlStr + cond + orderBy;
