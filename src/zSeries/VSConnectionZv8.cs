@@ -1009,7 +1009,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             else
             {
-                if (doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild != null)
+                if (doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER") != null && doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild != null)
                 {
                     db2Parameter.Value = doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild.Value;
                 }
