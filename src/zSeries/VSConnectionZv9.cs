@@ -1033,7 +1033,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             }
             else if (buildOptions == SPBuildOptions.ALTER_REBUILD_DEBUG)
             {
-                sql = "CREATE" + sql.Substring("ALTER REBUILD DEBUG".Length);
+                string rest = sql.Substring("ALTER REBUILD".Length);
+                if (rest.TrimStart().StartsWith("DEBUG ", StringComparison.OrdinalIgnoreCase))
+                {
+                    rest = rest.TrimStart().Substring("DEBUG".Length);
+                }
+                sql = "CREATE" + rest;
                 param.Value = sql;
             }
             else
@@ -1149,7 +1154,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 param.Value = dbConn.Options.BuildOwner;
             }
-            else if (doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild != null)
+            else if (doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER") != null &&
+                     doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild != null)
             {
                 param.Value = doc.SelectSingleNode("CONFIG/OS390OPTIONS/BUILD_OWNER").FirstChild.Value;
             }
