@@ -67,7 +67,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 {
                     // A module name that does not exist makes the subquery return no row, so the
                     // comparison with null matches no procedures.
-                    whereString = whereString + " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULENAME = '" + EscapeLiteral(temp[1]) + "')";
+                    whereString = whereString + " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + EscapeLiteral(schemaName) + "' AND MODULENAME = '" + EscapeLiteral(temp[1]) + "')";
                 }
             }
             else
