@@ -64,8 +64,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				// A null value, such as a cleared grid cell, is stored as no subtype.
 				if ( value == null )
 					value = VSDataType.CHAR_NO_SUBTYPE;
-				// Only the matching flag is set to true. An unrecognized string is treated as no
-				// subtype.
+				// All flags are cleared first, so only the matching flag is left set to true. An
+				// unrecognized string is treated as no subtype.
+				m_sp.OS390SPParamProp.NoCharSubType = false;
+				m_sp.OS390SPParamProp.ForMixedData = false;
+				m_sp.OS390SPParamProp.ForSBCSData = false;
+				m_sp.OS390SPParamProp.ForBitData = false;
 				if ( value.Equals(VSDataType.CHAR_NO_SUBTYPE) )
 					m_sp.OS390SPParamProp.NoCharSubType = true;
 				else if ( value.Equals(VSDataType.CHAR_FOR_MIXED_DATA) )
@@ -130,6 +134,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					value = VSDataType.ENCODING_DEFAULT.ToString();
 				// Only EBCDIC and ASCII are matched explicitly. Every other value, including the
 				// default constant, sets the default flag.
+				m_sp.OS390SPParamProp.DefaultSchema = false;
+				m_sp.OS390SPParamProp.EBCDICSchema = false;
+				m_sp.OS390SPParamProp.ASCIISchema = false;
 				if (value.Equals(VSDataType.ENCODING_EBCDIC))
 					m_sp.OS390SPParamProp.EBCDICSchema = true;
 				else if (value.Equals(VSDataType.ENCODING_ASCII))
