@@ -114,13 +114,12 @@ namespace IBM.Data.Tools.Provider.DB2
     {
       bool isDirty = false;
       string origValue;
-      DataConn dbConn = ((Core)orig_FN).Parent as DataConn;
+      DataConn dbConn = orig_FN == null ? null : ((Core)orig_FN).Parent as DataConn;
       VSIBMRoutine origRoutine = orig_FN;
       VSIBMRoutine curRoutine = cur_FN;
       // On OS390 and AS400 the stored body is trimmed before comparison so that platform-specific
-      // preamble does not register as a change. This step runs before the null checks, so it
-      // dereferences dbConn and the body first.
-      if (dbConn.DbPlatformName.ToUpper() == "OS390" || dbConn.DbPlatformName.ToUpper() == "AS400")
+      // preamble does not register as a change.
+      if (dbConn != null && (dbConn.DbPlatformName.ToUpper() == "OS390" || dbConn.DbPlatformName.ToUpper() == "AS400"))
          origRoutine.RoutineBody = removeiSeriesSpecificValuesFromFuncSp(origRoutine.RoutineBody);
 
       if (cur_FN == null || orig_FN == null)
