@@ -408,7 +408,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 // The connection reports which data types the server offers; the list is sorted
                 // before filtering so the drop-down shows them alphabetically.
-                List<string> tmpList = vsConnInst.GetSupportedDataTypes();
+                List<string> tmpList = vsConnInst != null ? vsConnInst.GetSupportedDataTypes() : new List<string>();
 
                 tmpList.Sort();
 
