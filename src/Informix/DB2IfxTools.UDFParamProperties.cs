@@ -396,7 +396,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			if (whichProp.Equals(CNLS.loadString("UDFPARAM_WGT_DATA_TYPE")))
 			{
 				ListBox listBox = new ListBox();
-				List<string> dataTypes = this.VsConnInst.GetSupportedDataTypes();
+				List<string> dataTypes = this.VsConnInst != null ? this.VsConnInst.GetSupportedDataTypes() : new List<string>();
 				// Sorting happens before removal; removing entries keeps the remaining names in
 				// sorted order.
 				dataTypes.Sort();
