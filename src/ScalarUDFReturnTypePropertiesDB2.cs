@@ -246,7 +246,7 @@ namespace IBM.Data.Tools.Provider.DB2
             // passed to CNLS.loadString must therefore match the DisplayName key on the property.
             if (whichProp.Equals(CNLS.loadString("UDFRTNTYPE_WGT_DATA_TYPE")))
             {
-	 		    List<String> dtList = this.vsConnInst.GetSupportedDataTypes();
+	 		    List<String> dtList = this.vsConnInst != null ? this.vsConnInst.GetSupportedDataTypes() : new List<String>();
 	 		    dtList.Sort();
 			    // Filtering runs after the sort. Removing items leaves the remaining order
 			    // unchanged, so the list stays sorted.
