@@ -243,7 +243,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                 // Sorting before filtering keeps the list in order, because removals never reorder
                 // the remaining items.
-                List<string> l = base.VsConnInst.GetSupportedDataTypes();
+                List<string> l = base.VsConnInst != null ? base.VsConnInst.GetSupportedDataTypes() : new List<string>();
                 l.Sort();
 
                 removeAllUnsupportedTypes(ref l);
