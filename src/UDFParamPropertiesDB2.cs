@@ -251,7 +251,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
 				// The list is sorted before filtering; removing entries from a sorted list keeps
 				// it sorted, so the combo shows types in order without a second sort.
-				List<string> types = vsConnInst.GetSupportedDataTypes();
+				List<string> types = vsConnInst != null ? vsConnInst.GetSupportedDataTypes() : new List<string>();
 				types.Sort();
 
                 removeUnSupportedDataTypes(ref types);
