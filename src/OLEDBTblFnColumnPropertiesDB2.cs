@@ -115,7 +115,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 if (whichProp.Equals(CNLS.loadString("SPPARAM_WGT_DATA_TYPE")))
                 {
                     ListBox lb = new ListBox();
-                    List<String> list = vsConnInst.GetSupportedDataTypes();
+                    List<String> list = vsConnInst != null ? vsConnInst.GetSupportedDataTypes() : new List<String>();
                     // Sorting happens before filtering, so the removals in processColProps keep
                     // the list in alphabetical order.
                     list.Sort();
