@@ -219,6 +219,12 @@ public class InformixTests
             Assert.Contains("ON DELETE CASCADE", clause);
             Assert.Contains("CONSTRAINT fk_cust", clause);
             Assert.Equal("-- DROP FOREIGN KEY fk_cust\r\n@\r\n", c.ForeignKeysObjectProvider.GetDropSource(fk));
+            // a changed key that names no referenced table is refused, not dropped without its ADD
+            ForeignKey changed = new ForeignKey { Name = "fk_cust", OriginalName = "fk_cust", ActionFlag = ForeignKey.ACTION_FLAG.MODIFIED.ToString() };
+            changed.AddColumn("custid");
+            changed.SetRefSchema("shop");
+            changed.AddRefColumn("id");
+            Assert.Throws<VSCreateDDLException>(() => c.ForeignKeysObjectProvider.GetAlterDDL(fk, changed));
             // the clause in the table's ALTER TABLE, as the designer sends it, after the old key is dropped
             server.Run("ALTER TABLE shop.orders DROP CONSTRAINT fk_cust");
             Assert.Empty(Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("shop", "orders"), "CONSTNAME"));
@@ -279,6 +285,15 @@ public class InformixTests
             Assert.Equal(new[] { "clerks" }, Read(c.PrivilegeGroupObjectProvider.GetDataReaderDbObject(), "GROUP"));
             Assert.Equal(new[] { "s--idx---" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("shop", "customer"), "SELECT"));
             Assert.Contains("alice", Read(c.PrivilegeRoutineObjectProvider.GetDataReaderDbObjectDetails("shop", "bump(decimal,out integer)"), "GRANTEE"));
+
+            // a decimal parameter whose name also stands inside an earlier word of the routine text
+            server.Run("CREATE FUNCTION shop.rate(r DECIMAL(6,3)) RETURNING INTEGER RETURN 1; END FUNCTION");
+            Assert.Equal(new[] { "r 6 3 IN" }, Rows(c.FuncFolderProvider.GetDataReaderDbObjectDetails("shop", "rate(decimal)"))
+                .Where(r => r["ROWTYPE"].ToString() != "R").Select(r => r["PARMNAME"] + " " + r["LENGTH"] + " " + r["SCALE"] + " " + r["ROWTYPE"]).ToArray());
+            // a parameter of a plain character type
+            server.Run("CREATE PROCEDURE shop.tag(code CHAR(4)) LET code = 'x'; END PROCEDURE");
+            Assert.Equal(new[] { "code CHAR 4 IN" }, Rows(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("shop", "tag(char)"))
+                .Select(r => r["PARMNAME"] + " " + r["TYPENAME"].ToString().ToUpper() + " " + r["LENGTH"] + " " + r["PARM_MODE"]).ToArray());
         }
     }
 

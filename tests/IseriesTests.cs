@@ -124,6 +124,7 @@ public class IseriesTests
             Assert.Equal("AMT", run.DbCommandInst.Parameters[0].ParameterName);
             run.DbCommandInst.Parameters[0].Value = 150m;
             Assert.Equal(30m, Convert.ToDecimal(run.DbCommandInst.ExecuteScalar()));
+            Assert.Equal("Select SHOP.TAX(?) from SYSIBM.SYSDUMMY1", c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX").DbCommandInst.CommandText);
             Assert.Equal(new[] { "G" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "SELECT"));
             Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UPDATE"));
         }

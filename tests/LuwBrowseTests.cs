@@ -124,6 +124,8 @@ public class LuwBrowseTests
 
             // a table type filter of another kind lists none
             Assert.Empty(Read(Connect(server, null, "S(LUW)").TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
+            // a trailing comma before the marker lists the types named
+            Assert.Equal(new[] { "CUSTOMER", "ORDERS" }, Read(Connect(server, "SHOP", "T,(LUW)").TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
         }
     }
 
@@ -160,6 +162,14 @@ public class LuwBrowseTests
             Assert.Equal(new[] { "TAX" }, Read(c.FuncFolderProvider.GetDataReaderDbObject(), "FUNCNAME"));
             Assert.Contains("AMT", Read(c.FuncFolderProvider.GetDataReaderFunctionDetails("SHOP", "SQL100102"), "PARMNAME"));
             Assert.StartsWith("CREATE FUNCTION SHOP.TAX", c.FuncFolderProvider.GetSource("SHOP", "SQL100102"));
+            if (version != "09.07.0000")
+                return;
+
+            // 9.7: a function in a module is read from its own schema's module, not a same-named one elsewhere
+            server.Run("INSERT INTO SYSCAT.MODULES (MODULESCHEMA, MODULENAME, MODULEID, OWNER, OWNERTYPE, MODULETYPE) VALUES ('HR', 'CALC', 6, 'DB2ADMIN', 'U', 'M')",
+                "INSERT INTO SYSCAT.MODULES (MODULESCHEMA, MODULENAME, MODULEID, OWNER, OWNERTYPE, MODULETYPE) VALUES ('SHOP', 'CALC', 7, 'DB2ADMIN', 'U', 'M')",
+                "INSERT INTO SYSIBM.SYSROUTINEPARMS (ROUTINESCHEMA, ROUTINENAME, ROUTINEMODULENAME, ROUTINEMODULEID, ROUTINETYPE, SPECIFICNAME, PARMNAME, ROWTYPE, ORDINAL, TYPESCHEMA, TYPENAME, LENGTH, SCALE) VALUES ('SHOP', 'HALF', 'CALC', 7, 'F', 'SQL100104', 'X', 'P', 1, 'SYSIBM', 'INTEGER', 4, 0)");
+            Assert.Equal(new[] { "X" }, Read(c.FuncFolderProvider.GetDataReaderFunctionDetails("SHOP.CALC", "SQL100104"), "PARMNAME"));
         }
     }
 

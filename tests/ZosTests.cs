@@ -98,6 +98,7 @@ public class ZosTests
             Assert.Equal(new[] { "SHOP" }, Read(c.SchemaObjectProvider.GetDataReaderDbObject(), "SCHEMANAME"));
             Assert.Equal(new[] { "CUSTOMER", "ORDERS" }, Read(c.TablesFolderProvider.GetDataReaderDbObject(), "TABNAME"));
             Assert.Equal(new[] { "ID", "NAME" }, Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"));
+            Assert.Contains("CUSTID", Read(c.TablesFolderProvider.GetDataReaderDbObjectDetails(), "COLNAME"));
         }
     }
 
@@ -123,6 +124,8 @@ public class ZosTests
             Assert.Equal(new[] { "ID" }, Read(c.PrimaryKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "COLNAME"));
             Assert.Equal(new[] { "UK_NAME" }, Read(c.UniqueKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "CONSTNAME"));
             Assert.Contains("CUSTID", Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "FKCOLUMN_NAME"));
+            Assert.Equal(new[] { "ID" }, Read(c.ForeignKeysObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "PKCOLUMN_NAME"));
+            Assert.Equal(new[] { "P", "D" }, Read(c.IndexObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UNIQUERULE"));
             Assert.Equal(new[] { "AMOUNT >= 0" }, Read(c.ConstraintsObjectProvider.GetDataReaderDbObjectDetails("SHOP", "ORDERS"), "text"));
         }
     }
@@ -147,6 +150,8 @@ public class ZosTests
             Assert.Equal(new[] { "IN", "OUT" }, Read(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("SHOP", "NEWORDER"), "PARM_MODE"));
             Assert.Contains("SET ORDERNO = CUST", Scalar(server, "SELECT TEXT FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER'"));
         }
+        using (TestServer v6 = Filled("06.01.0000"))
+            Assert.DoesNotContain("TAX", Read(Connect(v6).ProceduresFolderProvider.GetDataReaderDbObject(), "PROCNAME"));
     }
 
     [Fact]
@@ -408,6 +413,19 @@ public class ZosTests
             Assert.Equal("", error ?? "");
             Assert.Equal("WLMENV2", Scalar(server, "SELECT WLM_ENVIRONMENT FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
             Assert.Equal("Y", Scalar(server, "SELECT EXECUTEAUTH FROM SYSIBM.SYSROUTINEAUTH WHERE GRANTEE = 'CLERK' AND SPECIFICNAME = 'ADDONE'"));
+        }
+    }
+
+    [Theory]
+    [InlineData("08.01.0005")]
+    [InlineData("09.01.0005")]
+    public void ABuildWithNoBuildOwnerSavedRunsAsTheUser(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server, null);
+            Assert.Equal("", c.ExecuteScript(Build, "<CONFIG></CONFIG>") ?? "");
+            Assert.Equal("1", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSROUTINES WHERE NAME = 'ADDONE'"));
         }
     }
 
