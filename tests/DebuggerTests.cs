@@ -65,7 +65,7 @@ public class DebuggerTests
     }
 
     [Fact]
-    public void J29_LuwUnifiedDebuggerSession()
+    public void LuwUnifiedDebuggerSession()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
@@ -108,7 +108,7 @@ public class DebuggerTests
     }
 
     [Fact]
-    public void J29_LuwV8StoredProcedureDebugger()
+    public void LuwV8StoredProcedureDebugger()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "08.02.0000"))
         {
@@ -152,7 +152,7 @@ public class DebuggerTests
     [Theory]
     [InlineData("08.01.0005")]
     [InlineData("09.01.0005")]
-    public void J29_ZosClientInformationAndLevel(string version)
+    public void ZosClientInformationAndLevel(string version)
     {
         using (TestServer server = new TestServer("DB2", version))
         {
@@ -198,7 +198,7 @@ public class DebuggerTests
     [InlineData("AS", "05.04.0000", "BodyOffset=1", true)]
     [InlineData("IDS/UNIX64", "11.70.0000", "BodyOffset=0", true)]
     [InlineData("IDS/UNIX64", "11.50.0000", null, false)]
-    public void J29_IbmiAndInformixLaunch(string type, string version, string offset, bool shown)
+    public void IbmiAndInformixLaunch(string type, string version, string offset, bool shown)
     {
         using (TestServer server = new TestServer(type, version))
         {
@@ -215,7 +215,7 @@ public class DebuggerTests
     }
 
     [Fact]
-    public void J28_ResultSetsDerivedByRunningTheProcedure()
+    public void ResultSetsDerivedByRunningTheProcedure()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
@@ -249,7 +249,7 @@ public class DebuggerTests
     }
 
     [Fact]
-    public void J28_ResultSetDialogWhenTheCallFails()
+    public void ResultSetDialogWhenTheCallFails()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {

@@ -67,7 +67,7 @@ public class InformixTests
     [Theory]
     [InlineData("11.50.0000", typeof(ProcedureIfx))]
     [InlineData("11.70.0000", typeof(ProcedureIfx1170))]
-    public void J1_J3_ConnectionAndItsProcedureProvider(string version, Type procedures)
+    public void ConnectionAndItsProcedureProvider(string version, Type procedures)
     {
         using (TestServer server = Filled(version))
         {
@@ -85,7 +85,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J8_J9_J16_TablesColumnsAndUsers()
+    public void TablesColumnsAndUsers()
     {
         using (TestServer server = Filled("11.70.0000"))
         {
@@ -97,7 +97,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J20_ProcedureCreateDropAndAlter()
+    public void ProcedureCreateDropAndAlter()
     {
         using (TestServer server = Filled("11.50.0000"))
         {
@@ -135,7 +135,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J36_ProcedureOn1170SetsTheDebugMode()
+    public void ProcedureOn1170SetsTheDebugMode()
     {
         using (TestServer server = Filled("11.70.0000"))
         {
@@ -156,7 +156,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J20_FunctionCreateWithItsReturningClause()
+    public void FunctionCreateWithItsReturningClause()
     {
         using (TestServer server = Filled("11.50.0000"))
         {
@@ -180,7 +180,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J23_J24_TriggerAndForeignKeyClauses()
+    public void TriggerAndForeignKeyClauses()
     {
         using (TestServer server = Filled("11.50.0000"))
         {
@@ -252,7 +252,7 @@ public class InformixTests
     [Theory]
     [InlineData("11.50.0000")]
     [InlineData("11.70.0000")]
-    public void J10_J16_BrowseViewsKeysTriggersRoutinesAndPrivileges(string version)
+    public void BrowseViewsKeysTriggersRoutinesAndPrivileges(string version)
     {
         using (TestServer server = Filled(version))
         {
@@ -314,7 +314,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J21_J25_J34_AlterInPlaceGrantsAndScriptTemplates()
+    public void AlterInPlaceGrantsAndScriptTemplates()
     {
         using (TestServer server = Filled("11.70.0000"))
         {
@@ -354,7 +354,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J21_OnIds1150AProcedureAsTheCatalogHoldsItIsAlteredInPlace()
+    public void OnIds1150AProcedureAsTheCatalogHoldsItIsAlteredInPlace()
     {
         using (TestServer server = Filled("11.50.0000"))
         {
@@ -374,7 +374,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J20_J25_DdlRunsOnTheStandInAndGrantsAreRecorded()
+    public void DdlRunsOnTheStandInAndGrantsAreRecorded()
     {
         using (TestServer server = Filled("11.50.0000"))
         using (DB2Connection db = new DB2Connection(server.ConnectionString()))
@@ -422,7 +422,7 @@ public class InformixTests
     }
 
     [Fact]
-    public void J33_InformixPropertySheets()
+    public void InformixPropertySheets()
     {
         using (TestServer server = Filled("11.70.0000"))
         {

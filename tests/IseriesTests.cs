@@ -48,7 +48,7 @@ public class IseriesTests
     [InlineData("05.04.0000", "VSConnectionIv54", "I5_276")]
     [InlineData("06.01.0000", "VSConnectionIv61", "I_5_1")]
     [InlineData("07.01.0000", "VSConnectionIv71", "I_5_1")]
-    public void J3_ConnectionOfEachRelease(string version, string className, string modelVersion)
+    public void ConnectionOfEachRelease(string version, string className, string modelVersion)
     {
         using (TestServer server = Filled(version))
         {
@@ -77,7 +77,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J8_to_J13_SchemasTablesViewsIndexesKeysTriggers()
+    public void SchemasTablesViewsIndexesKeysTriggers()
     {
         using (TestServer server = Filled("06.01.0000"))
         {
@@ -106,7 +106,7 @@ public class IseriesTests
     [Theory]
     [InlineData("05.03.0000")]
     [InlineData("07.01.0000")]
-    public void J14_J15_J16_RoutinesAndPrivileges(string version)
+    public void RoutinesAndPrivileges(string version)
     {
         using (TestServer server = Filled(version))
         {
@@ -147,7 +147,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J18_J22_J24_TableAlterKeysChecksIndexesAndDrop()
+    public void TableAlterKeysChecksIndexesAndDrop()
     {
         using (TestServer server = Filled("06.01.0000"))
         {
@@ -198,7 +198,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J19_J23_ViewAndTriggerDdl()
+    public void ViewAndTriggerDdl()
     {
         using (TestServer server = Filled("07.01.0000"))
         {
@@ -227,7 +227,7 @@ public class IseriesTests
     [InlineData("05.03.0000", false)]
     [InlineData("05.04.0000", true)]
     [InlineData("06.01.0000", true)]
-    public void J20_J21_ProcedureCreateAlterDropAndFunctionDrop(string version, bool debugMode)
+    public void ProcedureCreateAlterDropAndFunctionDrop(string version, bool debugMode)
     {
         using (TestServer server = Filled(version))
         {
@@ -258,7 +258,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J20_J21_AParameterAddedToTheCatalogsProcedureIsAlteredInPlace()
+    public void AParameterAddedToTheCatalogsProcedureIsAlteredInPlace()
     {
         using (TestServer server = Filled("06.01.0000"))
         {
@@ -285,7 +285,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J25_TableGrantsInTheAlterScript()
+    public void TableGrantsInTheAlterScript()
     {
         using (TestServer server = Filled("06.01.0000"))
         {
@@ -317,7 +317,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J33_ColumnCheckAndTriggerSheets()
+    public void ColumnCheckAndTriggerSheets()
     {
         using (TestServer server = Filled("06.01.0000"))
         {
@@ -355,7 +355,7 @@ public class IseriesTests
     }
 
     [Fact]
-    public void J34_NewProcedureAndFunctionTemplates()
+    public void NewProcedureAndFunctionTemplates()
     {
         using (TestServer server = Filled("06.01.0000"))
         {

@@ -88,7 +88,7 @@ public class LuwBrowseTests
     [InlineData("09.01.0000", "VSConnectionLUWv91", "V9")]
     [InlineData("09.05.0000", "VSConnectionLUWv95", "V9")]
     [InlineData("09.07.0000", "VSConnectionLUWv97", "V9")]
-    public void J3_ConnectionOfEachVersion(string version, string className, string modelVersion)
+    public void ConnectionOfEachVersion(string version, string className, string modelVersion)
     {
         using (TestServer server = Filled(version))
         {
@@ -108,7 +108,7 @@ public class LuwBrowseTests
     }
 
     [Fact]
-    public void J8_J9_J10_SchemasTablespacesTablesAndViews()
+    public void SchemasTablespacesTablesAndViews()
     {
         using (TestServer server = Filled("09.07.0000"))
         {
@@ -130,7 +130,7 @@ public class LuwBrowseTests
     }
 
     [Fact]
-    public void J11_J12_J13_IndexesKeysConstraintsAndTriggers()
+    public void IndexesKeysConstraintsAndTriggers()
     {
         using (TestServer server = Filled("09.07.0000"))
         {
@@ -151,7 +151,7 @@ public class LuwBrowseTests
     [Theory]
     [InlineData("08.02.0000", "IN")]
     [InlineData("09.07.0000", "P")]
-    public void J14_J15_ProceduresAndFunctions(string version, string inMode)
+    public void ProceduresAndFunctions(string version, string inMode)
     {
         using (TestServer server = Filled(version))
         {
@@ -174,7 +174,7 @@ public class LuwBrowseTests
     }
 
     [Fact]
-    public void J16_J17_UsersGroupsPrivilegesAndWebServices()
+    public void UsersGroupsPrivilegesAndWebServices()
     {
         using (TestServer server = Filled("09.07.0000"))
         {

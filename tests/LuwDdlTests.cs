@@ -41,7 +41,7 @@ public class LuwDdlTests
         "<PrimaryKey Name='PK_CUSTOMER'><ColumnName>ID</ColumnName></PrimaryKey><Privilege Grantee='ALICE' GranteeType='U' INSERT='Yes' SELECT='Grant' UPDATE='Yes'/></Table>";
 
     [Fact]
-    public void J18_J24_J25_TableAlterRunsOnTheServer()
+    public void TableAlterRunsOnTheServer()
     {
         using (TestServer server = Filled())
         {
@@ -103,7 +103,7 @@ public class LuwDdlTests
     }
 
     [Fact]
-    public void J19_J23_J26_ViewAndTriggerChanges()
+    public void ViewAndTriggerChanges()
     {
         using (TestServer server = Filled())
         {
@@ -138,7 +138,7 @@ public class LuwDdlTests
     [Theory]
     [InlineData("08.02.0000")]
     [InlineData("09.07.0000")]
-    public void J20_J27_ProcedureCreateRunsInDebugModeAndDrops(string version)
+    public void ProcedureCreateRunsInDebugModeAndDrops(string version)
     {
         using (TestServer server = Filled(version))
         {
@@ -162,7 +162,7 @@ public class LuwDdlTests
     }
 
     [Fact]
-    public void J21_J25_FunctionsCreateRunAndDrop()
+    public void FunctionsCreateRunAndDrop()
     {
         using (TestServer server = Filled())
         {
@@ -230,7 +230,7 @@ public class LuwDdlTests
     }
 
     [Fact]
-    public void J22_IndexCreateAlterDropAndComments()
+    public void IndexCreateAlterDropAndComments()
     {
         using (TestServer server = Filled())
         {
@@ -279,7 +279,7 @@ public class LuwDdlTests
     [Theory]
     [InlineData("08.02.0000")]
     [InlineData("09.07.0000")]
-    public void J20_J25_ProcedureAlterGrantsAndModules(string version)
+    public void ProcedureAlterGrantsAndModules(string version)
     {
         using (TestServer server = Filled(version))
         {
@@ -334,7 +334,7 @@ public class LuwDdlTests
     }
 
     [Fact]
-    public void J26_CommentsOnTablesViewsAndRoutines()
+    public void CommentsOnTablesViewsAndRoutines()
     {
         using (TestServer server = Filled())
         {

@@ -71,7 +71,7 @@ public class PropertySheetTests
     class OtherKey : Core, IForeignKey, IConstraint, IPrimaryKey { }
 
     [Fact]
-    public void J33_ColumnAndParameterSheetsShowAndTakeValuesThroughTheGrid()
+    public void ColumnAndParameterSheetsShowAndTakeValuesThroughTheGrid()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
@@ -140,7 +140,7 @@ public class PropertySheetTests
     }
 
     [Fact]
-    public void J23_J33_TheProvidersSheetsGoIntoTheGridWithTheirDefaultsAndTakeTypedRows()
+    public void TheProvidersSheetsGoIntoTheGridWithTheirDefaultsAndTakeTypedRows()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {

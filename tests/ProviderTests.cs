@@ -72,7 +72,7 @@ public class ProviderTests
     }
 
     [Fact]
-    public void J2_InformixTestConnGivesTheServersMessage()
+    public void InformixTestConnGivesTheServersMessage()
     {
         IfxVSProvider provider = new IfxVSProvider();
         string error;

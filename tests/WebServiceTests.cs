@@ -73,7 +73,7 @@ public class WebServiceTests
     }
 
     [Fact]
-    public void J30_DeployRedeployPasswordAppAndDropDadxServices()
+    public void DeployRedeployPasswordAppAndDropDadxServices()
     {
         Model.CacheFolder = Temp("vscache");
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
@@ -140,7 +140,7 @@ public class WebServiceTests
     }
 
     [Fact]
-    public void J30_DeployProcedureAsDadxCallWithItsResultSet()
+    public void DeployProcedureAsDadxCallWithItsResultSet()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
@@ -157,7 +157,7 @@ public class WebServiceTests
     [Theory]
     [InlineData("S", "Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1")]
     [InlineData("T", "Select * from TABLE(SHOP.TAX(:AMT)) AS T")]
-    public void J30_DeployFunctionAsDadxQuery(string type, string query)
+    public void DeployFunctionAsDadxQuery(string type, string query)
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {
@@ -171,7 +171,7 @@ public class WebServiceTests
     }
 
     [Fact]
-    public void J30_DeployOnServerWithoutWebServicesTakesTheMessagePath()
+    public void DeployOnServerWithoutWebServicesTakesTheMessagePath()
     {
         Model.CacheFolder = Temp("vscache");
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000", "WebServices=no\n"))
@@ -192,7 +192,7 @@ public class WebServiceTests
     }
 
     [Fact]
-    public void J31_AspNetServicesInCSharpAndVbAndXmlDecomposeLandInTheWebSite()
+    public void AspNetServicesInCSharpAndVbAndXmlDecomposeLandInTheWebSite()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         using (new DialogAnswers())
@@ -242,7 +242,7 @@ public class WebServiceTests
     }
 
     [Fact]
-    public void J32_ConsumerTypeMapsAndInformixWrapper()
+    public void ConsumerTypeMapsAndInformixWrapper()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
         {

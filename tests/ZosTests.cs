@@ -58,7 +58,7 @@ public class ZosTests
     [InlineData("08.01.0005", "VSConnectionZv8")]
     [InlineData("09.01.0005", "VSConnectionZv9")]
     [InlineData("10.01.0005", "VSConnectionZv10")]
-    public void J3_EachVersionGetsItsConnectionTypesRowAndModel(string version, string className)
+    public void EachVersionGetsItsConnectionTypesRowAndModel(string version, string className)
     {
         using (TestServer server = new TestServer("DB2", version))
         {
@@ -77,7 +77,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J3_DebuggerLevelRaisesFeaturesUnlessTheServerHasNoDebugger()
+    public void DebuggerLevelRaisesFeaturesUnlessTheServerHasNoDebugger()
     {
         using (TestServer with = new TestServer("DB2", "09.01.0005"))
         using (TestServer without = new TestServer("DB2", "09.01.0005", "Debugger=no\n"))
@@ -90,7 +90,7 @@ public class ZosTests
     // ---- J8-J16 ----
 
     [Fact]
-    public void J8_J9_SchemasTablesAndColumns()
+    public void SchemasTablesAndColumns()
     {
         using (TestServer server = Filled())
         {
@@ -103,7 +103,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J10_ViewsTheirColumnsAndText()
+    public void ViewsTheirColumnsAndText()
     {
         using (TestServer server = Filled())
         {
@@ -115,7 +115,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J11_J12_IndexesKeysAndChecks()
+    public void IndexesKeysAndChecks()
     {
         using (TestServer server = Filled())
         {
@@ -131,7 +131,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J13_Triggers()
+    public void TriggersOfATable()
     {
         using (TestServer server = Filled())
         {
@@ -141,7 +141,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J14_ProceduresTheirParametersVersionAndSource()
+    public void ProceduresTheirParametersVersionAndSource()
     {
         using (TestServer server = Filled())
         {
@@ -155,7 +155,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J15_FunctionsTheirParametersSourceAndRunCommand()
+    public void FunctionsTheirParametersSourceAndRunCommand()
     {
         using (TestServer server = Filled())
         {
@@ -170,7 +170,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J16_UsersAndPrivileges()
+    public void UsersAndPrivileges()
     {
         using (TestServer server = Filled())
         {
@@ -187,7 +187,7 @@ public class ZosTests
     // ---- J18-J26 ----
 
     [Fact]
-    public void J18_J26_TableAlterAndDropsOfViewProcedureFunction()
+    public void TableAlterAndDropsOfViewProcedureFunction()
     {
         using (TestServer server = Filled())
         {
@@ -239,7 +239,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J19_J20_ProcedureCreateAndVersionsAddReplaceAlterDrop()
+    public void ProcedureCreateAndVersionsAddReplaceAlterDrop()
     {
         using (TestServer server = Filled())
         {
@@ -277,7 +277,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J20_AlterRebuildOfAnExternalProcedureGoesThroughTheBuild()
+    public void AlterRebuildOfAnExternalProcedureGoesThroughTheBuild()
     {
         using (TestServer server = Filled())
         {
@@ -294,7 +294,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J23_J24_GrantsAndCommentsAreRecordedInTheCatalog()
+    public void GrantsAndCommentsAreRecordedInTheCatalog()
     {
         using (TestServer server = Filled())
         {
@@ -328,7 +328,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J15_AScalarFunctionRunsAsTheCatalogRecordsIt()
+    public void AScalarFunctionRunsAsTheCatalogRecordsIt()
     {
         using (TestServer server = Filled())
         {
@@ -340,7 +340,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J3_TheModelConnectionKeepsItsPlatform()
+    public void TheModelConnectionKeepsItsPlatform()
     {
         using (TestServer server = new TestServer("DB2", "09.01.0005"))
         {
@@ -358,7 +358,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J33_TheZosSheetsShowTheirOwnProperties()
+    public void TheZosSheetsShowTheirOwnProperties()
     {
         using (TestServer server = new TestServer("DB2", "09.01.0005"))
         {
@@ -379,7 +379,7 @@ public class ZosTests
     const string Build = "CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y DECIMAL(9,2)) LANGUAGE SQL WLM ENVIRONMENT WLMENV1 BEGIN SET Y = X + 1; END";
 
     [Fact]
-    public void J27_BuildRebuildAndDropThroughDsntpsmpWithTheSavedOptions()
+    public void BuildRebuildAndDropThroughDsntpsmpWithTheSavedOptions()
     {
         using (TestServer server = Filled())
         {
@@ -403,7 +403,7 @@ public class ZosTests
     [InlineData("09.01.0005", true)]
     [InlineData("08.01.0005", false)]
     [InlineData("09.01.0005", false)]
-    public void J27_GrantAndAlterAfterABuildRunAsPlainStatements(string version, bool build)
+    public void GrantAndAlterAfterABuildRunAsPlainStatements(string version, bool build)
     {
         using (TestServer server = Filled(version))
         {
@@ -430,7 +430,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J27_AFailedBuildReportsTheUtilitysMessages()
+    public void AFailedBuildReportsTheUtilitysMessages()
     {
         using (TestServer server = Filled())
         {
@@ -446,7 +446,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J27_ScriptsRunWithTheirOptionsAndRefreshTheWlmEnvironment()
+    public void ScriptsRunWithTheirOptionsAndRefreshTheWlmEnvironment()
     {
         using (TestServer server = Filled())
         {
@@ -463,7 +463,7 @@ public class ZosTests
     }
 
     [Fact]
-    public void J27_DebugModeIsSetAroundAStatementAndItsFailureIsOnlyTraced()
+    public void DebugModeIsSetAroundAStatementAndItsFailureIsOnlyTraced()
     {
         using (TestServer server = Filled())
         {
@@ -480,7 +480,7 @@ public class ZosTests
     // ---- J34 ----
 
     [Fact]
-    public void J34_NewProcedureAndUdfTemplates()
+    public void NewProcedureAndUdfTemplates()
     {
         using (TestServer server = new TestServer("DB2", "09.01.0005"))
         {
