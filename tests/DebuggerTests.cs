@@ -14,7 +14,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioIde;
 using Xunit;
 
-/// <summary>Issue 10: debugging a procedure (J29) and a procedure's result sets (J28).</summary>
+/// <summary>Debugging a procedure and a procedure's result sets.</summary>
 [Collection("IDE stand-in")]
 public class DebuggerTests
 {

@@ -10,7 +10,7 @@ using Microsoft.VisualStudio.Data;
 using Xunit;
 using static TestServer;
 
-/// <summary>Issue 8: an Informix connection made as the IDE makes it, its catalog and its DDL.</summary>
+/// <summary>An Informix connection made as the IDE makes it, its catalog and its DDL.</summary>
 public class InformixTests
 {
     static readonly string[] Catalog =

@@ -12,7 +12,7 @@ using IBM.Data.Tools.Utilities.Common;
 using Microsoft.VisualStudio.Data;
 using Xunit;
 
-/// <summary>Issue 7: IBM i connections as the IDE makes them, their catalog, DDL and templates.</summary>
+/// <summary>IBM i connections as the IDE makes them, their catalog, DDL and templates.</summary>
 public class IseriesTests
 {
     static TestServer Filled(string version)
@@ -118,7 +118,7 @@ public class IseriesTests
             Assert.Contains("AMT", Read(c.FuncFolderProvider.GetDataReaderDbObjectDetails("SHOP", "TAX"), "PARMNAME"));
             Assert.Equal("RETURN AMT * 0.2", c.FuncFolderProvider.GetSource("SHOP", "TAX"));
 
-            // J15: the run command of a scalar function takes its argument and returns the value
+            // the run command of a scalar function takes its argument and returns the value
             VSCommand run = c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX", "TAX");
             Assert.Equal("Select SHOP.TAX(?) from SYSIBM.SYSDUMMY1", run.DbCommandInst.CommandText);
             Assert.Equal("AMT", run.DbCommandInst.Parameters[0].ParameterName);

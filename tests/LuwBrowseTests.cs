@@ -7,7 +7,7 @@ using Microsoft.VisualStudio.Data;
 using Xunit;
 using static TestServer;
 
-/// <summary>Issue 4: an LUW connection made as the IDE makes it, and its providers browsing the catalog.</summary>
+/// <summary>An LUW connection made as the IDE makes it, and its providers browsing the catalog.</summary>
 public class LuwBrowseTests
 {
     internal static readonly string[] Catalog =

@@ -7,7 +7,7 @@ using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2;
 using Xunit;
 
-/// <summary>Issue 5: DDL from the LUW providers for objects in the model's XML form, run on the stand-in server.</summary>
+/// <summary>DDL from the LUW providers for objects in the model's XML form, run on the stand-in server.</summary>
 public class LuwDdlTests
 {
     /// <summary>A model object from its XML form, as the designer hands it over.</summary>

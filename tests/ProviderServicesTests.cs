@@ -7,7 +7,7 @@ using IBM.Data.Tools.Provider.DB2;
 using IBM.Data.Tools.Provider.DB2.Informix;
 using Xunit;
 
-/// <summary>Issue 11: parameter type maps, connection strings, data adapters and derived parameters.</summary>
+/// <summary>Parameter type maps, connection strings, data adapters and derived parameters.</summary>
 public class ProviderServicesTests
 {
     static T OnConnection<T>(TestServer server, Func<DB2VSProvider, VSConnection, T> action)

@@ -52,7 +52,7 @@ sealed class DialogAnswers : IDisposable
     }
 }
 
-/// <summary>Issue 9: DADX web services on the server, ASP.NET services in the web site, type maps.</summary>
+/// <summary>DADX web services on the server, ASP.NET services in the web site, type maps.</summary>
 [Collection("IDE stand-in")]
 public class WebServiceTests
 {

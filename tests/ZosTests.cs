@@ -14,7 +14,7 @@ using Microsoft.VisualStudio.Data;
 using Xunit;
 using static TestServer;
 
-/// <summary>Issue 6: z/OS connections, catalog browsing, DDL, the procedure build through DSNTPSMP, scripts and templates.</summary>
+/// <summary>z/OS connections, catalog browsing, DDL, the procedure build through DSNTPSMP, scripts and templates.</summary>
 public class ZosTests
 {
     /// <summary>A z/OS server of the version with the example's catalog rows (example/zos-server.sql).</summary>
@@ -50,7 +50,7 @@ public class ZosTests
         }
     }
 
-    // ---- J3 ----
+    // ---- connections ----
 
     [Theory]
     [InlineData("06.01.0000", "VSConnectionZv6")]
@@ -87,7 +87,7 @@ public class ZosTests
         }
     }
 
-    // ---- J8-J16 ----
+    // ---- catalog ----
 
     [Fact]
     public void SchemasTablesAndColumns()
@@ -184,7 +184,7 @@ public class ZosTests
         }
     }
 
-    // ---- J18-J26 ----
+    // ---- DDL ----
 
     [Fact]
     public void TableAlterAndDropsOfViewProcedureFunction()
@@ -350,7 +350,7 @@ public class ZosTests
         }
     }
 
-    // ---- J33 ----
+    // ---- property sheets ----
 
     static string[] Shown(object sheet)
     {
@@ -374,7 +374,7 @@ public class ZosTests
         }
     }
 
-    // ---- J27 ----
+    // ---- build and scripts ----
 
     const string Build = "CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y DECIMAL(9,2)) LANGUAGE SQL WLM ENVIRONMENT WLMENV1 BEGIN SET Y = X + 1; END";
 
@@ -477,7 +477,7 @@ public class ZosTests
         }
     }
 
-    // ---- J34 ----
+    // ---- templates ----
 
     [Fact]
     public void NewProcedureAndUdfTemplates()
