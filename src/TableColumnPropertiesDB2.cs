@@ -56,12 +56,12 @@ namespace IBM.Data.Tools.Provider.DB2
         /// The counter is static, so it is shared by all instances and never reset. The third call
         /// in a process gives the localized prefix followed by 3.
         /// </summary>
-        static int ce = 0;
+        static int columnId = 0;
         [Browsable(false)]
         private string GetDefaultName()
         {
-            ce++;
-            return CNLS.loadString("DEFAULT_COL_NAME") + ce;
+            columnId++;
+            return CNLS.loadString("DEFAULT_COL_NAME") + columnId;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace IBM.Data.Tools.Provider.DB2
         public ArrayList compatibleDTypes_Graphic;
         public ArrayList compatibleDTypes_Binary;
         public ArrayList compatibleDTypes_Date;
-        private static int ct = 0;
+        private static int columnId = 0;
 
         public TableColumnPropertiesIfx(VSConnection vsConn) : base (vsConn)
 		{
@@ -58,8 +58,8 @@ namespace IBM.Data.Tools.Provider.DB2
 			// The counter is static and shared by all instances, so numbers keep rising across
 			// every column created in the process; the third call returns the localized default
 			// name followed by 3.
-			ct++;
-			string sName = CNLS.loadString("DEFAULT_COL_NAME") + ct;
+			columnId++;
+			string sName = CNLS.loadString("DEFAULT_COL_NAME") + columnId;
 			return sName;
 		}
 

@@ -9,22 +9,22 @@ namespace IBM.Data.Tools.Provider.DB2
 
 	public class UniqueKeyPropertiesDB2 : UniqueKeyProperties
 	{
-		private UniqueKey asObj;
+		private UniqueKey m_uniqueKey;
 
 		public UniqueKeyPropertiesDB2() : base()
 		{
-			asObj = new UniqueKey();
+			m_uniqueKey = new UniqueKey();
 			// The virtual call runs before subclass constructors, so an override must not rely on
 			// its own fields.
-			asObj.Name = GetANewName();
+			m_uniqueKey.Name = GetANewName();
 		}
 
 		public UniqueKeyPropertiesDB2(UniqueKey key) : base()
 		{
-			asObj = key;
+			m_uniqueKey = key;
 			// An existing key passed in always starts with an empty name rather than keeping its
 			// own or getting a generated one.
-			asObj.Name = "";
+			m_uniqueKey.Name = "";
 		}
 
 		public virtual string GetANewName()
@@ -35,8 +35,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		[Browsable(false)]
 		public override IUniqueKey ContainedObject
 		{
-			get { return asObj; }
-			set { asObj = (UniqueKey) value; }
+			get { return m_uniqueKey; }
+			set { m_uniqueKey = (UniqueKey) value; }
 		}
 
 		[
@@ -48,18 +48,18 @@ namespace IBM.Data.Tools.Provider.DB2
 
 		public override string Name
 		{
-			get { return asObj.Name; }
+			get { return m_uniqueKey.Name; }
 			set 
 			{ 
 				// Null and blank or whitespace-only input both store null; other text is passed
 				// through a.c first.
 				if (value == null)
-					asObj.Name = null;
+					m_uniqueKey.Name = null;
 				else
 					if (value.Trim().Length == 0)
-						asObj.Name = null;
+						m_uniqueKey.Name = null;
 					else
-						asObj.Name = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
+						m_uniqueKey.Name = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
 			}
 		}
 
@@ -72,8 +72,8 @@ namespace IBM.Data.Tools.Provider.DB2
 		]
 		public override bool IsUnique
 		{
-			get { return asObj.IsUnique(); }
-			set { asObj.SetUnique(value); }
+			get { return m_uniqueKey.IsUnique(); }
+			set { m_uniqueKey.SetUnique(value); }
 		}
 
 		[
@@ -86,14 +86,14 @@ namespace IBM.Data.Tools.Provider.DB2
 		]
 		public override SortedList Columns
 		{
-			get { return (asObj.ListOfColumns); }
+			get { return (m_uniqueKey.ListOfColumns); }
 			set 
 			{ 
 				// Both branches just assign the value, so null is stored as null.
 				if (value == null)
-					asObj.ListOfColumns = null;
+					m_uniqueKey.ListOfColumns = null;
 				else
-					asObj.ListOfColumns = value;
+					m_uniqueKey.ListOfColumns = value;
 			}
 		}	
 	}

@@ -29,7 +29,7 @@ namespace IBM.Data.Tools.Provider.DB2
         private const int TraceDataInfo = 2;
 
         // private member variables
-        private readonly string cv = "\r\n" + Core.StatementSeparator;
+        private readonly string separatorLine = "\r\n" + Core.StatementSeparator;
         private VSConnection conn;
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     stmt += this.GetDropDDL(source);
                     // A deleted index yields only the DROP and a statement separator; nothing is
                     // recreated.
-                    stmt = stmt + "\r\n" + cv + "\r\n";
+                    stmt = stmt + "\r\n" + separatorLine + "\r\n";
                 }
                 else if (source.ActionFlag == DB2Index.ACTION_FLAG.NEW.ToString())
                 {
@@ -156,7 +156,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     // so the separator between the two statements keeps them as separate
                     // statements in the script.
                     stmt += this.GetDropDDL(source);
-                    stmt = stmt + "\r\n" + cv + "\r\n";
+                    stmt = stmt + "\r\n" + separatorLine + "\r\n";
                     stmt += this.GetCreateDDL(source);
                 }
                 else if (source.ActionFlag == DB2Index.ACTION_FLAG.RENAMED.ToString())
@@ -164,7 +164,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     // As in the modified case, a separator is placed between the DROP and the
                     // CREATE so they remain separate statements in the script.
                     stmt += this.GetDropDDL(source);
-                    stmt = stmt + "\r\n" + cv + "\r\n";
+                    stmt = stmt + "\r\n" + separatorLine + "\r\n";
                     stmt += this.GetCreateDDL(source);
                 }
             }
@@ -200,7 +200,7 @@ namespace IBM.Data.Tools.Provider.DB2
                         string drop = this.GetDropDDL(dbObject);
                         if (drop.Length > 0)
                         {
-                            stmt = stmt + drop + "\r\n" + cv + "\r\n";
+                            stmt = stmt + drop + "\r\n" + separatorLine + "\r\n";
                         }
                     }
                 }
@@ -245,7 +245,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     {
                         // A non-empty list starts with a separator line, so the create script can
                         // follow earlier statements directly.
-                        stmt = stmt + "\r\n" + cv + "\r\n";
+                        stmt = stmt + "\r\n" + separatorLine + "\r\n";
                     }
 
                     foreach (IIndex dbObject in listOfDbObjects)
@@ -477,17 +477,17 @@ namespace IBM.Data.Tools.Provider.DB2
             string xCreateIndex = "";
             string xComment = "";
             string xBlank = "";
-            xBlank += "\r\n" + cv + "\r\n";
+            xBlank += "\r\n" + separatorLine + "\r\n";
             xCreateIndex += "CREATE " + unique + " INDEX " + formattedIndName + " ON ";
             // Pattern, namespace and SQL type are inserted as they are; no quote escaping is
             // applied to the pattern here.
-            xCreateIndex += formattedTableName + "(" + columnName + ")  GENERATE KEY USING XMLPATTERN '" + declareNamespace + groupByDefaultClause + "' AS SQL " + sIndexType + cv;
+            xCreateIndex += formattedTableName + "(" + columnName + ")  GENERATE KEY USING XMLPATTERN '" + declareNamespace + groupByDefaultClause + "' AS SQL " + sIndexType + separatorLine;
             xComment = "";
             // A comment statement, when present, follows the CREATE and gets its own separator.
             xComment = this.GetComments(idx);
             if (xComment != null && xComment.Trim().Length > 0)
             {
-                xComment += cv;
+                xComment += separatorLine;
             }
 
             // The XML index DDL is preceded by a blank separator line, unlike the ordinary index
@@ -624,13 +624,13 @@ namespace IBM.Data.Tools.Provider.DB2
                     unique = " UNIQUE ";
                 }
 
-                stmt = stmt + "CREATE " + unique + " INDEX " + (commonName) + " ON " + (indexName) + "(" + tableAnd + ") " + dropRule + "\r\n" + cv;
+                stmt = stmt + "CREATE " + unique + " INDEX " + (commonName) + " ON " + (indexName) + "(" + tableAnd + ") " + dropRule + "\r\n" + separatorLine;
                 comments = "";
                 comments = this.GetComments(idx);
 
                 if (comments != null && comments.Trim().Length > 0)
                 {
-                    comments += cv;
+                    comments += separatorLine;
                 }
 
                 stmt = stmt + comments + "\r\n";

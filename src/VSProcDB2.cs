@@ -27,7 +27,7 @@ namespace IBM.Data.Tools.Provider.DB2
 	{
 
     public string statementSeparator;
-    private VSConnection bt;
+    private VSConnection vsConn;
     public string validationErrors = "";
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.Provider.DB2
     public VSProcDB2(VSConnection vsConnection)
       : base(vsConnection)
 		{
-      bt = (VSConnection)vsConnection;
+      vsConn = (VSConnection)vsConnection;
 			statementSeparator = Core.StatementSeparator;
 		}
 
@@ -168,9 +168,9 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // On LUW 9.7 and later the drop is kept only when isKeepDropDDL says so. Otherwise
             // everything built so far, including the errors-off marker, is discarded.
-            if (bt.DataConn.DbPlatformName.Equals("UW"))
+            if (vsConn.DataConn.DbPlatformName.Equals("UW"))
             {
-              UIUtilities.getDBMajorMinorVersion(bt.DataConn.ServerVersion, out majorVer, out minorVer);
+              UIUtilities.getDBMajorMinorVersion(vsConn.DataConn.ServerVersion, out majorVer, out minorVer);
               if (majorVer > 9 || (majorVer == 9 && minorVer >= 7))
               {
                 if (!((LUW.ProcedureLUWv97)this).isKeepDropDDL(dbOrig, dbNew))
@@ -183,7 +183,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // Only major version 9 with minor 7 or more takes this path. Other versions, including
             // majors above 9, use GetCreateDDL.
-            if (bt.DataConn.DbPlatformName.Equals("UW") && majorVer == 9 && minorVer >= 7)
+            if (vsConn.DataConn.DbPlatformName.Equals("UW") && majorVer == 9 && minorVer >= 7)
               ddl += ((LUW.ProcedureLUWv9)this).GetCreateDDLForAlter(dbOrig, dbNew);
             else
               ddl += GetCreateDDL(newDbObject);
@@ -353,16 +353,16 @@ namespace IBM.Data.Tools.Provider.DB2
         return comment;
       }
 
-      IBM.Data.Tools.IBMObjects.Routine newAkObj = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
+      IBM.Data.Tools.IBMObjects.Routine routine = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
 
       // Objects that are not ak and have no specific name produce null.
-      if (newAkObj != null)
+      if (routine != null)
 			{
         comment += "COMMENT ON PROCEDURE ";
         // The schema qualifier is left out when af returns null or empty.
-        if (!string.IsNullOrEmpty(newAkObj.SchemaName))
-          comment = comment + newAkObj.SchemaName + ".";
-        comment = comment + newAkObj.GetQuotedName() +
+        if (!string.IsNullOrEmpty(routine.SchemaName))
+          comment = comment + routine.SchemaName + ".";
+        comment = comment + routine.GetQuotedName() +
               " IS '" + SQLIdentifierFormatter.FormatUserComment(inputDbObj.Comment) + "'\r\n" + terminator + "\r\n";
 			}
 

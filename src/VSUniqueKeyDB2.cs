@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		/// Change branch sets it only around its own drop and clears it before adding.
 		/// </summary>
 		protected bool useOriginalNameForDrop = false;
-        private string cn;
+        private string statementSeparator;
 #endregion
 
 #region implement VSUniqueKey
@@ -26,7 +26,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		public VSUniqueKeyDB2(VSConnection vsConnection)
 			: base(vsConnection)
 		{
-            cn = IBMObjects.Core.StatementSeparator;
+            statementSeparator = IBMObjects.Core.StatementSeparator;
 		}
 		public override void CreateUIParamPropertyInst()
 		{

@@ -18,7 +18,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
     public class FunctionIfx : VSFunc
 	{
    
-        private string dz = "";    
+        private string validationErrors = "";    
         public FunctionIfx( VSConnection vsConnection ) : base( vsConnection )
 		{
 			NameColumnName = "SIGNATURE";				
@@ -100,22 +100,22 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
         public override string GetCreateDDL(IFunction dbObject)
         {
-            // dz gathers validation messages for one DDL build and is reset at the start of each
+            // validationErrors gathers validation messages for one DDL build and is reset at the start of each
             // build; getPrivilegesSQL and constructAlterPrivilegesSql add to it as well.
-            dz = "";
+            validationErrors = "";
             string createDDL = "";
             UserDefinedFunction dataObject = dbObject as UserDefinedFunction;
             DataConn dataConn = dataObject.Parent as DataConn;
 
             if (string.IsNullOrEmpty(dataObject.Name))
-                dz = dz + CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
+                validationErrors = validationErrors + CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
 
             string signatureError = "";
             // Signature errors do not stop the build; they join the other messages so all of them
             // are reported together.
             string signature = dataObject.GetSignature(dataConn.VsConnInst, out signatureError);
             if (!String.IsNullOrEmpty(signatureError))
-                dz += signatureError;
+                validationErrors += signatureError;
 
             createDDL = "CREATE FUNCTION " + signature + "\r\n";
             String retClause = getRtnClauseSQL(dbObject);
@@ -133,7 +133,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             else
             {
-                dz = dz + CNLS.loadString("FD_USER_ERROR_NO_RTNTYPES") + "\r\n";
+                validationErrors = validationErrors + CNLS.loadString("FD_USER_ERROR_NO_RTNTYPES") + "\r\n";
             }
 
             if (!String.IsNullOrEmpty(dataObject.GetSpecificName()))
@@ -174,14 +174,14 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 createDDL += "\r\n" + Core.StatementSeparator;
             }
 
-            if (dz.Length != 0)
+            if (validationErrors.Length != 0)
             {
                 // Trace message
-                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.ProviderMisc).TraceError, dz);
-                VsaiDB2Trace.FncData(450, 1, dz);
+                VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.ProviderMisc).TraceError, validationErrors);
+                VsaiDB2Trace.FncData(450, 1, validationErrors);
 
                 // Throw an exception - add necessary header information before doing so
-                throw new VSCreateDDLException(dz, createDDL);
+                throw new VSCreateDDLException(validationErrors, createDDL);
             }
             return createDDL;
         }
@@ -205,8 +205,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 if (e.Message != null && e.Message.Length != 0)
                 {
-                    dz += CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
-                    dz += e.Message + "\r\n";
+                    validationErrors += CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
+                    validationErrors += e.Message + "\r\n";
                     privilegeSql += e.DDL;
                 }
                 VsaiDB2Trace.FncData(449, 1, e.StackTrace);
@@ -327,7 +327,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         public override string GetAlterDDL(IFunction oldDbObject, IFunction newDbObject)
         {
             string returnValue = null;
-            dz = "";
+            validationErrors = "";
             UserDefinedFunction newFn = null;
             UserDefinedFunction oldFn = null;
 
@@ -380,11 +380,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 // Messages collected by GetCreateDDL or the privilege builder are thrown from
                 // finally, together with the script built so far. The exception from GetCreateDDL
                 // is already caught above, so this is the point where it reaches the caller.
-                if (!string.IsNullOrEmpty(dz))
+                if (!string.IsNullOrEmpty(validationErrors))
                 {
-                    VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.ProviderFunction).TraceError, dz);
-                    VsaiDB2Trace.FncData(448, 3, dz);
-                    throw new VSCreateDDLException(dz, returnValue);
+                    VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.ProviderFunction).TraceError, validationErrors);
+                    VsaiDB2Trace.FncData(448, 3, validationErrors);
+                    throw new VSCreateDDLException(validationErrors, returnValue);
                 }
             }
 
@@ -541,8 +541,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 if (e.Message != null && e.Message.Length != 0)
                 {
-                    dz += CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
-                    dz += e.Message + "\r\n";
+                    validationErrors += CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
+                    validationErrors += e.Message + "\r\n";
                     privilegeSql += e.DDL;
                     VsaiDB2Trace.FncData(447, 1, e.StackTrace);
                 }

@@ -9,7 +9,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 {
   public class FunctionLUWv97 : FunctionLUW
   {
-    private const string fm = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504" ;
+    private const string IgnoreModuleImplementation = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504" ;
 
     public FunctionLUWv97(VSConnection vsConnection)
       : base(vsConnection)
@@ -51,9 +51,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
           "' and routineschema = '" + sqlLiteral(sownerls[0]) + "'";
       if (sownerls.Length > 1)
       {
-        // When the second part equals fm, no module condition is added, so routines in any module
+        // When the second part equals IgnoreModuleImplementation, no module condition is added, so routines in any module
         // or none can match.
-        if (! fm.Equals(sownerls[1]))
+        if (! IgnoreModuleImplementation.Equals(sownerls[1]))
         {
           sqlText += " and ROUTINEMODULENAME = '" + sqlLiteral(sownerls[1]) + "'";
 
@@ -147,7 +147,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         " and rowtype !='C' and rowtype !='R' and ROUTINETYPE = 'F'";
       if (owner.Length > 1)
       {
-        if (! fm.Equals(owner[1]))
+        if (! IgnoreModuleImplementation.Equals(owner[1]))
         {
           // The module is matched by looking up its id from its schema and name in SYSCAT.MODULES.
           criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
@@ -184,7 +184,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         " and rowtype ='R'";
       if (owner.Length > 1)
       {
-        if (! fm.Equals(owner[1]))
+        if (! IgnoreModuleImplementation.Equals(owner[1]))
         {
           criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
         }
@@ -215,7 +215,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
       criteria = " where RTRIM(ROUTINESCHEMA) = '"+sqlLiteral(schemaName)+"' and RTRIM(SPECIFICNAME) = '"+sqlLiteral(uniqueName)+ "' and ROUTINETYPE = 'F'";
       if (owner.Length > 1)
       {
-        if (! fm.Equals(owner[1]))
+        if (! IgnoreModuleImplementation.Equals(owner[1]))
         {
           criteria += " and ROUTINEMODULEID = (SELECT MODULEID FROM SYSCAT.MODULES WHERE MODULESCHEMA = '" + sqlLiteral(schemaName.Trim()) + "' AND MODULENAME = '" + sqlLiteral(owner[1].Trim()) + "')";
         }

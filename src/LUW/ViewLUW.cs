@@ -13,7 +13,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
     /// </summary>
     public class ViewLUW : VSViewDB2
     {
-        String fs = "";
+        String validationErrors = "";
         public ViewLUW(VSConnection vsConnection)
             : base(vsConnection)
         {
@@ -122,9 +122,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         {
             string privSql = "", trigSql = "";
             string ddl_comment = "";
-            // fs is instance state shared with the helper methods, so it must be reset at the
+            // validationErrors is instance state shared with the helper methods, so it must be reset at the
             // start of every call.
-            fs = "";
+            validationErrors = "";
             IView local = oldObj as IView;
             IView local2 = newObj as IView;
             if (local.GetDefinitionText() != null)
@@ -171,19 +171,19 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                     ddl_comment = ddl_comment + "\n\r" + privSql;
                 }
             }
-            // Errors collected in fs by CheckTrigger or CheckPrivilege are raised together with
+            // Errors collected in validationErrors by CheckTrigger or CheckPrivilege are raised together with
             // the partial script, so the caller gets both the messages and the DDL built so far.
-            if (fs == null || fs.Trim().Length == 0)
+            if (validationErrors == null || validationErrors.Trim().Length == 0)
             {
                 return ddl_comment;
             }
             else
-                throw new VSCreateDDLException(fs, ddl_comment);
+                throw new VSCreateDDLException(validationErrors, ddl_comment);
         }
 
         /// <summary>
         /// Returns the trigger ALTER script, or null when there is no connection or trigger
-        /// provider. A VSCreateDDLException with a message adds that message to fs and keeps its
+        /// provider. A VSCreateDDLException with a message adds that message to validationErrors and keeps its
         /// partial DDL. Any other exception is only traced.
         /// </summary>
         string CheckTrigger(IView oldPro, IView newPro)
@@ -212,9 +212,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             {
                 if (e.Message != null && e.Message.Length > 0)
                 {
-                    this.fs += e.Message;
+                    this.validationErrors += e.Message;
                     DDLs = e.DDL;
-                    VsaiDB2Trace.FncData(600, 1, fs);
+                    VsaiDB2Trace.FncData(600, 1, validationErrors);
                     VsaiDB2Trace.FncData(600, 2, DDLs);
                 }
 
@@ -258,12 +258,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             {
                 if (e.Message != null && e.Message.Length > 0)
                 {
-                    // A privilege failure prefixes fs with a localized heading before the
+                    // A privilege failure prefixes validationErrors with a localized heading before the
                     // exception message.
-                    this.fs = this.fs + CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
-                    this.fs += e.Message;
+                    this.validationErrors = this.validationErrors + CNLS.loadString("USER_ERROR_PRIVILEGE_DEF") + "\r\n";
+                    this.validationErrors += e.Message;
                     DDLs = e.DDL;
-                    VsaiDB2Trace.FncData(599, 1, fs);
+                    VsaiDB2Trace.FncData(599, 1, validationErrors);
                     VsaiDB2Trace.FncData(599, 2, DDLs);
                 }
 

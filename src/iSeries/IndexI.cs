@@ -13,7 +13,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         /// Appended after each generated DDL statement so the drop and create run as separate
         /// statements.
         /// </summary>
-        string dr = "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator;
+        string separatorLine = "\r\n" + IBM.Data.Tools.IBMObjects.Core.StatementSeparator;
         
 		public IndexI(VSConnection vsConnection) : base(vsConnection) { UIMaxLength = 128; }
 
@@ -90,8 +90,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 // new one, in that order, each followed by the statement separator.
                 if(isDeferAlter)
                 {
-                    dropDDL = base.GetDropDDL(oldDbObject) + dr;
-                    createDDL = base.GetCreateDDL(newDbObject) + dr;
+                    dropDDL = base.GetDropDDL(oldDbObject) + separatorLine;
+                    createDDL = base.GetCreateDDL(newDbObject) + separatorLine;
                 }
                 // When the objects differ but none of the checked properties did, both strings are
                 // still empty and an empty script is returned.

@@ -11,7 +11,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
     /// </summary>
     public class PrimaryKeyI : VSPrimaryKeyDB2
     {
-    private string dm;
+    private string statementSeparator;
 
 	/// <summary>
 	/// <para>The class constructor.</para>
@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	{
 	    // Names shown in the UI are limited to 128 characters.
 	    this.UIMaxLength = 128;
-	    dm = Core.StatementSeparator;
+	    statementSeparator = Core.StatementSeparator;
 	}
 
 	public override VSCommand GetDbObjectDetails(string schemaName, string uniqueName )
@@ -104,7 +104,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		if (table != null)
 		{
 		    dropDDL = "ALTER TABLE " + NameFormatter.FormatQualifiedName(table.SchemaName, table.Name, null);
-		    alterDDL = "\r\n" + dm + "\r\n";
+		    alterDDL = "\r\n" + statementSeparator + "\r\n";
 		    // The statement starts with the separator and the ALTER TABLE prefix, followed by the
 		    // drop text, and then receives " ADD " and the create clause below.
 		    alterDDL = alterDDL + dropDDL + "\n\r" + dropExp;

@@ -10,7 +10,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	public class ViewI : VSViewDB2
 	{
 		///<summary> Holds the validation messages collected while producing the ALTER DDL </summary>
-		private String dv = "";
+		private String validationErrors = "";
 
 		public ViewI(Common.VSConnection vsConnection) : base(vsConnection)
 		{
@@ -224,11 +224,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			String nameCompareError = "";
 
 			nameCompareError = Utilities.Common.CNLS.loadString("SQLVIEW_VIEW_VALID_MISSING_NAME");
-			// The message is collected in dv rather than thrown here; GetAlterDDL checks dv after
+			// The message is collected in validationErrors rather than thrown here; GetAlterDDL checks validationErrors after
 			// the whole script has been built.
 			if (newView.Name.Trim().Length == 0)
 			{
-				dv = dv + nameCompareError + "\r\n";
+				validationErrors = validationErrors + nameCompareError + "\r\n";
 			}
 			return sqlTemp;
 		}
@@ -246,9 +246,9 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			String sqlAlterDrop		= "";
 			String alterSQL			= "";
 			String privilegessql;
-			// dv is reset on each call so that messages from an earlier call never cause an
+			// validationErrors is reset on each call so that messages from an earlier call never cause an
 			// exception on this one.
-			dv = "";
+			validationErrors = "";
 			
 			IBM.Data.Tools.IBMObjects.View oldView;
 			IBM.Data.Tools.IBMObjects.View newView;
@@ -291,9 +291,9 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// Any collected validation message is thrown together with the script built so far, so
 			// the caller receives both.
-			if(dv != null && dv.Trim().Length > 0)
+			if(validationErrors != null && validationErrors.Trim().Length > 0)
 			{
-				throw new Common.VSCreateDDLException(dv,alterSQL);
+				throw new Common.VSCreateDDLException(validationErrors,alterSQL);
 			}
 			return alterSQL;
 		}

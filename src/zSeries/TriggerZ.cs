@@ -4,8 +4,8 @@ using IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.zSeries {
     public class TriggerZ : VSTriggerDB2 {
-        private VSConnection bd;
-        public TriggerZ(VSConnection vsConnection) : base(vsConnection) { bd = vsConnection; }
+        private VSConnection vsConn;
+        public TriggerZ(VSConnection vsConnection) : base(vsConnection) { vsConn = vsConnection; }
         public override void CreateUIParamPropertyInst() {
             UIParamPropertiesInst = new TriggerPropertiesZ(VsConnectionInst.DataConn);
         }
@@ -45,7 +45,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries {
             // quoted name is appended to the connection's prefix; for example, AB'C becomes
             // 'AB''C'.
             if (schemaName != null && schemaName.Trim().Length > 0) {
-                thisQuery = bd.SetCurrentSchemaSQL + "'" + schemaName.Replace("'", "''") + "'";
+                thisQuery = vsConn.SetCurrentSchemaSQL + "'" + schemaName.Replace("'", "''") + "'";
             }
             VsaiDB2Trace.FncData(651, 1, thisQuery);
             return thisQuery;

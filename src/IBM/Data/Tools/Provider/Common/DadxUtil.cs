@@ -21,7 +21,7 @@ namespace IBM.Data.Tools.Provider.Common
 		/// <summary>
 		/// Shared across all callers of this class.
 		/// </summary>
-		internal static DB2DataAdapter dg;
+		internal static DB2DataAdapter dataAdapter;
 
 		static internal bool genDadxTemplate(IBMWebServiceDlg wsUI, out XmlDocument assemblyDocDoc)
 		{
