@@ -16,7 +16,7 @@ using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Provider.Package.Common;
 // DB2 provider specific
 using DBProc = IBM.Data.Tools.IBMObjects.IProcedure;
-using xmlutl = IBM.Data.Tools.db2vcxml.ScriptSettings;
+using ScriptSettings = IBM.Data.Tools.db2vcxml.ScriptSettings;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
@@ -267,8 +267,8 @@ namespace IBM.Data.Tools.Provider.DB2
 					return null;
 				}
 
-				// "@" is the fallback terminator when xmlutl.r returns false.
-				if (!xmlutl.TryGetStatementTerminator(out terminator))
+				// "@" is the fallback terminator when ScriptSettings.TryGetStatementTerminator returns false.
+				if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A null or blank comment yields null, so no COMMENT statement is produced.
@@ -310,7 +310,7 @@ namespace IBM.Data.Tools.Provider.DB2
 					return null;
 				}
 
-				if (!xmlutl.TryGetStatementTerminator(out terminator))
+				if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A statement is produced only when the comment differs between the two objects.

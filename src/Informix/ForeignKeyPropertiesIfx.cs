@@ -6,7 +6,6 @@ using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
 using IBM.Data.Tools.Utilities.Common;
 using IBM.Data.Tools.db2vcmui.nongui.utilities;
-using IfxNameUtilities = IBM.Data.Tools.db2vcmui.nongui.utilities.IdentifierUtilities;
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
 	/// <summary>
@@ -69,9 +68,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				{
 					if(value.Trim().Length != 0)
 					{
-						// Non-blank names pass through IfxNameUtilities.c before being stored, so
+						// Non-blank names pass through IdentifierUtilities.ToCatalogName before being stored, so
 						// the stored value may differ from what was typed.
-						_key.Name = IfxNameUtilities.ToCatalogName(value);
+						_key.Name = IdentifierUtilities.ToCatalogName(value);
 					}
 					else
 					{
@@ -148,7 +147,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				return _key.GetRefTableName();
 			}
 			// Same rule as Name: null or blank becomes null, anything else passes through
-			// IfxNameUtilities.c.
+			// IdentifierUtilities.ToCatalogName.
 			set
 			{
 				if(value == null)
@@ -161,7 +160,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetRefTableName(IfxNameUtilities.ToCatalogName(value));
+					_key.SetRefTableName(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -188,7 +187,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SchemaName = IfxNameUtilities.ToCatalogName(value);
+					_key.SchemaName = IdentifierUtilities.ToCatalogName(value);
 				}
 			}
 		}
@@ -218,7 +217,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetUpdateAction(IfxNameUtilities.ToCatalogName(value));
+					_key.SetUpdateAction(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}
@@ -246,7 +245,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				}
 				else
 				{
-					_key.SetDeleteAction(IfxNameUtilities.ToCatalogName(value));
+					_key.SetDeleteAction(IdentifierUtilities.ToCatalogName(value));
 				}
 			}
 		}

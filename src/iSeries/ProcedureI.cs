@@ -255,7 +255,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 		#region 		// Bug 8470:Server Exp: DropDDL misses closing ' before first @ 	
 		public override String GetDropDDL(IProcedure dbObject)
 		{
-			string AetSep;
+			string terminator;
 			String strDropDDL = "DROP ";
 			String schemaName;
 
@@ -263,8 +263,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// Falls back to @ when no statement terminator is configured, so the script always has
 			// a separator between DROP and COMMIT.
-			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
-				AetSep = "@";
+			if (!ScriptSettings.TryGetStatementTerminator(out terminator))
+				terminator = "@";
 
 			schemaName = coreObj.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length > 0)
@@ -275,7 +275,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			if (coreObj.GetSpecificName() != null && coreObj.GetSpecificName().Length > 0)
 			{
 				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.GetSpecificName() +
-								"\r\n" + AetSep + "\r\nCOMMIT\r\n" + AetSep + "\r\n";
+								"\r\n" + terminator + "\r\nCOMMIT\r\n" + terminator + "\r\n";
 			}
 			else
 			{
@@ -283,7 +283,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				if (coreObj.SchemaName != null && coreObj.SchemaName.Length > 0)
 					strDropDDL += (coreObj.SchemaName + ".");
 				strDropDDL += coreObj.Name +
-								"\r\n" + AetSep + "\r\nCOMMIT\r\n" + AetSep + "\r\n";
+								"\r\n" + terminator + "\r\nCOMMIT\r\n" + terminator + "\r\n";
 			}
 
 			return strDropDDL;
@@ -292,7 +292,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 		public override String GetDropSource(IProcedure dbObject)
 		{
-			string AetSep;
+			string terminator;
 			// Same shape as GetDropDDL, but DROP and COMMIT are commented out so running the
 			// script as shown changes nothing until the user uncomments them.
 			String strDropDDL = "-- Uncomment drop and commit to drop the procedure \r\n\r\n -- DROP ";
@@ -300,8 +300,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			Procedure coreObj = dbObject as Procedure;
 
-			if (!ScriptSettings.TryGetStatementTerminator(out AetSep))
-				AetSep = "@";
+			if (!ScriptSettings.TryGetStatementTerminator(out terminator))
+				terminator = "@";
 
 			schemaName = coreObj.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length > 0)
@@ -310,7 +310,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			if (coreObj.GetSpecificName() != null && coreObj.GetSpecificName().Length > 0)
 			{
 				strDropDDL += "SPECIFIC PROCEDURE " + schemaName + coreObj.GetSpecificName() +
-								"\r\n" + AetSep + "\r\n-- COMMIT\r\n" + AetSep + "\r\n";
+								"\r\n" + terminator + "\r\n-- COMMIT\r\n" + terminator + "\r\n";
 			}
 			else
 			{
@@ -318,7 +318,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				if (coreObj.SchemaName != null && coreObj.SchemaName.Length > 0)
 					strDropDDL += (coreObj.SchemaName + ".");
 				strDropDDL += coreObj.Name +
-								"\r\n" + AetSep + "\r\n-- COMMIT\r\n" + AetSep + "\r\n";
+								"\r\n" + terminator + "\r\n-- COMMIT\r\n" + terminator + "\r\n";
 			}
 
 			return VSProviderUtil.GenerateDrop(strDropDDL);

@@ -6,15 +6,14 @@ using ITrigger = IBM.Data.Tools.IBMObjects.ITrigger;
 using IConnection = IBM.Data.Tools.IBMObjects.IConnection;
 using IParamProperties = IBM.Data.Tools.IBMObjects.IParamProperties;
 using IDBBase = IBM.Data.Tools.IBMObjects.IDBBase;
-using VS = IBM.Data.Tools.Utilities.Common.VSTrace;
-using ae = IBM.Data.Tools.Provider.Common;
+using ProviderCommon = IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries
 {
     using Common = IBM.Data.Tools.Utilities.Common;
     public class TriggerI : VSTriggerDB2
     {
-        public TriggerI(ae.VSConnection vsConnection)
+        public TriggerI(ProviderCommon.VSConnection vsConnection)
             : base(vsConnection)
         {
             // Trigger names entered in the designer are limited to 128 characters.
@@ -30,7 +29,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
         public override string GenerateCreateStatement(List<ITrigger> listOfTrigObjects)
         {
-            VS.EnterIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceInfo);
+            Common.VSTrace.EnterIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceInfo);
             Common.VsaiDB2Trace.FncEntry(535);
 
             string sbuf = null;
@@ -76,13 +75,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
             catch (Exception e)
             {
-                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
+                Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
                 Common.VsaiDB2Trace.FncData(535, 1, e.StackTrace);
             }
 
-            VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, "TriggersAlterStatement");
-            VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, sbuf);
-            VS.ExitIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceInfo);
+            Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, "TriggersAlterStatement");
+            Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, sbuf);
+            Common.VSTrace.ExitIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceInfo);
             Common.VsaiDB2Trace.FncData(535, 1, sbuf);
 
             // The check runs after the loop so the exception carries the full generated script
@@ -92,7 +91,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 String msg = Common.CNLS.loadString("USER_ERROR_TRIGGER_DEF") + "\r\n";
                 msg += Common.CNLS.loadString("TRIG_VIEW_USER_ERRORS") + "\r\n";
                 Common.VsaiDB2Trace.FncData(535, 1, msg);
-                throw new ae.VSCreateDDLException(msg, sbuf);
+                throw new ProviderCommon.VSCreateDDLException(msg, sbuf);
             }
             return sbuf;
         }
@@ -134,13 +133,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
             catch (Exception e)
             {
-                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
+                Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
 
             }
             return rtnSB;
         }
 
-        public override ae.VSCommand GetDbObjectDetails(string schemaName, string uniqueName)
+        public override ProviderCommon.VSCommand GetDbObjectDetails(string schemaName, string uniqueName)
         {
             StringBuilder buf = new StringBuilder();
 
@@ -148,7 +147,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             if (null == schemaName || schemaName.Length == 0 ||
                 null == uniqueName || uniqueName.Length == 0)
             {
-                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.ISeries).TraceError, "ArgumentException: GetDbObjectDetails");
+                Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.ISeries).TraceError, "ArgumentException: GetDbObjectDetails");
                 Common.VsaiDB2Trace.FncData(534, 1, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }
@@ -203,12 +202,12 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
             catch (Exception e)
             {
-                VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
+                Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, e.StackTrace);
                 Common.VsaiDB2Trace.FncData(533, 2, e.StackTrace);
 
             }
-            VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, "IseriesCatalogQuery");
-            VS.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, bufStr);
+            Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, "IseriesCatalogQuery");
+            Common.VSTrace.WriteLineIf(Common.VSTrace.GetTraceSwitch(Common.VSComponent.DS2).TraceError, bufStr);
             Common.VsaiDB2Trace.FncData(533, 1, bufStr);
 
             return bufStr;

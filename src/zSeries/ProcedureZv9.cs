@@ -112,7 +112,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// The text ends in "--", so the ALTER that follows on the same line is commented out.
 			// The COMMIT is commented as well. The user must uncomment both before anything runs.
 			string sText = "-- Uncomment drop and commit to drop the procedure \r\n\r\n --";
-			Procedure z = dbObject as Procedure;
+			Procedure procedure = dbObject as Procedure;
 
 			string terminator;
 			// When no terminator is configured, "@" is used, matching GetDropDDL.
@@ -121,12 +121,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			//get the schemaName for the ALTER DROP VERSION command
 			//if schemaName is set then add a '.'
-			string schemaName = z.SchemaName;
+			string schemaName = procedure.SchemaName;
 			if (schemaName != null && schemaName.Trim().Length != 0)
 				schemaName = schemaName + ".";
 
 			sText = sText
-				+ " ALTER PROCEDURE " + schemaName + z.Name +
+				+ " ALTER PROCEDURE " + schemaName + procedure.Name +
 				" DROP VERSION " + version + "\r\n" +
 				terminator + "\r\n-- COMMIT\r\n" +
 				terminator + "\r\n";
@@ -182,66 +182,66 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			validationErrors = "";
 			// validationErrors was reset above and collects every problem found. The DDL is still
 			// built in full, so it can travel with the exception thrown at the end.
-			Procedure z = dbObject as Procedure;
+			Procedure procedure = dbObject as Procedure;
 
-			DataConn currDataConn = z.Parent as DataConn;
+			DataConn currDataConn = procedure.Parent as DataConn;
 
-			if (!StringUtil.HasValue(z.Name))
+			if (!StringUtil.HasValue(procedure.Name))
 			{
 				validationErrors = validationErrors + CNLS.loadString("USER_ERROR_PROC_NAME") + "\r\n";
 			}
 
 			string signatureErrors = "";
-			string procName = z.GetSignature(currDataConn.VsConnInst, out signatureErrors);
+			string procName = procedure.GetSignature(currDataConn.VsConnInst, out signatureErrors);
 			if (signatureErrors != null && signatureErrors.Length != 0)
 			{
 				validationErrors += signatureErrors;
 			}
 
-			bool externeel = ProcedureZ.IsExternal(z);
+			bool externeel = ProcedureZ.IsExternal(procedure);
 			// Clause order depends on the procedure kind. Native procedures carry VERSION and
 			// DEBUG MODE. External ones carry EXTERNAL NAME, FENCED, COLLID, RUN OPTIONS, STAY
 			// RESIDENT and SECURITY.
 			string sReturn = "CREATE PROCEDURE " + procName + "\r\n";
 
 			if (!externeel)
-				sReturn += getCodeForVersion(z);
-			sReturn += getCodeForResultSets(z);
+				sReturn += getCodeForVersion(procedure);
+			sReturn += getCodeForResultSets(procedure);
 			if (externeel)
-				sReturn += getCodeForExternalName(z);
+				sReturn += getCodeForExternalName(procedure);
 			if (externeel)
 				sReturn += "FENCED \r\n";
 			if (!externeel)
-				sReturn += getCodeForDebugMode(z);
+				sReturn += getCodeForDebugMode(procedure);
 			sReturn += "LANGUAGE SQL\r\n";
 			if (externeel)
-				sReturn += getCodeForCollid(z);
-			sReturn += getCodeForWLMEnv(z);
+				sReturn += getCodeForCollid(procedure);
+			sReturn += getCodeForWLMEnv(procedure);
 			// ASUTIME and SQL data access are emitted only when options exist, which avoids null
 			// dereferences in those generators.
-			if (z.GetOptions() != null)
-				sReturn += getCodeForAsuTimeLimit(z);
-			if (z.GetOptions() != null && z.GetOptions().GetSqlDataAccess() != null)
-				sReturn += getCodeForSQLDataAccess(z);
+			if (procedure.GetOptions() != null)
+				sReturn += getCodeForAsuTimeLimit(procedure);
+			if (procedure.GetOptions() != null && procedure.GetOptions().GetSqlDataAccess() != null)
+				sReturn += getCodeForSQLDataAccess(procedure);
 			if (externeel)
-				sReturn += getCodeForRunOptions(z);
+				sReturn += getCodeForRunOptions(procedure);
 			if (externeel)
-				sReturn += getCodeForStayResident(z);
+				sReturn += getCodeForStayResident(procedure);
 			if (externeel)
-				sReturn += getCodeForSecurity(z);
+				sReturn += getCodeForSecurity(procedure);
 
 			// The body is closed by the statement separator so that the privilege statements that
 			// follow run as separate statements.
-			sReturn = sReturn + z.RoutineBody + "\r\n" + statementSeparator + "\r\n";
+			sReturn = sReturn + procedure.RoutineBody + "\r\n" + statementSeparator + "\r\n";
 
 			// Privilege errors are added to validationErrors inside this call, so it must run
 			// before the check below.
-			string privileges = constructAlterPrivilegesSql(currDataConn, z);
+			string privileges = constructAlterPrivilegesSql(currDataConn, procedure);
 			if (StringUtil.HasValue(privileges))
 				sReturn += privileges;
 
 			if (externeel)
-				sReturn += GeneateTheWLMEnvScriptOption(z);
+				sReturn += GeneateTheWLMEnvScriptOption(procedure);
 
 			// The generated DDL travels with the exception so that the caller can still show the
 			// script beside the errors.
@@ -261,9 +261,9 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		/// Construct DDL for privileges
 		/// </summary>
 		/// <param name="currDataConn"></param>
-		/// <param name="z"></param>
+		/// <param name="procedure"></param>
 		/// <returns></returns>
-		private string constructAlterPrivilegesSql(DataConn currDataConn, Procedure z)
+		private string constructAlterPrivilegesSql(DataConn currDataConn, Procedure procedure)
 		{
 			string sReturn = "";
 			try
@@ -273,7 +273,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					VSPrivilege privilegeProvider = currDataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
 					{
-						sReturn += privilegeProvider.GetGrantRevokeStatement(z.ListOfPrivileges, (IServerCore) z);
+						sReturn += privilegeProvider.GetGrantRevokeStatement(procedure.ListOfPrivileges, (IServerCore) procedure);
 					}
 				}
 			}

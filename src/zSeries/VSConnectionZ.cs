@@ -317,31 +317,31 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
         #region Private Methods Section
         /// <summary>
-        /// Parses "CREATE PROCEDURE name ..." or "DROP PROCEDURE name ..." and leaves z holding
-        /// only the procedure name. For example, "CREATE PROCEDURE S.P (IN X INT)" leaves z as
+        /// Parses "CREATE PROCEDURE name ..." or "DROP PROCEDURE name ..." and leaves commandText holding
+        /// only the procedure name. For example, "CREATE PROCEDURE S.P (IN X INT)" leaves commandText as
         /// "S.P" and buildOptions as BUILD. It returns false when the text does not reach a
         /// PROCEDURE keyword followed by a name.
         /// </summary>
-        private bool testBuild390(ref string z, ref SPBuildOptions buildOptions)
+        private bool testBuild390(ref string commandText, ref SPBuildOptions buildOptions)
         {
             bool bRetVal = false;
             char[] chopper = { ' ' };
             string[] results = null;
             try
             {
-                if (z == null)
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
-                z = z.Trim();
-                if (z == null)
+                commandText = commandText.Trim();
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
 
                 // Splits into at most two pieces, so results[0] is the first word and results[1]
                 // keeps the rest untouched.
-                results = z.Split(chopper, 2);
+                results = commandText.Split(chopper, 2);
 
                 if ((results != null) && (results.Length != 0)
                     && (results[0] != null) && (results[0].Length != 0))
@@ -351,30 +351,30 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                         buildOptions = SPBuildOptions.BUILD;
                         // Only the leading keyword is removed. The remainder is trimmed further
                         // down before the PROCEDURE check.
-                        z = z.Substring("CREATE".Length);
+                        commandText = commandText.Substring("CREATE".Length);
                     }
                     else if (string.Compare(results[0], "DROP", true) == 0)
                     {
-                        z = z.Substring("DROP".Length);
-                        z = z.Trim();
+                        commandText = commandText.Substring("DROP".Length);
+                        commandText = commandText.Trim();
                         // DROP followed by nothing leaves buildOptions unchanged. The empty-text
                         // checks below then return false.
-                        if ((z != null) && (z.Length != 0))
+                        if ((commandText != null) && (commandText.Length != 0))
                             buildOptions = SPBuildOptions.DESTROY;
                     }
                 }
 
-                if (z == null)
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
-                z = z.Trim();
-                if (z == null)
+                commandText = commandText.Trim();
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
 
-                results = z.Split(chopper, 2);
+                results = commandText.Split(chopper, 2);
 
                 if ((results == null) || (results.Length == 0))
                     return bRetVal;
@@ -387,31 +387,31 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 if (string.Compare(results[0], "PROCEDURE", true) != 0)
                     return bRetVal;
 
-                z = z.Substring("PROCEDURE".Length);
-                if (z == null)
+                commandText = commandText.Substring("PROCEDURE".Length);
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
-                z = z.Trim();
-                if (z == null)
+                commandText = commandText.Trim();
+                if (commandText == null)
                     return bRetVal;
-                if (z.Length == 0)
+                if (commandText.Length == 0)
                     return bRetVal;
                 // The name ends at the first space, newline or opening parenthesis. If one of
-                // these is the first character (ret == 0), or none is found (ret < 0), z stays as
+                // these is the first character (ret == 0), or none is found (ret < 0), commandText stays as
                 // the whole remaining text.
-                int ret = z.IndexOfAny(new char[] { ' ', '\n', '(' });
+                int ret = commandText.IndexOfAny(new char[] { ' ', '\n', '(' });
                 if (ret > 0)
                 {
-                    z = z.Substring(0, ret);
-                    if (z == null)
+                    commandText = commandText.Substring(0, ret);
+                    if (commandText == null)
                         return bRetVal;
-                    if (z.Length == 0)
+                    if (commandText.Length == 0)
                         return bRetVal;
-                    z = z.Trim();
-                    if (z == null)
+                    commandText = commandText.Trim();
+                    if (commandText == null)
                         return bRetVal;
-                    if (z.Length == 0)
+                    if (commandText.Length == 0)
                         return bRetVal;
                 }
 
