@@ -684,10 +684,10 @@ namespace IBM.Data.Tools.Provider.DB2
 			// A schema of the form "X.IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504" is reduced to X.
 			// Other dotted schemas are kept whole.
 			string[] test = schemaName.Split(new char[] {'.'});
-			string devType = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
+			string ignoreModuleImplementation = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
 			if (test.Length > 1)
 			{
-				if (devType.Equals(test[1]))
+				if (ignoreModuleImplementation.Equals(test[1]))
 					schemaName = test[0];
 			}
 

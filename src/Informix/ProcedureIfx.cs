@@ -1024,9 +1024,9 @@ order by 2, 1";
 
 			// A schema given as "schema.<marker>" keeps only its first part before the lookup.
 			string[] tmp_Arr = schemaName.Split(new char[]{'.'});
-			string eText = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
+			string ignoreModuleImplementation = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
 			if(tmp_Arr.Length>1){
-				if(eText.Equals(tmp_Arr[1])){
+				if(ignoreModuleImplementation.Equals(tmp_Arr[1])){
 					schemaName = tmp_Arr[0];
 				}
 			}

@@ -1,9 +1,8 @@
 using System;
-using super = IBM.Data.Tools.Provider.DB2;
+using ProviderDB2 = IBM.Data.Tools.Provider.DB2;
 using objects = IBM.Data.Tools.IBMObjects;
 using common = IBM.Data.Tools.Provider.Common;
 using extcommon = IBM.Data.Tools.Extension.Common;
-using constantMsg = IBM.Data.Tools.Utilities.Common;
 using utilCommon = IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
@@ -21,7 +20,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 		public override void InitializeConnection(common.VSProvider vsProvider, System.Data.Common.DbConnection dbConnection)
 		{
-			utilCommon.VSTrace.EnterIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+			utilCommon.VSTrace.EnterIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
             
             base.InitializeConnection(vsProvider, dbConnection);
 			
@@ -30,12 +29,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			//Create DATACONN Object
 		
 			this.DataConn = new DataConnLUW(this, "DB2/NT", "09.00");
-            utilCommon.VSTrace.ExitIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.ExitIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
         }
 				
 		public override void SignUpFeatureList()
 		{
-            utilCommon.VSTrace.EnterIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.EnterIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
             
             base.SignUpFeatureList();
 
@@ -46,7 +45,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
             this.ListOfFeatures.SetFeature(common.ProviderFeature.AccessPlan, extcommon.SupportEnum.Supported);
             
-            utilCommon.VSTrace.ExitIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.ExitIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
         }
 
         public override string AddConnection(common.FilterInfo filterInfo)
@@ -80,7 +79,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 		public override common.DebuggerCommandBuilder GetDebuggerCommandBuilder()
 		{
-			return new super.DB2UnifiedDebuggerCommandBuilder(this);
+			return new ProviderDB2.DB2UnifiedDebuggerCommandBuilder(this);
 		}
 
 		public override void CheckDebuggerSupport()

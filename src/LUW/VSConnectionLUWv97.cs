@@ -2,7 +2,6 @@ using System;
 using objects = IBM.Data.Tools.IBMObjects;
 using common = IBM.Data.Tools.Provider.Common;
 using extcommon = IBM.Data.Tools.Extension.Common;
-using constantMsg = IBM.Data.Tools.Utilities.Common;
 using utilCommon = IBM.Data.Tools.Utilities.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.LUW
@@ -20,7 +19,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
 		public override void InitializeConnection(common.VSProvider vsProvider, System.Data.Common.DbConnection dbConnection)
 		{
-			utilCommon.VSTrace.EnterIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+			utilCommon.VSTrace.EnterIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
             
             // The 9.5 setup runs first; the three providers and DataConn assigned after it replace
             // the ones it created.
@@ -34,21 +33,21 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			this.DataConn = new DataConnLUW(this, "DB2/NT", dbConnection.ServerVersion);
 			this.privilegeRoutineObjectProvider = new PrivilegeRoutineLUW97(this);
 
-            utilCommon.VSTrace.ExitIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.ExitIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
         }
 				
 		public override void SignUpFeatureList()
 		{
-            utilCommon.VSTrace.EnterIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.EnterIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
             base.SignUpFeatureList();
             this.ListOfFeatures.SetFeature(common.ProviderFeature.OwnerName, extcommon.SupportEnum.Supported);
 
-            utilCommon.VSTrace.ExitIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.ExitIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
         }
 
         protected override void InitializeFeatureList()
         {
-            utilCommon.VSTrace.EnterIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.EnterIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
             base.InitializeFeatureList();
 
             if (this.ListOfDataTypeFeatures != null)
@@ -62,7 +61,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 catch { }
             }
 
-            utilCommon.VSTrace.ExitIf(constantMsg.VSTrace.GetTraceSwitch(constantMsg.VSComponent.DataSourceDb2).TraceInfo);
+            utilCommon.VSTrace.ExitIf(utilCommon.VSTrace.GetTraceSwitch(utilCommon.VSComponent.DataSourceDb2).TraceInfo);
         }
 
 		public override common.DebuggerCommandBuilder GetDebuggerCommandBuilder()

@@ -17,13 +17,13 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 	/// </summary>
 	public partial class TableI : VSTableDB2
 	{
-		private VSConnection  connectionLuw;
+		private VSConnection  vsConn;
 		public String StatementSeparator;
 		public string validationErrors = "";
 
 		public TableI(VSConnection vsConnection) : base(vsConnection)
 		{
-			connectionLuw = vsConnection;
+			vsConn = vsConnection;
 			StatementSeparator = Core.StatementSeparator;
 			this.UIColumnMaxLength = 30;
 			this.UIMaxLength = 128;
@@ -471,7 +471,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				strNameWarning = "";
 				colEnum = iNewTbl.ListOfColumns.Keys.GetEnumerator();
 				// Decides whether FOR BIT DATA may be kept when a column type is changed.
-				isForBitData = connectionLuw.IsFeatureSupported(ProviderFeature.AlterColumnForBitData);
+				isForBitData = vsConn.IsFeatureSupported(ProviderFeature.AlterColumnForBitData);
 				
 				while (colEnum.MoveNext())
 				{
@@ -486,7 +486,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					if (string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
 					{						
                         sqlAlterClause = " ADD COLUMN ";
-						sqlAlterClause += curCol.GetColumnDDL(connectionLuw, ref strNameWarning);
+						sqlAlterClause += curCol.GetColumnDDL(vsConn, ref strNameWarning);
 					}
 						// If there has been a change to the column..
 					else if (string.Compare(curCol.ActionFlag, ServerCore.ACTION_FLAG.MODIFIED.ToString(), false) == 0)
@@ -505,14 +505,14 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 						if (origCol != null)
 						{
-							if (connectionLuw.IsFeatureSupported(ProviderFeature.AlterColumnDataType))
+							if (vsConn.IsFeatureSupported(ProviderFeature.AlterColumnDataType))
 							{
 								if (string.Compare(origCol.TypeName.Trim(), curCol.TypeName.Trim(), false) != 0
 									|| origCol.Length != curCol.Length)
 								{
 									sqlAlterClause = " ALTER COLUMN ";
 									sqlAlterClause = sqlAlterClause + curCol.Name + " SET DATA TYPE ";
-									sqlAlterClause += curCol.GetDataTypeString(connectionLuw, isForBitData);
+									sqlAlterClause += curCol.GetDataTypeString(vsConn, isForBitData);
 								}
 							}
 							else
@@ -525,11 +525,11 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								{
 									sqlAlterClause = " ALTER COLUMN ";
 									sqlAlterClause = sqlAlterClause + curCol.Name + " SET DATA TYPE ";
-									sqlAlterClause += curCol.GetDataTypeString(connectionLuw, false);
+									sqlAlterClause += curCol.GetDataTypeString(vsConn, false);
 								}
 							}
 
-							if (connectionLuw.IsFeatureSupported(ProviderFeature.AlterIdentity))
+							if (vsConn.IsFeatureSupported(ProviderFeature.AlterIdentity))
 							{
 								strIdentity = GetAlterIdentityString(origCol, curCol);
 								if (strIdentity != null && strIdentity.Length > 0)
@@ -630,7 +630,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             try
             {
 				// built-in primary key provider
-				VSPrimaryKey pKeysProvider = connectionLuw.PrimaryKeysObjectProvider; 
+				VSPrimaryKey pKeysProvider = vsConn.PrimaryKeysObjectProvider; 
 
 				// The primary key DDL is regenerated only when the key's name or its column list
 				// has changed.
@@ -762,7 +762,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				if (iNewTbl.ListOfForeignKeys != null && iNewTbl.ListOfForeignKeys.Count != 0)
 				{
 					// built-in Foreign key provider
-					VSForeignKey iProvider = connectionLuw.ForeignKeysObjectProvider;
+					VSForeignKey iProvider = vsConn.ForeignKeysObjectProvider;
 									
 					ForeignKey origForeignKey;
 					ForeignKey newForeignKey;
@@ -844,7 +844,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			try
 			{
-				VSUniqueKey iProvider = connectionLuw.UniqueKeysObjectProvider;
+				VSUniqueKey iProvider = vsConn.UniqueKeysObjectProvider;
 				if (iProvider == null || iNewTbl.ListOfUniqueKeys == null)
 				{
 					return sqlAlterClause;
@@ -916,7 +916,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 			{
 				if (iNewTbl.ListOfConstraints != null && iNewTbl.ListOfConstraints.Count != 0)
 				{
-					VSConstraint iProvider = connectionLuw.ConstraintsObjectProvider;
+					VSConstraint iProvider = vsConn.ConstraintsObjectProvider;
 					CheckConstraint origCheckKey;
 					CheckConstraint newCheckKey;
 					IEnumerator keyEnum = iNewTbl.ListOfConstraints.Keys.GetEnumerator();
@@ -1002,7 +1002,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             {
 				if ((iNewTbl.ListOfIndexes != null) && (iNewTbl.ListOfIndexes.Count > 0))
 				{
-					iProvider = connectionLuw.IndexObjectProvider;
+					iProvider = vsConn.IndexObjectProvider;
 					if (iProvider != null)
 					{
                         sqlAlterClause += iProvider.GenerateAlterStatement(iNewTbl.ListOfIndexes);
@@ -1038,7 +1038,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             {
                 if ((iNewTbl.ListOfTriggers != null) && (iNewTbl.ListOfTriggers.Count > 0))
 				{
-					iProvider = connectionLuw.TriggerObjectProvider;
+					iProvider = vsConn.TriggerObjectProvider;
 					if (iProvider != null)
 					{
                         sqlAlterClause += iProvider.GenerateAlterStatement(iOldTbl.ListOfTriggers, iNewTbl.ListOfTriggers);
@@ -1073,7 +1073,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				if (iOldTbl.ListOfPrivileges != null && iNewTbl.ListOfPrivileges != null && iNewTbl.ListOfPrivileges.Count > 0)
 				{
 					// built-in privilege provider
-					VSPrivilege iProvider = connectionLuw.PrivilegeTableObjectProvider;
+					VSPrivilege iProvider = vsConn.PrivilegeTableObjectProvider;
 
 					if (iProvider != null)
 					{
