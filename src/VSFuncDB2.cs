@@ -5,7 +5,6 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.DataType.Common;
 using IBM.Data.Tools.GUI.Designers;
 using IBM.Data.Tools.IBMObjects;
-using IDB2DB =IBM.Data.DB2 ;
 using IBM.Data.Tools.Provider.Common;
 using VSIBMO = IBM.Data.Tools.IBMObjects;
 using VSIBMFunction = IBM.Data.Tools.IBMObjects.UserDefinedFunction;

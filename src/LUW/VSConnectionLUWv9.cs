@@ -1,6 +1,5 @@
 using System;
 using ProviderDB2 = IBM.Data.Tools.Provider.DB2;
-using objects = IBM.Data.Tools.IBMObjects;
 using common = IBM.Data.Tools.Provider.Common;
 using extcommon = IBM.Data.Tools.Extension.Common;
 using utilCommon = IBM.Data.Tools.Utilities.Common;

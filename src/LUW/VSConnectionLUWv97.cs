@@ -1,5 +1,4 @@
 using System;
-using objects = IBM.Data.Tools.IBMObjects;
 using common = IBM.Data.Tools.Provider.Common;
 using extcommon = IBM.Data.Tools.Extension.Common;
 using utilCommon = IBM.Data.Tools.Utilities.Common;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using IBM.Data.Tools.IBMObjects;
 using ITrigger = IBM.Data.Tools.IBMObjects.ITrigger;
-using IConnection = IBM.Data.Tools.IBMObjects.IConnection;
-using IParamProperties = IBM.Data.Tools.IBMObjects.IParamProperties;
-using IDBBase = IBM.Data.Tools.IBMObjects.IDBBase;
 using ProviderCommon = IBM.Data.Tools.Provider.Common;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries

@@ -5,7 +5,6 @@ using System.Diagnostics;
 
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Utilities.Common;
-using IBMU = IBM.Data.Tools.Utilities;
 
 namespace IBM.Data.Tools.Provider.DB2.iSeries 
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Source=System.Data.SqlClient;
 using IBM.Data.DB2;
 using IBM.Data.Tools.Utilities;
 using IBM.Data.Tools.Utilities.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlTypes;
 using System.ComponentModel;
-using TypeDescriptor = System.ComponentModel.TypeDescriptor;
 
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Property;
