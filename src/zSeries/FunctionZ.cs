@@ -135,7 +135,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 uniqueName == null || uniqueName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "ArgumentException: GetDbObjectDrop");
-                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDrop, 1/*error*/, "ArgumentException: GetDbObjectDrop");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDrop, (uint)CDE.CDE_ERROR, "ArgumentException: GetDbObjectDrop");
                 throw new ArgumentException("GetDbObjectDrop");
             }
 
@@ -242,7 +242,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 uniqueName == null || uniqueName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.zSeries).TraceError, "ArgumentException: GetDbObjectDetails");
-                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDetails, 1/*error*/, "ArgumentException: GetDbObjectDetails");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetDbObjectDetails, (uint)CDE.CDE_ERROR, "ArgumentException: GetDbObjectDetails");
                 throw new ArgumentException("GetDbObjectDetails");
             }
 
@@ -307,7 +307,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 || specificName == null || specificName.Length == 0)
             {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.DB2).TraceError, "ArgumentException: GetRunRoutineCmd");
-                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, 1/*error*/, "ArgumentException: GetRunRoutineCmd");
+                VsaiDB2Trace.FncData(VsaiDB2ServiceTraceID.FncGetRunRoutineCmdTableUDF, (uint)CDE.CDE_ERROR, "ArgumentException: GetRunRoutineCmd");
                 throw new ArgumentException("GetDeriveResultSetRoutineCmd");
             }
             VSCommand cmdRunRtn = null;
