@@ -16,7 +16,7 @@ using IBM.Data.Tools.Widgets;
 using IBM.Data.Tools.Provider.Package.Common;
 // DB2 provider specific
 using DBProc = IBM.Data.Tools.IBMObjects.IProcedure;
-using xmlutl = IBM.Data.Tools.db2vcxml.ScriptSettings;
+using ScriptSettings = IBM.Data.Tools.db2vcxml.ScriptSettings;
 
 namespace IBM.Data.Tools.Provider.DB2
 {
@@ -27,7 +27,7 @@ namespace IBM.Data.Tools.Provider.DB2
 	{
 
     public string statementSeparator;
-    private VSConnection bt;
+    private VSConnection vsConn;
     public string validationErrors = "";
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.Provider.DB2
     public VSProcDB2(VSConnection vsConnection)
       : base(vsConnection)
 		{
-      bt = (VSConnection)vsConnection;
+      vsConn = (VSConnection)vsConnection;
 			statementSeparator = Core.StatementSeparator;
 		}
 
@@ -168,9 +168,9 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // On LUW 9.7 and later the drop is kept only when isKeepDropDDL says so. Otherwise
             // everything built so far, including the errors-off marker, is discarded.
-            if (bt.DataConn.DbPlatformName.Equals("UW"))
+            if (vsConn.DataConn.DbPlatformName.Equals("UW"))
             {
-              UIUtilities.getDBMajorMinorVersion(bt.DataConn.ServerVersion, out majorVer, out minorVer);
+              UIUtilities.getDBMajorMinorVersion(vsConn.DataConn.ServerVersion, out majorVer, out minorVer);
               if (majorVer > 9 || (majorVer == 9 && minorVer >= 7))
               {
                 if (!((LUW.ProcedureLUWv97)this).isKeepDropDDL(dbOrig, dbNew))
@@ -183,7 +183,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // Only major version 9 with minor 7 or more takes this path. Other versions, including
             // majors above 9, use GetCreateDDL.
-            if (bt.DataConn.DbPlatformName.Equals("UW") && majorVer == 9 && minorVer >= 7)
+            if (vsConn.DataConn.DbPlatformName.Equals("UW") && majorVer == 9 && minorVer >= 7)
               ddl += ((LUW.ProcedureLUWv9)this).GetCreateDDLForAlter(dbOrig, dbNew);
             else
               ddl += GetCreateDDL(newDbObject);
@@ -267,8 +267,8 @@ namespace IBM.Data.Tools.Provider.DB2
 					return null;
 				}
 
-				// "@" is the fallback terminator when xmlutl.r returns false.
-				if (!xmlutl.TryGetStatementTerminator(out terminator))
+				// "@" is the fallback terminator when ScriptSettings.TryGetStatementTerminator returns false.
+				if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A null or blank comment yields null, so no COMMENT statement is produced.
@@ -310,7 +310,7 @@ namespace IBM.Data.Tools.Provider.DB2
 					return null;
 				}
 
-				if (!xmlutl.TryGetStatementTerminator(out terminator))
+				if (!ScriptSettings.TryGetStatementTerminator(out terminator))
 					terminator = "@";
 
 				// A statement is produced only when the comment differs between the two objects.
@@ -353,16 +353,16 @@ namespace IBM.Data.Tools.Provider.DB2
         return comment;
       }
 
-      IBM.Data.Tools.IBMObjects.Routine newAkObj = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
+      IBM.Data.Tools.IBMObjects.Routine routine = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
 
       // Objects that are not ak and have no specific name produce null.
-      if (newAkObj != null)
+      if (routine != null)
 			{
         comment += "COMMENT ON PROCEDURE ";
         // The schema qualifier is left out when af returns null or empty.
-        if (!string.IsNullOrEmpty(newAkObj.SchemaName))
-          comment = comment + newAkObj.SchemaName + ".";
-        comment = comment + newAkObj.GetQuotedName() +
+        if (!string.IsNullOrEmpty(routine.SchemaName))
+          comment = comment + routine.SchemaName + ".";
+        comment = comment + routine.GetQuotedName() +
               " IS '" + SQLIdentifierFormatter.FormatUserComment(inputDbObj.Comment) + "'\r\n" + terminator + "\r\n";
 			}
 
@@ -684,10 +684,10 @@ namespace IBM.Data.Tools.Provider.DB2
 			// A schema of the form "X.IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504" is reduced to X.
 			// Other dotted schemas are kept whole.
 			string[] test = schemaName.Split(new char[] {'.'});
-			string devType = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
+			string ignoreModuleImplementation = "IGNOR_MODULE_IMPLEMENTATION_4NOW_LID014504";
 			if (test.Length > 1)
 			{
-				if (devType.Equals(test[1]))
+				if (ignoreModuleImplementation.Equals(test[1]))
 					schemaName = test[0];
 			}
 
