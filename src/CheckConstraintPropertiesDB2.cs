@@ -59,8 +59,8 @@ namespace IBM.Data.Tools.Provider.DB2
 			}
 			set
 			{
-				// Blank or whitespace-only names become null; other names go through a.c before
-				// they are stored.
+				// Blank or whitespace-only names become null; other names go through
+				// IdentifierUtilities.ToCatalogName before they are stored.
 				if ( value != null && value.Trim().Length > 0 )
 				{
 					m_chkConst.Name = IdentifierUtilities.ToCatalogName(value);
@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.Provider.DB2
 			set
 			{
 				// Unlike Name and Expression, a non-blank comment is stored exactly as typed,
-				// without a.c.
+				// without IdentifierUtilities.ToCatalogName.
 				if ( value != null && value.Trim().Length > 0 )
 				{
 					m_chkConst.Comment = value;

@@ -51,7 +51,8 @@ namespace IBM.Data.Tools.Provider.DB2
                     m_primaryKey.Name = null;
                     return;
                 }
-                // Non-blank names are passed through a.c before they are stored.
+                // Non-blank names are passed through IdentifierUtilities.ToCatalogName before they
+                // are stored.
                 m_primaryKey.Name = db2vcmui.nongui.utilities.IdentifierUtilities.ToCatalogName(value);
             }
         }

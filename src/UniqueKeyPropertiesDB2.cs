@@ -52,7 +52,7 @@ namespace IBM.Data.Tools.Provider.DB2
 			set 
 			{ 
 				// Null and blank or whitespace-only input both store null; other text is passed
-				// through a.c first.
+				// through IdentifierUtilities.ToCatalogName first.
 				if (value == null)
 					m_uniqueKey.Name = null;
 				else

@@ -74,7 +74,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             set
             {
                 // Null, empty or whitespace-only input clears the name to null rather than storing
-                // blanks; other text passes through CheckFormatLikeDate first.
+                // blanks; other text passes through IdentifierUtilities.ToCatalogName first.
                 if ((value == null) || (value.Trim().Length == 0))
                 	m_chkConst.Name = null;
                 else
@@ -145,7 +145,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             set
             {
                 // Same rule as Name: blank becomes null, otherwise the condition passes through
-                // CheckFormatLikeDate before storing.
+                // IdentifierUtilities.ToCatalogName before storing.
                 if ((value == null) || (value.Trim().Length == 0))
                 	m_chkConst.TextExpression = null;
                 else
