@@ -43,8 +43,8 @@ namespace IBM.Data.Tools.Provider.DB2
             [Browsable(false)]
             public override IParameter ContainedObject
             {
-                // The grid edits this object in place; the setter accepts only a b and throws
-                // InvalidCastException for any other IParameter.
+                // The grid edits this object in place; the setter accepts only a ProcedureParam and
+                // throws InvalidCastException for any other IParameter.
                 get { return m_sp; }
                 set { m_sp = (ProcedureParam)value; }
             }

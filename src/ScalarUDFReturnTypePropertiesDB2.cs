@@ -22,8 +22,9 @@ namespace IBM.Data.Tools.Provider.DB2
         public ScalarUDFReturnTypePropertiesDB2(VSConnection vsConn)
             : base(vsConn)
         {
-           // A connection-built instance creates its own b and then applies the defaults. The
-           // b-based constructor takes the given object as it is and applies no defaults.
+           // A connection-built instance creates its own ProcedureParam and then applies the
+           // defaults. The ProcedureParam-based constructor takes the given object as it is and
+           // applies no defaults.
            m_sp = new ProcedureParam();
            this.setDefaultProperties();
         }

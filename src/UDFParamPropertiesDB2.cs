@@ -61,7 +61,7 @@ namespace IBM.Data.Tools.Provider.DB2
             }
             set
             {
-                // The cast throws InvalidCastException if the value is not an ProcedureParam; a
+                // The cast throws InvalidCastException if the value is not a ProcedureParam; a
                 // null value is stored as null.
                 m_sp = (ProcedureParam)value;
             }

@@ -355,7 +355,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
       IBM.Data.Tools.IBMObjects.Routine routine = inputDbObj as IBM.Data.Tools.IBMObjects.Routine;
 
-      // Objects that are not ak and have no specific name produce null.
+      // Objects that are not Routine and have no specific name produce null.
       if (routine != null)
 			{
         comment += "COMMENT ON PROCEDURE ";

@@ -9,8 +9,8 @@ using IBM.Data.Tools.db2vcmui.nongui.utilities;
 namespace IBM.Data.Tools.Provider.DB2.Informix
 {
 	/// <summary>
-	/// Property-grid wrapper over a foreign key object of type av; each property reads and writes
-	/// that object directly, so edits made in the grid change the wrapped key itself.
+	/// Property-grid wrapper over a foreign key object of type ForeignKey; each property reads and
+	/// writes that object directly, so edits made in the grid change the wrapped key itself.
 	/// </summary>
 	public class ForeignKeyPropertiesIfx:ForeignKeyProperties
 	{
@@ -46,7 +46,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			set
 			{
 				// The cast throws InvalidCastException if the value is an IForeignKey of any type
-				// other than av.
+				// other than ForeignKey.
 				_key = (ForeignKey)value;
 			}
 		}

@@ -76,7 +76,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 			set
 			{
-				// The cast throws InvalidCastException for any IParameter that is not an
+				// The cast throws InvalidCastException for any IParameter that is not a
 				// ProcedureParam.
 				m_sp = (ProcedureParam)value;
 			}

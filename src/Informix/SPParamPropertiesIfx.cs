@@ -81,7 +81,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             set
             {
-                // The cast requires an ProcedureParam; any other IParameter implementation throws an
+                // The cast requires a ProcedureParam; any other IParameter implementation throws an
                 // invalid cast exception.
                 m_sp            = (ProcedureParam)value;
             }

@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             ForeignKey key = dbObject as ForeignKey;
 
             #region Parameter validation
-            // Objects that are not av produce an empty string instead of an error.
+            // Objects that are not ForeignKey produce an empty string instead of an error.
             if (key != null)
             {
                 ddl = GetFKCodeGen(key);
@@ -174,7 +174,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
         ///     Get the DDL to create a foreign key on a table
         /// </summary>
         /// <param name="fk">
-        ///    av object
+        ///    ForeignKey object
         /// </param>
         /// <returns>
         ///     DDL to create a foreign key on a table

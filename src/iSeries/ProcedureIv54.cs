@@ -93,8 +93,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // them are reported together at the end instead of stopping at the first one.
             validationErrors = "";//reset
 
-            // The cast has no null check, so dbObject must be an au whose Parent is a DataConn;
-            // any other object fails on the next lines.
+            // The cast has no null check, so dbObject must be a Procedure whose Parent is a
+            // DataConn; any other object fails on the next lines.
             IBMObjects.Procedure proc = dbObject as IBMObjects.Procedure;
             IBMObjects.DataConn dataConn = proc.Parent as IBMObjects.DataConn;
             String specificQualifier = proc.GetQuotedSchemaName();
