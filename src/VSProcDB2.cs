@@ -107,9 +107,9 @@ namespace IBM.Data.Tools.Provider.DB2
         bool spNameModified = dbNew.IsDefinitionChanged(dbOrig);
         bool dirty = isSQLBodyDirty(dbOrig, dbNew);
 
-        // iSeries handles only the case where the result of c is true. zSeries also handles a
-        // body-only change. Any other platform keeps isSpAlterOk false and always falls into drop
-        // and re-create below.
+        // iSeries handles only the case where IsDefinitionChanged returns true. zSeries also
+        // handles a body-only change. Any other platform keeps isSpAlterOk false and always falls
+        // into drop and re-create below.
         if (spNameModified && this is iSeries.ProcedureI)
         {
           spOptions = ((iSeries.ProcedureI)this).getModifiedSPOptions(dbOrig, dbNew);
@@ -240,7 +240,7 @@ namespace IBM.Data.Tools.Provider.DB2
           rebuildString = "ALTER REBUILD DEBUG PROCEDURE ";
         
         // The procedure name is written with empty parentheses, followed by LANGUAGE SQL, the
-        // result of x and the WLM environment option.
+        // RoutineBody and the WLM environment option.
         rebuildString = rebuildString + sp.SchemaName + "." + sp.Name + "()\r\n";
         rebuildString += " LANGUAGE SQL\r\n";
         rebuildString += (sp).RoutineBody;
@@ -359,7 +359,7 @@ namespace IBM.Data.Tools.Provider.DB2
       if (routine != null)
 			{
         comment += "COMMENT ON PROCEDURE ";
-        // The schema qualifier is left out when af returns null or empty.
+        // The schema qualifier is left out when SchemaName is null or empty.
         if (!string.IsNullOrEmpty(routine.SchemaName))
           comment = comment + routine.SchemaName + ".";
         comment = comment + routine.GetQuotedName() +

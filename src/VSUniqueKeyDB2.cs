@@ -14,7 +14,7 @@ namespace IBM.Data.Tools.Provider.DB2
 	{
 #region fields
 		/// <summary>
-		/// When set, GetDropDDL names the key by GetORGNOD() instead of its current Name. The
+		/// When set, GetDropDDL names the key by OriginalName instead of its current Name. The
 		/// Change branch sets it only around its own drop and clears it before adding.
 		/// </summary>
 		protected bool useOriginalNameForDrop = false;
@@ -177,7 +177,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		private string GetAlterDDLBasedOnFlag(UniqueKey oldUK, UniqueKey newUK)
 		{
 			string ddlstr = null;
-			// The action flag is compared as the enum's name string against GetACTNHOW().
+			// ActionFlag is compared with the enum member's name string.
 			if (Convert.ToString(UniqueKey.ACTION_FLAG.NEW) == newUK.ActionFlag)
 			{
 				// new key.

@@ -227,7 +227,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
 			try
 			{
-				// KeyAction is compared with the names of ACTION_FLAG values. Any other action, or
+				// ActionFlag is compared with the names of ACTION_FLAG values. Any other action, or
 				// ALTER with no changed property, leaves ddl null.
 				if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.DELETED.ToString())
 				{

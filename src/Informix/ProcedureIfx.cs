@@ -113,7 +113,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix {
 			if(Filter!=null){
 				criteria = Filter.GetFilterString("owner","procname");
 				// The filter begins with " where ", which is 7 characters. Dropping them lets the
-				// criteria be appended to the conditions that BuildProcedureQuery already has.
+				// criteria be appended to the conditions that RoutineIfx.CreateRoutinesTable
+				// already has.
 				if(criteria!=null && criteria.StartsWith(" where",StringComparison.InvariantCultureIgnoreCase))
 					criteria=" and "+criteria.Substring(7);
 			}

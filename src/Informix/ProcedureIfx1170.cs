@@ -66,8 +66,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 filterText.StartsWith(" where", StringComparison.InvariantCultureIgnoreCase))
             {
                 // Substring(7) removes the seven characters of " where " so the filter can follow
-                // the conditions that getSysRoutinesTable already builds. For example " where
-                // owner = 'x'" becomes " and owner = 'x'".
+                // the conditions that RoutineIfx1170.FncRoutineIfx1170 already builds. For example
+                // " where owner = 'x'" becomes " and owner = 'x'".
                 filterText = " and " + filterText.Substring(7);
             }
 
@@ -393,7 +393,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     return null;
 
                 isDirty = newProcedure.IsDefinitionChanged(oldProcedure);
-                // The body check runs even when IsChangedFrom reports no change, because the
+                // The body check runs even when IsDefinitionChanged reports no change, because the
                 // else-if branch relies on it independently.
                 ifSQLBodyChanged = isSQLBodyDirty(oldProcedure, newProcedure);
                 if (isDirty)

@@ -544,9 +544,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             try
             {
                 // The flag is compared as the enum member's name string. A flag matching neither
-                // OPEN_TRIGGER nor NEW_TRIGGER adds no property commands at all, and later
-                // indexing of PropertyCommands by name would then fail inside the callers' catch
-                // blocks.
+                // ACTION_FLAG.MODIFIED nor ACTION_FLAG.NEW adds no property commands at all, and
+                // later indexing of PropertyCommands by name would then fail inside the callers'
+                // catch blocks.
                 if (m_trigger.ActionFlag.Equals(Trigger.ACTION_FLAG.MODIFIED.ToString()))
                 {
 #pragma warning disable 162
@@ -569,8 +569,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             try
             {
-                // Everything below runs only when the flag is not OPEN_TRIGGER. For an opened
-                // trigger the reference fields keep the read-only state set by
+                // Everything below runs only when the flag is not ACTION_FLAG.MODIFIED. For a
+                // modified trigger the reference fields keep the read-only state set by
                 // EnableDisableProperties_Alter.
                 if(!m_trigger.ActionFlag.Equals(Trigger.ACTION_FLAG.MODIFIED.ToString()))
                 {

@@ -180,7 +180,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 
             IBM.Data.Tools.IBMObjects.UserDefinedFunction dbObj = dbObject as IBM.Data.Tools.IBMObjects.UserDefinedFunction;
 
-            // When r reports failure, '@' is used as the statement terminator.
+            // When ScriptSettings.TryGetStatementTerminator reports failure, '@' is used as the
+            // statement terminator.
             if (!db2vcxml.ScriptSettings.TryGetStatementTerminator(out terminator))
                 terminator = "@";
 
@@ -190,8 +191,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             if (schemaname != null && schemaname.Trim().Length != 0)
                 schemaname += ".";
 
-            // When a is set, the drop uses SPECIFIC FUNCTION. Otherwise it uses the plain function
-            // name from z.
+            // When GetSpecificName gives a name, the drop uses SPECIFIC FUNCTION. Otherwise it uses
+            // the plain function name from GetQuotedName.
             if (dbObj.GetSpecificName() != null && dbObj.GetSpecificName().Length > 0)
             {
                 string currentds = ddl;

@@ -225,7 +225,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 if (fk.GetRefTableName() == null || fk.GetRefTableName().Length == 0)
                 {
                     notes += CNLS.loadString("USER_ERROR_FKEY_NO_TABLENAME") + "\r\n";
-                    // After the missing-table note is recorded, e is called with an empty string.
+                    // After the missing-table note is recorded, SetRefTableName is called with an
+                    // empty string.
                     fk.SetRefTableName("");
                 }
 

@@ -216,7 +216,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			//Grant privilege
 			string grantStmts = generateGrant(conn, sp);
-			// The grant text is added only when m.b accepts it.
+			// The grant text is added only when StringUtil.HasValue accepts it.
 			if (StringUtil.HasValue(grantStmts))
 			{
 				completeSql += grantStmts;

@@ -365,8 +365,8 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
                 ds = null;
                 // This pass sends the real build. A failure throws only when displayMeaningfulRes
-                // yields a message that db2vcxml.m.b accepts. Otherwise the result is only traced
-                // and 0 is still returned.
+                // yields a message that db2vcxml.StringUtil.HasValue accepts. Otherwise the result
+                // is only traced and 0 is still returned.
                 bRetVal = this.handle390SPOperations(vsCmd, script, config, out ds, ref bHandled);
                 if (!bRetVal && ds != null)
                 {
