@@ -172,13 +172,14 @@ namespace IBM.Data.Tools.Provider.DB2
 			}
 			set
 			{
-				// A null mode falls back to In, so the setter always leaves a defined mode.
+				// A null mode falls back to ParamMode.IN, so the setter always leaves a defined mode.
 				if (value == null)
 				{
 					value = IBM.Data.Tools.IBMObjects.ProcedureParam.ParamMode.IN.ToString();
 				}
-				// Input is trimmed and upper-cased before matching, so " inout " selects InOut.
-				// Any text other than IN or INOUT, including unknown values, becomes Out.
+				// Input is trimmed and upper-cased before matching, so " inout " selects
+				// ParamMode.INOUT. Any text other than IN or INOUT, including unknown values,
+				// becomes ParamMode.OUT.
 				value = value.Trim().ToUpper();
 				if (value.Equals("IN"))
 				{
@@ -371,7 +372,7 @@ namespace IBM.Data.Tools.Provider.DB2
         }
 
         /// <summary>
-        /// A new parameter starts as a VARCHAR of the default length, with mode In.
+        /// A new parameter starts as a VARCHAR of the default length, with mode ParamMode.IN.
         /// </summary>
         private void InitoperProps()
         {
