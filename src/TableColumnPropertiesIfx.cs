@@ -99,8 +99,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		Description("TABCOLS_WGT_DATA_TYPE_Desc")]
 		public override string DataType
 		{
-			// When no type object exists, an empty string is returned so the grid shows a blank
-			// instead of throwing.
+			// When TypeName is null, an empty string is returned so the grid shows a blank.
 			get{if(m_col.TypeName == null) return ""; else return SQLIdentifierFormatter.FormatUserIdentifier(m_col.TypeName);}
 			set{m_col.TypeName = value;}
 		}

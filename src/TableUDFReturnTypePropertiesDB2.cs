@@ -28,8 +28,7 @@ namespace IBM.Data.Tools.Provider.DB2
         }
         /// <summary>
         /// The wrapped object gets its type reset to VARCHAR with the default length right away.
-        /// DataType's setter dereferences TypeObject without a null check, so this depends on the
-        /// new object already having one.
+        /// DataType's setter writes m_sp.TypeName, so the new object is made first.
         /// </summary>
         public TableUDFReturnTypePropertiesDB2(VSConnection vsConn) : base(vsConn)
         {
@@ -98,8 +97,8 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                // A missing type object shows in the grid as an empty string rather than throwing.
-                // The setter below has no such guard.
+                // A null TypeName shows in the grid as an empty string. The setter below stores the
+                // value as given.
                 if (m_sp.TypeName == null)
                     return "";
                 return (SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeName));

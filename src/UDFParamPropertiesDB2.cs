@@ -93,8 +93,8 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                // A parameter without a type object shows as an empty string; the setter has no
-                // such check and writes the type name directly.
+                // A parameter with a null TypeName shows as an empty string; the setter writes the
+                // type name as given.
                 if (m_sp.TypeName == null)
                 {
                     return "";

@@ -102,8 +102,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					return string.Empty;
 				return SQLIdentifierFormatter.FormatUserIdentifier(this.m_sp.TypeName);
 			}
-			// The setter assumes the data type object exists; unlike the getter, it has no null
-			// check.
+			// The setter stores the value as given.
 			set { this.m_sp.TypeName = value; }
 		}
 

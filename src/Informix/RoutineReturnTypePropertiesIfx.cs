@@ -49,7 +49,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		/// </summary>
 		public void initializeProperties(SortedList lst)
 		{
-			// DataType is assigned first; its setter writes through m_sp.DT, which must already
+			// DataType is assigned first; its setter writes m_sp.TypeName, so m_sp must already
 			// exist.
 			DataType = lst[1].ToString();
 			Length = Convert.ToInt32(lst[2].ToString());
@@ -91,8 +91,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 		{
 			get
 			{
-				// A parameter without a DT yields an empty type name rather than throwing. The
-				// setter, by contrast, dereferences DT directly.
+				// A parameter with a null TypeName yields an empty type name. The setter stores the
+				// value as given.
 				if (m_sp.TypeName == null) return "";
 				else return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
 			}

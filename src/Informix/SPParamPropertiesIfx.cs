@@ -62,8 +62,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
         private void InitPropertiesSP()
         {
-            // DataType is set before Length, since the length is stored on the same type object
-            // the data type names.
+            // DataType is set first, then Length; both are written to m_sp.
             DataType      = VSDataType.SQL_TYPE_VARCHAR;
             this.Length   = VSDataType.SQL_DEFAULT_VARCHAR_LENGTH;
             this.Mode     = ProcedureParam.ParamMode.IN.ToString();
@@ -117,15 +116,14 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                // A parameter with no type object shows an empty data type instead of failing.
+                // A parameter with a null TypeName shows an empty data type.
                 if (m_sp.TypeName == null)
                     return "";
                 else
                     return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.TypeName);
             }
 
-            // The setter writes to the existing type object and does not create one, unlike the
-            // null check in the getter.
+            // The setter stores the value as given.
             set { m_sp.TypeName = value; }
         }
 
