@@ -3,8 +3,8 @@ using IBM.Data.Tools.Provider.Common;
 namespace IBM.Data.Tools.Provider.DB2
 {
     /// <summary>
-    /// Shared base for table privilege handling; the z/OS subclass overrides the privilege list,
-    /// statement generation and catalog query.
+    /// Shared base for table privilege handling; the LUW, iSeries and z/OS subclasses each
+    /// override the privilege list, statement generation and catalog query.
     /// </summary>
     public class VSPrivilegeTableDB2 : VSPrivilegeDB2
     {

@@ -3,7 +3,8 @@ using IBM.Data.Tools.Provider.Common;
 namespace IBM.Data.Tools.Provider.DB2
 {
     /// <summary>
-    /// Shared base for view privilege handling, extended by the z/OS subclass.
+    /// Shared base for view privilege handling, extended by the LUW, iSeries, z/OS and Informix
+    /// subclasses.
     /// </summary>
     public class VSPrivilegeViewDB2 : VSPrivilegeDB2
     {
