@@ -3,7 +3,8 @@ using IBM.Data.Tools.Provider.Common;
 namespace IBM.Data.Tools.Provider.DB2
 {
     /// <summary>
-    /// Shared base for routine privilege handling, extended by the z/OS subclass.
+    /// Routine privileges add nothing to the DB2 privilege base; it exists so routines get their
+    /// own privilege type, which the LUW, iSeries, z/OS and Informix subclasses extend.
     /// </summary>
     public class VSPrivilegeRoutineDB2 : VSPrivilegeDB2
     {
