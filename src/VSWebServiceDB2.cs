@@ -85,7 +85,6 @@ namespace IBM.Data.Tools.Provider.DB2
             return retVal;
         }
         
-        //for tr 25693
         private string InsertCreateDefinition(string curRoutineBody)
         {
             if (curRoutineBody == null)

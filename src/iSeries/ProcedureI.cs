@@ -123,7 +123,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // catalog values; the parameter dialog expects a numeric default here.
             foreach (DataRow row in dt.Rows)
                 row["SCALE"] = 0;
-            // Fix for isDaP 8411 : DB2 PARM DIALOG CRASHES VSE ON DUPLICATE PARM NAMES
+            // DB2 PARM DIALOG CRASHES VSE ON DUPLICATE PARM NAMES
             // base.customizeVSDataTableDetails(ref dt); is overridden to assign zero default to len and scale
             if (dt.Columns["LENGTH"] == null)
                 dt.Columns.Add("LENGTH");
@@ -203,7 +203,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				throw new System.ArgumentException("GetDbObjectDrop");
 			}
 			string ddl = "drop specific procedure ";
-			// Fix for 8499 : db2 v9 does not allow to drop a newly created Procedure through Server Explorer
+			// db2 v9 does not allow to drop a newly created Procedure through Server Explorer
 			string name1 = SQLIdentifierFormatter.FormatModelIdentifier(schemaName);
 			string name2 = SQLIdentifierFormatter.FormatModelIdentifier(uniqueName);
 			return GetSQLCommand(ddl + name1 + "." + name2);
@@ -252,7 +252,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 "AS TEMP " + filter + " ORDER BY SPECIFICNAME, ORDINAL ASC";
         }
 
-		#region 		// Bug 8470:Server Exp: DropDDL misses closing ' before first @ 	
+		#region Drop DDL
 		public override String GetDropDDL(IProcedure dbObject)
 		{
 			string terminator;
@@ -634,7 +634,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 String strResultSets = "";
                 String strDebugMode = "";
                 Boolean modFlagActive = false;
-                if (schemaName != null && schemaName.Trim().Length > 0) //bug#683-fixing mulitple dot(.) appended to SQL errors
+                if (schemaName != null && schemaName.Trim().Length > 0) //only a non-blank schema gets the dot, so no stray dot reaches the SQL
                 {
                     schemaName = schemaName + ".";
                 }
