@@ -6,7 +6,7 @@ using IBM.Data.Tools.VSCache;
 namespace IBM.Data.Tools.WebService.Common
 {
     /// <summary>
-    /// What the DADX web-service jobs share: whether the user has enabled the web-service runtime
+    /// What the DADX web-service tasks share: whether the user has enabled the web-service runtime
     /// (the enable dialog's connection string, kept in EnableWS.txt of the cache folder), and the
     /// group and name of a deployed service, read from its URL.
     /// </summary>

@@ -3,14 +3,14 @@ using EnvDTE;
 
 namespace IBM.Data.Tools.Provider.Package.Common
 {
-    /// <summary>The provider's pane of the IDE's output window, where jobs report what they did.</summary>
+    /// <summary>The provider's pane of the IDE's output window, where actions report what they did.</summary>
     public class OutputManager
     {
         private const string PaneName = "IBM DB2";
 
         /// <summary>
         /// Writes the message on a line of its own: in the IDE's output window where an IDE hosts
-        /// the provider, on the console's error stream otherwise, apart from what a job prints.
+        /// the provider, on the console's error stream otherwise, apart from what an action prints.
         /// </summary>
         public void AddMessage(string message)
         {
