@@ -123,7 +123,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // catalog values; the parameter dialog expects a numeric default here.
             foreach (DataRow row in dt.Rows)
                 row["SCALE"] = 0;
-            // DB2 PARM DIALOG CRASHES VSE ON DUPLICATE PARM NAMES
+            // Duplicate parameter names crashed the parameter dialog.
             // base.customizeVSDataTableDetails(ref dt); is overridden to assign zero default to len and scale
             if (dt.Columns["LENGTH"] == null)
                 dt.Columns.Add("LENGTH");
