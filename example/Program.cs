@@ -57,7 +57,7 @@ static class Program
             Console.Error.WriteLine(Usage);
             return 2;
         }
-        VSProvider provider = args[0] == "informix" ? (VSProvider)new IfxVSProvider() : new DB2VSProvider();
+        VSProvider provider = args[0] == "informix" ? new IfxVSProvider() : new DB2VSProvider();
         provider.SignUpFeatureList();
         try
         {

@@ -496,7 +496,7 @@ namespace IBM.Data.DB2
         /// <summary>The reply in the parameter's form: bytes for a binary parameter, else text.</summary>
         private static object Bytes(DB2Parameter parameter, string reply)
         {
-            return parameter.DB2Type == DB2Type.Blob || parameter.DbType == DbType.Binary ? (object)Encoding.UTF8.GetBytes(reply) : reply;
+            return parameter.DB2Type == DB2Type.Blob || parameter.DbType == DbType.Binary ? Encoding.UTF8.GetBytes(reply) : reply;
         }
 
         private static byte[] Binary(DB2Parameter parameter)

@@ -626,7 +626,7 @@ namespace IBM.Data.DB2
             {
                 throw new DB2Exception(-443, "38000", "Routine \"" + qualified + "\" returned an error: " + e.Message, ServerType, e);
             }
-            DbDataReader reader = result != null && result.Tables.Count > 0 ? (DbDataReader)result.CreateDataReader() : new DataTable().CreateDataReader();
+            DbDataReader reader = result != null && result.Tables.Count > 0 ? result.CreateDataReader() : new DataTable().CreateDataReader();
             return new DB2DataReader(reader, Connection, behavior, -1);
         }
 

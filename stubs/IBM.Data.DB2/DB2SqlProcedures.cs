@@ -89,7 +89,7 @@ namespace IBM.Data.DB2
                     while (reader.Read())
                     {
                         string text = reader.IsDBNull(0) ? "" : Convert.ToString(reader.GetValue(0), CultureInfo.InvariantCulture);
-                        int? count = reader.IsDBNull(1) ? (int?)null : Convert.ToInt32(reader.GetValue(1), CultureInfo.InvariantCulture);
+                        int? count = reader.IsDBNull(1) ? null : Convert.ToInt32(reader.GetValue(1), CultureInfo.InvariantCulture);
                         if (texts.Count > 0 && Equals(reader.GetValue(2), key))
                             texts[texts.Count - 1] = new KeyValuePair<string, int?>(texts[texts.Count - 1].Key + text, count);
                         else

@@ -132,7 +132,7 @@ namespace IBM.Data.DB2
             for (; _k < _s.Count && !At("BEGIN"); _k++)
             {
                 if (At("ASUTIME") && _k + 2 < _s.Count)
-                    Set(name, target, "ASUTIME", _s[_k + 1].Is("NO") ? 0 : (object)Convert.ToInt32(_s[_k + 2].Text));
+                    Set(name, target, "ASUTIME", _s[_k + 1].Is("NO") ? 0 : Convert.ToInt32(_s[_k + 2].Text));
                 else if (At("WLM") && _k + 2 < _s.Count && _s[_k + 1].Is("ENVIRONMENT"))
                     Set(name, target, "WLM_ENVIRONMENT", _s[_k + (_s[_k + 2].Is("FOR") ? 5 : 2)].Name);
                 else if (At("COLLID") && _k + 1 < _s.Count)
