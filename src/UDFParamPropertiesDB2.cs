@@ -132,11 +132,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((ProcedureParam)m_sp).Length;
+                return m_sp.Length;
             }
             set
             {
-                ((ProcedureParam)m_sp).Length = value;
+                m_sp.Length = value;
             }
         }
 
@@ -164,11 +164,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((ProcedureParam)m_sp).Scale;
+                return m_sp.Scale;
             }
             set
             {
-                ((ProcedureParam)m_sp).Scale = value;
+                m_sp.Scale = value;
             }
         }
 
@@ -180,11 +180,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((ProcedureParam)m_sp).ForBitData;
+                return m_sp.ForBitData;
             }
             set
             {
-                ((ProcedureParam)m_sp).ForBitData = value;
+                m_sp.ForBitData = value;
             }
         }
 
@@ -201,11 +201,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             get
             {
-                return ((ProcedureParam)m_sp).Units;
+                return m_sp.Units;
             }
             set
             {
-                ((ProcedureParam)m_sp).Units = value;
+                m_sp.Units = value;
             }
         }
 

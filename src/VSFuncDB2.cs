@@ -113,7 +113,7 @@ namespace IBM.Data.Tools.Provider.DB2
     {
       bool isDirty = false;
       string origValue;
-      DataConn dbConn = orig_FN == null ? null : ((Core)orig_FN).Parent as DataConn;
+      DataConn dbConn = orig_FN == null ? null : orig_FN.Parent as DataConn;
       VSIBMRoutine origRoutine = orig_FN;
       VSIBMRoutine curRoutine = cur_FN;
       // On OS390 and AS400 the stored body is trimmed before comparison so that platform-specific
@@ -176,12 +176,12 @@ namespace IBM.Data.Tools.Provider.DB2
         {
         VSIBMOLEDBFunction oledbParts = oledbFN;
         DataConn conn = ((Core)oledbFN).Parent as DataConn;
-        string schemaPrefix = ((VSIBMDbObject)oledbFN).SchemaName;
+        string schemaPrefix = oledbFN.SchemaName;
         if (schemaPrefix != null && schemaPrefix.Trim().Length != 0)
           schemaPrefix += ".";
-        if (!VSStringUtil.HasValue(((Core)oledbFN).Name))
+        if (!VSStringUtil.HasValue(oledbFN.Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
-        function = "CREATE FUNCTION " + schemaPrefix + ((Core)oledbFN).Name + " ()\r\n";
+        function = "CREATE FUNCTION " + schemaPrefix + oledbFN.Name + " ()\r\n";
 
         // The external name is expected to have the form "provider!source". An empty value, or one
         // ending in "!", means no provider was given.
@@ -231,7 +231,7 @@ namespace IBM.Data.Tools.Provider.DB2
         // script keeps a fixed sequence of statement slots.
         function += "\r\n" + Core.StatementSeparator + "\r\n";
         if (((Core)oledbFN).Comment != null && ((Core)oledbFN).Comment.Length != 0)
-          function += "COMMENT ON FUNCTION " + schemaPrefix + ((Core)oledbFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)oledbFN).Comment) + "'\r\n";
+          function += "COMMENT ON FUNCTION " + schemaPrefix + oledbFN.Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(oledbFN.Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         if (oledbParts.CreateViewStatement != null && oledbParts.CreateViewStatement.Length != 0)
@@ -275,12 +275,12 @@ namespace IBM.Data.Tools.Provider.DB2
         {
         VSIBMFunction wsParts = wsFN;
         DataConn wsConn = ((Core)wsFN).Parent as DataConn;
-        string wsSchema = ((VSIBMDbObject)wsFN).SchemaName;
+        string wsSchema = wsFN.SchemaName;
         if (wsSchema != null && wsSchema.Trim().Length != 0)
           wsSchema += ".";
-        if (!VSStringUtil.HasValue(((Core)wsFN).Name))
+        if (!VSStringUtil.HasValue(wsFN.Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
-        function = "CREATE FUNCTION " + wsSchema + ((Core)wsFN).Name + " (\r\n";
+        function = "CREATE FUNCTION " + wsSchema + wsFN.Name + " (\r\n";
 
         string parameters = null;
         if (wsFN.GetParameterNames().Count != 0)
@@ -361,7 +361,7 @@ namespace IBM.Data.Tools.Provider.DB2
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         if (((Core)wsFN).Comment != null && ((Core)wsFN).Comment.Length != 0)
-          function += "COMMENT ON FUNCTION " + wsSchema + ((Core)wsFN).Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)wsFN).Comment) + "'\r\n";
+          function += "COMMENT ON FUNCTION " + wsSchema + wsFN.Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(wsFN.Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
         string wsPrivileges = constructAlterPrivilegesSql(wsConn, wsParts);
@@ -379,13 +379,13 @@ namespace IBM.Data.Tools.Provider.DB2
       else
         {
         IBM.Data.Tools.IBMObjects.DataConn conn = ((Core)FN).Parent as DataConn;
-        if (!VSStringUtil.HasValue(((Core)FN).Name))
+        if (!VSStringUtil.HasValue(FN.Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
         string nameError = "";
-        string szFname = ((VSIBMRoutine)FN).GetSignature(conn.VsConnInst, out nameError);
+        string szFname = FN.GetSignature(conn.VsConnInst, out nameError);
         if (nameError != null && nameError.Length != 0)
           msg += nameError;
-        string schemaPrefix = ((VSIBMDbObject)FN).SchemaName;
+        string schemaPrefix = FN.SchemaName;
         if (schemaPrefix != null && schemaPrefix.Trim().Length != 0)
           schemaPrefix += ".";
         function = "CREATE FUNCTION " + szFname +  "\r\n";
@@ -433,7 +433,7 @@ namespace IBM.Data.Tools.Provider.DB2
           function += "EXTERNAL NAME " + FN.ExternalName + "\r\n";
         if (FN.GetSpecificName() != null && FN.GetSpecificName().Length != 0)
           function += "SPECIFIC " + schemaPrefix + FN.GetSpecificName() + "\r\n";
-        function += ((VSIBMRoutine)FN).RoutineBody + "\r\n";
+        function += FN.RoutineBody + "\r\n";
 
         string privileges = constructAlterPrivilegesSql(conn, FN);
         if (VSStringUtil.HasValue(privileges))
@@ -525,11 +525,11 @@ namespace IBM.Data.Tools.Provider.DB2
         {
          // Grant/revoke is computed only when both privilege lists exist and the new list is
          // non-empty.
-         if (((VSIBMDbObject)oldFn).ListOfPrivileges != null && ((VSIBMDbObject)newFn).ListOfPrivileges != null && ((VSIBMDbObject)newFn).ListOfPrivileges.Count > 0)
+         if (oldFn.ListOfPrivileges != null && newFn.ListOfPrivileges != null && newFn.ListOfPrivileges.Count > 0)
            {
              VSPrivilege vsPrivRoutineObj = dbConn.VsConnInst.PrivilegeRoutineObjectProvider; 
              if (vsPrivRoutineObj != null)
-               sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)oldFn).ListOfPrivileges, ((VSIBMDbObject)newFn).ListOfPrivileges, (IServerCore)newFn);
+               sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(oldFn.ListOfPrivileges, newFn.ListOfPrivileges, newFn);
            }
       }
       catch (VSCreateDDLException e ) 
@@ -567,7 +567,7 @@ namespace IBM.Data.Tools.Provider.DB2
             {
                     VSPrivilege vsPrivRoutineObj = dbConn.VsConnInst.PrivilegeRoutineObjectProvider; 
                      if ( vsPrivRoutineObj!=null)
-                        sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(((VSIBMDbObject)fn).ListOfPrivileges, (IServerCore)fn);                 
+                        sqlStmt += vsPrivRoutineObj.GetGrantRevokeStatement(fn.ListOfPrivileges, fn);                 
                   }
       }
       catch (VSCreateDDLException e ) 
@@ -817,13 +817,13 @@ namespace IBM.Data.Tools.Provider.DB2
         // signature form.
         if (tfn.GetSpecificName() != null && tfn.GetSpecificName().Length != 0)
           {
-            tmp += "COMMENT ON SPECIFIC FUNCTION " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(((VSIBMDbObject)tfn).SchemaName, tfn.GetSpecificName(), null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
+            tmp += "COMMENT ON SPECIFIC FUNCTION " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(tfn.SchemaName, tfn.GetSpecificName(), null) + " IS '" + SQLIdentifierFormatter.FormatUserComment(tfn.Comment) + "'\r\n" + terminator + "\r\n";
             return tmp;
           }
         tmp += "COMMENT ON FUNCTION ";
-        if (((VSIBMDbObject)tfn).SchemaName != null && ((VSIBMDbObject)tfn).SchemaName.Length != 0)
-          tmp = tmp + ((VSIBMDbObject)tfn).SchemaName + ".";
-        tmp += ((VSIBMRoutine)tfn).GetQuotedName() + " IS '" + SQLIdentifierFormatter.FormatUserComment(((Core)tfn).Comment) + "'\r\n" + terminator + "\r\n";
+        if (tfn.SchemaName != null && tfn.SchemaName.Length != 0)
+          tmp = tmp + tfn.SchemaName + ".";
+        tmp += tfn.GetQuotedName() + " IS '" + SQLIdentifierFormatter.FormatUserComment(tfn.Comment) + "'\r\n" + terminator + "\r\n";
         return tmp;
       }
 

@@ -299,7 +299,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     // Entries whose action flag equals TOBE_DELETED are diffed against a changed old
                     // entry. Others are diffed against their matching old entry, or scripted as a
                     // fresh grant when no old entry matches.
-                    if (((ServerCore)newPriv).ActionFlag == ServerCore.ACTION_FLAG.TOBE_DELETED.ToString())
+                    if (newPriv.ActionFlag == ServerCore.ACTION_FLAG.TOBE_DELETED.ToString())
                     {
                         IEnumerator itOld = listOfOldPrivObjects.GetEnumerator();
                         while (itOld.MoveNext())
@@ -318,7 +318,7 @@ namespace IBM.Data.Tools.Provider.DB2
                     else
                     {
                         Privilege matchedOld = null;
-                        IEnumerator itOldMatch = listOfOldPrivObjects != null ? (IEnumerator)listOfOldPrivObjects.GetEnumerator() : null;
+                        IEnumerator itOldMatch = listOfOldPrivObjects != null ? listOfOldPrivObjects.GetEnumerator() : null;
                         while (matchedOld == null && itOldMatch != null && itOldMatch.MoveNext())
                         {
                             oldPriv = itOldMatch.Current as Privilege;
@@ -362,7 +362,7 @@ namespace IBM.Data.Tools.Provider.DB2
             int oldIndex = 0;
             try
             {
-                if (!((ServerCore)newPriv).ActionFlag.Equals(((ServerCore)oldPriv).ActionFlag))
+                if (!newPriv.ActionFlag.Equals(oldPriv.ActionFlag))
                     return true;
                 if (!newPriv.Grantee.Equals(oldPriv.Grantee))
                     return true;

@@ -37,7 +37,7 @@ namespace IBM.Data.Tools.Provider.DB2
     public VSProcDB2(VSConnection vsConnection)
       : base(vsConnection)
 		{
-      vsConn = (VSConnection)vsConnection;
+      vsConn = vsConnection;
 			statementSeparator = Core.StatementSeparator;
 		}
 

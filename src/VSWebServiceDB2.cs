@@ -49,7 +49,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             bool retVal = false;
             string curValue = "";
-            DataConn dbms = orig_FN == null ? null : ((IBM.Data.Tools.IBMObjects.Core)orig_FN).Parent as IBM.Data.Tools.IBMObjects.DataConn;
+            DataConn dbms = orig_FN == null ? null : orig_FN.Parent as IBM.Data.Tools.IBMObjects.DataConn;
             
             // On these platforms the original body is first cut to start at its leading comment or
             // RETURN, and the trimmed body is stored back on orig_FN.
