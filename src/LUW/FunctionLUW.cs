@@ -184,7 +184,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             if (!db2vcxml.ScriptSettings.TryGetStatementTerminator(out terminator))
                 terminator = "@";
 
-            schemaname = ((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName;
+            schemaname = dbObj.SchemaName;
             // The dot is only appended when the schema has non-blank text, so a missing schema
             // leaves the name unqualified.
             if (schemaname != null && schemaname.Trim().Length != 0)
@@ -200,12 +200,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             else
             {
                 ddl += "FUNCTION ";
-                if ((((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName != null) 
-                    && (((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName.Length != 0))
+                if ((dbObj.SchemaName != null) 
+                    && (dbObj.SchemaName.Length != 0))
                 {
-                    ddl = ddl + ((IBM.Data.Tools.IBMObjects.ServerCore)dbObj).SchemaName + ".";
+                    ddl = ddl + dbObj.SchemaName + ".";
                 }
-                ddl = ddl + ((IBM.Data.Tools.IBMObjects.Routine)dbObj).GetQuotedName() + "\r\n";
+                ddl = ddl + dbObj.GetQuotedName() + "\r\n";
             }
 
             // The terminator sits on its own line after the statement, e.g. "DROP SPECIFIC

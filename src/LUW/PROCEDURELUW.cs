@@ -363,7 +363,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				{
 					VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
-						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)proc).ListOfPrivileges, (IServerCore)proc);
+						result += privilegeProvider.GetGrantRevokeStatement(proc.ListOfPrivileges, proc);
 				}
 			}
 			catch (VSCreateDDLException ex)
@@ -392,12 +392,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			{
 				// Grant and revoke statements are produced only when both the old and the new
 				// procedure have at least one privilege entry.
-				if (((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges.Count > 0 &&
-					((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges.Count > 0)
+				if (oldProc.ListOfPrivileges != null && oldProc.ListOfPrivileges.Count > 0 &&
+					newProc.ListOfPrivileges != null && newProc.ListOfPrivileges.Count > 0)
 				{
 					VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
-						result += privilegeProvider.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)oldProc).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)newProc).ListOfPrivileges, (IServerCore)newProc);
+						result += privilegeProvider.GetGrantRevokeStatement(oldProc.ListOfPrivileges, newProc.ListOfPrivileges, newProc);
 				}
 			}
 			catch (VSCreateDDLException ex)

@@ -43,7 +43,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                                 oldKey = oldObj.ListOfUniqueKeys.GetByIndex(i - 1) as UniqueKey;
                             }
 
-                            string ukDDL = ukProvider.GetAlterDDL((IUniqueKey)oldKey, (IUniqueKey)newKey);
+                            string ukDDL = ukProvider.GetAlterDDL(oldKey, newKey);
                             if (ukDDL != null && ukDDL.Trim().Length != 0)
                                 ddl += ukDDL;
                         }

@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				if (string.Compare(oldTable.Name, newTable.Name, false) != 0)
 				{
 					renameStatement = "RENAME TABLE " +
-						NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, (string)null) +
+						NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, null) +
 						" TO " + newTable.Name + "\n\r" + StatementSeparator + "\n\r";
 				}
 
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				// foreign key and constraint clauses are all appended to that one ALTER TABLE
 				// statement, so alterStatementAdded must be tracked across every block.
 				string alterStatement = "ALTER TABLE " +
-					NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, (string)null);
+					NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, null);
 				bool alterStatementAdded = false;
 
 				string columns = createColumnDDL(oldTable, newTable);
@@ -335,12 +335,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 
 				// Grant and revoke statements are built only when both privilege lists exist and
 				// the new one is not empty.
-				if (((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges != null &&
-					((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges.Count > 0)
+				if (oldObj.ListOfPrivileges != null && newObj.ListOfPrivileges != null &&
+					newObj.ListOfPrivileges.Count > 0)
 				{
                 objectPrivilege = this.mydbConnection.PrivilegeTableObjectProvider;
 					if (objectPrivilege != null)
-                        privileges += objectPrivilege.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);	
+                        privileges += objectPrivilege.GetGrantRevokeStatement(oldObj.ListOfPrivileges, newObj.ListOfPrivileges, newObj);	
 				}
 		
 			}
@@ -590,9 +590,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			{
 					VSPrimaryKey primaryKeyProvider = this.mydbConnection.PrimaryKeysObjectProvider;
 					if (primaryKeyProvider != null)
-						if (hasChanged((IBM.Data.Tools.IBMObjects.Core)oldObj.PrimaryKey, (IBM.Data.Tools.IBMObjects.Core)newObj.PrimaryKey))							
+						if (hasChanged(oldObj.PrimaryKey, newObj.PrimaryKey))							
 						{
-							ddl += primaryKeyProvider.GetAlterDDL((IPrimaryKey)oldObj.PrimaryKey, (IPrimaryKey)newObj.PrimaryKey);							
+							ddl += primaryKeyProvider.GetAlterDDL(oldObj.PrimaryKey, newObj.PrimaryKey);							
 						}
 			}
 			catch(VSCreateDDLException e)
