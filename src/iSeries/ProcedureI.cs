@@ -457,7 +457,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 				{
 					VSPrivilege priv = dc.VsConnInst.PrivilegeRoutineObjectProvider;
 					if(priv != null)
-					DDL += priv.GetGrantRevokeStatement(sp.ListOfPrivileges, (IServerCore)sp);
+					DDL += priv.GetGrantRevokeStatement(sp.ListOfPrivileges, sp);
 				}
 			}
 			catch (VSCreateDDLException e)

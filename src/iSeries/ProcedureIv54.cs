@@ -112,7 +112,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
 
             //name qualification
-            String alProcName = ((IBM.Data.Tools.IBMObjects.Routine)proc).GetSignature(dataConn.VsConnInst, out tempDDL);
+            String alProcName = proc.GetSignature(dataConn.VsConnInst, out tempDDL);
             // A non-empty message returned through tempDDL is a validation error for the name, and
             // it is added to the collected errors.
             if (tempDDL != null && tempDDL.Length != 0)
@@ -146,7 +146,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             }
 
             // A debug-mode value other than these three cases writes no debug clause at all.
-            switch (((IBMObjects.Routine)proc).DebugModeOption)
+            switch (proc.DebugModeOption)
             {
                 case IBMObjects.Routine.DebugModeOptions.AllowDebugMode:
                     genDDL = genDDL + "ALLOW DEBUG MODE\r\n";
@@ -159,7 +159,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     break;
             }
 
-            genDDL = genDDL + ((IBM.Data.Tools.IBMObjects.Routine)proc).RoutineBody;
+            genDDL = genDDL + proc.RoutineBody;
             String grantDDL = generateGrantRevokeStatement_ForPrivileges(dataConn, proc);
 
             // Grants are appended only when the grant text passes the same check used on the
@@ -171,15 +171,15 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                 // The scan stops at the first REAL or FLOAT parameter, or the first type missing
                 // from the connection's supported list. Either one switches the grants to
                 // errors-off mode.
-                System.Collections.IEnumerator keys = ((IBMObjects.Routine)proc).GetParameters().Keys.GetEnumerator();
+                System.Collections.IEnumerator keys = proc.GetParameters().Keys.GetEnumerator();
 
                 while (keys.MoveNext())
                 {
-                    IBMObjects.ProcedureParam parmObj = (IBMObjects.ProcedureParam)((IBMObjects.Routine)proc).GetParameters()[keys.Current];
+                    IBMObjects.ProcedureParam parmObj = (IBMObjects.ProcedureParam)proc.GetParameters()[keys.Current];
                     if (parmObj == null)
                         continue;
 
-                    String typeName = ((IBMObjects.Column)parmObj).TypeName.ToUpper();
+                    String typeName = parmObj.TypeName.ToUpper();
                     if (typeName.Equals("REAL") || typeName.Equals("FLOAT"))
                     {
                         errorsOff = true;

@@ -74,7 +74,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             {
                 // A computed column may only switch to a type equivalent to its current one. If
                 // there are no equivalents, the current type is the only choice.
-                if (string.Compare(((IBM.Data.Tools.IBMObjects.Column)m_col).ActionFlag, IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.COMPUTED_COLUMN.ToString(), true) == 0)
+                if (string.Compare(m_col.ActionFlag, IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.COMPUTED_COLUMN.ToString(), true) == 0)
                 {
                     string[] tmp = null;
 
@@ -92,7 +92,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
                     lTemp.Items.AddRange(new object[] { this.DataType });
                     return lTemp;
                 }
-                else if (string.Compare(((IBM.Data.Tools.IBMObjects.Column)m_col).ActionFlag, IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
+                else if (string.Compare(m_col.ActionFlag, IBM.Data.Tools.IBMObjects.ServerCore.ACTION_FLAG.NEW.ToString(), false) == 0)
                 {
                     List<string> dt = vsConnInst.GetSupportedDataTypes();
                     dt.Sort();

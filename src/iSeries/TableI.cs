@@ -874,7 +874,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					try
 					{
 						newUniqueKey.Parent = iNewTbl;
-						sqlAlterClause += iProvider.GetAlterDDL((IUniqueKey)origUniqueKey, (IUniqueKey)newUniqueKey);
+						sqlAlterClause += iProvider.GetAlterDDL(origUniqueKey, newUniqueKey);
 					}
 					catch (VSCreateDDLException e)
 					{
@@ -1077,7 +1077,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 					if (iProvider != null)
 					{
-						sqlAlterClause += iProvider.GetGrantRevokeStatement(iOldTbl.ListOfPrivileges, iNewTbl.ListOfPrivileges, (IServerCore)iNewTbl);
+						sqlAlterClause += iProvider.GetGrantRevokeStatement(iOldTbl.ListOfPrivileges, iNewTbl.ListOfPrivileges, iNewTbl);
 					}
 				}
             }
@@ -1155,7 +1155,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// The DROP TABLE and COMMIT lines are written as SQL comments. Running the script
 			// therefore removes only the dependent objects, unless these lines are uncommented.
-			result = result + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(((IServerCore)iTbl).SchemaName, ((IServerCore)iTbl).Name, null);
+			result = result + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTbl.SchemaName, iTbl.Name, null);
 
 			// result always contains at least the DROP TABLE line at this point.
 			if (result != null && result.Length > 0)
