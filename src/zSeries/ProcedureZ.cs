@@ -170,7 +170,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			string nameErrors = "";
 			// Returns the qualified procedure name for the header. Any naming problems come back
 			// through nameErrors.
-			string setSchema = ((IBM.Data.Tools.IBMObjects.Routine)sp).GetSignature(conn.VsConnInst, out nameErrors);
+			string setSchema = sp.GetSignature(conn.VsConnInst, out nameErrors);
 			if (nameErrors != null)
 			{
 				if (nameErrors.Length != 0)
@@ -210,7 +210,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			completeSql += getCodeForRunOptions(sp);
 			completeSql += getCodeForStayResident(sp);
 			completeSql += getCodeForSecurity(sp);
-			completeSql += ((IBM.Data.Tools.IBMObjects.Routine)sp).RoutineBody;
+			completeSql += sp.RoutineBody;
 			//Generate the wlm env option
 			completeSql += GeneateTheWLMEnvScriptOption(sp);
 
@@ -266,7 +266,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					{
 						priv = conn.VsConnInst.PrivilegeRoutineObjectProvider;
 						if (priv != null)
-							completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)sp).ListOfPrivileges, sp);
+							completeSql += priv.GetGrantRevokeStatement(sp.ListOfPrivileges, sp);
 					}
 			}
 			catch (IBM.Data.Tools.Provider.Common.VSCreateDDLException cddle)
@@ -304,14 +304,14 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
 			try
 			{
-				if (((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges != null)
-					if (((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges.Count > 0)
-						if (((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges != null)
-							if (((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges.Count > 0)
+				if (destSp.ListOfPrivileges != null)
+					if (destSp.ListOfPrivileges.Count > 0)
+						if (sourceSp.ListOfPrivileges != null)
+							if (sourceSp.ListOfPrivileges.Count > 0)
 							{
 								priv = conn.VsConnInst.PrivilegeRoutineObjectProvider;
 								if (priv != null)
-									completeSql += priv.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)destSp).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)sourceSp).ListOfPrivileges, sourceSp);
+									completeSql += priv.GetGrantRevokeStatement(destSp.ListOfPrivileges, sourceSp.ListOfPrivileges, sourceSp);
 							}
 			}
 			catch (Exception e)

@@ -132,7 +132,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 // text values.
                 if (i == 14)
                 {
-                    if (!((IBM.Data.Tools.IBMObjects.Routine)oldSP).RoutineBody.Equals(((IBM.Data.Tools.IBMObjects.Routine)newSP).RoutineBody))
+                    if (!oldSP.RoutineBody.Equals(newSP.RoutineBody))
                     {
                         modifedOptions[i] = optionsSP[i];
                     }
@@ -249,7 +249,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             string ddlAlterSP = "";
             try
             {
-                string schema = ((IBM.Data.Tools.IBMObjects.ServerCore)newSP).SchemaName;
+                string schema = newSP.SchemaName;
                 XmlDocument newSPDoc = new XmlDocument();
                 newSPDoc.LoadXml(newSP.GetXML());
                 // A "." is appended only to a non-blank schema; a null schema adds nothing to the

@@ -273,7 +273,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 					VSPrivilege privilegeProvider = currDataConn.VsConnInst.PrivilegeRoutineObjectProvider;
 					if (privilegeProvider != null)
 					{
-						sReturn += privilegeProvider.GetGrantRevokeStatement(procedure.ListOfPrivileges, (IServerCore) procedure);
+						sReturn += privilegeProvider.GetGrantRevokeStatement(procedure.ListOfPrivileges, procedure);
 					}
 				}
 			}

@@ -200,7 +200,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // outer spaces, when the schema name differs, or when the trimmed name differs; nothing is
             // generated when the definition text is null.
             if (oldView.GetDefinitionText() != null &&
-                ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (((ServerCore)oldView).SchemaName != ((ServerCore)newView).SchemaName) || (((Core)(oldView)).Name.Trim() != ((Core)(newView)).Name.Trim())))
+                ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (oldView.SchemaName != newView.SchemaName) || (oldView.Name.Trim() != newView.Name.Trim())))
             {
                 // An old view without a name has nothing to drop under that name, so the drop
                 // statement is built from the new view instead.
@@ -261,12 +261,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // Grant and revoke statements are produced only when both privilege lists exist
                 // and the new one has at least one entry.
-                if (null != ((ServerCore)(oldObj)).ListOfPrivileges && null != ((ServerCore)(newObj)).ListOfPrivileges && 0 < ((ServerCore)(newObj)).ListOfPrivileges.Count)
+                if (null != oldObj.ListOfPrivileges && null != newObj.ListOfPrivileges && 0 < newObj.ListOfPrivileges.Count)
                 {
                     VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeViewObjectProvider;
                     if (null != privilegeProvider)
                     {
-                        result += privilegeProvider.GetGrantRevokeStatement(((ServerCore)oldObj).ListOfPrivileges, ((ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);
+                        result += privilegeProvider.GetGrantRevokeStatement(oldObj.ListOfPrivileges, newObj.ListOfPrivileges, newObj);
                     }
                 }
             }
