@@ -130,7 +130,7 @@ namespace IBM.Data.Tools.Provider.Common
                     DataColumn text = new DataColumn(column.ColumnName + "_", typeof(string));
                     table.Columns.Add(text);
                     foreach (DataRow row in table.Rows)
-                        row[text] = row.IsNull(column) ? (object)DBNull.Value : row[column].ToString();
+                        row[text] = row.IsNull(column) ? DBNull.Value : row[column].ToString();
                     int ordinal = column.Ordinal;
                     table.Columns.Remove(column);
                     text.ColumnName = column.ColumnName;
