@@ -681,9 +681,9 @@ namespace IBM.Data.Tools.Provider.DB2
                     {
                         continue;
                     }
-                    ((Dictionary<string,IBM.Data.Tools.Extension.Common.SupportEnum>)ListOfDataTypeFeatures).Add(databasetype.ToUpper(),
+                    ListOfDataTypeFeatures.Add(databasetype.ToUpper(),
                         IBM.Data.Tools.Extension.Common.SupportEnum.Supported);
-                    ((Dictionary<string,VSDataTypeInfo>)ListOfDataTypeInfoInst).Add(databasetype.ToUpper(),
+                    ListOfDataTypeInfoInst.Add(databasetype.ToUpper(),
                         new VSDataTypeInfo(ConvertToDbType(typeName),
                         typeName.Length));
                 }
@@ -693,31 +693,30 @@ namespace IBM.Data.Tools.Provider.DB2
 
                 // These Add calls throw on a duplicate key. The Count check stops a second run
                 // from adding them again.
-                if (((Dictionary<string,object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Count == 0)
+                if (ListOfDatabaseTypeToDbTypeAsObjectInst.Count == 0)
                 {
                     // GetNames and GetValues are matched up by index, so type[indx] names the
                     // value o. Unlike the loop above, "INVALID" is not skipped here.
                     foreach (object o in val)
                     {
-                        ((Dictionary<string,object>)
-                        ListOfDatabaseTypeToDbTypeAsObjectInst).Add(type[indx].ToUpper(),
+                        ListOfDatabaseTypeToDbTypeAsObjectInst.Add(type[indx].ToUpper(),
                             o);
                         indx++;
                     }
 
-                    ((Dictionary<string,object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add("CHARACTER", DB2Type.Char);
-                    ((Dictionary<string,object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add("CHARACTER VARYING", DB2Type.VarChar);
-                    ((Dictionary<string,object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add("GRAPHIC VARYING", DB2Type.VarGraphic);
-                    ((Dictionary<string,object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add("DOUBLE PRECISION", DB2Type.Double);
+                    ListOfDatabaseTypeToDbTypeAsObjectInst.Add("CHARACTER", DB2Type.Char);
+                    ListOfDatabaseTypeToDbTypeAsObjectInst.Add("CHARACTER VARYING", DB2Type.VarChar);
+                    ListOfDatabaseTypeToDbTypeAsObjectInst.Add("GRAPHIC VARYING", DB2Type.VarGraphic);
+                    ListOfDatabaseTypeToDbTypeAsObjectInst.Add("DOUBLE PRECISION", DB2Type.Double);
 
                     //adding new extension supported datatype
-                    ((Dictionary<string, object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, DB2Type.TimeStampWithTimeZone);
+                    ListOfDatabaseTypeToDbTypeAsObjectInst.Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, DB2Type.TimeStampWithTimeZone);
 
                     // BOOLEAN is added only if the enum did not already supply it, since a
                     // duplicate Add would throw. When it is missing it maps to Char.
-                    if (!((Dictionary<string, object>)ListOfDatabaseTypeToDbTypeAsObjectInst).ContainsKey(VSDataType.SQL_TYPE_BOOLEAN))
+                    if (!ListOfDatabaseTypeToDbTypeAsObjectInst.ContainsKey(VSDataType.SQL_TYPE_BOOLEAN))
                     {
-                        ((Dictionary<string, object>)ListOfDatabaseTypeToDbTypeAsObjectInst).Add(VSDataType.SQL_TYPE_BOOLEAN, DB2Type.Char);
+                        ListOfDatabaseTypeToDbTypeAsObjectInst.Add(VSDataType.SQL_TYPE_BOOLEAN, DB2Type.Char);
                     }
                 }
             }

@@ -41,7 +41,7 @@ namespace IBM.Data.Tools.Provider.DB2
 		{
 			get 
 			{
-				return (IForeignKey)foreignKey;
+				return foreignKey;
 			}
 
 			set 

@@ -175,7 +175,7 @@ namespace IBM.Data.Tools.Provider.DB2
       if (oledbFN != null)
         {
         VSIBMOLEDBFunction oledbParts = oledbFN;
-        DataConn conn = ((Core)oledbFN).Parent as DataConn;
+        DataConn conn = oledbFN.Parent as DataConn;
         string schemaPrefix = oledbFN.SchemaName;
         if (schemaPrefix != null && schemaPrefix.Trim().Length != 0)
           schemaPrefix += ".";
@@ -230,7 +230,7 @@ namespace IBM.Data.Tools.Provider.DB2
         // The statement separators emitted below are written even when a section is empty, so the
         // script keeps a fixed sequence of statement slots.
         function += "\r\n" + Core.StatementSeparator + "\r\n";
-        if (((Core)oledbFN).Comment != null && ((Core)oledbFN).Comment.Length != 0)
+        if (oledbFN.Comment != null && oledbFN.Comment.Length != 0)
           function += "COMMENT ON FUNCTION " + schemaPrefix + oledbFN.Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(oledbFN.Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
@@ -274,7 +274,7 @@ namespace IBM.Data.Tools.Provider.DB2
       else if (wsFN != null)
         {
         VSIBMFunction wsParts = wsFN;
-        DataConn wsConn = ((Core)wsFN).Parent as DataConn;
+        DataConn wsConn = wsFN.Parent as DataConn;
         string wsSchema = wsFN.SchemaName;
         if (wsSchema != null && wsSchema.Trim().Length != 0)
           wsSchema += ".";
@@ -310,7 +310,7 @@ namespace IBM.Data.Tools.Provider.DB2
         if (wsParts.GetSpecificName() != null && wsParts.GetSpecificName().Length != 0)
           function += "SPECIFIC " + wsSchema + wsParts.GetSpecificName() + "\r\n";
         else
-          function += "SPECIFIC " + ((Core)wsFN).Name + "\r\n";
+          function += "SPECIFIC " + wsFN.Name + "\r\n";
         if (wsParts.ExternalName != null && wsParts.ExternalName.Length != 0)
           function += "EXTERNAL NAME " + wsParts.ExternalName + "\r\n";
 
@@ -360,7 +360,7 @@ namespace IBM.Data.Tools.Provider.DB2
         function += ") from sysibm.sysdummy1;\r\n END \r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
-        if (((Core)wsFN).Comment != null && ((Core)wsFN).Comment.Length != 0)
+        if (wsFN.Comment != null && wsFN.Comment.Length != 0)
           function += "COMMENT ON FUNCTION " + wsSchema + wsFN.Name + " IS '" + SQLIdentifierFormatter.FormatUserComment(wsFN.Comment) + "'\r\n";
         function += "\r\n" + Core.StatementSeparator + "\r\n";
 
@@ -378,7 +378,7 @@ namespace IBM.Data.Tools.Provider.DB2
         }
       else
         {
-        IBM.Data.Tools.IBMObjects.DataConn conn = ((Core)FN).Parent as DataConn;
+        IBM.Data.Tools.IBMObjects.DataConn conn = FN.Parent as DataConn;
         if (!VSStringUtil.HasValue(FN.Name))
           msg += CNLS.loadString("OLEDB_FN_VALID_MISSING_NAME") + "\r\n";
         string nameError = "";
@@ -520,7 +520,7 @@ namespace IBM.Data.Tools.Provider.DB2
     protected string constructAlterPrivilegesSql (VSIBMFunction oldFn, VSIBMFunction newFn)
       {     
        string sqlStmt = "";
-       DataConn dbConn = ((Core)newFn).Parent as DataConn;
+       DataConn dbConn = newFn.Parent as DataConn;
        try
         {
          // Grant/revoke is computed only when both privilege lists exist and the new list is

@@ -395,7 +395,7 @@ namespace IBM.Data.Tools.Provider.DB2
                         --index;
                         ++oldIndex;
                     }
-                    else if (list1.GetByIndex(index).Equals((object)list2.GetByIndex(oldIndex).ToString()))
+                    else if (list1.GetByIndex(index).Equals(list2.GetByIndex(oldIndex).ToString()))
                     {
                         ++oldIndex;
                     }

@@ -34,7 +34,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             string command = "select * from " + schemaName + "." + objectName;
             VSCommand sqlCommand = VsConnectionInst.CreateCommand(command);
-            return (VsConnectionInst.MSWebServiceProvider.DeployMSWebService(schemaName, objectName, (System.Data.Common.DbCommand)sqlCommand.DbCommandInst));
+            return (VsConnectionInst.MSWebServiceProvider.DeployMSWebService(schemaName, objectName, sqlCommand.DbCommandInst));
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
             string command = "select * from " + schemaName + "." + objectName;
             VSCommand sqlCommand = VsConnectionInst.CreateCommand(command);
-            return (VsConnectionInst.IBMWebServiceProvider.DeployIBMWebService(schemaName, objectName, (System.Data.Common.DbCommand)sqlCommand.DbCommandInst));
+            return (VsConnectionInst.IBMWebServiceProvider.DeployIBMWebService(schemaName, objectName, sqlCommand.DbCommandInst));
         }
 
         /// <summary>
