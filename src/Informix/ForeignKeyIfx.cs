@@ -233,12 +233,12 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 				{
 					// ddl starts as null. In C#, concatenating null with a string gives just the
 					// string, so no starting value is needed.
-					ddl += this.GetDropDDL((IForeignKey)newFKeyRuleObj);
+					ddl += this.GetDropDDL(newFKeyRuleObj);
 					ddl += "\r\n";
 				}
 				else if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.NEW.ToString())
 				{
-					ddl = ddl + " ADD " + this.GetCreateDDL((IForeignKey)newFKeyRuleObj);
+					ddl = ddl + " ADD " + this.GetCreateDDL(newFKeyRuleObj);
 					ddl += "\r\n";
 				}
 				else if (newFKeyRuleObj.ActionFlag == ForeignKey.ACTION_FLAG.MODIFIED.ToString()
@@ -248,13 +248,13 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 					// flag makes GetDropDDL use OriginalName, since Name may already hold a new
 					// name. It is reset before the ADD so later drops use Name again.
 					useOriginalNameForDrop=true;
-					ddl += this.GetDropDDL((IForeignKey)newFKeyRuleObj);
+					ddl += this.GetDropDDL(newFKeyRuleObj);
 					useOriginalNameForDrop=false;
 					ddl += "\r\n";
 					// The drop and the re-add are joined into one text, drop first, because the
 					// old constraint must be gone before one with the same columns or name is
 					// added.
-					ddl = ddl + " ADD " + this.GetCreateDDL((IForeignKey)newFKeyRuleObj);
+					ddl = ddl + " ADD " + this.GetCreateDDL(newFKeyRuleObj);
 					ddl += "\r\n";
 				}
 			}

@@ -105,7 +105,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             // the text exactly as entered.
             get { return SQLIdentifierFormatter.FormatUserIdentifier(m_sp.Name); }
 
-            set { ((Core)m_sp).Name = value; }
+            set { m_sp.Name = value; }
         }
 
         /// <summary>Sets/Gets the data type</summary>                

@@ -432,7 +432,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
                     // Checked before the action test so a trigger that is only altered or dropped
                     // still raises the error.
-                    if (((Core)newTrig).Name == null || ((Core)newTrig).Name.Length == 0
+                    if (newTrig.Name == null || newTrig.Name.Length == 0
                         || newTrig.GetTriggerText() == null || newTrig.GetTriggerText().Length == 0)
                     {
                         fAllCatalogsDescribed = true;
@@ -455,9 +455,9 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                         // Schemas are compared exactly but names after trimming, so "T1 " in one
                         // list matches "T1" in the other. Only the first match is used.
                         if (newTrig.SchemaName == oldTrig.SchemaName
-                            && ((Core)newTrig).Name.Trim().Equals(((Core)oldTrig).Name.Trim()))
+                            && newTrig.Name.Trim().Equals(oldTrig.Name.Trim()))
                         {
-                            if (UIUtilities.IsPropertyChanged(((Core)oldTrig).Comment, ((Core)newTrig).Comment))
+                            if (UIUtilities.IsPropertyChanged(oldTrig.Comment, newTrig.Comment))
                             {
                                 // GetComments always returns null here, so a changed comment adds
                                 // nothing to the script.

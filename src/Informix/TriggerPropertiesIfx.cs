@@ -190,11 +190,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             {
                 // The name is formatted on every read, while the setter stores the raw value. A
                 // value written and then read back may therefore differ in form.
-                return SQLIdentifierFormatter.FormatUserIdentifier(((Core)m_trigger).Name);
+                return SQLIdentifierFormatter.FormatUserIdentifier(m_trigger.Name);
             }
             set
             {
-                ((Core)m_trigger).Name = value;
+                m_trigger.Name = value;
             }
         }
 
@@ -289,11 +289,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         {
             get
             {
-                return ((Core)m_trigger).Comment;
+                return m_trigger.Comment;
             }
             set
             {
-                ((Core)m_trigger).Comment = value;
+                m_trigger.Comment = value;
             }
         }
 
