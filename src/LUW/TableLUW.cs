@@ -713,7 +713,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 						if (constraintProvider == null || constraint3 == null)
 							continue;
 
-						((IBM.Data.Tools.IBMObjects.Core)constraint3).Parent = (IBM.Data.Tools.IBMObjects.Core)newObj;
+						constraint3.Parent = newObj;
 						// If no matching old constraint is found, constraint2 stays null and the
 						// provider receives no old definition.
 						constraint2 = null;
@@ -729,11 +729,11 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 								}
 
 								if (constraint2 != null)
-									((IBM.Data.Tools.IBMObjects.Core)constraint2).Parent = (IBM.Data.Tools.IBMObjects.Core)oldObj;
+									constraint2.Parent = oldObj;
 							}
 
 						//	Generate ddl statement
-						constraintDDL += constraintProvider.GetAlterDDL((IConstraint)constraint2, (IConstraint)constraint3);
+						constraintDDL += constraintProvider.GetAlterDDL(constraint2, constraint3);
 
                         if (constraintDDL != null && constraintDDL.Trim().Length != 0)
                         {
@@ -825,7 +825,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 							}
 
 						//	Generate ddl
-						fkDDL += fkProvider.GetAlterDDL((IForeignKey)tableF2, (IForeignKey)tableF3);
+						fkDDL += fkProvider.GetAlterDDL(tableF2, tableF3);
 
                         if (fkDDL != null && fkDDL.Trim().Length != 0)
                         {
