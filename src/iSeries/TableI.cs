@@ -634,14 +634,14 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 				// The primary key DDL is regenerated only when the key's name or its column list
 				// has changed.
-				if (pKeysProvider != null && isDifferentCols((Core)iOldTbl.PrimaryKey, (Core)iNewTbl.PrimaryKey))
+				if (pKeysProvider != null && isDifferentCols(iOldTbl.PrimaryKey, iNewTbl.PrimaryKey))
 				{
 					if (iNewTbl.PrimaryKey != null)
 					{
-						((Core)iNewTbl.PrimaryKey).Parent = iNewTbl;
+						iNewTbl.PrimaryKey.Parent = iNewTbl;
 					}
 
-					pKeyStr += ((VSProviderObjectBase<IPrimaryKey>)pKeysProvider).GetAlterDDL((IPrimaryKey)iOldTbl.PrimaryKey, (IPrimaryKey)iNewTbl.PrimaryKey);
+					pKeyStr += pKeysProvider.GetAlterDDL(iOldTbl.PrimaryKey, iNewTbl.PrimaryKey);
 				}
 			}
 			catch (VSCreateDDLException e)
@@ -795,7 +795,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								}
 							}
 
-							sqlAddClause += ((VSProviderObjectBase<IForeignKey>)iProvider).GetAlterDDL((IForeignKey)origForeignKey, (IForeignKey)newForeignKey);
+							sqlAddClause += iProvider.GetAlterDDL(origForeignKey, newForeignKey);
 
 							if (sqlAddClause != null && sqlAddClause.Trim().Length > 0)
 							{
@@ -956,7 +956,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								}
 							}
 
-							sqlCheckClause += ((VSProviderObjectBase<IConstraint>)iProvider).GetAlterDDL((IConstraint)origCheckKey, (IConstraint)newCheckKey);
+							sqlCheckClause += iProvider.GetAlterDDL(origCheckKey, newCheckKey);
 
 							if (sqlCheckClause != null && sqlCheckClause.Trim().Length > 0)
 							{

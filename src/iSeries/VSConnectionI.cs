@@ -38,29 +38,29 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             // IBMObjects information
             if (cMajor < 6)
             {
-                procFolderProvider = (ProcedureI)(new ProcedureI(this));
+                procFolderProvider = new ProcedureI(this);
             }
             else
             {
-                base.DataConn = (DataConn)(new DataConnI(this, "AS", dbConnection.ServerVersion.Trim()));
-                procFolderProvider = (ProcedureIv54)(new ProcedureIv54(this));
+                base.DataConn = new DataConnI(this, "AS", dbConnection.ServerVersion.Trim());
+                procFolderProvider = new ProcedureIv54(this);
             }
 
-            tablesFolderProvider = (TableI)(new TableI(this));
-            viewsFolderProvider = (ViewI)(new ViewI(this));
-            funcFolderProvider = (FunctionI)(new FunctionI(this));
-            indexObjectProvider = (IndexI)(new IndexI(this));
-            triggerObjectProvider = (TriggerI)(new TriggerI(this));
-            primaryKeysObjectProvider = (PrimaryKeyI)(new PrimaryKeyI(this));
-            uniqueKeysObjectProvider = (UniqueKeyI)(new UniqueKeyI(this));
-            foreignKeysObjectProvider = (ForeignKeyI)(new ForeignKeyI(this));
-            constraintsObjectProvider = (ConstraintI)(new ConstraintI(this));
-            VsDataTypeInst = (VSDataType)(new VSDataTypeI(this));
-            privilegeUserObjectProvider = (PrivilegeUserI)(new PrivilegeUserI(this));
-            privilegeGroupObjectProvider = (PrivilegeGroupI)(new PrivilegeGroupI(this));
-            privilegeTableObjectProvider = (VSPrivilegeTableI)(new VSPrivilegeTableI(this));
-            privilegeViewObjectProvider = (VSPrivilegeViewI)(new VSPrivilegeViewI(this));
-            privilegeRoutineObjectProvider = (VSPrivilegeRoutineI)(new VSPrivilegeRoutineI(this));
+            tablesFolderProvider = new TableI(this);
+            viewsFolderProvider = new ViewI(this);
+            funcFolderProvider = new FunctionI(this);
+            indexObjectProvider = new IndexI(this);
+            triggerObjectProvider = new TriggerI(this);
+            primaryKeysObjectProvider = new PrimaryKeyI(this);
+            uniqueKeysObjectProvider = new UniqueKeyI(this);
+            foreignKeysObjectProvider = new ForeignKeyI(this);
+            constraintsObjectProvider = new ConstraintI(this);
+            VsDataTypeInst = new VSDataTypeI(this);
+            privilegeUserObjectProvider = new PrivilegeUserI(this);
+            privilegeGroupObjectProvider = new PrivilegeGroupI(this);
+            privilegeTableObjectProvider = new VSPrivilegeTableI(this);
+            privilegeViewObjectProvider = new VSPrivilegeViewI(this);
+            privilegeRoutineObjectProvider = new VSPrivilegeRoutineI(this);
             // Other providers are created after the version branch and are the same for every
             // server version.
             schemaObjectProvider = new SchemaI(this);

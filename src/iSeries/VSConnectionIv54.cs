@@ -29,8 +29,8 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
             base.InitializeConnection(vsProvider, dbConnection);
             
             // IBMObjects information
-            base.DataConn = (DataConn)(new DataConnI(this, "AS", "05.04.0000"));            
-            procFolderProvider = (ProcedureIv54)(new ProcedureIv54(this));
+            base.DataConn = new DataConnI(this, "AS", "05.04.0000");            
+            procFolderProvider = new ProcedureIv54(this);
 
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.DB2Common).TraceInfo);
          
