@@ -655,12 +655,12 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// script, then switched back on before the create.
 			text += "-- <ScriptOptions errors= \"off\"/>";
 			text = text + "\r\n" + statementSeparator + "\r\n";
-			text += GetDropDDL((IProcedure) oldSP);
+			text += GetDropDDL(oldSP);
 			text += "-- <ScriptOptions errors= \"on\"/>";
 			text = text + "\r\n" + statementSeparator + "\r\n";
 			// GetCreateDDL resets validationErrors and may throw VSCreateDDLException carrying the
 			// DDL. GetAlterDDL catches that and appends the carried DDL.
-			text += GetCreateDDL((IProcedure) newSP);
+			text += GetCreateDDL(newSP);
 			return text;
 		}
 

@@ -298,7 +298,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 VsaiDB2Trace.FncData(672, 3, script);
                 // The null config cast picks the two-string overload. That overload dereferences
                 // config only when the saved options are present.
-                return ExecuteScript(script, (string)null);
+                return ExecuteScript(script, null);
             }
             doc.AppendChild(xd);
             XmlNode root = doc.CreateNode(XmlNodeType.Element, CacheElem.CONFIG.ToString(), "");

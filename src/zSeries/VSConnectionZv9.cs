@@ -285,7 +285,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                     }
                     else
                     {
-                        ret = ExecuteScript(script, (string)null, out errorMessage);
+                        ret = ExecuteScript(script, null, out errorMessage);
                     }
                 }
                 catch (Exception ex)
@@ -503,7 +503,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
                 if (runScriptTask != null)
                 {
-                    ((IBM.Data.Tools.Task.Common.Task)runScriptTask).RunSync(out output);
+                    runScriptTask.RunSync(out output);
                 }
             }
             catch (Exception)
@@ -515,7 +515,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 
         public override string ExecuteScript(string script)
         {
-            return ExecuteScript(script, (string)null);
+            return ExecuteScript(script, null);
         }
 
         /// <summary>

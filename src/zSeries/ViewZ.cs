@@ -30,7 +30,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObject(string schemaName, string uniqueName)
         {
-            string sqlWhere = (string)null;
+            string sqlWhere = null;
             if (Filter != null)
                 sqlWhere = this.Filter.GetFilterString("SYSIBM.SYSVIEWS.CREATOR", "SYSIBM.SYSVIEWS.NAME");
             // A filter string, when present, already begins with its own WHERE, so the join
@@ -61,7 +61,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObject()
         {
-            string strWhere = (string)null;
+            string strWhere = null;
             if (Filter != null)
                 strWhere = Filter.GetFilterString("tabschema", "tabname");
             // The filter columns tabschema and tabname exist only as aliases of the derived table,
@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 foreach (DataRow dr in dt.Rows)
                 {
                     // Every row gets 0 so the TEXT cell is never null.
-                    dr["TEXT"] = (int)0;  //Change this so it is not null
+                    dr["TEXT"] = 0;  //Change this so it is not null
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObjectDetails()
         {
-            string strWhere = (string)null;
+            string strWhere = null;
             if (Filter != null)
                 strWhere = Filter.GetFilterString("tabschema", "tabname");
             string str = GetViewColumnSql(strWhere);
@@ -204,7 +204,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             {
                 // An old view without a name has nothing to drop under that name, so the drop
                 // statement is built from the new view instead.
-                if (((Core)(oldView)).Name.Length == 0 && ((Core)(newView)).Name.Length > 0)
+                if (oldView.Name.Length == 0 && newView.Name.Length > 0)
                 {
                     oldObj = newObj;
                 }
@@ -256,7 +256,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         private string generatePrivilegeStatement(IBM.Data.Tools.IBMObjects.View oldObj, IBM.Data.Tools.IBMObjects.View newObj)
         {
             string result = "";
-            DataConn dataConn = ((Core)(newObj)).Parent as DataConn;
+            DataConn dataConn = newObj.Parent as DataConn;
             try
             {
                 // Grant and revoke statements are produced only when both privilege lists exist
