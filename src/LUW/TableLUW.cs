@@ -205,7 +205,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				if (string.Compare(oldTable.Name, newTable.Name, false) != 0)
 				{
 					renameStatement = "RENAME TABLE " +
-						NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, (string)null) +
+						NameFormatter.FormatQualifiedName(oldTable.SchemaName, oldTable.Name, null) +
 						" TO " + newTable.Name + "\n\r" + StatementSeparator + "\n\r";
 				}
 
@@ -213,7 +213,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 				// foreign key and constraint clauses are all appended to that one ALTER TABLE
 				// statement, so alterStatementAdded must be tracked across every block.
 				string alterStatement = "ALTER TABLE " +
-					NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, (string)null);
+					NameFormatter.FormatQualifiedName(newTable.SchemaName, newTable.Name, null);
 				bool alterStatementAdded = false;
 
 				string columns = createColumnDDL(oldTable, newTable);
@@ -335,12 +335,12 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
                 
 				// Grant and revoke statements are built only when both privilege lists exist and
 				// the new one is not empty.
-				if (((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges != null && ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges != null &&
-					((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges.Count > 0)
+				if (oldObj.ListOfPrivileges != null && newObj.ListOfPrivileges != null &&
+					newObj.ListOfPrivileges.Count > 0)
 				{
                 objectPrivilege = this.mydbConnection.PrivilegeTableObjectProvider;
 					if (objectPrivilege != null)
-                        privileges += objectPrivilege.GetGrantRevokeStatement(((IBM.Data.Tools.IBMObjects.ServerCore)oldObj).ListOfPrivileges, ((IBM.Data.Tools.IBMObjects.ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);	
+                        privileges += objectPrivilege.GetGrantRevokeStatement(oldObj.ListOfPrivileges, newObj.ListOfPrivileges, newObj);	
 				}
 		
 			}
@@ -590,9 +590,9 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 			{
 					VSPrimaryKey primaryKeyProvider = this.mydbConnection.PrimaryKeysObjectProvider;
 					if (primaryKeyProvider != null)
-						if (hasChanged((IBM.Data.Tools.IBMObjects.Core)oldObj.PrimaryKey, (IBM.Data.Tools.IBMObjects.Core)newObj.PrimaryKey))							
+						if (hasChanged(oldObj.PrimaryKey, newObj.PrimaryKey))							
 						{
-							ddl += primaryKeyProvider.GetAlterDDL((IPrimaryKey)oldObj.PrimaryKey, (IPrimaryKey)newObj.PrimaryKey);							
+							ddl += primaryKeyProvider.GetAlterDDL(oldObj.PrimaryKey, newObj.PrimaryKey);							
 						}
 			}
 			catch(VSCreateDDLException e)
@@ -713,7 +713,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 						if (constraintProvider == null || constraint3 == null)
 							continue;
 
-						((IBM.Data.Tools.IBMObjects.Core)constraint3).Parent = (IBM.Data.Tools.IBMObjects.Core)newObj;
+						constraint3.Parent = newObj;
 						// If no matching old constraint is found, constraint2 stays null and the
 						// provider receives no old definition.
 						constraint2 = null;
@@ -729,11 +729,11 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 								}
 
 								if (constraint2 != null)
-									((IBM.Data.Tools.IBMObjects.Core)constraint2).Parent = (IBM.Data.Tools.IBMObjects.Core)oldObj;
+									constraint2.Parent = oldObj;
 							}
 
 						//	Generate ddl statement
-						constraintDDL += constraintProvider.GetAlterDDL((IConstraint)constraint2, (IConstraint)constraint3);
+						constraintDDL += constraintProvider.GetAlterDDL(constraint2, constraint3);
 
                         if (constraintDDL != null && constraintDDL.Trim().Length != 0)
                         {
@@ -825,7 +825,7 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
 							}
 
 						//	Generate ddl
-						fkDDL += fkProvider.GetAlterDDL((IForeignKey)tableF2, (IForeignKey)tableF3);
+						fkDDL += fkProvider.GetAlterDDL(tableF2, tableF3);
 
                         if (fkDDL != null && fkDDL.Trim().Length != 0)
                         {

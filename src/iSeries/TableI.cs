@@ -634,14 +634,14 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 				// The primary key DDL is regenerated only when the key's name or its column list
 				// has changed.
-				if (pKeysProvider != null && isDifferentCols((Core)iOldTbl.PrimaryKey, (Core)iNewTbl.PrimaryKey))
+				if (pKeysProvider != null && isDifferentCols(iOldTbl.PrimaryKey, iNewTbl.PrimaryKey))
 				{
 					if (iNewTbl.PrimaryKey != null)
 					{
-						((Core)iNewTbl.PrimaryKey).Parent = iNewTbl;
+						iNewTbl.PrimaryKey.Parent = iNewTbl;
 					}
 
-					pKeyStr += ((VSProviderObjectBase<IPrimaryKey>)pKeysProvider).GetAlterDDL((IPrimaryKey)iOldTbl.PrimaryKey, (IPrimaryKey)iNewTbl.PrimaryKey);
+					pKeyStr += pKeysProvider.GetAlterDDL(iOldTbl.PrimaryKey, iNewTbl.PrimaryKey);
 				}
 			}
 			catch (VSCreateDDLException e)
@@ -795,7 +795,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								}
 							}
 
-							sqlAddClause += ((VSProviderObjectBase<IForeignKey>)iProvider).GetAlterDDL((IForeignKey)origForeignKey, (IForeignKey)newForeignKey);
+							sqlAddClause += iProvider.GetAlterDDL(origForeignKey, newForeignKey);
 
 							if (sqlAddClause != null && sqlAddClause.Trim().Length > 0)
 							{
@@ -874,7 +874,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 					try
 					{
 						newUniqueKey.Parent = iNewTbl;
-						sqlAlterClause += iProvider.GetAlterDDL((IUniqueKey)origUniqueKey, (IUniqueKey)newUniqueKey);
+						sqlAlterClause += iProvider.GetAlterDDL(origUniqueKey, newUniqueKey);
 					}
 					catch (VSCreateDDLException e)
 					{
@@ -956,7 +956,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 								}
 							}
 
-							sqlCheckClause += ((VSProviderObjectBase<IConstraint>)iProvider).GetAlterDDL((IConstraint)origCheckKey, (IConstraint)newCheckKey);
+							sqlCheckClause += iProvider.GetAlterDDL(origCheckKey, newCheckKey);
 
 							if (sqlCheckClause != null && sqlCheckClause.Trim().Length > 0)
 							{
@@ -1077,7 +1077,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 					if (iProvider != null)
 					{
-						sqlAlterClause += iProvider.GetGrantRevokeStatement(iOldTbl.ListOfPrivileges, iNewTbl.ListOfPrivileges, (IServerCore)iNewTbl);
+						sqlAlterClause += iProvider.GetGrantRevokeStatement(iOldTbl.ListOfPrivileges, iNewTbl.ListOfPrivileges, iNewTbl);
 					}
 				}
             }
@@ -1155,7 +1155,7 @@ namespace IBM.Data.Tools.Provider.DB2.iSeries
 
 			// The DROP TABLE and COMMIT lines are written as SQL comments. Running the script
 			// therefore removes only the dependent objects, unless these lines are uncommented.
-			result = result + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(((IServerCore)iTbl).SchemaName, ((IServerCore)iTbl).Name, null);
+			result = result + "-- DROP TABLE " + IBM.Data.Tools.db2vcmui.nongui.utilities.NameFormatter.FormatQualifiedName(iTbl.SchemaName, iTbl.Name, null);
 
 			// result always contains at least the DROP TABLE line at this point.
 			if (result != null && result.Length > 0)

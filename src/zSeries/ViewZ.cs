@@ -30,7 +30,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObject(string schemaName, string uniqueName)
         {
-            string sqlWhere = (string)null;
+            string sqlWhere = null;
             if (Filter != null)
                 sqlWhere = this.Filter.GetFilterString("SYSIBM.SYSVIEWS.CREATOR", "SYSIBM.SYSVIEWS.NAME");
             // A filter string, when present, already begins with its own WHERE, so the join
@@ -61,7 +61,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObject()
         {
-            string strWhere = (string)null;
+            string strWhere = null;
             if (Filter != null)
                 strWhere = Filter.GetFilterString("tabschema", "tabname");
             // The filter columns tabschema and tabname exist only as aliases of the derived table,
@@ -97,7 +97,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
                 foreach (DataRow dr in dt.Rows)
                 {
                     // Every row gets 0 so the TEXT cell is never null.
-                    dr["TEXT"] = (int)0;  //Change this so it is not null
+                    dr["TEXT"] = 0;  //Change this so it is not null
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         /// <returns>VSCommand object for the DSE</returns>
         public override VSCommand GetDbObjectDetails()
         {
-            string strWhere = (string)null;
+            string strWhere = null;
             if (Filter != null)
                 strWhere = Filter.GetFilterString("tabschema", "tabname");
             string str = GetViewColumnSql(strWhere);
@@ -200,11 +200,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             // outer spaces, when the schema name differs, or when the trimmed name differs; nothing is
             // generated when the definition text is null.
             if (oldView.GetDefinitionText() != null &&
-                ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (((ServerCore)oldView).SchemaName != ((ServerCore)newView).SchemaName) || (((Core)(oldView)).Name.Trim() != ((Core)(newView)).Name.Trim())))
+                ((oldView.GetDefinitionText().Trim().ToUpper() != newView.GetDefinitionText().Trim().ToUpper()) || (oldView.SchemaName != newView.SchemaName) || (oldView.Name.Trim() != newView.Name.Trim())))
             {
                 // An old view without a name has nothing to drop under that name, so the drop
                 // statement is built from the new view instead.
-                if (((Core)(oldView)).Name.Length == 0 && ((Core)(newView)).Name.Length > 0)
+                if (oldView.Name.Length == 0 && newView.Name.Length > 0)
                 {
                     oldObj = newObj;
                 }
@@ -256,17 +256,17 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
         private string generatePrivilegeStatement(IBM.Data.Tools.IBMObjects.View oldObj, IBM.Data.Tools.IBMObjects.View newObj)
         {
             string result = "";
-            DataConn dataConn = ((Core)(newObj)).Parent as DataConn;
+            DataConn dataConn = newObj.Parent as DataConn;
             try
             {
                 // Grant and revoke statements are produced only when both privilege lists exist
                 // and the new one has at least one entry.
-                if (null != ((ServerCore)(oldObj)).ListOfPrivileges && null != ((ServerCore)(newObj)).ListOfPrivileges && 0 < ((ServerCore)(newObj)).ListOfPrivileges.Count)
+                if (null != oldObj.ListOfPrivileges && null != newObj.ListOfPrivileges && 0 < newObj.ListOfPrivileges.Count)
                 {
                     VSPrivilege privilegeProvider = dataConn.VsConnInst.PrivilegeViewObjectProvider;
                     if (null != privilegeProvider)
                     {
-                        result += privilegeProvider.GetGrantRevokeStatement(((ServerCore)oldObj).ListOfPrivileges, ((ServerCore)newObj).ListOfPrivileges, (IServerCore)newObj);
+                        result += privilegeProvider.GetGrantRevokeStatement(oldObj.ListOfPrivileges, newObj.ListOfPrivileges, newObj);
                     }
                 }
             }
