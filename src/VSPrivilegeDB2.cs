@@ -301,34 +301,18 @@ namespace IBM.Data.Tools.Provider.DB2
                     // fresh grant when no old entry matches.
                     if (newPriv.ActionFlag == ServerCore.ACTION_FLAG.TOBE_DELETED.ToString())
                     {
-                        IEnumerator itOld = listOfOldPrivObjects.GetEnumerator();
-                        while (itOld.MoveNext())
-                        {
-                            oldPriv = itOld.Current as Privilege;
-                            // The first old entry that differs and matches on both identity checks
-                            // is used, and the scan stops there. A changed entry with no matching
-                            // old entry contributes nothing to the script.
-                            if (IsPrivilegeChanged(newPriv, oldPriv) && newPriv.Grantee.Equals(oldPriv.Grantee) && newPriv.IsUser() == oldPriv.IsUser())
-                            {
-                                stmt = stmt + CreateGrantRevokeStatement(newPriv, oldPriv);
-                                break;
-                            }
-                        }
+                        // A changed entry with no matching old entry contributes nothing to the script.
+                        oldPriv = FindOldPrivilege(listOfOldPrivObjects, newPriv, true);
+                        if (oldPriv != null)
+                            stmt = stmt + CreateGrantRevokeStatement(newPriv, oldPriv);
                     }
                     else
                     {
-                        Privilege matchedOld = null;
-                        IEnumerator itOldMatch = listOfOldPrivObjects != null ? listOfOldPrivObjects.GetEnumerator() : null;
-                        while (matchedOld == null && itOldMatch != null && itOldMatch.MoveNext())
-                        {
-                            oldPriv = itOldMatch.Current as Privilege;
-                            if (newPriv.Grantee.Equals(oldPriv.Grantee) && newPriv.IsUser() == oldPriv.IsUser())
-                                matchedOld = oldPriv;
-                        }
-                        if (matchedOld == null)
+                        oldPriv = listOfOldPrivObjects != null ? FindOldPrivilege(listOfOldPrivObjects, newPriv, false) : null;
+                        if (oldPriv == null)
                             stmt = stmt + CreateGrantRevokeStatement(newPriv);
-                        else if (IsPrivilegeChanged(newPriv, matchedOld))
-                            stmt = stmt + CreateGrantRevokeStatement(newPriv, matchedOld);
+                        else if (IsPrivilegeChanged(newPriv, oldPriv))
+                            stmt = stmt + CreateGrantRevokeStatement(newPriv, oldPriv);
                     }
                 }
             }
@@ -352,6 +336,22 @@ namespace IBM.Data.Tools.Provider.DB2
         }
 
 
+
+        /// <summary>
+        /// The first old entry for the same grantee and grantee kind, or null; with changedOnly, the
+        /// first that also differs from the new entry (checked first, so a failing comparison
+        /// skips the entry).
+        /// </summary>
+        private Privilege FindOldPrivilege(List<IPrivilege> listOfOldPrivObjects, Privilege newPriv, bool changedOnly)
+        {
+            foreach (IPrivilege item in listOfOldPrivObjects)
+            {
+                Privilege oldPriv = item as Privilege;
+                if ((!changedOnly || IsPrivilegeChanged(newPriv, oldPriv)) && newPriv.Grantee.Equals(oldPriv.Grantee) && newPriv.IsUser() == oldPriv.IsUser())
+                    return oldPriv;
+            }
+            return null;
+        }
 
         /// <summary>
         /// Reports whether an entry differs from its old version. Any exception counts as "not
