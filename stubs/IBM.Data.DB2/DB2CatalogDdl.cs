@@ -42,7 +42,7 @@ namespace IBM.Data.DB2
         /// <summary>Records the statement when it is DDL on catalog objects; false leaves it to the store.</summary>
         public static bool TryRun(DB2Server server, List<SqlToken> s, string text)
         {
-            if (s.Count < 3 || (server.Platform != "luw" && !(server.Platform == "iseries" && (s[0].Is("ALTER") && s[1].Is("PROCEDURE") || s[0].Is("CREATE") && s[1].Is("FUNCTION"))))) return false;
+            if (s.Count < 3 || (server.Platform != "luw" && server.Platform != "iseries")) return false;
             return new DB2CatalogDdl(server, s, text).Run();
         }
 
@@ -50,6 +50,9 @@ namespace IBM.Data.DB2
         {
             string w0 = _s[0].Name, w1 = _s[1].Name;
             _k = 2;
+            // IBM i records only its ALTER PROCEDURE and CREATE FUNCTION here.
+            if (_server.Platform == "iseries")
+                return _s[0].Is("ALTER") && _s[1].Is("PROCEDURE") ? AlterProcedureI() : _s[0].Is("CREATE") && _s[1].Is("FUNCTION") && CreateFunctionI();
             if (w0 == "CREATE" && w1 == "OR" && At("REPLACE")) { _k = 4; w1 = _s[3].Name + " REPLACE"; }
             if (w0 == "CREATE" && w1 == "UNIQUE" && At("INDEX")) { _k = 3; w1 = "INDEX"; }
             switch (w0 + " " + w1)
@@ -63,10 +66,9 @@ namespace IBM.Data.DB2
                 case "CREATE TRIGGER": return CreateTrigger();
                 case "DROP TRIGGER": return Drop("SYSCAT.TRIGGERS", "TRIGSCHEMA", "TRIGNAME", Name());
                 case "CREATE PROCEDURE": case "CREATE PROCEDURE REPLACE": return CreateRoutine("P", w1.EndsWith("REPLACE"));
-                case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return _server.Platform == "iseries" ? CreateFunctionI() : CreateRoutine("F", w1.EndsWith("REPLACE"));
+                case "CREATE FUNCTION": case "CREATE FUNCTION REPLACE": return CreateRoutine("F", w1.EndsWith("REPLACE"));
                 case "DROP PROCEDURE": case "DROP FUNCTION": case "DROP SPECIFIC": return DropRoutine();
                 case "ALTER MODULE": return AlterModule();
-                case "ALTER PROCEDURE": return _server.Platform == "iseries" && AlterProcedureI();
                 case "CREATE ROLE": return CreateRole();
                 case "COMMENT ON": return Comment();
             }
@@ -621,8 +623,9 @@ namespace IBM.Data.DB2
         internal static List<List<SqlToken>> PartsAt(List<SqlToken> c, ref int k)
         {
             if (k >= c.Count || !c[k].IsPunct("(")) return new List<List<SqlToken>>();
-            List<List<SqlToken>> parts = Parts(c, k).Where(p => p.Count > 0).ToList();
-            k = Close(c, k) + 1;
+            int close = Close(c, k);
+            List<List<SqlToken>> parts = Parts(c, k + 1, close).Where(p => p.Count > 0).ToList();
+            k = close + 1;
             return parts;
         }
 

@@ -179,7 +179,7 @@ namespace IBM.Data.DB2
             foreach (List<SqlToken> value in DB2SqlRewriter.SplitTopLevel(DB2SqlRewriter.Significant(clause)))
             {
                 int asAt = value.FindIndex(t => t.Is("AS"));
-                string name = asAt > 0 && asAt + 1 < value.Count ? (value[asAt + 1].Kind == SqlTokenKind.Quoted ? value[asAt + 1].Name : value[asAt + 1].Text.ToLowerInvariant()) : "(expression)";
+                string name = asAt > 0 && asAt + 1 < value.Count ? IfxCatalogDdl.NameOf(value[asAt + 1]) : "(expression)";
                 string type = string.Join(" ", value.Take(asAt > 0 ? asAt : value.Count).Select(t => t.Text));
                 table.Columns.Add(table.Columns.Contains(name) ? name + (table.Columns.Count + 1) : name, DB2DataReader.NumericType(type) ?? typeof(string));
             }

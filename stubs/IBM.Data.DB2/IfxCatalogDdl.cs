@@ -72,7 +72,7 @@ namespace IBM.Data.DB2
         }
 
         /// <summary>An Informix name: quoted as written, otherwise lower case.</summary>
-        private static string NameOf(SqlToken t)
+        internal static string NameOf(SqlToken t)
         {
             return t.Kind == SqlTokenKind.Quoted ? t.Name : t.Text.ToLowerInvariant();
         }
