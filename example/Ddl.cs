@@ -203,10 +203,9 @@ static class Ddl
                 procedure.RoutineBody = c.ProceduresFolderProvider.GetSource(schema, name);
                 if (c.DataConn is IBM.Data.Tools.Provider.DB2.zSeries.DataConnZ)
                     Zos.ReadProcedure(c, procedure);
-                else
-                    // IBM i's rows for the IDE hold no length or scale (its provider sets them to 0); its details command's rows hold them.
-                    ReadParameters(c.DataConn is IBM.Data.Tools.Provider.DB2.iSeries.DataConnI ? new Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader(c.ProceduresFolderProvider.GetDbObjectDetails(schema, name).GetDataTable())
-                        : c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name), procedure);
+                // IBM i's rows for the IDE hold no length or scale (its provider sets them to 0); its details command's rows hold them.
+                ReadParameters(c.DataConn is IBM.Data.Tools.Provider.DB2.iSeries.DataConnI ? new Microsoft.VisualStudio.Data.AdoDotNet.AdoDotNetDataTableReader(c.ProceduresFolderProvider.GetDbObjectDetails(schema, name).GetDataTable())
+                    : c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, name), procedure);
                 procedure.RoutineBody = Body(c, procedure.RoutineBody);
                 // An Informix routine is named by its signature, name(types), and its privileges read under it.
                 ReadPrivileges(c.PrivilegeRoutineObjectProvider, procedure, schema, name.IndexOf('(') >= 0 ? name : procedure.GetSpecificName());

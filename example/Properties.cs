@@ -80,9 +80,7 @@ static class Properties
                 Procedure procedure = (Procedure)Ddl.Original(c, "procedure", schema, owner);
                 c.ProceduresFolderProvider.CreateUIParamPropertyInst();
                 SPParamProperties parameter = (SPParamProperties)c.ProceduresFolderProvider.UIParamPropertiesInst;
-                // z/OS has read them with the procedure; elsewhere the parameters' rows are read.
-                parameter.ContainedObject = procedure.GetParameters().Count > 0 ? (ProcedureParam)Named(procedure.GetParameters().Values, part)
-                    : Param(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(schema, owner.IndexOf('(') >= 0 ? owner : procedure.GetSpecificName()), part);
+                parameter.ContainedObject = (ProcedureParam)Named(procedure.GetParameters().Values, part);
                 return parameter;
             case "funcparameter":
             case "returntype":

@@ -9,7 +9,6 @@ using IBM.Data.DB2;
 using IBM.Data.Tools.IBMObjects;
 using IBM.Data.Tools.Provider.Common;
 using IBM.Data.Tools.Provider.DB2.zSeries;
-using Microsoft.VisualStudio.Data;
 
 static class Zos
 {
@@ -106,7 +105,7 @@ static class Zos
     }
 
     /// <summary>
-    /// The procedure designer's part on z/OS: the options, debug mode and parameters of a
+    /// The procedure designer's part on z/OS: the options and debug mode of a
     /// procedure read from its catalog row, and the source of its version.
     /// </summary>
     public static void ReadProcedure(VSConnection c, Procedure procedure)
@@ -136,15 +135,6 @@ static class Zos
         procedure.DebugModeOption = column("DEBUG_MODE") == "A" ? Routine.DebugModeOptions.AllowDebugMode
             : column("DEBUG_MODE") == "D" ? Routine.DebugModeOptions.DisallowDebugMode
             : column("DEBUG_MODE") == "N" ? Routine.DebugModeOptions.DisableDebugMode : Routine.DebugModeOptions.None;
-
-        using (DataReader reader = c.ProceduresFolderProvider.GetDataReaderDbObjectDetails(procedure.SchemaName, procedure.Name))
-            while (reader.Read())
-            {
-                ProcedureParam parameter = new ProcedureParam { Name = Convert.ToString(reader.GetItem("PARMNAME")).Trim(), TypeName = Convert.ToString(reader.GetItem("TYPENAME")).Trim(),
-                    Length = Convert.ToInt32(reader.GetItem("LENGTH")), Scale = Convert.ToInt32(reader.GetItem("SCALE")) };
-                parameter.Mode = (ProcedureParam.ParamMode)Enum.Parse(typeof(ProcedureParam.ParamMode), Convert.ToString(reader.GetItem("PARM_MODE")).Trim());
-                procedure.AddParameter(parameter);
-            }
 
         // A native procedure's text is kept per version; an external one's with its build.
         VSCommand source = procedure.GetVersion() == null ? null : c.ProceduresFolderProvider.GetSourceSQL(procedure.SchemaName, procedure.Name, procedure.GetVersion());
