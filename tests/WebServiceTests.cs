@@ -242,6 +242,31 @@ public class WebServiceTests
     }
 
     [Fact]
+    public void XmlDecomposeServiceTakesItsNameFromTheDialog()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (new DialogAnswers(form => { if (form is MSWebServiceDlg) ((MSWebServiceDlg)form).WsNameVal = "SHRED_ORDERS"; }))
+        {
+            server.Run(Shop);
+            string cs = Temp("websitexsr");
+            Directory.CreateDirectory(Path.Combine(cs, "App_Code"));
+            File.WriteAllText(Path.Combine(cs, "App_Code", "Site.cs"), "");
+            try
+            {
+                VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, cs);
+                Assert.True(server.Connect().ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA"));
+                Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", File.ReadAllText(Path.Combine(cs, "App_Code", "SHRED_ORDERS.cs")));
+                Assert.True(File.Exists(Path.Combine(cs, "SHRED_ORDERS.asmx")));
+            }
+            finally
+            {
+                VSServiceProvider.DteInst = null;
+            }
+        }
+    }
+
+    [Fact]
     public void ConsumerTypeMapsAndInformixWrapper()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))

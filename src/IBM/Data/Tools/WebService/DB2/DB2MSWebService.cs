@@ -104,6 +104,12 @@ namespace IBM.Data.Tools.WebService.DB2
                 catch
                 {
                 }
+                // On cancel the method returns flag2, which GetSelectedProject has already set to
+                // true.
+                if (dlg.ShowDialog() == DialogResult.Cancel)
+                {
+                    return flag2;
+                }
                 className = dlg.WsNameVal;
                 DB2ConnectionStringBuilder newConnBuilder = new DB2ConnectionStringBuilder(adapter.SelectCommand.Connection.ConnectionString);
                 DB2Connection oldConn = new DB2Connection();
