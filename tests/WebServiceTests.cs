@@ -266,6 +266,29 @@ public class WebServiceTests
         }
     }
 
+    /// <summary>The C# of one generated method of the ASP.NET service generator, for a procedure with the parameters given.</summary>
+    static string GeneratedMethod(string method, params DB2Parameter[] parameters)
+    {
+        DB2Command command = new DB2Command("SHOP.GETORDERS", new DB2Connection("Database=shop")) { CommandType = System.Data.CommandType.StoredProcedure };
+        foreach (DB2Parameter parameter in parameters)
+            command.Parameters.Add(parameter);
+        System.CodeDom.CodeTypeDeclaration declaration = new System.CodeDom.CodeTypeDeclaration("SHOP_GETORDERS");
+        object[] args = method == "AddShredMethod"
+            ? new object[] { new DB2DataAdapter(command), "SHOP_GETORDERS", true, declaration, "SHOP^DOC1", "ORDERSCHEMA" }
+            : new object[] { new DB2DataAdapter(command), "SHOP_GETORDERS", true, declaration, false };
+        Assert.True((bool)typeof(VSConnection).Assembly.GetType("IBM.Data.Tools.WebService.DB2.VSMSWebServiceDB2").GetMethod(method).Invoke(null, args));
+        StringWriter code = new StringWriter();
+        new Microsoft.CSharp.CSharpCodeProvider().GenerateCodeFromType((System.CodeDom.CodeTypeDeclaration)args[3], code, new System.CodeDom.Compiler.CodeGeneratorOptions());
+        return code.ToString();
+    }
+
+    [Fact]
+    public void ShredMethodOfProcedureWithoutReturnParameter()
+    {
+        string code = GeneratedMethod("AddShredMethod", new DB2Parameter("CUST", DB2Type.Integer), new DB2Parameter("N", DB2Type.Integer) { Direction = System.Data.ParameterDirection.Output });
+        Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", code);
+    }
+
     [Fact]
     public void ConsumerTypeMapsAndInformixWrapper()
     {
