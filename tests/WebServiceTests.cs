@@ -290,6 +290,17 @@ public class WebServiceTests
     }
 
     [Fact]
+    public void SelectMethodSetsTheLengthOfAnArrayParameter()
+    {
+        // an array input is added once, with its value, and then given its length
+        string code = GeneratedMethod("AddSelectMethod", new DB2Parameter("CUST", DB2Type.Integer) { ArrayLength = 3 });
+        Assert.Contains("DataSet Select(Int32[] CUST_param)", code);
+        Assert.Contains("db2DataAdapter1.SelectCommand.Parameters.Add(\"CUST\", DB2Type.Integer).Value = CUST_param;", code);
+        Assert.Contains("db2DataAdapter1.SelectCommand.Parameters[\"CUST\"].ArrayLength = 3;", code);
+        Assert.Single(code.Split(new[] { "Parameters.Add(" }, StringSplitOptions.None).Skip(1));
+    }
+
+    [Fact]
     public void ConsumerTypeMapsAndInformixWrapper()
     {
         using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))

@@ -1407,7 +1407,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).Value = {2}", dbParam.ParameterName, dbParam.DB2Type, paramName)));
                             if (dbParam.ArrayLength > 0)
                             {
-                                method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).ArrayLength = " + Convert.ToString(dbParam.ArrayLength), dbParam.ParameterName, dbParam.DB2Type, paramName)));
+                                method.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName)), "ArrayLength"), new CodePrimitiveExpression(dbParam.ArrayLength)));
                             }
                         }
                     }
