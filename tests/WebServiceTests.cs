@@ -154,6 +154,31 @@ public class WebServiceTests
         }
     }
 
+    [Fact]
+    public void ServiceMissingAnIncludedOperationIsNotDeployed()
+    {
+        Model.CacheFolder = Temp("vscache");
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DialogAnswers dialogs = new DialogAnswers(form =>
+        {
+            if (form is EnableWSDialog) ((EnableWSDialog)form).ConnectionString = server.ConnectionString();
+            // the procedure named without its schema: no Select operation can be built for it,
+            // while the Insert operation the user adds can
+            if (form is IBMWebServiceDlg)
+            {
+                ((IBMWebServiceDlg)form).WsCtl.SelectStmt = "GETORDERS";
+                ((IBMWebServiceDlg)form).WsCtl.InsertStmt = "INSERT INTO SHOP.ORDERS (ORDERNO) VALUES (?)";
+                ((IBMWebServiceDlg)form).WsCtl.IncludeInsert = true;
+            }
+        }))
+        {
+            server.Run(Shop);
+            Assert.False(server.Connect().ProceduresFolderProvider.DeployIBMWebService("SHOP", "GETORDERS"));
+            Assert.Equal(new[] { "The web service could not be deployed. " }, dialogs.Messages);
+            Assert.False(Directory.Exists(Path.Combine(server.Folder, "webservices")));
+        }
+    }
+
     [Theory]
     [InlineData("S", "Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1")]
     [InlineData("T", "Select * from TABLE(SHOP.TAX(:AMT)) AS T")]

@@ -83,13 +83,13 @@ namespace IBM.Data.Tools.Provider.Common
 	
 
 		/// <summary>
-		/// Adds one operation per included statement and then sets the document description. retVal
-		/// is forced to true at the end, so a failed operation does not make this method return
-		/// false; only an exception does.
+		/// Adds one operation per included statement and then sets the document description. The
+		/// method returns false when any included operation could not be added, or on an exception.
 		/// </summary>
 		internal static bool mapDACommands(DB2DataAdapter db2Da, IBMWebServiceDlg wsUI, ref XmlDocument dadxDoc)
 		{
 			bool retVal = false;
+			bool allAdded = true;
 			XmlNode completNode = null;
 
 			try
@@ -98,22 +98,22 @@ namespace IBM.Data.Tools.Provider.Common
 				if (wsUI.WsCtl.IncudeSelect && StringExtensions.IsNotNullOrEmpty(wsUI.WsCtl.SelectStmt))
 				{
 					//true if all is well
-					retVal = genDadxCommNode(db2Da.SelectCommand, wsUI, ref dadxDoc);
+					allAdded = genDadxCommNode(db2Da.SelectCommand, wsUI, ref dadxDoc);
 				}
 
 				if (wsUI.WsCtl.IncludeInsert && StringExtensions.IsNotNullOrEmpty(wsUI.WsCtl.InsertStmt))
 				{
-					retVal = genDadxCommNode(db2Da.InsertCommand, wsUI, DACommandTypes.INSERT, ref dadxDoc);
+					allAdded &= genDadxCommNode(db2Da.InsertCommand, wsUI, DACommandTypes.INSERT, ref dadxDoc);
 				}
 
 				if (wsUI.WsCtl.IncludeUpdate && StringExtensions.IsNotNullOrEmpty(wsUI.WsCtl.UpdateStmt))
 				{
-					retVal = genDadxCommNode(db2Da.UpdateCommand, wsUI, DACommandTypes.UPDATE, ref dadxDoc);
+					allAdded &= genDadxCommNode(db2Da.UpdateCommand, wsUI, DACommandTypes.UPDATE, ref dadxDoc);
 				}
 
 				if (wsUI.WsCtl.IncludeDelete && StringExtensions.IsNotNullOrEmpty(wsUI.WsCtl.DeleteStmt))
 				{
-					retVal = genDadxCommNode(db2Da.DeleteCommand, wsUI, DACommandTypes.DELETE, ref dadxDoc);
+					allAdded &= genDadxCommNode(db2Da.DeleteCommand, wsUI, DACommandTypes.DELETE, ref dadxDoc);
 				}
 
 				// The description is written into the first documentation child of the root,
@@ -129,7 +129,7 @@ namespace IBM.Data.Tools.Provider.Common
 					completNode.InnerText = wsUI.WsCtl.WsdlDescr;
 				}
 
-				retVal = true;
+				retVal = allAdded;
 			}
             catch
             {
