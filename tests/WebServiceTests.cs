@@ -154,6 +154,31 @@ public class WebServiceTests
         }
     }
 
+    [Fact]
+    public void ServiceMissingAnIncludedOperationIsNotDeployed()
+    {
+        Model.CacheFolder = Temp("vscache");
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (DialogAnswers dialogs = new DialogAnswers(form =>
+        {
+            if (form is EnableWSDialog) ((EnableWSDialog)form).ConnectionString = server.ConnectionString();
+            // the procedure named without its schema: no Select operation can be built for it,
+            // while the Insert operation the user adds can
+            if (form is IBMWebServiceDlg)
+            {
+                ((IBMWebServiceDlg)form).WsCtl.SelectStmt = "GETORDERS";
+                ((IBMWebServiceDlg)form).WsCtl.InsertStmt = "INSERT INTO SHOP.ORDERS (ORDERNO) VALUES (?)";
+                ((IBMWebServiceDlg)form).WsCtl.IncludeInsert = true;
+            }
+        }))
+        {
+            server.Run(Shop);
+            Assert.False(server.Connect().ProceduresFolderProvider.DeployIBMWebService("SHOP", "GETORDERS"));
+            Assert.Equal(new[] { "The web service could not be deployed. " }, dialogs.Messages);
+            Assert.False(Directory.Exists(Path.Combine(server.Folder, "webservices")));
+        }
+    }
+
     [Theory]
     [InlineData("S", "Select SHOP.TAX(:AMT) from SYSIBM.SYSDUMMY1")]
     [InlineData("T", "Select * from TABLE(SHOP.TAX(:AMT)) AS T")]
@@ -239,6 +264,65 @@ public class WebServiceTests
                 VSServiceProvider.DteInst = null;
             }
         }
+    }
+
+    [Fact]
+    public void XmlDecomposeServiceTakesItsNameFromTheDialog()
+    {
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+        using (new DialogAnswers(form => { if (form is MSWebServiceDlg) ((MSWebServiceDlg)form).WsNameVal = "SHRED_ORDERS"; }))
+        {
+            server.Run(Shop);
+            string cs = Temp("websitexsr");
+            Directory.CreateDirectory(Path.Combine(cs, "App_Code"));
+            File.WriteAllText(Path.Combine(cs, "App_Code", "Site.cs"), "");
+            try
+            {
+                VSServiceProvider.DteInst = IdeStandIn.CreateDte();
+                IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, cs);
+                Assert.True(server.Connect().ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA"));
+                Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", File.ReadAllText(Path.Combine(cs, "App_Code", "SHRED_ORDERS.cs")));
+                Assert.True(File.Exists(Path.Combine(cs, "SHRED_ORDERS.asmx")));
+            }
+            finally
+            {
+                VSServiceProvider.DteInst = null;
+            }
+        }
+    }
+
+    /// <summary>The C# of one generated method of the ASP.NET service generator, for a procedure with the parameters given.</summary>
+    static string GeneratedMethod(string method, params DB2Parameter[] parameters)
+    {
+        DB2Command command = new DB2Command("SHOP.GETORDERS", new DB2Connection("Database=shop")) { CommandType = System.Data.CommandType.StoredProcedure };
+        foreach (DB2Parameter parameter in parameters)
+            command.Parameters.Add(parameter);
+        System.CodeDom.CodeTypeDeclaration declaration = new System.CodeDom.CodeTypeDeclaration("SHOP_GETORDERS");
+        object[] args = method == "AddShredMethod"
+            ? new object[] { new DB2DataAdapter(command), "SHOP_GETORDERS", true, declaration, "SHOP^DOC1", "ORDERSCHEMA" }
+            : new object[] { new DB2DataAdapter(command), "SHOP_GETORDERS", true, declaration, false };
+        Assert.True((bool)typeof(VSConnection).Assembly.GetType("IBM.Data.Tools.WebService.DB2.VSMSWebServiceDB2").GetMethod(method).Invoke(null, args));
+        StringWriter code = new StringWriter();
+        new Microsoft.CSharp.CSharpCodeProvider().GenerateCodeFromType((System.CodeDom.CodeTypeDeclaration)args[3], code, new System.CodeDom.Compiler.CodeGeneratorOptions());
+        return code.ToString();
+    }
+
+    [Fact]
+    public void ShredMethodOfProcedureWithoutReturnParameter()
+    {
+        string code = GeneratedMethod("AddShredMethod", new DB2Parameter("CUST", DB2Type.Integer), new DB2Parameter("N", DB2Type.Integer) { Direction = System.Data.ParameterDirection.Output });
+        Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", code);
+    }
+
+    [Fact]
+    public void SelectMethodSetsTheLengthOfAnArrayParameter()
+    {
+        // an array input is added once, with its value, and then given its length
+        string code = GeneratedMethod("AddSelectMethod", new DB2Parameter("CUST", DB2Type.Integer) { ArrayLength = 3 });
+        Assert.Contains("DataSet Select(Int32[] CUST_param)", code);
+        Assert.Contains("db2DataAdapter1.SelectCommand.Parameters.Add(\"CUST\", DB2Type.Integer).Value = CUST_param;", code);
+        Assert.Contains("db2DataAdapter1.SelectCommand.Parameters[\"CUST\"].ArrayLength = 3;", code);
+        Assert.Single(code.Split(new[] { "Parameters.Add(" }, StringSplitOptions.None).Skip(1));
     }
 
     [Fact]

@@ -104,6 +104,12 @@ namespace IBM.Data.Tools.WebService.DB2
                 catch
                 {
                 }
+                // On cancel the method returns flag2, which GetSelectedProject has already set to
+                // true.
+                if (dlg.ShowDialog() == DialogResult.Cancel)
+                {
+                    return flag2;
+                }
                 className = dlg.WsNameVal;
                 DB2ConnectionStringBuilder newConnBuilder = new DB2ConnectionStringBuilder(adapter.SelectCommand.Connection.ConnectionString);
                 DB2Connection oldConn = new DB2Connection();
@@ -1115,10 +1121,28 @@ namespace IBM.Data.Tools.WebService.DB2
                 {
                     // The RETURN parameter is removed before any signature is built, so it never
                     // becomes an out argument of the generated method. The later loops still test
-                    // for the name "RETURN". If the lookup or removal throws, the outer catch
-                    // makes the method return false.
-                    DB2Parameter returnParam = adapter.SelectCommand.Parameters["RETURN"];
-                    adapter.SelectCommand.Parameters.Remove(returnParam);
+                    // for the name "RETURN". If the lookup throws, the fallback removes the first
+                    // parameter, but only when its direction is ReturnValue. If both attempts
+                    // fail, generation continues with every parameter.
+                    try
+                    {
+                        DB2Parameter returnParam = adapter.SelectCommand.Parameters["RETURN"];
+                        adapter.SelectCommand.Parameters.Remove(returnParam);
+                    }
+                    catch
+                    {
+                        try
+                        {
+                            DB2Parameter firstParam = adapter.SelectCommand.Parameters[0];
+                            if (firstParam.Direction == ParameterDirection.ReturnValue)
+                            {
+                                adapter.SelectCommand.Parameters.Remove(firstParam);
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
                 }
                 methodName = "Shred";
                 CodeMemberMethod method = new CodeMemberMethod();
@@ -1383,7 +1407,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).Value = {2}", dbParam.ParameterName, dbParam.DB2Type, paramName)));
                             if (dbParam.ArrayLength > 0)
                             {
-                                method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).ArrayLength = " + Convert.ToString(dbParam.ArrayLength), dbParam.ParameterName, dbParam.DB2Type, paramName)));
+                                method.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName)), "ArrayLength"), new CodePrimitiveExpression(dbParam.ArrayLength)));
                             }
                         }
                     }
