@@ -256,7 +256,10 @@ public class WebServiceTests
                 c.ProceduresFolderProvider.DeployMSWebService("SHOP", "GETORDERS");
                 c.ViewsFolderProvider.DeployMSWebService("SHOP", "BIGORDERS");
                 Assert.Contains("Language=\"vb\"", File.ReadAllText(Path.Combine(vb, "SHOP_GETORDERS.asmx")));
-                Assert.Contains("Public Overridable Function [Select](ByVal CUST_param As Integer, ByRef N_param As Integer) As DataSet", File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_GETORDERS.vb")));
+                string vbCode = File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_GETORDERS.vb"));
+                Assert.Contains("Public Overridable Function [Select](ByVal CUST_param As Integer, ByRef N_param As Integer) As DataSet", vbCode);
+                Assert.Contains("Parameters.Add(\"N\", DB2Type.Integer).Direction = ParameterDirection.Output", vbCode);
+                Assert.Contains("N_param = CType(db2DataAdapter1.SelectCommand.Parameters(\"N\").Value,Integer)", vbCode);
                 Assert.Contains("Function [Select]() As DataSet", File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_BIGORDERS.vb")));
             }
             finally

@@ -1208,9 +1208,9 @@ namespace IBM.Data.Tools.WebService.DB2
                     {
                         if (dbParam.Direction != ParameterDirection.Input)
                         {
-                            // A parameter that is not Input is added without a value. The provider
-                            // fills it, and the try block below reads it back.
-                            method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1})", dbParam.ParameterName, dbParam.DB2Type)));
+                            // A parameter that is not Input is added with its direction and without a
+                            // value. The provider fills it, and the try block below reads it back.
+                            method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).Direction = ParameterDirection.{2}", dbParam.ParameterName, dbParam.DB2Type, dbParam.Direction)));
                         }
                         else if (dbParam.ParameterName == "RSCHEMA")
                         {
@@ -1272,7 +1272,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             // try, after Fill. By then the procedure has run and the provider has
                             // filled the output value. The cast type comes from the concept
                             // mapper, keyed by the upper-cased DB2Type name.
-                            statement.TryStatements.Add(new CodeSnippetExpression(outName + " = (" + frameworkType + ")(db2DataAdapter1.SelectCommand.Parameters[\"" + dbParam.ParameterName.Replace("@", "") + "\"].Value)"));
+                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName.Replace("@", ""))), "Value"))));
                         }
                     }
                 }
@@ -1400,7 +1400,7 @@ namespace IBM.Data.Tools.WebService.DB2
                     {
                         if (dbParam.Direction != ParameterDirection.Input)
                         {
-                            method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1})", dbParam.ParameterName, dbParam.DB2Type)));
+                            method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).Direction = ParameterDirection.{2}", dbParam.ParameterName, dbParam.DB2Type, dbParam.Direction)));
                         }
                         else
                         {
@@ -1433,7 +1433,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             // The value is copied back only after Fill, because output values
                             // exist only once the call has run. The indexer uses the name with '@'
                             // removed, which must equal the name the parameter was added under.
-                            statement.TryStatements.Add(new CodeSnippetExpression(outName + " = (" + frameworkType + ")(db2DataAdapter1.SelectCommand.Parameters[\"" + dbParam.ParameterName.Replace("@", "") + "\"].Value)"));
+                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName.Replace("@", ""))), "Value"))));
                         }
                     }
                 }
