@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             // The table expression comes back through the out parameter with the filter already
             // merged into it.
-            RoutineIfx1170.FncRoutineIfx1170(this.DbConnection, 't', out table, filterText, this.Filter.ExcludeSystemSchemas);
+            RoutineIfx1170.FncRoutineIfx1170(this.DbConnection, 't', out table, filterText, this.Filter != null && this.Filter.ExcludeSystemSchemas);
 			// Ordinal ordering sorts by PROCNAME (column 2) and then by PROCSCHEMA (column 1).
 			return (base.GetSQLCommand(
                         "select \n" +
