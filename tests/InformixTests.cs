@@ -373,6 +373,29 @@ public class InformixTests
         }
     }
 
+    [Theory]
+    [InlineData("11.50.0000")]
+    [InlineData("11.70.0000")]
+    public void AProcedureAlterThatCannotReachTheServerIsRefused(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Procedure before = Model(c, new Procedure()), after = Model(c, new Procedure());
+            foreach (Procedure p in new[] { before, after })
+            {
+                p.Name = "bump"; p.SchemaName = "shop"; p.RoutineBody = "LET total = 1;"; p.SetSpecificName("bump");
+            }
+            before.RoutineModifiers = "NOT VARIANT";
+            after.RoutineModifiers = "VARIANT";
+            // the connection was closed and the server is gone: the alter fails, it is no empty script
+            c.DbConnectionInst.Close();
+            System.IO.File.Delete(System.IO.Path.Combine(server.Folder, "server.ini"));
+            VSCreateDDLException e = Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetAlterDDL(before, after));
+            Assert.Contains("could not be found", e.Message);
+        }
+    }
+
     [Fact]
     public void DdlRunsOnTheStandInAndGrantsAreRecorded()
     {

@@ -667,6 +667,7 @@ order by 2, 1";
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.vsComponentDesigners).TraceError, e.StackTrace);
 				VsaiDB2Trace.FncData(465, 2, e.StackTrace);
+                validationErrors += e.Message + "\r\n";
             }
 
             if ((validationErrors == null) || (validationErrors.Length == 0)) {

@@ -452,10 +452,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception e)
             {
-                // Other exceptions are only traced, and whatever script has been built so far is
-                // still returned.
+                // Other exceptions are traced and their message joins validationErrors, so the
+                // check below throws with whatever script has been built so far.
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, e.StackTrace);
 				VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, DBTraceType.Warning, e.StackTrace);
+                validationErrors += e.Message + "\r\n";
             }
 
             if (validationErrors != null && 0 != validationErrors.Length)
