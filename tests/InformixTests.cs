@@ -294,6 +294,10 @@ public class InformixTests
             server.Run("CREATE PROCEDURE shop.tag(code CHAR(4)) LET code = 'x'; END PROCEDURE");
             Assert.Equal(new[] { "code CHAR 4 IN" }, Rows(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("shop", "tag(char)"))
                 .Select(r => r["PARMNAME"] + " " + r["TYPENAME"].ToString().ToUpper() + " " + r["LENGTH"] + " " + r["PARM_MODE"]).ToArray());
+
+            // with no filter set the procedures are listed all the same
+            c.ProceduresFolderProvider.Filter = null;
+            Assert.Contains("tag(char)", Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "SIGNATURE"));
         }
     }
 
