@@ -119,6 +119,12 @@ public class InformixTests
             Assert.Contains("shop.\"addone\" (amt", c.ProceduresFolderProvider.GetCreateDDL(p));
             p.Name = "addone";
             Assert.Contains("RETURNING INTEGER\r\n WITH (NOT VARIANT)\r\nRETURN 1;\r\nEND PROCEDURE \r\nDOCUMENT 'adds one'", create);
+            // an apostrophe in the comment or the listing file stays inside its literal
+            p.Comment = "O'Brien's";
+            p.ListingFileName = "/tmp/o'brien.lst";
+            Assert.Contains("DOCUMENT 'O''Brien''s'\r\nWITH LISTING IN '/tmp/o''brien.lst'\r\n", c.ProceduresFolderProvider.GetCreateDDL(p));
+            p.Comment = "adds one";
+            p.ListingFileName = null;
 
             p.SetSpecificName("addone1");
             Assert.StartsWith("DROP SPECIFIC PROCEDURE shop.addone1\r\n", c.ProceduresFolderProvider.GetDropDDL(p));

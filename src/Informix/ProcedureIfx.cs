@@ -559,12 +559,12 @@ order by 2, 1";
             strCreateMain += "END PROCEDURE \r\n";
 
             if ((sp.Comment != null) && (sp.Comment.Length > 0)) {
-                // Single quotes in the comment or listing file name are not doubled here.
-                strCreateMain += "DOCUMENT '" + sp.Comment + "'\r\n";
+                // Single quotes in the comment or listing file name are doubled.
+                strCreateMain += "DOCUMENT '" + EscapeLiteral(sp.Comment) + "'\r\n";
             }
 
             if ((sp.ListingFileName != null) && (sp.ListingFileName.Length > 0)) {
-                strCreateMain += "WITH LISTING IN '" + sp.ListingFileName + "'\r\n";
+                strCreateMain += "WITH LISTING IN '" + EscapeLiteral(sp.ListingFileName) + "'\r\n";
             }
 
             strPrivileges = generateGrantRevokeStatement_ForPrivileges(dc, sp);
