@@ -351,6 +351,10 @@ public class InformixTests
             string grants = c.ProceduresFolderProvider.GetAlterDDL(before, after);
             Assert.EndsWith("GRANT EXECUTE ON SPECIFIC PROCEDURE shop.bump TO \"alice\"", grants);
             Assert.DoesNotContain("CREATE", grants);
+            // the modifiers and the privileges changed: the ALTER and then the grant
+            after.RoutineModifiers = "VARIANT";
+            string both = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("WITH (MODIFY VARIANT)\r\n\r\n@\r\nGRANT EXECUTE ON SPECIFIC PROCEDURE shop.bump TO \"alice\"\r\n@", both);
 
             // the IDS templates of the new-object scripts
             foreach (string type in new[] { "NEWINDEX", "NEWPROCEDURE", "NEWQUERY", "NEWSCRIPT", "NEWTABLE", "NEWTRIGGER", "NEWUDF", "NEWVIEW" })
@@ -380,6 +384,11 @@ public class InformixTests
             Assert.Contains("ALTER PROCEDURE shop.bump", alter);
             Assert.Contains("HANDLESNULLS)", alter);
             Assert.DoesNotContain("DROP", alter);
+            // with a grant besides, the grant follows the ALTER
+            Privilege alice = new Privilege { Grantee = "alice", GranteeType = "U", ActionFlag = "NEW" };
+            alice.Privileges.Add("EXECUTE", CNLS.loadString("PRIVILEGE_YES"));
+            after.ListOfPrivileges.Add(alice);
+            Assert.Contains("HANDLESNULLS)\r\n\r\n@\r\nGRANT EXECUTE ON ", c.ProceduresFolderProvider.GetAlterDDL(before, after));
         }
     }
 

@@ -606,8 +606,9 @@ order by 2, 1";
             
             validationErrors         = "";
 
-            // Three outcomes follow. Only in-place options changed: ALTER. Other properties or the
-            // body changed: DROP and then CREATE. Nothing changed: only privilege statements.
+            // Three outcomes follow. Only in-place options changed: ALTER, then the privilege
+            // statements. Other properties or the body changed: DROP and then CREATE. Nothing
+            // changed: only privilege statements.
             try {
                 spNew = newDbObject as Procedure;
                 spOrig = oldDbObject as Procedure;
@@ -633,6 +634,7 @@ order by 2, 1";
                     strAlterDDL += @"-- <ScriptOptions errors= ""off""/>";
                     strAlterDDL += "\r\n" + statementSeparator + "\r\n";
                     strAlterDDL += generateAlterDDL(spNew, spOrig);
+                    strAlterDDL += constructAlterPrivilegesSql(spOrig, spNew);
                     strAlterDDL += "\r\n" + statementSeparator + "\r\n";
                 } else if (blnIsModified || blnIsSQLBodyDirty) {
                     updateMessagePane(sModifiedSPOptions, spOrig);

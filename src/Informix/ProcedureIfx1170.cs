@@ -367,9 +367,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <summary>
 		/// Get DDL to ALTER a Procedure.
 		/// When only the routine modifiers have changed and the server supports it,
-		/// an ALTER PROCEDURE statement is generated. When the procedure body has
-		/// changed, the procedure is dropped and created again. Otherwise only the
-		/// changed privileges are scripted.
+		/// an ALTER PROCEDURE statement is generated, followed by the changed
+		/// privileges. When the procedure body has changed, the procedure is
+		/// dropped and created again. Otherwise only the changed privileges are
+		/// scripted.
 		/// </summary>
 		/// <param name="oldDbObject"></param>
 		/// <param name="newDbObject"></param>
@@ -415,6 +416,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     alterStmt = alterStmt + "\r\n" + statementSeparator + "\r\n";
                     alterStmt = alterStmt +
                         constructAlterSql(attribList, newProcedure, oldProcedure);
+                    alterStmt = alterStmt + constructAlterPrivilegesSql(oldProcedure, newProcedure);
                     alterStmt = alterStmt + "\r\n" + statementSeparator + "\r\n";
                 }
                 else if (ifSQLBodyChanged)
