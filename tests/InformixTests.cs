@@ -300,6 +300,10 @@ public class InformixTests
             server.Run("CREATE PROCEDURE shop.tag(code CHAR(4)) LET code = 'x'; END PROCEDURE");
             Assert.Equal(new[] { "code CHAR 4 IN" }, Rows(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("shop", "tag(char)"))
                 .Select(r => r["PARMNAME"] + " " + r["TYPENAME"].ToString().ToUpper() + " " + r["LENGTH"] + " " + r["PARM_MODE"]).ToArray());
+            // a signature whose types carry a size is split into its name and its whole type list
+            Assert.Equal(new[] { "tag", "char(4),integer" }, ((ProcedureIfx)c.ProceduresFolderProvider).getProcNameParamTypes("tag(char(4),integer)"));
+            Assert.Equal(new[] { "tag", "char(4),integer" }, ((PrivilegeRoutineIfx)c.PrivilegeRoutineObjectProvider).getProcNameParamTypes("tag(char(4),integer)"));
+            Assert.Equal(new[] { "rate", "decimal(6,3)" }, ((FunctionIfx)c.FuncFolderProvider).getFuncNameParamTypes("rate(decimal(6,3))"));
 
             // with no filter set the procedures are listed all the same
             c.ProceduresFolderProvider.Filter = null;

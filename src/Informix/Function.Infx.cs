@@ -830,7 +830,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 funcNameParamType[0] = signature.Substring(0, offset);
                 offset = offset + 1;
                 // Throws when "(" has no later ")".
-                funcNameParamType[1] = signature.Substring(offset, (signature.IndexOf(")") - offset));
+                funcNameParamType[1] = signature.Substring(offset, (signature.LastIndexOf(")") - offset));
             }
             else
             {

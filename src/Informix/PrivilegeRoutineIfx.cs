@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 			if( index != -1 ) {
 				procNameParams[0] = signature.Substring( 0, index );
 				index++;
-				procNameParams[1] = signature.Substring( index, signature.IndexOf( ")" ) - index );
+				procNameParams[1] = signature.Substring( index, signature.LastIndexOf( ")" ) - index );
 			}
 			else 
 				procNameParams[0] = signature;

@@ -1207,16 +1207,16 @@ order by 2, 1";
 
 			int ifx_para_start = 0;
   
-			// The type part runs from the first "(" to the first ")". For example,
-			// "p(int,char(10))" gives "p" and "int,char(10" because the first ")" is inside the
-			// types. With no "(", the type part is null.
+			// The type part runs from the first "(" to the last ")", so a sized type keeps its
+			// own parentheses. For example, "p(int,char(10))" gives "p" and "int,char(10)".
+			// With no "(", the type part is null.
 			ifx_para_start = signature.IndexOf("(");
 
 			if (ifx_para_start != -1) {
 				procNameParamTypes[0] = signature.Substring(0, ifx_para_start);
 				ifx_para_start +=1;
 
-				procNameParamTypes[1] = signature.Substring(ifx_para_start, signature.IndexOf(")") - ifx_para_start);
+				procNameParamTypes[1] = signature.Substring(ifx_para_start, signature.LastIndexOf(")") - ifx_para_start);
 
 			} else {
 				procNameParamTypes[0] = signature;
