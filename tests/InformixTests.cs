@@ -119,6 +119,12 @@ public class InformixTests
             Assert.Contains("shop.\"addone\" (amt", c.ProceduresFolderProvider.GetCreateDDL(p));
             p.Name = "addone";
             Assert.Contains("RETURNING INTEGER\r\n WITH (NOT VARIANT)\r\nRETURN 1;\r\nEND PROCEDURE \r\nDOCUMENT 'adds one'", create);
+            // an apostrophe in the comment or the listing file stays inside its literal
+            p.Comment = "O'Brien's";
+            p.ListingFileName = "/tmp/o'brien.lst";
+            Assert.Contains("DOCUMENT 'O''Brien''s'\r\nWITH LISTING IN '/tmp/o''brien.lst'\r\n", c.ProceduresFolderProvider.GetCreateDDL(p));
+            p.Comment = "adds one";
+            p.ListingFileName = null;
 
             p.SetSpecificName("addone1");
             Assert.StartsWith("DROP SPECIFIC PROCEDURE shop.addone1\r\n", c.ProceduresFolderProvider.GetDropDDL(p));
@@ -294,6 +300,14 @@ public class InformixTests
             server.Run("CREATE PROCEDURE shop.tag(code CHAR(4)) LET code = 'x'; END PROCEDURE");
             Assert.Equal(new[] { "code CHAR 4 IN" }, Rows(c.ProceduresFolderProvider.GetDataReaderDbObjectDetails("shop", "tag(char)"))
                 .Select(r => r["PARMNAME"] + " " + r["TYPENAME"].ToString().ToUpper() + " " + r["LENGTH"] + " " + r["PARM_MODE"]).ToArray());
+            // a signature whose types carry a size is split into its name and its whole type list
+            Assert.Equal(new[] { "tag", "char(4),integer" }, ((ProcedureIfx)c.ProceduresFolderProvider).getProcNameParamTypes("tag(char(4),integer)"));
+            Assert.Equal(new[] { "tag", "char(4),integer" }, ((PrivilegeRoutineIfx)c.PrivilegeRoutineObjectProvider).getProcNameParamTypes("tag(char(4),integer)"));
+            Assert.Equal(new[] { "rate", "decimal(6,3)" }, ((FunctionIfx)c.FuncFolderProvider).getFuncNameParamTypes("rate(decimal(6,3))"));
+
+            // with no filter set the procedures are listed all the same
+            c.ProceduresFolderProvider.Filter = null;
+            Assert.Contains("tag(char)", Read(c.ProceduresFolderProvider.GetDataReaderDbObject(), "SIGNATURE"));
         }
     }
 
@@ -341,6 +355,10 @@ public class InformixTests
             string grants = c.ProceduresFolderProvider.GetAlterDDL(before, after);
             Assert.EndsWith("GRANT EXECUTE ON SPECIFIC PROCEDURE shop.bump TO \"alice\"", grants);
             Assert.DoesNotContain("CREATE", grants);
+            // the modifiers and the privileges changed: the ALTER and then the grant
+            after.RoutineModifiers = "VARIANT";
+            string both = c.ProceduresFolderProvider.GetAlterDDL(before, after);
+            Assert.Contains("WITH (MODIFY VARIANT)\r\n\r\n@\r\nGRANT EXECUTE ON SPECIFIC PROCEDURE shop.bump TO \"alice\"\r\n@", both);
 
             // the IDS templates of the new-object scripts
             foreach (string type in new[] { "NEWINDEX", "NEWPROCEDURE", "NEWQUERY", "NEWSCRIPT", "NEWTABLE", "NEWTRIGGER", "NEWUDF", "NEWVIEW" })
@@ -370,6 +388,34 @@ public class InformixTests
             Assert.Contains("ALTER PROCEDURE shop.bump", alter);
             Assert.Contains("HANDLESNULLS)", alter);
             Assert.DoesNotContain("DROP", alter);
+            // with a grant besides, the grant follows the ALTER
+            Privilege alice = new Privilege { Grantee = "alice", GranteeType = "U", ActionFlag = "NEW" };
+            alice.Privileges.Add("EXECUTE", CNLS.loadString("PRIVILEGE_YES"));
+            after.ListOfPrivileges.Add(alice);
+            Assert.Contains("HANDLESNULLS)\r\n\r\n@\r\nGRANT EXECUTE ON ", c.ProceduresFolderProvider.GetAlterDDL(before, after));
+        }
+    }
+
+    [Theory]
+    [InlineData("11.50.0000")]
+    [InlineData("11.70.0000")]
+    public void AProcedureAlterThatCannotReachTheServerIsRefused(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            VSConnection c = Connect(server);
+            Procedure before = Model(c, new Procedure()), after = Model(c, new Procedure());
+            foreach (Procedure p in new[] { before, after })
+            {
+                p.Name = "bump"; p.SchemaName = "shop"; p.RoutineBody = "LET total = 1;"; p.SetSpecificName("bump");
+            }
+            before.RoutineModifiers = "NOT VARIANT";
+            after.RoutineModifiers = "VARIANT";
+            // the connection was closed and the server is gone: the alter fails, it is no empty script
+            c.DbConnectionInst.Close();
+            System.IO.File.Delete(System.IO.Path.Combine(server.Folder, "server.ini"));
+            VSCreateDDLException e = Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetAlterDDL(before, after));
+            Assert.Contains("could not be found", e.Message);
         }
     }
 

@@ -559,12 +559,12 @@ order by 2, 1";
             strCreateMain += "END PROCEDURE \r\n";
 
             if ((sp.Comment != null) && (sp.Comment.Length > 0)) {
-                // Single quotes in the comment or listing file name are not doubled here.
-                strCreateMain += "DOCUMENT '" + sp.Comment + "'\r\n";
+                // Single quotes in the comment or listing file name are doubled.
+                strCreateMain += "DOCUMENT '" + EscapeLiteral(sp.Comment) + "'\r\n";
             }
 
             if ((sp.ListingFileName != null) && (sp.ListingFileName.Length > 0)) {
-                strCreateMain += "WITH LISTING IN '" + sp.ListingFileName + "'\r\n";
+                strCreateMain += "WITH LISTING IN '" + EscapeLiteral(sp.ListingFileName) + "'\r\n";
             }
 
             strPrivileges = generateGrantRevokeStatement_ForPrivileges(dc, sp);
@@ -606,8 +606,9 @@ order by 2, 1";
             
             validationErrors         = "";
 
-            // Three outcomes follow. Only in-place options changed: ALTER. Other properties or the
-            // body changed: DROP and then CREATE. Nothing changed: only privilege statements.
+            // Three outcomes follow. Only in-place options changed: ALTER, then the privilege
+            // statements. Other properties or the body changed: DROP and then CREATE. Nothing
+            // changed: only privilege statements.
             try {
                 spNew = newDbObject as Procedure;
                 spOrig = oldDbObject as Procedure;
@@ -633,6 +634,7 @@ order by 2, 1";
                     strAlterDDL += @"-- <ScriptOptions errors= ""off""/>";
                     strAlterDDL += "\r\n" + statementSeparator + "\r\n";
                     strAlterDDL += generateAlterDDL(spNew, spOrig);
+                    strAlterDDL += constructAlterPrivilegesSql(spOrig, spNew);
                     strAlterDDL += "\r\n" + statementSeparator + "\r\n";
                 } else if (blnIsModified || blnIsSQLBodyDirty) {
                     updateMessagePane(sModifiedSPOptions, spOrig);
@@ -667,6 +669,7 @@ order by 2, 1";
             } catch (Exception e) {
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.vsComponentDesigners).TraceError, e.StackTrace);
 				VsaiDB2Trace.FncData(465, 2, e.StackTrace);
+                validationErrors += e.Message + "\r\n";
             }
 
             if ((validationErrors == null) || (validationErrors.Length == 0)) {
@@ -1204,16 +1207,16 @@ order by 2, 1";
 
 			int ifx_para_start = 0;
   
-			// The type part runs from the first "(" to the first ")". For example,
-			// "p(int,char(10))" gives "p" and "int,char(10" because the first ")" is inside the
-			// types. With no "(", the type part is null.
+			// The type part runs from the first "(" to the last ")", so a sized type keeps its
+			// own parentheses. For example, "p(int,char(10))" gives "p" and "int,char(10)".
+			// With no "(", the type part is null.
 			ifx_para_start = signature.IndexOf("(");
 
 			if (ifx_para_start != -1) {
 				procNameParamTypes[0] = signature.Substring(0, ifx_para_start);
 				ifx_para_start +=1;
 
-				procNameParamTypes[1] = signature.Substring(ifx_para_start, signature.IndexOf(")") - ifx_para_start);
+				procNameParamTypes[1] = signature.Substring(ifx_para_start, signature.LastIndexOf(")") - ifx_para_start);
 
 			} else {
 				procNameParamTypes[0] = signature;

@@ -73,7 +73,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
 
             // The table expression comes back through the out parameter with the filter already
             // merged into it.
-            RoutineIfx1170.FncRoutineIfx1170(this.DbConnection, 't', out table, filterText, this.Filter.ExcludeSystemSchemas);
+            RoutineIfx1170.FncRoutineIfx1170(this.DbConnection, 't', out table, filterText, this.Filter != null && this.Filter.ExcludeSystemSchemas);
 			// Ordinal ordering sorts by PROCNAME (column 2) and then by PROCSCHEMA (column 1).
 			return (base.GetSQLCommand(
                         "select \n" +
@@ -367,9 +367,10 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         /// <summary>
 		/// Get DDL to ALTER a Procedure.
 		/// When only the routine modifiers have changed and the server supports it,
-		/// an ALTER PROCEDURE statement is generated. When the procedure body has
-		/// changed, the procedure is dropped and created again. Otherwise only the
-		/// changed privileges are scripted.
+		/// an ALTER PROCEDURE statement is generated, followed by the changed
+		/// privileges. When the procedure body has changed, the procedure is
+		/// dropped and created again. Otherwise only the changed privileges are
+		/// scripted.
 		/// </summary>
 		/// <param name="oldDbObject"></param>
 		/// <param name="newDbObject"></param>
@@ -415,6 +416,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                     alterStmt = alterStmt + "\r\n" + statementSeparator + "\r\n";
                     alterStmt = alterStmt +
                         constructAlterSql(attribList, newProcedure, oldProcedure);
+                    alterStmt = alterStmt + constructAlterPrivilegesSql(oldProcedure, newProcedure);
                     alterStmt = alterStmt + "\r\n" + statementSeparator + "\r\n";
                 }
                 else if (ifSQLBodyChanged)
@@ -452,10 +454,11 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
             }
             catch (Exception e)
             {
-                // Other exceptions are only traced, and whatever script has been built so far is
-                // still returned.
+                // Other exceptions are traced and their message joins validationErrors, so the
+                // check below throws with whatever script has been built so far.
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Procedure).TraceError, e.StackTrace);
 				VsaiDB2Trace.FncData(VsaiDB2pFnc.GetAlterDDL, DBTraceType.Warning, e.StackTrace);
+                validationErrors += e.Message + "\r\n";
             }
 
             if (validationErrors != null && 0 != validationErrors.Length)
