@@ -26,10 +26,8 @@ namespace IBM.Data.Tools.Provider.DB2
 
 		public ForeignKeyPropertiesDB2(IBMObjects.ForeignKey key)
 		{
+			// Wrapping an existing key keeps its name.
 			foreignKey = key;
-			// Wrapping an existing key clears its name, so the caller must set Name afterwards if
-			// one is wanted.
-			foreignKey.Name = "";
 		}
 
 		public virtual string GetANewName()

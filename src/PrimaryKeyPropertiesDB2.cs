@@ -22,9 +22,8 @@ namespace IBM.Data.Tools.Provider.DB2
 
         public PrimaryKeyPropertiesDB2(PrimaryKey key)
         {
+            // Wrapping an existing key keeps its name.
             m_primaryKey = key;
-            // Wrapping an existing key clears its name.
-            m_primaryKey.Name = "";
         }
 
         [Browsable(false)]

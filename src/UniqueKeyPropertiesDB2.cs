@@ -21,10 +21,8 @@ namespace IBM.Data.Tools.Provider.DB2
 
 		public UniqueKeyPropertiesDB2(UniqueKey key) : base()
 		{
+			// An existing key passed in keeps its own name rather than getting a generated one.
 			m_uniqueKey = key;
-			// An existing key passed in always starts with an empty name rather than keeping its
-			// own or getting a generated one.
-			m_uniqueKey.Name = "";
 		}
 
 		public virtual string GetANewName()

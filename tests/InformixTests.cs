@@ -444,6 +444,7 @@ public class InformixTests
             ForeignKey fk = new ForeignKey { Name = "fk_cust" };
             fk.SetRefSchema("shop"); fk.SetRefTableName("customer");
             Assert.Contains("customer", Sheet(new ForeignKeyPropertiesIfx(fk)).Values);
+            Assert.Equal("fk_cust", fk.Name);   // wrapping an existing key keeps its name
             Assert.Equal("ck_id", Sheet(new CheckConstraintPropertiesIfx(new CheckConstraint { Name = "ck_id", TextExpression = "(id > 0)" }))["Name"]);
 
             IBM.Data.Tools.Provider.DB2.TableColumnPropertiesIfx column = new IBM.Data.Tools.Provider.DB2.TableColumnPropertiesIfx(c);

@@ -209,12 +209,12 @@ public class PropertySheetTests
     [Fact]
     public void ForeignKeySheetShowsTheReferenceReadOnlyAndKeepsNamesInCatalogForm()
     {
-        ForeignKey key = new ForeignKey();
+        ForeignKey key = new ForeignKey { Name = "FK_SALES" };
         key.SetRefSchema("SALES");
         key.SetRefTableName("ORDERS");
         key.SetDeleteAction("CASCADE");
         ForeignKeyPropertiesDB2 sheet = new ForeignKeyPropertiesDB2(key);
-        Assert.Equal("", key.Name);   // wrapping an existing key clears its name
+        Assert.Equal("FK_SALES", key.Name);   // wrapping an existing key keeps its name
 
         PropertyDescriptorCollection shown = Shown(sheet);
         Assert.Equal(new[] { "ActionOnDelete", "ActionOnUpdate", "ForeignKeyTableName", "ForeignKeyTableSchema", "Name" },
@@ -247,7 +247,7 @@ public class PropertySheetTests
     }
 
     [Fact]
-    public void KeySheetsNameNewKeysClearOldNamesAndTakeOnlyTheirOwnModel()
+    public void KeySheetsNameNewKeysKeepOldNamesAndTakeOnlyTheirOwnModel()
     {
         string fk1 = new ForeignKeyPropertiesDB2().Name, fk2 = new ForeignKeyPropertiesDB2().Name;
         string ck1 = new CheckConstraintPropertiesDB2().Name, ck2 = new CheckConstraintPropertiesDB2().Name;
@@ -259,15 +259,21 @@ public class PropertySheetTests
         Assert.Matches("^PKEY[0-9]+$", new PrimaryKeyPropertiesDB2().Name);
         Assert.Matches("^FKEY[0-9]+$", new UniqueKeyPropertiesDB2().Name);   // unique keys share the foreign keys' prefix
 
-        // an existing key loses its name; only the name shows, and it keeps its catalog form
+        // an existing key keeps its name; only the name shows, and it keeps its catalog form
         UniqueKey unique = new UniqueKey { Name = "UK1" };
         UniqueKeyPropertiesDB2 uk = new UniqueKeyPropertiesDB2(unique);
-        Assert.Equal("", unique.Name);
+        Assert.Equal("UK1", unique.Name);
         Assert.Equal(new[] { "Name" }, Names(Shown(uk), false));
         Type(uk, "Name", "\"uk One\"");
         Assert.Equal("uk One", unique.Name);
         Assert.True(uk.IsUnique);
-        PrimaryKeyPropertiesDB2 pk = new PrimaryKeyPropertiesDB2(new PrimaryKey());
+        PrimaryKey existing = new PrimaryKey { Name = "PK_CUSTOMER" };
+        existing.AddColumn("ID");
+        PrimaryKeyPropertiesDB2 pk = new PrimaryKeyPropertiesDB2(existing);
+        Assert.Equal("PK_CUSTOMER", pk.Name);
+        // and DDL built from it names the key
+        using (TestServer server = new TestServer("DB2/LINUXX8664", "09.07.0000"))
+            Assert.Equal("\r\n\tCONSTRAINT PK_CUSTOMER PRIMARY KEY (ID)", server.Connect().PrimaryKeysObjectProvider.GetCreateDDL(existing));
         Assert.Equal(new[] { "Name" }, Names(Shown(pk), false));
         Type(pk, "Name", " ");
         Assert.Null(pk.Name);

@@ -26,10 +26,8 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
         public ForeignKeyPropertiesIfx(ForeignKey key)
 			: base()
 		{
+			// The key passed in keeps the name it carries.
 			_key = key;
-			// The key passed in always has its name cleared here, so any name it carried is
-			// dropped.
-			_key.Name = "";
 		}
 
 		public virtual string GetANewName()

@@ -8,7 +8,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 		public UniqueKeyPropertiesZ() : base() {}
 
 		/// <summary>
-		/// Runs the base constructor that keeps the given key and clears its name.
+		/// Runs the base constructor that keeps the given key and its name.
 		/// </summary>
 		public UniqueKeyPropertiesZ(UniqueKey uk) : base(uk) { }
 
