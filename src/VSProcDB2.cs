@@ -181,9 +181,9 @@ namespace IBM.Data.Tools.Provider.DB2
             ddl += "-- <ScriptOptions errors= \"on\"/>";
             ddl = ddl + "\r\n" + statementSeparator + "\r\n";
 
-            // Only major version 9 with minor 7 or more takes this path. Other versions, including
-            // majors above 9, use GetCreateDDL.
-            if (vsConn.DataConn.DbPlatformName.Equals("UW") && majorVer == 9 && minorVer >= 7)
+            // LUW 9.7 and later, as above, take this path, which scripts only the privilege
+            // changes; other versions use GetCreateDDL.
+            if (vsConn.DataConn.DbPlatformName.Equals("UW") && (majorVer > 9 || (majorVer == 9 && minorVer >= 7)))
               ddl += ((LUW.ProcedureLUWv9)this).GetCreateDDLForAlter(dbOrig, dbNew);
             else
               ddl += GetCreateDDL(newDbObject);

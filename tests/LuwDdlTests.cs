@@ -333,6 +333,34 @@ public class LuwDdlTests
         }
     }
 
+    [Theory]
+    [InlineData("09.07.0000")]
+    [InlineData("10.01.0000")]
+    public void ProcedureAlterFromNineSevenOnReplacesAndRevokesARemovedGrant(string version)
+    {
+        using (TestServer server = Filled(version))
+        {
+            server.Run("INSERT INTO SYSCAT.ROUTINEAUTH (GRANTOR, GRANTEE, GRANTEETYPE, SCHEMA, SPECIFICNAME, ROUTINETYPE, EXECUTEAUTH) VALUES ('DB2ADMIN', 'ALICE', 'U', 'SHOP', 'SQL100101', 'P', 'Y')");
+            VSConnection c = server.Connect();
+            Procedure original = new Procedure(c.DataConn);
+            original.SetXML(c.ProceduresFolderProvider.GetXmlDbObjectDetailsDeep("SHOP", "SQL100101"));
+            original.RoutineBody = c.ProceduresFolderProvider.GetSource("SHOP", "SQL100101");
+            original.ListOfPrivileges.Add(Xml<Privilege>("<Privilege Grantee='ALICE' GranteeType='U' EXECUTE='Yes'/>"));
+            // the body changes and ALICE's EXECUTE is taken away in one edit
+            Procedure changed = Xml<Procedure>("<Procedure SchemaName='SHOP' Name='GETORDERS' ActionFlag='MODIFIED'><SpecificName>SQL100101</SpecificName>" +
+                "<Parameter Name='CUST'><TypeName>INTEGER</TypeName></Parameter><Parameter Name='N'><Mode>OUT</Mode><TypeName>INTEGER</TypeName></Parameter>" +
+                "<RoutineBody>LANGUAGE SQL BEGIN SELECT COUNT(*) INTO N FROM SHOP.ORDERS; END</RoutineBody>" +
+                "<Privilege Grantee='ALICE' GranteeType='U' EXECUTE='Yes' ActionFlag='TOBE_DELETED'/></Procedure>", c);
+            string ddl = c.ProceduresFolderProvider.GetAlterDDL(original, changed);
+            Assert.Contains("CREATE OR REPLACE PROCEDURE SHOP.GETORDERS (IN CUST INTEGER, OUT N INTEGER)", ddl);
+            Assert.DoesNotContain("DROP SPECIFIC PROCEDURE", ddl);
+            Assert.Contains("REVOKE EXECUTE ON SPECIFIC PROCEDURE SHOP.SQL100101 FROM USER ALICE RESTRICT", ddl);
+            Assert.Equal("", c.ExecuteScript(ddl, null));
+            Assert.Contains("SELECT COUNT(*) INTO N", Scalar(server, "SELECT TEXT FROM SYSCAT.ROUTINES WHERE SPECIFICNAME = 'SQL100101'"));
+            Assert.Equal("0", Scalar(server, "SELECT COUNT(*) FROM SYSCAT.ROUTINEAUTH WHERE SPECIFICNAME = 'SQL100101' AND GRANTEE = 'ALICE'"));
+        }
+    }
+
     [Fact]
     public void CommentsOnTablesViewsAndRoutines()
     {
