@@ -72,8 +72,7 @@ namespace IBM.Data.Tools.Provider.DB2
         public override bool _AreTypesTheSame(VSDataType type1, VSDataType type2)
         {
             // Two nulls count as the same type and one null as different; after that every
-            // attribute must match, and DataTypeSchema of type1 must not be null because Equals is
-            // called on it.
+            // attribute must match, a DataTypeSchema that is still null included.
             if (type1 == null)
                 return (type2 == null);
             else if (type2 == null)
@@ -88,7 +87,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 return false;
             else if (!type1.EBCDICSchema.Equals(type2.EBCDICSchema))
                 return false;
-            else if (!type1.DataTypeSchema.Equals(type2.DataTypeSchema))
+            else if (!string.Equals(type1.DataTypeSchema, type2.DataTypeSchema))
                 return false;
             else if (!type1.ForBitData.Equals(type2.ForBitData))
                 return false;

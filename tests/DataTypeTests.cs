@@ -221,6 +221,23 @@ public class DataTypeTests
         Assert.Equal(name, new VSDataTypeDB2()._GetDB2TypeFromIBMDataDB2DtypeEnum(db2Type));
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FreshTypesCompareByTheirAttributes(bool informix)
+    {
+        VSDataType family = informix ? (VSDataType)new VSDataTypeIfx() : new VSDataTypeDB2();
+        VSDataType one = family._ClassFactory("DECIMAL"), other = family._ClassFactory("DECIMAL");
+        Assert.Null(one.DataTypeSchema);
+        Assert.True(family._AreTypesTheSame(one, other));
+        other.DataTypeSchema = "SYSIBM";
+        Assert.False(family._AreTypesTheSame(one, other));
+        Assert.False(family._AreTypesTheSame(other, one));
+        one.DataTypeSchema = "SYSIBM";
+        one.Precision = 10;
+        Assert.False(family._AreTypesTheSame(one, other));
+    }
+
     [Fact]
     public void TypeIsWrittenAsXml()
     {

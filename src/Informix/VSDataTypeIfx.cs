@@ -105,7 +105,7 @@ namespace IBM.Data.Tools.Provider.DB2.Informix
                 && type1.CCSID.Equals(type2.CCSID)
                 && type1.CCSIDLength.Equals(type2.CCSIDLength)
                 && type1.EBCDICSchema.Equals(type2.EBCDICSchema)
-                && type1.DataTypeSchema.Equals(type2.DataTypeSchema)
+                && string.Equals(type1.DataTypeSchema, type2.DataTypeSchema)
                 && type1.ForBitData.Equals(type2.ForBitData)
                 && type1.ForMixedData.Equals(type2.ForMixedData)
                 && type1.ForSBCSData.Equals(type2.ForSBCSData)
