@@ -141,20 +141,24 @@ namespace IBM.Data.Tools.Provider.DB2
    }
 
     /// <summary>
-    /// Keeps the text from the first "--" comment if that comment comes before "RETURN ". Otherwise
-    /// it keeps the text from "RETURN " onward. For example, "XYZ RETURN 1" becomes "RETURN 1".
+    /// Keeps the text from the first "--" comment if that comment comes before "RETURN " or there is
+    /// no "RETURN ". Otherwise it keeps the text from "RETURN " onward, or the whole text when it
+    /// has neither; a function without a body keeps none. For example, "XYZ RETURN 1" becomes
+    /// "RETURN 1".
     /// </summary>
     private string removeiSeriesSpecificValuesFromFuncSp(string sp)
     {
+      if (sp == null)
+        return sp;
       int returnIndex = sp.ToUpper().IndexOf("RETURN ");
       int commentIndex = sp.ToUpper().IndexOf("--");
-      if (commentIndex != -1 && returnIndex >commentIndex )
+      if (commentIndex != -1 && (returnIndex > commentIndex || returnIndex == -1))
       {
       return sp.Substring(commentIndex);
       }
       else
       {
-      return sp.Substring(returnIndex);
+      return returnIndex == -1 ? sp : sp.Substring(returnIndex);
       }
      }
 

@@ -285,6 +285,46 @@ public class IseriesTests
     }
 
     [Fact]
+    public void FunctionAlterOfABodyWithoutReturnAndASpace()
+    {
+        using (TestServer server = Filled("06.01.0000"))
+        {
+            server.Run("UPDATE QSYS2.SYSROUTINES SET ROUTINE_DEFINITION = 'RETURN(AMT * 0.2)' WHERE SPECIFIC_NAME = 'TAX'");
+            VSConnection c = Connect(server);
+            Func<string, UserDefinedFunction> tax = body =>
+            {
+                UserDefinedFunction function = new UserDefinedFunction(c.DataConn) { Name = "TAX", SchemaName = "SHOP", FunctionType = "Scalar", RoutineBody = body };
+                function.SetSpecificName("TAX");
+                function.ReturnColumns.Add("RESULT", new Column { Name = "RESULT", TypeName = "DECIMAL", Length = 9, Scale = 2 });
+                return function;
+            };
+            UserDefinedFunction original = tax(c.FuncFolderProvider.GetSource("SHOP", "TAX"));
+            Assert.Equal("RETURN(AMT * 0.2)", original.RoutineBody);
+
+            // only a grant is added: the body stays and the grant is scripted
+            UserDefinedFunction granted = tax("RETURN(AMT * 0.2)");
+            Privilege bob = new Privilege { Grantee = "BOB", GranteeType = "U", ActionFlag = "NEW" };
+            bob.Privileges.Add("EXECUTE", CNLS.loadString("PRIVILEGE_YES"));
+            granted.ListOfPrivileges.Add(bob);
+            string ddl = c.FuncFolderProvider.GetAlterDDL(original, granted);
+            Assert.Contains("GRANT EXECUTE ON SPECIFIC FUNCTION SHOP.TAX TO BOB", ddl);
+            Assert.DoesNotContain("DROP", ddl);
+
+            // a changed body drops and creates the function again
+            ddl = c.FuncFolderProvider.GetAlterDDL(tax(c.FuncFolderProvider.GetSource("SHOP", "TAX")), tax("RETURN(AMT * 0.3)"));
+            Assert.Contains("DROP SPECIFIC FUNCTION SHOP.TAX", ddl);
+            Assert.Contains("RETURN(AMT * 0.3)", ddl);
+
+            // an external function has no body in the catalog: its grant is scripted too
+            server.Run("UPDATE QSYS2.SYSROUTINES SET ROUTINE_DEFINITION = NULL WHERE SPECIFIC_NAME = 'TAX'");
+            granted.RoutineBody = null;
+            ddl = c.FuncFolderProvider.GetAlterDDL(tax(c.FuncFolderProvider.GetSource("SHOP", "TAX")), granted);
+            Assert.Contains("GRANT EXECUTE ON SPECIFIC FUNCTION SHOP.TAX TO BOB", ddl);
+            Assert.DoesNotContain("DROP", ddl);
+        }
+    }
+
+    [Fact]
     public void TableGrantsInTheAlterScript()
     {
         using (TestServer server = Filled("06.01.0000"))
