@@ -504,6 +504,8 @@ namespace IBM.Data.Tools.Provider.DB2
         {
           VSTrace.WriteLineIf(IBM.Data.Tools.Utilities.Common.VSTrace.GetTraceSwitch(IBM.Data.Tools.Utilities.Common.VSComponent.COMP_DDLGEN).TraceError, se.StackTrace);
            VsaiDB2Trace.FncData(45,2,se.StackTrace);
+          // Any other failure is reported with the script built so far, as a validation error is.
+          msg += se.Message + "\r\n";
         }
 
       if (msg.Length > 0)
@@ -553,6 +555,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
           VSTrace.WriteLineIf(IBM.Data.Tools.Utilities.Common.VSTrace.GetTraceSwitch(IBM.Data.Tools.Utilities.Common.VSComponent.COMP_MISC).TraceError,otherE.StackTrace);
            VsaiDB2Trace.FncData(46,1,otherE.StackTrace);
+          msg += otherE.Message + "\r\n";
         }
       return sqlStmt;
       }
@@ -589,6 +592,7 @@ namespace IBM.Data.Tools.Provider.DB2
         {
           VSTrace.WriteLineIf(IBM.Data.Tools.Utilities.Common.VSTrace.GetTraceSwitch(IBM.Data.Tools.Utilities.Common.VSComponent.COMP_MISC).TraceError,otherE.StackTrace);
            VsaiDB2Trace.FncData(47,1,otherE.StackTrace);
+          msg += otherE.Message + "\r\n";
         }
       return sqlStmt;
       }
