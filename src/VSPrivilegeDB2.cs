@@ -18,6 +18,8 @@ namespace IBM.Data.Tools.Provider.DB2
         public string StatementSeparator;
         public string UserPublic = CNLS.loadString("PRIVILEGE_PUBLIC");
         private bool missingUser;
+        // Messages of entries whose statement could not be built; reported like a missing user.
+        private string failedEntries;
         public ServerCore scObj;
         public ArrayList listOfRoles;
 
@@ -39,6 +41,7 @@ namespace IBM.Data.Tools.Provider.DB2
             string stmt = null;
 
             this.missingUser = false;
+            this.failedEntries = "";
             // Duplicates are detected before scripting but reported only afterwards, so the
             // generated text still travels with the exception.
             bool enable = this.HasDuplicatePrivileges(listOfDbObjects);
@@ -87,6 +90,9 @@ namespace IBM.Data.Tools.Provider.DB2
 
             if (enable)
                 throw new VSCreateDDLException(CNLS.loadString("AUTH_VIEW_ERRORS_DUPLICATES"), stmt);
+
+            if (this.failedEntries.Length != 0)
+                throw new VSCreateDDLException(this.failedEntries, stmt);
 
             return stmt;
         }
@@ -165,6 +171,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Security).TraceError, "Error in the CreateGrantRevokeStatement(Privilege priv) method in VSPrivilegeDB2");
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Security).TraceError, exc.StackTrace);
                 VsaiDB2Trace.FncData(62, 1, exc.StackTrace);
+                this.failedEntries += exc.Message + "\r\n";
             }
 
             return stmt;
@@ -268,6 +275,7 @@ namespace IBM.Data.Tools.Provider.DB2
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Security).TraceError, "Error in the CreateGrantRevokeStatement(Privilege newPriv, Privilege oldPriv)");
                 VSTrace.WriteLineIf(VSTrace.GetTraceSwitch(VSComponent.Security).TraceError, exc.StackTrace);
                 VsaiDB2Trace.FncData(62, 1, exc.StackTrace);
+                this.failedEntries += exc.Message + "\r\n";
             }
 
             return stmt;
@@ -285,6 +293,7 @@ namespace IBM.Data.Tools.Provider.DB2
             // scObj is set before scripting because GetObjectName reads it for every statement.
             this.scObj = sc as ServerCore;
             this.missingUser = false;
+            this.failedEntries = "";
             bool enable = this.HasDuplicatePrivileges(listOfNewPrivObjects);
 
             try
@@ -331,6 +340,9 @@ namespace IBM.Data.Tools.Provider.DB2
                 throw new VSCreateDDLException(CNLS.loadString("AUTH_VIEW_ERRORS_MISSINGUSER"), stmt);
             if (enable)
                 throw new VSCreateDDLException(CNLS.loadString("AUTH_VIEW_ERRORS_DUPLICATES"), stmt);
+
+            if (this.failedEntries.Length != 0)
+                throw new VSCreateDDLException(this.failedEntries, stmt);
 
             return stmt;
         }

@@ -99,6 +99,8 @@ public class LuwDdlTests
             // a changed foreign key that names no referenced table is rejected, not dropped
             ForeignKey fk = Xml<ForeignKey>("<ForeignKey Name='FK_CUST' OriginalName='FK_CUST' ActionFlag='MODIFIED'><ColumnName>CUSTID</ColumnName><RefSchema>SHOP</RefSchema><RefColumn>ID</RefColumn></ForeignKey>");
             Assert.Throws<VSCreateDDLException>(() => c.ForeignKeysObjectProvider.GetAlterDDL(Xml<ForeignKey>("<ForeignKey Name='FK_CUST'><ColumnName>CUSTID</ColumnName><RefSchema>SHOP</RefSchema><RefTableName>CUSTOMER</RefTableName><RefColumn>ID</RefColumn></ForeignKey>"), fk));
+            // a grant whose statement cannot be built (no object to name) is rejected, not left out
+            Assert.Throws<VSCreateDDLException>(() => c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(old.ListOfPrivileges, null));
         }
     }
 

@@ -300,12 +300,18 @@ public class ZosTests
         {
             VSConnection c = Connect(server);
             Table original = new Table { SchemaName = "SHOP", Name = "CUSTOMER" };
-            original.ListOfPrivileges.Add(new Privilege { Grantee = "CLERK", GranteeType = "U", SchemaName = "SHOP", Name = "CUSTOMER" });
+            // CLERK's entry as the catalog gives it: INSERT and SELECT held
+            Privilege held = new Privilege { Grantee = "CLERK", GranteeType = "U", SchemaName = "SHOP", Name = "CUSTOMER" };
+            held.Privileges["INSERT"] = IBM.Data.Tools.Utilities.Common.CNLS.loadString("PRIVILEGE_YES");
+            held.Privileges["SELECT"] = IBM.Data.Tools.Utilities.Common.CNLS.loadString("PRIVILEGE_YES");
+            original.ListOfPrivileges.Add(held);
             Table changed;
             using (StreamReader file = new StreamReader(ExampleFile("ddl", "zos-customer-grant.xml")))
                 changed = (Table)new XmlSerializer(typeof(Table), new XmlRootAttribute("Table")).Deserialize(file);
             string grant = c.PrivilegeTableObjectProvider.GetGrantRevokeStatement(original.ListOfPrivileges, changed.ListOfPrivileges, changed);
             Assert.Contains("GRANT SELECT, UPDATE ON TABLE SHOP.CUSTOMER TO BOB", grant);
+            Assert.Contains("REVOKE INSERT ON TABLE SHOP.CUSTOMER FROM CLERK BY ALL", grant);
+            Assert.Contains("GRANT SELECT ON TABLE SHOP.CUSTOMER TO CLERK   WITH GRANT OPTION", grant);
             Assert.Null(Run(c, grant));
             Assert.Equal("Y", Scalar(server, "SELECT UPDATEAUTH FROM SYSIBM.SYSTABAUTH WHERE GRANTEE = 'BOB'"));
 
