@@ -127,6 +127,12 @@ public class IseriesTests
             Assert.Equal("Select SHOP.TAX(?) from SYSIBM.SYSDUMMY1", c.FuncFolderProvider.GetRunRoutineCmdScalarUDF("SHOP", "TAX").DbCommandInst.CommandText);
             Assert.Equal(new[] { "G" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "SELECT"));
             Assert.Equal(new[] { "Y" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "UPDATE"));
+
+            // alter and index are read each from its own grant
+            server.Run("INSERT INTO SYSIBM.SQLTABLEPRIVILEGES (TABLE_SCHEM, TABLE_NAME, GRANTOR, GRANTEE, PRIVILEGE, IS_GRANTABLE) VALUES ('SHOP', 'CUSTOMER', 'DB2ADMIN', 'ALICE', 'INDEX', 'NO')",
+                "INSERT INTO SYSIBM.SQLTABLEPRIVILEGES (TABLE_SCHEM, TABLE_NAME, GRANTOR, GRANTEE, PRIVILEGE, IS_GRANTABLE) VALUES ('SHOP', 'CUSTOMER', 'DB2ADMIN', 'BOB', 'ALTER', 'YES')");
+            Assert.Equal(new[] { "N", "G" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "ALTER"));
+            Assert.Equal(new[] { "Y", "N" }, Read(c.PrivilegeTableObjectProvider.GetDataReaderDbObjectDetails("SHOP", "CUSTOMER"), "INDEX"));
         }
     }
 
