@@ -66,6 +66,7 @@ public class ZosTests
             Assert.Equal(className, c.GetType().Name);
             Assert.IsType<VSDataTypeZ>(c.VsDataTypeInst);
             Assert.Equal(string.Compare(version, "09") >= 0, c.GetSupportedDataTypes().Contains("DECFLOAT"));
+            Assert.Equal(string.Compare(version, "10") >= 0, c.GetSupportedDataTypes().Contains("TIMESTAMP WITH TIME ZONE"));
             Assert.Equal(string.Compare(version, "09") >= 0, c.IsFeatureSupported(ProviderFeature.IDENTITY_BUILTIN));
             Assert.DoesNotContain("XML", c.GetSupportedDataTypes().Where(t => string.Compare(version, "09") < 0));
             DataReader row = c.GetDataReaderDbObject();

@@ -36,11 +36,11 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
             this.DataConn = new DataConnZ(this, "DB2", dbConnection.ServerVersion);
             VSTrace.ExitIf(VSTrace.GetTraceSwitch(VSComponent.Connection).TraceInfo);
 
-            // Features reported by the server switch the matching data type or feature to
-            // unsupported for this connection.
+            // The time-zone timestamp type reported by the server is offered for this
+            // connection; a reported QUERYLEVEL8 switches that feature off.
             if (VSProviderFactory.isZOSFeatureSupported((IBM.Data.DB2.DB2Connection)this.DbConnectionInst, ProviderFeature.RchbasSupported.ToString().ToUpper()))
             {
-                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, SupportEnum.NotSupported);
+                ListOfDataTypeFeatures.Add(VSDataType.SQL_TYPE_TIMESTAMP_WITH_TIMEZONE, SupportEnum.Supported);
             }
 
             if (VSProviderFactory.isZOSFeatureSupported((IBM.Data.DB2.DB2Connection)this.DbConnectionInst, ProviderFeature.Querylevel8.ToString().ToUpper()))
