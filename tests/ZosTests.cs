@@ -251,6 +251,11 @@ public class ZosTests
             Assert.Contains("WLM ENVIRONMENT FOR DEBUG MODE WLMENV1", create);
             Assert.Contains("GRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK", create);
 
+            // a procedure without options is created as a native one with no option clauses
+            string plain = c.ProceduresFolderProvider.GetCreateDDL(Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-addone-proc.xml")).Replace("<OS390OPTIONS>", "<!--").Replace("</OS390OPTIONS>", "-->")));
+            Assert.StartsWith("CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y INTEGER)\r\n VERSION V1", plain);
+            Assert.DoesNotContain("WLM ENVIRONMENT", plain);
+
             Procedure original = Proc(c, string.Format(NewOrder, "<Version>V1</Version>", "CUST", 0));
             Procedure v2 = Proc(c, string.Format(NewOrder, "<Version>V2</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST + 1000", 0));
             string add = c.ProceduresFolderProvider.GetAlterDDL(original, v2);

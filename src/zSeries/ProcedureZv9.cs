@@ -198,7 +198,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				validationErrors += signatureErrors;
 			}
 
-			bool externeel = ProcedureZ.IsExternal(procedure);
+			bool externeel = procedure.GetOptions() != null && ProcedureZ.IsExternal(procedure);
 			// Clause order depends on the procedure kind. Native procedures carry VERSION and
 			// DEBUG MODE. External ones carry EXTERNAL NAME, FENCED, COLLID, RUN OPTIONS, STAY
 			// RESIDENT and SECURITY.
@@ -623,7 +623,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// External procedures get a plain WLM ENVIRONMENT. Native ones get WLM ENVIRONMENT FOR
 			// DEBUG MODE, and only when debug mode is allowed or disallowed. Blank environments
 			// emit nothing.
-			if (string.Compare(sp.GetOptions().GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
+			if (sp.GetOptions() != null && string.Compare(sp.GetOptions().GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
 			{
 				external = true;
 			}
