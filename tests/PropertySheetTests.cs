@@ -421,6 +421,13 @@ public class PropertySheetTests
             Assert.Equal("PHONES", button.EditValue(row, row, ""));
             Assert.Equal("HR", param.DataTypeSchema);
             Assert.Equal(10, sheet.ArrayElements);
+
+            // a sheet made for a procedure's parameter lists the array types of the procedure's server
+            Procedure procedure = new Procedure(procedures.VsConnectionInst.DataConn);
+            ProcedureParam own = new ProcedureParam { Name = "P" };
+            procedure.AddParameter(own);
+            using (Form dialog = new SPParamPropLUW97(own).QueryDialog(IBM.Data.Tools.Utilities.Common.CNLS.loadString("SPPARAM_WGT_ARRAY_TYPE")))
+                Assert.Equal("PHONES", dialog.Controls.OfType<ListView>().Single().Items[0].Text);
         }
     }
 }

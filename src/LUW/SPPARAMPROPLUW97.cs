@@ -21,8 +21,8 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
         private ProcedureLUWv97 m_Procedure;
 
         /// <summary>
-        /// Only an instance built from this constructor has a procedure, and QueryDialog needs that
-        /// procedure to list array types. The other constructor leaves it null.
+        /// QueryDialog needs the procedure provider to list array types. This constructor is given
+        /// it; the other takes it from the connection of the parameter's routine, if it has one.
         /// </summary>
         public SPParamPropLUW97(ProcedureLUWv97 procLuw97)
             : base(procLuw97.VsConnectionInst)
@@ -35,6 +35,10 @@ namespace IBM.Data.Tools.Provider.DB2.LUW
             : base(param)
         {
             m_param = param;
+            Routine routine = param.Parent as Routine;
+            DataConn dataConn = routine != null ? routine.Parent as DataConn : null;
+            if (dataConn != null && dataConn.VsConnInst != null)
+                m_Procedure = dataConn.VsConnInst.ProceduresFolderProvider as ProcedureLUWv97;
         }
 
         [Category("SPPARAM_WGT_GENERAL")]
