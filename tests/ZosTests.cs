@@ -260,6 +260,10 @@ public class ZosTests
             Procedure v2 = Proc(c, string.Format(NewOrder, "<Version>V2</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST + 1000", 0));
             string add = c.ProceduresFolderProvider.GetAlterDDL(original, v2);
             Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER ADD VERSION V2 (IN CUST INTEGER, OUT ORDERNO INTEGER)", add);
+            // a version added to a procedure without a name is rejected with its partial DDL
+            Procedure nameless = Proc(c, string.Format(NewOrder, "<Version>V3</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST", 0).Replace("Name='NEWORDER' ", "Name='' "));
+            VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetAlterDDL(original, nameless));
+            Assert.StartsWith(" ALTER PROCEDURE SHOP. ADD VERSION V3", rejected.DDL);
             Assert.Null(Run(c, add));
             Assert.Equal("N", Scalar(server, "SELECT ACTIVE FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));
             Assert.Equal("2", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSPARMS WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));

@@ -707,17 +707,16 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 				schemaAndProc += newSP.Name;
 
-				// Adding a version returns at once, so no drop-and-recreate or alter text is
-				// produced.
+				// Adding a version produces only the ADD VERSION text, no drop-and-recreate or
+				// alter text; its validation errors are thrown below as on the other paths.
 				if (newSP.InvocationMenu == Procedure.InvocationMenus.AddVersion)
 				{
 					ddl = Get_AddVersionDDL(oldSP, newSP, schemaAndProc, newSignature);
-					return ddl;
 				}
 
 				// When a change cannot be altered in place, the whole procedure is dropped and
 				// created again instead of altered.
-				if (newSP.IsDefinitionChanged(oldSP))
+				else if (newSP.IsDefinitionChanged(oldSP))
 				{
 					ddl += getDropAndRecreateDDL(oldSP, newSP);
 				}
