@@ -66,6 +66,7 @@ public class ZosTests
             Assert.Equal(className, c.GetType().Name);
             Assert.IsType<VSDataTypeZ>(c.VsDataTypeInst);
             Assert.Equal(string.Compare(version, "09") >= 0, c.GetSupportedDataTypes().Contains("DECFLOAT"));
+            Assert.Equal(string.Compare(version, "10") >= 0, c.GetSupportedDataTypes().Contains("TIMESTAMP WITH TIME ZONE"));
             Assert.Equal(string.Compare(version, "09") >= 0, c.IsFeatureSupported(ProviderFeature.IDENTITY_BUILTIN));
             Assert.DoesNotContain("XML", c.GetSupportedDataTypes().Where(t => string.Compare(version, "09") < 0));
             DataReader row = c.GetDataReaderDbObject();
@@ -250,10 +251,19 @@ public class ZosTests
             Assert.Contains("WLM ENVIRONMENT FOR DEBUG MODE WLMENV1", create);
             Assert.Contains("GRANT EXECUTE ON PROCEDURE SHOP.ADDONE TO CLERK", create);
 
+            // a procedure without options is created as a native one with no option clauses
+            string plain = c.ProceduresFolderProvider.GetCreateDDL(Proc(c, File.ReadAllText(ExampleFile("ddl", "zos-addone-proc.xml")).Replace("<OS390OPTIONS>", "<!--").Replace("</OS390OPTIONS>", "-->")));
+            Assert.StartsWith("CREATE PROCEDURE SHOP.ADDONE (IN X INTEGER, OUT Y INTEGER)\r\n VERSION V1", plain);
+            Assert.DoesNotContain("WLM ENVIRONMENT", plain);
+
             Procedure original = Proc(c, string.Format(NewOrder, "<Version>V1</Version>", "CUST", 0));
             Procedure v2 = Proc(c, string.Format(NewOrder, "<Version>V2</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST + 1000", 0));
             string add = c.ProceduresFolderProvider.GetAlterDDL(original, v2);
             Assert.StartsWith(" ALTER PROCEDURE SHOP.NEWORDER ADD VERSION V2 (IN CUST INTEGER, OUT ORDERNO INTEGER)", add);
+            // a version added to a procedure without a name is rejected with its partial DDL
+            Procedure nameless = Proc(c, string.Format(NewOrder, "<Version>V3</Version><InvocationMenu>AddVersion</InvocationMenu>", "CUST", 0).Replace("Name='NEWORDER' ", "Name='' "));
+            VSCreateDDLException rejected = Assert.Throws<VSCreateDDLException>(() => c.ProceduresFolderProvider.GetAlterDDL(original, nameless));
+            Assert.StartsWith(" ALTER PROCEDURE SHOP. ADD VERSION V3", rejected.DDL);
             Assert.Null(Run(c, add));
             Assert.Equal("N", Scalar(server, "SELECT ACTIVE FROM SYSIBM.SYSROUTINES WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));
             Assert.Equal("2", Scalar(server, "SELECT COUNT(*) FROM SYSIBM.SYSPARMS WHERE NAME = 'NEWORDER' AND VERSION = 'V2'"));

@@ -198,7 +198,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				validationErrors += signatureErrors;
 			}
 
-			bool externeel = ProcedureZ.IsExternal(procedure);
+			bool externeel = procedure.GetOptions() != null && ProcedureZ.IsExternal(procedure);
 			// Clause order depends on the procedure kind. Native procedures carry VERSION and
 			// DEBUG MODE. External ones carry EXTERNAL NAME, FENCED, COLLID, RUN OPTIONS, STAY
 			// RESIDENT and SECURITY.
@@ -623,7 +623,7 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 			// External procedures get a plain WLM ENVIRONMENT. Native ones get WLM ENVIRONMENT FOR
 			// DEBUG MODE, and only when debug mode is allowed or disallowed. Blank environments
 			// emit nothing.
-			if (string.Compare(sp.GetOptions().GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
+			if (sp.GetOptions() != null && string.Compare(sp.GetOptions().GetSourceType(), zProcedureOptions.SourceTypeEXTERNAL, true) == 0)
 			{
 				external = true;
 			}
@@ -707,17 +707,16 @@ namespace IBM.Data.Tools.Provider.DB2.zSeries
 				}
 				schemaAndProc += newSP.Name;
 
-				// Adding a version returns at once, so no drop-and-recreate or alter text is
-				// produced.
+				// Adding a version produces only the ADD VERSION text, no drop-and-recreate or
+				// alter text; its validation errors are thrown below as on the other paths.
 				if (newSP.InvocationMenu == Procedure.InvocationMenus.AddVersion)
 				{
 					ddl = Get_AddVersionDDL(oldSP, newSP, schemaAndProc, newSignature);
-					return ddl;
 				}
 
 				// When a change cannot be altered in place, the whole procedure is dropped and
 				// created again instead of altered.
-				if (newSP.IsDefinitionChanged(oldSP))
+				else if (newSP.IsDefinitionChanged(oldSP))
 				{
 					ddl += getDropAndRecreateDDL(oldSP, newSP);
 				}
