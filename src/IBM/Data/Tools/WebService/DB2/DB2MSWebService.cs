@@ -1121,27 +1121,11 @@ namespace IBM.Data.Tools.WebService.DB2
                 {
                     // The RETURN parameter is removed before any signature is built, so it never
                     // becomes an out argument of the generated method. The later loops still test
-                    // for the name "RETURN". If the lookup throws, the fallback removes the first
-                    // parameter, but only when its direction is ReturnValue. If both attempts
-                    // fail, generation continues with every parameter.
-                    try
+                    // for the name "RETURN". A procedure without one keeps all its parameters.
+                    if (adapter.SelectCommand.Parameters.Contains("RETURN"))
                     {
                         DB2Parameter returnParam = adapter.SelectCommand.Parameters["RETURN"];
                         adapter.SelectCommand.Parameters.Remove(returnParam);
-                    }
-                    catch
-                    {
-                        try
-                        {
-                            DB2Parameter firstParam = adapter.SelectCommand.Parameters[0];
-                            if (firstParam.Direction == ParameterDirection.ReturnValue)
-                            {
-                                adapter.SelectCommand.Parameters.Remove(firstParam);
-                            }
-                        }
-                        catch
-                        {
-                        }
                     }
                 }
                 methodName = "Shred";
