@@ -159,6 +159,7 @@ namespace IBM.Data.Tools.Provider.DB2
           else
           {
             int majorVer = 0, minorVer = 0;
+            bool luw97OrLater = false;
             // The drop runs with errors off so that a missing procedure does not stop the script.
             // Errors are switched on again before the create.
             ddl = ddl + "\r\n" + statementSeparator + "\r\n";
@@ -171,7 +172,8 @@ namespace IBM.Data.Tools.Provider.DB2
             if (vsConn.DataConn.DbPlatformName.Equals("UW"))
             {
               UIUtilities.getDBMajorMinorVersion(vsConn.DataConn.ServerVersion, out majorVer, out minorVer);
-              if (majorVer > 9 || (majorVer == 9 && minorVer >= 7))
+              luw97OrLater = majorVer > 9 || (majorVer == 9 && minorVer >= 7);
+              if (luw97OrLater)
               {
                 if (!((LUW.ProcedureLUWv97)this).isKeepDropDDL(dbOrig, dbNew))
                   ddl = "";
@@ -183,7 +185,7 @@ namespace IBM.Data.Tools.Provider.DB2
 
             // LUW 9.7 and later, as above, take this path, which scripts only the privilege
             // changes; other versions use GetCreateDDL.
-            if (vsConn.DataConn.DbPlatformName.Equals("UW") && (majorVer > 9 || (majorVer == 9 && minorVer >= 7)))
+            if (luw97OrLater)
               ddl += ((LUW.ProcedureLUWv9)this).GetCreateDDLForAlter(dbOrig, dbNew);
             else
               ddl += GetCreateDDL(newDbObject);
