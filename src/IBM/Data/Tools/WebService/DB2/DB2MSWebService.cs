@@ -1107,6 +1107,14 @@ namespace IBM.Data.Tools.WebService.DB2
         /// also marks the class with WebService, WebServiceBinding and ScriptService. The procedure
         /// inputs named here are bound to fixed values rather than method arguments.
         /// </summary>
+        /// <summary>
+        /// The generated code's parameter of the given name, as db2DataAdapter1.SelectCommand.Parameters[name].
+        /// </summary>
+        private static CodeExpression GeneratedParameter(string name)
+        {
+            return new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(name));
+        }
+
         public static bool AddShredMethod(DB2DataAdapter adapter, string serviceName, bool addWebMethod, ref CodeTypeDeclaration declaration, string decomposeArguments, string xmlSchemaName)
         {
             bool result = false;
@@ -1256,7 +1264,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             // try, after Fill. By then the procedure has run and the provider has
                             // filled the output value. The cast type comes from the concept
                             // mapper, keyed by the upper-cased DB2Type name.
-                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName.Replace("@", ""))), "Value"))));
+                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(GeneratedParameter(dbParam.ParameterName.Replace("@", "")), "Value"))));
                         }
                     }
                 }
@@ -1391,7 +1399,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             method.Statements.Add(new CodeSnippetExpression(string.Format("db2DataAdapter1.SelectCommand.Parameters.Add(\"{0}\", DB2Type.{1}).Value = {2}", dbParam.ParameterName, dbParam.DB2Type, paramName)));
                             if (dbParam.ArrayLength > 0)
                             {
-                                method.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName)), "ArrayLength"), new CodePrimitiveExpression(dbParam.ArrayLength)));
+                                method.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(GeneratedParameter(dbParam.ParameterName), "ArrayLength"), new CodePrimitiveExpression(dbParam.ArrayLength)));
                             }
                         }
                     }
@@ -1417,7 +1425,7 @@ namespace IBM.Data.Tools.WebService.DB2
                             // The value is copied back only after Fill, because output values
                             // exist only once the call has run. The indexer uses the name with '@'
                             // removed, which must equal the name the parameter was added under.
-                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(dbParam.ParameterName.Replace("@", ""))), "Value"))));
+                            statement.TryStatements.Add(new CodeAssignStatement(new CodeVariableReferenceExpression(outName), new CodeCastExpression(frameworkType, new CodePropertyReferenceExpression(GeneratedParameter(dbParam.ParameterName.Replace("@", "")), "Value"))));
                         }
                     }
                 }
