@@ -239,6 +239,7 @@ public class WebServiceTests
                 foreach (string method in new[] { "DataSet Select()", "int Insert(", "int Update(", "int Delete(" })
                     Assert.Contains(method, code);
                 Assert.Contains("[WebMethod()]", code);
+                Assert.Contains("[WebService()]", code);
                 Assert.Contains("Class=\"SHOP_ORDERS.SHOP_ORDERS\"", File.ReadAllText(Path.Combine(cs, "SHOP_ORDERS.asmx")));
                 Assert.True(File.Exists(Path.Combine(cs, "Web.config")));
                 List<string> items = new List<string>();
@@ -261,6 +262,8 @@ public class WebServiceTests
                 Assert.Contains("Parameters.Add(\"N\", DB2Type.Integer).Direction = ParameterDirection.Output", vbCode);
                 Assert.Contains("N_param = CType(db2DataAdapter1.SelectCommand.Parameters(\"N\").Value,Integer)", vbCode);
                 Assert.Contains("Function [Select]() As DataSet", File.ReadAllText(Path.Combine(vb, "App_Code", "SHOP_BIGORDERS.vb")));
+                // a site with no .asmx yet gets no web-service imports, so no attributes that need them
+                Assert.DoesNotContain("WebService(", vbCode);
             }
             finally
             {
@@ -284,7 +287,9 @@ public class WebServiceTests
                 VSServiceProvider.DteInst = IdeStandIn.CreateDte();
                 IdeStandIn.OpenWebSite(VSServiceProvider.DteInst, cs);
                 Assert.True(server.Connect().ProceduresFolderProvider.DeployXSRWebService("SHOP", "GETORDERS", "SHOP^DOC1", "ORDERSCHEMA"));
-                Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", File.ReadAllText(Path.Combine(cs, "App_Code", "SHRED_ORDERS.cs")));
+                string code = File.ReadAllText(Path.Combine(cs, "App_Code", "SHRED_ORDERS.cs"));
+                Assert.Contains("DataSet Shred(int CUST_param, out int N_param)", code);
+                Assert.DoesNotContain("[WebService", code);   // no .asmx yet: no imports, no attributes
                 Assert.True(File.Exists(Path.Combine(cs, "SHRED_ORDERS.asmx")));
             }
             finally

@@ -551,7 +551,7 @@ namespace IBM.Data.Tools.WebService.DB2
                         generator.GenerateCodeFromCompileUnit(new CodeSnippetCompileUnit("using System.Web.Services.Protocols;"), writer, snippetOptions);
                         generator.GenerateCodeFromCompileUnit(new CodeSnippetCompileUnit("using System.Web;"), writer, snippetOptions);
                         // This import is always added when the project already has a web service.
-                        // It is needed because AddShredMethod always puts ScriptService on the
+                        // It is needed because AddShredMethod then always puts ScriptService on the
                         // class.
                         generator.GenerateCodeFromCompileUnit(new CodeSnippetCompileUnit("using System.Web.Script.Services;"), writer, snippetOptions);
                     }
@@ -759,8 +759,8 @@ namespace IBM.Data.Tools.WebService.DB2
                         generator.GenerateCodeFromCompileUnit(new CodeSnippetCompileUnit("using System.Web;"), writer, snippetOptions);
                         // This import is tied to includeAjax, matching AddSelectMethod, which adds
                         // the ScriptService attribute only in that case. When the project has no
-                        // .asmx yet, the web-service imports are skipped even though the class
-                        // attributes are still emitted.
+                        // .asmx yet, the web-service imports are skipped, and so are the class
+                        // attributes.
                         if (includeAjax)
                         {
                             generator.GenerateCodeFromCompileUnit(new CodeSnippetCompileUnit("using System.Web.Script.Services;"), writer, snippetOptions);
@@ -1103,11 +1103,6 @@ namespace IBM.Data.Tools.WebService.DB2
         }
 
         /// <summary>
-        /// Emits a public Shred method that returns a DataSet filled by the decomposition call. It
-        /// also marks the class with WebService, WebServiceBinding and ScriptService. The procedure
-        /// inputs named here are bound to fixed values rather than method arguments.
-        /// </summary>
-        /// <summary>
         /// The generated code's parameter of the given name, as db2DataAdapter1.SelectCommand.Parameters[name].
         /// </summary>
         private static CodeExpression GeneratedParameter(string name)
@@ -1115,6 +1110,11 @@ namespace IBM.Data.Tools.WebService.DB2
             return new CodeIndexerExpression(new CodeSnippetExpression("db2DataAdapter1.SelectCommand.Parameters"), new CodePrimitiveExpression(name));
         }
 
+        /// <summary>
+        /// Emits a public Shred method that returns a DataSet filled by the decomposition call. With
+        /// addWebMethod it also marks the class with WebService, WebServiceBinding and ScriptService.
+        /// The procedure inputs named here are bound to fixed values rather than method arguments.
+        /// </summary>
         public static bool AddShredMethod(DB2DataAdapter adapter, string serviceName, bool addWebMethod, ref CodeTypeDeclaration declaration, string decomposeArguments, string xmlSchemaName)
         {
             bool result = false;
@@ -1275,15 +1275,17 @@ namespace IBM.Data.Tools.WebService.DB2
                 method.Statements.Add(statement);
                 method.Statements.Add(new CodeMethodReturnStatement(new CodeVariableReferenceExpression("ds")));
                 declaration.Members.Add(method);
-                // The attributes are added to the class each time this method runs. The service
-                // page relies on WebService, and ScriptService needs the
-                // System.Web.Script.Services import.
-                CodeAttributeDeclaration declaration2 = new CodeAttributeDeclaration("WebService");
-                declaration.CustomAttributes.Add(declaration2);
-                CodeAttributeDeclaration declaration3 = new CodeAttributeDeclaration("WebServiceBinding");
-                declaration.CustomAttributes.Add(declaration3);
-                CodeAttributeDeclaration declaration4 = new CodeAttributeDeclaration("ScriptService");
-                declaration.CustomAttributes.Add(declaration4);
+                // The attributes are added to the class each time this method runs, but, like the
+                // web-service imports, only when the project already has a web service.
+                if (addWebMethod)
+                {
+                    CodeAttributeDeclaration declaration2 = new CodeAttributeDeclaration("WebService");
+                    declaration.CustomAttributes.Add(declaration2);
+                    CodeAttributeDeclaration declaration3 = new CodeAttributeDeclaration("WebServiceBinding");
+                    declaration.CustomAttributes.Add(declaration3);
+                    CodeAttributeDeclaration declaration4 = new CodeAttributeDeclaration("ScriptService");
+                    declaration.CustomAttributes.Add(declaration4);
+                }
                 result = true;
             }
             catch
@@ -1295,8 +1297,8 @@ namespace IBM.Data.Tools.WebService.DB2
 
         /// <summary>
         /// Emits a public Select method that returns a DataSet. Procedure out and in-out parameters
-        /// become out and ref arguments, copied back after Fill. The class is marked WebService and
-        /// WebServiceBinding, plus ScriptService when includeAjax is set.
+        /// become out and ref arguments, copied back after Fill. With addWebMethod the class is marked
+        /// WebService and WebServiceBinding, plus ScriptService when includeAjax is set.
         /// </summary>
         public static bool AddSelectMethod(DB2DataAdapter adapter, string serviceName, bool addWebMethod, ref CodeTypeDeclaration declaration, bool includeAjax)
         {
@@ -1436,16 +1438,20 @@ namespace IBM.Data.Tools.WebService.DB2
                 method.Statements.Add(statement);
                 method.Statements.Add(new CodeMethodReturnStatement(new CodeVariableReferenceExpression("ds")));
                 declaration.Members.Add(method);
-                CodeAttributeDeclaration declaration2 = new CodeAttributeDeclaration("WebService");
-                declaration.CustomAttributes.Add(declaration2);
-                CodeAttributeDeclaration declaration3 = new CodeAttributeDeclaration("WebServiceBinding");
-                declaration.CustomAttributes.Add(declaration3);
-                // ScriptService is added only when includeAjax is set, matching the conditional
-                // import in GenerateWebService.
-                if (includeAjax)
+                // The class attributes, like the web-service imports in GenerateWebService, are
+                // added only when the project already has a web service; ScriptService only when
+                // includeAjax is set too.
+                if (addWebMethod)
                 {
-                    CodeAttributeDeclaration declaration4 = new CodeAttributeDeclaration("ScriptService");
-                    declaration.CustomAttributes.Add(declaration4);
+                    CodeAttributeDeclaration declaration2 = new CodeAttributeDeclaration("WebService");
+                    declaration.CustomAttributes.Add(declaration2);
+                    CodeAttributeDeclaration declaration3 = new CodeAttributeDeclaration("WebServiceBinding");
+                    declaration.CustomAttributes.Add(declaration3);
+                    if (includeAjax)
+                    {
+                        CodeAttributeDeclaration declaration4 = new CodeAttributeDeclaration("ScriptService");
+                        declaration.CustomAttributes.Add(declaration4);
+                    }
                 }
                 result = true;
             }
